@@ -1,0 +1,12 @@
+using Melnotro.Comparison.Pcb.Context;
+
+namespace Melnotro.Comparison.Pcb.Converters
+{
+    class PcbCoordConverter : PcbValueConverter<int>
+    {
+        public override string ToString(int value, IPcbComparisonContext context)
+        {
+            return Helper.ToCoordStr(value, context.LengthUnit);
+        }
+    }
+}

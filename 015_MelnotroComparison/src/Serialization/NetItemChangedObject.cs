@@ -1,0 +1,7 @@
+namespace Melnotro.Comparison.Serialization
+{
+    public class NetItemChangedObject : ChangedObject
+    {
+        public string OwnerId { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melnotro.Comparison.Serialization
+{
+    public class OutputResult
+    {
+        public string FilePath { get; set; }
+
+        public string Format { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melnotro.Comparison.Serialization
+{
+    public class ParameterChangedObject : ChangedObject
+    {
+        public string Value { get; set; }
+    }
+}

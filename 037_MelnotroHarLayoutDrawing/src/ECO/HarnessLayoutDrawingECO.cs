@@ -1,0 +1,8 @@
+using RT_Workspace;
+
+namespace Melnotro.Har.LayoutDrawing.ECO
+{
+    public partial class HarnessLayoutDrawingECO : IECO
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows;
+
+namespace Melnotro.ProjectDialogs.UI.Core
+{
+    internal class VisibleChangedEventArgs
+    {
+        public bool IsVisible { get; set; }
+        public Size ContentSize { get; set; }
+    }
+}

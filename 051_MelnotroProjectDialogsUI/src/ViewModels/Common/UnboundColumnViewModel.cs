@@ -1,0 +1,16 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Melnotro.ProjectDialogs.UI.ViewModels.Common
+{
+    /// <summary>
+    /// A grid column whose values are not bound to a data field; it behaves like ColumnViewModel.
+    /// </summary>
+    public class UnboundColumnViewModel : ColumnViewModel
+    {
+        public UnboundColumnViewModel(string fieldName, string header = null, Func<Task> onSortAsync = null)
+            : base(fieldName, header, onSortAsync)
+        {
+        }
+    }
+}

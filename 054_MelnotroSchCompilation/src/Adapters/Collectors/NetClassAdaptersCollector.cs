@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Melnotro.Sch.Compilation.AdaptersUtils;
+using Melnotro.Sch.Data.Project.Project;
+using Melnotro.Sch.SignalCreator.Model;
+using RT_Workspace;
+
+namespace Melnotro.Sch.Compilation.Adapters.Collectors;
+
+/// <summary>
+/// Builds net classes from buses, nets and components, in that order, and records which physical
+/// document each per-document automatic class came from.
+/// </summary>
+public class NetClassAdaptersCollector : ObjectClassAdaptersCollector
+{
+  private readonly DocumentFlattenedAdapter documentFlattenedAdapter;
+
+  private readonly ProjectOptions projectOptions;
+
+  public NetClassAdaptersCollector(DocumentFlattenedAdapter documentFlattenedAdapter)
+  {
+    this.documentFlattenedAdapter = documentFlattenedAdapter;
+    this.projectOptions = documentFlattenedAdapter.Project.ProjectOptions;
+  }
+
+  public NetClassAdaptersContainer CollectNetClassAdapters()
+  {
+    // All sources share one list, so a name produced by several sources (ignoring case) collects
+    // nets into a single class.
+    List<NetClassAdapter> netClassAdapters = new List<NetClassAdapter>();
+    ProjectClassGenOptions classGenOptions = this.projectOptions.ClassGenOptions;
+    foreach (IBus bus in UDMUtils.GetObjects<IBus>(this.documentFlattenedAdapter.DM_BusCount(), (Func<int, IBus>) (i => this.documentFlattenedAdapter.DM_Buses(i))))
+      this.CollectNetClassAdaptersFromBus(bus, netClassAdapters, classGenOptions);
+    Dictionary<Layer3Id, Layer3Id> netClassIdToDocumentId = new Dictionary<Layer3Id, Layer3Id>();
+    foreach (INet net in UDMUtils.GetObjects<INet>(this.documentFlattenedAdapter.DM_NetCount(), (Func<int, INet>) (i => this.documentFlattenedAdapter.DM_Nets(i))))
+      this.CollectNetClassAdaptersFromNet(net, netClassAdapters, classGenOptions, netClassIdToDocumentId);
+    foreach (IComponent component in UDMUtils.GetObjects<IComponent>(this.documentFlattenedAdapter.DM_ComponentCount(), (Func<int, IComponent>) (i => this.documentFlattenedAdapter.DM_Components(i))))
+      this.CollectNetClassAdaptersFromComponent(component, netClassAdapters, classGenOptions);
+    this.SortObjectClassAdapters<NetClassAdapter>(netClassAdapters);
+    return new NetClassAdaptersContainer((IReadOnlyList<NetClassAdapter>) netClassAdapters, netClassIdToDocumentId);
+  }
+
+  private void CollectNetClassAdaptersFromBus(
+    IBus bus,
+    List<NetClassAdapter> netClassAdapters,
+    ProjectClassGenOptions classGenOptions)
+  {
+    List<INet> list = UDMUtils.GetObjects<INet>(bus.DM_WireCount(), new Func<int, INet>(bus.DM_Wires)).ToList<INet>();
+    // Buses without wires are skipped, as are buses whose full name does not end in "]"; a null
+    // bus name is not skipped because the null comparison is not false.
+    if (list.Count == 0 || bus.DM_FullBusName()?.EndsWith("]", StringComparison.OrdinalIgnoreCase) == false)
+      return;
+    if (classGenOptions.NetClassAutoBusEnabled)
+    {
+      // With separate sections, one class per section receives only the wires belonging to that
+      // section; otherwise one class named after the whole bus takes every wire.
+      if (classGenOptions.NetClassSeparateForBusSections)
+      {
+        foreach (INet section in UDMUtils.GetObjects<INet>(bus.DM_SectionCount(), new Func<int, INet>(bus.DM_Sections)))
+        {
+          NetClassAdapter adapter = this.GetOrCreateNetClassAdapter(section.DM_FullNetName(), netClassAdapters);
+          foreach (INet net in list)
+          {
+            if (UDMUtils.DoesBusWireBelongToBusSection(net, section))
+              this.AddNetToNetClassAdapter(net, adapter);
+          }
+        }
+      }
+      else
+      {
+        NetClassAdapter adapter = this.GetOrCreateNetClassAdapter(bus.DM_FullBusName(), netClassAdapters);
+        foreach (INet net in list)
+          this.AddNetToNetClassAdapter(net, adapter);
+      }
+    }
+    if (!classGenOptions.NetClassManualEnabled)
+      return;
+    foreach (IParameter parameter in UDMUtils.GetObjects<IParameter>(bus.DM_ParameterCount(), new Func<int, IParameter>(bus.DM_Parameters)))
+      this.CollectNetClassAdaptersFromBusParameter(parameter, bus, netClassAdapters);
+  }
+
+  private void CollectNetClassAdaptersFromBusParameter(
+    IParameter busParameter,
+    IBus bus,
+    List<NetClassAdapter> netClassAdapters)
+  {
+    // Wires are fetched again here, independent of the bus name filter applied to the automatic
+    // classes.
+    List<INet> list = UDMUtils.GetObjects<INet>(bus.DM_WireCount(), new Func<int, INet>(bus.DM_Wires)).ToList<INet>();
+    foreach (NetClassAdapter netClassAdapter in this.GetOrCreateNetClassAdaptersFromParameter(busParameter, netClassAdapters))
+    {
+      foreach (INet net in list)
+        this.AddNetToNetClassAdapter(net, netClassAdapter);
+    }
+  }
+
+  private void CollectNetClassAdaptersFromNet(
+    INet net,
+    List<NetClassAdapter> netClassAdapters,
+    ProjectClassGenOptions classGenOptions,
+    Dictionary<Layer3Id, Layer3Id> autoGeneratedNetClassIdToDocumentId)
+  {
+    List<DocumentPhysicalAdapter> list;
+    if ((object) net is NetAdapter netAdapter)
+    {
+      IEnumerable<DocumentPhysicalAdapter> ownerDocumentPhysicalAdapters = netAdapter.GetOwnerDocumentPhysicalAdapters();
+      list = ownerDocumentPhysicalAdapters != null ? ownerDocumentPhysicalAdapters.ToList<DocumentPhysicalAdapter>() : (List<DocumentPhysicalAdapter>) null;
+    }
+    else
+      list = (List<DocumentPhysicalAdapter>) null;
+    List<DocumentPhysicalAdapter> documentPhysicalAdapterList = list;
+    if (documentPhysicalAdapterList != null)
+    {
+      foreach (DocumentPhysicalAdapter docPhysicalAdapter in documentPhysicalAdapterList)
+      {
+        string str = docPhysicalAdapter.DM_FullPath();
+        if (!string.IsNullOrEmpty(str))
+        {
+          TDocAutoNetClassScope netClassAutoScope = this.projectOptions.DocumentsOptions.GetOrDefault(str).NetClassAutoScope;
+          // AllNets classes every net on the document; LocalNetsOnly classes a net only when it
+          // lives on exactly one physical document.
+          if (netClassAutoScope == TDocAutoNetClassScope.eDocNetClassScope_AllNets || netClassAutoScope == TDocAutoNetClassScope.eDocNetClassScope_LocalNetsOnly && documentPhysicalAdapterList.Count == 1)
+          {
+            // Class name is the room name plus "_Nets"; an empty room name gives "_Nets", shared
+            // by all such documents.
+            NetClassAdapter orCreateNetClassAdapter = this.GetOrCreateNetClassAdapter($"{docPhysicalAdapter.DM_PhysicalRoomName()}_Nets", netClassAdapters);
+            this.AddNetToNetClassAdapter(net, orCreateNetClassAdapter);
+            // Only the first document to produce a class is recorded, so a class name shared
+            // across documents maps to one document id.
+            if (!autoGeneratedNetClassIdToDocumentId.ContainsKey(orCreateNetClassAdapter.Id))
+              autoGeneratedNetClassIdToDocumentId.Add(orCreateNetClassAdapter.Id, docPhysicalAdapter.Id);
+          }
+        }
+      }
+    }
+    if (classGenOptions.NetClassAutoNamedHarnessEnabled)
+    {
+      foreach (INetItem textParameter in UDMUtils.GetObjects<INetItem>(net.DM_NetLabelCount(), new Func<int, INetItem>(net.DM_NetLabels)))
+      {
+        // Only harness-inferred labels create classes, named by the label text.
+        if (textParameter.DM_IsInferredFromHarness())
+          this.AddNetToNetClassAdapter(net, this.GetOrCreateNetClassAdapter(textParameter.DM_NetLabelText(), netClassAdapters));
+      }
+    }
+    if (!classGenOptions.NetClassManualEnabled)
+      return;
+    foreach (IParameter parameter in UDMUtils.GetObjects<IParameter>(net.DM_ParameterCount(), new Func<int, IParameter>(net.DM_Parameters)))
+      this.CollectNetClassAdaptersFromNetParameter(parameter, net, netClassAdapters);
+  }
+
+  private void CollectNetClassAdaptersFromNetParameter(
+    IParameter netParameter,
+    INet net,
+    List<NetClassAdapter> netClassAdapters)
+  {
+    foreach (NetClassAdapter netClassAdapter in this.GetOrCreateNetClassAdaptersFromParameter(netParameter, netClassAdapters))
+      this.AddNetToNetClassAdapter(net, netClassAdapter);
+  }
+
+  private IEnumerable<NetClassAdapter> GetOrCreateNetClassAdaptersFromParameter(
+    IParameter parameter,
+    List<NetClassAdapter> netClassAdapters)
+  {
+    // Only ClassName parameters (ignoring case) produce classes; the iterator is lazy, so classes
+    // are created as the caller enumerates.
+    if (!"ClassName".Equals(parameter.DM_Name(), StringComparison.OrdinalIgnoreCase))
+      yield break;
+    foreach (string className in CreateClassNameList(parameter.DM_Value()))
+      yield return this.GetOrCreateNetClassAdapter(className, netClassAdapters);
+  }
+
+  private void CollectNetClassAdaptersFromComponent(
+    IComponent component,
+    List<NetClassAdapter> netClassAdapters,
+    ProjectClassGenOptions classGenOptions)
+  {
+    if (!classGenOptions.NetClassAutoCompEnabled)
+      return;
+    // The class is created even if no pin adds a net, so a component with no usable pins still
+    // yields an empty class.
+    NetClassAdapter orCreateNetClassAdapter = this.GetOrCreateNetClassAdapter($"{component.DM_PhysicalDesignator()}_Nets", netClassAdapters);
+    foreach (INetItem netItem in UDMUtils.GetObjects<INetItem>(component.DM_PinCount(), new Func<int, INetItem>(component.DM_Pins)))
+    {
+      if (!netItem.DM_IsInferredObject())
+        this.AddNetToNetClassAdapter(netItem.DM_OwnerNetPhysical(), orCreateNetClassAdapter);
+    }
+  }
+
+  private NetClassAdapter GetOrCreateNetClassAdapter(
+    string netClassName,
+    List<NetClassAdapter> netClassAdapters)
+  {
+    NetClassAdapter orCreateNetClassAdapter = netClassAdapters.Find((Predicate<NetClassAdapter>) (netClass => string.Equals(netClass.Name, netClassName, StringComparison.OrdinalIgnoreCase)));
+    if (orCreateNetClassAdapter == null)
+    {
+      orCreateNetClassAdapter = new NetClassAdapter(Layer3Id.Create(), netClassName, (DocumentFlattenedAdapter) this.documentFlattenedAdapter);
+      netClassAdapters.Add(orCreateNetClassAdapter);
+    }
+    return orCreateNetClassAdapter;
+  }
+
+  private void AddNetToNetClassAdapter(INet net, NetClassAdapter netClassAdapter)
+  {
+    if (net == null)
+      return;
+    // A bus section is never added itself; its sub-wires are added instead, so classes hold only
+    // individual nets.
+    if (!net.DM_IsBusSection())
+    {
+      // Non-NetAdapter nets are passed as null with their name, as the cast yields.
+      netClassAdapter.AddNet(net as NetAdapter, net.DM_FullNetName());
+    }
+    else
+    {
+      foreach (INet subWire in UDMUtils.GetObjects<INet>(net.DM_SubWireCount(), new Func<int, INet>(net.DM_SubWires)))
+        netClassAdapter.AddNet(subWire as NetAdapter, subWire.DM_FullNetName());
+    }
+  }
+}

@@ -1,0 +1,9 @@
+namespace Melnotro.Sch.Compilation.Compiler.Configuration
+{
+    /// <summary>
+    /// Marker configuration with no members.
+    /// </summary>
+    public class UdmArkConfiguration : IUdmConfiguration
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using Melnotro.Sch.Core.InterfaceProviders;
+using System.Collections.Generic;
+
+namespace Melnotro.Sch.Compilation.EmptyImplementations
+{
+	/// <summary>
+	/// Stub provider that supplies no model types.
+	/// </summary>
+	public class EmptyModelTypesProvider : IModelTypesProvider
+	{
+		public void Init()
+		{
+
+		}
+
+		public IEnumerable<(string Kind, string XmlRepresentation)> GetModelTypes()
+		{
+			// Yields an empty sequence instead of null.
+			yield break;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using Melnotro.Sch.Core.Model.Variant;
+using Melnotro.Sch.Utils;
+
+namespace Melnotro.Sch.Core.Design
+{
+    /// <summary>
+    /// Kind of project; eUnknown is the default.
+    /// </summary>
+    public enum ProjectType
+    {
+        eUnknown,       // project type is not determined
+        eRegular,
+        eFreeDocuments,
+        eTemporary
+    }
+}

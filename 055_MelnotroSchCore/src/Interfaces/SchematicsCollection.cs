@@ -1,0 +1,8 @@
+using Melnotro.Sch.Base.Collections;
+using Melnotro.Sch.Base.Logging;
+using Melnotro.Sch.Core.Design;
+using Melnotro.Sch.Layer2Base.Design;
+
+namespace Melnotro.Sch.Core.Interfaces
+{
+}

@@ -1,0 +1,41 @@
+using Melnotro.Sch.DataModel.EngineObjects;
+using Melnotro.Sch.DataModel.Defaults.GlobalDataObjects;
+using Rt_Schematic;
+
+namespace Melnotro.Sch.DataModel.Defaults.GlobalEngineObjects
+{
+    /// <summary>
+    /// Sheet entry default that stores the cross-reference-hidden flag on its global data object,
+    /// not per unit system.
+    /// </summary>
+    public class GlobalSchSheetEntry : SchSheetEntry
+    {
+        public new GlobalSchDataSheetEntry DataObject => GetDataObject() as GlobalSchDataSheetEntry;
+
+        protected GlobalSchSheetEntry(GlobalSchDataSheetEntry dataObject) : base(dataObject)
+        {
+        }
+
+        public new static GlobalSchSheetEntry Create()
+        {
+            // Init must run after construction, before the object is used.
+            var obj = new GlobalSchSheetEntry(new GlobalSchDataSheetEntry(null, TObjectId.eSheetEntry));
+            obj.Init();
+            return obj;
+        }
+
+        /// <summary>
+        /// The unit system argument is ignored, because each unit already has its own default
+        /// instance.
+        /// </summary>
+        public override void SetState_DefaultCrossRefHidden(Rt_Schematic.TUnitSystem argUnitSystem, bool value)
+        {
+            DataObject.SetDefaultCrossRefHidden(value);
+        }
+
+        public override bool GetState_DefaultCrossRefHidden(Rt_Schematic.TUnitSystem argUnitSystem)
+        {
+            return DataObject.GetDefaultCrossRefHidden();
+        }
+    }
+}

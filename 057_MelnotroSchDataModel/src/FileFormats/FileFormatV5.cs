@@ -1,0 +1,627 @@
+using System;
+
+namespace Melnotro.Sch.DataModel.FileFormats
+{
+    public sealed partial class FileFormatV5 : FileFormatBase
+    {
+        /// <summary>
+        /// Reads the shared settings of a sheet, wiring diagram or layout drawing. Each local is
+        /// preset to the value the document gets when its key is absent from the record, so a
+        /// missing key loads as that default rather than as zero.
+        /// </summary>
+        private void ImportDocument(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.ISchDataDocument document = argObject as Interfaces.Objects.ISchDataDocument;
+            if (document == null)
+                return;
+            // The font table must be read before any Import_FontID call below. The translator it
+            // returns is handed to the serializer so that stored font IDs are mapped to this
+            // session's IDs.
+            DataModel.FontManager.FontIdTranslator fontIdTranslatorTable = this.ImportStyleAndFontTable(argSerializer);
+            (argSerializer as DataModel.Serialization.SchDataSerializer)?.SetFontIdTranlator(fontIdTranslatorTable);
+            bool UseMBCS = true;
+            // A missing UseMBCS key yields true, and the serializer takes the flag at once, so it
+            // is set before the string fields further down are read.
+            argSerializer.Import_Boolean_WithDefault(ref UseMBCS, "UseMBCS", true);
+            argSerializer.SetUseMBCS(UseMBCS);
+            bool IsBOC = false;
+            // IsBOC is likewise given to the serializer rather than to the document.
+            argSerializer.Import_Boolean(ref IsBOC, "IsBOC");
+            argSerializer.SetIsBOC(IsBOC);
+            bool HotSpotGridOn = true;
+            argSerializer.Import_Boolean(ref HotSpotGridOn, "HotSpotGridOn");
+            document.SetHotSpotGridOn(HotSpotGridOn);
+            int HotSpotGridSize = 8;
+            argSerializer.Import_Coord(ref HotSpotGridSize, "HotSpotGridSize");
+            document.SetHotSpotGridSize(HotSpotGridSize);
+            byte SheetStyle = 6;
+            argSerializer.Import_Byte(ref SheetStyle, "SheetStyle");
+            document.SetSheetStyle((Rt_Schematic.TSheetStyle)SheetStyle);
+            int SystemFont = 1;
+            argSerializer.Import_FontID(ref SystemFont, "SystemFont");
+            document.SetSystemFont(SystemFont);
+            Rt_Schematic.TSheetDocumentBorderStyle DocumentBorderStyle = Rt_Schematic.TSheetDocumentBorderStyle.sdbsDefault;
+            argSerializer.Import_SheetDocumentBorderStyle(ref DocumentBorderStyle, "DocumentBorderStyle");
+            document.SetDocumentBorderStyle(DocumentBorderStyle);
+            Rt_Schematic.TSheetOrientation WorkspaceOrientation = Rt_Schematic.TSheetOrientation.sorPortrait;
+            argSerializer.Import_SheetOrientation(ref WorkspaceOrientation, "WorkspaceOrientation");
+            document.SetWorkspaceOrientation(WorkspaceOrientation);
+            bool BorderOn = false;
+            argSerializer.Import_Boolean(ref BorderOn, "BorderOn");
+            document.SetBorderOn(BorderOn);
+            bool TitleBlockOn = false;
+            argSerializer.Import_Boolean(ref TitleBlockOn, "TitleBlockOn");
+            document.SetTitleBlockOn(TitleBlockOn);
+            int SheetNumberSpaceSize = 0;
+            // SheetNumberSpaceSize is read here, which keeps the field named in the import.
+            argSerializer.Import_LongInt(ref SheetNumberSpaceSize, "SheetNumberSpaceSize");
+            uint Color = 0u;
+            argSerializer.Import_Color(ref Color, "Color");
+            document.SetColor(Color);
+            uint AreaColor = 0u;
+            argSerializer.Import_Color(ref AreaColor, "AreaColor");
+            document.SetAreaColor(AreaColor);
+            bool SnapGridOn = true;
+            argSerializer.Import_Boolean(ref SnapGridOn, "SnapGridOn");
+            document.SetSnapGridOn(SnapGridOn);
+            int SnapGridSize = 10;
+            argSerializer.Import_Coord(ref SnapGridSize, "SnapGridSize");
+            document.SetSnapGridSize(SnapGridSize);
+            bool VisibleGridOn = true;
+            argSerializer.Import_Boolean(ref VisibleGridOn, "VisibleGridOn");
+            document.SetVisibleGridOn(VisibleGridOn);
+            int VisibleGridSize = 10;
+            argSerializer.Import_Coord(ref VisibleGridSize, "VisibleGridSize");
+            document.SetVisibleGridSize(VisibleGridSize);
+            int CustomX = 1500;
+            argSerializer.Import_Coord(ref CustomX, "CustomX");
+            document.SetCustomX(CustomX);
+            int CustomY = 950;
+            argSerializer.Import_Coord(ref CustomY, "CustomY");
+            document.SetCustomY(CustomY);
+            bool UseCustomSheet = true;
+            argSerializer.Import_Boolean(ref UseCustomSheet, "UseCustomSheet");
+            document.SetUseCustomSheet(UseCustomSheet);
+            bool ShowHiddenPins = false;
+            argSerializer.Import_Boolean(ref ShowHiddenPins, "ShowHiddenPins");
+            document.SetShowHiddenPins(ShowHiddenPins);
+            bool bValueHide = false;
+            // The stored key is named ReferenceZonesOn, but its value is read as a hide flag and
+            // negated. A missing key gives false, so reference zones load as on.
+            argSerializer.Import_Boolean(ref bValueHide, "ReferenceZonesOn");
+            document.SetReferenceZonesOn(!bValueHide);
+            int CustomXZones = 6;
+            argSerializer.Import_LongInt(ref CustomXZones, "CustomXZones");
+            document.SetCustomXZones(CustomXZones);
+            int CustomYZones = 4;
+            argSerializer.Import_LongInt(ref CustomYZones, "CustomYZones");
+            document.SetCustomYZones(CustomYZones);
+            int CustomMarginWidth = 20;
+            argSerializer.Import_Coord(ref CustomMarginWidth, "CustomMarginWidth");
+            document.SetCustomMarginWidth(CustomMarginWidth);
+            bool ShowTemplateGraphics = false;
+            argSerializer.Import_Boolean(ref ShowTemplateGraphics, "ShowTemplateGraphics");
+            document.SetShowTemplateGraphics(ShowTemplateGraphics);
+            Rt_Schematic.TUnit DisplayUnit = Rt_Schematic.TUnit.euMils;
+            argSerializer.Import_DisplayUnit(ref DisplayUnit, "Display_Unit", Rt_Schematic.TUnit.euMils);
+            // The display unit read from the file goes through MigrateTUnit before it is stored on
+            // the document.
+            document.SetDisplayUnit(Melnotro.Sch.DataModel.Migration.MigrationMinorV2.MigrateTUnit(DisplayUnit));
+            Rt_Schematic.TSheetReferenceZoneStyle ReferenceZoneStyle = Rt_Schematic.TSheetReferenceZoneStyle.srsDefault;
+            argSerializer.Import_ReferenceZoneStyle(ref ReferenceZoneStyle, "ReferenceZoneStyle", Rt_Schematic.TSheetReferenceZoneStyle.srsDefault);
+            document.SetReferenceZoneStyle(ReferenceZoneStyle);
+            string ReleaseVaultGUID = String.Empty;
+            // The release GUIDs and FileVersionInfo are read as dynamic strings, while the
+            // template and props fields below are read as plain strings. Each key must be read
+            // with the same kind of call used to write it.
+            argSerializer.Import_DynamicString(ref ReleaseVaultGUID, "ReleaseVaultGUID");
+            document.SetReleaseVaultGUID(ReleaseVaultGUID);
+            string ReleaseItemGUID = String.Empty;
+            argSerializer.Import_DynamicString(ref ReleaseItemGUID, "ReleaseItemGUID");
+            document.SetReleaseItemGUID(ReleaseItemGUID);
+            string ItemRevisionGUID = String.Empty;
+            argSerializer.Import_DynamicString(ref ItemRevisionGUID, "ItemRevisionGUID");
+            document.SetItemRevisionGUID(ItemRevisionGUID);
+            string TemplateFileName = String.Empty;
+            argSerializer.Import_String(ref TemplateFileName, "TemplateFileName");
+            document.SetTemplateFileName(TemplateFileName);
+            string TemplateVaultGUID = String.Empty;
+            argSerializer.Import_String(ref TemplateVaultGUID, "TemplateVaultGUID");
+            document.SetTemplateVaultGUID(TemplateVaultGUID);
+            string TemplateItemGUID = String.Empty;
+            argSerializer.Import_String(ref TemplateItemGUID, "TemplateItemGUID");
+            document.SetTemplateItemGUID(TemplateItemGUID);
+            string TemplateRevisionGUID = String.Empty;
+            argSerializer.Import_String(ref TemplateRevisionGUID, "TemplateRevisionGUID");
+            document.SetTemplateRevisionGUID(TemplateRevisionGUID);
+            string TemplateVaultHRID = String.Empty;
+            argSerializer.Import_String(ref TemplateVaultHRID, "TemplateVaultHRID");
+            document.SetTemplateVaultHRID(TemplateVaultHRID);
+            string TemplateRevisionHRID = String.Empty;
+            argSerializer.Import_String(ref TemplateRevisionHRID, "TemplateRevisionHRID");
+            document.SetTemplateRevisionHRID(TemplateRevisionHRID);
+            string PropsVaultGUID = String.Empty;
+            argSerializer.Import_String(ref PropsVaultGUID, "PropsVaultGUID");
+            document.SetPropsVaultGUID(PropsVaultGUID);
+            string PropsRevisionGUID = String.Empty;
+            argSerializer.Import_String(ref PropsRevisionGUID, "PropsRevisionGUID");
+            document.SetPropsRevisionGUID(PropsRevisionGUID);
+            string FileVersionInfo = String.Empty;
+            argSerializer.Import_DynamicString(ref FileVersionInfo, "FileVersionInfo");
+            document.SetFileVersionInfo(FileVersionInfo);
+        }
+
+        /// <summary>
+        /// Sheets, wiring diagrams and layout drawings all share ExportDocument and ImportDocument.
+        /// Objects of any other type are skipped without writing or reading anything.
+        /// </summary>
+        protected override void ExportSheet(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            if (!(argObject is Interfaces.Objects.ISchDataSheet))
+                return;
+            this.ExportDocument(argSerializer, argObject);
+        }
+
+        protected override void ImportSheet(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.ISchDataSheet sheet = argObject as Interfaces.Objects.ISchDataSheet;
+            if (sheet == null)
+                return;
+            this.ImportDocument(argSerializer, sheet);
+        }
+
+        protected override void ExportHarnessWiringDiagram(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessWiringDiagram diagram = argObject as Interfaces.Objects.Harness.ISchDataHarnessWiringDiagram;
+            if (diagram == null)
+                return;
+            this.ExportDocument(argSerializer, diagram);
+        }
+
+        protected override void ImportHarnessWiringDiagram(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessWiringDiagram diagram = argObject as Interfaces.Objects.Harness.ISchDataHarnessWiringDiagram;
+            if (diagram == null)
+                return;
+            this.ImportDocument(argSerializer, diagram);
+        }
+
+        protected override void ExportHarnessLayoutDrawing(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessLayoutDrawing drawing = argObject as Interfaces.Objects.Harness.ISchDataHarnessLayoutDrawing;
+            if (drawing == null)
+                return;
+            this.ExportDocument(argSerializer, drawing);
+        }
+
+        protected override void ImportHarnessLayoutDrawing(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessLayoutDrawing drawing = argObject as Interfaces.Objects.Harness.ISchDataHarnessLayoutDrawing;
+            if (drawing == null)
+                return;
+            this.ImportDocument(argSerializer, drawing);
+        }
+
+        protected override void ExportHarnessComponent(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessComponent component = argObject as Interfaces.Objects.Harness.ISchDataHarnessComponent;
+            if (component == null)
+                return;
+            this.ExportComponent(argSerializer, component);
+        }
+
+        protected override void ImportHarnessComponent(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessComponent component = argObject as Interfaces.Objects.Harness.ISchDataHarnessComponent;
+            if (component == null)
+                return;
+            this.ImportComponent(argSerializer, component);
+        }
+
+        protected override void ExportHarnessWire(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessWire wire = argObject as Interfaces.Objects.Harness.ISchDataHarnessWire;
+            if (wire == null)
+                return;
+            this.ExportWire(argSerializer, wire);
+        }
+
+        protected override void ImportHarnessWire(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessWire wire = argObject as Interfaces.Objects.Harness.ISchDataHarnessWire;
+            if (wire == null)
+                return;
+            this.ImportWire(argSerializer, wire);
+        }
+
+        protected override void ExportHarnessLayoutLabel(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessLayoutLabel label = argObject as Interfaces.Objects.Harness.ISchDataHarnessLayoutLabel;
+            if (label == null)
+                return;
+            this.ExportLabel(argSerializer, label);
+        }
+
+        protected override void ImportHarnessLayoutLabel(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessLayoutLabel label = argObject as Interfaces.Objects.Harness.ISchDataHarnessLayoutLabel;
+            if (label == null)
+                return;
+            this.ImportLabel(argSerializer, label);
+        }
+
+        /// <summary>
+        /// Field order matches ImportHarnessLayoutConnectionPoint. The graphical-object base fields
+        /// come first, then the connection-point fields.
+        /// </summary>
+        protected override void ExportHarnessLayoutConnectionPoint(RT_SchDataModel.ISchDataSerializer serializer, RT_SchDataModel.ISchDataObject objectInstance)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessLayoutConnectionPoint connectionPoint = objectInstance as Interfaces.Objects.Harness.ISchDataHarnessLayoutConnectionPoint;
+            if (connectionPoint == null)
+                return;
+            this.ExportGraphicalObject(serializer, objectInstance);
+            serializer.Export_HarnessLayoutConnectionPointStyle(connectionPoint.GetStyle(), "Style");
+            serializer.Export_Coord(connectionPoint.GetLocation().X, "Location.X");
+            serializer.Export_Coord(connectionPoint.GetLocation().Y, "Location.Y");
+            serializer.Export_RotationBy90(connectionPoint.GetOrientation(), "Orientation");
+            serializer.Export_Color(connectionPoint.GetColor(), "Color");
+            // FontID is written only when it is non-zero. On import a missing key leaves it at 0.
+            if (connectionPoint.GetFontID() != 0)
+                serializer.Export_FontID(connectionPoint.GetFontID(), "FontID");
+            serializer.Export_DynamicString(connectionPoint.GetText(), "Text");
+            serializer.Export_DynamicString(connectionPoint.GetUniqueId(), "UniqueID");
+        }
+
+        /// <summary>
+        /// Unlike the export, the base graphical-object fields are read before the type check. They
+        /// are therefore applied to any object passed in, even one that is not a connection point.
+        /// </summary>
+        protected override void ImportHarnessLayoutConnectionPoint(RT_SchDataModel.ISchDataSerializer serializer, RT_SchDataModel.ISchDataObject objectInstance)
+        {
+            this.ImportGraphicalObject(serializer, objectInstance);
+            Interfaces.Objects.Harness.ISchDataHarnessLayoutConnectionPoint connectionPoint = objectInstance as Interfaces.Objects.Harness.ISchDataHarnessLayoutConnectionPoint;
+            if (connectionPoint == null)
+                return;
+            // hcpsLarge is the style used when the Style key is absent.
+            Rt_Schematic.THarnessLayoutConnectionPointStyle Style = Rt_Schematic.THarnessLayoutConnectionPointStyle.hcpsLarge;
+            serializer.Import_HarnessLayoutConnectionPointStyle(ref Style, "Style");
+            connectionPoint.SetStyle(Style);
+            rt_basic.TLocation Location;
+            Location.X = 0;
+            Location.Y = 0;
+            serializer.Import_Coord(ref Location.X, "Location.X");
+            serializer.Import_Coord(ref Location.Y, "Location.Y");
+            connectionPoint.SetLocation(Location);
+            Rt_Schematic.TRotationBy90 Orientation = Rt_Schematic.TRotationBy90.sr0;
+            serializer.Import_RotationBy90(ref Orientation, "Orientation");
+            connectionPoint.SetOrientation(Orientation);
+            uint Color = 0u;
+            serializer.Import_Color(ref Color, "Color");
+            connectionPoint.SetColor(Color);
+            int FontID = 0;
+            // If Import_FontID reports failure, the ID is forced back to 0, whatever it may have
+            // written into FontID.
+            if (!serializer.Import_FontID(ref FontID, "FontID"))
+                FontID = 0;
+            connectionPoint.SetFontID(FontID);
+            // A missing Text key gives "CNT", not an empty string.
+            string Text = "CNT";
+            serializer.Import_DynamicString(ref Text, "Text");
+            connectionPoint.SetText(Text);
+            string UniqueID = string.Empty;
+            serializer.Import_DynamicString(ref UniqueID, "UniqueID");
+            connectionPoint.SetUniqueId(UniqueID);
+        }
+
+        protected override void ExportHarnessBundle(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessBundle bundle = argObject as Interfaces.Objects.Harness.ISchDataHarnessBundle;
+            if (bundle == null)
+                return;
+            // A bundle is stored with the same wire layout as a harness wire.
+            this.ExportWire(argSerializer, bundle);
+        }
+
+        protected override void ImportHarnessBundle(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessBundle bundle = argObject as Interfaces.Objects.Harness.ISchDataHarnessBundle;
+            if (bundle == null)
+                return;
+            this.ImportWire(argSerializer, bundle);
+        }
+
+        protected override void ExportHarnessLogicalSignal(RT_SchDataModel.ISchDataSerializer serializer, RT_SchDataModel.ISchDataObject objectInstance)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessLogicalSignal logicalSignal = objectInstance as Interfaces.Objects.Harness.ISchDataHarnessLogicalSignal;
+            if (logicalSignal == null)
+                return;
+            // A logical signal is stored with the generic line layout.
+            this.ExportLine(serializer, logicalSignal);
+        }
+
+        protected override void ImportHarnessLogicalSignal(RT_SchDataModel.ISchDataSerializer serializer, RT_SchDataModel.ISchDataObject objectInstance)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessLogicalSignal logicalSignal = objectInstance as Interfaces.Objects.Harness.ISchDataHarnessLogicalSignal;
+            if (logicalSignal == null)
+                return;
+            this.ImportLine(serializer, logicalSignal);
+        }
+
+        protected override void ExportHarnessPin(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessPin pin = argObject as Interfaces.Objects.Harness.ISchDataHarnessPin;
+            if (pin == null)
+                return;
+            this.ExportPin(argSerializer, pin);
+        }
+
+        protected override void ImportHarnessPin(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.Harness.ISchDataHarnessPin pin = argObject as Interfaces.Objects.Harness.ISchDataHarnessPin;
+            if (pin == null)
+                return;
+            this.ImportPin(argSerializer, pin);
+        }
+
+        /// <summary>
+        /// These are the fields common to every object. OwnerIndex and IndexInSheet are the
+        /// save-time positions that let the loader reattach the object to its owner and sheet.
+        /// </summary>
+        private void ExportDataObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            argSerializer.Export_LongInt(argObject.GetOwnerIndexForSave(), "OwnerIndex");
+            // Accessibility is stored negated under the key "IsNotAccesible", spelled as it is.
+            // The import reads the same key and negates it back, so both spellings must stay
+            // identical.
+            argSerializer.Export_Boolean(!argObject.GetIsAccessible(), "IsNotAccesible");
+            argSerializer.Export_Boolean(argObject.GetOwnerIndexForSaveAdditionalList(), "OwnerIndexAdditionalList");
+            argSerializer.Export_LongInt(argObject.GetIndexInSheetForSave(), "IndexInSheet");
+            // IgnoreOnLoad is written only when it is true. On import its default is false, so an
+            // absent key round-trips to false.
+            if (!argObject.GetIgnoreOnLoad())
+                return;
+            argSerializer.Export_Boolean(true, "IgnoreOnLoad");
+        }
+
+        private void ImportDataObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            // The -1 defaults for OwnerIndex and IndexInSheet apply when the keys are absent.
+            int OwnerIndex = -1;
+            argSerializer.Import_LongInt(ref OwnerIndex, "OwnerIndex");
+            argObject.SetOwnerIndexForSave(OwnerIndex);
+            bool IsNotAccesible = false;
+            argSerializer.Import_Boolean(ref IsNotAccesible, "IsNotAccesible");
+            argObject.SetIsAccessible(!IsNotAccesible);
+            // A missing OwnerIndexAdditionalList key loads as true.
+            bool OwnerIndexAdditionalList = true;
+            argSerializer.Import_Boolean(ref OwnerIndexAdditionalList, "OwnerIndexAdditionalList");
+            argObject.SetOwnerIndexForSaveAdditionalList(OwnerIndexAdditionalList);
+            int IndexInSheet = -1;
+            argSerializer.Import_LongInt(ref IndexInSheet, "IndexInSheet");
+            argObject.SetIndexInSheetForSave(IndexInSheet);
+            bool IgnoreOnLoad = false;
+            argSerializer.Import_Boolean(ref IgnoreOnLoad, "IgnoreOnLoad");
+            argObject.SetIgnoreOnLoad(IgnoreOnLoad);
+        }
+
+        /// <summary>
+        /// Every graphical export starts with ExportDataObject, so data-object keys always come
+        /// before graphical keys.
+        /// </summary>
+        private void ExportGraphicalObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ExportDataObject(argSerializer, argObject);
+            Interfaces.Objects.ISchDataGraphicalObject graphicalObject = argObject as Interfaces.Objects.ISchDataGraphicalObject;
+            if (graphicalObject == null)
+                return;
+            argSerializer.Export_ShortInt(graphicalObject.GetOwnerPartId(), "OwnerPartId");
+            argSerializer.Export_Byte(graphicalObject.GetOwnerPartDisplayMode(), "OwnerPartDisplayMode");
+            argSerializer.Export_Byte(graphicalObject.GetSelectionMemoryFlags(), "SelectionMemory");
+            argSerializer.Export_LongInt(graphicalObject.GetUnionIndex(), "UnionIndex");
+            argSerializer.Export_Boolean(graphicalObject.GetGraphicallyLocked(), "GraphicallyLocked");
+        }
+
+        private void ImportGraphicalObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ImportDataObject(argSerializer, argObject);
+            Interfaces.Objects.ISchDataGraphicalObject graphicalObject = argObject as Interfaces.Objects.ISchDataGraphicalObject;
+            if (graphicalObject == null)
+                return;
+            int OwnerPartId = 0;
+            argSerializer.Import_ShortInt(ref OwnerPartId, "OwnerPartId");
+            graphicalObject.SetOwnerPartId(OwnerPartId);
+            byte OwnerPartDisplayMode = 0;
+            argSerializer.Import_Byte(ref OwnerPartDisplayMode, "OwnerPartDisplayMode");
+            graphicalObject.SetOwnerPartDisplayMode(OwnerPartDisplayMode);
+            byte SelectionMemory = 0;
+            argSerializer.Import_Byte(ref SelectionMemory, "SelectionMemory");
+            graphicalObject.SetSelectionMemoryFlags(SelectionMemory);
+            int UnionIndex = 0;
+            argSerializer.Import_LongInt(ref UnionIndex, "UnionIndex");
+            graphicalObject.SetUnionIndex(UnionIndex);
+            // GraphicallyLocked is written by the export but not read here. Every imported object
+            // comes back with the lock set to false.
+            graphicalObject.SetGraphicallyLocked(false);
+        }
+
+        private void ExportLineStyleExt(RT_SchDataModel.ISchDataSerializer argSerializer, Rt_Schematic.TLineStyle argLineStyle) => argSerializer.Export_ASCIIOnlyByte((byte)argLineStyle, "LineStyleExt");
+
+        /// <summary>
+        /// The extended line style only ever raises the style passed in. For example, a passed
+        /// style of 1 and a stored LineStyleExt of 3 give 3, while a stored 0 or 1 leaves 1
+        /// unchanged. A missing key reads as 0 and so changes nothing.
+        /// </summary>
+        private void ImportLineStyleExt(RT_SchDataModel.ISchDataSerializer argSerializer, ref Rt_Schematic.TLineStyle argLineStyle)
+        {
+            byte LineStyleExt = 0;
+            argSerializer.Import_ASCIIOnlyByte(ref LineStyleExt, "LineStyleExt");
+            if (LineStyleExt <= (byte)argLineStyle)
+                return;
+            argLineStyle = (Rt_Schematic.TLineStyle)LineStyleExt;
+        }
+
+        private void ExportBasicEntryObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ExportGraphicalObject(argSerializer, argObject);
+            Interfaces.Objects.ISchDataBasicEntry basicEntryObject = argObject as Interfaces.Objects.ISchDataBasicEntry;
+            if (basicEntryObject == null)
+                return;
+            argSerializer.Export_LeftRightSide(basicEntryObject.GetSide(), "Side");
+            argSerializer.ExportDistanceFromTop(basicEntryObject.GetDistanceFromTop(), "DistanceFromTop");
+            argSerializer.Export_Color(basicEntryObject.GetColor(), "Color");
+            argSerializer.Export_Color(basicEntryObject.GetAreaColor(), "AreaColor");
+            argSerializer.Export_Color(basicEntryObject.GetTextColor(), "TextColor");
+            argSerializer.Export_FontID(basicEntryObject.GetTextFontID(), "TextFontID");
+            // The text style is written as a string produced by BusTextStyleToString. Import
+            // converts it back with StringToBusTextStyle.
+            argSerializer.Export_DynamicString(SchDataUtils.BusTextStyleToString(basicEntryObject.GetTextStyle()), "TextStyle");
+            argSerializer.Export_DynamicString(basicEntryObject.GetName(), "Name");
+            argSerializer.Export_DynamicString(basicEntryObject.GetHarnessType(), "HarnessType");
+            argSerializer.Export_DynamicString(basicEntryObject.GetUniqueId(), "UniqueID");
+        }
+
+        private void ImportBasicEntryObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ImportGraphicalObject(argSerializer, argObject);
+            Interfaces.Objects.ISchDataBasicEntry basicEntryObject = argObject as Interfaces.Objects.ISchDataBasicEntry;
+            if (basicEntryObject == null)
+                return;
+            Rt_Schematic.TLeftRightSide Side = Rt_Schematic.TLeftRightSide.sdrsLeft;
+            argSerializer.Import_LeftRightSide(ref Side, "Side");
+            basicEntryObject.SetSide(Side);
+            int DistanceFromTop = 0;
+            argSerializer.ImportDistanceFromTop(ref DistanceFromTop, "DistanceFromTop");
+            basicEntryObject.SetDistanceFromTop(DistanceFromTop);
+            uint Color = 0u;
+            argSerializer.Import_Color(ref Color, "Color");
+            basicEntryObject.SetColor(Color);
+            uint AreaColor = 0u;
+            argSerializer.Import_Color(ref AreaColor, "AreaColor");
+            basicEntryObject.SetAreaColor(AreaColor);
+            uint TextColor = 0u;
+            argSerializer.Import_Color(ref TextColor, "TextColor");
+            basicEntryObject.SetTextColor(TextColor);
+            // TextFontID defaults to 1 when absent, not 0.
+            int TextFontID = 1;
+            argSerializer.Import_FontID(ref TextFontID, "TextFontID");
+            basicEntryObject.SetTextFontID(TextFontID);
+            string TextStyle = string.Empty;
+            argSerializer.Import_DynamicString(ref TextStyle, "TextStyle");
+            // The object's current text style is passed as the fallback, so an empty or
+            // unrecognised string keeps the style the object already has.
+            basicEntryObject.SetTextStyle(SchDataUtils.StringToBusTextStyle(TextStyle, basicEntryObject.GetTextStyle()));
+            // A missing Name key loads as "0".
+            string Name = "0";
+            argSerializer.Import_DynamicString(ref Name, "Name");
+            basicEntryObject.SetName(Name);
+            string HarnessType = string.Empty;
+            argSerializer.Import_DynamicString(ref HarnessType, "HarnessType");
+            basicEntryObject.SetHarnessType(HarnessType);
+            string UniqueID = string.Empty;
+            argSerializer.Import_DynamicString(ref UniqueID, "UniqueID");
+            basicEntryObject.SetUniqueId(UniqueID);
+        }
+
+        /// <summary>
+        /// The rectangular container layout is location, size, line width, then colours, and the
+        /// import reads them in the same order.
+        /// </summary>
+        private void ExportRectangularEntryContainer(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ExportGraphicalObject(argSerializer, argObject);
+            Interfaces.Objects.ISchDataRectangularEntryContainer entryContainer = argObject as Interfaces.Objects.ISchDataRectangularEntryContainer;
+            if (entryContainer == null)
+                return;
+            argSerializer.Export_Coord(entryContainer.GetLocation().X, "Location.X");
+            argSerializer.Export_Coord(entryContainer.GetLocation().Y, "Location.Y");
+            argSerializer.Export_Coord(entryContainer.GetXSize(), "XSize");
+            argSerializer.Export_Coord(entryContainer.GetYSize(), "YSize");
+            argSerializer.Export_Size(entryContainer.GetLineWidth(), "LineWidth");
+            argSerializer.Export_Color(entryContainer.GetColor(), "Color");
+            argSerializer.Export_Color(entryContainer.GetAreaColor(), "AreaColor");
+        }
+
+        private void ImportRectangularEntryContainer(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ImportGraphicalObject(argSerializer, argObject);
+            Interfaces.Objects.ISchDataRectangularEntryContainer entryContainer = argObject as Interfaces.Objects.ISchDataRectangularEntryContainer;
+            if (entryContainer == null)
+                return;
+            rt_basic.TLocation Location;
+            Location.X = 0;
+            Location.Y = 0;
+            argSerializer.Import_Coord(ref Location.X, "Location.X");
+            argSerializer.Import_Coord(ref Location.Y, "Location.Y");
+            entryContainer.SetLocation(Location);
+            // Size defaults of 80 by 50 apply only when the keys are absent.
+            int XSize = 80;
+            argSerializer.Import_Coord(ref XSize, "XSize");
+            entryContainer.SetXSize(XSize);
+            int YSize = 50;
+            argSerializer.Import_Coord(ref YSize, "YSize");
+            entryContainer.SetYSize(YSize);
+            Rt_Schematic.TSize LineWidth = Rt_Schematic.TSize.sizXSmall;
+            argSerializer.Import_Size(ref LineWidth, "LineWidth");
+            entryContainer.SetLineWidth(LineWidth);
+            uint Color = 0u;
+            argSerializer.Import_Color(ref Color, "Color");
+            entryContainer.SetColor(Color);
+            uint AreaColor = 0u;
+            argSerializer.Import_Color(ref AreaColor, "AreaColor");
+            entryContainer.SetAreaColor(AreaColor);
+        }
+
+        /// <summary>
+        /// Splits an old-style library name on the first ".DBLIB/", matched without regard to case.
+        /// For example, "Parts.DBLIB/Resistors" has the marker at index 5. The library becomes the
+        /// first 5+5+1=11 characters, "Parts.DBLIB", and the table becomes the rest after index 12,
+        /// "Resistors".
+        /// </summary>
+        private bool TryParseOldDBLibraryName(
+          string libraryName,
+          out string databaseLibraryName,
+          out string databaseTableName)
+        {
+            string OLD_DBLIB_IDENTIFICATOR = ".DBLIB/";
+            // On every false return the outputs are the input name unchanged and an empty table
+            // name.
+            databaseLibraryName = libraryName;
+            databaseTableName = String.Empty;
+            if (string.IsNullOrEmpty(libraryName))
+                return false;
+            int indexOf = libraryName.IndexOf(".DBLIB/", StringComparison.OrdinalIgnoreCase);
+            if (indexOf == -1)
+                return false;
+            // The library length is worked out from "DBLIB" plus one, which covers the leading
+            // dot. The trailing slash is dropped, and the character case is kept as it appears in
+            // the input.
+            databaseLibraryName = libraryName.Substring(0, indexOf + "DBLIB".Length + 1);
+            databaseTableName = libraryName.Substring(indexOf + OLD_DBLIB_IDENTIFICATOR.Length, libraryName.Length - indexOf - OLD_DBLIB_IDENTIFICATOR.Length);
+            return true;
+        }
+
+        private void ExportStyleAndFontTable(
+          RT_SchDataModel.ISchDataSerializer argSerializer,
+          Interfaces.Objects.ISchDataDocument argDocument)
+        {
+            // The order here matters. Save flags are cleared, then this document marks the fonts
+            // it uses, and only then is the export translator built. The table written out
+            // therefore holds only the fonts this document marks.
+            Melnotro.Sch.DataModel.FontManager.SchDataFontManager fontManagerInstance = Melnotro.Sch.DataModel.FontManager.SchDataFontManager.Instance;
+            fontManagerInstance.ResetSaveFlags();
+            argDocument.MarkFontEntryInFontTable();
+            fontManagerInstance.SetupTranslatorTableForExportToFile();
+            this.ExportFontTable(argSerializer);
+        }
+
+        /// <summary>
+        /// Only the font table is read here. The returned translator is what ImportDocument
+        /// installs on the serializer.
+        /// </summary>
+        private Melnotro.Sch.DataModel.FontManager.FontIdTranslator ImportStyleAndFontTable(
+          RT_SchDataModel.ISchDataSerializer argSerializer)
+        {
+            return this.ImportFontTable(argSerializer);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Melnotro.VariantManager.Contracts.Integration
+{
+    /// <summary>
+    /// Name and value accessors for one variant parameter row.
+    /// </summary>
+    public interface IVariantParameter
+    {
+        string GetState_Name();
+        void SetState_Name(string name);
+        string GetState_Value();
+        void SetState_Value(string value);
+    }
+}

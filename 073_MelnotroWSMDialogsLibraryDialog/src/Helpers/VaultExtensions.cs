@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using Rt_EDMS;
+using System.Threading.Tasks;
+using IULB_FolderFilter = Rt_EDMS.IULB_FolderFilter;
+
+namespace Melnotro.WSM.Dialogs.LibraryDialog.Helpers
+{
+    public static class VaultExtensions
+    {
+        private static readonly TEDMS_VaultFlags EmptyRequestFlagSet = new TEDMS_VaultFlags
+        {
+            IsAllowEAC = false,
+            IsBasicAccessOnly = false,
+            IsCompression = false,
+            IsRefreshSchema = false,
+            IsResync = false,
+            IsTwoWaySync = false,
+            IsUsePagination = false,
+            RevSyncMode = TEDMS_RevSyncControlMode.EDMS_SYNC_REV_DEFAULT_OPTION
+        };
+
+        private static void SetResult<TResult>(this TaskCompletionSource<TResult> tcs,
+            object result)
+        {
+            tcs.TrySetResult((TResult)result);
+        }
+
+        /// <summary>
+        /// Runs the steps one after another: each awaits the previous result. For example, the path
+        /// "A\B" gives GetFolder(null,"A"), then GetFolder(folderA,"B").
+        /// </summary>
+        public static async Task<TAccumulate> AggregateAsync<TSource, TAccumulate>(
+            this IEnumerable<TSource> source,
+            TAccumulate seed, Func<TAccumulate, TSource, Task<TAccumulate>> func)
+        {
+            // Arguments are checked on the first call, and the exception reaches the caller
+            // through the returned task.
+            if (source == null)
+                throw new ArgumentNullException(nameof(source));
+            if (func == null)
+                throw new ArgumentNullException(nameof(func));
+
+            var result = seed;
+            foreach (var element in source)
+            {
+                result = await func(result, element);
+            }
+
+            return result;
+        }
+    }
+}

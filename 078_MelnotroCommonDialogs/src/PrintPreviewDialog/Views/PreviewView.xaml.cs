@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+using Melnotro.Common.Dialogs.PrintPreviewDialog.Annotations;
+
+namespace Melnotro.Common.Dialogs.PrintPreviewDialog.Views
+{
+    [UsedImplicitly]
+    public partial class PreviewView : UserControl
+    {
+        /// <summary>
+        /// Builds the control tree declared in the paired XAML file.
+        /// </summary>
+        public PreviewView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RT_LoggerInterfaces
+{
+    /// <summary>
+    /// Holds no members; kept so the module has a Consts class.
+    /// </summary>
+    public class Consts
+    {
+    }
+}

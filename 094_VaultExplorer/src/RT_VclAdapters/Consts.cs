@@ -1,0 +1,10 @@
+namespace RT_VclAdapters
+{
+    /// <summary>
+    /// Holds no members; referenced as a namespace placeholder for constants.
+    /// </summary>
+    public class Consts
+    {
+
+    }
+}

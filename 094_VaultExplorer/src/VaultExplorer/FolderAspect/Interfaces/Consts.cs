@@ -1,0 +1,9 @@
+namespace VaultExplorer.FolderAspect.Interfaces
+{
+    /// <summary>
+    /// Holds no members; referenced as a namespace placeholder for constants.
+    /// </summary>
+    public class Consts
+    {        
+    }
+}

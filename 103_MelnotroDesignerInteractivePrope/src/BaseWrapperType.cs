@@ -1,0 +1,19 @@
+namespace Melnotro.Designer.InteractiveProperties.Contracts
+{
+    /// <summary>
+    ///     Base presentation model wrapper type
+    /// </summary>
+    public enum BaseWrapperType
+    {
+        /// <summary>
+        /// Unknown is first, so default(BaseWrapperType) is Unknown.
+        /// </summary>
+        Unknown,
+        PcbNet,
+        PcbNetWithLength,
+        PcbDiffPairWithLength,
+        PcbLayer,
+        PcbDrillPair, // It is not possible to process PadHole1 and PadHole2 separately
+        SchHarnessType
+    } ;
+}

@@ -1,0 +1,12 @@
+namespace Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
+
+/// <summary>
+/// Which source the panel is showing properties for.
+/// </summary>
+public enum PropertiesPanelDisplayMode
+{
+    DocumentPrimitiveProperties,
+    DefaultPrimitiveProperties,
+    EmbeddedProperties,
+    DialogProperties
+}

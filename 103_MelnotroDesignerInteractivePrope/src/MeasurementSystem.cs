@@ -1,0 +1,11 @@
+namespace Melnotro.Designer.InteractiveProperties.Contracts
+{
+    /// <summary>
+    /// Selects which unit family is used for displayed measurements.
+    /// </summary>
+    public enum MeasurementSystem
+    {
+        eMetric,
+        eImperial
+    }
+}

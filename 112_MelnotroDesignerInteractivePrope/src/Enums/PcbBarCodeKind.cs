@@ -1,0 +1,7 @@
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Enums;
+public enum PcbBarCodeKind
+{
+    Linear,
+    QRCode,
+    DataMatrix
+}

@@ -1,0 +1,10 @@
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+
+/// <summary>
+/// Font technology used for dimension text.
+/// </summary>
+public enum PcbDimensionTextKind
+{
+    Stroke,
+    TrueType,
+}

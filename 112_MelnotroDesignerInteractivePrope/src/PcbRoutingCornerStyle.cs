@@ -1,0 +1,13 @@
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+
+/// <summary>
+/// Stored as a byte, so new members must stay within 0 to 255.
+/// </summary>
+public enum PcbRoutingCornerStyle : byte
+{
+    CornerStyle90, 
+    CornerStyle45, 
+    CornerStyleRouting90,
+    CornerStyleRouting45,
+    CornerStyleAny
+}

@@ -1,0 +1,57 @@
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
+using Melnotro.Designer.InteractiveProperties.Views;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors
+{
+    /// <summary>
+    /// KeepCoupled is shown only for diff-pair sliding. The trace-centering option follows a global
+    /// availability check.
+    /// </summary>
+    public class PcbSlidingBehavior : BaseBehavior
+    {
+        public PcbSlidingBehavior(BaseViewModel viewModel)
+            : base(viewModel)
+        {
+        }
+
+        public override bool GetPropertyVisible(string propertyName)
+        {
+            switch (propertyName)
+            {
+                case nameof(PcbSlidingInteractiveProcessViewModelProperties.KeepCoupled):
+                    // A view model that does not implement ISlidingViewModel hides KeepCoupled.
+                    return ViewModel is ISlidingViewModel { IsDiffPair: true };
+
+                case nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging):
+                    // This reads no view model state, so it changes only when this property is
+                    // explicitly refreshed, as SetInitialState does.
+                    return PcbHelper.IsTraceCenteringAvailable();
+                default:
+                    return true;
+            }
+        }
+
+        public override void SetInitialState()
+        {
+            UpdateDependentProperties(nameof(ISlidingViewModel.IsDiffPair));
+            UpdateDependentProperties(nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging));
+        }
+
+        public override void UpdateDependentProperties(string propertyName)
+        {
+            switch (propertyName)
+
+            {
+                case nameof(ISlidingViewModel.IsDiffPair):
+                    UpdatePropertyVisible(nameof(PcbSlidingInteractiveProcessViewModelProperties.KeepCoupled));
+                    break;
+
+                // Refreshes its own visibility so the helper is queried again.
+                case nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging):
+                    UpdatePropertyVisible(nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging));
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Melnotro.Common.Wpf.Controls;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Contracts.Common.FormattedValue;
+using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.BoardObjectsForSnapping
+{
+    /// <summary>
+    /// Provides view-model of snap range data.
+    /// </summary>
+    internal interface ISnapRangeViewModel
+    {
+        /// <summary>
+        /// Gets name value.
+        /// </summary>
+        string Name { get; }
+
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.ViewModels.ReusableProperties;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
+using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
+using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel.ReusableProperties;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
+{
+    /// <summary>
+    /// Read-only text row for the reuse block's source.
+    /// </summary>
+    [IsAlwaysReadOnly]
+    internal class ReuseBlockSourceViewModel
+        : PropertyViewModelBase<PcbReuseBlockDataObject>, ISimpleTextBoxPropertyViewModel
+    {
+        public override string PropAutomationId { get; } = "ReuseBlockSource";
+
+        public ReuseBlockSourceViewModel(IReadOnlyList<PcbReuseBlockDataObject> dataObjects)
+            : base(dataObjects)
+        {
+        }
+
+        public bool IsMultiline => false;
+        public string Name => Resources.ReuseBlockSource;
+
+        public string ValueString
+        {
+            get => GetValueString();
+            set => SetValueString(value);
+        }
+
+        /// <summary>
+        /// False when the selected blocks differ in source.
+        /// </summary>
+        public bool ValueIsDefined => GetIsPropertyValueDefined(reuseBlock => reuseBlock.ReuseBlockSource);
+
+        public override void Update()
+        {
+            OnPropertyChanged(string.Empty);
+        }
+
+        protected override IEnumerable<string> GetSearchableStrings()
+        {
+            return SimpleTextBoxPropertyViewModelHelper.GetSearchableStrings(this);
+        }
+
+        public override Guid[] DependentPropertiesIds => Array.Empty<Guid>();
+
+        public override void ReleaseDataObjects()
+        {
+            ReleaseDataObjectsBase();
+        }
+
+        private string GetValueString()
+        {
+            // With several blocks selected, this shows the first block's source.
+            return GetFromFirstObjectChecked(reuseBlock => reuseBlock.ReuseBlockSource);
+        }
+
+        private void SetValueString(string valueString)
+        {
+            // The property is always read-only, so any write is rejected with an exception.
+            throw new InvalidOperationException(PropAutomationId + " is readonly");
+        }
+    }
+}

@@ -1,0 +1,3 @@
+using System.Windows.Controls;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.AccordionPreview;

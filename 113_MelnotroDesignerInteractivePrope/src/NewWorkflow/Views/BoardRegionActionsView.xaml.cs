@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views;
+
+public partial class BoardRegionActionsView : Decorator
+{
+    /// <summary>
+    /// Code-behind only loads the XAML; this panel keeps no stored state.
+    /// </summary>
+    public BoardRegionActionsView()
+    {
+        InitializeComponent();
+    }
+}

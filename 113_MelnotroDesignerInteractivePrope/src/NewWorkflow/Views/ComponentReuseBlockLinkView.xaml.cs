@@ -1,0 +1,17 @@
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views
+{
+	public partial class ComponentReuseBlockLinkView
+	{
+		#region Constructors
+
+		/// <summary>
+		/// Loads the layout defined in XAML; there is no further code-behind.
+		/// </summary>
+		public ComponentReuseBlockLinkView()
+		{
+			InitializeComponent();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,13 @@
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views
+{
+    public partial class PrimitiveLockedInfoView
+    {
+        /// <summary>
+        /// This only loads the XAML layout. There is no code-side setup.
+        /// </summary>
+        public PrimitiveLockedInfoView()
+        {
+            InitializeComponent();
+        }
+    }
+}

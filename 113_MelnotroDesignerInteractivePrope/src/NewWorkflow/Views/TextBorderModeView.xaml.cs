@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views
+{
+    /// <summary>
+    /// Interaction logic for TextBorderModeView.xaml
+    /// </summary>
+    public partial class TextBorderModeView : Decorator
+    {
+        /// <summary>
+        /// Loads the paired XAML; named elements stay null until this runs.
+        /// </summary>
+        public TextBorderModeView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.TextFontType;
+
+public partial class TextStrokeTypeView : Decorator
+{
+    public TextStrokeTypeView()
+    {
+        InitializeComponent();
+    }
+}

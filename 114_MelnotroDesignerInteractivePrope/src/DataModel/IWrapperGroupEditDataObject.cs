@@ -1,0 +1,14 @@
+namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
+{
+	/// <summary>
+	/// Represents the complex object, which supports group edit of itself and it's children.
+	/// </summary>
+	public interface IWrapperGroupEditDataObject<in T> : Melnotro.Designer.InteractiveProperties.Contracts.IDataObject where T : Melnotro.Designer.InteractiveProperties.Contracts.IBaseWrapper
+    {
+        /// <summary>
+        /// Removes a wrapper.
+        /// </summary>
+        /// <param name="wrapper">Wrapper to remove.</param>
+        void RemoveWrapper(T wrapper);
+    }
+}

@@ -1,0 +1,15 @@
+namespace Melnotro.Designer.InteractiveProperties.DataModel.Contracts.Wrappers.SD
+{
+    using Melnotro.Designer.InteractiveProperties.Contracts;
+    using Melnotro.Designer.InteractiveProperties.Contracts.Display;
+    using Melnotro.Designer.InteractiveProperties.Contracts.Editable;
+    /// <summary>
+    /// Read-only names for one connection address.
+    /// </summary>
+    public interface ISdAddress : INotifyObject
+    {
+        string FromName { get; }
+        string ToName { get; }
+        string NetName { get; }
+    }
+}

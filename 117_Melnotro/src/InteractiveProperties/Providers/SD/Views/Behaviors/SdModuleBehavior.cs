@@ -1,0 +1,65 @@
+using Melnotro.Designer.InteractiveProperties.Powertrain.Views;
+using Melnotro.Designer.InteractiveProperties.Providers.SD.Views;
+using Melnotro.Designer.InteractiveProperties.Views;
+
+namespace InteractiveProperties.Providers.SD.Views.Behaviors
+{
+    /// <summary>
+    /// Font and style editors swap with the defaults mode. While primitive defaults are edited,
+    /// only the style properties show; otherwise only the font properties do.
+    /// </summary>
+    public class SdModuleBehavior : BaseBehavior
+    {
+        public SdModuleBehavior(BaseViewModel viewModel) : base(viewModel)
+        {
+        }
+        
+        public override bool GetPropertyVisible(string propertyName)
+        {
+            bool isVisible = true;
+            switch (propertyName)
+            {
+                case nameof(SdParametrizedViewModel.CommentFont):
+                case nameof(PowertrainModuleViewModelBase.DesignatorFont):
+
+                    // A view model that is not SdParametrizedViewModel never counts as being in
+                    // defaults, so these stay visible.
+                    isVisible &= !IsInPrimitiveDefaults();
+                    break;
+                
+                case nameof(SdParametrizedViewModel.ModuleTitleFontStyle):
+                case nameof(PowertrainModuleViewModelBase.DesignatorFontStyle):
+
+                    // CommentFont is paired here with ModuleTitleFontStyle rather than with a
+                    // comment style.
+                    isVisible &= IsInPrimitiveDefaults();
+                    break;
+            }
+            return isVisible;
+        }
+
+        public override void UpdateDependentProperties(string propertyName)
+        {
+            // Every property switched in GetPropertyVisible must be listed here too. Otherwise its
+            // visibility goes stale when IsPrimitiveDefaults changes.
+            if (propertyName == nameof(BaseViewModel.IsPrimitiveDefaults))
+            {
+                UpdatePropertyVisible(nameof(PowertrainModuleViewModelBase.DesignatorFont));
+                UpdatePropertyVisible(nameof(PowertrainModuleViewModelBase.DesignatorFontStyle));
+                UpdatePropertyVisible(nameof(SdParametrizedViewModel.CommentFont));
+                UpdatePropertyVisible(nameof(SdParametrizedViewModel.ModuleTitleFontStyle));
+            }
+        }
+
+        public override void SetInitialState()
+        {
+            // Sets the initial visibility through the same path as a defaults change.
+            UpdateDependentProperties(nameof(BaseViewModel.IsPrimitiveDefaults));
+        }
+
+        private bool IsInPrimitiveDefaults()
+        {
+            return ViewModel is SdParametrizedViewModel viewModel && viewModel.IsPrimitiveDefaults;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace Melnotro.Designer.InteractiveProperties.Views
+{
+    public class LabelEditorBinder : BinderBase
+    {
+        private readonly Controls.Wpf.Label label;
+
+        public LabelEditorBinder(Controls.Wpf.Label label)
+        {
+            this.label = label;
+        }
+
+        public override void Reload(object propertyValue)
+        {
+            // A null value shows as an empty string.
+            label.Content = Convert.ToString(propertyValue);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace SelsaRix.ConfigurationStore.Models
+{
+    /// <summary>
+    /// Carries no visibility attributes or settings of its own.
+    /// </summary>
+    [XmlRoot("BoMImportConfiguration", IsNullable = false)]
+    public class ConfigurationModelFusion360 : ConfigurationModel
+    {
+    }
+}
