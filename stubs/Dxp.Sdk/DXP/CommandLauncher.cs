@@ -1,0 +1,28 @@
+// Stand-in for the host SDK's DXP.CommandLauncher: the commands a server module registers, run by name.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using RT_ClientServerInterface;
+
+namespace DXP
+{
+    public class CommandLauncher
+    {
+        private readonly Dictionary<string, CommandProc> commands = new Dictionary<string, CommandProc>(StringComparer.OrdinalIgnoreCase);
+
+        public IEnumerable<string> CommandNames => commands.Keys;
+
+        public void RegisterCommand(string name, CommandProc command, GetStateProc state)
+        {
+            commands[name] = command;
+        }
+
+        /// <summary>Runs a registered command as the host does for a process line.</summary>
+        public void LaunchCommand(string name, IServerDocumentView view, StringBuilder parameters)
+        {
+            if (!commands.TryGetValue(name, out var command))
+                throw new ArgumentException($"Command \"{name}\" is not registered");
+            command(view, parameters);
+        }
+    }
+}

@@ -1,0 +1,82 @@
+// Stand-in for every object the CAD host hands to a plug-in through an interop interface.
+// It holds what is set, returns what was stored or an empty result, and lets the caller go on.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+
+namespace Interop
+{
+    public sealed class HostObject : RealProxy
+    {
+        private readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
+        private readonly Dictionary<string, object> children = new Dictionary<string, object>();
+
+        private HostObject(Type type) : base(type)
+        {
+        }
+
+        public static T Create<T>() where T : class => (T)Create(typeof(T));
+
+        public static object Create(Type type) => new HostObject(type).GetTransparentProxy();
+
+        /// <summary>What a member of the host object returns from now on, whatever its arguments.</summary>
+        public static void Answer(object host, string member, object value) => Answer(host, member, args => value);
+
+        public static void Answer(object host, string member, Func<object[], object> value) =>
+            ((HostObject)RemotingServices.GetRealProxy(host)).answers[member] = value;
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            var method = (MethodInfo)call.MethodBase;
+            object result = Call(method, call.Args);
+            if (method.ReturnType == typeof(void))
+                result = null;
+            return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
+        }
+
+        private object Call(MethodInfo method, object[] args)
+        {
+            string name = method.Name.StartsWith("get_") || method.Name.StartsWith("set_") ? method.Name.Substring(4) : method.Name;
+            if (answers.TryGetValue(name, out var answer))
+                return answer(args);
+
+            // A setter stores its value for the getter of the same name.
+            if (args.Length == 1 && method.ReturnType == typeof(void) && (method.Name.StartsWith("set_") || name.StartsWith("Set")))
+            {
+                object value = args[0];
+                string key = method.Name.StartsWith("set_") ? name : name.Substring(3);
+                answers[key] = a => value;
+                answers["Get" + key] = a => value;
+                return null;
+            }
+
+            return Empty(method, name, args);
+        }
+
+        private object Empty(MethodInfo method, string name, object[] args)
+        {
+            Type type = method.ReturnType;
+            if (type == typeof(void))
+                return null;
+            if (type == typeof(string))
+                return string.Empty;
+            if (type.IsArray)
+                return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsValueType)
+                return Activator.CreateInstance(type);
+            // A host service reached without arguments, or a new object the host makes, is another stand-in;
+            // a look-up by argument finds nothing.
+            if (type.IsInterface && (args.Length == 0 || name.StartsWith("Create")))
+            {
+                if (!children.TryGetValue(name, out var child) || name.StartsWith("Create"))
+                    children[name] = child = Create(type);
+                return child;
+            }
+            return null;
+        }
+    }
+}

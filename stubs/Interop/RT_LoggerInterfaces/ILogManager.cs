@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_LoggerInterfaces.ILogManager.
+namespace RT_LoggerInterfaces
+{
+    public interface ILogManager
+    {
+        ILogger CreateLogger(string sourceLabel);
+    }
+}

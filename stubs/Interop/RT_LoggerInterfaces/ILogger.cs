@@ -1,0 +1,13 @@
+// Stand-in for the host's interop interface RT_LoggerInterfaces.ILogger.
+namespace RT_LoggerInterfaces
+{
+    public interface ILogger
+    {
+        void Fatal(string message);
+        void Error(string message);
+        void Warn(string message);
+        void Info(string message);
+        void Debug(string message);
+        void Trace(string message);
+    }
+}

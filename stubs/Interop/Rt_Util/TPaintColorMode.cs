@@ -1,0 +1,11 @@
+// Stand-in for the host's interop enum Rt_Util.TPaintColorMode.
+namespace Rt_Util
+{
+    public enum TPaintColorMode
+    {
+        ePaintColorMode_FullColor,
+        ePaintColorMode_GrayScale,
+        ePaintColorMode_Monochrome,
+        ePaintColorMode_MonochromeBackground
+    }
+}

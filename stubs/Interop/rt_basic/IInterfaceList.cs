@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface rt_basic.IInterfaceList.
+namespace rt_basic
+{
+    public interface IInterfaceList
+    {
+        int GetCount();
+        object GetItem(int index);
+    }
+}
