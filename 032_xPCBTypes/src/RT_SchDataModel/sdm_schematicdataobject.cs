@@ -5,7 +5,6 @@ namespace RT_SchDataModel
 
   using System.Runtime.InteropServices;
 
-  using Rt_Utility;
   using Rt_Schematic;
 
   /// <summary>

@@ -541,16 +541,16 @@ namespace xPCBTypes
         public static readonly IReadOnlyDictionary<TRuleCategory, string> cRuleCategoryStrings = new ReadOnlyDictionary<TRuleCategory, string>(
                 new Dictionary<TRuleCategory, string>
                 {
-                    { TRuleCategory.eRule_Electrical, "Electrical" },
-                    { TRuleCategory.eRule_Routing, "Routing" },
-                    { TRuleCategory.eRule_SMT, "SMT" },
-                    { TRuleCategory.eRule_Mask, "Mask" },
-                    { TRuleCategory.eRule_Plane, "Plane" },
-                    { TRuleCategory.eRule_Testpoint, "Testpoint" },
-                    { TRuleCategory.eRule_Manufacturing, "Manufacturing" },
-                    { TRuleCategory.eRule_HighSpeed, "High Speed" },
-                    { TRuleCategory.eRule_Placement, "Placement" },
-                    { TRuleCategory.eRule_Signal, "Signal Integrity" },
+                    { TRuleCategory.eRuleCategory_Electrical, "Electrical" },
+                    { TRuleCategory.eRuleCategory_Routing, "Routing" },
+                    { TRuleCategory.eRuleCategory_SMT, "SMT" },
+                    { TRuleCategory.eRuleCategory_PasteAndSolderMask, "Mask" },
+                    { TRuleCategory.eRuleCategory_PowerPlane, "Plane" },
+                    { TRuleCategory.eRuleCategory_Testpoint, "Testpoint" },
+                    { TRuleCategory.eRuleCategory_OtherManufacturing, "Manufacturing" },
+                    { TRuleCategory.eRuleCategory_HighSpeed, "High Speed" },
+                    { TRuleCategory.eRuleCategory_ComponentPlacement, "Placement" },
+                    { TRuleCategory.eRuleCategory_SignalIntegrity, "Signal Integrity" },
                 });
 
         public static readonly IReadOnlyDictionary<TShape, string> cPadShapeStrings = new ReadOnlyDictionary<TShape, string>(
@@ -603,9 +603,9 @@ namespace xPCBTypes
         public static readonly IReadOnlyDictionary<TStringType, string> cStringTypeStrings = new ReadOnlyDictionary<TStringType, string>(
         new Dictionary<TStringType, string>
         {
-                { TStringType.eStringFree, "Free" },
-                { TStringType.eStringDesignator, "Designator" },
-                { TStringType.eStringComment, "Comment" },
+                { TStringType.eStringType_Free, "Free" },
+                { TStringType.eStringType_Designator, "Designator" },
+                { TStringType.eStringType_Comment, "Comment" },
         });
 
         /// <summary>
@@ -927,9 +927,9 @@ namespace xPCBTypes
         public static readonly IReadOnlyDictionary<TTestPoint_PadViaType, string> cTestPoint_PadViaType_Strings = new ReadOnlyDictionary<TTestPoint_PadViaType, string>(
         new Dictionary<TTestPoint_PadViaType, string>
         {
-                { TTestPoint_PadViaType.eTestPoint_PadViaType_PTH, ("Thru Hole") },
-                { TTestPoint_PadViaType.eTestPoint_PadViaType_SMD, ("SMD") },
-                { TTestPoint_PadViaType.eTestPoint_PadViaType_Via, ("Via") },
+                { TTestPoint_PadViaType.ePadType_ThruHole, ("Thru Hole") },
+                { TTestPoint_PadViaType.ePadType_SMD, ("SMD") },
+                { TTestPoint_PadViaType.ePadType_Via, ("Via") },
         });
 
         // Precision constants for mouse location

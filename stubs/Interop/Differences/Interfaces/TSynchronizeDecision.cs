@@ -1,0 +1,7 @@
+// Stand-in for the host's interop enum Differences.Interfaces.TSynchronizeDecision.
+namespace Differences.Interfaces
+{
+    public enum TSynchronizeDecision
+    {
+    }
+}

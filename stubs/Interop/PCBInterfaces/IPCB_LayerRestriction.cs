@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface PCBInterfaces.IPCB_LayerRestriction.
+namespace PCBInterfaces
+{
+    public interface IPCB_LayerRestriction
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface RT_CommonInterfaces.IStrings.
+namespace RT_CommonInterfaces
+{
+    public interface IStrings
+    {
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for the host's interop enum RT_PCB.TScopeKind.
+namespace RT_PCB
+{
+    public enum TScopeKind
+    {
+        eScopeKindBoard,
+        eScopeKindLayerClass,
+        eScopeKindLayer,
+        eScopeKindObjectKind,
+        eScopeKindFootprint,
+        eScopeKindComponentClass,
+        eScopeKindComponent,
+        eScopeKindNetClass,
+        eScopeKindNet,
+        eScopeKindFromToClass,
+        eScopeKindFromTo,
+        eScopeKindPadClass,
+        eScopeKindPadSpec,
+        eScopeKindViaSpec,
+        eScopeKindFootprintPad,
+        eScopeKindPad,
+        eScopeKindRegion,
+        eScopeKindSignalClass,
+        eScopeKindLayerStackRegion,
+        eScopeKindDiffPair,
+        eScopeKindDiffPairClass,
+        eScopeKindPackage,
+        eScopeKindDrillPair,
+        eScopeKindInPolygon,
+        eScopeKindPadType,
+        eScopeKindWithinRoom,
+        eScopeKindNetAndLayer,
+        eScopeKindNetAndFootPrint,
+        eScopeKindLayerAndDiffPairClass,
+        eScopeKindPackageAndComponentClass,
+        eScopeKindFootPrintAndLayer,
+        eScopeKindNetAndPadType,
+        eScopeKindPolygonAndLayer,
+        eScopeKindPadClassAndLayer,
+        eScopeKindObjectKindAndLayer,
+        eScopeKindNetAndDrillPair,
+        eScopeKindNetClassAndDrillPair,
+        eScopeKindSignalClassAndLayer,
+        eScopeKindComponentAndLayer,
+        eScopeKindPackageAndLayer,
+        eScopeKindAdvanced
+    }
+}

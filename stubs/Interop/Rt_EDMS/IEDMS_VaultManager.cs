@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface Rt_EDMS.IEDMS_VaultManager.
+namespace Rt_EDMS
+{
+    public interface IEDMS_VaultManager
+    {
+    }
+}

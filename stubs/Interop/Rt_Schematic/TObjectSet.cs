@@ -1,0 +1,7 @@
+// Stand-in for the host's interop struct Rt_Schematic.TObjectSet.
+namespace Rt_Schematic
+{
+    public struct TObjectSet
+    {
+    }
+}

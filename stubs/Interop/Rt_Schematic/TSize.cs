@@ -1,0 +1,40 @@
+// Stand-in for the host's interop enum Rt_Schematic.TSize.
+namespace Rt_Schematic
+{
+    public enum TSize
+    {
+        ST_ZeroSize,
+        ST_Small,
+        ST_Medium,
+        ST_Large,
+        eSmall,
+        TSize_Smallest,
+        eSize1,
+        eSizeSmall,
+        eSiz10,
+        eSiz18,
+        sizXSmall,
+        eSize_Small,
+        eSmallest,
+        eMedium,
+        eLarge,
+        sSmall,
+        Medium,
+        ESmall,
+        eS0,
+        eS1,
+        Tiny,
+        Small,
+        Large,
+        eZeroSize,
+        eSmallestSize,
+        eSmallSize,
+        eMediumSize,
+        eLargeSize,
+        tsSmallest,
+        tsSmall,
+        tsMedium,
+        tsLarge,
+        eSize_NONE
+    }
+}

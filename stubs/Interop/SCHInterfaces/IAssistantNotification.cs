@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.IAssistantNotification.
+namespace SCHInterfaces
+{
+    public interface IAssistantNotification
+    {
+    }
+}

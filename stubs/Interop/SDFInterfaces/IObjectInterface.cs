@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SDFInterfaces.IObjectInterface.
+namespace SDFInterfaces
+{
+    public interface IObjectInterface
+    {
+    }
+}

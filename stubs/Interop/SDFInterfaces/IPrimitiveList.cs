@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SDFInterfaces.IPrimitiveList.
+namespace SDFInterfaces
+{
+    public interface IPrimitiveList
+    {
+    }
+}
