@@ -10,7 +10,7 @@ namespace Melnotro.Performance.DxpSdk
     /// </summary>
     internal sealed class DxpStackWalker : RT_ExceptionHandlingInterfaces.IStackWalker
     {
-        private readonly Melnotro.Performance.StackWalk.IStackWalker stackWalker;
+        private readonly Melnotro.Performance.IStackWalker stackWalker;
 
         /// <summary>Constructs a new <see cref="DxpStackWalker" />.</summary>
         public DxpStackWalker()
@@ -22,7 +22,7 @@ namespace Melnotro.Performance.DxpSdk
 
             // Keeps debug symbols and managed frames but turns off internal debug info, so RTL and
             // VCL internals are left out of reports and collection stays cheaper.
-            Melnotro.Performance.StackWalk.IStackWalkerOptions stackWalkerOptions = stackWalker.Options;
+            Melnotro.Performance.IStackWalkerOptions stackWalkerOptions = stackWalker.Options;
             stackWalkerOptions.CollectDebugSymbols = true;
             stackWalkerOptions.CollectManagedFrames = true;
             stackWalkerOptions.CollectInternalDebugInfo = false;
@@ -38,7 +38,7 @@ namespace Melnotro.Performance.DxpSdk
             // string instead of a second exception.
             try
             {
-                Melnotro.Performance.StackWalk.ICallstack callstack = stackWalker.GetThreadCallstack(argThreadID, argContext);
+                Melnotro.Performance.ICallstack callstack = stackWalker.GetThreadCallstack(argThreadID, argContext);
 
                 // A null callstack is reported as an empty string, the same result as a failure.
                 if (callstack == null)
@@ -46,10 +46,10 @@ namespace Melnotro.Performance.DxpSdk
 
                 // The exporter works on a list, so the single callstack is wrapped in a one-item
                 // list.
-                Melnotro.Performance.StackWalk.ICallstackList callstackList = new Melnotro.Performance.StackWalk.CallstackList();
+                Melnotro.Performance.ICallstackList callstackList = new Melnotro.Performance.StackWalk.CallstackList();
                 callstackList.AddCallstack(callstack);
 
-                Melnotro.Performance.StackWalk.ICallstackExporter callstackExporter = new ExceptionReportCallstackExporter();
+                Melnotro.Performance.ICallstackExporter callstackExporter = new ExceptionReportCallstackExporter();
 
                 // No export options are passed, so the exporter's defaults set the text format.
                 return callstackExporter.ExportToText(callstackList, null);

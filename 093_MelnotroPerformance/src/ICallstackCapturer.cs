@@ -1,9 +1,11 @@
+using System;
+
 namespace Melnotro.Performance;
 
 /// <summary>
 /// Interface to capture the callstacks of threads in the current process.
 /// </summary>
-public interface ICallstackCapturer
+public interface ICallstackCapturer : IDisposable
 {
     /// <summary>
     /// Starts capture callstacks.

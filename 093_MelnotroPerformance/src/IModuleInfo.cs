@@ -5,7 +5,6 @@ namespace Melnotro.Performance;
 /// <summary>
 /// Provides information about a module loaded into a callstack.
 /// </summary>
-[DebuggerDisplay("File:{LoadPath}")]
 public interface IModuleInfo
 {
     /// <summary>

@@ -8,13 +8,13 @@ namespace Melnotro.Performance.Communication
         /// <summary>
         /// Begin: The client sends this event when starts to process thread messages.
         /// </summary>
-        BeginDispatch,
+        BeginDispatchMessage,
 
         /// <summary>
         /// End: The client sends this event when finished to process all thread messages.
         /// (or when it went to WaitForMultipleObject, or QS_ALLEVENTS)
         /// </summary>
-        EndDispatch,
+        EndDispatchMessage,
 
         /// <summary>
         /// The client sends this event when began to check if process synchronize with the server.

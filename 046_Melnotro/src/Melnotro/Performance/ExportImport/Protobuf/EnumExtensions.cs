@@ -23,11 +23,11 @@ namespace Melnotro.Performance.ExportImport.Protobuf
             this ParameterValueDTO.Types.ParameterValueType parameterValueTypeDTO)
         {
             CheckEnumRange((Enum)parameterValueTypeDTO, typeof(ParameterValueType));
-            // A transfer value the model does not know falls back to Simple instead of casting to
+            // A transfer value the model does not know falls back to String instead of casting to
             // an undefined member; negative values are not caught here.
             if ((int)parameterValueTypeDTO >= parameterValueTypeCount)
             {
-                return ParameterValueType.Simple;
+                return ParameterValueType.String;
             }
             return (ParameterValueType)parameterValueTypeDTO;
         }

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Melnotro.Performance;
+using Melnotro.Performance.Communication;
+using Melnotro.Performance.DxpSdk;
+using Melnotro.Performance.Monitor;
+using Xunit;
+
+namespace Performance.Tests
+{
+    public class MonitorTests
+    {
+        /// <summary>
+        /// Records what the watcher asks of the capturer.
+        /// </summary>
+        private sealed class RecordingCapturer : ICallstackCapturer
+        {
+            public readonly BlockingCollection<string> Alerts = new BlockingCollection<string>();
+            public int NormalRateRequests;
+            public readonly ManualResetEvent Stopped = new ManualResetEvent(false);
+
+            public event DumpCallstacksEventHandler DumpCallstacksEvent;
+
+            public void StartCapture()
+            {
+            }
+
+            public void StopCapture() => Stopped.Set();
+
+            public void SetNormalCaptureRate() => Interlocked.Increment(ref NormalRateRequests);
+
+            public void SetAlertCaptureRate(string comment) => Alerts.Add(comment);
+
+            public void Dispose() => DumpCallstacksEvent = null;
+        }
+
+        private static (Watcher, RecordingCapturer, DxpPerformanceMonitorClient) Watch(Process process)
+        {
+            var sessionId = Guid.NewGuid().ToString("N");
+            var capturer = new RecordingCapturer();
+            var watcher = new Watcher(process, sessionId, capturer);
+            watcher.StartWatching();
+            var client = new DxpPerformanceMonitorClient(new PerformanceMonitorClient(sessionId), null);
+            Thread.Sleep(300);
+            return (watcher, capturer, client);
+        }
+
+        [Fact]
+        public void DispatchOver300MsFromTheHostIsReportedAsSlowdownOnce()
+        {
+            var (watcher, capturer, client) = Watch(Process.GetCurrentProcess());
+            try
+            {
+                client.BeginDispatchMessage(0x000F);
+                Thread.Sleep(250);
+                client.EndDispatchMessage(0x000F);
+                Assert.False(capturer.Alerts.TryTake(out _, 700));
+                Assert.True(capturer.NormalRateRequests >= 2);
+
+                var dispatch = Stopwatch.StartNew();
+                client.BeginDispatchMessage(0x000F);
+                Assert.True(capturer.Alerts.TryTake(out var comment, 1500));
+                Assert.True(dispatch.ElapsedMilliseconds >= 300);
+                Assert.Equal("Message processing is too long. Message: 0x000F (WM_PAINT)", comment);
+                Assert.False(capturer.Alerts.TryTake(out _, 700));
+                client.EndDispatchMessage(0x000F);
+            }
+            finally
+            {
+                watcher.Terminate();
+                client.DoDispose();
+            }
+            Assert.True(capturer.Stopped.WaitOne(0));
+        }
+
+        [Fact]
+        public void LongCheckSynchronizeIsASlowdownAndEndsAnOpenDispatch()
+        {
+            var (watcher, capturer, client) = Watch(Process.GetCurrentProcess());
+            try
+            {
+                client.BeginDispatchMessage(0x0201);
+                client.BeginCheckSynchronize();
+                Assert.True(capturer.Alerts.TryTake(out var comment, 1500));
+                Assert.Equal("CheckSynchronize processing is too long.", comment);
+                client.EndCheckSynchronize();
+                Assert.False(capturer.Alerts.TryTake(out _, 700));
+            }
+            finally
+            {
+                watcher.Terminate();
+                client.DoDispose();
+            }
+        }
+
+        [Fact]
+        public void WatchingEndsWhenTheTargetProcessExits()
+        {
+            var target = Process.Start(new ProcessStartInfo("sleep", "0.5") { UseShellExecute = false });
+            var (watcher, capturer, client) = Watch(target);
+            Process exited = null;
+            watcher.ProcessExitEvent += (sender, e) => exited = e.Process;
+
+            Assert.True(watcher.IsTerminated.WaitOne(3000));
+            Assert.Same(target, exited);
+            Assert.True(capturer.Stopped.WaitOne(0));
+            client.DoDispose();
+        }
+
+        [Fact]
+        public void CommandLineOptionsIgnoreCaseDashesAndBadNumbers()
+        {
+            var options = new CommandOptions(new[] { "--ProcessId", "42", "-threadid", "main", "-sessionid", "s1", "-log", "-loglevel" });
+
+            Assert.Equal(42, options.ProcessId);
+            Assert.Null(options.ThreadId);
+            Assert.Equal("s1", options.SessionId);
+            Assert.True(options.LogEnabled);
+            Assert.Equal(1, options.LogLevel);
+            Assert.False(options.TestMode);
+            Assert.Equal(Path.Combine(Path.GetTempPath(), "MelnotroProfilerData"), options.ProfilerDataFolder);
+        }
+    }
+}
