@@ -60,7 +60,7 @@ namespace Melnotro.DesignReuse.Contracts
         /// Ordinal and case-insensitive; two nulls compare equal, while a null never matches a
         /// non-null string.
         /// </summary>
-        public static bool IsSameText(string value1, string value2)
+        public static bool IsSameText(this string value1, string value2)
         {
             return string.Equals(value1, value2, StringComparison.OrdinalIgnoreCase);
         }
@@ -140,7 +140,7 @@ namespace Melnotro.DesignReuse.Contracts
         /// <summary>
         /// Null, empty or unmatched GUIDs all map to Unknown, never throwing.
         /// </summary>
-        public static TSnippetKind GetSnippetKindByGuid(string contentTypeGuid)
+        public static TSnippetKind GetSnippetKindByGuid(this string contentTypeGuid)
         {
             if (!string.IsNullOrEmpty(contentTypeGuid))
             {
@@ -235,7 +235,7 @@ namespace Melnotro.DesignReuse.Contracts
         /// <summary>
         /// Falls back to the HRID when the name is null or empty.
         /// </summary>
-        public static string GetReuseItemName(IULB_ItemRevision itemRevision)
+        public static string GetReuseItemName(this IULB_ItemRevision itemRevision)
         {
             if (string.IsNullOrEmpty(itemRevision.GetName()))
             {
@@ -249,7 +249,7 @@ namespace Melnotro.DesignReuse.Contracts
         /// Needs both server design-reuse support and the user's snippets feature; missing user
         /// details count as not allowed.
         /// </summary>
-        public static bool IsReuseSnippetsFeatureAvailable(IEDMS_Vault vault)
+        public static bool IsReuseSnippetsFeatureAvailable(this IEDMS_Vault vault)
         {
             if (vault != null && vault.IsFeatureSupported("DesignReuseSupport"))
             {
@@ -262,7 +262,7 @@ namespace Melnotro.DesignReuse.Contracts
         /// <summary>
         /// Same two checks as above, for the blocks feature.
         /// </summary>
-        public static bool IsReuseBlocksFeatureAvailable(IEDMS_Vault vault)
+        public static bool IsReuseBlocksFeatureAvailable(this IEDMS_Vault vault)
         {
             if (vault != null && vault.IsFeatureSupported("DesignReuseSupport"))
             {

@@ -15,16 +15,53 @@ namespace Host
     public class PluginHost
     {
         private readonly List<ServerModule> modules = new List<ServerModule>();
+        private readonly List<INotificationHandler> notificationHandlers = new List<INotificationHandler>();
 
         public PluginHost()
         {
-            Client = HostObject.Create<IClient>();
+            Client = HostObject.Create<IClient>(typeof(IProcessLauncher));
             HostObject.Answer(Client, "GetCount", args => modules.Count);
             HostObject.Answer(Client, "GetServerModule", args => modules[(int)args[0]]);
+            HostObject.Answer(Client, "SendMessage", args => Send(args[0].ToString(), args[1]?.ToString(), (IServerDocumentView)args[3]));
+            HostObject.Answer(Client, "GetLocalSnippetManager", SnippetManager);
+            HostObject.Answer(Client, "RegisterNotificationHandler", args => { notificationHandlers.Add((INotificationHandler)args[0]); return null; });
             GlobalVars.Client = Client;
+            GlobalVars.Portal = HostObject.Create<Rt_Portal.IPortal>();
+        }
+
+        /// <summary>The process lines that plug-ins sent to the host, in order.</summary>
+        public List<string> Sent { get; } = new List<string>();
+
+        /// <summary>
+        /// A process a plug-in sends runs as a process line; WorkspaceManager:OpenObject of a kind has the
+        /// module of that name make the document, and the host shows it.
+        /// </summary>
+        private object Send(string process, string parameters, IServerDocumentView view)
+        {
+            Sent.Add($"{process}({parameters})");
+            string kind = Regex.Match(parameters ?? string.Empty, @"(^|\|)Kind=(?<kind>[^|]*)").Groups["kind"].Value;
+            if (string.Equals(process, "WorkspaceManager:OpenObject", StringComparison.OrdinalIgnoreCase))
+            {
+                ServerModule owner = modules.FirstOrDefault(m => string.Equals(m.ModuleName, kind, StringComparison.OrdinalIgnoreCase));
+                IServerDocument document = owner?.CreateDocument(kind, string.Empty);
+                if (document != null)
+                    Client.ShowDocument(document);
+            }
+            else if (modules.Any(m => process.StartsWith(m.ModuleName + ":", StringComparison.OrdinalIgnoreCase)))
+                Run($"{process}({parameters})", view);
+            return null;
         }
 
         public IClient Client { get; }
+
+        public LocalSnippetManager SnippetManager { get; } = new LocalSnippetManager();
+
+        /// <summary>Sends a notification to every handler the plug-ins registered, as the host does.</summary>
+        public void Notify(INotification notification)
+        {
+            foreach (INotificationHandler handler in notificationHandlers.ToList())
+                handler.HandleNotification(notification);
+        }
 
         public IEnumerable<ServerModule> Modules => modules;
 

@@ -73,14 +73,12 @@ namespace Core.Tests
             Assert.True(loaded);
         }
 
-        private sealed class Owner : IServerDocument, IProxyBomManagerOwner, IBomManagerOwner
+        private sealed class Owner : ServerDocument, IProxyBomManagerOwner, IBomManagerOwner
         {
             private readonly IProxyBomManager proxy;
 
-            public Owner(IProxyBomManager proxy) => this.proxy = proxy;
+            public Owner(IProxyBomManager proxy) : base(null, "PCB", "Main.PcbDoc") => this.proxy = proxy;
 
-            public string GetKind() => "PCB";
-            public string GetFileName() => "Main.PcbDoc";
             public IProxyBomManager GetBomManager() => proxy;
             IBomManager IBomManagerOwner.GetBomManager() => new BomManager(null);
             public IProxyBomManager GetBomManagerForCompare(IBomManager sourceManager) => sourceManager != null ? proxy : null;

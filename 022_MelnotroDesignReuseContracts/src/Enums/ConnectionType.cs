@@ -8,6 +8,14 @@ namespace Melnotro.DesignReuse.Contracts.Enums
         Unknown,
         Local,
         Cloud,
-        OnPrem
+        OnPrem,
+        // The same kinds under the names the data provider and the panel use: the local folders
+        // are File, and a server is Online and WorkspaceServer while connected to a workspace,
+        // otherwise Offline and TeamServer.
+        File = Local,
+        Online = Cloud,
+        WorkspaceServer = Cloud,
+        Offline = OnPrem,
+        TeamServer = OnPrem
     }
 }

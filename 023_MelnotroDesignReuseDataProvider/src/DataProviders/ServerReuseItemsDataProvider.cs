@@ -310,6 +310,17 @@ namespace Melnotro.DesignReuse.DataProvider.DataProviders
             dataLoadedCallback?.Invoke(this, isSuccess, errorMessage);
         }
 
+        public void EditReuseItem(string itemRevisionGuid)
+        {
+            // The revision opens for editing in the host, as a new reuse block opens in
+            // Utils.CreateReuseBlock.
+            string parameters = string.Empty;
+            DXP.Utils.SetParamterValue(ref parameters, "ObjectKind", "ItemRevision");
+            DXP.Utils.SetParamterValue(ref parameters, "VaultGUID", vault.GetVaultGUID());
+            DXP.Utils.SetParamterValue(ref parameters, "RevisionGUID", itemRevisionGuid);
+            DXP.Utils.MessageRouterSendCommandToModule("WorkspaceManager:OpenObject", ref parameters, null);
+        }
+
         public void AsyncLoadReuseItemsModels()
         {
             // The pending list is replaced on every call, so completions from a previous call pick

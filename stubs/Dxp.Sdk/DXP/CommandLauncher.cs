@@ -17,6 +17,17 @@ namespace DXP
             commands[name] = command;
         }
 
+        /// <summary>A command that reads and writes its parameters as a string runs on the same text.</summary>
+        public void RegisterCommand(string name, StringCommandProc command, GetStateProc state)
+        {
+            commands[name] = (view, parameters) =>
+            {
+                string text = parameters.ToString();
+                command(view, ref text);
+                parameters.Clear().Append(text);
+            };
+        }
+
         /// <summary>Runs a registered command as the host does for a process line.</summary>
         public void LaunchCommand(string name, IServerDocumentView view, StringBuilder parameters)
         {

@@ -8,5 +8,13 @@ namespace DXP
         public static IClient Client { get; set; }
 
         public static IClientAPI_Interface ClientApi => Client?.GetClientAPI();
+
+        public static IDXPWorkSpace DXPWorkSpace => Client?.GetDXPWorkspace();
+
+        public static Rt_EDesignData.IEDesignData EDesignData => Client?.GetEDesignData();
+
+        public static Rt_Portal.IPortal Portal { get; set; }
+
+        public static RT_PCB.IPCB_ServerInterface PCBServer => Client?.GetServerModuleByName("PCB") as RT_PCB.IPCB_ServerInterface;
     }
 }

@@ -7,11 +7,17 @@ namespace DXP
     public abstract class ServerModule : IServerModule
     {
         private readonly List<IServerDocument> documents = new List<IServerDocument>();
+        private readonly List<IServerView> views = new List<IServerView>();
+        private readonly IProcessControl processControl = Interop.HostObject.Create<IProcessControl>();
 
         protected ServerModule(string moduleName)
         {
             ModuleName = moduleName;
             InitializeCommands();
+        }
+
+        protected ServerModule(IClient client, string moduleName) : this(moduleName)
+        {
         }
 
         public string ModuleName { get; }
@@ -24,8 +30,39 @@ namespace DXP
         {
         }
 
+        public IEnumerable<IServerView> Views => views;
+
+        public virtual IServerView CreateServerView(string argName) => null;
+
+        public void AddServerView(IServerView view) => views.Add(view);
+
+        public void RemoveServerView(IServerView view) => views.Remove(view);
+
+        public IProcessControl GetProcessControl() => processControl;
+
         public int GetDocumentCount() => documents.Count;
 
-        public IServerDocument GetDocuments(int index) => documents[index];
+        public int DocumentCount => documents.Count;
+
+        public IServerDocument GetDocuments(int index) => index >= 0 && index < documents.Count ? documents[index] : null;
+
+        /// <summary>The host makes a document of this module's kind and keeps it open.</summary>
+        public IServerDocument CreateDocument(string argKind, string argFileName)
+        {
+            IServerDocument document = NewDocumentInstance(argKind, argFileName);
+            if (document != null && !documents.Contains(document))
+                documents.Add(document);
+            return document;
+        }
+
+        /// <summary>Makes a document as the host does; the stand-in shows no window, so hide changes nothing.</summary>
+        public IServerDocument CreateDocumentShowOrHide(string argKind, string argFileName, bool hide) => CreateDocument(argKind, argFileName);
+
+        /// <summary>The host closes a document of this module.</summary>
+        public virtual void DestroyDocumentImpl(IServerDocument argDocument) => documents.Remove(argDocument);
+
+        public virtual void ReceiveNotification(INotification argNotification)
+        {
+        }
     }
 }

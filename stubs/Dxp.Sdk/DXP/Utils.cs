@@ -1,13 +1,156 @@
 // Stand-in for the host SDK's DXP.Utils: message boxes are written to the error stream.
 using System;
+using System.Linq;
+using System.Text;
+using RT_ClientServerInterface;
 
 namespace DXP
 {
     public static class Utils
     {
+        /// <summary>Sets Name=Value in a "|"-separated parameter string, replacing the value a name already has.</summary>
+        public static void SetParamterValue(ref string parameters, string name, string value)
+        {
+            var entries = (parameters ?? string.Empty).Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries)
+                .Where(e => !e.Split('=')[0].Equals(name, StringComparison.OrdinalIgnoreCase)).ToList();
+            entries.Add($"{name}={value}");
+            parameters = string.Join("|", entries);
+        }
+
+        /// <summary>Runs "Server:Command" with the parameters in the loaded server module of that name; a server that is not loaded gets it through the host.</summary>
+        public static void MessageRouterSendCommandToModule(string process, ref string parameters, IServerDocumentView view)
+        {
+            var parts = process.Split(':');
+            var client = GlobalVars.Client;
+            for (int i = 0; i < (client?.GetCount() ?? 0); i++)
+            {
+                if (client.GetServerModule(i) is ServerModule module && module.ModuleName.Equals(parts[0], StringComparison.OrdinalIgnoreCase))
+                {
+                    var builder = new StringBuilder(parameters);
+                    module.CommandLauncher.LaunchCommand(parts[1], view, builder);
+                    parameters = builder.ToString();
+                    return;
+                }
+            }
+
+            RunCommand(process, parameters, view);
+        }
+
+        public static void MessageRouterSendCommandToModule(string process, StringBuilder parameters, IServerDocumentView view)
+        {
+            string value = parameters.ToString();
+            MessageRouterSendCommandToModule(process, ref value, view);
+            parameters.Clear().Append(value);
+        }
+
+        public static void MessageRouterSendCommandToModule(string process, string parameters, IServerDocumentView view)
+        {
+            MessageRouterSendCommandToModule(process, ref parameters, view);
+        }
+
+        /// <summary>The host's main window; the stand-in has none.</summary>
+        public static System.IntPtr MessageRouterGetStateMainWindowHandle() => System.IntPtr.Zero;
+
+        /// <summary>The host's status-bar progress; the stand-in keeps the count of steps taken.</summary>
+        public static int PercentPosition { get; private set; }
+
+        public static void PercentInit(string text, int count) => PercentPosition = 0;
+
+        public static void PercentUpdateByNumber(int steps) => PercentPosition += steps;
+
+        public static void PercentFinish() => PercentPosition = 0;
+
         public static void ShowError(string message, string caption)
         {
             Console.Error.WriteLine($"Error: {caption} {message}".Replace("  ", " "));
+        }
+
+        /// <summary>Hands a process line to the host's process launcher.</summary>
+        public static void RunCommand(string process, string parameters, RT_ClientServerInterface.IServerDocumentView view)
+        {
+            (GlobalVars.Client as RT_ClientServerInterface.IProcessLauncher)?.SendMessage(
+                new System.Text.StringBuilder(process), new System.Text.StringBuilder(parameters ?? string.Empty), parameters?.Length ?? 0, view);
+        }
+
+        public static void DXPNavigateInNewWindow(string address)
+        {
+            RunCommand("Client:OpenDocument", "Kind=Browser|URL=" + address + "|NewWindow=True", null);
+        }
+        public static void RunCommand(string process, string parameters)
+        {
+            RunCommand(process, parameters, null);
+        }
+
+        /// <summary>Runs "Server:Command" in a loaded server module and gives back the parameters it leaves.</summary>
+        public static void RunCommand(string process, ref string parameters)
+        {
+            MessageRouterSendCommandToModule(process, ref parameters, null);
+        }
+
+        /// <summary>Reads Name=Value from a "|"-separated parameter string; false when the name is not there.</summary>
+        public static bool GetParamterValue(string parameters, string name, ref string value)
+        {
+            foreach (var entry in (parameters ?? string.Empty).Split('|'))
+            {
+                var pair = entry.Split(new[] { '=' }, 2);
+                if (pair.Length == 2 && pair[0].Trim().Equals(name, StringComparison.OrdinalIgnoreCase))
+                {
+                    value = pair[1];
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>The host's task dialog; no one answers it here, so it is written to the error stream and cancelled.</summary>
+        public static TaskDialogResult RunTaskDialog(string title, string instruction, System.Collections.Generic.List<string> buttons, TaskDialogIcon icon, bool showCancel)
+        {
+            Console.Error.WriteLine($"{icon}: {title} {instruction} [{string.Join(", ", buttons)}]");
+            return TaskDialogResult.Cancel;
+        }
+
+        /// <summary>A command is enabled when a loaded server module registered it.</summary>
+        public static bool MessageRouterGetCommandEnabled(string process, string parameters, IServerDocumentView view)
+        {
+            var parts = process.Split(':');
+            var client = GlobalVars.Client;
+            for (int i = 0; i < (client?.GetCount() ?? 0); i++)
+            {
+                if (client.GetServerModule(i) is ServerModule module && module.ModuleName.Equals(parts[0], StringComparison.OrdinalIgnoreCase))
+                {
+                    return module.CommandLauncher.CommandNames.Contains(parts[1], StringComparer.OrdinalIgnoreCase);
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>The host's shortcut keys: the stand-in host has none, so it takes no key.</summary>
+        public static bool ProcessKeyByClient(ushort keyCode) => false;
+
+        /// <summary>The host's No/Yes question; no one answers it here, so it is written to the error stream and answered No.</summary>
+        public static bool ConfirmNoYes(string message)
+        {
+            Console.Error.WriteLine($"Confirm: {message}");
+            return false;
+        }
+
+        /// <summary>The path with one trailing separator.</summary>
+        public static string AddSlash(string path, char separator)
+        {
+            return string.IsNullOrEmpty(path) || path[path.Length - 1] == separator ? path : path + separator;
+        }
+
+        /// <summary>The host queues the command; here it runs at once in the loaded module. False when no loaded server module has that name.</summary>
+        public static bool MessageRouterPostCommandToModule(string process, ref string parameters, IServerDocumentView view)
+        {
+            var name = process.Split(':')[0];
+            var client = GlobalVars.Client;
+            bool found = false;
+            for (int i = 0; i < (client?.GetCount() ?? 0); i++)
+                found |= client.GetServerModule(i) is ServerModule module && module.ModuleName.Equals(name, StringComparison.OrdinalIgnoreCase);
+            MessageRouterSendCommandToModule(process, ref parameters, view);
+            return found;
         }
     }
 }

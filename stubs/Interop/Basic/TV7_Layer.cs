@@ -3,5 +3,6 @@ namespace Basic
 {
     public struct TV7_Layer
     {
+        public uint ID;
     }
 }

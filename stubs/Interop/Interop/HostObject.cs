@@ -9,18 +9,27 @@ using System.Runtime.Remoting.Proxies;
 
 namespace Interop
 {
-    public sealed class HostObject : RealProxy
+    public sealed class HostObject : RealProxy, IRemotingTypeInfo
     {
         private readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
         private readonly Dictionary<string, object> children = new Dictionary<string, object>();
 
-        private HostObject(Type type) : base(type)
+        private readonly Type[] also;
+
+        private HostObject(Type type, Type[] also) : base(type)
         {
+            this.also = also;
         }
 
-        public static T Create<T>() where T : class => (T)Create(typeof(T));
+        /// <summary>A host object; where the host's object also implements other interfaces, they are named after the type.</summary>
+        public static T Create<T>(params Type[] also) where T : class => (T)Create(typeof(T), also);
 
-        public static object Create(Type type) => new HostObject(type).GetTransparentProxy();
+        public static object Create(Type type, params Type[] also) => new HostObject(type, also).GetTransparentProxy();
+
+        public string TypeName { get; set; }
+
+        public bool CanCastTo(Type fromType, object o) =>
+            fromType.IsAssignableFrom(GetProxiedType()) || Array.Exists(also, t => fromType.IsAssignableFrom(t));
 
         /// <summary>What a member of the host object returns from now on, whatever its arguments.</summary>
         public static void Answer(object host, string member, object value) => Answer(host, member, args => value);

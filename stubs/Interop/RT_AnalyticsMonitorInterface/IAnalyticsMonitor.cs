@@ -5,5 +5,10 @@ namespace RT_AnalyticsMonitorInterface
     {
         bool GetEnabled();
         void TrackFeatureValue(string scope, string feature, int value);
+        void TrackFeature(string scope, string feature);
+        void TrackFeatureBoolean(string scope, string feature, bool value);
+        void TrackFeatureStart(string scope, string feature);
+        void TrackFeatureStop(string scope, string feature);
+        void TrackFeatureCancel(string scope, string feature);
     }
 }

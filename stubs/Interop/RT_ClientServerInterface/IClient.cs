@@ -9,5 +9,34 @@ namespace RT_ClientServerInterface
         IServerWindowKind GetWindowKindByName(string name);
         IClientAPI_Interface GetClientAPI();
         IServerDocument GetDocumentByPath(string path);
+        bool StartServer(string serverName);
+        IDXPWorkSpace GetDXPWorkspace();
+        Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager();
+        Rt_EDMS.IEDMS_VaultManager GetVaultManager();
+        Rt_EDMS.IEDMS_VaultFileCache GetVaultFileCache();
+        ILocalSnippetManager GetLocalSnippetManager();
+        IServerDocumentView GetCurrentView();
+        Rt_EDesignData.IEDesignData GetEDesignData();
+        void RegisterNotificationHandler(INotificationHandler handler);
+        void AddServerView(IServerView view);
+        void RemoveServerView(IServerView view);
+        string GetDocumentKindFromDocumentPath(string documentPath);
+        IServerDocument OpenDocumentShowOrHide(string kind, string fileName, bool hide);
+        void CloseDocument(IServerDocument document);
+        IServerModule GetServerModuleByName(string name);
+        IProductInfo ProductInfo();
+        bool InTestMode();
+        void ShowDocument(IServerDocument document);
+        IDXPMelnotroPortal GetDXPMelnotroPortal();
+        Rt_EDMS.IEDMS_AFSManager GetAFSManager();
+        INavigationSystem GetNavigationSystem();
+        IServerDocument OpenNewDocument(string kind, string name, string path, bool readOnly);
+        IOptionsManager GetOptionsManager();
+        ISecurityServerManager GetSecurityServerManager();
+        IInternalOptions GetInternalOptions();
+        void BroadcastNotification(INotification notification);
+        System.IntPtr GetMainWindowHandle();
+        void HandleException(string message);
+        void SendMessage(string argProcess, ref string argParameters, IServerDocumentView argContext);
     }
 }

@@ -6,5 +6,14 @@ namespace RT_ClientServerInterface
         RT_LoggerInterfaces.ILogManager GetLogManager();
         string SpecialFolder_MelnotroSystemDocumentImages();
         RT_AnalyticsMonitorInterface.IAnalyticsMonitor GetAnalyticsMonitor();
+        string SpecialFolder_MelnotroSystem();
+        string SpecialFolder_DesignTemplates();
+        bool GetPrefOpenTasksIfNothingOpen();
+        int GetPrefNoRestoreKindCount();
+        string GetPrefNoRestoreKind(int index);
+        void SetPrefNoRestoreKindAdd(string kind);
+        RT_NetworkActivityMonitor.INetworkActivityMonitor GetNetworkActivityMonitor();
+        string GetCurrentThemeID();
+        IInternalOptions GetInternalOptions();
     }
 }

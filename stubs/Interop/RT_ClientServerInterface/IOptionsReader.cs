@@ -3,5 +3,7 @@ namespace RT_ClientServerInterface
 {
     public interface IOptionsReader
     {
+        string ReadString(string section, string name, string defaultValue);
+        bool ReadBoolean(string section, string name, bool defaultValue);
     }
 }

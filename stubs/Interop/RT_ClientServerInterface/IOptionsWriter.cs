@@ -3,5 +3,7 @@ namespace RT_ClientServerInterface
 {
     public interface IOptionsWriter
     {
+        void WriteString(string section, string name, string value);
+        void WriteBoolean(string section, string name, bool value);
     }
 }

@@ -5,5 +5,9 @@ namespace RT_ClientServerInterface
     {
         string GetKind();
         string GetFileName();
+        IServerModule GetServerModule();
+        bool CanPlaceSnippet(string dataFullFileName);
+        bool CreateSnippetFile(IServerDocumentView view, string dataFullFileName, TSnippetCreationMode mode, bool showDialog);
+        System.DateTime GetDocumentModifiedDate();
     }
 }

@@ -5,5 +5,6 @@ namespace RT_ClientServerInterface
     {
         int GetDocumentCount();
         IServerDocument GetDocuments(int index);
+        IProcessControl GetProcessControl();
     }
 }

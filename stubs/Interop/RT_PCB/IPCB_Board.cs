@@ -3,5 +3,18 @@ namespace RT_PCB
 {
     public interface IPCB_Board
     {
+        string GetState_FileName();
+        IPCB_MasterLayerStack GetState_MasterStack();
+        IPCB_BoardIterator BoardIterator_Create();
+        void BoardIterator_Destroy(ref IPCB_BoardIterator iterator);
+        IPCB_BoardOutline GetState_BoardOutline();
+        void RemovePCBObject(IPCB_Primitive primitive);
+        IPCB_MechanicalLayerPairs GetState_MechanicalPairs();
+        string GetState_UniqueId();
+        void AddPCBObject(IPCB_Primitive primitive);
+        IPCB_LayerStack GetState_LayerStack();
+        string LayerName(Basic.TV7_Layer layer);
+        int GetState_XOrigin();
+        int GetState_YOrigin();
     }
 }

@@ -3,5 +3,9 @@ namespace RT_PCB
 {
     public interface IPCB_LayerObject
     {
+        Basic.TV7_Layer V7_LayerID();
+        TV6_Layer V6_LayerID();
+        void SetState_LayerName(string name);
+        string GetState_LayerName();
     }
 }

@@ -3,5 +3,18 @@ namespace RT_PCB
 {
     public interface IPCB_Primitive
     {
+        TObjectId GetState_ObjectID();
+        string GetState_DescriptorString();
+        string GetState_UniqueId();
+        IPCB_Board GetState_Board();
+        IPCB_Net GetState_Net();
+        TV6_Layer GetState_Layer();
+        bool GetState_InComponent();
+        bool GetState_InPolygon();
+        IPCB_Primitive Replicate();
+        Basic.TCoordRect BoundingRectangle();
+        void SetState_V7Layer(Basic.TV7_Layer layer);
+        bool GetState_IsKeepout();
+        Basic.TV7_Layer GetState_V7Layer();
     }
 }

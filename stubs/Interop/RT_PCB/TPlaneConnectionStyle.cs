@@ -5,6 +5,7 @@ namespace RT_PCB
     {
         ePlaneConnect_NoConnect,
         ePlaneConnect_Relief,
-        ePlaneConnect_Direct
+        ePlaneConnect_Direct,
+        ePlaneReliefConnect
     }
 }

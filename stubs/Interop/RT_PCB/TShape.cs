@@ -44,6 +44,8 @@ namespace RT_PCB
         Bullseye,
         SolidRound,
         RECTANGULAR,
-        eRoundedRectangular
+        eRoundedRectangular,
+        eCircular,
+        eShapeNone
     }
 }

@@ -69,6 +69,17 @@ namespace RT_PCB
         TOP_SOLDER,
         BOTTOM_SOLDER,
         MID_LAYER_1,
-        BOTTOM_LAYER
+        BOTTOM_LAYER,
+        eV6_Bottomlayer,
+        eV6_TopOverlay,
+        eV6_BottomOverlay,
+        eV6_TopSolder,
+        eV6_BottomSolder,
+        eV6_TopPaste,
+        eV6_BottomPaste,
+        eV6_Mechanical1,
+        eV6_Mechanical2,
+        eV6_MultiLayer,
+        eMultiLayer
     }
 }

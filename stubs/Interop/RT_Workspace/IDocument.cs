@@ -3,11 +3,22 @@ using RT_ClientServerInterface;
 
 namespace RT_Workspace
 {
-    public interface IDocument
+    public interface IDocument : IDMObject
     {
         bool DM_DocumentIsLoaded();
         void DM_LoadDocument();
         IServerDocument DM_ServerDocument();
         string DM_FullPath();
+        string DM_FileName();
+        string DM_DocumentKind();
+        bool DM_IsDocumentFileLessEditing();
+        IProject DM_Project();
+        int DM_ComponentCount();
+        IComponent DM_Components(int index);
+        string DM_DocumentID();
+        int DM_ComponentClassCount();
+        IComponentClass DM_ComponentClasses(int index);
+        int DM_SheetSymbolCount();
+        ISheetSymbol DM_SheetSymbols(int index);
     }
 }

@@ -3,5 +3,26 @@ namespace RT_Workspace
 {
     public interface IProject
     {
+        string DM_ProjectFileName();
+        string DM_ProjectFullPath();
+        bool DM_IsReuseBlock();
+        void DM_AddSourceDocument(string documentPath);
+        int DM_LogicalDocumentCount();
+        IDocument DM_LogicalDocuments(int index);
+        void DM_BeginUpdate();
+        void DM_EndUpdate();
+        IProjectVariant DM_CurrentProjectVariant();
+        IDocument DM_DocumentFlattened();
+        IReportFactory DM_GetReportFactory();
+        string DM_InitializeOutputPath(string outputType);
+        int DM_ParameterCount();
+        IParameter DM_Parameters(int index);
+        void DM_RemoveSourceDocument(string documentPath);
+        void DM_ResetLastCompileTimeForAllDocuments();
+        void DM_SetCurrentProjectVariant(IProjectVariant variant);
+        void DM_SetCurrentProjectVariantSilent(IProjectVariant variant);
+        void DM_SetModified();
+        IVariantOption DM_ShowVariantsDrawingStylesDialog(IVariantOption options);
+        IVariantManager DM_VariantManager();
     }
 }

@@ -3,5 +3,13 @@ namespace Rt_Schematic
 {
     public interface ISch_BasicContainer
     {
+        ISch_Document GetState_OwnerSchDocument();
+        string GetState_Handle();
+        string GetState_UniqueId();
+        void SchIterator_Destroy(ref ISch_Iterator iterator);
+        ISch_Iterator SchIterator_Create();
+        ISch_BasicContainer Replicate();
+        TObjectId GetState_ObjectId();
+        string GetState_DescriptionString();
     }
 }

@@ -340,6 +340,26 @@ namespace Rt_Schematic
         ePieChart,
         eManualCrossJunction,
         ePatternInst,
-        eManualJunction
+        eManualJunction,
+        eCompponent,
+        eMechanicalRect,
+        eRoundRect,
+        eARC,
+        eLibraryTitle,
+        eTextRectStyle,
+        eTextRect,
+        eRoundedRectangle,
+        eText,
+        eNone,
+        eRoot,
+        eFloodFill,
+        ePolyLine,
+        eGraphicLayoutObject,
+        eLayoutControlPoint,
+        eLayoutDesigner,
+        eLayoutGraph,
+        eLayoutRectangle,
+        eDesignonlyImage,
+        eValuesOVF
     }
 }

@@ -3,5 +3,11 @@ namespace Rt_Schematic
 {
     public struct TObjectSet
     {
+        public TObjectSet(params TObjectId[] ids)
+        {
+            Ids = ids;
+        }
+
+        public TObjectId[] Ids { get; }
     }
 }

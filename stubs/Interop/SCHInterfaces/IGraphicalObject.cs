@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface IGraphicalObject
     {
+        void SetState_Selection(bool value);
     }
 }

@@ -3,5 +3,7 @@ namespace rt_basic
 {
     public struct TLocation
     {
+        public int X;
+        public int Y;
     }
 }

@@ -3,5 +3,9 @@ namespace rt_basic
 {
     public struct TRect
     {
+        public int Left;
+        public int Bottom;
+        public int Right;
+        public int Top;
     }
 }

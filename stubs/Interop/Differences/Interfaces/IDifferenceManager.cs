@@ -1,7 +1,82 @@
 // Stand-in for the host's interop interface Differences.Interfaces.IDifferenceManager.
+using RT_CommonInterfaces;
+using RT_Workspace;
 namespace Differences.Interfaces
 {
     public interface IDifferenceManager
     {
+        void Clear();
+        void CreateDifferenceObject_ExtraObject(IDocument ownerDocument, IDocument document1, IDocument document2, IDMObject objectInDocument1, IDMObject objectInDocument2);
+        void CreateDifferenceObject_ComponentComment(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentDescription(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentDesignator(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentParameters(IInterfaces changes, IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_NetName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ExtraMember(IDocument ownerDocument, IDocument document1, IDocument document2, IDMObject objectInDocument1, IDMObject objectInDocument2, IDMObject parentOfObject1, IDMObject parentOfObject2);
+        void CreateDifferenceObject_ComponentDesignItemID(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ManagedComponentLibraryLink(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentFootprint(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentItemGUID(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentKind(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentLibrary(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentLocation(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentRevisionGUID(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentVaultGUID(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ComponentClassName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ChannelClassName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ClassClusterName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ConfigurableFootprintParameters(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_DifferentialPairClassName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_DifferentialPairNegativeNet(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_DifferentialPairPositiveNet(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ExtraObject_2(IDifference_HierarchicalObject ownerDifference, IDocument ownerDocument, IDocument document1, IDocument document2, IDMObject objectInDocument1, IDMObject objectInDocument2);
+        void CreateDifferenceObject_ExtraSystemDesignFunctionalBlock(IDocument ownerDocument, IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2, IDMObject parentOfObject1, IDMObject parentOfObject2);
+        void CreateDifferenceObject_ExtraSystemDesignPinInNet(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        IDifference_HierarchicalPCBObject CreateDifferenceObject_HierarchicalPCBObject(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        IDifference_HierarchicalPCBObject CreateDifferenceObject_HierarchicalPCBObject_2(IDifference_HierarchicalObject ownerDifference, IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        IDifference_HierarchicalSCHObject CreateDifferenceObject_HierarchicalSCHObject(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        IDifference_HierarchicalSCHObject CreateDifferenceObject_HierarchicalSCHObject_2(IDifference_HierarchicalObject ownerDifference, IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_NetClassName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_NetColor(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ParameterType(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_ParameterValue(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_PcbObject(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_PinPackageLength(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_PinPropagationDelay(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_RoomDefinition(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_Rule(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SchematicObject(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignConnectionProperties(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignFunctionalBlock(IDocument ownerDocument, IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignModuleFileName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignModuleProperties(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignPhysicalConnectionProperties(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignPin(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignPinNetName(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        void CreateDifferenceObject_SystemDesignPinSwap(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2);
+        bool Action_CreateECOs();
+        void Action_ExploreDifferences();
+        bool Action_PerformECOs(bool quiet);
+        bool DoEditProperties();
+        int GetActionCount();
+        string GetConnective1Description();
+        string GetConnective2Description();
+        int GetDifferenceCount();
+        IDifference GetDifference(int index);
+        void GetDifferencesReport(IStrings strings);
+        void AddDifference(IDifference difference);
+        bool GetShowDifferences();
+        string GetState_TreeDescriptorString();
+        System.IntPtr ObjectAdress();
+        void SetActionTo(TSynchronizeDecision synchronizeDecision);
+        void SetShowDifferences(bool value);
+        IProject GetProject1();
+        IProject GetProject2();
+        void SetProject1(IProject value);
+        void SetProject2(IProject value);
+        IDMObject GetConnective1();
+        IDMObject GetConnective2();
+        void SetConnective1(IDMObject value);
+        void SetConnective2(IDMObject value);
     }
 }

@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using DXP;
 using RT_ClientServerInterface;
+using IClient = RT_ClientServerInterface.IClient;
 using Rt_DesignReuse.Interfaces;
 using Autofac;
 using Melnotro.DesignReuse.Contracts.Interfaces.Services;
@@ -13,7 +14,7 @@ namespace Melnotro.DesignReuse.ServerModule
     /// </summary>
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)] //Restricting the creation of Class Interfaces.
-    public class DesignReuseServerModule : ServerModule, IDesignReuseServerModule
+    public class DesignReuseServerModule : DXP.ServerModule, IDesignReuseServerModule
     {
         private const string DesignReuseOptionName = "UI.DesignReuse";
         private const string DesignReusePanelCaption = "Design Reuse";

@@ -68,7 +68,7 @@ namespace Melnotro.DesignReuse.ServerModule.Services
                     if (contentTypeGuid != null && reuseItemContentTypeGuids.Contains(contentTypeGuid))
                     {
                         var id = argNotification.GetDItemGUID();
-                        ItemReleased?.Invoke(this, ReuseItemChangedEventArgs.CreateAddOrUpdateArgs(id));
+                        ItemReleased?.Invoke(this, ReuseItemChangedEventArgs.CreateAddOrUpdateArgs(new[] { id }));
                     }
 
                     break;

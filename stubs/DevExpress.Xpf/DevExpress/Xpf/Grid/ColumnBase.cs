@@ -1,0 +1,7 @@
+// Stand-in for DevExpress.Xpf.Grid.ColumnBase.
+namespace DevExpress.Xpf.Grid
+{
+    public class ColumnBase : BaseColumn
+    {
+    }
+}

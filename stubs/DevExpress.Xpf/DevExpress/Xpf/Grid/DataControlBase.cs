@@ -1,0 +1,13 @@
+// Stand-in for DevExpress.Xpf.Grid.DataControlBase: a data-bound control.
+using System.Collections;
+using System.Windows.Controls;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class DataControlBase : Control
+    {
+        public IEnumerable ItemsSource { get; set; }
+
+        public object CurrentItem { get; set; }
+    }
+}

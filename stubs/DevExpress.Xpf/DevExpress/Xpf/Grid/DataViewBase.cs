@@ -1,0 +1,30 @@
+// Stand-in for DevExpress.Xpf.Grid.DataViewBase: a grid view over its data control.
+using System.ComponentModel;
+using System.Windows.Controls;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Grid.Native;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class DataViewBase : Control, INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public DataControlBase DataControl { get; set; }
+
+        public void ScrollIntoView(object item)
+        {
+            DataControl.CurrentItem = item;
+        }
+
+        protected void RaisePropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+        protected virtual DataViewBehavior CreateViewBehavior() => new DataViewBehavior();
+
+        protected virtual void UpdateRows()
+        {
+        }
+
+        protected virtual IDropTarget CreateEmptyBandDropTarget() => new RemoveBandDropTarget();
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host SDK's DXP.Edms: whether the signed-in server is a workspace, as the server manager tells.
+namespace DXP
+{
+    public static class Edms
+    {
+        public static bool IsConnectedToWorkspace() => EDP.Utils.GetDXPServerManager()?.IsConnectedToWorkspace() ?? false;
+
+        public static Rt_EDMS.IEDMS_DXPServerManager GetDxpServerManager() => GlobalVars.Client?.GetDXPServerManager();
+
+        public static Rt_EDMS.IEDMS_AFSManager GetAfsManager() => GlobalVars.Client?.GetAFSManager();
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the host SDK's DXP.ExternalFormComponent: places a host external form on an editor form.
+using RT_ClientServerInterface;
+
+namespace DXP
+{
+    public class ExternalFormComponent
+    {
+        public ExternalFormComponent(ServerEditorForm argForm)
+        {
+            Form = argForm;
+        }
+
+        public ServerEditorForm Form { get; }
+
+        public IExternalForm ExternalForm { get; private set; }
+
+        public void SetExternalForm(IExternalForm argExternalForm) => ExternalForm = argExternalForm;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host SDK's DXP.IClientHelper: calls on the client.
+namespace DXP
+{
+    public static class IClientHelper
+    {
+        public static RT_ClientServerInterface.IOptionsManager GetOptionsManager(RT_ClientServerInterface.IClient client) => client?.GetOptionsManager();
+
+        public static RT_ClientServerInterface.IServerDocumentView GetCurrentView(RT_ClientServerInterface.IClient client) => client?.GetCurrentView();
+    }
+}

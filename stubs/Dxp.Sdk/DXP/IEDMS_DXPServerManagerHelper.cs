@@ -1,0 +1,8 @@
+// Stand-in for the host SDK's DXP.IEDMS_DXPServerManagerHelper: calls on the server manager.
+namespace DXP
+{
+    public static class IEDMS_DXPServerManagerHelper
+    {
+        public static Rt_EDMS.IEDMS_UserInfo GetUserInfo(Rt_EDMS.IEDMS_DXPServerManager manager) => manager?.GetUserInfo();
+    }
+}

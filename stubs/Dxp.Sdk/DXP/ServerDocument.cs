@@ -1,0 +1,72 @@
+// Stand-in for the host SDK's DXP.ServerDocument: a document of a server module and its views.
+using System.Collections.Generic;
+using RT_ClientServerInterface;
+
+namespace DXP
+{
+    public class ServerDocument : IServerDocument
+    {
+        private readonly List<ServerDocumentView> views = new List<ServerDocumentView>();
+        private readonly string kind;
+        private string fileName;
+
+        public ServerDocument(ServerModule argServerModule, string argKind, string argFileName)
+        {
+            ServerModule = argServerModule;
+            kind = argKind;
+            fileName = argFileName;
+        }
+
+        public ServerDocument(IServerModule argServerModule, string argKind, string argFileName)
+            : this(argServerModule as ServerModule, argKind, argFileName)
+        {
+        }
+
+        public ServerModule ServerModule { get; }
+
+        public string GetKind() => kind;
+
+        public string GetFileName() => fileName;
+
+        public IServerModule GetServerModule() => ServerModule;
+
+        /// <summary>A document of a plug-in takes no snippet unless the plug-in's document says so.</summary>
+        public virtual bool CanPlaceSnippet(string dataFullFileName) => false;
+
+        public virtual bool CreateSnippetFile(IServerDocumentView view, string dataFullFileName, TSnippetCreationMode mode, bool showDialog) => false;
+
+        public virtual string SetFileName(string argFileName) => fileName = argFileName;
+
+        public string DisplayName { get; private set; }
+
+        public void SetDisplayName(string argDisplayName) => DisplayName = argDisplayName;
+
+        private bool modified;
+
+        public bool GetModified() => modified;
+
+        private System.DateTime modifiedDate;
+
+        public virtual void SetModified(bool value)
+        {
+            modified = value;
+            if (value)
+            {
+                modifiedDate = System.DateTime.Now;
+            }
+        }
+
+        public System.DateTime GetDocumentModifiedDate() => modifiedDate;
+
+        public virtual bool GetSupportsOwnSave() => false;
+
+        /// <summary>The host saves a document through this; a document that saves itself overrides it.</summary>
+        public virtual bool DoFileSave(string argKind) => false;
+
+        public void AddView(ServerDocumentView argView) => views.Add(argView);
+
+        public int GetCount() => views.Count;
+
+        public ServerDocumentView GetView(int index) => views[index];
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for the host SDK's EDP.Utils: the host's program folder is the folder the stand-in host runs from;
+// coordinates are in the host's units, 10000 to the mil.
+using System;
+using System.Globalization;
+using System.IO;
+
+namespace EDP
+{
+    public static class Utils
+    {
+        public static Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager() => DXP.GlobalVars.Client?.GetDXPServerManager();
+
+        public static Rt_EDMS.IEDMS_AFSManager GetAFSManager() => DXP.GlobalVars.Client?.GetAFSManager();
+
+        public static Rt_EDMS.IEDMS_VaultManager GetVaultManager() => DXP.GlobalVars.Client?.GetVaultManager();
+
+        public static Rt_EDMS.IEDMS_VaultFileCache GetEDMS_VaultFileCache() => DXP.GlobalVars.Client?.GetVaultFileCache();
+
+        public static RT_ComponentSearch.IComponentSearch ComponentSearch { get; set; } = Interop.HostObject.Create<RT_ComponentSearch.IComponentSearch>();
+
+        public static RT_LibraryInterface.ILibraryInterface LibraryInterface { get; set; } = Interop.HostObject.Create<RT_LibraryInterface.ILibraryInterface>();
+
+        public static RT_ComponentSearch.IComponentSearch GetComponentSearch() => ComponentSearch;
+
+        public static RT_LibraryInterface.ILibraryInterface GetLibraryInterface() => LibraryInterface;
+
+        private const double CoordsPerMil = 10000;
+
+        public static string CoordToMilStr(int coord) => (coord / CoordsPerMil).ToString("0.###", CultureInfo.InvariantCulture) + "mil";
+
+        /// <summary>Millimetres without the unit, rounded to the given decimals (0 keeps four).</summary>
+        public static string CoordToMMStrNoUnit(int coord, int decimals) =>
+            Math.Round(coord / CoordsPerMil * 0.0254, decimals > 0 ? decimals : 4).ToString(CultureInfo.InvariantCulture);
+
+        public static string MelnotroSystemPath => AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop enum DXP.TVCSProviderType.
+namespace DXP
+{
+    public enum TVCSProviderType
+    {
+        VCSProviderType_Git
+    }
+}

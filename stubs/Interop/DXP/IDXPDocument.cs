@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface DXP.IDXPDocument.
+namespace DXP
+{
+    public interface IDXPDocument
+    {
+        string DM_FullPath();
+        string DM_DocumentKind();
+    }
+}

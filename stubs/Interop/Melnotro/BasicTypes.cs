@@ -1,0 +1,30 @@
+// Stand-in for the host's Melnotro.BasicTypes helpers: colour names as the project files write them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Melnotro
+{
+    public static class BasicTypes
+    {
+        // The standard named colours, as BGR values.
+        private static readonly Dictionary<string, uint> Colors = new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "clBlack", 0x000000 }, { "clMaroon", 0x000080 }, { "clGreen", 0x008000 }, { "clOlive", 0x008080 },
+            { "clNavy", 0x800000 }, { "clPurple", 0x800080 }, { "clTeal", 0x808000 }, { "clGray", 0x808080 },
+            { "clSilver", 0xC0C0C0 }, { "clRed", 0x0000FF }, { "clLime", 0x00FF00 }, { "clYellow", 0x00FFFF },
+            { "clBlue", 0xFF0000 }, { "clFuchsia", 0xFF00FF }, { "clAqua", 0xFFFF00 }, { "clWhite", 0xFFFFFF }
+        };
+
+        public static bool TryGetColor(string name, out uint color)
+        {
+            return Colors.TryGetValue(name, out color);
+        }
+
+        public static bool TryGetColorString(uint color, out string name)
+        {
+            name = Colors.FirstOrDefault(pair => pair.Value == color).Key;
+            return name != null;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop helper PCB.IPCB_ServerInterfaceHelper: calls on the interface it names.
+using RT_PCB;
+
+namespace PCB
+{
+    public static class IPCB_ServerInterfaceHelper
+    {
+        public static IPCB_Board GetCurrentPCBBoard(IPCB_ServerInterface server) => server?.GetCurrentPCBBoard();
+    }
+}

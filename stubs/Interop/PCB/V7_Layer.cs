@@ -1,0 +1,33 @@
+// Stand-in for the host's interop class PCB.V7_Layer: the kind of a layer. Ids below DielectricBase are the TV6_Layer
+// values; ids from DielectricBase up are dielectric layers.
+using RT_PCB;
+
+namespace PCB
+{
+    public class V7_Layer : V7_LayerBase
+    {
+        public const uint DielectricBase = 0x10000;
+
+        public V7_Layer(Basic.TV7_Layer layer) : base(layer)
+        {
+        }
+
+        public V7_Layer(V7_LayerBase layer) : base(layer.Layer)
+        {
+        }
+
+        public V7_Layer(TV6_Layer layer) : base(new Basic.TV7_Layer { ID = (uint)layer })
+        {
+        }
+
+        private string Name => ID >= DielectricBase ? "Dielectric" : ((TV6_Layer)ID).ToString();
+
+        public bool IsDielectricLayer() => ID >= DielectricBase;
+        public bool IsMultiLayer() => Name == "eMultiLayer" || Name == "eV6_MultiLayer";
+        public bool InInternalPlanes() => Name.StartsWith("eV6_InternalPlane");
+        public bool IsElectricalLayer() => !IsDielectricLayer() && (InInternalPlanes() || System.Text.RegularExpressions.Regex.IsMatch(Name, "^e(V6_)?(Top|Bottom|Mid)[Ll]ayer"));
+        public bool IsOverlayLayer() => Name.EndsWith("Overlay");
+        public bool IsSolderMaskLayer() => Name.EndsWith("Solder");
+        public bool IsPasteMaskLayer() => Name.EndsWith("Paste");
+    }
+}

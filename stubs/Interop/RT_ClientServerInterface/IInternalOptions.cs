@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface RT_ClientServerInterface.IInternalOptions.
+namespace RT_ClientServerInterface
+{
+    public interface IInternalOptions
+    {
+        bool OptionExists(string argName);
+        bool ReadBoolean(string argName);
+        bool ReadFeatureBoolean(string argName, bool defaultValue);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop enum RT_Library.TLibIdentifierKind.
+namespace RT_Library
+{
+    public enum TLibIdentifierKind
+    {
+        eLibIdentifierKindAny,
+        eLibIdentifierKindIntLibMan,
+        eLibIdentifierKindPath
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_LibraryInterface.ILibraryInterface.
+namespace RT_LibraryInterface
+{
+    public interface ILibraryInterface
+    {
+        string FindComponentDisplayPath(RT_Library.TLibIdentifierKind kind, string vault, string revision);
+        bool FindLibraryInformation(RT_Library.TLibIdentifierKind kind, string libraryIdentifier, string designItemId, out string sourceLibraryPath, out string tableName);
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_Arc.
+namespace RT_PCB
+{
+    public interface IPCB_Arc : IPCB_Primitive
+    {
+        int GetState_CenterX();
+        int GetState_CenterY();
+        int GetState_Radius();
+        double GetState_StartAngle();
+        double GetState_EndAngle();
+        int GetState_LineWidth();
+        int GetState_StartX();
+        int GetState_StartY();
+        int GetState_EndX();
+        int GetState_EndY();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_BoardIterator.
+namespace RT_PCB
+{
+    public interface IPCB_BoardIterator : IPCB_AbstractIterator
+    {
+        void AddFilter_IPCB_LayerSet(IPCB_LayerSet layerSet);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_BoardOutline.
+namespace RT_PCB
+{
+    public interface IPCB_BoardOutline : IPCB_Primitive
+    {
+        double GetState_AreaSize();
+    }
+}

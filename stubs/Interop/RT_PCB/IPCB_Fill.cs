@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_Fill.
+namespace RT_PCB
+{
+    public interface IPCB_Fill : IPCB_Primitive
+    {
+        int GetState_LocationX();
+        int GetState_LocationY();
+        int GetState_Width();
+        int GetState_Length();
+        double GetState_Rotation();
+    }
+}

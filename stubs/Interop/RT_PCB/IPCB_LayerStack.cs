@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_LayerStack.
+namespace RT_PCB
+{
+    public interface IPCB_LayerStack
+    {
+        IPCB_LayerObjectIterator Iterator();
+        IPCB_LayerObject LayerObject(TV6_Layer layer);
+    }
+}

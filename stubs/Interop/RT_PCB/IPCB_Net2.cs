@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_Net2.
+namespace RT_PCB
+{
+    public interface IPCB_Net2 : IPCB_Net
+    {
+        double GetState_DelayTotal();
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_Pad.
+namespace RT_PCB
+{
+    public interface IPCB_Pad : IPCB_Primitive
+    {
+        string GetState_Name();
+        int GetState_XLocation();
+        int GetState_YLocation();
+        double GetState_Rotation();
+        int GetState_PasteMaskExpansion();
+        int GetState_SolderMaskExpansion();
+        int GetState_HoleSize();
+        int GetState_HoleWidth();
+        double GetState_HoleRotation();
+        TExtendedHoleType GetState_HoleType();
+        int GetState_XSizeOnLayer(Basic.TV7_Layer layer);
+        int GetState_YSizeOnLayer(Basic.TV7_Layer layer);
+        TShape GetState_ShapeOnLayer(Basic.TV7_Layer layer);
+        int GetState_XPadOffsetOnLayer(TV6_Layer layer);
+        int GetState_YPadOffsetOnLayer(TV6_Layer layer);
+        void SetState_XLocation(int x);
+        void SetState_YLocation(int y);
+        void SetState_Rotation(double rotation);
+        bool GetState_IsConnectedToPlane(uint layerId);
+        TPlaneConnectionStyle PlaneConnectionStyleForLayer(TV6_Layer layer);
+        int GetState_ReliefAirGap();
+        int GetState_ReliefConductorWidth();
+    }
+}

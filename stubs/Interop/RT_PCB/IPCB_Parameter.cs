@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_Parameter.
+namespace RT_PCB
+{
+    public interface IPCB_Parameter
+    {
+        string GetName();
+        string GetValue();
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_PrimitiveParameters.
+namespace RT_PCB
+{
+    public interface IPCB_PrimitiveParameters
+    {
+        int Count();
+        IPCB_Parameter GetParameterByIndex(int index);
+        void SwitchToCurrentVariant();
+        IPCB_ParameterList ExportToList();
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_ServerInterface.
+namespace RT_PCB
+{
+    public interface IPCB_ServerInterface : RT_ClientServerInterface.IServerModule
+    {
+        IPCB_SystemOptions GetState_SystemOptions();
+        GraphicalInterface.IPCBView_Graphite GetState_GraphiteView();
+        IPCB_Board GetCurrentPCBBoard();
+        IPCB_ContourMaker PCBContourMaker();
+        IPCB_ContourUtilities PCBContourUtilities();
+    }
+}

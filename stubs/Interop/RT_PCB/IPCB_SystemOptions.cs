@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_SystemOptions.
+namespace RT_PCB
+{
+    public interface IPCB_SystemOptions
+    {
+        uint GetState_LayerColors_V7(Basic.TV7_Layer layer);
+        void SetState_LayerColors_V7(Basic.TV7_Layer layer, uint color);
+    }
+}

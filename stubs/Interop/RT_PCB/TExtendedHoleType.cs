@@ -1,0 +1,10 @@
+// Stand-in for the host's interop enum RT_PCB.TExtendedHoleType.
+namespace RT_PCB
+{
+    public enum TExtendedHoleType
+    {
+        eRoundHole,
+        eSquareHole,
+        eSlotHole
+    }
+}

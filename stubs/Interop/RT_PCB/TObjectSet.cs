@@ -1,0 +1,15 @@
+// Stand-in for the host's interop set RT_PCB.TObjectSet: the object kinds an iterator filter lets through.
+using System.Collections.Generic;
+
+namespace RT_PCB
+{
+    public class TObjectSet
+    {
+        public TObjectSet(params TObjectId[] objectIds)
+        {
+            ObjectIds = new HashSet<TObjectId>(objectIds);
+        }
+
+        public ISet<TObjectId> ObjectIds { get; }
+    }
+}

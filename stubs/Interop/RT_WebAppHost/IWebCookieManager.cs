@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface RT_WebAppHost.IWebCookieManager.
+namespace RT_WebAppHost
+{
+    public interface IWebCookieManager
+    {
+    }
+}

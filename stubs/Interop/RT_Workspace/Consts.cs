@@ -1,0 +1,21 @@
+// Stand-in for the host's interop constants RT_Workspace.Consts.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace RT_Workspace
+{
+    public static class Consts
+    {
+        /// <summary>Display names of the component kinds: the member name without its "e" prefix.</summary>
+        public static readonly IReadOnlyDictionary<TComponentKind, string> cComponentKinds =
+            ((TComponentKind[])System.Enum.GetValues(typeof(TComponentKind))).ToDictionary(k => k, k => k.ToString().TrimStart('e'));
+
+        /// <summary>How each kind of library identifier is written in project files.</summary>
+        public static readonly IReadOnlyDictionary<RT_Library.TLibIdentifierKind, string> cLibIdentifierKindStrings = new Dictionary<RT_Library.TLibIdentifierKind, string>
+        {
+            { RT_Library.TLibIdentifierKind.eLibIdentifierKindAny, "Any" },
+            { RT_Library.TLibIdentifierKind.eLibIdentifierKindIntLibMan, "IntLibMan" },
+            { RT_Library.TLibIdentifierKind.eLibIdentifierKindPath, "Path" }
+        };
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface RT_Workspace.INet.
+namespace RT_Workspace
+{
+    public interface INet : IDMObject
+    {
+        string DM_FullNetName();
+        int DM_LineCount();
+        ILine DM_Lines(int index);
+        int DM_AllNetItemCount();
+        INetItem DM_AllNetItems(int index);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface RT_Workspace.INetItem.
+namespace RT_Workspace
+{
+    public interface INetItem : IDMObject
+    {
+        string DM_FullUniqueId();
+        IPart DM_Part();
+        string DM_FullPinName();
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface RT_Workspace.IPart.
+namespace RT_Workspace
+{
+    public interface IPart : IDMObject, IPartProperties
+    {
+        string DM_UniqueId();
+        string DM_FullPhysicalDesignator();
+        string DM_Comment();
+        string DM_Description();
+        string DM_Footprint();
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's interop interface RT_Workspace.IWorkspace.
+namespace RT_Workspace
+{
+    public interface IWorkspace : RT_ClientServerInterface.IDXPWorkSpace
+    {
+        IProject DM_OpenProject(string projectPath, bool show);
+        void DM_CloseProject(string projectPath);
+        IDocument DM_GetDocumentFromPath(string documentPath);
+        IProject DM_FreeDocumentsProject();
+        IWorkspacePreferences DM_Preferences();
+        IProject DM_FocusedProject();
+    }
+}

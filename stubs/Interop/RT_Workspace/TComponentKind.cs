@@ -1,0 +1,8 @@
+// Stand-in for the host's interop enum RT_Workspace.TComponentKind.
+namespace RT_Workspace
+{
+    public enum TComponentKind
+    {
+        eComponentKind_Standard
+    }
+}

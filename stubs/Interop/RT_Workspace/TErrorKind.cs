@@ -1,0 +1,10 @@
+// Stand-in for the host's interop enum RT_Workspace.TErrorKind.
+namespace RT_Workspace
+{
+    public enum TErrorKind
+    {
+        eError_AlternateItemPairFail,
+        eError_AlternateItemFail,
+        eError_DesignatorNotUniqueInPhysicalSheet_Or_NotUniqueInProject
+    }
+}

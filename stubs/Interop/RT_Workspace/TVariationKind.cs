@@ -1,0 +1,14 @@
+// Stand-in for the host's interop enum RT_Workspace.TVariationKind (callers use two spellings of the same kinds).
+namespace RT_Workspace
+{
+    public enum TVariationKind
+    {
+        eVariation_None,
+        eVariation_NotFitted,
+        eVariation_Alternate,
+        eVariationKind_Fitted = eVariation_None,
+        eVariationKind_NotFitted = eVariation_NotFitted,
+        eVariationKindNotFitted = eVariation_NotFitted,
+        eVariationKindAlternate = eVariation_Alternate
+    }
+}

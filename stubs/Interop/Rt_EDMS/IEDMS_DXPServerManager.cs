@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface Rt_EDMS.IEDMS_DXPServerManager.
+namespace Rt_EDMS
+{
+    public interface IEDMS_DXPServerManager
+    {
+        string GetSessionID();
+        IEDMS_Vault GetEnterpriseVault();
+        bool IsConnectedToWorkspace();
+        IEDMS_UserInfo GetUserInfo();
+        bool IsConnected();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface Rt_EDMS.IEDMS_UserInfo.
+namespace Rt_EDMS
+{
+    public interface IEDMS_UserInfo
+    {
+        string GetUserName();
+        string GetDomain();
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the host's interop interface Rt_EDMS.IEDMS_Vault.
+namespace Rt_EDMS
+{
+    public interface IEDMS_Vault
+    {
+        string GetVaultGUID();
+        string GetHRID();
+        bool IsFeatureSupported(string featureName);
+        IEDMS_UserDetails GetUserDetails();
+        IEDM_AsyncResultList CreateAsyncResultList();
+        bool IsItemRevisionPlanned(IULB_ItemRevision itemRevision);
+        IULB_ItemsResult GetItemsByContentTypes(string contentTypeGuids, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
+        IULB_ItemRevisionsResult GetItemRevisionsByGUID(string itemRevisionGuids, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
+        IULB_ItemRevisionLinksResult GetItemRevisionLinks(string parentItemRevisionGuids, string childItemRevisionGuids, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
+        IULB_FoldersResult GetFoldersByGUID(string folderGuids, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
+        string GetHostName();
+        bool GetEnabled();
+        IULB_ItemRevision ItemRevisionByGUID(string itemRevisionGuid);
+        string GetServiceURL();
+        string GetCatalogURL();
+    }
+}

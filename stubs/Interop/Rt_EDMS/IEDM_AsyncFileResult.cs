@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface Rt_EDMS.IEDM_AsyncFileResult.
+namespace Rt_EDMS
+{
+    public interface IEDM_AsyncFileResult : IEDM_AsyncResult
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface Rt_EDMS.IEDM_Result.
+namespace Rt_EDMS
+{
+    public interface IEDM_Result
+    {
+        bool GetSuccess();
+        string GetMessage();
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the host's interop interface Rt_EDMS.IULB_ItemRevision.
+namespace Rt_EDMS
+{
+    public interface IULB_ItemRevision
+    {
+        string GetGUID();
+        string GetItemGUID();
+        string GetFolderGUID();
+        string GetContentTypeGUID();
+        string GetName();
+        string GetHRID();
+        string GetDescription();
+        string GetRevisionId();
+        double GetLastModifiedDate();
+        string GetCreatedByName();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface Rt_EDMS.IULB_ItemRevisionLinksResult.
+namespace Rt_EDMS
+{
+    public interface IULB_ItemRevisionLinksResult : IEDM_AsyncResult
+    {
+        IULB_ItemRevisionLinkList GetItemRevisionLinks();
+    }
+}

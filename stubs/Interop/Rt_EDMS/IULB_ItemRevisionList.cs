@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface Rt_EDMS.IULB_ItemRevisionList.
+namespace Rt_EDMS
+{
+    public interface IULB_ItemRevisionList
+    {
+        System.Collections.Generic.IEnumerable<IULB_ItemRevision> GetEnumerable();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface Rt_LayerStackManager.Interfaces.ILayerStackManager.
+namespace Rt_LayerStackManager.Interfaces
+{
+    public interface ILayerStackManager : RT_ClientServerInterface.IServerModule
+    {
+        ILayerStackDocument CreateDocument();
+    }
+}

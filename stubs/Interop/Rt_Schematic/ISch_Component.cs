@@ -1,0 +1,39 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Component.
+namespace Rt_Schematic
+{
+    public interface ISch_Component : ISch_ParametrizedGroup
+    {
+        string GetState_DatabaseTableName();
+        bool GetState_UseDBTableName();
+        int GetState_PartCountNoPart0();
+        ISch_Designator GetState_SchDesignator();
+        string GetState_LibraryPath();
+        string GetState_ItemGUID();
+        string GetState_LibraryIdentifier();
+        bool GetState_PartIdLocked();
+        RT_Workspace.TComponentKind GetState_ComponentKind();
+        string GetState_RevisionGUID();
+        uint GetState_PinColor();
+        string GetState_ComponentDescription();
+        string GetState_SourceLibraryName();
+        bool GetState_PinsMoveable();
+        string GetState_Text();
+        bool GetState_OverideColors();
+        bool GetState_UseLibraryName();
+        string GetState_SymbolReference();
+        ISch_Parameter GetState_SchComment();
+        string GetState_VaultGUID();
+        bool GetState_IsMirrored();
+        TRotationBy90 GetState_Orientation();
+        int GetState_DisplayMode();
+        bool GetState_ShowHiddenPins();
+        string GetState_DesignItemId();
+        int GetState_CurrentPartID();
+        void SetState_CurrentPartID(int value);
+        void SetState_DisplayMode(int value);
+        void SetState_ShowHiddenPins(bool value);
+        void SetState_Orientation(TRotationBy90 value);
+        void Mirror(rt_basic.TLocation axis);
+        void MoveToXY(int x, int y);
+    }
+}

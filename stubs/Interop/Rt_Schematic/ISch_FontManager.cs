@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_FontManager.
+namespace Rt_Schematic
+{
+    public interface ISch_FontManager
+    {
+        void GetFontSpec(int fontId, ref int size, ref int rotation, ref bool underline, ref bool italic, ref bool bold, ref bool strikeout, ref string fontName);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_GraphicalObject.
+namespace Rt_Schematic
+{
+    public interface ISch_GraphicalObject : ISch_BasicContainer
+    {
+        void SetState_Color(uint value);
+        bool GetState_GraphicallyLocked();
+        uint GetState_Color();
+        uint GetState_AreaColor();
+        rt_basic.TLocation GetState_Location();
+        void SetState_AreaColor(uint value);
+    }
+}

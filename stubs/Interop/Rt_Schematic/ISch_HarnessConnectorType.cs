@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_HarnessConnectorType.
+namespace Rt_Schematic
+{
+    public interface ISch_HarnessConnectorType : ISch_ComplexText
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Image.
+namespace Rt_Schematic
+{
+    public interface ISch_Image : ISch_Rectangle
+    {
+        bool GetState_EmbedImage();
+        bool GetState_KeepAspect();
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Implementation.
+namespace Rt_Schematic
+{
+    public interface ISch_Implementation
+    {
+        bool GetState_IsCurrent();
+        string GetState_ModelName();
+        string GetState_ModelType();
+        string GetState_UniqueId();
+    }
+}

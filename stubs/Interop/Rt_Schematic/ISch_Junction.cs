@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Junction.
+namespace Rt_Schematic
+{
+    public interface ISch_Junction : ISch_GraphicalObject
+    {
+        int GetState_Size();
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Label.
+namespace Rt_Schematic
+{
+    public interface ISch_Label : ISch_GraphicalObject
+    {
+        TTextJustification GetState_Justification();
+        int GetState_FontId();
+        bool GetState_IsMirrored();
+        string GetState_Text();
+        TRotationBy90 GetState_Orientation();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Lib.
+namespace Rt_Schematic
+{
+    public interface ISch_Lib : ISch_Document
+    {
+        bool GetState_AlwaysShowCD();
+        bool GetState_ShowHiddenPins();
+    }
+}

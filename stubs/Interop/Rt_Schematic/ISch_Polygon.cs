@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Polygon.
+namespace Rt_Schematic
+{
+    public interface ISch_Polygon : ISch_GraphicalObject
+    {
+        bool GetState_Transparent();
+        TSize GetState_LineWidth();
+        int GetState_VerticesCount();
+        bool GetState_IsSolid();
+        rt_basic.TLocation GetState_Vertex(int index);
+    }
+}

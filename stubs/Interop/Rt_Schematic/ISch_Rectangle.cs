@@ -1,0 +1,13 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Rectangle.
+namespace Rt_Schematic
+{
+    public interface ISch_Rectangle : ISch_GraphicalObject
+    {
+        void SetState_Transparent(bool value);
+        bool GetState_Transparent();
+        rt_basic.TLocation GetState_Corner();
+        TSize GetState_LineWidth();
+        bool GetState_IsSolid();
+        rt_basic.TLocation GetState_Location();
+    }
+}

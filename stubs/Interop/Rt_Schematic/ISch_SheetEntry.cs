@@ -1,0 +1,13 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_SheetEntry.
+namespace Rt_Schematic
+{
+    public interface ISch_SheetEntry : ISch_GraphicalObject
+    {
+        TArrowKind GetState_ArrowKind();
+        int GetState_DistanceFromTop();
+        void SetState_TextColor(uint value);
+        TPortIO GetState_IOType();
+        string GetState_HarnessType();
+        string GetState_Name();
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_SheetSymbol.
+namespace Rt_Schematic
+{
+    public interface ISch_SheetSymbol : ISch_RectangularGroup
+    {
+        TSize GetState_LineWidth();
+        TSheetSymbolType GetState_SymbolType();
+        bool GetState_IsSolid();
+        string GetState_SchSheetFullPath();
+        ISch_SheetFileName GetState_SchSheetFileName();
+        bool GetState_ShowHiddenFields();
+        ISch_SheetName GetState_SchSheetName();
+    }
+}

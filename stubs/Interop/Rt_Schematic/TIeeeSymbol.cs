@@ -1,0 +1,42 @@
+// Stand-in for the host's interop enum Rt_Schematic.TIeeeSymbol.
+namespace Rt_Schematic
+{
+    public enum TIeeeSymbol
+    {
+        eActiveLowInput,
+        eActiveLowOutput,
+        eAnalogSignalIn,
+        eAnd,
+        eBidirectionalSignalFlow,
+        eClock,
+        eDelay,
+        eDigitalSignalIn,
+        eDot,
+        eGreaterEqual,
+        eGroupBin,
+        eGroupLine,
+        eHighCurrent,
+        eHiz,
+        eInputOutput,
+        eInvertor,
+        eLeftRightSignalFlow,
+        eLessEqual,
+        eNoSymbol,
+        eNotLogicConnection,
+        eOpenCircuitOutput,
+        eOpenCollector,
+        eOpenCollectorPullUp,
+        eOpenEmitter,
+        eOpenEmitterPullUp,
+        eOr,
+        ePiSymbol,
+        ePostPonedOutput,
+        ePulse,
+        eRightLeftSignalFlow,
+        eSchmitt,
+        eShiftLeft,
+        eShiftRight,
+        eSigma,
+        eXor
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop enum Rt_Schematic.TNoERCSymbol.
+namespace Rt_Schematic
+{
+    public enum TNoERCSymbol
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum Rt_Schematic.TSheetDocumentBorderStyle.
+namespace Rt_Schematic
+{
+    public enum TSheetDocumentBorderStyle
+    {
+        ST_Ansi,
+        ST_Standard
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum Rt_Schematic.TSheetOrientation.
+namespace Rt_Schematic
+{
+    public enum TSheetOrientation
+    {
+        ST_Landscape,
+        ST_Portrait
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum Rt_Schematic.TSheetReferenceZoneStyle.
+namespace Rt_Schematic
+{
+    public enum TSheetReferenceZoneStyle
+    {
+        RZS_ASME,
+        RZS_Default
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchDocument.
+namespace SCHInterfaces
+{
+    public interface ISchDocument
+    {
+        ISelectedObjects GetState_SelectedObjects();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISelectedObjects.
+namespace SCHInterfaces
+{
+    public interface ISelectedObjects
+    {
+        void BeginUpdate();
+        void Clear();
+        void EndUpdate();
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for the host's Melnotro.Controls.Wpf.NotifyPropertyChangedBase: change notification and validation rules.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Melnotro.Controls.Wpf
+{
+    public class NotifyPropertyChangedBase : INotifyPropertyChanged
+    {
+        private readonly Dictionary<string, string> errors = new Dictionary<string, string>();
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public ValidationRules Rules { get; } = new ValidationRules();
+
+        public bool HasErrors => errors.Count > 0;
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void RaisePropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
+
+        protected bool Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+
+            field = value;
+            OnPropertyChanged(propertyName);
+            return true;
+        }
+
+        protected bool SetAndRun<T>(ref T field, T value, Action action, [CallerMemberName] string propertyName = null)
+        {
+            if (!Set(ref field, value, propertyName))
+            {
+                return false;
+            }
+
+            action?.Invoke();
+            return true;
+        }
+
+        /// <summary>Runs the rules of a property on its current value and keeps the first failing rule's message.</summary>
+        protected void ApplyRules(string propertyName)
+        {
+            var value = GetType().GetProperty(propertyName)?.GetValue(this)?.ToString();
+            errors.Remove(propertyName);
+            foreach (var rule in Rules.For(propertyName))
+            {
+                if (!rule.Item2(this, value))
+                {
+                    errors[propertyName] = rule.Item1;
+                    break;
+                }
+            }
+
+            OnPropertyChanged(nameof(HasErrors));
+        }
+
+        public string GetError(string propertyName) => errors.TryGetValue(propertyName, out var error) ? error : null;
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for the host's Melnotro.Controls.Wpf.ObservableCollectionEx: a collection whose change events can be held back.
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+
+namespace Melnotro.Controls.Wpf
+{
+    public class ObservableCollectionEx<T> : ObservableCollection<T>
+    {
+        private int suppressCount;
+
+        /// <summary>Holds back change events until the block is disposed, then raises one reset.</summary>
+        public IDisposable DeclareSuppressChangeEventsBlock()
+        {
+            suppressCount++;
+            return new Block(this);
+        }
+
+        /// <summary>Adds the items with one reset event instead of one event an item.</summary>
+        public void AddRangeSuppressChangeEvents(System.Collections.Generic.IEnumerable<T> items)
+        {
+            using (DeclareSuppressChangeEventsBlock())
+            {
+                foreach (var item in items)
+                {
+                    Add(item);
+                }
+            }
+        }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            if (suppressCount == 0)
+            {
+                base.OnCollectionChanged(e);
+            }
+        }
+
+        private sealed class Block : IDisposable
+        {
+            private ObservableCollectionEx<T> owner;
+
+            public Block(ObservableCollectionEx<T> owner) => this.owner = owner;
+
+            public void Dispose()
+            {
+                if (owner != null && --owner.suppressCount == 0)
+                {
+                    owner.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+                }
+
+                owner = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataLine.
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+
+namespace Melnotro.Sch.Interfaces.Objects
+{
+    public interface ISchDataLine : ISchDataGraphicalObject
+    {
+        TLocation GetCorner();
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataPin.
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+
+namespace Melnotro.Sch.Interfaces.Objects
+{
+    public interface ISchDataPin : ISchDataGraphicalObject
+    {
+        int GetPinLength();
+        TRotationBy90 GetOrientation();
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataPort.
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+
+namespace Melnotro.Sch.Interfaces.Objects
+{
+    public interface ISchDataPort : ISchDataGraphicalObject
+    {
+        TPortStyle GetStyle();
+        int GetWidth();
+        int GetHeight();
+    }
+}

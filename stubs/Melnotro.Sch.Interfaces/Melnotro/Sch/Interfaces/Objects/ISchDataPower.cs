@@ -1,0 +1,13 @@
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataPower.
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+
+namespace Melnotro.Sch.Interfaces.Objects
+{
+    public interface ISchDataPower : ISchDataGraphicalObject
+    {
+        TPowerObjectStyle GetStyle();
+        bool GetShowNetName();
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in for the host's Melnotro.Vcs.Common.Classes.AbstractVcsProject: the host's calls on a version-controlled project, handed to the provider's Impl members.
+using DXP;
+
+namespace Melnotro.Vcs.Common.Classes
+{
+    public abstract class AbstractVcsProject : IVcsProject
+    {
+        public string GetProjectName() => GetProjectNameImpl();
+        public void SetProjectName(string value) => SetProjectNameImpl(value);
+        public IDXPProject GetProject() => GetProjectImpl();
+        public void SetProject(IDXPProject project) => SetProjectImpl(project);
+        public string GetLocalProj() => GetLocalProjImpl();
+        public void SetLocalProj(string value) => SetLocalProjImpl(value);
+        public string GetAuxProj() => GetAuxProjImpl();
+        public void SetAuxProj(string value) => SetAuxProjImpl(value);
+        public string GetRepositoryRoot() => GetRepositoryRootImpl();
+        IVcsDesignVault IVcsProject.DesignVault() => DesignVault();
+        public void LoadFromFile(string fileName) => LoadFromFileImpl(fileName);
+        public string CheckoutProject(IVcsDesignVault designVault, string path, string localPath, string relPath) => CheckoutProjectImpl(designVault, path, localPath, relPath);
+        public string Add(IVcsFileNames fileNames, string comment, TVcsAddFlagSet flags) => AddImpl(fileNames, comment, flags);
+        public int Commit(IVcsFileNames fileNames, string comment) => CommitImpl(fileNames, comment);
+        public int Update(IVcsFileNames fileNames, bool force) => UpdateImpl(fileNames, force);
+        public int Remove(IVcsFileNames fileNames, string comment) => RemoveImpl(fileNames, comment);
+        public int Rename(string oldName, string newName) => RenameImpl(oldName, newName);
+        public int Resolve(IVcsFileNames fileNames) => ResolveImpl(fileNames);
+        public string Revert(IVcsFileNames fileNames) => RevertImpl(fileNames);
+        public string RevertToRevision(string revision) => RevertToRevisionImpl(revision);
+        public int GetRevision(string fileName, string revision, string revisionFileName) => GetRevisionImpl(fileName, revision, revisionFileName);
+        public IVcsRevisions GetRevisions(string fileName) => GetRevisions(fileName, null);
+        public IVcsRevisions GetLocalRevisions(string fileName) => GetLocalRevisionsImpl(fileName);
+        public TVCSStatusSet GetStatus(string fileName) => GetStatus(fileName, null);
+        TVCSStatusSet IVcsProject.GetLocalStatus(string fileName) => GetLocalStatus(fileName);
+        TVCSStatusSet IVcsProject.GetStatusWithPrefetch(string fileName, IVcsBackgroundThread thread) => GetStatusWithPrefetch(fileName, thread);
+        public bool Fetch() => FetchImpl();
+        public bool TestConnection(bool silentMode) => TestConnectionImpl(silentMode);
+        public void SwitchTo(IVcsProject targetVcsProject, string targetRepositoryPath, IStrings filesToMigrate) => SwitchToImpl(targetVcsProject, targetRepositoryPath, filesToMigrate);
+        public bool SupportsCommand(TVcsCommand command, string fileName) => SupportsCommandImpl(command, fileName);
+        public bool SupportsService(string serviceName) => SupportsServiceImpl(serviceName);
+
+        protected virtual bool SupportsServiceImpl(string argServiceName) => string.Equals("VcsProject", argServiceName);
+
+        protected abstract string AddImpl(IVcsFileNames fileNames, string comment, TVcsAddFlagSet flags);
+        protected abstract void BringToDateImpl(string localFolderFullPath);
+        protected abstract bool CanGetLocationInRepositoryImpl();
+        protected abstract int CheckInImpl(IVcsFileNames fileNames, string comment);
+        protected abstract int CheckInKeepImpl(IVcsFileNames fileNames, string comment);
+        protected abstract string CheckoutProjectImpl(IVcsDesignVault designVault, string path, string localPath, string relPath);
+        protected abstract string CheckoutProjectSilentlyImpl();
+        protected abstract void SwitchToImpl(IVcsProject targetVcsProject, string targetRepositoryPath, IStrings filesToMigrate);
+        protected abstract string GetWorkingCopyRootImpl();
+        protected abstract void GetAllRepositoryFilesImpl(IVcsFileNames fileNames);
+        protected abstract bool RemoteSwitchSSHToHttpsImpl();
+        protected abstract int CleanUpImpl(IVcsFileNames folders);
+        protected abstract int CloseProjectImpl();
+        protected abstract int CommitImpl(IVcsFileNames fileNames, string comment);
+        protected abstract int CommitExImpl(IVcsFileNames vcsFileNames, long argCommitTime, string argAuthor, string argComment);
+        protected abstract int DiffImpl(string fileName);
+        protected abstract string GetAuxProjImpl();
+        protected abstract bool GetCanCacheImpl();
+        protected abstract int GetCommandOptionsImpl(TVcsCommand command);
+        protected abstract bool GetConnectedImpl();
+        protected abstract int GetImpl(IVcsFileNames fileNames);
+        protected abstract string GetLocalProjImpl();
+        protected abstract string GetLocationInRepositoryImpl(string fullPath);
+        protected abstract IDXPProject GetProjectImpl();
+        protected abstract string GetProjectNameImpl();
+        protected abstract int GetProjPathImpl(IVcsDesignVault designVault);
+        protected abstract bool FetchImpl();
+        protected abstract IVcsRevisions GetLocalRevisionsImpl(string fileName);
+        protected abstract bool TestConnectionImpl(bool silentMode);
+        protected abstract IVcsRevisionInfo GetLastRevisionImpl(string fileName, bool useRemoteHistory);
+        protected abstract int GetRevisionImpl(string fileName, string revision, string revisionFileName);
+        protected abstract IVcsRevisions GetRevisions(string fileName, IVcsBackgroundThread thread);
+        protected abstract string GetFilenameUniqueIDForRepositoryImpl(string filename);
+        protected abstract TVCSStatusSet GetStatus(string fileName, IVcsBackgroundThread thread);
+        protected abstract TVCSStatusSet GetLocalStatus(string fileName);
+        protected abstract string GetOldPathImpl(string path);
+        protected abstract IVcsFileNames GetOldPathsImpl(IVcsFileNames fileNames);
+        protected abstract TVCSStatusSet GetStatusWithPrefetch(string fileName, IVcsBackgroundThread thread);
+        protected abstract bool GetUseCommitImpl();
+        protected abstract string GetUserNameImpl();
+        protected abstract int HistoryImpl(IVcsFileNames fileNames);
+        protected abstract void InitializeAndAddFilesImpl(IVCSAddFilesSettings settings);
+        protected abstract void LinkLocalFolderImpl(string localFolderFullPath);
+        protected abstract void ListImpl(string localFolderFullPath, IVcsFileNames fileNames);
+        protected abstract void LoadFromFileImpl(string fileName);
+        protected abstract int LockImpl(IVcsFileNames fileNames, string comment);
+        protected abstract int OpenProjectImpl();
+        protected abstract int PropertiesImpl(string fileName);
+        protected abstract bool IsThreadSafeImpl();
+        protected abstract TProviderType ProviderType();
+        protected abstract int RemoveImpl(IVcsFileNames fileNames, string comment);
+        protected abstract int RemoveProjectImpl(IVcsFileNames fileNames, string comment);
+        protected abstract int RenameImpl(string oldName, string newName);
+        protected abstract int ResolveImpl(IVcsFileNames fileNames);
+        protected abstract int RunVcsImpl(IVcsFileNames fileNames);
+        protected abstract void SaveToFileImpl(string fileName);
+        protected abstract void SetAuxProjImpl(string value);
+        protected abstract void SetLocalProjImpl(string value);
+        protected abstract void SetProjectImpl(IDXPProject project);
+        protected abstract void SetProjectNameImpl(string value);
+        protected abstract void SetUserNameImpl(string value);
+        protected abstract bool SupportsCommandImpl(TVcsCommand command, string fileName);
+        protected abstract int UnlockImpl(IVcsFileNames fileNames);
+        protected abstract IVcsDesignVault DesignVault();
+        protected abstract int UpdateImpl(IVcsFileNames fileNames, bool force);
+        protected abstract string RevertImpl(IVcsFileNames fileNames);
+        protected abstract string RevertExImpl(IVcsFileNames fileNames, out IVcsFileNames argReverterFileNames);
+        protected abstract string RevertToRevisionImpl(string revision);
+        protected abstract string DeleteImpl(IVcsFileNames fileNames);
+        protected abstract string GetRepositoryRootImpl();
+    }
+}
