@@ -218,7 +218,7 @@ namespace Melnotro.Vcs.Git
         {
             var targetVcsDesignVault = DXP.IVcsProjectHelper.DesignVault(targetVcsProject);
             var targetRepositoryFullPath = GetFullRepositoryAddress(
-                designVault: targetVcsDesignVault,
+                gitVault: targetVcsDesignVault,
                 path: targetRepositoryPath,
                 localPath: "",
                 clonePath: out var tPath);

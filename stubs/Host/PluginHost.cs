@@ -19,7 +19,8 @@ namespace Host
 
         public PluginHost()
         {
-            Client = HostObject.Create<IClient>(typeof(IProcessLauncher));
+            // Plug-ins written against the older interop take the client as DXP.IClient (Interop.Dxp), where that assembly is at hand.
+            Client = (IClient)HostObject.Create(typeof(IClient), new[] { typeof(IProcessLauncher), Type.GetType("DXP.IClient, Interop.Dxp") }.Where(t => t != null).ToArray());
             HostObject.Answer(Client, "GetCount", args => modules.Count);
             HostObject.Answer(Client, "GetServerModule", args => modules[(int)args[0]]);
             HostObject.Answer(Client, "SendMessage", args => Send(args[0].ToString(), args[1]?.ToString(), (IServerDocumentView)args[3]));

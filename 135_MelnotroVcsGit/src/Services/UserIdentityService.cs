@@ -1,5 +1,6 @@
 using System;
 using DXP;
+using Rt_EDMS;
 using Melnotro.Vcs.Git.Contracts.Models;
 
 namespace Melnotro.Vcs.Git.Services

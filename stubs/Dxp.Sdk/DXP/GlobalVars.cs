@@ -15,6 +15,8 @@ namespace DXP
 
         public static Rt_Portal.IPortal Portal { get; set; }
 
+        public static Rt_EDMS.IEDMS_AFSManager GetDXPAFSManager() => Client?.GetAFSManager();
+
         public static RT_PCB.IPCB_ServerInterface PCBServer => Client?.GetServerModuleByName("PCB") as RT_PCB.IPCB_ServerInterface;
     }
 }

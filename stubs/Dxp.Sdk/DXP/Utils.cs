@@ -65,6 +65,10 @@ namespace DXP
             Console.Error.WriteLine($"Error: {caption} {message}".Replace("  ", " "));
         }
 
+        /// <summary>Whether the signed-in user's licence on the server allows a feature; the host answers.</summary>
+        public static bool IsFeatureAllowed(Rt_EDMS.IEDMS_Vault vault, string featureName) =>
+            vault?.GetUserDetails()?.IsSuffixedFeatureAllowed(featureName) ?? false;
+
         /// <summary>Hands a process line to the host's process launcher.</summary>
         public static void RunCommand(string process, string parameters, RT_ClientServerInterface.IServerDocumentView view)
         {

@@ -4,10 +4,11 @@ namespace Rt_EDMS
     public interface IEDMS_AFSManager
     {
         bool IsWorkspace(IEDMS_Vault argVault);
-        RT_InterfaceListAdapter.IInterfaceListAdapter GetWorkspaces();
-        RT_InterfaceListAdapter.IInterfaceListAdapter GetOnPremServers();
+        IEDMS_ObjectList GetWorkspaces();
+        IEDMS_ObjectList GetOnPremServers();
         void AddNewWorkspace();
         bool IsWorkspaceAccountLicenseAvailable();
         bool GetIsWorkspacesLoaded();
+        bool LoginWorkspace_Async(string workspaceId);
     }
 }

@@ -8,5 +8,7 @@ namespace Rt_EDMS
         bool IsConnectedToWorkspace();
         IEDMS_UserInfo GetUserInfo();
         bool IsConnected();
+        bool Login(string workspaceId);
+        IEDMS_SettingsService GetSettingsService();
     }
 }

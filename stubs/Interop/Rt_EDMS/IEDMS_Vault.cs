@@ -18,5 +18,7 @@ namespace Rt_EDMS
         IULB_ItemRevision ItemRevisionByGUID(string itemRevisionGuid);
         string GetServiceURL();
         string GetCatalogURL();
+        IULB_Folder FolderByHRID(string folderHrid, string parentFolderGuid);
+        IULB_FoldersResult GetFoldersByFilter(IULB_FolderFilter filter, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
     }
 }

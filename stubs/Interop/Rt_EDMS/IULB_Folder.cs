@@ -6,5 +6,6 @@ namespace Rt_EDMS
         string GetGUID();
         string GetParentFolderGUID();
         string GetHRID();
+        bool GetIsActive();
     }
 }

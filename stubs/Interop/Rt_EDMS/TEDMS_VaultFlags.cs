@@ -3,5 +3,13 @@ namespace Rt_EDMS
 {
     public struct TEDMS_VaultFlags
     {
+        public bool IsAllowEAC;
+        public bool IsBasicAccessOnly;
+        public bool IsCompression;
+        public bool IsRefreshSchema;
+        public bool IsResync;
+        public bool IsTwoWaySync;
+        public bool IsUsePagination;
+        public TEDMS_RevSyncControlMode RevSyncMode;
     }
 }

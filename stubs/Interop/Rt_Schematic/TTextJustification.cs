@@ -11,6 +11,15 @@ namespace Rt_Schematic
         CenterRight,
         TopLeft,
         TopCenter,
-        TopRight
+        TopRight,
+        eJustify_BottomLeft,
+        eJustify_BottomCenter,
+        eJustify_BottomRight,
+        eJustify_CenterLeft,
+        eJustify_CenterCenter,
+        eJustify_CenterRight,
+        eJustify_TopLeft,
+        eJustify_TopCenter,
+        eJustify_TopRight
     }
 }

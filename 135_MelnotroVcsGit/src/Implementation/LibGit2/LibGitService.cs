@@ -21,6 +21,8 @@ using Melnotro.Vcs.Git.Services;
 using DXP;
 using LibGit2Sharp;
 using EDP;
+using RT_LoggerInterfaces;
+using Utils = DXP.Utils;
 
 namespace Melnotro.Vcs.Git.Implementation.LibGit2
 {
@@ -375,14 +377,16 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
                         var libGitProgressMonitor = new CloneProgressMonitor(dialog.ViewModel);
                         var cloneOptions = new CloneOptions
                         {
+                            FetchOptions = {
                             CredentialsProvider =
                                 credentialsProvider.GetCredentialsProvider(CreateAuthOptions(vcsProject,
                                     AccessRight.Read,
                                     method)),
                             OnProgress = libGitProgressMonitor.OnProgress,
-                            OnCheckoutProgress = libGitProgressMonitor.OnCheckoutProgress,
                             OnTransferProgress = libGitProgressMonitor.OnTransferProgress,
                             CertificateCheck = CertificateCheck
+                            },
+                            OnCheckoutProgress = libGitProgressMonitor.OnCheckoutProgress
                         };
 
                         Repository.Clone(repositoryAddress, path, cloneOptions);
@@ -1078,7 +1082,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
             return GitOperationResult.Success;
         }
 
-        public void GetFilesList(string localFolderFullPath, IVcsFileNames fileNames)
+        public void GetFileList(string localFolderFullPath, IVcsFileNames fileNames)
         {
             gitServiceHelpers.SafeExecuteOnRepository(localFolderFullPath, repository =>
             {
@@ -1401,7 +1405,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
             {
                 Repository.ListRemoteReferences(repositoryAddress,
                     credentialsProvider.GetCredentialsProvider(CreateAuthOptions(vcsProject, AccessRight.Read)),
-                    CertificateCheck);
+                    new ProxyOptions { CertificateCheck = CertificateCheck });
 
                 return GitOperationResult.Success;
             }
@@ -1419,7 +1423,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
                 {
                     Repository.ListRemoteReferences(repositoryAddress,
                          credentialsProvider.GetCredentialsProvider(CreateAuthOptions(vcsProject, AccessRight.Read)),
-                         CertificateCheck);
+                         new ProxyOptions { CertificateCheck = CertificateCheck });
 
                     return GitOperationResult.Success;
                 }, credentialsProvider, silentMode, vcsProject);

@@ -24,7 +24,7 @@ namespace Ansys.Ansoft.Edb
         public void Save()
         {
             Directory.CreateDirectory(path);
-            File.WriteAllLines(System.IO.Path.Combine(path, "edb.def"), Objects.SelectMany(o => o is Cell.Cell cell ? new[] { o }.Concat(cell.GetLayout().Objects) : new[] { o }).Select(o => o.Describe()));
+            File.WriteAllLines(System.IO.Path.Combine(path, "edb.def"), Objects.SelectMany(o => o is Cell.Cell cell ? new[] { o }.Concat(cell.GetLayout().GetLayerCollection().Layers(Cell.LayerTypeSet.AllLayerSet)).Concat(cell.GetLayout().Objects) : new[] { o }).Select(o => o.Describe()));
         }
 
         public void Close()

@@ -1,5 +1,5 @@
-// Stand-in for the host's Melnotro.Controls.Wpf.MessageBox: no window; the text goes to the error stream and a
-// question is answered with the last of its default buttons' answers (OK), so the caller goes on.
+// Stand-in for the host's Melnotro.Controls.Wpf.MessageBox: no window; the text goes to the error stream and an
+// OK/Cancel question is answered OK, so the caller goes on.
 using System;
 using System.Windows;
 using Melnotro.Controls.Wpf.Dialogs;

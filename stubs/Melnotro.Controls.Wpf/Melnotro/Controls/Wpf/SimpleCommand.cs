@@ -15,14 +15,18 @@ namespace Melnotro.Controls.Wpf
             this.canExecute = canExecute;
         }
 
+        private EventHandler canExecuteChanged;
+
         public event EventHandler CanExecuteChanged
         {
-            add => CommandManager.RequerySuggested += value;
-            remove => CommandManager.RequerySuggested -= value;
+            add { canExecuteChanged += value; CommandManager.RequerySuggested += value; }
+            remove { canExecuteChanged -= value; CommandManager.RequerySuggested -= value; }
         }
 
         public bool CanExecute(object parameter) => canExecute?.Invoke() ?? true;
 
         public void Execute(object parameter) => execute();
+
+        public void RaiseCanExecuteChanged() => canExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 }

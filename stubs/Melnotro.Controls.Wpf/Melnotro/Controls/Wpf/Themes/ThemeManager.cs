@@ -1,5 +1,5 @@
 // Stand-in for the host's Melnotro.Controls.Wpf.Themes.ThemeManager: the resource dictionaries that plug-ins merge
-// into the host's theme, kept as their pack URIs (the stand-in host has no WPF application).
+// into the host's theme, kept as their relative pack URIs (the stand-in host has no WPF application).
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace Melnotro.Controls.Wpf.Themes
     {
         public static List<Uri> MergedDictionaries { get; } = new List<Uri>();
 
-        public static Uri GetAssemblyDictionary(string path) => new Uri("pack://application:,,," + path, UriKind.Absolute);
+        public static Uri GetAssemblyDictionary(string path) => new Uri(path, UriKind.Relative);
 
         public static void MergedDictionary(Uri dictionary) => MergedDictionaries.Add(dictionary);
     }

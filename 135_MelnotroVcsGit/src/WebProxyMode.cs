@@ -1,0 +1,9 @@
+namespace Melnotro.Vcs.Git
+{
+    public enum WebProxyMode
+    {
+        NoProxy,
+        ProxyNoAuth,
+        ProxyWithAuth
+    }
+}

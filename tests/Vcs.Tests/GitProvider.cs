@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using DXP;
+using Host;
+using Interop;
+using Melnotro.Vcs.Common.Classes;
+using Melnotro.Vcs.Git;
+using Melnotro.Vcs.Git.Contracts.Interfaces.Services;
+using Melnotro.Vcs.Git.Implementation;
+using Melnotro.Vcs.Git.Implementation.LibGit2;
+using Melnotro.Vcs.Git.Services;
+using Melnotro.Vcs.Git.UI;
+
+namespace Vcs.Tests
+{
+    /// <summary>The Git provider joined as the program joins it, in a temporary folder, with a signed-in host user.</summary>
+    public sealed class GitProvider : IDisposable
+    {
+        public GitProvider()
+        {
+            new PluginHost();
+            var userInfo = GlobalVars.Client.GetDXPServerManager().GetUserInfo();
+            HostObject.Answer(userInfo, "GetUserName", "Ann");
+            HostObject.Answer(userInfo, "GetDomain", "example.com");
+
+            Folder = Path.Combine(Path.GetTempPath(), "git-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            var ui = new UIFactory();
+            var fileNamesFactory = new GitVcsFileNamesFactory();
+            var fileSystem = new FileSystemService();
+            var identity = new UserIdentityService();
+            IGitService NewService() => new LibGitService(null, new CredentialsProvider(Credentials), ui, Credentials, identity, fileSystem, fileNamesFactory);
+            Preferences = new GitPreferences(new GitDesignVaultFactory(ui, NewService, fileNamesFactory, null, Credentials, null, identity));
+            Service = NewService();
+            NewProject = () => new GitVcsProject(Preferences, NewService(), fileSystem, fileNamesFactory, ui, Credentials, identity);
+            Project = NewProject();
+        }
+
+        public Func<GitVcsProject> NewProject { get; }
+
+        public string Folder { get; }
+
+        public CredentialsService Credentials { get; } = new CredentialsService();
+
+        public GitPreferences Preferences { get; }
+
+        public IGitService Service { get; }
+
+        public GitVcsProject Project { get; }
+
+        public string Write(string relativePath, string text)
+        {
+            var path = Path.Combine(Folder, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>An empty bare repository in the folder, with a design vault of the preferences for it.</summary>
+        public string NewRemote(string name)
+        {
+            var remote = Path.Combine(Folder, name);
+            LibGit2Sharp.Repository.Init(remote, true);
+            Preferences.AddDesignVault().SetRepositoryAddress(remote);
+            return remote;
+        }
+
+        public static IVcsFileNames Files(params string[] paths)
+        {
+            var fileNames = new VcsFileNames();
+            foreach (var path in paths)
+                fileNames.Add(path);
+            return fileNames;
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                foreach (var file in Directory.GetFiles(Folder, "*", SearchOption.AllDirectories))
+                    File.SetAttributes(file, FileAttributes.Normal);
+                Directory.Delete(Folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
