@@ -55,7 +55,7 @@ namespace Performance.Tests
             try
             {
                 client.BeginDispatchMessage(0x000F);
-                Thread.Sleep(250);
+                Thread.Sleep(100);
                 client.EndDispatchMessage(0x000F);
                 Assert.False(capturer.Alerts.TryTake(out _, 700));
                 Assert.True(capturer.NormalRateRequests >= 2);
