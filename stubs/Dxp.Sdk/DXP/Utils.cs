@@ -51,14 +51,18 @@ namespace DXP
         /// <summary>The host's main window; the stand-in has none.</summary>
         public static System.IntPtr MessageRouterGetStateMainWindowHandle() => System.IntPtr.Zero;
 
-        /// <summary>The host's status-bar progress; the stand-in keeps the count of steps taken.</summary>
-        public static int PercentPosition { get; private set; }
+        /// <summary>The host's status-bar progress; the stand-in has no status bar.</summary>
+        public static void PercentInit(string text, int count)
+        {
+        }
 
-        public static void PercentInit(string text, int count) => PercentPosition = 0;
+        public static void PercentUpdateByNumber(int steps)
+        {
+        }
 
-        public static void PercentUpdateByNumber(int steps) => PercentPosition += steps;
-
-        public static void PercentFinish() => PercentPosition = 0;
+        public static void PercentFinish()
+        {
+        }
 
         public static void ShowError(string message, string caption)
         {

@@ -4,5 +4,8 @@ namespace Basic
     public struct TV7_Layer
     {
         public uint ID;
+        public const uint eTopLayer = 1;
+        public const uint eBottomLayer = 32;
+        public const uint eMultiLayer = 74;
     }
 }

@@ -1,7 +1,7 @@
 namespace Melnotro.BOM.Export.JsonCompare.Models
 {
     using Newtonsoft.Json;
-    using SystemBOM;
+    using Melnotro.SystemBOM;
     using Melnotro.ActiveBOM;
     using Melnotro.BOM.Schema;
     using System;

@@ -16,6 +16,8 @@ namespace Melnotro.BOM
     {
         private BomManagerFactory()
         {
+            // The export plug-in's formats, which the managers handed out here export by name.
+            Export.BomExportFormats.Register();
         }
 
         /// <summary>

@@ -1,0 +1,7 @@
+// Stand-in for the host's interface Melnotro.Edp.Interfaces.DataHelpers.ISchHelperService.
+namespace Melnotro.Edp.Interfaces.DataHelpers
+{
+    public interface ISchHelperService
+    {
+    }
+}
