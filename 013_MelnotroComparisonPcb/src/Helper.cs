@@ -540,6 +540,19 @@ namespace Melnotro.Comparison.Pcb
         }
 
         /// <summary>
+        /// The narrowest and widest track or arc of a net; a net without any gives 0.
+        /// </summary>
+        public static Int32 GetMinTrackArcWidth(this IPCB_Net net)
+        {
+            return net.GetGroupObjects(null, TObjectId.eTrackObject, TObjectId.eArcObject).Select(GetPrimWidth).DefaultIfEmpty(0).Min();
+        }
+
+        public static Int32 GetMaxTrackArcWidth(this IPCB_Net net)
+        {
+            return net.GetGroupObjects(null, TObjectId.eTrackObject, TObjectId.eArcObject).Select(GetPrimWidth).DefaultIfEmpty(0).Max();
+        }
+
+        /// <summary>
         /// The width is Right minus Left of the bounding rectangle.
         /// </summary>
         public static Int32 GetSizeX(this IPCB_BoardOutline pcbBoardOutline)

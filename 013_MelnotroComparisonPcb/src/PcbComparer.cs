@@ -186,7 +186,7 @@ namespace Melnotro.Comparison.Pcb
                     return ComparisonLayerKind.Added;
                 case ChangesKind.Removed:
                     return ComparisonLayerKind.Removed;
-                case ChangesKind.Modified:
+                case ChangesKind.Updated:
                     // A modification is drawn twice, once on the base layer and once on the target
                     // layer, and isTarget picks which one.
                     return isTarget ? ComparisonLayerKind.UpdatedTarget : ComparisonLayerKind.UpdatedBase;
@@ -331,7 +331,7 @@ namespace Melnotro.Comparison.Pcb
 
                 var context = new PcbComparisonContext(LengthUnit);
 
-                var diff = new ObjectDifference("PCB Board", null, any.DM_FileName(), "Board", ChangesKind.Modified);
+                var diff = new ObjectDifference("PCB Board", null, any.DM_FileName(), "Board", ChangesKind.Updated);
                 diff.AddDifference(CompareBoardShapes(board1, board2, context));
                 diff.AddDifference(CompareLayerStackups(board1, board2, context));
 

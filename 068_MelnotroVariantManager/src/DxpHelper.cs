@@ -9,7 +9,7 @@ using RT_Workspace;
 
 namespace Melnotro.VariantManager
 {
-    internal class DxpHelper
+    internal static class DxpHelper
     {
         internal static IWorkspace GetWorkspace()
         {
@@ -63,7 +63,7 @@ namespace Melnotro.VariantManager
             return true;
         }
 
-        internal static IEnumerable<IDocument> GetSchematicDocuments(IProject project)
+        internal static IEnumerable<IDocument> GetSchematicDocuments(this IProject project)
         {
             // The result is materialised into an array so callers get a snapshot rather than a
             // query that re-reads the project. An empty array is returned instead of null.
@@ -124,7 +124,7 @@ namespace Melnotro.VariantManager
         /// <summary>
         /// Skips null symbols, so the result can be shorter than DM_SheetSymbolCount.
         /// </summary>
-        internal static IEnumerable<ISheetSymbol> GetSheetSymbols(IDocument flattened)
+        internal static IEnumerable<ISheetSymbol> GetSheetSymbols(this IDocument flattened)
         {
             var result = new List<ISheetSymbol>();
             var count = flattened.DM_SheetSymbolCount();

@@ -4,6 +4,7 @@ using Melnotro.VariantManager.UI.Properties;
 using DXP;
 using RT_ClientServerInterface;
 using RT_Workspace;
+using IClient = RT_ClientServerInterface.IClient;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

@@ -48,6 +48,8 @@ namespace Melnotro.Comparison.Helpers
                     return "Footprint";
                 case DmObjectProperty.Value:
                     return "Value";
+                case DmObjectProperty.ItemName:
+                    return "Item Name";
                 default:
                     throw new NotImplementedException(property.ToString());
             }
@@ -115,6 +117,7 @@ namespace Melnotro.Comparison.Helpers
                     }
 
                 case DmObjectProperty.DesignItemId:
+                case DmObjectProperty.ItemName:
                     if (!(obj is IPartProperties objAsPartProperties))
                     {
                         return InappropriateObjectType();

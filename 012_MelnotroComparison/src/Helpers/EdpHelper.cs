@@ -228,7 +228,7 @@ namespace Melnotro.Comparison.Helpers
         /// <summary>
         /// Both outputs are always assigned. A null or empty handle leaves both as empty strings.
         /// </summary>
-        public static void SplitHandle(string handle, out string documentId, out string id)
+        public static void SplitHandle(this string handle, out string documentId, out string id)
         {
             documentId = string.Empty;
             id = string.Empty;
@@ -248,7 +248,7 @@ namespace Melnotro.Comparison.Helpers
             id = handle.Substring(index + 1);
         }
 
-        public static string GetDocumentIdByObjectHandle(string handle)
+        public static string GetDocumentIdByObjectHandle(this string handle)
         {
             SplitHandle(handle, out string documentId, out string id);
             return documentId;

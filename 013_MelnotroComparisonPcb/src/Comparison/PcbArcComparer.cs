@@ -1,7 +1,6 @@
 using System;
 using Melnotro.Comparison.Contracts.Differences;
 using Melnotro.Comparison.Contracts.Matching;
-using Melnotro.Comparison.Contracts.Reporting;
 using Melnotro.Comparison.Pcb.Converters;
 
 namespace Melnotro.Comparison.Pcb.Comparison

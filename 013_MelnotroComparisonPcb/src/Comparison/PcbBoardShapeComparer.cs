@@ -1,7 +1,6 @@
 using System.Drawing.Drawing2D;
 using Melnotro.Comparison.Contracts.Differences;
 using Melnotro.Comparison.Contracts.Matching;
-using Melnotro.Comparison.Contracts.Reporting;
 using Melnotro.Comparison.Pcb.Context;
 using Melnotro.Comparison.Pcb.Converters;
 using RT_PCB;

@@ -3,7 +3,6 @@ using System.Linq;
 using Melnotro.Comparison.Contracts;
 using Melnotro.Comparison.Contracts.Differences;
 using Melnotro.Comparison.Contracts.Matching;
-using Melnotro.Comparison.Contracts.Reporting;
 using Melnotro.Comparison.Pcb.Context;
 using Melnotro.Comparison.Pcb.Converters;
 using RT_PCB;

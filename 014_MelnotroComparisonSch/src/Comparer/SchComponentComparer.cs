@@ -1,5 +1,3 @@
-using Melnotro.Comparison.Comparers;
-using Melnotro.Comparison.Contracts.Location;
 using Melnotro.Comparison.Helpers;
 using RT_Workspace;
 using Rt_Schematic;

@@ -37,7 +37,7 @@ namespace Melnotro.Comparison.Sch.Comparer
         /// </summary>
         protected override IEnumerable<MatchingMethodsProvider<TObj>.MatchingMethod> GetMatchingMethods()
         {
-            return ConcatMatchingMethods(base.GetMatchingMethods(), new MatchingMethodsProvider<TObj>.MatchingMethod(SchLocationConverter.ToString, obj => obj.GetState_Location()), new MatchingMethodsProvider<TObj>.MatchingMethod(obj => obj.GetState_Text()));
+            return ConcatMatchingMethods(base.GetMatchingMethods(), new MatchingMethodsProvider<TObj>.MatchingMethod(obj => SchLocationConverter.ToString(obj.GetState_Location())), new MatchingMethodsProvider<TObj>.MatchingMethod(obj => obj.GetState_Text()));
         }
     }
 }

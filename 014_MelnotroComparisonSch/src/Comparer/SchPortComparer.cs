@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Melnotro.Comparison.Contracts;
 using Melnotro.Comparison.Sch.FontManagement;
 
-using Rt_Schematic = Melnotro.Object.Mine.Ent_Sch.Rt_Schematic;
 
 namespace Melnotro.Comparison.Sch.Comparer
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Melnotro.Comparison.Contracts.Matching;
 
-using Rt_Schematic = Melnotro.Object.Mine.Ent_Sch.Rt_Schematic;
 
 namespace Melnotro.Comparison.Sch.Comparer
 {

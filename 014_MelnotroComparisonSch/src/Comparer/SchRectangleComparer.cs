@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Melnotro.Comparison.Contracts.Matching;
 using Melnotro.Comparison.Sch.Converters;
 
-using rt_basic = Melnotro.Object.Mine.Ent_Sch.rt_basic;
-using Rt_Schematic = Melnotro.Object.Mine.Ent_Sch.Rt_Schematic;
 
 namespace Melnotro.Comparison.Sch.Comparer
 {

@@ -1,6 +1,5 @@
 using Melnotro.Comparison.Contracts.Matching;
 
-using Rt_Schematic = Melnotro.Object.Mine.Ent_Sch.Rt_Schematic;
 
 namespace Melnotro.Comparison.Sch.Comparer
 {

@@ -1,4 +1,3 @@
-using Rt_Schematic = Melnotro.Object.Mine.Ent_Sch.Rt_Schematic;
 
 namespace Melnotro.Comparison.Sch.Comparer
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Melnotro.Comparison.Contracts.Matching;
-using Melnotro.Comparison.Contracts.PropertyComparison;
 using Melnotro.Comparison.Sch.FontManagement;
 using Rt_Schematic;
 

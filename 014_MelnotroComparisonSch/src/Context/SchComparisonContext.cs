@@ -1,5 +1,4 @@
 using Melnotro.Comparison.Contracts;
-using Rt_Common;
 using Rt_Schematic;
 
 namespace Melnotro.Comparison.Sch.Context

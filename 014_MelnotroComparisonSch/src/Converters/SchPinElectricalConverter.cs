@@ -1,4 +1,3 @@
-using RT_Workspace;
 using Melnotro.Comparison.Contracts;
 using Rt_Schematic;
 

@@ -24,7 +24,7 @@ namespace Melnotro.Comparison.Sch.Drawing
                     color = System.Drawing.Color.Salmon;
                     fillColor = System.Drawing.Color.LightSalmon;
                     break;
-                case ChangesKind.Modified:
+                case ChangesKind.Updated:
                     color = System.Drawing.Color.Goldenrod;
                     fillColor = System.Drawing.Color.Khaki;
                     break;

@@ -162,7 +162,7 @@ namespace Melnotro.Comparison.Sch.Drawing
                 {
                     var handle = child.GetState_Handle();
                     var chkind = this.data.DocumentChanges.GetDrawingChangesKind(handle);
-                    if (chkind != ChangesKind.Unmodified)
+                    if (chkind != ChangesKind.NotChanged)
                     {
                         childChangesKind = chkind;
                     }
@@ -190,7 +190,7 @@ namespace Melnotro.Comparison.Sch.Drawing
                     case ChangesKind.Removed:
                         this.DrawRemovedNetConnections(net, results);
                         break;
-                    case ChangesKind.Modified:
+                    case ChangesKind.Updated:
                         this.DrawRemovedFromNetPinsConnections(net, results);
                         break;
                 }
@@ -248,7 +248,7 @@ namespace Melnotro.Comparison.Sch.Drawing
                     }
 
                     var ni = p as INetItemChanges;
-                    return ni != null && ni.NetItemChangesKind == NetItemChangesKind.RemovedFromNet;
+                    return ni != null && ni.NetItemChangesKind == NetItemChangesKind.Removed;
                 });
 
             foreach (var netPin in netPins)

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using DMObjectInteraction.Interfaces;
 using RT_CommonInterfaces;
 using Melnotro.Comparison.Helpers;
 using Melnotro.Comparison.LogicalChangesReport;
@@ -91,7 +90,7 @@ namespace Melnotro.Comparison.Comparer
 
         void IDifferenceManager.CreateDifferenceObject_ComponentComment(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2)
         {
-            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.ComponentComment);
+            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.Comment);
 
             var o2 = objectInDocument2;
             logger.Debug($"ComponentCommentChanged: {o2.DM_ObjectKind()}, {o2.DM_LongDescriptorString()}");
@@ -99,7 +98,7 @@ namespace Melnotro.Comparison.Comparer
 
         void IDifferenceManager.CreateDifferenceObject_ComponentDescription(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2)
         {
-            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.ComponentDescription);
+            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.Description);
 
             var o2 = objectInDocument2;
             logger.Debug($"ComponentDescriptionChanged: {o2.DM_ObjectKind()}, {o2.DM_LongDescriptorString()}");
@@ -107,7 +106,7 @@ namespace Melnotro.Comparison.Comparer
 
         void IDifferenceManager.CreateDifferenceObject_ComponentDesignator(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2)
         {
-            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.ComponentDesignator);
+            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.Designator);
 
             var o2 = objectInDocument2;
             logger.Debug($"ComponentDesignatorChanged: {o2.DM_ObjectKind()}, {o2.DM_LongDescriptorString()}");
@@ -133,14 +132,14 @@ namespace Melnotro.Comparison.Comparer
                 if (changes2.GetModificationKind() == TModificationKind.eModifiedObject)
                 {
                     // check local changes
-                    var value1 = DifferenceHelper.GetPropertyValue(p1, DmObjectProperty.ParameterValue);
-                    var value2 = DifferenceHelper.GetPropertyValue(p2, DmObjectProperty.ParameterValue);
+                    var value1 = DifferenceHelper.GetPropertyValue(p1, DmObjectProperty.Value);
+                    var value2 = DifferenceHelper.GetPropertyValue(p2, DmObjectProperty.Value);
 
                     // Values are compared as text through SameText, and a difference is reported
                     // only when they differ.
                     if (!value1.SameText(value2))
                     {
-                        report.AddPropertyDifference(p1, p2, objectInDocument1, objectInDocument2, DmObjectProperty.ParameterValue);
+                        report.AddPropertyDifference(p1, p2, objectInDocument1, objectInDocument2, DmObjectProperty.Value);
                         logger.Debug($"ComponentParameterValueChanged: {DifferenceHelper.GetDisplayText(objectInDocument2)} - {p1.DM_LongDescriptorString()}, {p2.DM_LongDescriptorString()}");
                     }
 
@@ -167,7 +166,7 @@ namespace Melnotro.Comparison.Comparer
                         {
                             // The variant name comes from the target item when there is one and
                             // from the base item otherwise, so one side always supplies it.
-                            report.AddPropertyDifference(p1, p2, objectInDocument1, objectInDocument2, DmObjectProperty.ParameterValue, (it2 ?? it1).DM_VariantName(), value1_Var, value2_Var);
+                            report.AddPropertyDifference(p1, p2, objectInDocument1, objectInDocument2, DmObjectProperty.Value, (it2 ?? it1).DM_VariantName(), value1_Var, value2_Var);
                             logger.Debug($"ComponentParameterValueChanged: {DifferenceHelper.GetDisplayText(objectInDocument2)} - {p1.DM_LongDescriptorString()}, {p2.DM_LongDescriptorString()}; VariantName={(it2 ?? it1).DM_VariantName()}");
                         }
                     }
@@ -202,7 +201,7 @@ namespace Melnotro.Comparison.Comparer
 
         void IDifferenceManager.CreateDifferenceObject_ComponentDesignItemID(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2)
         {
-            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.ComponentDesignItemId);
+            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.DesignItemId);
 
             // The cast assumes the target object is a part; any other object kind throws here,
             // after the difference has already been recorded.
@@ -212,20 +211,20 @@ namespace Melnotro.Comparison.Comparer
 
         void IDifferenceManager.CreateDifferenceObject_ManagedComponentLibraryLink(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2)
         {
-            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.ManagedComponentLibraryLink);
+            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.LibraryLink);
 
             var o2 = (IPartProperties)objectInDocument2;
-            logger.Debug($"ManagedComponentLibraryLinkChanged: " + DifferenceHelper.GetPropertyValue(o2, DmObjectProperty.ManagedComponentLibraryLink));
+            logger.Debug($"ManagedComponentLibraryLinkChanged: " + DifferenceHelper.GetPropertyValue(o2, DmObjectProperty.LibraryLink));
         }
 
         void IDifferenceManager.CreateDifferenceObject_ComponentFootprint(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2)
         {
-            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.ComponentFootprint);
+            report.AddPropertyDifference(objectInDocument1, objectInDocument2, DmObjectProperty.Footprint);
 
             // The cast assumes the target object is a part; any other kind throws after the
             // difference has already been recorded.
             var o2 = (IPart)objectInDocument2;
-            logger.Debug($"ComponentFootprintChanged: " + DifferenceHelper.GetPropertyValue(o2, DmObjectProperty.ComponentFootprint));
+            logger.Debug($"ComponentFootprintChanged: " + DifferenceHelper.GetPropertyValue(o2, DmObjectProperty.Footprint));
         }
 
         void IDifferenceManager.CreateDifferenceObject_ComponentItemGUID(IDMObject objectInDocument1, IDMObject objectInDocument2, IDocument document1, IDocument document2)

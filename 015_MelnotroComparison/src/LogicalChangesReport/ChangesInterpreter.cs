@@ -31,7 +31,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
             var defaultGroups = new Dictionary<ChangesKind, ChangesGroup>()
             {
                 {
-                    ChangesKind.Unknown,
+                    ChangesKind.NotChanged,
                     new ChangesGroup("Parameters", 100)
                 },
                 {
@@ -43,7 +43,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
                     new ChangesGroup("Removed Parameters", 120)
                 },
                 {
-                    ChangesKind.Modified,
+                    ChangesKind.Updated,
                     new ChangesGroup("Modified Parameters", 130)
                 }
             };
@@ -65,7 +65,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
                 {
                     // Properties with no group fall into the modified group; a group set earlier
                     // is kept.
-                    changedProperty.Group = defaultGroups[ChangesKind.Modified];
+                    changedProperty.Group = defaultGroups[ChangesKind.Updated];
                 }
             }
         }
@@ -77,7 +77,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
             {
                 foreach (var changes in parameterChanges)
                 {
-                    // Parameter items are grouped by their own change kind, and Unknown maps to
+                    // Parameter items are grouped by their own change kind, and NotChanged maps to
                     // the plain parameters group.
                     changes.ChangesGroup = defaultGroups[changes.ChangesKind];
                 }

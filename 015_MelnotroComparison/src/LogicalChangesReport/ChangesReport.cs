@@ -75,7 +75,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			return null;
 		}
 
-		public IDocumentChanges GetDocumentChanges(IDocument document)
+		public DocumentChanges GetDocumentChanges(IDocument document)
 		{
 			return GetDocumentChangesById(document.GetId());
 		}
@@ -151,11 +151,11 @@ namespace Melnotro.Comparison.LogicalChangesReport
 				}
 				ChangesKind changesKind;
 				if (baseObj == null && obj != null)
-					changesKind = ChangesKind.eAdded;
+					changesKind = ChangesKind.Added;
 				else if (baseObj != null && obj == null)
-					changesKind = ChangesKind.eRemoved;
+					changesKind = ChangesKind.Removed;
 				else
-					changesKind = ChangesKind.eSame;
+					changesKind = ChangesKind.NotChanged;
 
 				if (changes == null)
 				{
@@ -164,7 +164,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
 					{
 						// A removed graphical net is skipped unless the whole net was removed, so
 						// its drawing is not shown as removed while the net still exists.
-						if (changesKind == ChangesKind.eRemoved && netChanges.ChangesKind != ChangesKind.eRemoved)
+						if (changesKind == ChangesKind.Removed && netChanges.ChangesKind != ChangesKind.Removed)
 							continue;
 						// A graphical net is drawn with the net's graphical kind when one is set,
 						// otherwise with the net's own kind.
@@ -178,7 +178,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
 					{
 						// A pin recorded as unchanged in its document is still drawn as added or
 						// removed when its net membership changed.
-						if (changes.ChangesKind == ChangesKind.eSame && changes.ChangesKind != changesKind)
+						if (changes.ChangesKind == ChangesKind.NotChanged && changes.ChangesKind != changesKind)
 							documentChanges.MarkObjectForDrawing(handle, changesKind);
 					}
 				}
@@ -264,12 +264,12 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			var anyObject = obj ?? baseObject;
 			if (anyObject is INet net)
 			{
-				var netChanges = GetOrAddNetChanges((INet)baseObject, (INet)obj, ChangesKind.eChanged);
+				var netChanges = GetOrAddNetChanges((INet)baseObject, (INet)obj, ChangesKind.Updated);
 				// An extra member makes the net changed while its graphics stay unchanged, so the
 				// net is not drawn as wholly changed.
-				netChanges.GraphicalChangesKind = ChangesKind.eSame;
+				netChanges.GraphicalChangesKind = ChangesKind.NotChanged;
 				DocumentChanges documentChanges = GetDocumentChanges(anyObject);
-				var objectChanges = netChanges.AddItem(baseMember, member, documentChanges, ChangesKind.eSame);
+				var objectChanges = netChanges.AddItem(baseMember, member, documentChanges, ChangesKind.NotChanged);
 				objectChanges.NetItemChangesKind = CommonHelper.AssumeNetItemChangesKind(baseMember, member);
 			}
 		}
@@ -279,13 +279,13 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			switch (obj.DM_ObjectKind())
 			{
 				case TWorkspaceObjectId.eWS_NET:
-					GetOrAddNetChanges(null, (INet)obj, ChangesKind.eAdded);
+					GetOrAddNetChanges(null, (INet)obj, ChangesKind.Added);
 					break;
 				case TWorkspaceObjectId.eWS_REGION:
 				case TWorkspaceObjectId.eWS_PAD:
 				{
 					// Regions are handled only for additions; AddRemovedObject has no region case.
-					AddObjectChanges(baseObject: null, obj, ChangesKind.eAdded, findExisting: false);
+					AddObjectChanges(baseObject: null, obj, ChangesKind.Added, findExisting: false);
 					break;
 				}
 				case TWorkspaceObjectId.eWS_PIN:
@@ -304,10 +304,10 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			switch (obj.DM_ObjectKind())
 			{
 				case TWorkspaceObjectId.eWS_NET:
-					GetOrAddNetChanges((INet)obj, null, ChangesKind.eRemoved);
+					GetOrAddNetChanges((INet)obj, null, ChangesKind.Removed);
 					break;
 				case TWorkspaceObjectId.eWS_PAD:
-					AddObjectChanges(obj, null, ChangesKind.eRemoved, findExisting: false);
+					AddObjectChanges(obj, null, ChangesKind.Removed, findExisting: false);
 					break;
 				case TWorkspaceObjectId.eWS_PIN:
 				{
@@ -338,17 +338,17 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			{
 				case TWorkspaceObjectId.eWS_NET:
 					{
-						var netChanges = GetOrAddNetChanges((INet)baseObject, (INet)obj, ChangesKind.eChanged);
+						var netChanges = GetOrAddNetChanges((INet)baseObject, (INet)obj, ChangesKind.Updated);
 						// A net that already exists as unchanged is promoted, because
 						// GetOrAddNetChanges keeps the kind it was first created with.
-						if (netChanges.ChangesKind == ChangesKind.eSame)
-							netChanges.ChangesKind = ChangesKind.eChanged;
+						if (netChanges.ChangesKind == ChangesKind.NotChanged)
+							netChanges.ChangesKind = ChangesKind.Updated;
 						AddChangedProperty(baseObject, obj, property, netChanges);
 						break;
 					}
 				case TWorkspaceObjectId.eWS_PAD:
 					{
-						var objectChanges = AddObjectChanges(baseObject, obj, ChangesKind.eChanged, findExisting: true);
+						var objectChanges = AddObjectChanges(baseObject, obj, ChangesKind.Updated, findExisting: true);
 						AddChangedProperty(baseObject, obj, property, objectChanges);
 						break;
 					}

@@ -56,7 +56,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
 
 		public ChangesKind GetChangesKind(string objectHandle)
 		{
-			return FindItemByHandle(objectHandle)?.ChangesKind ?? ChangesKind.eSame;
+			return FindItemByHandle(objectHandle)?.ChangesKind ?? ChangesKind.NotChanged;
 		}
 
 		public ChangesKind GetDrawingChangesKind(string objectHandle)
@@ -110,15 +110,15 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			// override drawing; an unknown kind throws.
 			switch (objectChanges.ChangesKind)
 			{
-				case ChangesKind.eAdded:
-				case ChangesKind.eRemoved:
-				case ChangesKind.eChanged:
+				case ChangesKind.Added:
+				case ChangesKind.Removed:
+				case ChangesKind.Updated:
 					{
 						if (!itemsByHandle.ContainsKey(handle))
 							itemsByHandle.Add(handle, objectChanges);
 						break;
 					}
-				case ChangesKind.eSame:
+				case ChangesKind.NotChanged:
 					break;
 
 				default:
@@ -147,18 +147,18 @@ namespace Melnotro.Comparison.LogicalChangesReport
 
 			switch (changesKind)
 			{
-				case ChangesKind.eAdded:
+				case ChangesKind.Added:
 				{
 					// A pin already listed as unchanged under its part is upgraded to added rather
 					// than duplicated.
 					ObjectChanges changes = owningObjectChanges.FindItemByUniqueIdPath(obj.GetUniqueId());
 					if (changes == null)
 						owningObjectChanges.AddItem(null, obj);
-					else if (changes.ChangesKind == ChangesKind.eSame)
-						changes.ChangesKind = ChangesKind.eAdded;
+					else if (changes.ChangesKind == ChangesKind.NotChanged)
+						changes.ChangesKind = ChangesKind.Added;
 					break;
 				}
-				case ChangesKind.eRemoved:
+				case ChangesKind.Removed:
 					owningObjectChanges.AddItem(obj, null);
 					break;
 				default:
@@ -166,8 +166,8 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			}
 
 			// Any pin added or removed under a part makes that part changed.
-			if (owningObjectChanges.ChangesKind == ChangesKind.eSame)
-				owningObjectChanges.ChangesKind = ChangesKind.eChanged;
+			if (owningObjectChanges.ChangesKind == ChangesKind.NotChanged)
+				owningObjectChanges.ChangesKind = ChangesKind.Updated;
 		}
 
 		private void ProcessNestedObjects()
@@ -175,10 +175,10 @@ namespace Melnotro.Comparison.LogicalChangesReport
 			// Removals are processed before additions. Both lists are cleared so a repeated
 			// BuildReport does not apply them twice.
 			foreach (var dmObj in removedObjects)
-				ProcessNestedObject(dmObj, ChangesKind.eRemoved);
+				ProcessNestedObject(dmObj, ChangesKind.Removed);
 			removedObjects.Clear();
 			foreach (var dmObj in addedObjects)
-				ProcessNestedObject(dmObj, ChangesKind.eAdded);
+				ProcessNestedObject(dmObj, ChangesKind.Added);
 			addedObjects.Clear();
 		}
 
@@ -220,7 +220,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
 					GetObjectHandle(part, out string handle);
 					if (!string.IsNullOrEmpty(handle) && sameParameters.Contains(handle))
 						continue;
-					var partChanges = new ObjectChanges(null, part, ChangesKind.eSame, this, uniqueId, handle, part.GetDisplayText());
+					var partChanges = new ObjectChanges(null, part, ChangesKind.NotChanged, this, uniqueId, handle, part.GetDisplayText());
 					changes.AddItem(partChanges);
 				}
 				foreach (var pin in component.GetPins())
@@ -231,12 +231,12 @@ namespace Melnotro.Comparison.LogicalChangesReport
 					GetObjectHandle(pin, out string handle);
 					if (!string.IsNullOrEmpty(handle) && sameParameters.Contains(handle))
 						continue;
-					var partChanges = new ObjectChanges(null, pin, ChangesKind.eSame, this, uniqueId, handle, pin.GetDisplayText());
+					var partChanges = new ObjectChanges(null, pin, ChangesKind.NotChanged, this, uniqueId, handle, pin.GetDisplayText());
 					changes.AddItem(partChanges);
 				}
 			}
 
-			foreach (var parameter in obj.GetParameters(onlyChangeable: false))
+			foreach (var parameter in obj.GetParameters(includeSystemParameters: true))
 			{
 				string uniqueId = parameter.GetUniqueId();
 				if (!string.IsNullOrEmpty(uniqueId) && changes.FindItemByUniqueIdPath(uniqueId) != null)
@@ -244,7 +244,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
 				GetObjectHandle(parameter, out string handle);
 				if (!string.IsNullOrEmpty(handle) && sameParameters.Contains(handle))
 					continue;
-				var parameterChanges = new ObjectChanges(null, parameter, ChangesKind.eSame, this, uniqueId, handle, parameter.GetDisplayText());
+				var parameterChanges = new ObjectChanges(null, parameter, ChangesKind.NotChanged, this, uniqueId, handle, parameter.GetDisplayText());
 				changes.AddItem(parameterChanges);
 			}
 		}
@@ -279,7 +279,7 @@ namespace Melnotro.Comparison.LogicalChangesReport
 					}
 				}
 
-				component = new ObjectChanges(null, comp, ChangesKind.eSame, this, uniqueId, handle, comp.GetDisplayText());
+				component = new ObjectChanges(null, comp, ChangesKind.NotChanged, this, uniqueId, handle, comp.GetDisplayText());
 				AddItem(component);
 				AddRemainingItems(comp, component);
 			}

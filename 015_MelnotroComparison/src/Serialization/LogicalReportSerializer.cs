@@ -131,18 +131,18 @@ namespace Melnotro.Comparison.Serialization
                 case IComponent c:
                     result = new ComponentChangedObject()
                     {
-                        Designator = c.GetPropertyValue(DmObjectProperty.ObjectDesignator),
+                        Designator = c.GetPropertyValue(DmObjectProperty.Designator),
                         Description = c.GetPropertyValue(DmObjectProperty.Description),
-                        Comment = c.GetPropertyValue(DmObjectProperty.ObjectComment),
+                        Comment = c.GetPropertyValue(DmObjectProperty.Comment),
                         Footprint = c.DM_Footprint(),
                     };
                     break;
                 case IPart part:
                     result = new PartChangedObject()
                     {
-                        Designator = part.GetPropertyValue(DmObjectProperty.ObjectDesignator),
+                        Designator = part.GetPropertyValue(DmObjectProperty.Designator),
                         Description = part.GetPropertyValue(DmObjectProperty.Description),
-                        Comment = part.GetPropertyValue(DmObjectProperty.ObjectComment),
+                        Comment = part.GetPropertyValue(DmObjectProperty.Comment),
                         Footprint = part.DM_Footprint(),
                     };
                     break;

@@ -75,7 +75,7 @@ namespace Melnotro.Comparison.Serialization
 
             // Only modified objects carry changed properties; added and removed ones are written
             // as plain ComparisonObjects.
-            if (objectDifference.ChangesKind == ChangesKind.Modified)
+            if (objectDifference.ChangesKind == ChangesKind.Updated)
             {
                 result = new ChangedObject
                 {

@@ -206,8 +206,8 @@ namespace Melnotro.VariantManager.DxpIntegration
         {
             // Ctrl or Alt chords and F1 to F12 go to the host; plain typing stays with the WPF
             // control.
-            if (0 != (Keyboard.Modifiers & ModifierKeys.Control) ||
-                0 != (Keyboard.Modifiers & ModifierKeys.Alt) ||
+            if (0 != (Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Control) ||
+                0 != (Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Alt) ||
                 (e.Key >= Key.F1 && e.Key <= Key.F12)
             )
             {

@@ -16,6 +16,7 @@ using Melnotro.VariantManager.DataModel.Primitives;
 using Melnotro.VariantManager.Repositories;
 using Melnotro.VariantManager.UI.Properties;
 using RT_Workspace;
+using IComponent = RT_Workspace.IComponent;
 
 namespace Melnotro.VariantManager.Services
 {

@@ -59,13 +59,13 @@ namespace Melnotro.Comparison.Contracts.Implementation
             return null;
         }
 
-        protected void RegisterProperty<TValue>(IPropertyComparer<TObj> propertyComparer)
+        protected void RegisterProperty(IPropertyComparer<TObj> propertyComparer)
         {
             // Properties are compared and reported in registration order.
             this.properties.Add(propertyComparer);
         }
 
-        protected void RegisterProperty<TValue>(String displayText, Func<TObj, TValue> getPropertyValue, IEqualityComparer<TValue> comparer = null, IValueConverter<TValue> converter = null)
+        protected void RegisterProperty<TValue>(String name, Func<TObj, TValue> valueCreator, IEqualityComparer<TValue> comparer = null, IValueConverter<TValue> converter = null)
         {
             // An explicit converter wins. Otherwise the provider's converter is used, and with no
             // provider values fall back to their own ToString.
@@ -73,12 +73,12 @@ namespace Melnotro.Comparison.Contracts.Implementation
             {
                 converter = this.ConvertersProvider?.GetConverter<TValue>();
             }
-            this.RegisterProperty<TValue>(new SimplePropertyComparer<TObj, TValue>(displayText, getPropertyValue, comparer, converter));
+            this.RegisterProperty(new SimplePropertyComparer<TObj, TValue>(name, valueCreator, comparer, converter));
         }
 
         protected void RegisterProperty<TValue>(String displayText, Func<TObj, TValue> getPropertyValue, Func<TValue, IObjectComparer> getPropertyComparer)
         {
-            this.RegisterProperty<TValue>(new ObjectPropertyComparer<TObj, TValue>(displayText, getPropertyValue, getPropertyComparer));
+            this.RegisterProperty(new ObjectPropertyComparer<TObj, TValue>(displayText, getPropertyValue, getPropertyComparer));
         }
 
         protected virtual IEnumerable<PropertyDifference> CompareProperties(TObj obj1, TObj obj2, IComparisonContext context)
@@ -152,12 +152,12 @@ namespace Melnotro.Comparison.Contracts.Implementation
         /// <summary>
         /// Arguments must be TObj; any other type fails the cast.
         /// </summary>
-        ObjectDifference IObjectComparer.Compare(object obj1, object obj2, IComparisonContext context) => this.Compare((TObj)obj1, (TObj)obj2, context);
+        public ObjectDifference Compare(object obj1, object obj2, IComparisonContext context) => this.Compare((TObj)obj1, (TObj)obj2, context);
         String IObjectComparer.GetDisplayText(object obj) => this.GetDisplayText((TObj)obj);
         String IObjectComparer.GetName(object obj) => this.GetName((TObj)obj);
         String IObjectComparer.GetHandle(object obj) => this.GetHandle((TObj)obj);
         String IObjectComparer.GetKind(object obj) => this.GetKind((TObj)obj);
-        String IObjectComparer.GetUniqueId(object obj) => this.GetUniqueId((TObj)obj);
+        public String GetUniqueId(object obj) => this.GetUniqueId((TObj)obj);
         #endregion
     }
 }

@@ -15,6 +15,7 @@ namespace Melnotro.Comparison.Contracts.Report
         VaultGUID,
         ItemGUID,
         RevisionGUID,
-        Value
+        Value,
+        ItemName
     }
 }

@@ -27,6 +27,8 @@ namespace Melnotro.Comparison.Contracts.Report
         Step,
         SchJsonLibrary,
         PcbJsonLibrary,
-        MvSvg
+        MvSvg,
+        GraphiteData,
+        GraphiteMetadata
     }
 }

@@ -15,6 +15,7 @@ using Melnotro.Comparison.Serialization;
 using System.Collections.Generic;
 using Melnotro.Comparison.Comparer;
 using Melnotro.Comparison.Geometry;
+using ChangesReport = Melnotro.Comparison.LogicalChangesReport.ChangesReport;
 
 namespace Melnotro.Comparison.Server.Commands
 {

@@ -71,6 +71,8 @@ namespace Melnotro.VariantManager.DataModel.Objects
 
 		IReadOnlyCollection<IParameter> IComponent.Parameters => parameters;
 
+		internal IReadOnlyCollection<IParameter> Parameters => parameters;
+
 		internal void AddParameter(IParameter parameter)
 		{
 			if (!parametersMap.ContainsKey(parameter.Name))

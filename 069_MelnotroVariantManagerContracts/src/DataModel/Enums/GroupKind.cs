@@ -9,6 +9,12 @@ namespace Melnotro.VariantManager.Contracts.DataModel.Enums
         Undefined,
         Schematic,
         SheetSymbol,
-        ComponentClass
+        ComponentClass,
+        ManualCreated,
+        Parameter,
+        EngineeringChangeOrder,
+        Option,
+        SchDocument = Schematic,
+        Sheet = SheetSymbol
     }
 }

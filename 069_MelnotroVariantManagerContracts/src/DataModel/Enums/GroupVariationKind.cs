@@ -15,6 +15,10 @@ namespace Melnotro.VariantManager.Contracts.DataModel.Enums
         /// <summary>
         /// Альтернативная опция
         /// </summary>
-        Custom
+        Custom,
+        UseComponentVariations,
+        Single = Option,
+        FullyFitted = Fitted,
+        CustomVariations = Custom
     }
 }

@@ -10,6 +10,9 @@ namespace Melnotro.VariantManager.Contracts.DataModel.Enums
         /// Text is the fallback when no entity values are defined for the parameter.
         /// </summary>
         Text,
-        Entity
+        Entity,
+        Parameter,
+        SimpleString,
+        SchEntityName
     }
 }

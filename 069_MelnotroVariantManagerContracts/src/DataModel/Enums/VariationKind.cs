@@ -21,5 +21,13 @@ namespace Melnotro.VariantManager.Contracts.DataModel.Enums
         /// Подставляется альтернативная деталь
         /// </summary>
         AlternatePart,
+        AlternateFitted,
+        FitVaried,
+        FittedByDefault,
+        NotFittedByDefault,
+        Modification,
+        UnManaged,
+        Alternate = AlternatePart,
+        AlternatelyFitted = AlternatePart
     }
 }

@@ -58,7 +58,7 @@ namespace Melnotro.VariantManager.UI.ViewModels.Common
 
         protected virtual void OnApplyChanges()
         {
-            ApplyChanges?.Invoke(this, EventArgs.Empty);
+            ApplyChanges?.Invoke(this, System.EventArgs.Empty);
         }
 
         /// <summary>

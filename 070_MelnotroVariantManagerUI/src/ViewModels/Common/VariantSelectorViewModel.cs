@@ -194,7 +194,7 @@ namespace Melnotro.VariantManager.UI.ViewModels.Common
 
         private void OnApplyChanges()
         {
-            ChangesApplied?.Invoke(this, EventArgs.Empty);
+            ChangesApplied?.Invoke(this, System.EventArgs.Empty);
         }
 
         /// <summary>
