@@ -17,6 +17,7 @@ using SizeF = System.Drawing.SizeF;
 using Vector2 = System.Numerics.Vector2;
 using Bitmap = SharpDX.Direct2D1.Bitmap;
 using Ellipse = SharpDX.Direct2D1.Ellipse;
+using FillMode = SharpDX.Direct2D1.FillMode;
 using PathGeometry = SharpDX.Direct2D1.PathGeometry;
 using RectangleInternal = System.Drawing.Rectangle;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Rt_Wrappers.ComWrappers; 
 
 namespace Melnotro.Sch.Base.Utils;
 

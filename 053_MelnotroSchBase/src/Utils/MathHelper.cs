@@ -11,4 +11,10 @@ public static class MathHelper
             ? int.MaxValue
             : System.Math.Abs(value);
     }
+
+    // Rounds halves away from zero, not to even
+    public static double RoundStd(this double value)
+    {
+        return System.Math.Round(value, System.MidpointRounding.AwayFromZero);
+    }
 }

@@ -13,7 +13,6 @@ namespace Melnotro.Sch.Data.Project.Project
 	using Melnotro.Sch.Base.Settings;
 	using RT_Library;
 	using RT_Workspace;
-	using RT_VaultInterface;
 	using RT_ProductFeatureInterfaces;
 	using RT_ClientServerInterface;
 

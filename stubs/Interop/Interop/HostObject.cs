@@ -34,8 +34,12 @@ namespace Interop
         /// <summary>What a member of the host object returns from now on, whatever its arguments.</summary>
         public static void Answer(object host, string member, object value) => Answer(host, member, args => value);
 
-        public static void Answer(object host, string member, Func<object[], object> value) =>
-            ((HostObject)RemotingServices.GetRealProxy(host)).answers[member] = value;
+        public static void Answer(object host, string member, Func<object[], object> value)
+        {
+            var proxy = (HostObject)RemotingServices.GetRealProxy(host);
+            lock (proxy.answers)
+                proxy.answers[member] = value;
+        }
 
         public override IMessage Invoke(IMessage message)
         {
@@ -50,7 +54,14 @@ namespace Interop
         private object Call(MethodInfo method, object[] args)
         {
             string name = method.Name.StartsWith("get_") || method.Name.StartsWith("set_") ? method.Name.Substring(4) : method.Name;
-            if (answers.TryGetValue(name, out var answer))
+            Func<object[], object> answer;
+            // Plug-ins call the host from background threads too.
+            lock (answers)
+            {
+                if (!answers.TryGetValue(name, out answer))
+                    answer = null;
+            }
+            if (answer != null)
                 return answer(args);
 
             // A setter stores its value for the getter of the same name.
@@ -58,8 +69,11 @@ namespace Interop
             {
                 object value = args[0];
                 string key = method.Name.StartsWith("set_") ? name : name.Substring(3);
-                answers[key] = a => value;
-                answers["Get" + key] = a => value;
+                lock (answers)
+                {
+                    answers[key] = a => value;
+                    answers["Get" + key] = a => value;
+                }
                 return null;
             }
 
@@ -81,9 +95,12 @@ namespace Interop
             // a look-up by argument finds nothing.
             if (type.IsInterface && (args.Length == 0 || name.StartsWith("Create")))
             {
-                if (!children.TryGetValue(name, out var child) || name.StartsWith("Create"))
-                    children[name] = child = Create(type);
-                return child;
+                lock (children)
+                {
+                    if (!children.TryGetValue(name, out var child) || name.StartsWith("Create"))
+                        children[name] = child = Create(type);
+                    return child;
+                }
             }
             return null;
         }

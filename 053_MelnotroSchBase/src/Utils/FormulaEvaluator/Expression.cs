@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using RT_Base;
 
 namespace Melnotro.Sch.Base.Utils.FormulaEvaluator;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 
-using static Melnotro.Sch.Base.Utils.InvariantCultureUtils;
+using static Melnotro.Sch.Base.Utils.FormulaEvaluator.InvariantCultureUtils;
 using static Melnotro.Sch.Base.Utils.StringExtensions;
 
 namespace Melnotro.Sch.Base.Utils.FormulaEvaluator;

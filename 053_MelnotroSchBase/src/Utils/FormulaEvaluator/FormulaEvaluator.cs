@@ -4,7 +4,6 @@ using System.Data;
 
 using NLog;
 
-using RT_Base;
 
 namespace Melnotro.Sch.Base.Utils.FormulaEvaluator;
 

@@ -1,0 +1,10 @@
+namespace Melnotro.GeometryMaker
+{
+    public enum DashStyleInfo
+    {
+        Solid,
+        Dash,
+        Dot,
+        DashAndDot
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using SharpDX.Mathematics.Interop;
+
+namespace Melnotro.GeometryMaker.GeometryItem
+{
+    /// <summary>
+    /// The items recorded for one drawing, drawn in the order they were added.
+    /// </summary>
+    public class GeometryItemsGroup : IDisposable
+    {
+        private readonly List<GeometryItemBase> items = new List<GeometryItemBase>();
+
+        public GeometryItemsGroup(string groupId = null)
+        {
+            GroupId = groupId;
+        }
+
+        public string GroupId { get; }
+
+        public IReadOnlyList<GeometryItemBase> Items => items;
+
+        public void AddItem(GeometryItemBase item)
+        {
+            items.Add(item);
+        }
+
+        /// <summary>
+        /// Draws every item that meets the drawn rectangle, each inside the clip it was recorded
+        /// with.
+        /// </summary>
+        public void Draw(I2DGraphics graphics, RawRectangleF drawRect, float zoom)
+        {
+            foreach (var item in items)
+            {
+                var bounds = item.Bounds;
+                if (bounds.Right < drawRect.Left || bounds.Left > drawRect.Right || bounds.Bottom < drawRect.Top || bounds.Top > drawRect.Bottom)
+                    continue;
+                if (item.Clip is RawRectangleF clip)
+                {
+                    using (graphics.PushClip(clip.Left, clip.Top, clip.Right, clip.Bottom))
+                        item.Draw(graphics, drawRect, zoom);
+                }
+                else
+                {
+                    item.Draw(graphics, drawRect, zoom);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (var item in items)
+                item.Dispose();
+            items.Clear();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melnotro.GeometryMaker
+{
+    public static class RenderingSettings
+    {
+        public static bool UseAntiAliasing { get; set; } = true;
+    }
+}

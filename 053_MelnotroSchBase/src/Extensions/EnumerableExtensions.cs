@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+namespace Melnotro.Sch.Base.Extensions;
+
+public static class EnumerableExtensions
+{
+    /// <summary>
+    /// Every item but the last one, in order.
+    /// </summary>
+    public static IEnumerable<T> TakeAllButLast<T>(this IEnumerable<T> source)
+    {
+        using var enumerator = source.GetEnumerator();
+        if (!enumerator.MoveNext())
+            yield break;
+
+        var previous = enumerator.Current;
+        while (enumerator.MoveNext())
+        {
+            yield return previous;
+            previous = enumerator.Current;
+        }
+    }
+}

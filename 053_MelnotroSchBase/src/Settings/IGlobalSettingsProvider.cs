@@ -1,0 +1,8 @@
+namespace Melnotro.Sch.Base.Settings;
+
+public interface IGlobalSettingsProvider
+{
+    IGlobalSettings GlobalSettings { get; }
+    void Init();
+    void Refresh();
+}

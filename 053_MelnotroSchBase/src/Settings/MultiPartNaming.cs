@@ -1,0 +1,11 @@
+namespace Melnotro.Sch.Base.Settings;
+
+/// <summary>
+/// How the parts of a multi-part component are named.
+/// </summary>
+public enum MultiPartNaming
+{
+    eAlpha,
+    eNumeric,
+    eUnderscore
+}

@@ -1,0 +1,24 @@
+namespace Melnotro.Sch.Data.Project.Project
+{
+    /// <summary>
+    /// A schematic document that a project lists.
+    /// </summary>
+    public class DocumentInfo
+    {
+        public DocumentInfo(string fullPath, bool isFree, string uniqueId)
+        {
+            FullPath = fullPath;
+            IsFree = isFree;
+            UniqueId = uniqueId;
+        }
+
+        public string FullPath { get; }
+
+        /// <summary>
+        /// True for a document that belongs to no project.
+        /// </summary>
+        public bool IsFree { get; }
+
+        public string UniqueId { get; }
+    }
+}
