@@ -28,6 +28,6 @@ namespace Melnotro.Ansys.Exporter
             return new Point(cx + rotated.X, cy + rotated.Y);
         }
 
-        public static double ToRad(double angleDeg) => angleDeg / 180.0 * Math.PI;
+        public static double ToRad(this double angleDeg) => angleDeg / 180.0 * Math.PI;
     }
 }

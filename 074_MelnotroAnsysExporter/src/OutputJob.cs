@@ -174,7 +174,7 @@ namespace Melnotro.Ansys.Exporter
         public void GenerateOutput()
         {
             IPCB_ServerInterface pcbServer = GlobalVars.PCBServer;
-            DXP.IServerDocumentView pcbDocView = DXP.IClientHelper.GetCurrentView(DXP.GlobalVars.Client);
+            DXP.IServerDocumentView pcbDocView = (DXP.IServerDocumentView)DXP.IClientHelper.GetCurrentView(DXP.GlobalVars.Client);
 
             IAnsysExportOptions exportOptions = new AnsysExportOptions();
             exportOptions.SetOutputFileName(GetOutputFileName(0));

@@ -14,10 +14,10 @@ namespace Melnotro.Ansys.Exporter
         /// 0.64516 mm.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static double ToMil(double v) => v * 0.0001; // "basic internal data unit" to Mils
+        public static double ToMil(this double v) => v * 0.0001; // "basic internal data unit" to Mils
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static double ToMillimeters(double v) => PcbHelper.ToMil(v) * 0.0254; // Mils to Mm
+        public static double ToMillimeters(this double v) => PcbHelper.ToMil(v) * 0.0254; // Mils to Mm
 
         /// <summary>
         /// Rebuilds the start and end points from the centre, radius and angles in degrees (cos

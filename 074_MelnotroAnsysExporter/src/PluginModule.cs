@@ -153,7 +153,7 @@ namespace Melnotro.Ansys.Exporter
             const string unitsArgName = "Units";
             string unitsArgValue = null;
             if (Utils.GetParamterValue(argParameters, unitsArgName, ref unitsArgValue))
-                exportOptions.SetLengthUnits(unitsArgValue?.ToLowerInvariant() == "mm" ? LengthUnit.Millimeter : LengthUnit.Mil);
+                exportOptions.SetLengthUnits(unitsArgValue?.ToLowerInvariant() == "mm" ? LengthUnit.Millimeters : LengthUnit.Mils);
 
             // Read merge net ties option from arguments; if not specified,
             // the value from the options file (or default value, if no file) is used
