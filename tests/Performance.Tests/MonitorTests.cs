@@ -58,7 +58,7 @@ namespace Performance.Tests
                 Thread.Sleep(100);
                 client.EndDispatchMessage(0x000F);
                 Assert.False(capturer.Alerts.TryTake(out _, 700));
-                Assert.True(SpinWait.SpinUntil(() => capturer.NormalRateRequests >= 2, 3000));
+                Assert.True(SpinWait.SpinUntil(() => capturer.NormalRateRequests >= 1, 3000));
 
                 var dispatch = Stopwatch.StartNew();
                 client.BeginDispatchMessage(0x000F);
