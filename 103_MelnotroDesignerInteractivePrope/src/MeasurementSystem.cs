@@ -5,7 +5,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     /// </summary>
     public enum MeasurementSystem
     {
-        eMetric,
-        eImperial
+        Metric,
+        Imperial
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host SDK's DXP.Edms: whether the signed-in server is a workspace, as the server manager tells.
+// Stand-in for the host SDK's DXP.Edms: the client's server (EDMS) managers, and whether the signed-in server is a workspace.
 namespace DXP
 {
     public static class Edms

@@ -117,6 +117,22 @@ namespace DXP
             return TaskDialogResult.Cancel;
         }
 
+        /// <summary>The host's task dialog with a "don't show again" box; no one answers it here, so it is written to the error stream and cancelled.</summary>
+        public static TaskDialogResult RunTaskDialogEx(string title, string instruction, string content, System.Collections.Generic.List<string> buttons, TaskDialogIcon icon, ref bool dontShowCheck)
+        {
+            Console.Error.WriteLine($"{icon}: {title} {instruction} {content} [{string.Join(", ", buttons)}]");
+            return TaskDialogResult.Cancel;
+        }
+
+        /// <summary>The host drops the files that another user holds open; the stand-in host has no other users, so every file stays.</summary>
+        public static void FileOwnershipRemoveFilesOwnedByOther(System.Collections.Generic.List<string> fileNames, int warningLevel)
+        {
+        }
+
+        /// <summary>The project that holds the document in the workspace, or null.</summary>
+        public static IDXPProject GetProjectOfDocument(string documentPath, bool includeFreeDocuments) =>
+            GlobalVars.DXPWorkSpace?.DM_GetDocumentFromPath(documentPath)?.DM_Project();
+
         /// <summary>A command is enabled when a loaded server module registered it.</summary>
         public static bool MessageRouterGetCommandEnabled(string process, string parameters, IServerDocumentView view)
         {

@@ -5,5 +5,6 @@ namespace DXP
     {
         string DM_FullPath();
         string DM_DocumentKind();
+        RT_ClientServerInterface.IDXPProject DM_Project();
     }
 }

@@ -4,6 +4,7 @@ namespace DXP
     public enum TaskDialogIcon
     {
         Information,
-        Question
+        Question,
+        tdsWarning
     }
 }

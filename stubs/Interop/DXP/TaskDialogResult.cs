@@ -8,6 +8,7 @@ namespace DXP
         No,
         CustomButton_1,
         CustomButton_2,
-        CustomButton_3
+        CustomButton_3,
+        tdrButton2
     }
 }

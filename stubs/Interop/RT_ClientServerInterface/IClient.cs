@@ -9,6 +9,7 @@ namespace RT_ClientServerInterface
         IServerWindowKind GetWindowKindByName(string name);
         IClientAPI_Interface GetClientAPI();
         IServerDocument GetDocumentByPath(string path);
+        string GetDocumentCaptionFromDocumentPath(string path);
         bool StartServer(string serverName);
         IDXPWorkSpace GetDXPWorkspace();
         Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager();

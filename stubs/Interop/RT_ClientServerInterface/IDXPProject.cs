@@ -3,5 +3,11 @@ namespace RT_ClientServerInterface
 {
     public interface IDXPProject
     {
+        string DM_ProjectFullPath();
+        string DM_ManagedProjectGUID();
+        /// <summary>The project's version-control project (an RT_VcsInterfaces.IVcsProject), or null when it is not under version control.</summary>
+        object DM_GetVCSProject();
+        void DM_RemoveSourceDocument(string documentPath);
+        void DM_RefreshInWorkspaceForm();
     }
 }

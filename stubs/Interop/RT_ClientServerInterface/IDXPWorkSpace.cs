@@ -7,5 +7,9 @@ namespace RT_ClientServerInterface
         void DM_UseItemRevision(string vaultGuid, string itemGuid, string itemRevisionGuid, string options);
         RT_Workspace.IDocument DM_GetDocumentFromPath(string documentPath);
         RT_Workspace.IProject DM_GetProjectFromPath(string projectPath);
+        IDXPProject DM_FocusedProject();
+        IDXPProject DM_FreeDocumentsProject();
+        int DM_ProjectCount();
+        IDXPProject DM_Projects(int index);
     }
 }

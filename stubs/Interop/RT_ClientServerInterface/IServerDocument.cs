@@ -9,5 +9,7 @@ namespace RT_ClientServerInterface
         bool CanPlaceSnippet(string dataFullFileName);
         bool CreateSnippetFile(IServerDocumentView view, string dataFullFileName, TSnippetCreationMode mode, bool showDialog);
         System.DateTime GetDocumentModifiedDate();
+        bool GetModified();
+        void SetModified(bool value);
     }
 }

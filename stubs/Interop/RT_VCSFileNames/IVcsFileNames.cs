@@ -6,5 +6,6 @@ namespace RT_VCSFileNames
         int GetCount();
         string GetItems(int index);
         void Add(string fileName);
+        void AddStrings(IVcsFileNames fileNames);
     }
 }

@@ -3,5 +3,16 @@ namespace RT_VcsInterfaces
 {
     public enum TVCSStatus
     {
+        vcsStatusModified,
+        vcsStatusDeleted,
+        vcsStatusAdded,
+        vcsStatusUpdate,
+        vcsStatusOutOfDate,
+        vcsStatusDiffer,
+        vcsStatusChecked,
+        vcsStatusFile,
+        eVCSStatus_NOTHING,
+        eVCSStatus_UPTODATE,
+        eVCSStatus_MODIFIED
     }
 }

@@ -3,7 +3,7 @@ using RT_ClientServerInterface;
 
 namespace RT_Workspace
 {
-    public interface IDocument : IDMObject
+    public interface IDocument : IDMObject, DXP.IDXPDocument
     {
         bool DM_DocumentIsLoaded();
         void DM_LoadDocument();

@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface RT_Workspace.IProject.
 namespace RT_Workspace
 {
-    public interface IProject
+    public interface IProject : RT_ClientServerInterface.IDXPProject
     {
         string DM_ProjectFileName();
         string DM_ProjectFullPath();

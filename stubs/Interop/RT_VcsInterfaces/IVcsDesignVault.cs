@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_VcsInterfaces.IVcsDesignVault.
+namespace RT_VcsInterfaces
+{
+    public interface IVcsDesignVault
+    {
+        TRepositoryType GetRepositoryType();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum RT_VcsInterfaces.TRepositoryType.
+namespace RT_VcsInterfaces
+{
+    public enum TRepositoryType
+    {
+        trtInternal,
+        eDesignRepo_InternalGit
+    }
+}

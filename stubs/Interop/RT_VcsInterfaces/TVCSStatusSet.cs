@@ -1,0 +1,19 @@
+// Stand-in for the host's interop set RT_VcsInterfaces.TVCSStatusSet.
+using System.Linq;
+
+namespace RT_VcsInterfaces
+{
+    public struct TVCSStatusSet
+    {
+        public byte[] RawData;
+
+        public TVCSStatusSet(TVCSStatus[] values)
+        {
+            RawData = Basic.SetConverter<TVCSStatus>.SetToByteArray(values);
+        }
+
+        public TVCSStatus[] GetValues() => RawData == null ? new TVCSStatus[0] : Basic.SetConverter<TVCSStatus>.ByteArrayToSet(RawData);
+
+        public bool ContainsValue(TVCSStatus value) => GetValues().Contains(value);
+    }
+}
