@@ -136,43 +136,7 @@ namespace Melnotro.CrashReport
             var isNeedFallbackCallStackFilling = true;
             try
             {
-                if (!IsAdvancedCallstackAvailable())
-                {
-                    return;
-                }
-
-                var exception = e.Exception;
-
-                var exceptionPointers = Marshal.GetExceptionPointers();
-                if (exceptionPointers == IntPtr.Zero)
-                {
-                    return;
-                }
-
-                var structure = Marshal.PtrToStructure(exceptionPointers, typeof(ExceptionPointers));
-                if (!(structure is ExceptionPointers))
-                {
-                    return;
-                }
-
-                var exceptionPointersStructure = (ExceptionPointers)structure;
-                if (exceptionPointersStructure.ContextRecord == IntPtr.Zero)
-                {
-                    return;
-                }
-
-                // Native thread id is needed because the host walks the OS thread with the given
-                // context.
-                var threadId = AppDomain.GetCurrentThreadId(); 
-                string callstack;
-
-                if (!DxpExe.ClientApiTryGetThreadCallstack(threadId, exceptionPointersStructure.ContextRecord, out callstack))
-                {
-                    return;
-                }
-
-                exception.Source = ReportBuilder.GetExtendedExceptionSource(exception, $"thread ${threadId:x}:\r\n{callstack}");
-                isNeedFallbackCallStackFilling = false;
+                isNeedFallbackCallStackFilling = !TryFillAdvancedCallstack(e);
             }
             catch
             {
@@ -192,6 +156,50 @@ namespace Melnotro.CrashReport
                 // Reset in finally so the guard cannot stay set after the fallback throws.
                 processingException = false;
             }
+        }
+
+        /// <summary>
+        /// Returns false on any early exit, so the caller falls back to the managed trace.
+        /// </summary>
+        private static bool TryFillAdvancedCallstack(FirstChanceExceptionEventArgs e)
+        {
+            if (!IsAdvancedCallstackAvailable())
+            {
+                return false;
+            }
+
+            var exception = e.Exception;
+
+            var exceptionPointers = Marshal.GetExceptionPointers();
+            if (exceptionPointers == IntPtr.Zero)
+            {
+                return false;
+            }
+
+            var structure = Marshal.PtrToStructure(exceptionPointers, typeof(ExceptionPointers));
+            if (!(structure is ExceptionPointers))
+            {
+                return false;
+            }
+
+            var exceptionPointersStructure = (ExceptionPointers)structure;
+            if (exceptionPointersStructure.ContextRecord == IntPtr.Zero)
+            {
+                return false;
+            }
+
+            // Native thread id is needed because the host walks the OS thread with the given
+            // context.
+            var threadId = AppDomain.GetCurrentThreadId(); 
+            string callstack;
+
+            if (!DxpExe.ClientApiTryGetThreadCallstack(threadId, exceptionPointersStructure.ContextRecord, out callstack))
+            {
+                return false;
+            }
+
+            exception.Source = ReportBuilder.GetExtendedExceptionSource(exception, $"thread ${threadId:x}:\r\n{callstack}");
+            return true;
         }
 
         private static bool IsAdvancedCallstackAvailable()

@@ -5,6 +5,10 @@ namespace DXP
 {
     public class ADStrings : List<string>, RT_CommonInterfaces.IStrings
     {
+        public ADStrings() { }
+
+        public ADStrings(IEnumerable<string> items) : base(items) { }
+
         public int GetCount() => Count;
 
         public string GetItem(int index) => this[index];

@@ -6,15 +6,17 @@ using RT_ClientServerInterface;
 
 namespace DXP
 {
-    public class CommandLauncher
+    public class CommandLauncher : ICommandLauncher
     {
         private readonly Dictionary<string, CommandProc> commands = new Dictionary<string, CommandProc>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, GetStateProc> states = new Dictionary<string, GetStateProc>(StringComparer.OrdinalIgnoreCase);
 
         public IEnumerable<string> CommandNames => commands.Keys;
 
         public void RegisterCommand(string name, CommandProc command, GetStateProc state)
         {
             commands[name] = command;
+            states[name] = state;
         }
 
         /// <summary>A command that reads and writes its parameters as a string runs on the same text.</summary>
@@ -26,6 +28,14 @@ namespace DXP
                 command(view, ref text);
                 parameters.Clear().Append(text);
             };
+            states[name] = state;
+        }
+
+        /// <summary>Asks a registered command's state procedure; an unknown command stays as the flags came in.</summary>
+        public void GetCommandState(StringBuilder command, StringBuilder parameters, IServerDocumentView view, ref bool enabled, ref bool @checked, ref bool visible, StringBuilder caption, StringBuilder imageFile)
+        {
+            if (states.TryGetValue(command.ToString(), out var state) && state != null)
+                state(view, parameters, ref enabled, ref @checked, ref visible, caption, imageFile);
         }
 
         /// <summary>Runs a registered command as the host does for a process line.</summary>

@@ -13,6 +13,8 @@ namespace DXP
 
         public static Rt_EDesignData.IEDesignData EDesignData => Client?.GetEDesignData();
 
+        public static IUIThemeManager UIThemeManager => Client?.GetUIThemeManager();
+
         public static Rt_Portal.IPortal Portal { get; set; }
 
         public static Rt_EDMS.IEDMS_AFSManager GetDXPAFSManager() => Client?.GetAFSManager();

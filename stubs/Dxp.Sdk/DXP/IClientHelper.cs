@@ -5,6 +5,8 @@ namespace DXP
     {
         public static RT_ClientServerInterface.IOptionsManager GetOptionsManager(RT_ClientServerInterface.IClient client) => client?.GetOptionsManager();
 
+        public static RT_ClientServerInterface.IClientAPI_Interface GetClientAPI(RT_ClientServerInterface.IClient client) => client?.GetClientAPI();
+
         public static RT_ClientServerInterface.IServerDocumentView GetCurrentView(RT_ClientServerInterface.IClient client) => client?.GetCurrentView();
     }
 }

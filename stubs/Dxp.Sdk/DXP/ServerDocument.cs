@@ -68,5 +68,7 @@ namespace DXP
         public int GetCount() => views.Count;
 
         public ServerDocumentView GetView(int index) => views[index];
+
+        IServerDocumentView IServerDocument.GetView(int index) => GetView(index);
     }
 }

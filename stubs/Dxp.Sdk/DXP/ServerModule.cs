@@ -22,6 +22,10 @@ namespace DXP
 
         public string ModuleName { get; }
 
+        public string GetModuleName() => ModuleName;
+
+        public ICommandLauncher GetCommandLauncher() => CommandLauncher;
+
         public CommandLauncher CommandLauncher { get; } = new CommandLauncher();
 
         protected abstract IServerDocument NewDocumentInstance(string argKind, string argFileName);

@@ -48,6 +48,12 @@ namespace DXP
             MessageRouterSendCommandToModule(process, ref parameters, view);
         }
 
+        /// <summary>The reader of a server's options in the host's options store.</summary>
+        public static IOptionsReader ServerOptionsReader(string serverName) => GlobalVars.Client?.GetOptionsManager()?.GetOptionsReader(serverName, string.Empty);
+
+        /// <summary>The writer of a server's options in the host's options store.</summary>
+        public static IOptionsWriter ServerOptionsWriter(string serverName) => GlobalVars.Client?.GetOptionsManager()?.GetOptionsWriter(serverName);
+
         /// <summary>The host's main window; the stand-in has none.</summary>
         public static System.IntPtr MessageRouterGetStateMainWindowHandle() => System.IntPtr.Zero;
 
@@ -62,6 +68,21 @@ namespace DXP
 
         public static void PercentFinish()
         {
+        }
+
+        /// <summary>The host opens its web sign-up page; the stand-in has no browser, so nothing opens.</summary>
+        public static void OpenA365Register()
+        {
+        }
+
+        /// <summary>The host opens a help page of its web site; the stand-in has no browser, so nothing opens.</summary>
+        public static void OpenA365LearnMorePage(string path, string tag)
+        {
+        }
+
+        public static void ShowWarning(string message, string caption)
+        {
+            Console.Error.WriteLine($"Warning: {caption} {message}".Replace("  ", " "));
         }
 
         public static void ShowError(string message, string caption)

@@ -5,5 +5,6 @@ namespace DXP
     {
         int GetCount();
         string GetItem(int index);
+        void Add(string item);
     }
 }

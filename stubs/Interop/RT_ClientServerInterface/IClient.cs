@@ -39,5 +39,8 @@ namespace RT_ClientServerInterface
         System.IntPtr GetMainWindowHandle();
         void HandleException(string message);
         void SendMessage(string argProcess, ref string argParameters, IServerDocumentView argContext);
+            System.IntPtr GetRealMainWindowHandle();
+        RT_ClientAPI.IGUIManager GetGUIManager();
+        DXP.IUIThemeManager GetUIThemeManager();
     }
 }

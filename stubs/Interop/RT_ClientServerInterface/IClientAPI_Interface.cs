@@ -8,6 +8,7 @@ namespace RT_ClientServerInterface
         RT_AnalyticsMonitorInterface.IAnalyticsMonitor GetAnalyticsMonitor();
         string SpecialFolder_MelnotroSystem();
         string SpecialFolder_DesignTemplates();
+        string SpecialFolder_ExportPreferences();
         bool GetPrefOpenTasksIfNothingOpen();
         int GetPrefNoRestoreKindCount();
         string GetPrefNoRestoreKind(int index);

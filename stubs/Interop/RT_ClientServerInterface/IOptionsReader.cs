@@ -5,5 +5,7 @@ namespace RT_ClientServerInterface
     {
         string ReadString(string section, string name, string defaultValue);
         bool ReadBoolean(string section, string name, bool defaultValue);
+        int ReadInteger(string section, string name, int defaultValue);
+        bool SectionExists(string section);
     }
 }

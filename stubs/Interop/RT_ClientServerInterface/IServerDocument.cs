@@ -11,5 +11,6 @@ namespace RT_ClientServerInterface
         System.DateTime GetDocumentModifiedDate();
         bool GetModified();
         void SetModified(bool value);
+            IServerDocumentView GetView(int index);
     }
 }

@@ -6,5 +6,7 @@ namespace RT_ClientServerInterface
         int GetDocumentCount();
         IServerDocument GetDocuments(int index);
         IProcessControl GetProcessControl();
+            string GetModuleName();
+        ICommandLauncher GetCommandLauncher();
     }
 }

@@ -5,6 +5,7 @@ namespace RT_Library
     {
         eLibIdentifierKindAny,
         eLibIdentifierKindIntLibMan,
-        eLibIdentifierKindPath
+        eLibIdentifierKindPath,
+        es_LibKind_HRIDs
     }
 }

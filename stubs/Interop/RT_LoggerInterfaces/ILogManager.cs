@@ -4,5 +4,6 @@ namespace RT_LoggerInterfaces
     public interface ILogManager
     {
         ILogger CreateLogger(string sourceLabel);
+        bool GetLoggingEnabled();
     }
 }

@@ -26,5 +26,8 @@ namespace RT_Workspace
         string DM_Footprint();
         void DM_SetFootprint(string value);
         bool DM_IsLinkedToVault();
+        RT_Library.TLibIdentifierKind DM_LibIdentifierKind();
+        void DM_SetLibIdentifierKind(RT_Library.TLibIdentifierKind value);
+        bool DM_IsValid();
     }
 }

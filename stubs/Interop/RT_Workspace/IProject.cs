@@ -24,5 +24,7 @@ namespace RT_Workspace
         void DM_SetModified();
         IVariantOption DM_ShowVariantsDrawingStylesDialog(IVariantOption options);
         IVariantManager DM_VariantManager();
+            IDocument DM_GetDocumentByDocumentId(string documentId);
+        string DM_OfflineProjectGUID();
     }
 }

@@ -9,5 +9,8 @@ namespace RT_Workspace
         IProject DM_FreeDocumentsProject();
         IWorkspacePreferences DM_Preferences();
         IProject DM_FocusedProject();
+        new IProject DM_Projects(int index);
+            new IDocument DM_FocusedDocument();
+        RT_ProjectDialogs.IProjectDialogsFactory DM_GetProjectDialogsFactory();
     }
 }

@@ -9,6 +9,7 @@ namespace RT_Workspace
         eVariationKind_Fitted = eVariation_None,
         eVariationKind_NotFitted = eVariation_NotFitted,
         eVariationKindNotFitted = eVariation_NotFitted,
-        eVariationKindAlternate = eVariation_Alternate
+        eVariationKindAlternate = eVariation_Alternate,
+        eVariationKind_VariantPart = eVariation_Alternate
     }
 }

@@ -5,10 +5,12 @@ namespace Rt_EDMS
     {
         string GetSessionID();
         IEDMS_Vault GetEnterpriseVault();
+        IEDMS_DiscoveryService GetDiscoveryService();
         bool IsConnectedToWorkspace();
         IEDMS_UserInfo GetUserInfo();
         bool IsConnected();
         bool Login(string workspaceId);
         IEDMS_SettingsService GetSettingsService();
+            Interfaces.INotificationService GetNotificationService();
     }
 }

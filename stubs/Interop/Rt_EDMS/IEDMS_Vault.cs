@@ -4,6 +4,7 @@ namespace Rt_EDMS
     public interface IEDMS_Vault
     {
         string GetVaultGUID();
+        string GetSessionHandle();
         string GetHRID();
         bool IsFeatureSupported(string featureName);
         IEDMS_UserDetails GetUserDetails();
@@ -20,5 +21,7 @@ namespace Rt_EDMS
         string GetCatalogURL();
         IULB_Folder FolderByHRID(string folderHrid, string parentFolderGuid);
         IULB_FoldersResult GetFoldersByFilter(IULB_FolderFilter filter, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
+            bool GetIsAdminUser();
+        IULB_LifeCycleState LifeCycleStateByGUID(string lifeCycleStateGuid);
     }
 }

@@ -13,5 +13,6 @@ namespace Rt_EDMS
         string GetRevisionId();
         double GetLastModifiedDate();
         string GetCreatedByName();
+        string GetLifeCycleStateGUID();
     }
 }

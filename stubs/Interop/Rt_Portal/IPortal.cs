@@ -8,5 +8,7 @@ namespace Rt_Portal
         string CombineUrlWithSessionHandle(string argUrl);
         string SessionHandle();
         bool LoggedIn();
+            bool IsFeatureAllowed(string featureName);
+        string UserName();
     }
 }

@@ -3,6 +3,7 @@ namespace Rt_Schematic
 {
     public interface ISch_Component : ISch_ParametrizedGroup
     {
+        ISch_Pin[] GetPins();
         string GetState_DatabaseTableName();
         bool GetState_UseDBTableName();
         int GetState_PartCountNoPart0();
@@ -35,5 +36,6 @@ namespace Rt_Schematic
         void SetState_Orientation(TRotationBy90 value);
         void Mirror(rt_basic.TLocation axis);
         void MoveToXY(int x, int y);
+        void SetState_DesignItemId(string value);
     }
 }

@@ -8,5 +8,7 @@ namespace Rt_Schematic
         ISch_BasicContainer SchObjectFactory(TObjectId objectId, TObjectCreationMode creationMode);
         ISch_FontManager GetState_FontManager();
         ISch_Component LoadComponent(RT_Library.TLibIdentifierKind kind, string libraryIdentifier, string designItemId);
+        void DestroySchObject(ref ISch_BasicContainer argObject);
+        ISch_RobotManager GetState_RobotManager();
     }
 }

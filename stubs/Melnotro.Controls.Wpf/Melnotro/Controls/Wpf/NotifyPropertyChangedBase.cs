@@ -35,6 +35,23 @@ namespace Melnotro.Controls.Wpf
             return true;
         }
 
+        /// <summary>Sets the field and, when it changed, announces each of the named properties.</summary>
+        protected bool SetAndNotifyChangedProperties<T>(ref T field, T value, params string[] propertyNames)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+
+            field = value;
+            foreach (var name in propertyNames)
+            {
+                OnPropertyChanged(name);
+            }
+
+            return true;
+        }
+
         protected bool SetAndRun<T>(ref T field, T value, Action action, [CallerMemberName] string propertyName = null)
         {
             if (!Set(ref field, value, propertyName))

@@ -28,6 +28,14 @@ namespace Melnotro.Controls.Wpf
             }
         }
 
+        public void AddRange(System.Collections.Generic.IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                Add(item);
+            }
+        }
+
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             if (suppressCount == 0)

@@ -1,0 +1,26 @@
+// Stand-in for DevExpress.Mvvm.DelegateCommand: a command that runs an action.
+using System;
+using System.Windows.Input;
+
+namespace DevExpress.Mvvm
+{
+    public class DelegateCommand : ICommand
+    {
+        private readonly Action execute;
+        private readonly Func<bool> canExecute;
+
+        public DelegateCommand(Action execute, Func<bool> canExecute = null)
+        {
+            this.execute = execute;
+            this.canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter) => canExecute?.Invoke() ?? true;
+
+        public void Execute(object parameter) => execute();
+
+        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host SDK's DXP.IUIThemeManagerHelper: calls on the theme manager.
+namespace DXP
+{
+    public static class IUIThemeManagerHelper
+    {
+        public static IUITheme CurrentUITheme(IUIThemeManager manager) => manager?.GetCurrentUITheme();
+    }
+}

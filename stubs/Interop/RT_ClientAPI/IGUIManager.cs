@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface RT_ClientAPI.IGUIManager.
+
+namespace RT_ClientAPI
+{
+    public interface IGUIManager
+    {
+        bool GetPanelIsVisibleInAnyForm(string panelName);
+        void SetPanelVisibleInCurrentForm(string panelName, bool visible);
+    }
+}

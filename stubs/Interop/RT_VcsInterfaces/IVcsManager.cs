@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_VcsInterfaces.IVcsManager: the version control state of files.
+
+namespace RT_VcsInterfaces
+{
+    public interface IVcsManager
+    {
+        TVCSStatusSet GetDocumentStatus(string fileName);
+    }
+}

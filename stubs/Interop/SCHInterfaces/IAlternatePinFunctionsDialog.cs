@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface SCHInterfaces.IAlternatePinFunctionsDialog.
+namespace SCHInterfaces
+{
+    public interface IAlternatePinFunctionsDialog
+    {
+        bool Run(ISchPin schPin);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchematicDialogsFactory.
+namespace SCHInterfaces
+{
+    public interface ISchematicDialogsFactory
+    {
+        IAlternatePinFunctionsDialog CreateAlternatePinFunctionsDialog();
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the host WPF control library's Melnotro.Controls.Wpf.ColumnDisplayViewModel: a column's shown name and visibility.
+namespace Melnotro.Controls.Wpf
+{
+    public class ColumnDisplayViewModel : NotifyPropertyChangedBase
+    {
+        private string displayName;
+        private bool isVisible;
+
+        public string DisplayName
+        {
+            get => displayName;
+            set => Set(ref displayName, value);
+        }
+
+        public bool IsVisible
+        {
+            get => isVisible;
+            set => Set(ref isVisible, value);
+        }
+
+        public object Origin { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host SDK's Melnotro.Sdk.DxpAppServer.Common.AclTrusteeType: who an access entry or mention names.
+
+namespace Melnotro.Sdk.DxpAppServer.Common
+{
+    public enum AclTrusteeType
+    {
+        User,
+        Group,
+        ACL
+    }
+}
