@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using RT_ClientServerInterface;
-using RT_ClientServerInterface.ClientApi.Logs;
 using RT_LoggerInterfaces;
 
 namespace Melnotro.ClientWebSocketWrapper

@@ -26,6 +26,7 @@ namespace Host
             HostObject.Answer(Client, "SendMessage", args => Send(args[0].ToString(), args[1]?.ToString(), (IServerDocumentView)args[3]));
             HostObject.Answer(Client, "GetLocalSnippetManager", SnippetManager);
             HostObject.Answer(Client, "RegisterNotificationHandler", args => { notificationHandlers.Add((INotificationHandler)args[0]); return null; });
+            HostObject.Answer(Client, "GetOptionsManager", Options.Manager);
             GlobalVars.Client = Client;
             GlobalVars.Portal = HostObject.Create<Rt_Portal.IPortal>();
         }
@@ -56,6 +57,9 @@ namespace Host
         public IClient Client { get; }
 
         public LocalSnippetManager SnippetManager { get; } = new LocalSnippetManager();
+
+        /// <summary>The host's options store, which the plug-ins' option readers and writers use.</summary>
+        public OptionsStore Options { get; } = new OptionsStore();
 
         /// <summary>Sends a notification to every handler the plug-ins registered, as the host does.</summary>
         public void Notify(INotification notification)

@@ -8,7 +8,7 @@ using IULB_FolderFilter = Rt_EDMS.IULB_FolderFilter;
 
 namespace Melnotro.WSM.Dialogs.LibraryDialog.Helpers
 {
-    public class CommonHelper
+    public static class CommonHelper
     {
         /// <summary>
         /// The backslash is removed from the illegal set so that folder separators are still
@@ -21,7 +21,7 @@ namespace Melnotro.WSM.Dialogs.LibraryDialog.Helpers
             return pathName.Any(ch => IllegalPathChars.Contains(ch));
         }
 
-        public static T FromString<T>(string value)
+        public static T FromString<T>(this string value)
         {
             return (T)Enum.Parse(typeof(T), value);
         }

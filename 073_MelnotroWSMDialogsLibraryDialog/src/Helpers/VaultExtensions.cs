@@ -27,6 +27,31 @@ namespace Melnotro.WSM.Dialogs.LibraryDialog.Helpers
         }
 
         /// <summary>
+        /// Asks the server for the folders the filter picks and completes when its answer arrives.
+        /// </summary>
+        public static Task<IULB_FolderList> GetFolders(this IEDMS_Vault vault, IULB_FolderFilter filter, TEDMS_VaultFlags flags)
+        {
+            var tcs = new TaskCompletionSource<IULB_FolderList>();
+            vault.GetFoldersByFilter(filter, flags, new FoldersCallback(tcs), null);
+            return tcs.Task;
+        }
+
+        private sealed class FoldersCallback : IEDM_AsyncCallback
+        {
+            private readonly TaskCompletionSource<IULB_FolderList> tcs;
+
+            public FoldersCallback(TaskCompletionSource<IULB_FolderList> tcs)
+            {
+                this.tcs = tcs;
+            }
+
+            public void Invoke(object result)
+            {
+                tcs.SetResult((object)((IULB_FoldersResult)result).GetFolders());
+            }
+        }
+
+        /// <summary>
         /// Runs the steps one after another: each awaits the previous result. For example, the path
         /// "A\B" gives GetFolder(null,"A"), then GetFolder(folderA,"B").
         /// </summary>

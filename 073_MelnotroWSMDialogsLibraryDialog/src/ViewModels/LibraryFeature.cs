@@ -8,7 +8,7 @@ namespace Melnotro.WSM.Dialogs.LibraryDialog.ViewModels
         public string Name { get; }
         public bool Enabled { get; }
 
-        public LibraryFeature(string name, bool enabled)
+        public LibraryFeature(string name, bool enabled = true)
         {
             Name = name;
             Enabled = enabled;

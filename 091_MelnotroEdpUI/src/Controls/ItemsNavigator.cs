@@ -2,6 +2,7 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using Melnotro.Controls.Wpf;
+using Button = System.Windows.Controls.Button;
 
 namespace Melnotro.Edp.UI.Controls
 {

@@ -5,6 +5,8 @@ namespace DXP
     {
         public static bool IsConnectedToWorkspace() => EDP.Utils.GetDXPServerManager()?.IsConnectedToWorkspace() ?? false;
 
+        public static bool IsConnectedToServer() => GetDxpServerManager()?.IsConnected() ?? false;
+
         public static Rt_EDMS.IEDMS_DXPServerManager GetDxpServerManager() => GlobalVars.Client?.GetDXPServerManager();
 
         public static Rt_EDMS.IEDMS_AFSManager GetAfsManager() => GlobalVars.Client?.GetAFSManager();

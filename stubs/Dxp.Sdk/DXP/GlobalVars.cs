@@ -11,11 +11,15 @@ namespace DXP
 
         public static IDXPWorkSpace DXPWorkSpace => Client?.GetDXPWorkspace();
 
+        public static RT_Workspace.IWorkspacePreferences DXPWorkspacePreferences => DXPWorkSpace?.DM_Preferences();
+
         public static Rt_EDesignData.IEDesignData EDesignData => Client?.GetEDesignData();
 
         public static IUIThemeManager UIThemeManager => Client?.GetUIThemeManager();
 
         public static Rt_Portal.IPortal Portal { get; set; }
+
+        public static Melnotro.Dxp.Interfaces.IImageService ImageService { get; } = new Melnotro.Dxp.Classes.ImageService();
 
         public static Rt_EDMS.IEDMS_AFSManager GetDXPAFSManager() => Client?.GetAFSManager();
 

@@ -23,6 +23,10 @@ namespace DXP
 
         public void AddParameter(string name, string value) => parameters.Add(new KeyValuePair<string, string>(name, value));
 
+        public void AddParameter(string name, bool value) => AddParameter(name, value.ToString());
+
+        public Parameter FindParameter(string name) => GetParameter(name);
+
         public Parameter GetParameter(string name)
         {
             var found = parameters.FirstOrDefault(p => string.Equals(p.Key, name, System.StringComparison.OrdinalIgnoreCase));

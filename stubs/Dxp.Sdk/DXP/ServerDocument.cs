@@ -70,5 +70,8 @@ namespace DXP
         public ServerDocumentView GetView(int index) => views[index];
 
         IServerDocumentView IServerDocument.GetView(int index) => GetView(index);
+
+        /// <summary>The document's view of that name, or null.</summary>
+        public IServerDocumentView GetViewByName(string viewName) => views.Find(view => view.ViewName == viewName);
     }
 }

@@ -48,8 +48,14 @@ namespace DXP
             MessageRouterSendCommandToModule(process, ref parameters, view);
         }
 
+        /// <summary>The stand-in host keeps one options store, so the flag chooses nothing here.</summary>
+        public static IOptionsReader ServerOptionsReader(string serverName, bool allUsers) => ServerOptionsReader(serverName);
+
         /// <summary>The reader of a server's options in the host's options store.</summary>
         public static IOptionsReader ServerOptionsReader(string serverName) => GlobalVars.Client?.GetOptionsManager()?.GetOptionsReader(serverName, string.Empty);
+
+        /// <summary>The stand-in host keeps one options store, so the flag chooses nothing here.</summary>
+        public static IOptionsWriter ServerOptionsWriter(string serverName, bool allUsers) => ServerOptionsWriter(serverName);
 
         /// <summary>The writer of a server's options in the host's options store.</summary>
         public static IOptionsWriter ServerOptionsWriter(string serverName) => GlobalVars.Client?.GetOptionsManager()?.GetOptionsWriter(serverName);
@@ -71,6 +77,11 @@ namespace DXP
         }
 
         /// <summary>The host opens its web sign-up page; the stand-in has no browser, so nothing opens.</summary>
+        /// <summary>The host opens the file or address in its own viewer; the stand-in has none, so nothing opens.</summary>
+        public static void DXPNavigateTo(string address)
+        {
+        }
+
         public static void OpenA365Register()
         {
         }
@@ -153,6 +164,17 @@ namespace DXP
         /// <summary>The project that holds the document in the workspace, or null.</summary>
         public static IDXPProject GetProjectOfDocument(string documentPath, bool includeFreeDocuments) =>
             GlobalVars.DXPWorkSpace?.DM_GetDocumentFromPath(documentPath)?.DM_Project();
+
+        /// <summary>An item revision as the host names it: "Name (HRID)" for display, else the name; the HRID when it has no name.</summary>
+        public static string GetRevisionDisplayName(Rt_EDMS.IULB_ItemRevision itemRevision, bool isDisplayName)
+        {
+            if (string.IsNullOrEmpty(itemRevision.GetName()))
+                return itemRevision.GetHRID();
+            return isDisplayName ? $"{itemRevision.GetName()} ({itemRevision.GetHRID()})" : itemRevision.GetName();
+        }
+
+        /// <summary>The release note of an item revision, kept in its "Note" parameter.</summary>
+        public static string GetRevisionNote(Rt_EDMS.IULB_ItemRevision itemRevision) => itemRevision.GetParameterByName("Note");
 
         /// <summary>A command is enabled when a loaded server module registered it.</summary>
         public static bool MessageRouterGetCommandEnabled(string process, string parameters, IServerDocumentView view)

@@ -8,7 +8,14 @@ namespace EDP
 {
     public static class Utils
     {
+        /// <summary>The comments plug-in's server module, as the host has it loaded.</summary>
+        public static object GetCommentServerModule() => DXP.GlobalVars.Client?.GetServerModuleByName("Comments");
+
         public static Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager() => DXP.GlobalVars.Client?.GetDXPServerManager();
+
+        /// <summary>A new parameter value convertor factory of the host.</summary>
+        public static Rt_EDMS.IParameterValueConvertorFactory CreateEDMS_ParameterValueConvertorFactory() =>
+            Interop.HostObject.Create<Rt_EDMS.IParameterValueConvertorFactory>();
 
         public static Rt_EDMS.IEDMS_AFSManager GetAFSManager() => DXP.GlobalVars.Client?.GetAFSManager();
 
@@ -31,6 +38,29 @@ namespace EDP
         /// <summary>Millimetres without the unit, rounded to the given decimals (0 keeps four).</summary>
         public static string CoordToMMStrNoUnit(int coord, int decimals) =>
             Math.Round(coord / CoordsPerMil * 0.0254, decimals > 0 ? decimals : 4).ToString(CultureInfo.InvariantCulture);
+
+        public static double CoordToMils(int coord) => coord / CoordsPerMil;
+
+        public static double CoordToMMs(int coord) => coord / CoordsPerMil * 0.0254;
+
+        public static int MilsToCoord(double mils) => (int)Math.Round(mils * CoordsPerMil);
+
+        public static int MMsToCoord(double mms) => (int)Math.Round(mms / 0.0254 * CoordsPerMil);
+
+        /// <summary>A coordinate in the board's display units: millimetres for the metric units, else mils.</summary>
+        public static string CoordUnitToString(int coord, RT_PCB.TUnit unit)
+        {
+            switch (unit)
+            {
+                case RT_PCB.TUnit.eUnitMM:
+                case RT_PCB.TUnit.eMetric:
+                case RT_PCB.TUnit.Metric:
+                case RT_PCB.TUnit.eUnit_Metric:
+                    return CoordToMMStrNoUnit(coord, 0) + "mm";
+                default:
+                    return CoordToMilStr(coord);
+            }
+        }
 
         public static string MelnotroSystemPath => AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
     }

@@ -7,5 +7,9 @@ namespace Basic
         public int Bottom;
         public int Right;
         public int Top;
+
+        /// <summary>The first corner, as the host also names Left and Bottom.</summary>
+        public int x1 { get => Left; set => Left = value; }
+        public int y1 { get => Bottom; set => Bottom = value; }
     }
 }

@@ -26,6 +26,7 @@ namespace PCB
         public bool IsMultiLayer() => Name == "eMultiLayer" || Name == "eV6_MultiLayer";
         public bool InInternalPlanes() => Name.StartsWith("eV6_InternalPlane");
         public bool IsElectricalLayer() => !IsDielectricLayer() && (InInternalPlanes() || System.Text.RegularExpressions.Regex.IsMatch(Name, "^e(V6_)?(Top|Bottom|Mid)[Ll]ayer"));
+        public bool IsSignalLayer() => IsElectricalLayer() && !InInternalPlanes();
         public bool IsOverlayLayer() => Name.EndsWith("Overlay");
         public bool IsSolderMaskLayer() => Name.EndsWith("Solder");
         public bool IsPasteMaskLayer() => Name.EndsWith("Paste");

@@ -6,5 +6,6 @@ namespace RT_ClientAPI
     {
         bool GetPanelIsVisibleInAnyForm(string panelName);
         void SetPanelVisibleInCurrentForm(string panelName, bool visible);
+        bool IsPanelVisibleInCurrentForm(string panelName);
     }
 }

@@ -10,6 +10,9 @@ namespace RT_ClientServerInterface
         IClientAPI_Interface GetClientAPI();
         IServerDocument GetDocumentByPath(string path);
         string GetDocumentCaptionFromDocumentPath(string path);
+        RT_ProductFeatureInterfaces.IProductFeatures GetProductFeatures();
+        IDocumentPreviewManager GetDocumentPreviewManager();
+        string GetDocumentKindFromDocumentPathEx(string documentPath, ref string subKind);
         bool StartServer(string serverName);
         IDXPWorkSpace GetDXPWorkspace();
         Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager();
@@ -27,6 +30,7 @@ namespace RT_ClientServerInterface
         IServerModule GetServerModuleByName(string name);
         IProductInfo ProductInfo();
         bool InTestMode();
+        string GetProductName();
         void ShowDocument(IServerDocument document);
         IDXPMelnotroPortal GetDXPMelnotroPortal();
         Rt_EDMS.IEDMS_AFSManager GetAFSManager();

@@ -16,5 +16,7 @@ namespace RT_ClientServerInterface
         RT_NetworkActivityMonitor.INetworkActivityMonitor GetNetworkActivityMonitor();
         string GetCurrentThemeID();
         IInternalOptions GetInternalOptions();
+        string GetCurrentProductFullBuild();
+        string SpecialKey_SoftwareMelnotroAppDXP();
     }
 }

@@ -8,8 +8,10 @@ namespace RT_ClientServerInterface
         RT_Workspace.IDocument DM_GetDocumentFromPath(string documentPath);
         RT_Workspace.IProject DM_GetProjectFromPath(string projectPath);
         IDXPProject DM_FocusedProject();
+        RT_Workspace.IWorkspacePreferences DM_Preferences();
         IDXPProject DM_FreeDocumentsProject();
         int DM_ProjectCount();
         IDXPProject DM_Projects(int index);
+        IDXPMessagesManager DM_MessagesManager();
     }
 }

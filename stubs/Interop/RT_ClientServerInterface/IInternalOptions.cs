@@ -5,6 +5,7 @@ namespace RT_ClientServerInterface
     {
         bool OptionExists(string argName);
         bool ReadBoolean(string argName);
+        int ReadInteger(string argName);
         bool ReadFeatureBoolean(string argName, bool defaultValue);
     }
 }

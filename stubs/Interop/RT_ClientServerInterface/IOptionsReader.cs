@@ -6,6 +6,7 @@ namespace RT_ClientServerInterface
         string ReadString(string section, string name, string defaultValue);
         bool ReadBoolean(string section, string name, bool defaultValue);
         int ReadInteger(string section, string name, int defaultValue);
+        double ReadDouble(string section, string name, double defaultValue);
         bool SectionExists(string section);
     }
 }

@@ -6,5 +6,6 @@ namespace RT_ClientServerInterface
         void WriteString(string section, string name, string value);
         void WriteBoolean(string section, string name, bool value);
         void WriteInteger(string section, string name, int value);
+        void WriteDouble(string section, string name, double value);
     }
 }

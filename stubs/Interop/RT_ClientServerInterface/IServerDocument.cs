@@ -12,5 +12,6 @@ namespace RT_ClientServerInterface
         bool GetModified();
         void SetModified(bool value);
             IServerDocumentView GetView(int index);
+        IServerDocumentView GetViewByName(string viewName);
     }
 }

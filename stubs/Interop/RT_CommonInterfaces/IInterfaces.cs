@@ -5,5 +5,6 @@ namespace RT_CommonInterfaces
     {
         int GetCount();
         object GetItem(int index);
+        void Add(object item);
     }
 }

@@ -9,5 +9,8 @@ namespace RT_LoggerInterfaces
         void Info(string message);
         void Debug(string message);
         void Trace(string message);
+        void Log(TLogLevel level, string message);
+        void LogStartProcess(string process, string details, TLogLevel level);
+        void LogStopProcess(string process, string details, TLogLevel level);
     }
 }

@@ -16,5 +16,10 @@ namespace RT_PCB
         string LayerName(Basic.TV7_Layer layer);
         int GetState_XOrigin();
         int GetState_YOrigin();
+        System.IntPtr I_ObjectAddress();
+        TUnit GetState_DisplayUnit();
+        void SetState_Navigate_HighlightObjectList(THighlightMethodSet methodSet, bool clearExisting);
+        void AddObjectToHighlightObjectList(IPCB_Primitive primitive);
+        void SetState_DisplayUnit(TUnit unit);
     }
 }

@@ -11,5 +11,7 @@ namespace RT_PCB
         int GetState_XLocation();
         int GetState_YLocation();
         double GetState_Rotation();
+        string GetState_SourceUniqueId();
+        bool ReferencePointOutsideArea();
     }
 }

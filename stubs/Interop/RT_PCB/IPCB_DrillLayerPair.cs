@@ -3,5 +3,8 @@ namespace RT_PCB
 {
     public interface IPCB_DrillLayerPair
     {
+        IPCB_LayerObject GetState_StartLayer();
+        IPCB_LayerObject GetState_StopLayer();
+        TDrillLayerPairType GetState_DrillLayerPairType();
     }
 }

@@ -5,5 +5,7 @@ namespace RT_PCB
     {
         IPCB_LayerObjectIterator Iterator();
         IPCB_LayerObject LayerObject(TV6_Layer layer);
+        IPCB_LayerObject First(TLayerClassID layerClass);
+        IPCB_LayerObject Next(TLayerClassID layerClass, IPCB_LayerObject current);
     }
 }

@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_MasterLayerStack
     {
         IPCB_LayerStack GetState_Substacks(int index);
+        int SubstackCount();
     }
 }

@@ -3,5 +3,6 @@ namespace RT_PCB
 {
     public interface IPCB_PinPair
     {
+        bool GetState_IsBroken();
     }
 }

@@ -16,5 +16,7 @@ namespace RT_PCB
         void SetState_V7Layer(Basic.TV7_Layer layer);
         bool GetState_IsKeepout();
         Basic.TV7_Layer GetState_V7Layer();
+        System.IntPtr I_ObjectAddress();
+        bool GetState_InBoard();
     }
 }

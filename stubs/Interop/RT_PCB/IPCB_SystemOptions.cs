@@ -5,5 +5,7 @@ namespace RT_PCB
     {
         uint GetState_LayerColors_V7(Basic.TV7_Layer layer);
         void SetState_LayerColors_V7(Basic.TV7_Layer layer, uint color);
+        string GetState_DefaultTTFont();
+        IPCB_RoutingOptionsPage GetOptionsForGlossRetrace();
     }
 }

@@ -5,6 +5,8 @@ namespace RT_PCB
     {
         eRoundHole,
         eSquareHole,
-        eSlotHole
+        eSlotHole,
+        eHoleSquare,
+        eHoleSlot
     }
 }

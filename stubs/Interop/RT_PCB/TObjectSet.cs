@@ -11,5 +11,10 @@ namespace RT_PCB
         }
 
         public ISet<TObjectId> ObjectIds { get; }
+
+        /// <summary>Adds an object kind to the set.</summary>
+        public void Set(TObjectId objectId) => ObjectIds.Add(objectId);
+
+        public TObjectId[] GetValues() => new List<TObjectId>(ObjectIds).ToArray();
     }
 }

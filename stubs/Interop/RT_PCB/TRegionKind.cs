@@ -6,6 +6,7 @@ namespace RT_PCB
         eRegionKind_Copper,
         eRegionKind_Cutout,
         eRegionKind_NamedRegion,
-        eRegionKind_BoardCutout
+        eRegionKind_BoardCutout,
+        eBoardRegion
     }
 }

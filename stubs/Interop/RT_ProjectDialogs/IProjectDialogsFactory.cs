@@ -5,5 +5,6 @@ namespace RT_ProjectDialogs
     public interface IProjectDialogsFactory
     {
         IShareProjectDialog CreateShareProjectDialog();
+            IServerConnectionDialog CreateServerConnectionDialog();
     }
 }

@@ -4,5 +4,7 @@ namespace RT_VcsInterfaces
     public interface IVcsDesignVault
     {
         TRepositoryType GetRepositoryType();
+        string GetManagedRepositoryGUID();
+        string GetDefaultWorkingCopy();
     }
 }

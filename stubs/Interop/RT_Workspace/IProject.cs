@@ -26,5 +26,7 @@ namespace RT_Workspace
         IVariantManager DM_VariantManager();
             IDocument DM_GetDocumentByDocumentId(string documentId);
         string DM_OfflineProjectGUID();
+            string DM_GetWebURL(string path, string openedFrom);
+        string DM_VaultGUID();
     }
 }

@@ -6,5 +6,7 @@ namespace RT_Workspace
         string GetDefaultLibraryPath();
         string GetDefaultRecoveryPath();
         string GetReleasesTemporaryFolder();
+        string GetTemplatePath_Sch();
+        string GetDefaultDocumentPath();
     }
 }

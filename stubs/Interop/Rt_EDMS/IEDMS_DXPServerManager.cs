@@ -11,6 +11,7 @@ namespace Rt_EDMS
         bool IsConnected();
         bool Login(string workspaceId);
         IEDMS_SettingsService GetSettingsService();
+        IEDMS_ProjectsService GetProjectsService();
             Interfaces.INotificationService GetNotificationService();
     }
 }

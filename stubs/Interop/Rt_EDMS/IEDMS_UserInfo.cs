@@ -5,5 +5,6 @@ namespace Rt_EDMS
     {
         string GetUserName();
         string GetDomain();
+            string GetGUID();
     }
 }

@@ -5,6 +5,7 @@ namespace Rt_EDMS
     {
         string GetVaultGUID();
         string GetSessionHandle();
+        IULB_ItemsResult GetItemsByGuids(rt_basic.IInterfaceList itemGuids, enum_ItemsDataBy dataBy);
         string GetHRID();
         bool IsFeatureSupported(string featureName);
         IEDMS_UserDetails GetUserDetails();
@@ -23,5 +24,8 @@ namespace Rt_EDMS
         IULB_FoldersResult GetFoldersByFilter(IULB_FolderFilter filter, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
             bool GetIsAdminUser();
         IULB_LifeCycleState LifeCycleStateByGUID(string lifeCycleStateGuid);
+        RT_CommonInterfaces.IInterfaces GetConfigurationItems(TConfigItemType itemType);
+            int GetProjectReleaseCount(string managedProjectGuid);
+        IEDMS_Release GetProjectRelease(string managedProjectGuid, int index);
     }
 }

@@ -4,5 +4,6 @@ namespace Rt_EDMS
     public interface IEDMS_VaultManager
     {
         IEDMS_Vault GetInstalledVaultByGUID(string vaultGuid);
+        IEDMS_Vault GetActiveVault();
     }
 }

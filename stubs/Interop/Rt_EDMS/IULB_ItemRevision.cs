@@ -14,5 +14,8 @@ namespace Rt_EDMS
         double GetLastModifiedDate();
         string GetCreatedByName();
         string GetLifeCycleStateGUID();
+        string GetItemHRID();
+        bool GetIsActive();
+        string GetParameterByName(string name);
     }
 }

@@ -4,5 +4,7 @@ namespace Rt_EDMS
     public interface IULB_ItemRevisionsResult : IEDM_AsyncResult
     {
         IULB_ItemRevisionList GetItemRevisions();
+        string VaultGUID();
+        IEDM_Result GetOutput();
     }
 }

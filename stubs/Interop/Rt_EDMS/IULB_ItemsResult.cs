@@ -4,5 +4,9 @@ namespace Rt_EDMS
     public interface IULB_ItemsResult : IEDM_AsyncResult
     {
         IULB_ItemRevisionList GetItemRevisions();
+        int Count { get; }
+        rt_basic.IInterfaceList GetItemDescControlList();
+        string VaultGUID();
+        IEDM_Context GetContext();
     }
 }

@@ -10,5 +10,6 @@ namespace Rt_Portal
         bool LoggedIn();
             bool IsFeatureAllowed(string featureName);
         string UserName();
+            string OperatorGUID();
     }
 }

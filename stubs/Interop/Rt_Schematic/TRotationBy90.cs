@@ -1,11 +1,15 @@
 // Stand-in for the host's interop enum Rt_Schematic.TRotationBy90.
 namespace Rt_Schematic
 {
+    // Quarter turns in order 0..3: callers add and wrap them (057 EnumsExtensions).
     public enum TRotationBy90
     {
         eRotate0,
+        eRotate90,
         eRotate180,
         eRotate270,
-        eRotate90
+        eRotate0Degrees = eRotate0,
+        eRotate90Degrees = eRotate90,
+        eRotate270Degrees = eRotate270
     }
 }

@@ -4,6 +4,7 @@ namespace rt_basic
     public interface IInterfaceList
     {
         int GetCount();
+        int Count { get; }
         object GetItem(int index);
     }
 }

@@ -4,5 +4,7 @@ namespace Rt_LayerStackManager.Interfaces
     public interface ILayerStackManager : RT_ClientServerInterface.IServerModule
     {
         ILayerStackDocument CreateDocument();
+        ILayerStackProvider GetLayerStackProvider(RT_PCB.IPCB_Board board);
+        void RemoveLayerStackProvider(RT_PCB.IPCB_Board board);
     }
 }

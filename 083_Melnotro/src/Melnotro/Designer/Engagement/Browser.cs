@@ -21,6 +21,21 @@ namespace Melnotro.Designer.Engagement
         public string Address => navigator.GetAddress();
 
         /// <summary>
+        /// Opens a navigator with the offline page, and then the start page, signed in when the
+        /// portal has a session.
+        /// </summary>
+        public Browser(Uri startPage)
+        {
+            this.startPage = startPage;
+            themeID = GlobalVars.ClientApi?.GetCurrentThemeID();
+            portal = GlobalVars.Client.GetDXPMelnotroPortal();
+            navigator = GlobalVars.Client.GetNavigationSystem().CreateNavigatorView(GetInitialParameters());
+            html = navigator.GetHTMLView();
+            Form = html;
+            OpenStartPage();
+        }
+
+        /// <summary>
         /// Returns the encoded offline template parameter. A theme-specific template is preferred
         /// over the shared one, and null is returned if neither exists or the directory is missing.
         /// </summary>

@@ -9,5 +9,9 @@ namespace DevExpress.Xpf.Grid
         public IEnumerable ItemsSource { get; set; }
 
         public object CurrentItem { get; set; }
+
+        public object SelectedItem { get; set; }
+
+        public DataViewBase View { get; set; }
     }
 }

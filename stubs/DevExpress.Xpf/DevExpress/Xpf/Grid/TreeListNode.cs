@@ -10,5 +10,9 @@ namespace DevExpress.Xpf.Grid
         public bool HasChildren => Nodes.Count > 0;
 
         public bool IsFiltered { get; set; }
+
+        public object Content { get; set; }
+
+        public int RowHandle { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace Melnotro.Dxp.Interfaces
     {
         string GetIconPathFromProjectFileName(string fileName, ImageSize size, bool isManagedProj, bool isActiveConnection);
 
-        string GetIconPathFromDocumentKind(string documentKind, ImageSize size);
+        string GetIconPathFromDocumentKind(string documentKind, ImageSize size = default);
     }
 }

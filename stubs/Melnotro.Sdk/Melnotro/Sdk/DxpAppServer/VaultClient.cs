@@ -1,6 +1,9 @@
-// Stand-in for the host SDK's vault service client Melnotro.Sdk.DxpAppServer.VaultClient: the vault here reports no optional features.
+// Stand-in for the host SDK's vault service client Melnotro.Sdk.DxpAppServer.VaultClient: the vault here reports no optional
+// features and holds no items, so every query answers empty.
 using System;
+using System.Collections.Generic;
 using Melnotro.Sdk.DxpAppServer.Contracts;
+using Melnotro.Sdk.DxpAppServer.VaultServiceProxy;
 
 namespace Melnotro.Sdk.DxpAppServer
 {
@@ -16,6 +19,31 @@ namespace Melnotro.Sdk.DxpAppServer
 
         public string Url { get; }
 
-        public VaultInfo GetVaultInfo() => new VaultInfo { Parameters = new string[0] };
+        public string SessionID => sessionId?.Invoke();
+
+        public string Guid { get; set; } = string.Empty;
+
+        public VaultInfo VaultInfo { get; set; } = new VaultInfo { Parameters = new string[0] };
+
+        public VaultInfo GetVaultInfo() => VaultInfo;
+
+        public virtual IEnumerable<VaultItemRevision> GetItemRevisions(string filter, VaultRequestOptions options) => new VaultItemRevision[0];
+
+        public virtual IEnumerable<VaultItemRevisionLink> GetItemRevisionLinks(string filter) => new VaultItemRevisionLink[0];
+
+        public virtual IEnumerable<VaultItemLink> GetItemLinks(string filter) => new VaultItemLink[0];
+
+        public virtual IEnumerable<VaultItem> GetItems(string filter, VaultRequestOptions options) => new VaultItem[0];
+
+        public virtual void GetWhereUsedByItem(WhereUsedByItemParams parameters, out List<VaultItem> items, out int itemsCount,
+            out int totalCount, out bool isAllParentItemsAccessible, VaultRequestOptions options)
+        {
+            items = new List<VaultItem>();
+            itemsCount = 0;
+            totalCount = 0;
+            isAllParentItemsAccessible = true;
+        }
+
+        public virtual IEnumerable<string> GetImageDownloadUrls(IEnumerable<string> imageKeys) => new string[0];
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop enum GraphicalInterface.TPCBViewMode.
+namespace GraphicalInterface
+{
+    public enum TPCBViewMode
+    {
+        ePCBViewMode_BoardPlanning
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_BoardEx2.
+namespace RT_PCB
+{
+    public interface IPCB_BoardEx2
+    {
+        bool GetState_RigidFlexAdvanced();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_HealthCheckFromToRecord.
+namespace RT_PCB
+{
+    public interface IPCB_HealthCheckFromToRecord : IPCB_HealthCheckPrimitiveRecord
+    {
+        string GetIdentifier();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop enum RT_PCB.THuggingStyle.
+namespace RT_PCB
+{
+    public enum THuggingStyle
+    {
+        eHuggingDegrees,
+        eHuggingRounded,
+        eHuggingMixed
+    }
+}

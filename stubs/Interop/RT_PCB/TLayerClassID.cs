@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum RT_PCB.TLayerClassID.
+namespace RT_PCB
+{
+    public enum TLayerClassID
+    {
+        eLayerClass_SolderMask,
+        eLayerClass_Paste
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum RT_Workspace.TTemplateSource.
+namespace RT_Workspace
+{
+    public enum TTemplateSource
+    {
+        eTemplateSource_Local,
+        eTemplateSource_Server
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum Rt_Schematic.THarnessLayoutConnectionPointStyle.
+namespace Rt_Schematic
+{
+    public enum THarnessLayoutConnectionPointStyle
+    {
+        hcpsLarge,
+        eHLCP_1dot5X1mm
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop enum Rt_Schematic.TSpliceObjectStyle.
+namespace Rt_Schematic
+{
+    public enum TSpliceObjectStyle
+    {
+        eSOS_1x1mm,
+        eSpliceObjectSmall
+    }
+}

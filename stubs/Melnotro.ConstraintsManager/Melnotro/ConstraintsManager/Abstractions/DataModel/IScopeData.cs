@@ -1,0 +1,8 @@
+// Stand-in for the host's Melnotro.ConstraintsManager.Abstractions.DataModel.IScopeData: a named scope.
+namespace Melnotro.ConstraintsManager.Abstractions.DataModel
+{
+    public interface IScopeData
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's Melnotro.ConstraintsManager.Abstractions.DataModel.IScopeGroupData: a named group of scopes.
+namespace Melnotro.ConstraintsManager.Abstractions.DataModel
+{
+    public interface IScopeGroupData
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the host SDK's projects service client Melnotro.Sdk.DxpAppServer.ProjectsClient: the service here holds no project, so it answers empty.
+using System;
+
+namespace Melnotro.Sdk.DxpAppServer
+{
+    public class ProjectsClient
+    {
+        public ProjectsClient(string url)
+        {
+            Url = url;
+        }
+
+        public string Url { get; }
+
+        public string SessionID { get; set; }
+
+        public virtual ProjectFile GetWIPPreviewFile(string projectGuid, string fileName) => new ProjectFile { Data = new byte[0] };
+
+        public virtual Project GetProjectByGuid(string projectGuid) => new Project { LastModifiedAt = DateTime.MinValue };
+    }
+}
