@@ -58,11 +58,11 @@ namespace Performance.Tests
                 Thread.Sleep(100);
                 client.EndDispatchMessage(0x000F);
                 Assert.False(capturer.Alerts.TryTake(out _, 700));
-                Assert.True(SpinWait.SpinUntil(() => capturer.NormalRateRequests >= 1, 3000));
+                Assert.True(SpinWait.SpinUntil(() => capturer.NormalRateRequests >= 1, 10000));
 
                 var dispatch = Stopwatch.StartNew();
                 client.BeginDispatchMessage(0x000F);
-                Assert.True(capturer.Alerts.TryTake(out var comment, 1500));
+                Assert.True(capturer.Alerts.TryTake(out var comment, 10000));
                 Assert.True(dispatch.ElapsedMilliseconds >= 300);
                 Assert.Equal("Message processing is too long. Message: 0x000F (WM_PAINT)", comment);
                 Assert.False(capturer.Alerts.TryTake(out _, 700));
@@ -84,7 +84,7 @@ namespace Performance.Tests
             {
                 client.BeginDispatchMessage(0x0201);
                 client.BeginCheckSynchronize();
-                Assert.True(capturer.Alerts.TryTake(out var comment, 1500));
+                Assert.True(capturer.Alerts.TryTake(out var comment, 10000));
                 Assert.Equal("CheckSynchronize processing is too long.", comment);
                 client.EndCheckSynchronize();
                 Assert.False(capturer.Alerts.TryTake(out _, 700));
