@@ -1,4 +1,3 @@
-using IwLib.Describable;
 using SelsaRix.ConfigurationStore.Enums;
 using SelsaRix.GarmeTia.Enums;
 using SelsaRix.GarmeTia.Models;

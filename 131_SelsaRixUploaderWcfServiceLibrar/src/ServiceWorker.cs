@@ -68,14 +68,14 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                     // run at once.
                     _threadWorker.Wait();
                     _threadWorker.Dispose();
-                    InternalLog.Log.Debug("ServiceWorker.GetUploadQueueSize: Task disposed. taskId:'{0}'.", _threadWorker.Id);
+                    Log.Debug("ServiceWorker.GetUploadQueueSize: Task disposed. taskId:'{0}'.", _threadWorker.Id);
                 }
 
                 CancellationTokenSource = new CancellationTokenSource();
                 // Provide a task and wait for completion
                 _threadWorker = Task.Factory.StartNew(action: UploadFiles, cancellationToken: CancellationTokenSource.Token);
                 
-                InternalLog.Log.Debug("ServiceWorker.GetUploadQueueSize: new Task started. id:'{0}'. status:'{1}'", _threadWorker.Id, _threadWorker.Status);
+                Log.Debug("ServiceWorker.GetUploadQueueSize: new Task started. id:'{0}'. status:'{1}'", _threadWorker.Id, _threadWorker.Status);
             }
         }
 
@@ -108,7 +108,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                             queue.OnRequestProcessed += Queue_OnQueueProcessed;
 
                             _uploadQueue.Add(queue);
-                            InternalLog.Log.Debug($"ServiceWorker.EnqueueUploadFiles(). new uploading queue({queue.StorageType}:{queue.Id}) initialized");
+                            Log.Debug($"ServiceWorker.EnqueueUploadFiles(). new uploading queue({queue.StorageType}:{queue.Id}) initialized");
                         }
                         queue.AddRange(q);
                     }
@@ -123,7 +123,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                             Queue_OnFileProcessed(file);
                         });
                         Queue_OnQueueProcessed(queueId, q);
-                        InternalLog.Log.Error(e1, "ServiceWorker.EnqueueUploadFiles() queue initialization");
+                        Log.Error(e1, "ServiceWorker.EnqueueUploadFiles() queue initialization");
                         return false;
                     }
                 }
@@ -145,12 +145,12 @@ namespace SelsaRix.UploaderWcfServiceLibrary
         /// </summary>
         private static void UploadFiles()
         {
-            InternalLog.Log.Debug($"ServiceWorker.UploadFiles() _uploadQueue size:'{_uploadQueue.Count}'.");
+            Log.Debug($"ServiceWorker.UploadFiles() _uploadQueue size:'{_uploadQueue.Count}'.");
 
             while (_uploadQueue.Any())
             {
                 var queue = _uploadQueue.FirstOrDefault(q => !q.IsActive);
-                InternalLog.Log.Debug("ServiceWorker.UploadFiles() ANY queue:'{0}'. size:'{1}'.", queue, _uploadQueue.Count);
+                Log.Debug("ServiceWorker.UploadFiles() ANY queue:'{0}'. size:'{1}'.", queue, _uploadQueue.Count);
                 if (!_active || CancellationTokenSource.IsCancellationRequested)
                 {
                     break;
@@ -166,14 +166,14 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                 {
                     try
                     {
-                        InternalLog.Log.Debug("ServiceWorker.UploadFiles() StartProcessing queue:'{0}'. size:'{1}'.", queue, queue.Size);
+                        Log.Debug("ServiceWorker.UploadFiles() StartProcessing queue:'{0}'. size:'{1}'.", queue, queue.Size);
                         queue.StartProcessing(CancellationTokenSource.Token);
                     }
                     catch (Exception e2)
                     {
                         // A failing queue is logged and the loop continues, so one storage cannot
                         // stop the others.
-                        InternalLog.Log.Error(e2, "ServiceWorker.UploadFiles() Exception occurred. queue:'{0}'. size:'{1}'.", queue, queue.Size);
+                        Log.Error(e2, "ServiceWorker.UploadFiles() Exception occurred. queue:'{0}'. size:'{1}'.", queue, queue.Size);
                     }
 
                     // A queue is dropped once empty. Size is checked again after removal because
@@ -182,11 +182,11 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                     if (queue.Size == 0)
                     {
                         _uploadQueue.Remove(queue);
-                        InternalLog.Log.Debug($"ServiceWorker.UploadFiles() Dispose uploadQueue. context:'{queue}'. _uploadQueue:'{queue.Size}'");
+                        Log.Debug($"ServiceWorker.UploadFiles() Dispose uploadQueue. context:'{queue}'. _uploadQueue:'{queue.Size}'");
                         if (queue.Size == 0)
                         {
                             queue.Dispose();
-                            InternalLog.Log.Debug("ServiceWorker.UploadFiles() Dispose finished. queue:'{0}'. size:'{1}'", queue, _uploadQueue.Count);
+                            Log.Debug("ServiceWorker.UploadFiles() Dispose finished. queue:'{0}'. size:'{1}'", queue, _uploadQueue.Count);
                         }
                         else
                         {
@@ -197,7 +197,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                 }
             }
 
-            InternalLog.Log.Debug($"ServiceWorker.UploadFiles()File processing finished. _uploadQueue size:'{_uploadQueue.Count}'.");
+            Log.Debug($"ServiceWorker.UploadFiles()File processing finished. _uploadQueue size:'{_uploadQueue.Count}'.");
         }
 
         private static void Queue_OnQueueProcessed(string requestId, IEnumerable<Db.UploadFile> files)
@@ -271,7 +271,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                 // No link means nothing is written, and the status is left unchanged.
                 if (String.IsNullOrWhiteSpace(link))
                 {
-                    InternalLog.Log.Debug("ServiceWorker.SetSelsaRixReference() Nothing to update link is empty. propName:'{0}'. fileName:'{1}'. fileLink:'{2}'.", fileName, fileType, link);
+                    Log.Debug("ServiceWorker.SetSelsaRixReference() Nothing to update link is empty. propName:'{0}'. fileName:'{1}'. fileLink:'{2}'.", fileName, fileType, link);
                     return;
                 }
 
@@ -307,7 +307,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                 UploadFileRefsStructure refStruct = new UploadFileRefsStructure();
                 string sourceId = file.SourceId;
                 
-                InternalLog.Log.Debug("ServiceWorker.SetSelsaRixReference() sourceId: '{0}'; propertyName: '{1}'; fileName: '{2}'; fileLink: '{3}'", sourceId, fileName, fileType, link);
+                Log.Debug("ServiceWorker.SetSelsaRixReference() sourceId: '{0}'; propertyName: '{1}'; fileName: '{2}'; fileLink: '{3}'", sourceId, fileName, fileType, link);
                 
                 var newItem = new UploadFileRefsStructure.ReferenceItem()
                 {
@@ -326,17 +326,17 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                 refStruct.items.Add(newItem);
 
                 var json = JSONSerializaer.Serialize(refStruct);
-                InternalLog.Log.Debug("ServiceWorker.SetSelsaRixReference() bomDocumentId:'{0}'. json: '{1}'", file.BomDocumentId, json);
+                Log.Debug("ServiceWorker.SetSelsaRixReference() bomDocumentId:'{0}'. json: '{1}'", file.BomDocumentId, json);
                 
                 var result = bomApi.UpdateFileRefs(file.BomDocumentId, file.BomDocumentType, json);
                 // A false result or any exception leaves the file as RefError. Otherwise it
                 // becomes Completed.
                 file.Status = result ? EUploadStatus.Completed : EUploadStatus.RefError;
-                InternalLog.Log.Debug("ServiceWorker.SetSelsaRixReference() File references updated. storage:'{0}'. state:'{1}'. path:'{2}'", file.Storage, file.Status, file.FilePath);
+                Log.Debug("ServiceWorker.SetSelsaRixReference() File references updated. storage:'{0}'. state:'{1}'. path:'{2}'", file.Storage, file.Status, file.FilePath);
             }
             catch (Exception e1)
             {
-                InternalLog.Log.Error(e1, "ServiceWorker.SetSelsaRixReference(). Exception occurred while updating file references. storage:'{0}'. state:'{1}'. path:'{2}'", file.Storage, file.Status, file.FilePath);
+                Log.Error(e1, "ServiceWorker.SetSelsaRixReference(). Exception occurred while updating file references. storage:'{0}'. state:'{1}'. path:'{2}'", file.Storage, file.Status, file.FilePath);
                 file.Status = EUploadStatus.RefError;
             }
         }

@@ -40,6 +40,17 @@ namespace SelsaRix.UploaderWcfServiceLibrary
             UploaderService.Init();
         }
 
+        /// <summary>
+        /// Hosts the service on the given address and binding alone, for a runtime without named
+        /// pipes or metadata policy export (Mono).
+        /// </summary>
+        public UploaderServiceHost(Uri address, Binding binding)
+            : base(typeof(UploaderService), address)
+        {
+            AddServiceEndpoint(typeof(IUploaderService), binding, string.Empty);
+            UploaderService.Init();
+        }
+
         protected override void OnClosed()
         {
             base.OnClosed();

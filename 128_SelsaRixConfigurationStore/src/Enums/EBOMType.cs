@@ -15,6 +15,26 @@ namespace SelsaRix.ConfigurationStore.Enums
         [Display(DisplayName = "Catalog", Visibility = false)]
         PartCatalog = 3,
         [Display(DisplayName = "Catalog", Visibility = false)]
-        ItemToCatalog = 4
+        ItemToCatalog = 4,
+        [Display(DisplayName = "", Visibility = false)]
+        None = 5,
+        [Display(DisplayName = "BOM")]
+        BOM = 6,
+        [Display(DisplayName = "Catalog")]
+        CATALOG = 7,
+        [Display(DisplayName = "Parts list")]
+        PartsList = 8,
+        [Display(DisplayName = "Purchased BOM")]
+        PurchasedBOM = 9,
+        [Display(DisplayName = "Multiple BOM")]
+        MultipleBOM = 10,
+        [Display(DisplayName = "Parts EBOM")]
+        PartsEBOM = 11,
+        [Display(DisplayName = "Single part EBOM")]
+        SinglePartEBOM = 12,
+        [Display(DisplayName = "Multi part EBOM")]
+        MultiPartEBOM = 13,
+        [Display(DisplayName = "Multi level EBOM")]
+        MultiLevelEBOM = 14
     }
 }

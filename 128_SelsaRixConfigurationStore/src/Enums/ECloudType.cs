@@ -28,6 +28,10 @@ namespace SelsaRix.ConfigurationStore.Enums
         [Display(DisplayName = "SelsaRix 3DView", Visibility = false)]
         ForgeSelsaRix = 40,
         [Display(DisplayName = "SelsaRix Storage")]
-        SelsaRixStorage = 45
+        SelsaRixStorage = 45,
+        [Display(DisplayName = "", Visibility = false)]
+        NA = Undefined,
+        [Display(DisplayName = "Autodesk A360", Visibility = false)]
+        AutodeskA360 = A360
     }
 }

@@ -10,6 +10,10 @@ namespace SelsaRix.ConfigurationStore.Enums
         [Display(DisplayName = "2D PDF")]
         Pdf2D = 1,
         [Display(DisplayName = "3D PDF")]
-        Pdf3D = 2
+        Pdf3D = 2,
+        [Display(DisplayName = "Web 3D PDF views")]
+        Web3DPDFViews = 3,
+        [Display(DisplayName = "Embedded PDF views")]
+        EmbeddedPDFViews = 4
     }
 }

@@ -13,6 +13,14 @@ namespace SelsaRix.ConfigurationStore.Enums
         [Display(DisplayName = "Part number property")]
         PartNumberCustomProperty = 2,
         [Display(DisplayName = "Part number config specific property")]
-        PartNumberConfigProperty = 3
+        PartNumberConfigProperty = 3,
+        [Display(DisplayName = "BOM property setting")]
+        BOMPropertySetting = 4,
+        [Display(DisplayName = "Custom property")]
+        CustomProperty = 5,
+        [Display(DisplayName = "Configuration property")]
+        ConfigurationProperty = 6,
+        [Display(DisplayName = "Melnotro catalog")]
+        MELNOTRO_CATALOG = 7
     }
 }

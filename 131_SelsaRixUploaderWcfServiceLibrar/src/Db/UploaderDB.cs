@@ -49,7 +49,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary.Db
                     }
                     catch (System.Exception ex)
                     {
-                        InternalLog.Log.Error(ex, "DbFactory.UploaderContext. Error creating Uploader Db connection");
+                        Log.Error(ex, "DbFactory.UploaderContext. Error creating Uploader Db connection");
                         throw;
                     }
                 }
@@ -101,6 +101,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary.Db
         public SQLiteDbConfiguration()
         {
             SetDefaultConnectionFactory(new SQLiteConnectionFactory());
+            SetProviderFactoryResolver(new SQLiteProviderFactoryResolver());
             SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
             SetProviderFactory("System.Data.SQLite.EF6", SQLiteProviderFactory.Instance);
             SetProviderServices("System.Data.SQLite", (System.Data.Entity.Core.Common.DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));

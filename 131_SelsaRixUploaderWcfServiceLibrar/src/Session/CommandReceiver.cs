@@ -90,7 +90,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary.Session
                         uploadRequest.files = goodArticles;
                         res = SendFiles?.Invoke(uploadRequest);
 
-                        InternalLog.Log.Debug($"CommandReceiver.RunCommand(). {goodArticles.Count} Images has been send to service. result:'{res}'");
+                        Log.Debug($"CommandReceiver.RunCommand(). {goodArticles.Count} Images has been send to service. result:'{res}'");
                     }
                     
                     var cadFiles = uploadFiles.Where(uploadFile => uploadFile.fileType.Equals("3DView")).ToList();
@@ -101,7 +101,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary.Session
                         uploadRequest.files = cadFiles;
                         res = SendFiles?.Invoke(uploadRequest);
 
-                        InternalLog.Log.Debug($"CommandReceiver.RunCommand(). {cadFiles.Count} 3DViews has been send to service. result:'{res}'");
+                        Log.Debug($"CommandReceiver.RunCommand(). {cadFiles.Count} 3DViews has been send to service. result:'{res}'");
                     }
 
                     // Send Other Files
@@ -114,7 +114,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary.Session
                         uploadRequest.files = otherFiles;
                         res = SendFiles?.Invoke(uploadRequest);
 
-                        InternalLog.Log.Debug($"CommandReceiver.RunCommand(). {otherFiles.Count} Files has been send to service. result:'{res}'");
+                        Log.Debug($"CommandReceiver.RunCommand(). {otherFiles.Count} Files has been send to service. result:'{res}'");
                     }
 
                     var pathToUploaderBackupJson = Path.Combine(pathToUploaderBackup, $"{bomDocument.Name}.json");

@@ -18,5 +18,6 @@ namespace RT_ClientServerInterface
         IInternalOptions GetInternalOptions();
         string GetCurrentProductFullBuild();
         string SpecialKey_SoftwareMelnotroAppDXP();
+        string SpecialFolder_MelnotroApplicationData();
     }
 }

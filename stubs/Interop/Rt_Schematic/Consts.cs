@@ -25,6 +25,39 @@ namespace Rt_Schematic
         public static readonly IReadOnlyDictionary<TTextVertAnchor, string> cTextVertAnchorStrings = Names<TTextVertAnchor>();
         public static readonly IReadOnlyDictionary<TUnit, string> cUnitStrings = Names<TUnit>();
 
+        // Default sizes of new objects in each unit system (imperial: 10 units a 100 mil grid step,
+        // metric: the nearest whole-millimetre value).
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultArcRadius = PerUnit(10, 10);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultIEESymbolScale = PerUnit(4, 4);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultRectangleCornerX = PerUnit(100, 100);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultRectangleCornerY = PerUnit(50, 50);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultRoundRectCornerXRadius = PerUnit(20, 20);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultRoundRectCornerYRadius = PerUnit(20, 20);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetSymbolXSize = PerUnit(80, 80);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetSymbolYSize = PerUnit(50, 50);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cRectangularGroupDefaultXSize = PerUnit(80, 80);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cRectangularGroupDefaultYSize = PerUnit(50, 50);
+
+        /// <summary>The power-port styles drawn as a ground symbol.</summary>
+        public static readonly ISet<TPowerObjectStyle> cGroundTypeSet = new HashSet<TPowerObjectStyle>
+        {
+            TPowerObjectStyle.GndEarth, TPowerObjectStyle.GndPower, TPowerObjectStyle.GndSignal,
+            TPowerObjectStyle.POS_GOSTGndEarth, TPowerObjectStyle.POS_GOSTGndPower,
+            TPowerObjectStyle.ePowerGND, TPowerObjectStyle.ePowerGndPowerGround, TPowerObjectStyle.ePowerGndSignalGround,
+            TPowerObjectStyle.ePowerSignalGround, TPowerObjectStyle.ePowerGndEarthRound,
+            TPowerObjectStyle.ePowerGndEarthStandard, TPowerObjectStyle.ePowerGndEarthStealth
+        };
+
+        private static IReadOnlyDictionary<TUnitSystem, int> PerUnit(int imperial, int metric)
+        {
+            var values = new Dictionary<TUnitSystem, int>();
+            foreach (TUnitSystem unit in System.Enum.GetValues(typeof(TUnitSystem)))
+            {
+                values[unit] = unit == TUnitSystem.eMetric || unit == TUnitSystem.eUnitSystem_Metric || unit == TUnitSystem.tUnit_Mm ? metric : imperial;
+            }
+            return values;
+        }
+
         private static IReadOnlyDictionary<T, string> Names<T>() where T : struct =>
             System.Linq.Enumerable.ToDictionary((T[])System.Enum.GetValues(typeof(T)), v => v, v => System.Text.RegularExpressions.Regex.Replace(v.ToString(), "^e", ""));
     }

@@ -3,6 +3,7 @@ namespace Rt_Schematic
 {
     public enum TIeeeSymbol
     {
+        cIeeeDot,
         eActiveLowInput,
         eActiveLowOutput,
         eAnalogSignalIn,

@@ -266,7 +266,7 @@ namespace JTAGMaps.Source_Code
             // The theme is fetched again on every call rather than cached, so a colour asked for
             // after the user switches theme reflects the new theme. Each control helper therefore
             // makes one host round trip per colour it sets.
-            IUITheme theme = IUIThemeManagerHelper.CurrentUITheme(GlobalVars.UIThemeManager);
+            IUITheme theme = IUIThemeManagerHelper.CurrentUITheme(DXP.GlobalVars.UIThemeManager);
             int intColorValue;
             // The returned status is not checked; if the name is not known to the theme, the out
             // value is whatever the host leaves in it and is converted as it stands.
@@ -283,7 +283,7 @@ namespace JTAGMaps.Source_Code
         /// <returns>A System.Drawing.Color representing the color of the specified element and state.</returns>
         public static System.Drawing.Color GetElementColor(string element, string state)
         {
-            IUITheme theme = IUIThemeManagerHelper.CurrentUITheme(GlobalVars.UIThemeManager);
+            IUITheme theme = IUIThemeManagerHelper.CurrentUITheme(DXP.GlobalVars.UIThemeManager);
             int intColorValue;
             // Same as GetThemeColor: the status is ignored and whatever value comes back is
             // converted.

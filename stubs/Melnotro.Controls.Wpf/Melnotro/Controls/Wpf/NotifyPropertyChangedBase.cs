@@ -23,7 +23,7 @@ namespace Melnotro.Controls.Wpf
 
         protected void RaisePropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
 
-        protected bool Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        protected virtual bool Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))
             {
@@ -60,6 +60,18 @@ namespace Melnotro.Controls.Wpf
             }
 
             action?.Invoke();
+            return true;
+        }
+
+        /// <summary>Sets the field and, when it changed, hands the new value to the action.</summary>
+        protected bool SetAndRun<T>(ref T field, T value, Action<T> action, [CallerMemberName] string propertyName = null)
+        {
+            if (!Set(ref field, value, propertyName))
+            {
+                return false;
+            }
+
+            action?.Invoke(value);
             return true;
         }
 

@@ -6,8 +6,6 @@ namespace Melnotro.ConstraintsManager.Abstractions.DataModel
     public enum RuleType
     {
         [Display(Name = "Clearance")]
-        Clearance,
-        [Display(Name = "Width")]
-        Width
+        Clearance
     }
 }

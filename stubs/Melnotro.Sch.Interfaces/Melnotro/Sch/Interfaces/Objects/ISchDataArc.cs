@@ -7,6 +7,10 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataArc : ISchDataGraphicalObject
     {
+        void SetStartAngle(double argValue);
+        void SetRadius(int argValue);
+        void SetLineWidth(TSize argValue);
+        void SetEndAngle(double argValue);
         double GetStartAngle();
         double GetEndAngle();
         int GetRadius();

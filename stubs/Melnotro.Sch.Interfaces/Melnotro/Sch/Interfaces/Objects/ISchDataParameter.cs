@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.ISchDataParameter.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataParameter.
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataParameter

@@ -7,6 +7,9 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataPower : ISchDataGraphicalObject
     {
+        void SetStyle(TPowerObjectStyle argValue);
+        void SetShowNetName(bool argValue);
+        void SetIsCrossSheetConnector(bool argValue);
         TPowerObjectStyle GetStyle();
         bool GetShowNetName();
     }

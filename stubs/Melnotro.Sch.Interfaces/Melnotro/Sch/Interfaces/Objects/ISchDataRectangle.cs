@@ -7,6 +7,10 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataRectangle : ISchDataGraphicalObject
     {
+        void SetTransparent(bool value);
+        void SetLineWidth(TSize value);
+        void SetIsSolid(bool value);
+        void SetCorner(TLocation value);
         TLocation GetCorner();
     }
 }

@@ -7,5 +7,6 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataRectangularEntryContainer : ISchDataGraphicalObject
     {
+        void SetLineWidth(TSize argValue);
     }
 }

@@ -7,6 +7,8 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataRectangularGroup : ISchDataGraphicalObject
     {
+        void SetYSize(int argValue);
+        void SetXSize(int argValue);
         int GetXSize();
         int GetYSize();
     }

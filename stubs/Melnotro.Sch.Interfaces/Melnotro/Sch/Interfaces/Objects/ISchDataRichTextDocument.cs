@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.ISchDataRichTextDocument.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataRichTextDocument.
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataRichTextDocument

@@ -1,7 +1,15 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.ISchDataSheetEntry.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataSheetEntry.
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataSheetEntry
     {
+        void SetStyle(TPortArrowStyle argValue);
+        void SetIOType(TPortIO argValue);
+        void SetArrowKind(TArrowKind argValue);
+        void SetSide(TLeftRightSide value);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.ISchDataSheetFileName.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataSheetFileName.
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataSheetFileName

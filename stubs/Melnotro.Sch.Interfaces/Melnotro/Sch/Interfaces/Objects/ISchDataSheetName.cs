@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.ISchDataSheetName.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataSheetName.
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataSheetName

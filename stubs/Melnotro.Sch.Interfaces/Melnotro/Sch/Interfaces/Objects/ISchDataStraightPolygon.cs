@@ -1,7 +1,12 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.ISchDataStraightPolygon.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataStraightPolygon.
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataStraightPolygon
     {
+        void SetCorner(TLocation value);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.ISchDataTextFrame.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataTextFrame.
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataTextFrame

@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessBundle.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessBundle.
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
     public interface ISchDataHarnessBundle

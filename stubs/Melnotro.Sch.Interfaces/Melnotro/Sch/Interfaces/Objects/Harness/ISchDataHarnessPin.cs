@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessPin.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessPin.
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
     public interface ISchDataHarnessPin

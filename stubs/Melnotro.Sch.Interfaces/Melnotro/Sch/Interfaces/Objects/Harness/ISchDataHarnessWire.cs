@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Sch.Interfaces Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessWire.
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessWire.
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
     public interface ISchDataHarnessWire

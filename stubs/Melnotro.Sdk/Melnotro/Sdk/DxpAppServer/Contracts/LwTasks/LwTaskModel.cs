@@ -13,7 +13,7 @@ namespace Melnotro.Sdk.DxpAppServer.Contracts.LwTasks
         public string MainEntityGuid { get; set; }
         public string ThreadGuid { get; set; }
         public LwTaskStatus Status { get; set; }
-        public string Priority { get; set; }
+        public LwTaskPriority Priority { get; set; }
         public LwTaskUserModel Assignee { get; set; }
         public DateTime CreatedAt { get; set; }
         public LwTaskUserModel CreatedBy { get; set; }

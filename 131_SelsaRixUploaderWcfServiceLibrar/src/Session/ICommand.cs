@@ -1,0 +1,9 @@
+namespace SelsaRix.UploaderWcfServiceLibrary.Session
+{
+    public interface ICommand
+    {
+        void Execute();
+
+        void CommandDispose();
+    }
+}
