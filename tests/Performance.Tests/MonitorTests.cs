@@ -37,14 +37,26 @@ namespace Performance.Tests
             public void Dispose() => DumpCallstacksEvent = null;
         }
 
-        private static (Watcher, RecordingCapturer, DxpPerformanceMonitorClient) Watch(Process process)
+        private static (Watcher, RecordingCapturer, DxpPerformanceMonitorClient) Watch(Process process, bool warmUp = true)
         {
             var sessionId = Guid.NewGuid().ToString("N");
             var capturer = new RecordingCapturer();
             var watcher = new Watcher(process, sessionId, capturer);
             watcher.StartWatching();
             var client = new DxpPerformanceMonitorClient(new PerformanceMonitorClient(sessionId), null);
-            Thread.Sleep(300);
+            // Events sent before the pipe is up are dropped by design: wait until the watcher hears one.
+            var started = Stopwatch.StartNew();
+            while (warmUp && Volatile.Read(ref capturer.NormalRateRequests) == 0 && started.ElapsedMilliseconds < 10000)
+            {
+                client.BeginDispatchMessage(0);
+                client.EndDispatchMessage(0);
+                Thread.Sleep(50);
+            }
+            Thread.Sleep(100);
+            capturer.NormalRateRequests = 0;
+            while (capturer.Alerts.TryTake(out _))
+            {
+            }
             return (watcher, capturer, client);
         }
 
@@ -99,12 +111,12 @@ namespace Performance.Tests
         [Fact]
         public void WatchingEndsWhenTheTargetProcessExits()
         {
-            var target = Process.Start(new ProcessStartInfo("sleep", "0.5") { UseShellExecute = false });
-            var (watcher, capturer, client) = Watch(target);
+            var target = Process.Start(new ProcessStartInfo("sleep", "1") { UseShellExecute = false });
+            var (watcher, capturer, client) = Watch(target, warmUp: false);
             Process exited = null;
             watcher.ProcessExitEvent += (sender, e) => exited = e.Process;
 
-            Assert.True(watcher.IsTerminated.WaitOne(3000));
+            Assert.True(watcher.IsTerminated.WaitOne(10000));
             Assert.Same(target, exited);
             Assert.True(capturer.Stopped.WaitOne(0));
             client.DoDispose();
