@@ -19,6 +19,7 @@ using DevExpress.Mvvm;
 using DevExpress.Xpf.Grid;
 using Rt_Comments.Interfaces;
 using Point = System.Windows.Point;
+using ScrollViewer = System.Windows.Controls.ScrollViewer;
 
 namespace Melnotro.ActiveBOM.Server.Views {
     /// <summary>

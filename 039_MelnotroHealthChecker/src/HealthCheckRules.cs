@@ -76,7 +76,7 @@ namespace Melnotro.HealthChecker
         {
             var checksToUse = new List<THealthCheckId>()
             {
-                THealthCheckId.EmbeddedBoardPayload,
+                THealthCheckId.eHC_PanelizedPcbStackDispute,
 
             };
             // Each data source needs its own object set, so polygon checks come as a second entry
@@ -84,7 +84,6 @@ namespace Melnotro.HealthChecker
             argRules.Add(CreateEmbeddedBoardsChecks(checksToUse));
             var checksToPolygonsUse = new List<THealthCheckId>()
             {
-                THealthCheckId.UnsupportedShapeInIPC
 
             };
             argRules.Add(CreatePolygonChecks(checksToPolygonsUse));
@@ -97,39 +96,33 @@ namespace Melnotro.HealthChecker
         {
             var checksToUse =  new List<THealthCheckId>
             {
-                THealthCheckId.RegionBeyondBorders,
-                THealthCheckId.RegionIntersectingVariantData,
-                THealthCheckId.RegionWithoutLayer,
-                THealthCheckId.RegionComponentOutOfRestrictedPlacementArea,
-                THealthCheckId.RegionPrimitiveOutOfRestrictedPlacementArea,
+                THealthCheckId.eHC_ZeroAreaShapes,
             };
             argRules.Add(CreateRegionChecks(checksToUse));
             var componentChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.COMPolygon,
-                THealthCheckId.COMName,
-                THealthCheckId.COMCoordinates,
-                THealthCheckId.COMOutsideBoard
+                THealthCheckId.eHC_ComponentOnNonSignalLayer,
+                THealthCheckId.eHC_DuplicatedComponentDesignators,
+                THealthCheckId.eHC_360degreesAngles,
+                THealthCheckId.eHC_ReferencePointOutsideArea
             };
             argRules.Add(CreateComponentChecks(componentChecksToUse));
             var padChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.PadNetPrimitiveLocation
+                THealthCheckId.eHC_HoleLengthLessSize
             };
             argRules.Add(CreatePadChecks(padChecksToUse));
             var pinPairChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.PinPairConnectionDataOrder,
-                THealthCheckId.PinPairWithZeroDistance
+                THealthCheckId.eHC_PinPairBroken
             };
             argRules.Add(CreatePinPairChecks(pinPairChecksToUse));
             var lsmChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.LayerStackManagerTouching
+                THealthCheckId.eHC_LayerIndicesDispute
             };
             var fromToChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.FromToCorrectReversedLayers
             };
             // From-to checks are added before layer stack checks although their list is built
             // later; the set gives no order, so this order has no effect.
@@ -137,12 +130,12 @@ namespace Melnotro.HealthChecker
             argRules.Add(CreateLayerStackChecks(lsmChecksToUse));
             var ruleChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.PCBRulesValidation,
+                THealthCheckId.eHC_RuleBroken,
             };
             argRules.Add(CreateRuleChecks(ruleChecksToUse));
             var embeddedBoardChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.EmbeddedBoardPayload,
+                THealthCheckId.eHC_PanelizedPcbStackDispute,
             };
             argRules.Add(CreateEmbeddedBoardsChecks(embeddedBoardChecksToUse));
             var viaChecksToUse = new List<THealthCheckId>()
@@ -152,12 +145,10 @@ namespace Melnotro.HealthChecker
             argRules.Add(CreateViaChecks(viaChecksToUse));
             var polygonChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.UnsupportedShapeInIPC,
             };
             argRules.Add(CreatePolygonChecks(polygonChecksToUse));
             var boardChecksToUse = new List<THealthCheckId>
             {
-                THealthCheckId.PCBShapeValidation,
             };
             argRules.Add(CreateBoardChecks(boardChecksToUse));
         }

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 
-using Validations;
 
 using PCBInterfaces;
 using RT_PolyShapeUtils_Interfaces;

@@ -30,7 +30,7 @@ namespace Melnotro.Comments.Utils
                     };
                     userSetting.Value = JsonConvert.SerializeObject(toSerialize);
                     break;
-                case nameof(UserSettings.NotificationType):
+                case UserSettingsNames.NotificationType:
                 case nameof(UserSettings.UnresolvedOnly):
                 case nameof(UserSettings.CurrentDocumentOnly):
                 case nameof(UserSettings.ShowCommentsOnDocument):
@@ -77,9 +77,9 @@ namespace Melnotro.Comments.Utils
                         // other value, even empty, as true.
                         settings.CurrentDocumentOnly = dto.Value == "1";
                         break;
-                    case nameof(UserSettings.NotificationType):
-                        // An unparseable value falls back to AllUsers rather than the zero value.
-                        settings.NotificationFrom = Enum.TryParse<NotificationsFilter>(dto.Value, out var r2) ? r2 : NotificationsFilter.AllUsers;
+                    case UserSettingsNames.NotificationType:
+                        // An unparseable value falls back to all rather than the zero value.
+                        settings.NotificationFrom = Enum.TryParse<NotificationsFilter>(dto.Value, out var r2) ? r2 : NotificationsFilter.all;
                         break;
                     case "FilterEnabled":
                         settings.IsFilterEnabled = dto.Value != "0"; // Note: Sent 1 or 0

@@ -23,7 +23,7 @@ namespace Melnotro.HealthChecker.Converters
                 return string.Empty;
             }
 
-            string defaultFont = PCB.GlobalVars.PCBServer?.GetState_SystemOptions()?.GetState_DefaultTTFont();
+            string defaultFont = DXP.GlobalVars.PCBServer?.GetState_SystemOptions()?.GetState_DefaultTTFont();
             string recordFont = record.GetFontName(argIndex);
             return string.Format(Strings.ReplacedFontMessage, recordFont, defaultFont);
         }

@@ -1,4 +1,4 @@
-using PCBClasses;
+using RT_PCB;
 using PCBInterfaces;
 using System;
 using System.Collections.Generic;

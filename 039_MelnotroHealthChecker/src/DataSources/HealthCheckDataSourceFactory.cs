@@ -1,4 +1,3 @@
-using PCBClasses;
 using PCBInterfaces;
 using RT_LoggerInterfaces;
 using RT_PCB;

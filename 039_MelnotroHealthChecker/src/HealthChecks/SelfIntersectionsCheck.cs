@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Melnotro.HealthChecker.Geometry.GeometryUtilities;
+using static Melnotro.HealthChecker.Geometry.GeometryUtilities;
 using Melnotro.HealthChecker.HealthChecks.Common;
 using Melnotro.HealthChecker.NativeAlgorithms;
 using Melnotro.HealthChecker.Records;

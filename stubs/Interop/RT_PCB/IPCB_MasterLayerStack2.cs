@@ -6,7 +6,6 @@ namespace RT_PCB
         IPCB_LayerIterator Iterator();
         IPCB_LayerObject CreateLayer(Basic.TV7_Layer layer);
         IPCB_MechanicalLayer GetMechanicalLayer(int index);
-        int SubstackCount();
         int GetImpedanceProfileCount();
         IPCB_ImpedanceProfile GetImpedanceProfileByIndex(int index);
     }

@@ -5,5 +5,6 @@ namespace RT_ProductFeatureInterfaces
     {
         IPCBFeatures GetPCBFeatures();
         ISystemFeatures GetSystemFeatures();
+        ISchematicFeatures GetSchematicFeatures();
     }
 }

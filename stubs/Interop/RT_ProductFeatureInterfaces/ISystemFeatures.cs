@@ -4,5 +4,14 @@ namespace RT_ProductFeatureInterfaces
     public interface ISystemFeatures
     {
         bool IsSystemLevelDesign();
+        bool FPGADesign();
+        bool EmbeddedDesign();
+        bool ObsoleteButSupportedFileTypes();
+        bool OnlyManagedProjects();
+        bool Melnotro365();
+        bool SmartValues();
+        bool HandleLocalFiles();
+        bool CommentsBySubjectID();
+        bool HarnessDesignAvailable();
     }
 }

@@ -4,5 +4,8 @@ namespace SCHInterfaces
     public interface IGraphicalObject
     {
         void SetState_Selection(bool value);
+        Basic.TCoordRect GetState_OwnBoundingRectangle();
+        Rt_Schematic.TObjectId GetState_ObjectId();
+        string GetState_UniqueId();
     }
 }

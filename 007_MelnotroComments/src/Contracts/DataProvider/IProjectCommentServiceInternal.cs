@@ -40,7 +40,7 @@ namespace Melnotro.Comments.Contracts.DataProvider
         /// The document identity is nullable, so the name is passed separately and may be the only
         /// thing known about a removed document.
         /// </summary>
-        void OnRemoveDocumentFromProject(DocumentIdentity? document, string documentName);
+        void OnRemoveDocumentFromProject(DocumentIdentity? document = null, string documentName = null);
 
         bool ShowCommentsOnDocument { get; }
 

@@ -2,10 +2,7 @@ using System;
 using System.Linq;
 using Melnotro.Comments.Contracts;
 using Melnotro.Comments.DataProvider.Serialization;
-using Melnotro.Sdk.DxpAppServer.Contracts.Comments.Events;
 using Melnotro.Sdk.DxpAppServer.Contracts.LwTasks.Events;
-using Melnotro.Sdk.DxpAppServer.Contracts.LwTasks.Extensions;
-using Melnotro.Sdk.DxpAppServer.Contracts.Paging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

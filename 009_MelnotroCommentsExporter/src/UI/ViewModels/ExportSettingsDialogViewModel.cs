@@ -11,6 +11,8 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Melnotro.Comments.Exporter.UI.Models;
 using Melnotro.Controls.Wpf;
+using Window = System.Windows.Window;
+using GlobalVars = EDP.GlobalVars;
 using DXP;
 using EDP;
 using RT_CommonInterfaces;

@@ -1,6 +1,6 @@
 using DXP;
 using PCBInterfaces;
-using RT_ClientInterfaces;
+using RT_ClientServerInterface;
 using RT_PCB;
 using System;
 

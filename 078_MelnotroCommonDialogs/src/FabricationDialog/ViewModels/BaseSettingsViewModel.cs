@@ -11,7 +11,7 @@ namespace Melnotro.Common.Dialogs.FabricationDialog.ViewModels
   /// Base for a settings section view model: builds one block view model per model block and owns
   /// messenger subscription for its lifetime.
   /// </summary>
-  public abstract class BaseSettingsViewModel<T, T1> : NotifyPropertyChangedBase, IDisposable, IConfigurableSectionViewModel<T>
+  public abstract class BaseSettingsViewModel<T, T1> : NotifyPropertyChangedBase, IDisposable, IConfigurableSectionViewModel<T>, IConfigurableSectionBlockViewModel
     where T : IConfigurableSection
     where T1 : IGerberSettingsRepositoryBase
   {

@@ -1,0 +1,12 @@
+// Stand-in for the host's interop enum RT_SchDataModel.TLookupDepth.
+namespace RT_SchDataModel
+{
+    public enum TLookupDepth
+    {
+        TLookupDepth_None,
+        TLookupDepth_AllChildren,
+        TLookupDepth_RootAndAllPorts,
+        eSingleLevel,
+        eDepth1
+    }
+}

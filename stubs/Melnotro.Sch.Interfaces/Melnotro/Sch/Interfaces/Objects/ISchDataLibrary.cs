@@ -1,0 +1,11 @@
+// Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataLibrary.
+using RT_SchDataModel;
+
+namespace Melnotro.Sch.Interfaces.Objects
+{
+    public interface ISchDataLibrary : ISchDataObject
+    {
+        ISchDataComponent GetCurrentComponent();
+        ISchDataObjectList GetComponentList();
+    }
+}
