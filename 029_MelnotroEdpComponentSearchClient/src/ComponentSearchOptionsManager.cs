@@ -1,7 +1,6 @@
 using Melnotro.Edp.ComponentSearch.Interfaces;
 using Melnotro.Edp.ComponentSearch.Interfaces.Settings;
 using Melnotro.Edp.ComponentSearch.Interfaces.Settings.Filter;
-using Melnotro.Edp.Interfaces.Options;
 using Melnotro.Edp.Search.Common.X2.Analytics;
 using Melnotro.Edp.Search.Common.X2.Options;
 

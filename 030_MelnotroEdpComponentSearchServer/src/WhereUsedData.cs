@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Melnotro.Edp.ComponentSearch.Interfaces.Data;
 using Melnotro.Edp.ComponentSearch.Interfaces.WhereUsed;
 using Melnotro.Sdk.DxpAppServer;
 

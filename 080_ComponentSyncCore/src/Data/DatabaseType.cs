@@ -1,0 +1,8 @@
+namespace ComponentSync.Core.Data
+{
+    public enum DatabaseType
+    {
+        OleDb,
+        OdbcMySql
+    }
+}

@@ -1,0 +1,14 @@
+namespace ComponentSync.Core.Data
+{
+    /// <summary>
+    /// A table or view of a database and its columns.
+    /// </summary>
+    public class DbTableInfo
+    {
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public string[] ColumnNames { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ComponentSync.Server.ViewModels
+{
+    public enum DestinationState
+    {
+        Consistent,
+        DestinationIsNotConnected,
+        DestinationIsDifferent,
+        DestinationIsNotSupported,
+        DestinationIsNotAllowed,
+        DestinationHasDataLoadingError
+    }
+}
