@@ -26,7 +26,6 @@ using System.Collections.ObjectModel;
 using RT_ClientServerInterface;
 using RT_VcsInterfaces;
 using RT_VCSFileNames;
-using DXP=Melnotro.VersionControl.Contracts.DXP;
 
 
 namespace Melnotro.VersionControl.Wpf.ViewModels

@@ -357,7 +357,7 @@ namespace Melnotro.VersionControl.Commands
         {
             parametersStr = Uri.UnescapeDataString(parametersStr);
             return UrlQueryParametersParser.Matches(parametersStr).Cast<Match>()
-                .ToDictionary(m => m.Groups[1].Value, m => m.Groups[3].Value);
+                .ToDictionary(m => m.Groups["key"].Value, m => m.Groups["value"].Value);
         }
 
         private bool IsFileNamesObjectValid(IVcsFileNames fileNames)

@@ -5,7 +5,6 @@ using Melnotro.Dxp.Classes;
 using Melnotro.TemplateManager.Common;
 using Melnotro.TemplateManager.Common.Interfaces;
 using Melnotro.TemplateManager.DataInfo;
-using DXP = Melnotro.TemplateManager.DataInfo.DXP;
 
 namespace Melnotro.TemplateManager.DataProviders
 {

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Melnotro.Dxp.Classes;
 using Melnotro.TemplateManager.Common;
 using Melnotro.TemplateManager.DataInfo;
-using DXP = Melnotro.TemplateManager.DataInfo.DXP;
 using Tasks = System.Threading.Tasks;
 
 namespace Melnotro.TemplateManager.DataProviders

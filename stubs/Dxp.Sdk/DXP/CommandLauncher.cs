@@ -20,7 +20,7 @@ namespace DXP
         }
 
         /// <summary>A command that reads and writes its parameters as a string runs on the same text.</summary>
-        public void RegisterCommand(string name, StringCommandProc command, GetStateProc state)
+        public void RegisterCommand(string name, StringCommandProc command, StringGetStateProc state)
         {
             commands[name] = (view, parameters) =>
             {
@@ -28,8 +28,16 @@ namespace DXP
                 command(view, ref text);
                 parameters.Clear().Append(text);
             };
-            states[name] = state;
+            states[name] = state == null ? (GetStateProc)null : (IServerDocumentView view, StringBuilder parameters, ref bool enabled, ref bool @checked, ref bool visible, StringBuilder caption, StringBuilder imageFile) =>
+            {
+                string text = parameters.ToString(), captionText = caption.ToString(), imageText = imageFile.ToString();
+                state(view, ref text, ref enabled, ref @checked, ref visible, ref captionText, ref imageText);
+                caption.Clear().Append(captionText);
+                imageFile.Clear().Append(imageText);
+            };
         }
+
+        public void RegisterCommand(string name, StringCommandProc command) => RegisterCommand(name, command, null);
 
         /// <summary>Asks a registered command's state procedure; an unknown command stays as the flags came in.</summary>
         public void GetCommandState(StringBuilder command, StringBuilder parameters, IServerDocumentView view, ref bool enabled, ref bool @checked, ref bool visible, StringBuilder caption, StringBuilder imageFile)

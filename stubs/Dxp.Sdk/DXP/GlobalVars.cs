@@ -9,6 +9,8 @@ namespace DXP
 
         public static IClientAPI_Interface ClientApi => Client?.GetClientAPI();
 
+        public static RT_AnalyticsMonitorInterface.IAnalyticsMonitor AnalyticsMonitor => ClientApi?.GetAnalyticsMonitor();
+
         public static IDXPWorkSpace DXPWorkSpace => Client?.GetDXPWorkspace();
 
         public static RT_Workspace.IWorkspacePreferences DXPWorkspacePreferences => DXPWorkSpace?.DM_Preferences();

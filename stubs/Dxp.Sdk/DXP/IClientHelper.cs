@@ -8,5 +8,11 @@ namespace DXP
         public static RT_ClientServerInterface.IClientAPI_Interface GetClientAPI(RT_ClientServerInterface.IClient client) => client?.GetClientAPI();
 
         public static RT_ClientServerInterface.IServerDocumentView GetCurrentView(RT_ClientServerInterface.IClient client) => client?.GetCurrentView();
+
+        public static RT_ClientServerInterface.IDXPWorkSpace GetDXPWorkspace(RT_ClientServerInterface.IClient client) => client?.GetDXPWorkspace();
+
+        public static RT_ClientServerInterface.IDXPMelnotroPortal GetDXPMelnotroPortal(RT_ClientServerInterface.IClient client) => client?.GetDXPMelnotroPortal();
+
+        public static RT_ClientServerInterface.IServerModule GetServerModuleByName(RT_ClientServerInterface.IClient client, string name) => client?.GetServerModuleByName(name);
     }
 }

@@ -4,5 +4,7 @@ namespace DXP
     public static class IUIThemeManagerHelper
     {
         public static IUITheme CurrentUITheme(IUIThemeManager manager) => manager?.GetCurrentUITheme();
+
+        public static IUITheme CurrentUITheme(object manager) => CurrentUITheme(manager as IUIThemeManager);
     }
 }

@@ -61,7 +61,17 @@ namespace DXP
         public virtual bool GetSupportsOwnSave() => false;
 
         /// <summary>The host saves a document through this; a document that saves itself overrides it.</summary>
-        public virtual bool DoFileSave(string argKind) => false;
+        public virtual bool DoFileSave(string argKind) => FileSave(argKind);
+
+        /// <summary>The document reads its file when the host opens it.</summary>
+        protected virtual bool FileLoad() => false;
+
+        protected virtual bool FileSave(string argKind) => false;
+
+        /// <summary>The host brings the document's view to the front; the stand-in host shows no window.</summary>
+        public void Focus()
+        {
+        }
 
         public void AddView(ServerDocumentView argView) => views.Add(argView);
 

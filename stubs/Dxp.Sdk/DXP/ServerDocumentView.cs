@@ -16,5 +16,13 @@ namespace DXP
         public ServerDocument OwnerDocument { get; }
 
         public IServerDocument GetOwnerDocument() => OwnerDocument;
+
+        /// <summary>The window of the view; no window exists here.</summary>
+        public System.IntPtr GetHandle() => System.IntPtr.Zero;
+
+        /// <summary>The host asks a view which of its services (drag and drop, ...) it serves.</summary>
+        public bool SupportsService(string argServiceName) => SupportsServiceImpl(argServiceName);
+
+        protected virtual bool SupportsServiceImpl(string argServiceName) => false;
     }
 }

@@ -65,7 +65,14 @@ namespace DXP
         /// <summary>The host closes a document of this module.</summary>
         public virtual void DestroyDocumentImpl(IServerDocument argDocument) => documents.Remove(argDocument);
 
+        /// <summary>The host sends a notification to every loaded module; a typed one goes on to the module's handler.</summary>
         public virtual void ReceiveNotification(INotification argNotification)
+        {
+            if (argNotification is ITypedNotification typedNotification)
+                ReceiveNotificationImpl(typedNotification);
+        }
+
+        protected virtual void ReceiveNotificationImpl(ITypedNotification argNotification)
         {
         }
     }

@@ -8,6 +8,8 @@ namespace DXP
 {
     public static class Utils
     {
+        public static Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager() => EDP.Utils.GetDXPServerManager();
+
         /// <summary>Sets Name=Value in a "|"-separated parameter string, replacing the value a name already has.</summary>
         public static void SetParamterValue(ref string parameters, string name, string value)
         {

@@ -13,6 +13,8 @@ namespace EDP
 
         public static Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager() => DXP.GlobalVars.Client?.GetDXPServerManager();
 
+        public static bool IsConnectedToWorkspace() => GetDXPServerManager()?.IsConnectedToWorkspace() ?? false;
+
         /// <summary>A new parameter value convertor factory of the host.</summary>
         public static Rt_EDMS.IParameterValueConvertorFactory CreateEDMS_ParameterValueConvertorFactory() =>
             Interop.HostObject.Create<Rt_EDMS.IParameterValueConvertorFactory>();

@@ -5,5 +5,7 @@ namespace DXP
     {
         int GetThemeColor(string colorName, out int colorValue);
         int GetElementColor(string element, string state, out int colorValue);
+        string GetHRID();
+        System.Collections.Generic.IDictionary<string, string> GetAttributeDictionary();
     }
 }

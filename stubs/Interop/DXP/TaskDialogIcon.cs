@@ -5,6 +5,7 @@ namespace DXP
     {
         Information,
         Question,
-        tdsWarning
+        tdsWarning,
+        Warning
     }
 }

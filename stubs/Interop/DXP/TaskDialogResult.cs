@@ -9,6 +9,7 @@ namespace DXP
         CustomButton_1,
         CustomButton_2,
         CustomButton_3,
-        tdrButton2
+        tdrButton2,
+        Second
     }
 }

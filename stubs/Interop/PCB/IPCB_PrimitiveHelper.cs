@@ -7,5 +7,7 @@ namespace PCB
     {
         public static Basic.TV7_Layer GetState_V7Layer(IPCB_Primitive primitive) => primitive.GetState_V7Layer();
         public static TV6_Layer GetState_Layer(IPCB_Primitive primitive) => primitive.GetState_Layer();
+        public static TObjectId GetState_ObjectID(IPCB_Primitive primitive) => primitive.GetState_ObjectID();
+        public static TViewableObjectID GetState_ViewableObjectID(IPCB_Primitive primitive) => primitive.GetState_ViewableObjectID();
     }
 }

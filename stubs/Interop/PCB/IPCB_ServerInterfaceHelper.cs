@@ -6,5 +6,6 @@ namespace PCB
     public static class IPCB_ServerInterfaceHelper
     {
         public static IPCB_Board GetCurrentPCBBoard(IPCB_ServerInterface server) => server?.GetCurrentPCBBoard();
+        public static IPCB_Library GetPCBLibraryByPath(IPCB_ServerInterface server, string path) => server?.GetPCBLibraryByPath(path);
     }
 }

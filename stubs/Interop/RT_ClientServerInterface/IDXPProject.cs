@@ -4,6 +4,10 @@ namespace RT_ClientServerInterface
     public interface IDXPProject
     {
         string DM_ProjectFullPath();
+        string DM_ProjectFileName();
+        string DM_VaultGUID();
+        int DM_LogicalDocumentCount();
+        DXP.IDXPDocument DM_LogicalDocuments(int index);
         string DM_ManagedProjectGUID();
         /// <summary>The project's version-control project (an RT_VcsInterfaces.IVcsProject), or null when it is not under version control.</summary>
         object DM_GetVCSProject();

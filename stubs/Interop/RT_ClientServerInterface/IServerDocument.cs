@@ -11,7 +11,11 @@ namespace RT_ClientServerInterface
         System.DateTime GetDocumentModifiedDate();
         bool GetModified();
         void SetModified(bool value);
-            IServerDocumentView GetView(int index);
+        int GetCount();
+        IServerDocumentView GetView(int index);
         IServerDocumentView GetViewByName(string viewName);
+        void Focus();
+        string SetFileName(string fileName);
+        bool DoFileSave(string formatName);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the host's interop interface RT_ClientServerInterface.IServerDocumentView.
 namespace RT_ClientServerInterface
 {
-    public interface IServerDocumentView
+    public interface IServerDocumentView : IServerView
     {
         IServerDocument GetOwnerDocument();
+        System.IntPtr GetHandle();
     }
 }

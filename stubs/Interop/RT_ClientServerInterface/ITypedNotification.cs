@@ -4,5 +4,6 @@ namespace RT_ClientServerInterface
     public interface ITypedNotification : INotification
     {
         int GetNotificationCode();
+        string GetNotificationType();
     }
 }

@@ -6,6 +6,8 @@ namespace RT_Library
         eLibIdentifierKindAny,
         eLibIdentifierKindIntLibMan,
         eLibIdentifierKindPath,
-        es_LibKind_HRIDs
+        es_LibKind_HRIDs,
+        eLibIdentifierKind_Any,
+        eLibIdentifierKind_NameWithType
     }
 }

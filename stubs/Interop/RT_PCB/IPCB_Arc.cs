@@ -13,5 +13,11 @@ namespace RT_PCB
         int GetState_StartY();
         int GetState_EndX();
         int GetState_EndY();
+        void SetState_XCenter(int value);
+        void SetState_YCenter(int value);
+        void SetState_Radius(int value);
+        void SetState_StartAngle(double value);
+        void SetState_EndAngle(double value);
+        void SetState_LineWidth(int value);
     }
 }

@@ -21,5 +21,6 @@ namespace RT_PCB
         void SetState_Navigate_HighlightObjectList(THighlightMethodSet methodSet, bool clearExisting);
         void AddObjectToHighlightObjectList(IPCB_Primitive primitive);
         void SetState_DisplayUnit(TUnit unit);
+        void SetState_LayerColor(Basic.TV7_Layer layer, int color);
     }
 }

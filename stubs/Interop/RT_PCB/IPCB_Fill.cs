@@ -8,5 +8,9 @@ namespace RT_PCB
         int GetState_Width();
         int GetState_Length();
         double GetState_Rotation();
+        void SetState_XLocation1(int value);
+        void SetState_YLocation1(int value);
+        void SetState_XLocation2(int value);
+        void SetState_YLocation2(int value);
     }
 }

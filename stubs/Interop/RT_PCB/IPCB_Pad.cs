@@ -25,5 +25,10 @@ namespace RT_PCB
         TPlaneConnectionStyle PlaneConnectionStyleForLayer(TV6_Layer layer);
         int GetState_ReliefAirGap();
         int GetState_ReliefConductorWidth();
+        void SetState_Name(string value);
+        void SetState_TopXSize(int value);
+        void SetState_TopYSize(int value);
+        void SetState_TopShape(TShape value);
+        void SetState_HoleSize(int value);
     }
 }

@@ -18,5 +18,7 @@ namespace RT_PCB
         Basic.TV7_Layer GetState_V7Layer();
         System.IntPtr I_ObjectAddress();
         bool GetState_InBoard();
+        string GetState_ObjectIDString();
+        TViewableObjectID GetState_ViewableObjectID();
     }
 }

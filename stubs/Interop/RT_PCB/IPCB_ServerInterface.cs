@@ -8,5 +8,9 @@ namespace RT_PCB
         IPCB_Board GetCurrentPCBBoard();
         IPCB_ContourMaker PCBContourMaker();
         IPCB_ContourUtilities PCBContourUtilities();
+        IPCB_Library GetPCBLibraryByPath(string path);
+        void PreProcess();
+        void PostProcess();
+        IPCB_Primitive PCBObjectFactory(TObjectId objectId, TDimensionKind dimensionKind, TObjectCreationMode creationMode);
     }
 }

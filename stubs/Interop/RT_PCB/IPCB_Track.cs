@@ -8,5 +8,10 @@ namespace RT_PCB
         int GetState_Y1();
         int GetState_X2();
         int GetState_Y2();
+        void SetState_X1(int value);
+        void SetState_Y1(int value);
+        void SetState_X2(int value);
+        void SetState_Y2(int value);
+        void SetState_Width(int value);
     }
 }

@@ -17,6 +17,7 @@ namespace RT_PCB
         eViewableObject_Polygon,
         eViewableObject_Component,
         eViewableObject_ComponentBody,
+        eViewableObject_LibraryComponentBody,
         eViewableObject_Dimension,
         eViewableObject_Coordinate,
         eViewableObject_NB_REG_BE_RepourObj,

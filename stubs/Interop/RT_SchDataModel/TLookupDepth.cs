@@ -3,6 +3,8 @@ namespace RT_SchDataModel
 {
     public enum TLookupDepth
     {
+        EDEPTH_SUBITEM,
+        EDEPTH_ALLDESCENDENTS,
         TLookupDepth_None,
         TLookupDepth_AllChildren,
         TLookupDepth_RootAndAllPorts,

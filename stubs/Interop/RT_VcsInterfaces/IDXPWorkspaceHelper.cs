@@ -5,5 +5,7 @@ namespace RT_VcsInterfaces
     {
         IDXPLocalComparisonResult CompareLocalProjectWithLastRevision(string projectFullPath, TLocalComparisonRevisionType revisionType,
             TLocalComparisonDocumentType documentType, bool silent, IDXPLocalComparisonCallback callback);
+        IDXPLocalComparisonResult CompareLocalProjectWithSpecificRevision(string projectFullPath, TLocalComparisonRevisionType revisionType, string revisionId,
+            TLocalComparisonDocumentType documentType, bool silent, IDXPLocalComparisonCallback callback);
     }
 }

@@ -5,5 +5,7 @@ namespace RT_VcsInterfaces
     public interface IVcsManager
     {
         TVCSStatusSet GetDocumentStatus(string fileName);
+        RT_VCSFileNames.IVcsFileNames GetDeletedFileList(IVcsProject project);
+        TVCSStatusSet BackgroundGetStatus(IVcsProject project, string fileName);
     }
 }

@@ -5,6 +5,9 @@ namespace RT_VcsInterfaces
     {
         eLocalComparisonDocument_Sch,
         eLocalComparisonDocument_Pcb,
-        eLocalComparisonDocument_BOM
+        eLocalComparisonDocument_BOM,
+        lcdSchematic,
+        lcdPCB,
+        lcdBOM
     }
 }

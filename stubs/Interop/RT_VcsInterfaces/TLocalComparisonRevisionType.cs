@@ -3,6 +3,8 @@ namespace RT_VcsInterfaces
 {
     public enum TLocalComparisonRevisionType
     {
-        eLocalComparisonRevision_Last
+        eLocalComparisonRevision_Last,
+        lcrtCommit,
+        lcrtRelease
     }
 }

@@ -4,6 +4,7 @@ namespace RT_VcsInterfaces
     public enum TRepositoryType
     {
         trtInternal,
-        eDesignRepo_InternalGit
+        eDesignRepo_InternalGit,
+        trtMelnotro
     }
 }

@@ -13,6 +13,10 @@ namespace RT_VcsInterfaces
         vcsStatusFile,
         eVCSStatus_NOTHING,
         eVCSStatus_UPTODATE,
-        eVCSStatus_MODIFIED
+        eVCSStatus_MODIFIED,
+        adtVCSTS_ONDISK,
+        adtVCSTS_ADDED,
+        adtVCSTS_MODIFIED,
+        adtVCSTS_DELETED
     }
 }

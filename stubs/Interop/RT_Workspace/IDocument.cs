@@ -20,5 +20,7 @@ namespace RT_Workspace
         IComponentClass DM_ComponentClasses(int index);
         int DM_SheetSymbolCount();
         ISheetSymbol DM_SheetSymbols(int index);
+        int DM_TextFrameCount();
+        ITextFrame DM_TextFrames(int index);
     }
 }

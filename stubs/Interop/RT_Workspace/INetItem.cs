@@ -6,5 +6,7 @@ namespace RT_Workspace
         string DM_FullUniqueId();
         IPart DM_Part();
         string DM_FullPinName();
+        INet DM_OwnerNetLogical();
+        INet DM_OwnerNetPhysical();
     }
 }

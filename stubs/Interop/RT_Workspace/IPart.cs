@@ -8,5 +8,8 @@ namespace RT_Workspace
         string DM_Comment();
         string DM_Description();
         string DM_Footprint();
+        IComponentImplementation DM_CurrentImplementation(string modelType);
+        int DM_PinCount();
+        INetItem DM_Pins(int index);
     }
 }

@@ -28,5 +28,7 @@ namespace RT_Workspace
         string DM_OfflineProjectGUID();
             string DM_GetWebURL(string path, string openedFrom);
         string DM_VaultGUID();
+        string DM_GetDefaultPcbType();
+        void DM_SetAsCurrentProject();
     }
 }

@@ -12,5 +12,7 @@ namespace RT_Workspace
         new IProject DM_Projects(int index);
             new IDocument DM_FocusedDocument();
         RT_ProjectDialogs.IProjectDialogsFactory DM_GetProjectDialogsFactory();
+        RT_ClientServerInterface.IDXPProject Internal_DM_FocusedProject();
+        RT_ClientServerInterface.IDXPProject Internal_DM_OpenProject(string projectPath, bool show);
     }
 }

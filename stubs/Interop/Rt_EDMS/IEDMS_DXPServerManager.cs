@@ -10,6 +10,7 @@ namespace Rt_EDMS
         IEDMS_UserInfo GetUserInfo();
         bool IsConnected();
         bool Login(string workspaceId);
+        void LoginWithWorkspace(string workspaceId);
         IEDMS_SettingsService GetSettingsService();
         IEDMS_ProjectsService GetProjectsService();
             Interfaces.INotificationService GetNotificationService();

@@ -4,5 +4,7 @@ namespace Rt_EDMS
     public interface IEDMS_DiscoveryService
     {
         string LibraryHealthServiceUrl();
+        string GetServiceURL(string serviceName);
+        string ProjectsServiceUrl();
     }
 }

@@ -3,5 +3,6 @@ namespace Rt_EDMS
 {
     public interface IEDMS_ManagedProject
     {
+        string GetHRID();
     }
 }

@@ -4,5 +4,6 @@ namespace Rt_EDMS
     public interface IEDMS_ProjectsService
     {
         IEDMS_ProjectsPreferences GetPreferences();
+        IEDMS_ManagedProject GetProjectByGUID(string projectGuid, out string error);
     }
 }

@@ -6,5 +6,8 @@ namespace Rt_EDMS
         string GetUserName();
         string GetDomain();
             string GetGUID();
+        string GetFirstName();
+        string GetLastName();
+        string GetEmail();
     }
 }

@@ -37,5 +37,7 @@ namespace Rt_Schematic
         void Mirror(rt_basic.TLocation axis);
         void MoveToXY(int x, int y);
         void SetState_DesignItemId(string value);
+        ISch_Parameter AddSchParameter();
+        void Remove_Parameter(ISch_Parameter parameter);
     }
 }

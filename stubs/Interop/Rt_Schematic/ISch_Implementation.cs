@@ -7,5 +7,9 @@ namespace Rt_Schematic
         string GetState_ModelName();
         string GetState_ModelType();
         string GetState_UniqueId();
+        void SetState_ModelName(string value);
+        string GetState_ParameterValue(string name);
+        void SetState_ParameterValue(string name, string value);
+        string[] GetState_ParameterNames();
     }
 }

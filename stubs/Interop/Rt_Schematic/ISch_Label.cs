@@ -7,6 +7,7 @@ namespace Rt_Schematic
         int GetState_FontId();
         bool GetState_IsMirrored();
         string GetState_Text();
+        void SetState_Text(string value);
         TRotationBy90 GetState_Orientation();
     }
 }

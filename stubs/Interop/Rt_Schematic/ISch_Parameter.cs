@@ -11,5 +11,6 @@ namespace Rt_Schematic
         bool GetState_AllowDatabaseSynchronize();
         bool GetState_ValueIsReadOnly();
         bool GetState_IsSystemParameter();
+        string GetState_CalculatedValueString();
     }
 }

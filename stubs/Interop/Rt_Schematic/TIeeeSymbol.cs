@@ -3,6 +3,10 @@ namespace Rt_Schematic
 {
     public enum TIeeeSymbol
     {
+        ePostponedOutput,
+        eInternalPullUp,
+        eInternalPullDown,
+        eHiZ,
         cIeeeDot,
         eActiveLowInput,
         eActiveLowOutput,

@@ -9,5 +9,7 @@ namespace Rt_Schematic
         }
 
         public TObjectId[] Ids { get; }
+
+        public bool ContainsValue(TObjectId id) => Ids != null && System.Array.IndexOf(Ids, id) >= 0;
     }
 }

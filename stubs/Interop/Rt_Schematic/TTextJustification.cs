@@ -3,6 +3,15 @@ namespace Rt_Schematic
 {
     public enum TTextJustification
     {
+        eTextJustify_TopRight,
+        eTextJustify_TopLeft,
+        eTextJustify_TopCenter,
+        eTextJustify_MiddleRight,
+        eTextJustify_MiddleLeft,
+        eTextJustify_MiddleCenter,
+        eTextJustify_BottomRight,
+        eTextJustify_BottomLeft,
+        eTextJustify_BottomCenter,
         BottomLeft,
         BottomCenter,
         BottomRight,

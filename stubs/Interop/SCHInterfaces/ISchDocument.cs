@@ -1,8 +1,11 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchDocument.
+using rt_basic;
+using Rt_Schematic;
 namespace SCHInterfaces
 {
     public interface ISchDocument
     {
+        string GetState_DocumentName();
         ISelectedObjects GetState_SelectedObjects();
     }
 }

@@ -9,6 +9,14 @@ namespace Melnotro.Controls.Wpf
     {
         private int suppressCount;
 
+        public ObservableCollectionEx()
+        {
+        }
+
+        public ObservableCollectionEx(System.Collections.Generic.IEnumerable<T> items) : base(items)
+        {
+        }
+
         /// <summary>Holds back change events until the block is disposed, then raises one reset.</summary>
         public IDisposable DeclareSuppressChangeEventsBlock()
         {

@@ -13,5 +13,10 @@ namespace Melnotro.Sdk.DxpAppServer
                 return new ProxyInfo { Mode = WebProxyMode.NoProxy };
             return new ProxyInfo { Mode = WebProxyMode.ProxyNoAuth, Address = proxy.GetProxy(serviceUrl) };
         }
+
+        public static IWebProxy GetClienWebProxy(string url)
+        {
+            return WebRequest.GetSystemWebProxy();
+        }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataComponent.
+using Basic;
 using rt_basic;
 using Rt_Schematic;
 using RT_SchDataModel;
@@ -7,6 +8,10 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataComponent : ISchDataGraphicalObject
     {
+        int GetCurrentPartID();
+        byte GetDisplayMode();
+        bool GetShowHiddenPins();
+        bool GetShowHiddenFields();
         ISchDataLabel GetDesignator();
         ISchDataLabel GetComment();
     }

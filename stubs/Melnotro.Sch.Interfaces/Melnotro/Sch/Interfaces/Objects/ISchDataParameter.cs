@@ -1,7 +1,12 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataParameter.
+using Basic;
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
 namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataParameter
     {
+        bool GetIsHidden();
     }
 }

@@ -6,6 +6,8 @@ namespace Melnotro.Sdk.DxpAppServer.Common
     {
         User,
         Group,
-        ACL
+        ACL,
+        ACL_TRUSTEE_TYPE_USER,
+        ACL_TRUSTEE_TYPE_GROUP
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the host's interop enum RT_SchDataModel.TObjectAttribute.
-namespace RT_SchDataModel
+// Stand-in for the host's interop enum Rt_Schematic.TObjectAttribute.
+namespace Rt_Schematic
 {
     public enum TObjectAttribute
     {

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_IntegratedLibrary.ILibraryMetadata.
+namespace RT_IntegratedLibrary
+{
+    public interface ILibraryMetadata
+    {
+        string FilePath();
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface Rt_AdvSim.ICodeModelsGenerator.
+namespace Rt_AdvSim
+{
+    public interface ICodeModelsGenerator
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface Rt_AdvSim.ISimSupportServerModule.
+namespace Rt_AdvSim
+{
+    public interface ISimSupportServerModule
+    {
+    }
+}

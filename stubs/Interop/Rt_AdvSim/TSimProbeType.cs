@@ -1,0 +1,10 @@
+// Stand-in for the host's interop enum Rt_AdvSim.TSimProbeType.
+namespace Rt_AdvSim
+{
+    public enum TSimProbeType
+    {
+        eSPT_Net,
+        eSPT_Pin,
+        eSPT_Component
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's interop interface SCHInterfaces.IBasicContainer.
+using Basic;
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+namespace SCHInterfaces
+{
+    public interface IBasicContainer
+    {
+        TObjectId GetState_ObjectId();
+        bool GetState_IsAccessible();
+        SCHInterfaces.ISchDocument GetOwnerDocumentExt();
+    }
+}

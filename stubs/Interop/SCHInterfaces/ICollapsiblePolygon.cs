@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface SCHInterfaces.ICollapsiblePolygon.
+using rt_basic;
+using Rt_Schematic;
+namespace SCHInterfaces
+{
+    public interface ICollapsiblePolygon
+    {
+        bool GetState_Collapsed();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface SCHInterfaces.ICollapsibleRectangle.
+using rt_basic;
+using Rt_Schematic;
+namespace SCHInterfaces
+{
+    public interface ICollapsibleRectangle
+    {
+        bool GetState_Collapsed();
+    }
+}

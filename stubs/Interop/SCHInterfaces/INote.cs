@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface SCHInterfaces.INote.
+using rt_basic;
+using Rt_Schematic;
+namespace SCHInterfaces
+{
+    public interface INote
+    {
+        bool GetState_Collapsed();
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host's interop interface SCHInterfaces.IPolygon.
+using rt_basic;
+using Rt_Schematic;
+namespace SCHInterfaces
+{
+    public interface IPolygon : IGraphicalObject
+    {
+        bool GetState_IsSolid();
+        TSize GetState_LineWidth();
+        int GetState_SelectedVertexIndex();
+        int GetState_SelectedVertexIndex2();
+        bool GetState_Transparent();
+        TLocation GetState_Vertex(int index);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchPowerObject.
+using Basic;
+using rt_basic;
+using Rt_Schematic;
+using RT_SchDataModel;
+namespace SCHInterfaces
+{
+    public interface ISchPowerObject
+    {
+        bool GetState_ShowNetName();
+        TPortArrowStyle GetState_Style();
+    }
+}

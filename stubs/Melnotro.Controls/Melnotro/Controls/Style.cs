@@ -1,0 +1,35 @@
+// Stand-in for the host's Melnotro.Controls.Style: the UI theme Windows Forms dialogs are drawn in.
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Melnotro.Controls
+{
+    public static class Style
+    {
+        public static string ThemeName { get; private set; }
+
+        public static IDictionary<string, string> Attributes { get; private set; } = new Dictionary<string, string>();
+
+        public static void Init(string themeName)
+        {
+            Init(themeName, new Dictionary<string, string>());
+        }
+
+        public static void Init(string themeName, IDictionary<string, string> attributes)
+        {
+            ThemeName = themeName;
+            Attributes = attributes ?? new Dictionary<string, string>();
+        }
+
+        /// <summary>
+        /// Dark themes draw light text on dark gray.
+        /// </summary>
+        public static void ApplySkin(Control control)
+        {
+            bool dark = ThemeName != null && ThemeName.Contains("Dark");
+            control.BackColor = dark ? Color.FromArgb(45, 45, 48) : SystemColors.Control;
+            control.ForeColor = dark ? Color.WhiteSmoke : SystemColors.ControlText;
+        }
+    }
+}
