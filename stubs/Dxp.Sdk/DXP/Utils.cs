@@ -10,6 +10,9 @@ namespace DXP
     {
         public static Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager() => EDP.Utils.GetDXPServerManager();
 
+        /// <summary>The host's program folder, ending with a separator.</summary>
+        public static string MelnotroSystemPath => EDP.Utils.MelnotroSystemPath;
+
         /// <summary>Sets Name=Value in a "|"-separated parameter string, replacing the value a name already has.</summary>
         public static void SetParamterValue(ref string parameters, string name, string value)
         {

@@ -47,5 +47,6 @@ namespace RT_ClientServerInterface
             System.IntPtr GetRealMainWindowHandle();
         RT_ClientAPI.IGUIManager GetGUIManager();
         DXP.IUIThemeManager GetUIThemeManager();
+        IServerDocument OpenDocument(string documentKind, string path);
     }
 }

@@ -19,5 +19,7 @@ namespace RT_ClientServerInterface
         string GetCurrentProductFullBuild();
         string SpecialKey_SoftwareMelnotroAppDXP();
         string SpecialFolder_MelnotroApplicationData();
+        string SpecialFolder_MelnotroLibrary();
+        string SpecialFolder_MelnotroExtensions();
     }
 }

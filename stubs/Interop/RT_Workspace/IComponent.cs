@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface RT_Workspace.IComponent.
 namespace RT_Workspace
 {
-    public interface IComponent : IDMObject
+    public interface IComponent : IPart
     {
         int DM_SubPartCount();
         IPart DM_SubParts(int index);

@@ -12,5 +12,8 @@ namespace RT_Workspace
         IParameter DM_Parameters(int index);
         string DM_ShortDescriptorString();
         string DM_OwnerDocumentName();
+        IDocument DM_OwnerDocument();
+        string DM_OwnerDocumentFullPath();
+        string DM_CalculateParameterValue(IParameter parameter);
     }
 }

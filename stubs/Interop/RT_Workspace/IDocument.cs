@@ -22,5 +22,7 @@ namespace RT_Workspace
         ISheetSymbol DM_SheetSymbols(int index);
         int DM_TextFrameCount();
         ITextFrame DM_TextFrames(int index);
+        int DM_NetCount();
+        INet DM_Nets(int index);
     }
 }

@@ -8,5 +8,6 @@ namespace RT_Workspace
         ILine DM_Lines(int index);
         int DM_AllNetItemCount();
         INetItem DM_AllNetItems(int index);
+        string DM_NetName();
     }
 }

@@ -8,5 +8,9 @@ namespace RT_Workspace
         string DM_FullPinName();
         INet DM_OwnerNetLogical();
         INet DM_OwnerNetPhysical();
+        int DM_PartID();
+        string DM_PinNumber();
+        string DM_NetName();
+        string DM_FlattenedNetName();
     }
 }

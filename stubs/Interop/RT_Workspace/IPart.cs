@@ -11,5 +11,8 @@ namespace RT_Workspace
         IComponentImplementation DM_CurrentImplementation(string modelType);
         int DM_PinCount();
         INetItem DM_Pins(int index);
+        int DM_PartID();
+        string DM_SourceLibraryName();
+        string DM_LibraryReference();
     }
 }

@@ -9,5 +9,6 @@ namespace RT_Workspace
         string DM_RevisionGUID();
         string DM_LibraryIdentifier();
         string DM_SymbolReference();
+        RT_Library.TLibIdentifierKind DM_LibIdentifierKind();
     }
 }

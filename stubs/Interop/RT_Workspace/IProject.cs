@@ -30,5 +30,7 @@ namespace RT_Workspace
         string DM_VaultGUID();
         string DM_GetDefaultPcbType();
         void DM_SetAsCurrentProject();
+        IDocument DM_GetDocumentFromPath(string documentPath);
+        IDataModel DM_DataModel();
     }
 }

@@ -3,5 +3,9 @@ namespace Rt_AdvSim
 {
     public interface ICodeModelsGenerator
     {
+        void Generate();
+        string GetDigitalDataText();
+        string GetComponentsText();
+        string GetModelsText();
     }
 }

@@ -3,5 +3,6 @@ namespace Rt_AdvSim
 {
     public interface ISimModelImplementationDocument
     {
+        ISimModelFile GetSimModelFile();
     }
 }

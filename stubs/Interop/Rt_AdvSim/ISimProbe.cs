@@ -3,5 +3,10 @@ namespace Rt_AdvSim
 {
     public interface ISimProbe
     {
+        RT_Workspace.INetItem GetProbeSchProbe(int index);
+        bool HasFatalErrors();
+        bool GetProbeEnabledForAnalysis(TSimAnalysisType analysisType);
+        string GetProbeName();
+        TSimProbeType GetProbeProbeType();
     }
 }

@@ -3,5 +3,8 @@ namespace Rt_AdvSim
 {
     public interface ISimProbeManager
     {
+        void LoadFromProject(RT_Workspace.IProject project);
+        int GetProbeCount();
+        ISimProbe GetProbe(int index);
     }
 }

@@ -3,5 +3,7 @@ namespace Rt_AdvSim
 {
     public interface ISimSupportServerModule
     {
+        ISimProbeManager GetSimProbeManager();
+        ISimModelImplementationDocument GetSimModelImplementationDocumentByPath(string path);
     }
 }

@@ -4,7 +4,9 @@ namespace Rt_AdvSim
     public enum TSimProbeType
     {
         eSPT_Net,
-        eSPT_Pin,
-        eSPT_Component
+        eSimProbeTypeVoltage,
+        eSimProbeTypeDifferentialVoltage,
+        eSimProbeTypeCurrent,
+        eSimProbeTypePower
     }
 }

@@ -6,6 +6,7 @@ namespace Rt_Schematic
         ISch_BasicContainer FirstSchObject();
         ISch_BasicContainer NextSchObject();
         void AddFilter_ObjectSet(ref TObjectSet objectSet);
+        void AddFilter_ObjectSet(TObjectSet objectSet);
         void SetState_IterationDepth(TIterationDepth depth);
     }
 }

@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public enum TIterationDepth
     {
         eIterateAllLevels,
-        eIterateFirstLevel
+        eIterateFirstLevel,
+        eFirstLevel
     }
 }

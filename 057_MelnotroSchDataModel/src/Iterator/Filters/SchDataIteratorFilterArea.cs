@@ -1,6 +1,5 @@
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.DataModel.EngineObjects.Utils.BoundingRectangle;
-using RT_SchBase.DataModel.EngineObjects;
 using RT_SchDataModel;
 using SCHInterfaces;
 

@@ -5,7 +5,7 @@ namespace Melnotro.Sch.DataModel.Objects.Harness
     /// <summary>
     /// Harness variant of a component.
     /// </summary>
-    internal class SchDataHarnessComponent : SchDataComponent, Interfaces.Objects.Harness.ISchDataHarnessComponent
+    internal class SchDataHarnessComponent : SchDataComponent, Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessComponent
     {
         public SchDataHarnessComponent(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
         {

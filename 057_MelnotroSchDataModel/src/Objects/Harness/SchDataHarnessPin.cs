@@ -5,7 +5,7 @@ namespace Melnotro.Sch.DataModel.Objects.Harness
     /// <summary>
     /// Harness variant of a pin, as searched for by logical signals.
     /// </summary>
-    public class SchDataHarnessPin : SchDataPin, Interfaces.Objects.Harness.ISchDataHarnessPin
+    public class SchDataHarnessPin : SchDataPin, Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessPin
     {
         public SchDataHarnessPin(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
         {

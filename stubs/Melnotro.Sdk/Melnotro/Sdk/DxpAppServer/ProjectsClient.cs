@@ -17,5 +17,12 @@ namespace Melnotro.Sdk.DxpAppServer
         public virtual ProjectFile GetWIPPreviewFile(string projectGuid, string fileName) => new ProjectFile { Data = new byte[0] };
 
         public virtual Project GetProjectByGuid(string projectGuid) => new Project { LastModifiedAt = DateTime.MinValue };
+
+        public virtual System.Threading.Tasks.Task<ProjectsProxy.ProjectShareData> GetAclAsync(string projectGuid)
+            => System.Threading.Tasks.Task.FromResult(new ProjectsProxy.ProjectShareData());
+
+        public virtual System.Threading.Tasks.Task<ProjectsProxy.ProjectUsersPermissions> CheckProjectUsersPermissionAsync(string sessionId, string globalSessionId,
+            string projectGuid, uint operationId, string[] userIds, string[] userNames)
+            => System.Threading.Tasks.Task.FromResult(new ProjectsProxy.ProjectUsersPermissions());
     }
 }

@@ -1,0 +1,14 @@
+using Rt_Schematic;
+
+namespace Melnotro.Sch.DataModel.Objects
+{
+	/// <summary>
+	/// An electrical wire.
+	/// </summary>
+	public class SchDataWire : SchDataPolyline
+	{
+		public SchDataWire(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
+		{
+		}
+	}
+}

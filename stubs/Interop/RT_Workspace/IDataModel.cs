@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_Workspace.IDataModel.
+namespace RT_Workspace
+{
+    public interface IDataModel
+    {
+        bool SupportsInterface(string handle, out object result);
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the host SDK's identity service client Melnotro.Sdk.DxpAppServer.IDSClientSM: sign-in services are not rebuilt, so every query finds nothing.
+using System.Threading.Tasks;
+
+
+namespace Melnotro.Sdk.DxpAppServer
+{
+    public class IDSClientSM
+    {
+        public IDSClientSM(string url)
+        {
+            Url = url;
+        }
+
+        public string Url { get; }
+
+        public string SessionID { get; set; }
+
+        public Task<IDSServiceProxy.IDSServiceProxy.QueryUsersDetailsResponse> QueryUsersAsync(string[] userIds, string query, string apps, string userStatuses, string accountId, bool sortByDateOnly, int maxRows, string sortBy)
+            => Task.FromResult(new IDSServiceProxy.IDSServiceProxy.QueryUsersDetailsResponse());
+
+        public Task<IDSQueryUsers> QueryUsersDetailsAsync(IDSUserFilter filter, int maxRows) => Task.FromResult(new IDSQueryUsers());
+
+        public Task<IDSQueryGroups> QueryGroupDetailsAsync(IDSGroupFilter filter, int maxRows) => Task.FromResult(new IDSQueryGroups());
+    }
+}
