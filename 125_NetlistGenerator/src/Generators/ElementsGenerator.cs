@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using EDP;
-using ModelsGenerator;
+using static NetlistGenerator.Generators.ModelsGenerator;
 
 namespace NetlistGenerator.Generators
 {

@@ -211,7 +211,7 @@ namespace NetlistGenerator.Helpers
         /// comma replacement turns a result such as "1,5k" into "1.5k", since netlists need a dot
         /// separator.
         /// </summary>
-        public static string DoubleToSpiceString(double value)
+        public static string DoubleToSpiceString(this double value)
         {
             string result = null;
             DoubleToStringMethod?.Invoke(value, out result);
@@ -232,7 +232,7 @@ namespace NetlistGenerator.Helpers
         private static Type DocumentViewsExportFunctionsType { get; }
         private static GetSignalFrequencyDelegate GetSignalFrequencyPtr { get; }
 
-        public static double GetSignalFrequency(IComponent component)
+        public static double GetSignalFrequency(this IComponent component)
         {
             // Returns 0 when the managed export could not be bound.
             return GetSignalFrequencyPtr?.Invoke(component) ?? 0;

@@ -23,6 +23,18 @@ namespace SimModel.Repositories
         private readonly TModelEditContext[] libraryContext;
         private readonly string[] excludedLib;
 
+        /// <summary>
+        /// A repository of the component's model data, opened in the context given. Libraries are
+        /// reloaded in the library contexts, and PCB libraries are never looked into.
+        /// </summary>
+        protected BaseRepository(ImplementationData implementationData, TModelEditContext? context)
+        {
+            ImplementationData = implementationData;
+            Context = context;
+            libraryContext = new[] { TModelEditContext.eModelEditContext_SchLib, TModelEditContext.eModelEditContext_IntLib };
+            excludedLib = new[] { "PCBLIB", "PCB3DLIB" };
+        }
+
         #region Properties
         /// <summary>
         /// Gets a reference to the model data of the component.

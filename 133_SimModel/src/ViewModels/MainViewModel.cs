@@ -1,5 +1,4 @@
 using Melnotro.Controls.Wpf.Dialogs;
-using Melnotro.Edp.Classes.Services;
 using SimModel.DataModels.ImplementationFiles;
 using SimModel.Infrastructure;
 using SimModel.Models;

@@ -25,5 +25,7 @@ namespace DXP
         public int GetCode() => code;
 
         public IServerDocument GetServerDocument() => document;
+
+        public string GetFileName() => DocumentPath ?? document?.GetFileName();
     }
 }

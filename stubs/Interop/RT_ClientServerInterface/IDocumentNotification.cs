@@ -5,5 +5,7 @@ namespace RT_ClientServerInterface
     {
         int GetCode();
         IServerDocument GetServerDocument();
+        /// <summary>The file the notification is about (for a project notification, the project's document).</summary>
+        string GetFileName();
     }
 }

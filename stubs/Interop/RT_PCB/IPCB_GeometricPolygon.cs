@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_GeometricPolygon
     {
         IPCB_Contour GetState_Contour(int index);
+        int GetState_Count();
     }
 }

@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         int GetState_PointCount();
         PCB.PolySegment GetState_Segments(int index);
+        string GetState_Name();
     }
 }

@@ -12,5 +12,8 @@ namespace RT_PCB
         void PreProcess();
         void PostProcess();
         IPCB_Primitive PCBObjectFactory(TObjectId objectId, TDimensionKind dimensionKind, TObjectCreationMode creationMode);
+        IPCB_GeometryMaker PCBGeometryMaker();
+        IPCB_ParametersFactory GetParametersFactory();
+        IPCB_Board GetPCBBoardByPath(string path);
     }
 }

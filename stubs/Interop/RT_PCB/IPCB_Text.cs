@@ -13,5 +13,7 @@ namespace RT_PCB
         void SetState_Width(int value);
         void SetState_Rotation(double value);
         void SetState_Mirror(bool value);
+        int GetState_Size();
+        double GetState_Rotation();
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace RT_PCB
 {
-    public class TObjectSet
+    public class TObjectSet : IEnumerable<TObjectId>
     {
         public TObjectSet(params TObjectId[] objectIds)
         {
@@ -16,5 +16,12 @@ namespace RT_PCB
         public void Set(TObjectId objectId) => ObjectIds.Add(objectId);
 
         public TObjectId[] GetValues() => new List<TObjectId>(ObjectIds).ToArray();
+
+        /// <summary>Adds an object kind, so a set can be written as { id, ... }.</summary>
+        public void Add(TObjectId objectId) => ObjectIds.Add(objectId);
+
+        public IEnumerator<TObjectId> GetEnumerator() => ObjectIds.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -20,5 +20,7 @@ namespace RT_Workspace
         string DM_SourceLibraryName();
         string DM_UniqueId();
         string DM_UniqueIdPath();
+        int DM_ParameterCount();
+        IParameter DM_Parameters(int index);
     }
 }

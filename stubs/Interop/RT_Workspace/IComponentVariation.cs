@@ -14,5 +14,6 @@ namespace RT_Workspace
         void DM_SetVariationKindWithNoCompilation(TVariationKind kind);
         int DM_VariationCount();
         IParameterVariation DM_Variations(int index);
+        string DM_UniqueId();
     }
 }

@@ -6,6 +6,7 @@ namespace RT_Workspace
     public interface IDocument : IDMObject, DXP.IDXPDocument
     {
         bool DM_DocumentIsLoaded();
+        bool DM_OpenAndFocusDocument();
         void DM_LoadDocument();
         IServerDocument DM_ServerDocument();
         string DM_FullPath();
@@ -24,5 +25,6 @@ namespace RT_Workspace
         ITextFrame DM_TextFrames(int index);
         int DM_NetCount();
         INet DM_Nets(int index);
+        void DM_ScrapCompile(bool force);
     }
 }

@@ -26,11 +26,23 @@ namespace RT_Workspace
         IVariantManager DM_VariantManager();
             IDocument DM_GetDocumentByDocumentId(string documentId);
         string DM_OfflineProjectGUID();
+        void DM_SetOfflineProjectGUID(string guid);
+        bool DM_IsSharedWithMe();
+        bool DM_IsVaultFileLessEditing();
+        int DM_OwnedProjectCount();
             string DM_GetWebURL(string path, string openedFrom);
         string DM_VaultGUID();
         string DM_GetDefaultPcbType();
         void DM_SetAsCurrentProject();
         IDocument DM_GetDocumentFromPath(string documentPath);
         IDataModel DM_DataModel();
+        bool DM_NeedsCompile();
+        void DM_Compile();
+        int DM_ViolationCount();
+        IViolation DM_Violations(int index);
+        int DM_ProjectVariantCount();
+        IProjectVariant DM_ProjectVariants(int index);
+        string DM_ManagedProjectGUID();
+        int DM_IndexOfSourceDocument(string documentPath);
     }
 }

@@ -16,5 +16,8 @@ namespace RT_Workspace
         void DM_SetDescription(string description);
         int DM_ParameterCount();
         IParameter DM_Parameters(int index);
+        string DM_UniqueId();
+        int DM_VariationCount();
+        IComponentVariation DM_Variations(int index);
     }
 }

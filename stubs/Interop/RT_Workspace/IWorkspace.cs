@@ -14,5 +14,6 @@ namespace RT_Workspace
         RT_ProjectDialogs.IProjectDialogsFactory DM_GetProjectDialogsFactory();
         RT_ClientServerInterface.IDXPProject Internal_DM_FocusedProject();
         RT_ClientServerInterface.IDXPProject Internal_DM_OpenProject(string projectPath, bool show);
+        bool DM_IsReferencedAsDeviceSheet(string documentPath);
     }
 }

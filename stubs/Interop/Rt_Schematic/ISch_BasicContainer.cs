@@ -11,5 +11,6 @@ namespace Rt_Schematic
         ISch_BasicContainer Replicate();
         TObjectId GetState_ObjectId();
         string GetState_DescriptionString();
+        string GetState_IdentifierString();
     }
 }

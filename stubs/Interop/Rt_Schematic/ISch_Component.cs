@@ -39,5 +39,7 @@ namespace Rt_Schematic
         void SetState_DesignItemId(string value);
         ISch_Parameter AddSchParameter();
         void Remove_Parameter(ISch_Parameter parameter);
+        string GetState_LibReference();
+        string FullPartDesignator(int partId);
     }
 }

@@ -3,5 +3,6 @@ namespace Rt_Schematic
 {
     public interface ISch_Designator : ISch_Parameter
     {
+        int GetState_OwnerPartId();
     }
 }

@@ -9,5 +9,6 @@ namespace Rt_Schematic
         uint GetState_AreaColor();
         rt_basic.TLocation GetState_Location();
         void SetState_AreaColor(uint value);
+        Basic.TCoordRect BoundingRectangle();
     }
 }

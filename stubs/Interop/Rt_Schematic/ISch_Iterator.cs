@@ -8,5 +8,7 @@ namespace Rt_Schematic
         void AddFilter_ObjectSet(ref TObjectSet objectSet);
         void AddFilter_ObjectSet(TObjectSet objectSet);
         void SetState_IterationDepth(TIterationDepth depth);
+        void AddFilter_CurrentDisplayModePrimitives();
+        void AddFilter_CurrentPartPrimitives();
     }
 }

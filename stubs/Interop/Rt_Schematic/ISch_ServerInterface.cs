@@ -10,5 +10,6 @@ namespace Rt_Schematic
         ISch_Component LoadComponent(RT_Library.TLibIdentifierKind kind, string libraryIdentifier, string designItemId);
         void DestroySchObject(ref ISch_BasicContainer argObject);
         ISch_RobotManager GetState_RobotManager();
+        ISch_Document LoadSchDocumentByPath(string documentPath);
     }
 }

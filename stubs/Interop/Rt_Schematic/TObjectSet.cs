@@ -1,15 +1,22 @@
 // Stand-in for the host's interop struct Rt_Schematic.TObjectSet.
 namespace Rt_Schematic
 {
-    public struct TObjectSet
+    public struct TObjectSet : System.Collections.Generic.IEnumerable<TObjectId>
     {
         public TObjectSet(params TObjectId[] ids)
         {
             Ids = ids;
         }
 
-        public TObjectId[] Ids { get; }
+        public TObjectId[] Ids { get; private set; }
 
         public bool ContainsValue(TObjectId id) => Ids != null && System.Array.IndexOf(Ids, id) >= 0;
+
+        /// <summary>Adds an object kind, so a set can be written as { id, ... }.</summary>
+        public void Add(TObjectId id) => Ids = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(Ids ?? new TObjectId[0], id));
+
+        public System.Collections.Generic.IEnumerator<TObjectId> GetEnumerator() => ((System.Collections.Generic.IEnumerable<TObjectId>)(Ids ?? new TObjectId[0])).GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -2,6 +2,7 @@
 // fluently and built into an Autofac scope on the first resolve; a child container is a nested scope with registrations of its own.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autofac;
 using Autofac.Builder;
 
@@ -53,6 +54,10 @@ namespace LibraryMigrator.Infrastructure.InversionOfControl
             RegisterInstance(instance);
 
         public T Resolve<T>() => Scope.Resolve<T>();
+
+        /// <summary>Resolves with the named constructor arguments given.</summary>
+        public T Resolve<T>(params (string Name, object Value)[] parameters) =>
+            Scope.Resolve<T>(parameters.Select(parameter => new NamedParameter(parameter.Name, parameter.Value)));
 
         private ILifetimeScope Scope
         {

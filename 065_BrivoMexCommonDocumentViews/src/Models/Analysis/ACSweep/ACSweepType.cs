@@ -1,0 +1,9 @@
+namespace BrivoMex.Common.DocumentViews.Models.Analysis.ACSweep
+{
+    public enum ACSweepType
+    {
+        Linear,
+        Decade,
+        Octave
+    }
+}

@@ -1,0 +1,8 @@
+namespace SimModel.Models.Parameters
+{
+    public enum ParameterModelType
+    {
+        Element,
+        Model
+    }
+}
