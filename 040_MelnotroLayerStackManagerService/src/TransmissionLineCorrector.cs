@@ -1,10 +1,6 @@
-using Melnotro.Data.Dimensional.Abstractions;
-using Melnotro.ExtensibleLibraries.Abstractions;
-using Melnotro.ImpedanceCalculator.Abstractions.Services;
 using Melnotro.LayerStackManager.Abstractions;
 using Melnotro.LayerStackManager.Implementation;
 using Melnotro.LayerStackManager.Implementation.DataModel;
-using Melnotro.MaterialLibrary.Abstractions;
 
 namespace Melnotro.LayerStackManager.Services
 {

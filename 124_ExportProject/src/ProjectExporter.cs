@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using DXP;
 using EDP;
 using PCB;
-using PCB3D;
 using SCH;
 
 using ExportProject.Project;

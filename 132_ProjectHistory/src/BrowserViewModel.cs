@@ -48,7 +48,7 @@ namespace ProjectHistory
             var browserOptions = new TBrowserOptionsSet(new[] { TBrowserOptions.WebKit });
             // When the WebAppHost module is not available, no browser form is created and Browser
             // ends up null.
-            var webAppHost = DXP.IClientHelper.GetServerModuleByName(DXP.GlobalVars.Client, "WebAppHost") as DXP.IWebAppHostModule;
+            var webAppHost = DXP.IClientHelper.GetServerModuleByName(DXP.GlobalVars.Client, "WebAppHost") as IWebAppHostModule;
             IExternalForm browserForm = webAppHost == null
                 ? null
                 : IWebAppHostModuleHelper.CreateSimpleBrowserForm(webAppHost, (IWebSessionManager)null, browserOptions);

@@ -198,7 +198,7 @@ namespace ProjectHistory
         }
 
 
-        protected override void DestroyDocumentImpl(IServerDocument argDocument)
+        public override void DestroyDocumentImpl(IServerDocument argDocument)
         {
             var document = (ProjectHistoryServerDocument)argDocument;
             // Removing by the same Id used when adding keeps the dictionary in step with the open

@@ -587,7 +587,7 @@ namespace ProjectHistory
         /// Files outside the project folder are ignored. Status checks go added, then modified,
         /// then deleted, so a file with several flags is reported by the first match.
         /// </summary>
-        private AffectedProjectFileInfo PrepareAffectedFileInfo(string projectFolderPath, string fullFilePath, TVCSStatusSet fileStatus,
+        private AffectedProjectFileInfo PrepareAffectedFileInfo(string projectFolderPath, string fullFilePath, TVCSStatusSet? fileStatus,
             IVcsProject vcsProject, IVcsManager vcsManager)
         {
             if (!fullFilePath.StartsWith(projectFolderPath, StringComparison.OrdinalIgnoreCase))

@@ -11,7 +11,7 @@ namespace ProjectHistory.Hosting
     [ClassInterface(ClassInterfaceType.None)]
     internal class ProjectHistoryServerDocument : DXP.ServerDocument, IDisposable
     {
-        public ProjectHistoryServerDocument(DXP.IServerModule argServerModule, string kind, ProjectInfo projectInfo, string documentPath, string compareMode, string documentName, X2Interactor interactor)
+        public ProjectHistoryServerDocument(IServerModule argServerModule, string kind, ProjectInfo projectInfo, string documentPath, string compareMode, string documentName, X2Interactor interactor)
             : base(argServerModule, kind, documentName)
         {
             X2Interactor = interactor;

@@ -14,6 +14,12 @@ namespace DXP
             this.document = document;
         }
 
+        /// <summary>A notification about a document and one of its views; the view is not read here.</summary>
+        public DocumentNotification(int code, IServerDocument document, IServerDocumentView view)
+            : this(code, document)
+        {
+        }
+
         public DocumentNotification(int code, string documentPath)
         {
             this.code = code;

@@ -81,6 +81,9 @@ namespace DXP
 
         IServerDocumentView IServerDocument.GetView(int index) => GetView(index);
 
+        /// <summary>The host hands a document's notification to its views and panels; the stand-in sends it through the client.</summary>
+        public void NotifyViews(INotification notification) => DXP.GlobalVars.Client?.BroadcastNotification(notification);
+
         /// <summary>The document's view of that name, or null.</summary>
         public IServerDocumentView GetViewByName(string viewName) => views.Find(view => view.ViewName == viewName);
     }

@@ -1,13 +1,8 @@
-using SDKImporter.Functions;
-using KiCad_SDK_Importer.KiCad;
 using PCB;
 using SDKImporter;
 using SDKImporter.Common;
 using SDKImporter.KiCad;
-using Melnotro.AD_DB;
-using Melnotro.Designer.Interfaces;
 using Melnotro.PCB;
-using Melnotro_SDK;
 
 
 namespace KiCadLib.SCH

@@ -457,7 +457,7 @@ namespace SDKImporter.KiCad
             }
 
             // Load SchLibV6Documents
-            foreach (var loader in loaders.OfType<SymbolLibraryV6Loader>())
+            foreach (var loader in loaders.OfType<SymbolLibraryV6Loader>().Where(l => !(l is SchematicsV6Loader)))
             {
                 LoadDocument(loader, buildStatus);
                 Handler_StatusHelper.PercentIncSafe(fullLoadStatus, 1);

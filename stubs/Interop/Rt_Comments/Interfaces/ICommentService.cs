@@ -7,5 +7,10 @@ namespace Rt_Comments.Interfaces
         void ShowCommentThreadPopup(string managedProjectGuid, string threadId, int x, int y);
         void ShowCommentThreadPopupEx(string managedProjectGuid, string threadId, int x, int y, TPopupHorizontalAlignment horizontalAlignment, string headerText, string headerTooltip);
         void CloseActiveCommentThreadPopup();
+        bool CommentingAvailable(RT_ClientServerInterface.IDXPProject dxpProject, string documentUniqueId, string documentName, out string message);
+        ICommentThreadGraphical CreateCommentThreadGraphical();
+        void AddCommentThread(ICommentThread commentThread, uint bitmap);
+        ICommentThreadList GetDocumentCommentThreads(string managedProjectGuid, string documentUniqueId);
+        int GetCommentThreadsCount(string managedProjectGuid, bool includeNew);
     }
 }

@@ -6,6 +6,9 @@ namespace Rt_Comments.Interfaces
     {
         string GetThreadId();
         string GetEntityId();
+        void SetEntityId(string value);
+        void SetDocumentUniqueId(string value);
+        void SetText(string value);
         int GetStatus();
         string GetText();
         string GetExtraProperty(string name);

@@ -18,6 +18,11 @@ namespace Melnotro.Sdk.DxpAppServer
         public Task<IDSServiceProxy.IDSServiceProxy.QueryUsersDetailsResponse> QueryUsersAsync(string[] userIds, string query, string apps, string userStatuses, string accountId, bool sortByDateOnly, int maxRows, string sortBy)
             => Task.FromResult(new IDSServiceProxy.IDSServiceProxy.QueryUsersDetailsResponse());
 
+        public Task<IDSServiceProxy.QueryGroupsResponse> QueryGroupsAsync(string[] groupIds, string query, int maxRows, string sortBy, bool activeOnly)
+            => Task.FromResult(new IDSServiceProxy.QueryGroupsResponse());
+
+        public Task<IDSServiceProxy.IDS_User> GetUserByNameAsync(string userName) => Task.FromResult<IDSServiceProxy.IDS_User>(null);
+
         public Task<IDSQueryUsers> QueryUsersDetailsAsync(IDSUserFilter filter, int maxRows) => Task.FromResult(new IDSQueryUsers());
 
         public Task<IDSQueryGroups> QueryGroupDetailsAsync(IDSGroupFilter filter, int maxRows) => Task.FromResult(new IDSQueryGroups());

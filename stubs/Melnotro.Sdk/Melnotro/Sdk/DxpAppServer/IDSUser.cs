@@ -15,6 +15,7 @@ namespace Melnotro.Sdk.DxpAppServer
             LastName = user.LastName;
             ProfilePictureName = user.ProfilePictureName;
             DefaultAvatarBrush = user.DefaultAvatarBrush;
+            Organisation = user.Organisation;
         }
 
         public string UserId { get; }
@@ -25,5 +26,6 @@ namespace Melnotro.Sdk.DxpAppServer
         public string LastName { get; }
         public string ProfilePictureName { get; }
         public string DefaultAvatarBrush { get; }
+        public string Organisation { get; }
     }
 }

@@ -18,8 +18,18 @@ namespace Melnotro.Sdk.DxpAppServer
 
         public virtual Project GetProjectByGuid(string projectGuid) => new Project { LastModifiedAt = DateTime.MinValue };
 
-        public virtual System.Threading.Tasks.Task<ProjectsProxy.ProjectShareData> GetAclAsync(string projectGuid)
-            => System.Threading.Tasks.Task.FromResult(new ProjectsProxy.ProjectShareData());
+        public virtual ProjectsProxy.ProjectExt[] GetProjectsExtByGuids(ProjectsProxy.ArrayOfString projectGuids) => new ProjectsProxy.ProjectExt[0];
+
+        public virtual ProjectsProxy.ProjectExt[] FindProjects(ProjectsProxy.ProjectsSearchParams searchParams, out int totalCount)
+        {
+            totalCount = 0;
+            return new ProjectsProxy.ProjectExt[0];
+        }
+
+        public virtual Projects.Project[] GetProjects() => new Projects.Project[0];
+
+        public virtual System.Threading.Tasks.Task<ProjectShareData> GetAclAsync(string projectGuid)
+            => System.Threading.Tasks.Task.FromResult(new ProjectShareData());
 
         public virtual System.Threading.Tasks.Task<ProjectsProxy.ProjectUsersPermissions> CheckProjectUsersPermissionAsync(string sessionId, string globalSessionId,
             string projectGuid, uint operationId, string[] userIds, string[] userNames)

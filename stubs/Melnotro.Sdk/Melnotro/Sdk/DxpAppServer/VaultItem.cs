@@ -7,6 +7,8 @@ namespace Melnotro.Sdk.DxpAppServer
     {
         public string GUID { get; set; }
 
+        public string FolderGUID { get; set; }
+
         public List<VaultItemRevision> Revisions { get; set; } = new List<VaultItemRevision>();
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host's Melnotro.Controls.Wpf.Dialogs.DialogButtons.
+// Stand-in for the host's Melnotro.Controls.Wpf.Dialogs.DialogButtons (Ok is the other spelling of OK).
 using System;
 
 namespace Melnotro.Controls.Wpf.Dialogs
@@ -7,6 +7,7 @@ namespace Melnotro.Controls.Wpf.Dialogs
     public enum DialogButtons
     {
         OK = 1,
+        Ok = OK,
         Cancel = 2,
         Yes = 4
     }

@@ -11,5 +11,6 @@ namespace Melnotro.Sdk.DxpAppServer.IDSServiceProxy
         public string LastName { get; set; }
         public string ProfilePictureName { get; set; }
         public string DefaultAvatarBrush { get; set; }
+        public string Organisation { get; set; }
     }
 }

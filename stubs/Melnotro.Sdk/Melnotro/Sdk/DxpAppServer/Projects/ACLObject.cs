@@ -3,6 +3,8 @@ namespace Melnotro.Sdk.DxpAppServer.Projects
 {
     public class ACLObject
     {
+        public string ObjectGUID { get; set; }
+        public System.DateTime LastModifiedAt { get; set; }
         public int AccessRights { get; set; }
         public string ObjectType { get; set; }
         public string TrusteeGUID { get; set; }

@@ -5,6 +5,6 @@ namespace Melnotro.Sdk.DxpAppServer.ProjectsProxy
     {
         public AccessRights AccessRights { get; set; }
         public string TrusteeGuid { get; set; }
-        public UserType TrusteeType { get; set; }
+        public AclTrusteeType TrusteeType { get; set; }
     }
 }

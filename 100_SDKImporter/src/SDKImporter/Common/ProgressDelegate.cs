@@ -1,0 +1,4 @@
+namespace SDKImporter.Common
+{
+    internal delegate void ProgressDelegate(object sender, ProgressEventArgs e);
+}

@@ -1,0 +1,11 @@
+using SDKImporter.Common;
+
+namespace SDKImporter.KiCad
+{
+    public class KiCadException : ImporterException
+    {
+        public KiCadException(string message) : base(message)
+        {
+        }
+    }
+}

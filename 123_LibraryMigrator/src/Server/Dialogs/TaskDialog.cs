@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.Dialogs
+{
+    public class TaskDialog : Services.Interfaces.ITaskDialog
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using LibraryMigrator.Contracts.Interfaces;
+
+namespace LibraryMigrator.Server
+{
+    /// <summary>
+    /// Tells the panels that the migrator document's selection changed.
+    /// </summary>
+    public class NotificationSelectionChanged : INotificationSelectionChanged
+    {
+        public int GetNotificationCode() => (int)NotificationSelectionChangedCode.SelectionChanged;
+
+        public string GetNotificationType() => LibraryMigratorServerModule.Name;
+    }
+}

@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.Services.Interfaces
+{
+    public interface IMigrationLogFormatter
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.Services
+{
+    public class MigrationLogHtmlFormatter : Interfaces.IMigrationLogFormatter
+    {
+    }
+}

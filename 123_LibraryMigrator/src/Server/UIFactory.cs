@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server
+{
+    public class UIFactory : Services.Interfaces.IUIFactory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.ViewModels.AdvancedMigration
+{
+    public interface IMigrationPreviewViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.ViewModels.AdvancedMigration.Preview.Entities
+{
+    public interface IEntityDetailsViewModel
+    {
+    }
+}

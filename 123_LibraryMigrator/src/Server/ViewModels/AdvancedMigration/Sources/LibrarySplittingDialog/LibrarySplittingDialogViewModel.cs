@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.ViewModels.AdvancedMigration.Sources.LibrarySplittingDialog
+{
+    public class LibrarySplittingDialogViewModel : ILibrarySplittingDialogViewModel
+    {
+    }
+}

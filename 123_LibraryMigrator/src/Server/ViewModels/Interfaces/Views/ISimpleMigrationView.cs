@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.ViewModels.Interfaces.Views
+{
+    public interface ISimpleMigrationView
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.ViewModels
+{
+    public class MigrationReportViewModel
+    {
+    }
+}

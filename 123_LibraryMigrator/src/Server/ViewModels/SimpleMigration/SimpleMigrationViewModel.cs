@@ -1,0 +1,6 @@
+namespace LibraryMigrator.Server.ViewModels.SimpleMigration
+{
+    public class SimpleMigrationViewModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host WPF control library's Melnotro.Controls.Wpf.TextBlock: the plain WPF TextBlock.
+namespace Melnotro.Controls.Wpf
+{
+    public class TextBlock : System.Windows.Controls.TextBlock
+    {
+    }
+}
