@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Melnotro.Dxp.Classes;
-using Melnotro.Dxp.Interfaces.Projects;
 using Melnotro.ProjectDialogs.AFS.Clients;
 using Melnotro.ProjectDialogs.AFS.Utils;
 using Melnotro.ProjectDialogs.Interfaces;
@@ -27,7 +26,6 @@ using IDSParameter = Melnotro.Sdk.DxpAppServer.IDSParameter;
 using IDSParameterList = Melnotro.Sdk.DxpAppServer.IDSParameterList;
 using IDSUser = Melnotro.Sdk.DxpAppServer.IDSUser;
 using ManagedProjectParameter = Melnotro.ProjectDialogs.Interfaces.Dto.ManagedProjectParameter;
-using PJS_PROJECT = Melnotro.Sdk.DxpAppServer.ProjectsProxy.PJS_PROJECT;
 using PJS_PROJECTPARAMETER = Melnotro.Sdk.DxpAppServer.ProjectsProxy.PJS_PROJECTPARAMETER;
 using ProjectExt = Melnotro.Sdk.DxpAppServer.ProjectsProxy.ProjectExt;
 using ProjectsSearchParams = Melnotro.Sdk.DxpAppServer.ProjectsProxy.ProjectsSearchParams;
@@ -39,7 +37,6 @@ using UserShare = Melnotro.Sdk.DxpAppServer.ProjectsProxy.UserShare;
 using VaultClientSM = Melnotro.Sdk.DxpAppServer.VaultClientSM;
 using VaultItem = Melnotro.Sdk.DxpAppServer.VaultItem;
 using VaultItemList = Melnotro.Sdk.DxpAppServer.VaultItemList;
-using VaultRequestOptions = Melnotro.Sdk.DxpAppServer.VaultRequestOptions;
 using VaultServiceProxy = Melnotro.Sdk.DxpAppServer.VaultServiceProxy;
 
 namespace Melnotro.ProjectDialogs.AFS
@@ -231,17 +228,17 @@ namespace Melnotro.ProjectDialogs.AFS
             {
                 new ProjectValidationParameter
                 {
-                    Name = Constants.ProjectsConstants.Hrid,
+                    Name = Sdk.DxpAppServer.Common.Constants.ProjectsConstants.Hrid,
                     Value = projectName
                 },
                 new ProjectValidationParameter
                 {
-                    Name = Constants.ProjectsConstants.VaultFolderPathParam,
+                    Name = Sdk.DxpAppServer.Common.Constants.ProjectsConstants.VaultFolderPathParam,
                     Value = vaultFolder
                 },
                 new ProjectValidationParameter
                 {
-                    Name = Constants.ProjectsConstants.RepositoryPath,
+                    Name = Sdk.DxpAppServer.Common.Constants.ProjectsConstants.RepositoryPath,
                     Value = repositoryPath
                 }
             };
@@ -251,7 +248,7 @@ namespace Melnotro.ProjectDialogs.AFS
             if (!string.IsNullOrEmpty(repositoryGuid))
                 validationParams.Add(new ProjectValidationParameter
                 {
-                    Name = Constants.ProjectsConstants.RepositoryGuid,
+                    Name = Sdk.DxpAppServer.Common.Constants.ProjectsConstants.RepositoryGuid,
                     Value = repositoryGuid
                 });
 
@@ -271,11 +268,11 @@ namespace Melnotro.ProjectDialogs.AFS
             {
                 ValidationResult = false,
                 SuggestionProjectName = GetSuggestionValueByParamName(response.Body.outParameters,
-                Constants.ProjectsConstants.Hrid),
+                Sdk.DxpAppServer.Common.Constants.ProjectsConstants.Hrid),
                 SuggestionFolderPath = GetSuggestionValueByParamName(response.Body.outParameters,
-                Constants.ProjectsConstants.VaultFolderPathParam),
+                Sdk.DxpAppServer.Common.Constants.ProjectsConstants.VaultFolderPathParam),
                 SuggestionRepositoryPath = GetSuggestionValueByParamName(response.Body.outParameters,
-                Constants.ProjectsConstants.RepositoryPath)
+                Sdk.DxpAppServer.Common.Constants.ProjectsConstants.RepositoryPath)
             };
         }
 

@@ -33,7 +33,7 @@ namespace Melnotro.ProjectDialogs.AFS.Clients
             };
         }
 
-        public async Task<IDSServiceProxy.IDS_User[]> QueryUserByGuids(string[] userIDs)
+        public async Task<Sdk.DxpAppServer.IDSServiceProxy.IDS_User[]> QueryUserByGuids(string[] userIDs)
         {
             // Only the ids filter is used and the result count is unbounded. When disconnected,
             // GetClient returns null and this line throws.

@@ -6,7 +6,7 @@ namespace Melnotro.ProjectDialogs.Interfaces.Dto
     /// </summary>
     public class ShareMember
     {
-        public ShareMember(string id, ShareProjectMemberType memberType, bool isTenantMember)
+        public ShareMember(string id, ShareProjectMemberType memberType, bool isTenantMember = true)
         {
             Id = id;
             MemberType = memberType;

@@ -18,6 +18,7 @@ using Melnotro.VariantManager.UI.ViewModels.Common;
 using Melnotro.VariantManager.UI.Views.Common;
 using Infrastructure.Messaging.Interfaces;
 using MessageBoxImage = System.Windows.MessageBoxImage;
+using MessageBox = Melnotro.Controls.Wpf.MessageBox;
 
 namespace Melnotro.VariantManager.UI.ViewModels.Groups
 {
