@@ -318,7 +318,7 @@ namespace Melnotro.Comments.Helpers
 			}
 		}
 
-		public static bool IsConnectedToProjectServer(string projectServerGuid)
+		public static bool IsConnectedToProjectServer(this string projectServerGuid)
 		{
 			if (IsConnectedToServer)
 			{

@@ -103,7 +103,7 @@ namespace Melnotro.Comments.Helpers
 			return EDP.GlobalVars.EDPWorkspace.DM_FocusedProject();
 		}
 
-		public static IDocument FindDocument(string managedProjectGuid, DocumentIdentity documentRef)
+		public static IDocument FindDocument(this string managedProjectGuid, DocumentIdentity documentRef)
 		{
 			var project = GetProjectByManagedProjectGuid(managedProjectGuid);
 
@@ -126,7 +126,7 @@ namespace Melnotro.Comments.Helpers
 			return document.GetCommentedDocument();
 		}
 
-		public static IProject GetProjectByManagedProjectGuid(string managedProjectGuid)
+		public static IProject GetProjectByManagedProjectGuid(this string managedProjectGuid)
 		{
 			// Matches on either the managed or the offline project GUID, ignoring case; the first
 			// open project that matches wins.

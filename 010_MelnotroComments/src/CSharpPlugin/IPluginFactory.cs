@@ -1,7 +1,6 @@
 using RT_ClientServerInterface;
 
 using Autofac;
-using Melnotro.Comments.ServerModule.Modules;
 using Melnotro.Comments.Contracts.Services;
 using Melnotro.Comments.Contracts.Model;
 using static Melnotro.Comments.Helpers.ExtensionsInternal;

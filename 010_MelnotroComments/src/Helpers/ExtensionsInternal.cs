@@ -3,7 +3,6 @@ using Melnotro.Dxp.Classes;
 using RT_ClientServerInterface;
 using RT_Workspace;
 using Melnotro.Comments.Contracts;
-using Melnotro.Comments.Contracts.Extensions;
 using Melnotro.Comments.Contracts.Model;
 using Melnotro.Comments.Contracts.Services;
 using Melnotro.Comments.ServerModule;

@@ -10,7 +10,7 @@ namespace Melnotro.Comments.Helpers
       return color.R + (uint)color.G * 256 + (uint)color.B * 256 * 256;
     }
 
-    internal static Color FromDelphiColor(uint value)
+    internal static Color FromDelphiColor(this uint value)
     {
       int num = (int)value;
       // Inverse of ToDelphiColor. Alpha becomes 255 and the top byte is ignored.

@@ -4,13 +4,11 @@ using Melnotro.Comments.Contracts;
 using Melnotro.Comments.Contracts.DataProvider;
 using Melnotro.Comments.Contracts.Services;
 using Melnotro.Comments.DataProvider;
-using Melnotro.Comments.DataProvider.Services;
 using Melnotro.Comments.ServerModule.Adapters;
 using Melnotro.Comments.ServerModule.DocumentComments;
 using Melnotro.Comments.ServerModule.Services;
 using Melnotro.Comments.ServerModule.Settings;
 using Melnotro.Comments.UI;
-using CommentService = Melnotro.Comments.DataProvider.Services.CommentService;
 
 namespace Melnotro.Comments.ServerModule
 {

@@ -1,3 +1,4 @@
+using Autofac;
 using DXP;
 using RT_ClientServerInterface;
 using System.Text;

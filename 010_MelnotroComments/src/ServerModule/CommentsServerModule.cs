@@ -9,7 +9,6 @@ using Melnotro.Dxp.Classes;
 using RT_ClientServerInterface;
 using RT_Workspace;
 using DXP;
-using InteractiveProperties.Contracts;
 using Melnotro.Edp.Interfaces;
 using Melnotro.Comments.Contracts;
 using Melnotro.Comments.Contracts.Model;
@@ -19,7 +18,6 @@ using ServerPanelView = DXP.ServerPanelView;
 using Melnotro.Comments.Contracts.Services;
 using Melnotro.Comments.Helpers;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using InteractiveProperties.Views;
 using Melnotro.Comments.ServerModule.IppIntegration;
 
 namespace Melnotro.Comments.ServerModule
@@ -58,6 +56,21 @@ namespace Melnotro.Comments.ServerModule
     /// Guards the one-time registration of the polyline view model in GetCommentProvider.
     /// </summary>
     private bool isIppConfigured = false;
+    
+    /// <summary>
+    /// Builds the container; the comment service, and with it the Interactive Properties
+    /// registration, is made on first use. The panel view is created at once.
+    /// </summary>
+    public CommentsServerModule(IClient client) : base(client, "Comments")
+    {
+      this.client = client;
+      container = Bootstrapper.Build();
+      interactionServiceFactory = new Lazy<ICommentServiceInternal>(GetCommentProvider);
+      connectionsProvider = new Lazy<IUserConnectionsProvider>(() => container.Resolve<IUserConnectionsProvider>());
+      commentUIService = container.Resolve<ICommentUIService>();
+
+      InitServerView();
+    }
     
     public ICommentService GetCommentService()
     {

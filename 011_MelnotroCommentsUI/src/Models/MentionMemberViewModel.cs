@@ -5,8 +5,6 @@ using System;
 using Melnotro.Comments.Helpers;
 using Melnotro.Comments.UI.Utilities;
 using Melnotro.Comments.Contracts;
-using Melnotro.Comments.UI.ValueConverters;
-using Melnotro.Comments.UI.Services;
 using Melnotro.Comments.Contracts.Services;
 using System.Net.Http;
 using Melnotro.Sdk.DxpAppServer;

@@ -1,6 +1,6 @@
 using Melnotro.Comments.Contracts;
 using Melnotro.Comments.Contracts.Model;
-using Melnotro.Comments.UI.Services;
+using Melnotro.Comments.Helpers;
 using Melnotro.Comments.UI.Utilities;
 using Melnotro.Controls.Wpf;
 using Melnotro.Sdk.DxpAppServer;

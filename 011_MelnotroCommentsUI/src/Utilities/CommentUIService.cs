@@ -83,13 +83,13 @@ namespace Melnotro.Comments.UI.Utilities
             // yet cleared activeDialog.
             if(activeDialog != null && !activeDialog.IsClosing)
             {
-                if(e.Status == DrawingItemPlaceProcessStatus.Start)
+                if(e.Status == DrawingItemPlaceProcessStatus.Started)
                 {
                     // The popup is hidden while an item is being placed. On End its UI is
                     // refreshed before it becomes visible again.
                     activeDialog.Visibility = Visibility.Hidden;
                 }
-                else if(e.Status == DrawingItemPlaceProcessStatus.End)
+                else if(e.Status == DrawingItemPlaceProcessStatus.Finished)
                 {
                     activeDialog.ViewModel.UpdateUI();
                     activeDialog.Visibility = Visibility.Visible;

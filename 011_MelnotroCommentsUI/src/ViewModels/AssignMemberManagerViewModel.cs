@@ -11,7 +11,6 @@ using Melnotro.Comments.Contracts.DataProvider;
 using Melnotro.Comments.Contracts.Model;
 using Melnotro.Comments.Contracts.Services;
 using Melnotro.Comments.Helpers;
-using Melnotro.Comments.UI.Helpers;
 using Melnotro.Comments.UI.Models;
 using Melnotro.Controls.Wpf;
 
@@ -332,7 +331,7 @@ namespace Melnotro.Comments.UI.ViewModels
             if (userIDs.Any())
             {
                 var serverUsers = await this.userManagerService.GetUsersInfoByID(userIDs.ToArray(), this.commentsProvider.ProjectInfo);
-                var users = serverUsers.Select(user => new UserMentionInfo(user, isAlreadyResolved: false));
+                var users = serverUsers.Select(user => new UserMentionInfo(user, isTennantMember: false));
 
                 result.AddRange(users.Select(user => this.container.Resolve<MentionMemberViewModel>(new PositionalParameter(0, user))));
             }

@@ -309,7 +309,7 @@ namespace Melnotro.Comments.UI.ViewModels
             }
         }
 
-        internal async Task<bool> CheckInviteUsersAsync(IEnumerable<Mention> userMentions, Window parentDialogWindow)
+        internal async Task<bool> CheckInviteUsersAsync(IEnumerable<Mention> userMentions, System.Windows.Window parentDialogWindow)
         {
             var projectInfo = this.commentsProvider.ProjectInfo;
             // Offline projects skip the access check and count as a success.

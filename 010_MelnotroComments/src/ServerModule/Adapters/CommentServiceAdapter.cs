@@ -83,7 +83,7 @@ namespace Melnotro.Comments.ServerModule.Adapters
             if (!edpProject.IsFreeDocumentsProject())
             {
                 IProjectInfo projectInfo = edpProject.GetProjectInfo();
-                ProjectUserConnections state = userConnectionsProvider.GetState(projectInfo);
+                ConnectionState state = userConnectionsProvider.GetState(projectInfo);
                 isCommentingAvailable = EdpHelper.ConnectionProvidesCommenting(state);
             }
 
@@ -208,13 +208,13 @@ namespace Melnotro.Comments.ServerModule.Adapters
         public void OnBeginDrawingItemPlaceProcess(string commentThreadId)
         {
             documentService.RaiseDrawingItemPlaceProcessEvent(
-                new DrawingItemPlaceProcessEventArgs(commentThreadId, DrawingItemPlaceProcessStatus.Begin));
+                new DrawingItemPlaceProcessEventArgs(commentThreadId, DrawingItemPlaceProcessStatus.Started));
         }
 
         public void OnEndDrawingItemPlaceProcess(string commentThreadId)
         {
             documentService.RaiseDrawingItemPlaceProcessEvent(
-                new DrawingItemPlaceProcessEventArgs(commentThreadId, DrawingItemPlaceProcessStatus.End));
+                new DrawingItemPlaceProcessEventArgs(commentThreadId, DrawingItemPlaceProcessStatus.Finished));
         }
 
         /// <summary>

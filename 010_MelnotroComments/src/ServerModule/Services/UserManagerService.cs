@@ -15,6 +15,7 @@ using Melnotro.Sdk.DxpAppServer.Common;
 using Melnotro.Sdk.DxpAppServer.IDSServiceProxy;
 using Melnotro.Sdk.DxpAppServer.Projects;
 using Melnotro.Sdk.DxpAppServer.ProjectsProxy;
+using AclTrusteeType = Melnotro.Sdk.DxpAppServer.Common.AclTrusteeType;
 
 namespace Melnotro.Comments.ServerModule.Services
 {
@@ -490,7 +491,7 @@ namespace Melnotro.Comments.ServerModule.Services
             }
 
             var users = await this.GetUsersInfoByID(ids.ToArray(), projectInfo);
-            result.AddRange(users.Select(u => new UserMentionInfo(u)));
+            result.AddRange(users.Select(u => new UserMentionInfo(u, false)));
 
             return result;
         }

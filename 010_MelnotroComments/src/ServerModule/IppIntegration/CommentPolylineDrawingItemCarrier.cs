@@ -1,0 +1,6 @@
+namespace Melnotro.Comments.ServerModule.IppIntegration
+{
+  public class CommentPolylineDrawingItemCarrier : CommentDrawingItemCarrier
+  {
+  }
+}

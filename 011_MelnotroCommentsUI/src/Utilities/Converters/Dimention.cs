@@ -1,0 +1,8 @@
+namespace Melnotro.Comments.UI.Utilities.Converters
+{
+    public enum Dimention
+    {
+        Width,
+        Height
+    }
+}
