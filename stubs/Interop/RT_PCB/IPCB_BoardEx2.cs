@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_BoardEx2
     {
         bool GetState_RigidFlexAdvanced();
+        IPCB_HealthCheckManager GetHealthCheckManager();
     }
 }

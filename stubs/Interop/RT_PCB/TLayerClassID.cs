@@ -4,6 +4,8 @@ namespace RT_PCB
     public enum TLayerClassID
     {
         eLayerClass_SolderMask,
-        eLayerClass_Paste
+        eLayerClass_Paste,
+        eLayerClass_Signal,
+        eLayerClass_InternalPlane
     }
 }

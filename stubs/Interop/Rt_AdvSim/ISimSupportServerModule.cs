@@ -5,5 +5,6 @@ namespace Rt_AdvSim
     {
         ISimProbeManager GetSimProbeManager();
         ISimModelImplementationDocument GetSimModelImplementationDocumentByPath(string path);
+        ISimProfileManager GetSimProfileManager();
     }
 }

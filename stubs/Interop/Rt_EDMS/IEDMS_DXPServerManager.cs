@@ -14,5 +14,7 @@ namespace Rt_EDMS
         IEDMS_SettingsService GetSettingsService();
         IEDMS_ProjectsService GetProjectsService();
             Interfaces.INotificationService GetNotificationService();
+        void RegisterTextMessageHandler(IEDMS_TextMessageHandler handler);
+        void UnRegisterTextMessageHandler(IEDMS_TextMessageHandler handler);
     }
 }

@@ -6,5 +6,6 @@ namespace Rt_EDMS
         string LibraryHealthServiceUrl();
         string GetServiceURL(string serviceName);
         string ProjectsServiceUrl();
+        string IDServiceUrl();
     }
 }

@@ -16,6 +16,7 @@ using Melnotro.LayerStackManager.UI.Common;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Melnotro.LayerStackManager.UI.Properties;
+using Grid = System.Windows.Controls.Grid;
 
 namespace Melnotro.LayerStackManager.UI.Controls.BoardSectionGraphics
 {

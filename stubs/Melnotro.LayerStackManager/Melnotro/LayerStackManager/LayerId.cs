@@ -5,7 +5,7 @@ namespace Melnotro.LayerStackManager
 {
     public struct LayerId
     {
-        public LayerId(Guid stackId, Guid id)
+        public LayerId(Guid id, Guid stackId)
         {
             StackId = stackId;
             Id = id;

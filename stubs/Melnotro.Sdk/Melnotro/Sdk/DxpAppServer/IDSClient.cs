@@ -4,8 +4,14 @@ using Melnotro.Sdk.DxpAppServer.Contracts;
 
 namespace Melnotro.Sdk.DxpAppServer
 {
-    public class IDSClient
+    public class IDSClient : IDisposable
     {
+        public enum UserPictureSize
+        {
+            Small,
+            Large
+        }
+
         public IDSClient(string url)
         {
             Url = url;
@@ -19,6 +25,15 @@ namespace Melnotro.Sdk.DxpAppServer
         {
             SessionID = Guid.NewGuid().ToString();
             return new LoginResult { SessionId = SessionID, AllowedFeatures = new string[0] };
+        }
+
+        // The identity service here holds no users and no pictures.
+        public IDSQueryUsers QueryUsersDetails(IDSUserFilter filter, int maxRows) => new IDSQueryUsers();
+
+        public byte[] DowloadUserProfilePicture(IDSUser user, UserPictureSize size) => new byte[0];
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -9,5 +9,7 @@ namespace Melnotro.Sdk.DxpAppServer
         public string UserName { get; set; }
         public bool Exact { get; set; }
         public string ActivationStatus { get; set; }
+        public System.Collections.Generic.List<string> UserIds { get; set; }
+        public bool GetExtraData { get; set; }
     }
 }

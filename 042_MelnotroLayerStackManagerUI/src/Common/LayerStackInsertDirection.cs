@@ -1,0 +1,9 @@
+namespace Melnotro.LayerStackManager.UI.Common
+{
+  public enum LayerStackInsertDirection
+  {
+    Before,
+    After,
+    Into
+  }
+}

@@ -1,0 +1,7 @@
+namespace Melnotro.LayerStackManager.UI.ViewModels
+{
+  public interface IDocumentViewChildViewModel
+  {
+    IDocumentViewModel DocumentViewModel { get; }
+  }
+}

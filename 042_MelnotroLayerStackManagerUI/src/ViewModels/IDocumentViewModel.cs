@@ -1,0 +1,6 @@
+namespace Melnotro.LayerStackManager.UI.ViewModels
+{
+  public interface IDocumentViewModel
+  {
+  }
+}

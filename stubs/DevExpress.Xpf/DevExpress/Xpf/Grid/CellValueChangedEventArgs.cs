@@ -1,0 +1,10 @@
+// Stand-in for DevExpress.Xpf.Grid.CellValueChangedEventArgs: the edited cell's new value.
+using System.Windows;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class CellValueChangedEventArgs : RoutedEventArgs
+    {
+        public object Value { get; set; }
+    }
+}

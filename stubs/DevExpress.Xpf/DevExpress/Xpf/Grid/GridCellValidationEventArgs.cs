@@ -1,0 +1,25 @@
+// Stand-in for DevExpress.Xpf.Grid.GridCellValidationEventArgs: the edited cell's old and new value and its error.
+using System.Windows;
+using DevExpress.XtraEditors.DXErrorProvider;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class GridCellValidationEventArgs : RoutedEventArgs
+    {
+        public object CellValue { get; set; }
+
+        public object Value { get; set; }
+
+        public bool IsValid { get; set; } = true;
+
+        public object ErrorContent { get; private set; }
+
+        public ErrorType ErrorType { get; private set; }
+
+        public void SetError(object errorContent, ErrorType errorType)
+        {
+            ErrorContent = errorContent;
+            ErrorType = errorType;
+        }
+    }
+}

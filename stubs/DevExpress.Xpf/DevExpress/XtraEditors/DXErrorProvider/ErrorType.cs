@@ -1,0 +1,9 @@
+// Stand-in for DevExpress.XtraEditors.DXErrorProvider.ErrorType: the weight of a cell error.
+namespace DevExpress.XtraEditors.DXErrorProvider
+{
+    public enum ErrorType
+    {
+        None,
+        Critical,
+    }
+}

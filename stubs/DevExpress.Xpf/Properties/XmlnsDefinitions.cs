@@ -1,0 +1,4 @@
+// Stand-in for the DevExpress WPF assemblies' xaml namespace mapping (the grid's schema URI).
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/grid", "DevExpress.Xpf.Grid")]

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface RT_Outputs.IPrintSettings.
+namespace RT_Outputs
+{
+    public interface IPrintSettings
+    {
+    }
+}
