@@ -68,6 +68,11 @@ namespace DXP
 
         protected virtual bool FileSave(string argKind) => false;
 
+        /// <summary>The host reloads a document from its file through these.</summary>
+        public virtual bool SupportsReload() => true;
+
+        public bool DoFileLoad() => FileLoad();
+
         /// <summary>The host brings the document's view to the front; the stand-in host shows no window.</summary>
         public void Focus()
         {

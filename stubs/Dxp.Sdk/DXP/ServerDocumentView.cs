@@ -17,6 +17,8 @@ namespace DXP
 
         public IServerDocument GetOwnerDocument() => OwnerDocument;
 
+        public bool GetIsPanel() => false;
+
         /// <summary>The window of the view; no window exists here.</summary>
         public System.IntPtr GetHandle() => System.IntPtr.Zero;
 

@@ -17,5 +17,7 @@ namespace DXP
         public string ViewName { get; }
 
         public string Caption { get; }
+
+        public bool GetIsPanel() => true;
     }
 }

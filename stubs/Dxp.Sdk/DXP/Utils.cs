@@ -154,6 +154,13 @@ namespace DXP
             return TaskDialogResult.Cancel;
         }
 
+        /// <summary>The host's task dialog with content and common buttons; no one answers it here, so it is written to the error stream and cancelled.</summary>
+        public static TaskDialogResult RunTaskDialog(string title, string instruction, string content, System.Collections.Generic.List<string> buttons, TaskDialogIcon icon, TaskDialogCommonButtons commonButtons)
+        {
+            Console.Error.WriteLine($"{icon}: {title} {instruction} {content} [{string.Join(", ", buttons)}] {commonButtons}");
+            return TaskDialogResult.Cancel;
+        }
+
         /// <summary>The host's task dialog with a "don't show again" box; no one answers it here, so it is written to the error stream and cancelled.</summary>
         public static TaskDialogResult RunTaskDialogEx(string title, string instruction, string content, System.Collections.Generic.List<string> buttons, TaskDialogIcon icon, ref bool dontShowCheck)
         {

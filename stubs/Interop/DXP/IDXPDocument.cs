@@ -6,5 +6,6 @@ namespace DXP
         string DM_FullPath();
         string DM_DocumentKind();
         RT_ClientServerInterface.IDXPProject DM_Project();
+        bool DM_DocumentIsLoaded();
     }
 }

@@ -6,6 +6,7 @@ namespace DXP
         Information,
         Question,
         tdsWarning,
-        Warning
+        Warning,
+        TaskDialogIconShield
     }
 }

@@ -10,6 +10,8 @@ namespace DXP
         CustomButton_2,
         CustomButton_3,
         tdrButton2,
-        Second
+        Second,
+        TaskDialogResultNo,
+        TaskDialogResultCustomNoLevel2
     }
 }

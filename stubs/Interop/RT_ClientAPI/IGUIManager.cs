@@ -7,5 +7,6 @@ namespace RT_ClientAPI
         bool GetPanelIsVisibleInAnyForm(string panelName);
         void SetPanelVisibleInCurrentForm(string panelName, bool visible);
         bool IsPanelVisibleInCurrentForm(string panelName);
+        rt_basic.TRect GetInUseUserRect(RT_ClientServerInterface.IServerDocumentView view, string userName);
     }
 }

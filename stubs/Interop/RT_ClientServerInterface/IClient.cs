@@ -49,5 +49,6 @@ namespace RT_ClientServerInterface
         RT_ClientAPI.IGUIManager GetGUIManager();
         DXP.IUIThemeManager GetUIThemeManager();
         IServerDocument OpenDocument(string documentKind, string path);
+        void UnregisterNotificationHandler(INotificationHandler handler);
     }
 }

@@ -21,5 +21,6 @@ namespace RT_ClientServerInterface
         string SpecialFolder_MelnotroApplicationData();
         string SpecialFolder_MelnotroLibrary();
         string SpecialFolder_MelnotroExtensions();
+        string SpecialFolder_MelnotroAllUserApplicationData();
     }
 }

@@ -13,5 +13,9 @@ namespace RT_ClientServerInterface
         object DM_GetVCSProject();
         void DM_RemoveSourceDocument(string documentPath);
         void DM_RefreshInWorkspaceForm();
+        DXP.IDXPDocument DM_GetDocumentFromPath(string documentPath);
+        RT_Edms_Data_Source.TWriteAccessState DM_WriteAccessState();
+        bool DM_IsLinkedToVault();
+        bool DM_IsHidden();
     }
 }

@@ -17,5 +17,7 @@ namespace RT_ClientServerInterface
         void Focus();
         string SetFileName(string fileName);
         bool DoFileSave(string formatName);
+        bool SupportsReload();
+        bool DoFileLoad();
     }
 }

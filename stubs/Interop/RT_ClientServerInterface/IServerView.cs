@@ -3,5 +3,6 @@ namespace RT_ClientServerInterface
 {
     public interface IServerView
     {
+        bool GetIsPanel();
     }
 }

@@ -3,18 +3,14 @@ namespace RT_GerberOutputs
 {
     public enum TLayerGroupType
     {
-        lgtAll,
-        lgtCopperLayers,
-        lgtSilkscreen,
-        lgtSolderMask,
-        lgtPasteMask,
-        lgtMechanicalLayers,
-        lgtOtherLayers,
-        lgtCustomLayers,
-        lgtBoardOutline,
-        lgtDrills,
-        lgtDrillDrawing,
-        lgtDrillGuide,
-        lgtViaStructures
+        KLGT_BOARD_OUTLINE,
+        KLGT_COPPER_LAYERS,
+        KLGT_SILKSCREEN,
+        KLGT_SOLDER_MASK,
+        KLGT_PASTE_MASK,
+        KLGT_MECHANICAL_LAYERS,
+        KLGT_OTHER_LAYERS,
+        KLGT_CUSTOM_LAYERS,
+        KLGT_DRILL_AND_DRILL_GUIDE
     }
 }

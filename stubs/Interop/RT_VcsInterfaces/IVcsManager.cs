@@ -7,5 +7,8 @@ namespace RT_VcsInterfaces
         TVCSStatusSet GetDocumentStatus(string fileName);
         RT_VCSFileNames.IVcsFileNames GetDeletedFileList(IVcsProject project);
         TVCSStatusSet BackgroundGetStatus(IVcsProject project, string fileName);
+        RT_VCSFileNames.IVcsFileNamesFactory GetVcsFileNamesFactory();
+        void Refresh(RT_VCSFileNames.IVcsFileNames fileNames);
+        IVcsRevisions GetRevisions(IVcsProject project, string projectFolder);
     }
 }

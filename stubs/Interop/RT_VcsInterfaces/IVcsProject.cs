@@ -9,5 +9,6 @@ namespace RT_VcsInterfaces
         IDXPProject GetProject();
         IVcsDesignVault DesignVault();
         void Delete(IVcsFileNames fileNames);
+        void GetOldPaths(IVcsFileNames fileNames, out IVcsFileNames oldFileNames);
     }
 }

@@ -17,6 +17,13 @@ namespace RT_VcsInterfaces
         adtVCSTS_ONDISK,
         adtVCSTS_ADDED,
         adtVCSTS_MODIFIED,
-        adtVCSTS_DELETED
+        adtVCSTS_DELETED,
+        vcsModified,
+        vcsDeleted,
+        vcsMissing,
+        vcsConflicted,
+        vcsAdded,
+        vcsRefreshing,
+        vcsRequiresUpdate
     }
 }

@@ -16,6 +16,9 @@ namespace RT_VcsInterfaces
 
         public TVCSStatus[] GetValues() => RawData == null ? new TVCSStatus[0] : Basic.SetConverter<TVCSStatus>.ByteArrayToSet(RawData);
 
+        /// <summary>An unset set (no data) is not allocated.</summary>
+        public bool Allocated => RawData != null;
+
         public bool ContainsValue(TVCSStatus value) => GetValues().Contains(value);
 
         public void Add(TVCSStatus value) => RawData = Basic.SetConverter<TVCSStatus>.SetToByteArray(GetValues().Concat(new[] { value }).ToArray());

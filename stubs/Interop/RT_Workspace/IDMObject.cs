@@ -15,5 +15,6 @@ namespace RT_Workspace
         IDocument DM_OwnerDocument();
         string DM_OwnerDocumentFullPath();
         string DM_CalculateParameterValue(IParameter parameter);
+        IParameter DM_GetParameterByName(string name);
     }
 }

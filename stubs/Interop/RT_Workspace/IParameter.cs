@@ -9,5 +9,6 @@ namespace RT_Workspace
         int DM_VariedValueItemCount();
         IVariedValueItem DM_VariedValueItems(int index);
         string DM_Name();
+        void DM_SetValue(string value);
     }
 }

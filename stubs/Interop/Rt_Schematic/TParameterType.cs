@@ -3,5 +3,6 @@ namespace Rt_Schematic
 {
     public enum TParameterType
     {
+        eParameterType_String,
     }
 }

@@ -9,5 +9,6 @@ namespace SCHInterfaces
     {
         bool GetState_IsHidden();
         bool GetState_Autoposition();
+        string GetState_Text();
     }
 }

@@ -21,5 +21,9 @@ namespace SCHInterfaces
         TRotationBy90 GetState_Orientation();
         bool GetState_IsMirrored();
         IDesignator GetState_Designator();
+        ISchParameter GetState_Comment();
+        void SetState_Dimmed(bool value);
+        ISchDocument GetDocument();
+        IImplementation GetState_ImplementationCurrentByModelType(string modelType);
     }
 }

@@ -7,5 +7,8 @@ namespace SCHInterfaces
     {
         string GetState_DocumentName();
         ISelectedObjects GetState_SelectedObjects();
+        void GraphicallyInvalidate();
+        string GetState_UniqueId();
+        RT_ClientServerInterface.IServerDocument ServerDocumentBasic();
     }
 }

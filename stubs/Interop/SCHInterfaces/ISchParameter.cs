@@ -16,5 +16,9 @@ namespace SCHInterfaces
         bool GetState_ShowName();
         string GetState_Name();
         bool GetState_IsHidden();
+        string GetState_Text();
+        void SetState_Text(string value);
+        void SetState_Color(uint value);
+        void SetState_ReadOnlyState(TParameter_ReadOnlyState value);
     }
 }

@@ -10,5 +10,13 @@ namespace Melnotro.Controls.Wpf.WindowPlacement
         public int Top;
         public int Right;
         public int Bottom;
+
+        public Rect(int x, int y, int width, int height)
+        {
+            Left = x;
+            Top = y;
+            Right = x + width;
+            Bottom = y + height;
+        }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop enum DXP.TaskDialogCommonButtons.
+namespace DXP
+{
+    public enum TaskDialogCommonButtons
+    {
+        TaskDialogOkCommon
+    }
+}

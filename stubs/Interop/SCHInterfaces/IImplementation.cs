@@ -1,0 +1,12 @@
+// Stand-in for the host's interop interface SCHInterfaces.IImplementation.
+using Rt_Schematic;
+
+namespace SCHInterfaces
+{
+    public interface IImplementation
+    {
+        ISchParameter AddParameter(TParameterType type, string name, string value);
+        void RemoveParameter(ISchParameter parameter);
+        ISchParameter GetState_ParameterByName(string name);
+    }
+}
