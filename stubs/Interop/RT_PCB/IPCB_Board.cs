@@ -13,6 +13,8 @@ namespace RT_PCB
         string GetState_UniqueId();
         void AddPCBObject(IPCB_Primitive primitive);
         IPCB_LayerStack GetState_LayerStack();
+        IPCB_LayerStack_V7 GetState_LayerStack_V7();
+        IPCB_LayerObjectIterator LayerIterator();
         string LayerName(Basic.TV7_Layer layer);
         int GetState_XOrigin();
         int GetState_YOrigin();

@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         bool GetState_RigidFlexAdvanced();
         IPCB_HealthCheckManager GetHealthCheckManager();
+        bool GetState_SeparateComponentLayers();
     }
 }

@@ -6,5 +6,9 @@ namespace RT_PCB
         IPCB_LayerObject GetState_StartLayer();
         IPCB_LayerObject GetState_StopLayer();
         TDrillLayerPairType GetState_DrillLayerPairType();
+        TV6_Layer GetState_LowLayer();
+        TV6_Layer GetState_HighLayer();
+        string GetState_Description();
+        bool IsSimilarTo(IPCB_DrillLayerPair other);
     }
 }

@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_EmbeddedBoard : IPCB_Primitive
     {
         bool AreLayerStacksCompatible();
+        IPCB_Board GetState_ChildBoard();
     }
 }

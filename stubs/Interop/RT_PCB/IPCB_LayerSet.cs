@@ -3,5 +3,8 @@ namespace RT_PCB
 {
     public interface IPCB_LayerSet
     {
+        bool Contains(Basic.TV7_Layer layer);
+        void Include(Basic.TV7_Layer layer);
+        void Exclude(Basic.TV7_Layer layer);
     }
 }

@@ -7,5 +7,6 @@ namespace RT_PCB
         IPCB_LayerObject LayerObject(TV6_Layer layer);
         IPCB_LayerObject First(TLayerClassID layerClass);
         IPCB_LayerObject Next(TLayerClassID layerClass, IPCB_LayerObject current);
+        string GetState_Name();
     }
 }

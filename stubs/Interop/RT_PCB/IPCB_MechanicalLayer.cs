@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         bool GetState_MechLayerEnabled();
         void SetState_MechLayerEnabled(bool enabled);
+        TMechanicalLayerKind GetState_Kind();
     }
 }

@@ -6,5 +6,6 @@ namespace RT_PCB
         int Count();
         TMechanicalLayerPair GetState_LayerPair(int index);
         TMechanicalLayerPairKind GetState_LayerPairKind(int index);
+        string GetState_LayerPairLayerStackID(int index);
     }
 }

@@ -5,6 +5,9 @@ namespace RT_PCB
     {
         eDrillLayerPairType_Normal,
         eDrillLayerPairType_MicroVia,
-        eDrillLayerPairType_BackDrill
+        eDrillLayerPairType_BackDrill,
+        dpDefault = eDrillLayerPairType_Normal,
+        dpMicrovia = eDrillLayerPairType_MicroVia,
+        dpBackDrilling = eDrillLayerPairType_BackDrill
     }
 }

@@ -6,6 +6,7 @@ namespace RT_PCB
         eLayerClass_SolderMask,
         eLayerClass_Paste,
         eLayerClass_Signal,
-        eLayerClass_InternalPlane
+        eLayerClass_InternalPlane,
+        eLayerClass_Electrical
     }
 }

@@ -6,5 +6,8 @@ namespace RT_VcsInterfaces
         TRepositoryType GetRepositoryType();
         string GetManagedRepositoryGUID();
         string GetDefaultWorkingCopy();
+        void SetDefaultWorkingCopy(string path);
+        void SetRepositoryAddress(string address);
+        IVcsProvider GetProvider();
     }
 }

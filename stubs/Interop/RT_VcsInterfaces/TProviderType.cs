@@ -9,6 +9,9 @@ namespace RT_VcsInterfaces
         ePT_ISR,
         ePT_SVNU,
         ePT_GIT,
-        ePT_CloudVCS
+        ePT_CloudVCS,
+        TProviderType_Git,
+        TProviderType_EDS,
+        TProviderType_Server
     }
 }

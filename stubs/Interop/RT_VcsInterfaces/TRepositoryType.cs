@@ -5,6 +5,8 @@ namespace RT_VcsInterfaces
     {
         trtInternal,
         eDesignRepo_InternalGit,
-        trtMelnotro
+        trtMelnotro,
+        TRepositoryType_Internal,
+        TRepositoryType_External
     }
 }

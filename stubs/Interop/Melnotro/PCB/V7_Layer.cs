@@ -28,6 +28,16 @@ namespace Melnotro.PCB
             Data = new TV7_Layer { ID = id };
         }
 
+        /// <summary>No layer (id 0).</summary>
+        public V7_Layer()
+        {
+        }
+
+        public V7_Layer(TLayerConstant layer)
+        {
+            Data = new TV7_Layer { ID = (uint)layer };
+        }
+
         public TV7_Layer Data { get; }
 
         public uint ID => Data.ID;
@@ -93,6 +103,29 @@ namespace Melnotro.PCB
         public bool IsSolderMaskLayer() => ID == 37 || ID == 38;
         public bool IsOverlayLayer() => ID == 33 || ID == 34;
         public bool IsPasteMaskLayer() => ID == 35 || ID == 36;
+        public static TV7_Layer V6ToV7(TV6_Layer layer) => new V7_Layer(layer).Data;
+        public TLayerPartition LayerPartition() => Partition;
+        public bool IsElectricalLayer() => IsSignalLayer() || IsInternalPlaneLayer();
+        public bool IsMidLayer() => In(2, 31);
+        public bool IsTopOverlay() => ID == 33;
+        public bool IsBottomOverlay() => ID == 34;
+        public bool IsTopPaste() => ID == 35;
+        public bool IsBottomPaste() => ID == 36;
+        public bool IsTopSolder() => ID == 37;
+        public bool IsBottomSolder() => ID == 38;
+        public bool IsDrillGuide() => ID == 55;
+        public bool IsKeepOutLayer() => ID == 56;
+        public bool IsDrillDrawing() => ID == 73;
+        public bool IsMultiLayer() => ID == 74;
+        public bool IsConnectLayer() => ID == 75;
+        public bool IsBackGroundLayer() => ID == 76;
+        public bool IsDRCErrorLayer() => ID == 77;
+        public bool IsGridColor1() => ID == 79;
+        public bool IsGridColor10() => ID == 80;
+        public bool IsPadHoleLayer() => ID == 81;
+        public bool IsViaHoleLayer() => ID == 82;
+        public bool IsDrillLayer() => IsDrillGuide() || IsDrillDrawing();
+        public bool IsDielectricLayer() => InDielectricLayers();
 
         /// <summary>Name of a layer that belongs to no partition.</summary>
         public string LayerConstantToString(uint id) => $"Layer {id}";

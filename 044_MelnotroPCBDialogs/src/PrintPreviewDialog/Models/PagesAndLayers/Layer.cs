@@ -1,5 +1,5 @@
 using System.Windows.Media;
-using Melnotro.Basic;
+using Basic;
 
 namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Models.PagesAndLayers
 {

@@ -6,13 +6,11 @@ using Melnotro.Common.Dialogs.PrintPreviewDialog.Infrastructure;
 using Melnotro.Common.Dialogs.PrintPreviewDialog.Messages;
 using Melnotro.Common.Dialogs.PrintPreviewDialog.Validation;
 using Melnotro.Controls.Wpf;
-using Melnotro.ModelPresentation;
 using Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls.TreeListViews.Contracts;
 using Melnotro.PCB.Dialogs.PrintPreviewDialog.Helpers;
 using Melnotro.PCB.Dialogs.PrintPreviewDialog.Infrastructure;
 using Melnotro.PCB.Dialogs.PrintPreviewDialog.Models.PagesAndLayers;
 using Melnotro.PCB.Dialogs.Properties;
-using Melnotro.Source;
 using System.Collections;
 
 namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.ViewModels.PagesAndLayers

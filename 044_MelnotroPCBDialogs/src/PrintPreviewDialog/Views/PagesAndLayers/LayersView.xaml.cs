@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Melnotro.Common.Dialogs.FabricationDialog.Helpers;
 using Melnotro.Controls.Wpf;
-using Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls.ListViews;
 using Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls.TreeListViews;
 using TreeListViewItem = Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls.TreeListViews.TreeListViewItem;
 

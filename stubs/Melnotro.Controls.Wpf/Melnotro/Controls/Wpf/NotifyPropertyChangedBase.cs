@@ -21,7 +21,15 @@ namespace Melnotro.Controls.Wpf
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        protected void RaisePropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
+        public void RaisePropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
+
+        /// <summary>Raised before a property changes.</summary>
+        public event PropertyChangingEventHandler PropertyChanging;
+
+        protected void OnPropertyChanging(string propertyName)
+        {
+            PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
+        }
 
         protected virtual bool Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {

@@ -1,7 +1,26 @@
-// Stand-in for the host WPF control library's Melnotro.Controls.Wpf.TextBox: the plain WPF TextBox.
+// Stand-in for the host WPF control library's Melnotro.Controls.Wpf.TextBox: the plain WPF TextBox with the library's corner radii.
+using System.Windows;
+
 namespace Melnotro.Controls.Wpf
 {
     public class TextBox : System.Windows.Controls.TextBox
     {
+        public static readonly DependencyProperty CornerRadiusProperty = DependencyProperty.Register(
+            "CornerRadius", typeof(CornerRadius), typeof(TextBox), new PropertyMetadata(default(CornerRadius)));
+
+        public static readonly DependencyProperty CornerRadiusFocusedBorderProperty = DependencyProperty.Register(
+            "CornerRadiusFocusedBorder", typeof(CornerRadius), typeof(TextBox), new PropertyMetadata(default(CornerRadius)));
+
+        public CornerRadius CornerRadius
+        {
+            get { return (CornerRadius)GetValue(CornerRadiusProperty); }
+            set { SetValue(CornerRadiusProperty, value); }
+        }
+
+        public CornerRadius CornerRadiusFocusedBorder
+        {
+            get { return (CornerRadius)GetValue(CornerRadiusFocusedBorderProperty); }
+            set { SetValue(CornerRadiusFocusedBorderProperty, value); }
+        }
     }
 }

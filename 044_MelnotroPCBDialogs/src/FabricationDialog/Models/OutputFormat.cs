@@ -1,0 +1,8 @@
+namespace Melnotro.PCB.Dialogs.FabricationDialog.Models
+{
+    public enum OutputFormat
+    {
+        SingleOutputForEachLayer,
+        Different
+    }
+}

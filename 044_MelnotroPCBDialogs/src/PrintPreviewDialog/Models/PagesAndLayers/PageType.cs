@@ -1,0 +1,6 @@
+namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Models.PagesAndLayers
+{
+    public enum PageType
+    {
+    }
+}

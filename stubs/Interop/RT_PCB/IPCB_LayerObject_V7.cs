@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_LayerObject_V7.
+namespace RT_PCB
+{
+    public interface IPCB_LayerObject_V7
+    {
+        Basic.TV7_Layer V7_LayerID();
+    }
+}
