@@ -21,7 +21,7 @@ namespace Melnotro.Dxp.Edms.InUseManager
             errorMessage = null;
 
             // Ensure folder path doesn't end with trailing '\'
-            projectFolderPath = projectFolderPath?.Trim(Path.DirectorySeparatorChar);
+            projectFolderPath = projectFolderPath?.TrimEnd(Path.DirectorySeparatorChar);
             if (string.IsNullOrWhiteSpace(projectFolderPath)) {
                 documentRelativePath = null;
                 errorMessage = "Project folder path is not provided";

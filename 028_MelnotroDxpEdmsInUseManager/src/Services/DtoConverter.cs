@@ -207,7 +207,7 @@ namespace Melnotro.Dxp.Edms.InUseManager.Services
                             RelativePath = documentState.RelativePath,
                             Usages = documentState.Usages?.Select(dto => new RemoteUsageInfo
                                 {
-                                    Action = dto.Action,
+                                    Action = (RemoteUserAction)dto.Action,
                                     UserGuid = dto.UserGuid,
                                     LastUpdatedAt = dto.LastUpdatedAt?.ToLocalTime()
                                 })

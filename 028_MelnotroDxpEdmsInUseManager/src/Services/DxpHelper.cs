@@ -1,6 +1,7 @@
 namespace Melnotro.Dxp.Edms.InUseManager.Services
 {
     using Melnotro.Dxp.Classes;
+    using Logger = Melnotro.Dxp.Edms.InUseManager.Logger;
     using Melnotro.Dxp.Edms.InUseManager.Interfaces;
     using Melnotro.Dxp.Edms.InUseManager.Model;
     using DXP;

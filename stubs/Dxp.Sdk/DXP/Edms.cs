@@ -10,5 +10,15 @@ namespace DXP
         public static Rt_EDMS.IEDMS_DXPServerManager GetDxpServerManager() => GlobalVars.Client?.GetDXPServerManager();
 
         public static Rt_EDMS.IEDMS_AFSManager GetAfsManager() => GlobalVars.Client?.GetAFSManager();
+
+        public static string GetServerTypeUIName() => IsConnectedToWorkspace() ? "Workspace" : "Server";
+
+        // Documents edited without a local file exist only with a server session; this stand-in opens none.
+        public static bool GetDocumentFileLessEditingGUIDs(string path, out string documentGuid, out string revisionId)
+        {
+            documentGuid = null;
+            revisionId = null;
+            return false;
+        }
     }
 }

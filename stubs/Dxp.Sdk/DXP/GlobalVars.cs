@@ -13,6 +13,8 @@ namespace DXP
 
         public static IDXPWorkSpace DXPWorkSpace => Client?.GetDXPWorkspace();
 
+        public static RT_ClientAPI.IGUIManager GUIManager => Client?.GetGUIManager();
+
         public static RT_Workspace.IWorkspacePreferences DXPWorkspacePreferences => DXPWorkSpace?.DM_Preferences();
 
         public static Rt_EDesignData.IEDesignData EDesignData => Client?.GetEDesignData();

@@ -231,5 +231,11 @@ namespace DXP
             MessageRouterSendCommandToModule(process, ref parameters, view);
             return found;
         }
+
+        // The Viewer edition is what runs without an editor licence, which the stand-in host never holds.
+        public static bool IsMelnotroViewer() => true;
+
+        // A licence check: the stand-in host holds no editor licence, so it always refuses.
+        public static bool CheckUsingEditorLicense(RT_ClientServerInterface.IServerSecurity serverSecurity) => false;
     }
 }

@@ -5,6 +5,7 @@ namespace RT_ClientAPI
     public interface IGUIManager
     {
         bool GetPanelIsVisibleInAnyForm(string panelName);
+        bool GetPanelIsOpen(string panelName);
         void SetPanelVisibleInCurrentForm(string panelName, bool visible);
         bool IsPanelVisibleInCurrentForm(string panelName);
         rt_basic.TRect GetInUseUserRect(RT_ClientServerInterface.IServerDocumentView view, string userName);

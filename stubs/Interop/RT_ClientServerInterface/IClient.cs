@@ -50,5 +50,7 @@ namespace RT_ClientServerInterface
         DXP.IUIThemeManager GetUIThemeManager();
         IServerDocument OpenDocument(string documentKind, string path);
         void UnregisterNotificationHandler(INotificationHandler handler);
+        IServerRecord GetServerRecordByName(string name);
+        string GetDefaultExtensionForDocumentKind(string documentKind);
     }
 }

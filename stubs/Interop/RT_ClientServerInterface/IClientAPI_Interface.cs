@@ -22,5 +22,7 @@ namespace RT_ClientServerInterface
         string SpecialFolder_MelnotroLibrary();
         string SpecialFolder_MelnotroExtensions();
         string SpecialFolder_MelnotroAllUserApplicationData();
+        string SpecialFolder_MelnotroSystemButtons();
+        string SpecialFolder_MelnotroHelp();
     }
 }

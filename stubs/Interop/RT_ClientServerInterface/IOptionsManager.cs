@@ -5,5 +5,7 @@ namespace RT_ClientServerInterface
     {
         IOptionsReader GetOptionsReader(string serverName, string fileName);
         IOptionsWriter GetOptionsWriter(string serverName);
+        IOptionsReader GetGlobalOptionsReader(string scope);
+        IOptionsWriter GetGlobalOptionsWriter(string scope);
     }
 }

@@ -8,5 +8,6 @@ namespace RT_ClientServerInterface
         int ReadInteger(string section, string name, int defaultValue);
         double ReadDouble(string section, string name, double defaultValue);
         bool SectionExists(string section);
+        bool ValueExists(string section, string name);
     }
 }

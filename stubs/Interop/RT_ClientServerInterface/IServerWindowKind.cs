@@ -4,5 +4,7 @@ namespace RT_ClientServerInterface
     public interface IServerWindowKind
     {
         string GetIconName();
+        string GetWindowKindDescription();
+        bool IsOfWindowKindClass(string windowKindClass);
     }
 }

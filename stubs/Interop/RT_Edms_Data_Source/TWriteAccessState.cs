@@ -3,6 +3,6 @@ namespace RT_Edms_Data_Source
 {
     public enum TWriteAccessState
     {
-        dpWriteStateRestricted
+        dpWriteStateRestricted = 1
     }
 }

@@ -4,5 +4,9 @@ namespace RT_IntegratedLibrary
     public interface IIntegratedLibraryManager
     {
         ILibraryDataReader GetDataReader();
+        int GetComponentCount(string libraryPath);
+        string GetComponentName(string libraryPath, int index);
+        int ModelCount(string componentName, string libraryPath, string modelType);
+        string ModelName(string componentName, string libraryPath, string modelType, int index);
     }
 }

@@ -6,5 +6,6 @@ namespace RT_ProjectDialogs
     {
         IShareProjectDialog CreateShareProjectDialog();
             IServerConnectionDialog CreateServerConnectionDialog();
+        IProjectExternalFilesDialog CreateProjectExternalFilesDialog();
     }
 }

@@ -22,5 +22,7 @@ namespace RT_Workspace
         string DM_UniqueIdPath();
         int DM_ParameterCount();
         IParameter DM_Parameters(int index);
+        int DM_ImplementationCount();
+        IComponentImplementation DM_Implementations(int index);
     }
 }

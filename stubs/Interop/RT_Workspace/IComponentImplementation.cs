@@ -10,5 +10,7 @@ namespace RT_Workspace
         string DM_PortMap();
         bool DM_UseComponentLibrary();
         IPart DM_Part();
+        string DM_GetStringParameterValue(string name);
+        string DM_ModelType();
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the host's interop interface RT_Workspace.IDataModel.
 namespace RT_Workspace
 {
-    public interface IDataModel
+    public interface IDataModel : Rt_UnifiedDataModel.IUnifiedDataModel
     {
-        bool SupportsInterface(string handle, out object result);
     }
 }

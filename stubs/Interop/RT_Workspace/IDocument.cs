@@ -26,5 +26,6 @@ namespace RT_Workspace
         int DM_NetCount();
         INet DM_Nets(int index);
         void DM_ScrapCompile(bool force);
+        void DM_Compile();
     }
 }

@@ -4,5 +4,6 @@ namespace RT_Workspace
     public interface IWorkspaceHelper
     {
         string CoerceProjectWorkingCopyDir(string projectGuid, string projectHrid, string projectType, string workingCopyDir);
+        string LoadManagedProjectLocalPath(string projectGuid);
     }
 }

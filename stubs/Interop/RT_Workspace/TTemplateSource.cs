@@ -4,6 +4,8 @@ namespace RT_Workspace
     public enum TTemplateSource
     {
         eTemplateSource_Local,
-        eTemplateSource_Server
+        eTemplateSource_Server,
+        ServerProjects,
+        InstalledProjects
     }
 }

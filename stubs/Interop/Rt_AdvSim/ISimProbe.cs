@@ -3,6 +3,7 @@ namespace Rt_AdvSim
 {
     public interface ISimProbe
     {
+        int GetProbeSchProbeCount();
         RT_Workspace.INetItem GetProbeSchProbe(int index);
         bool HasFatalErrors();
         bool GetProbeEnabledForAnalysis(TSimAnalysisType analysisType);

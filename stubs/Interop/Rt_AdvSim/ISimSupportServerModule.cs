@@ -6,5 +6,6 @@ namespace Rt_AdvSim
         ISimProbeManager GetSimProbeManager();
         ISimModelImplementationDocument GetSimModelImplementationDocumentByPath(string path);
         ISimProfileManager GetSimProfileManager();
+        ISimModelCacheManager GetSimModelCacheManager();
     }
 }

@@ -3,5 +3,11 @@ namespace SDFInterfaces
 {
     public interface IChart
     {
+        string GetProperty_Id();
+        string GetProperty_Name();
+        bool GetProperty_IsMeasurementTableChart();
+        bool GetProperty_IsSensitivityChart();
+        string GetProperty_RelatedChartId();
+        void SetProperty_Visible(bool value);
     }
 }

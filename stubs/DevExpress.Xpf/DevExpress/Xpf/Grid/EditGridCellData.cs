@@ -4,5 +4,7 @@ namespace DevExpress.Xpf.Grid
     public class EditGridCellData
     {
         public object Value { get; set; }
+
+        public RowData RowData { get; set; }
     }
 }

@@ -10,6 +10,8 @@ namespace DevExpress.Xpf.Grid
 
         public GridSortInfoCollection SortInfo { get; } = new GridSortInfoCollection();
 
+        public event System.EventHandler<CustomColumnSortEventArgs> CustomColumnSort;
+
         public void CopyToClipboard()
         {
             if (ClipboardCopyMode == ClipboardCopyMode.None || ItemsSource == null)

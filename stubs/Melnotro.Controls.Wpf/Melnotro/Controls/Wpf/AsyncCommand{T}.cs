@@ -7,14 +7,17 @@ namespace Melnotro.Controls.Wpf
 {
     public class AsyncCommand<T> : ICommand
     {
-        private readonly Func<T, Task> execute;
-        private readonly Func<T, bool> canExecute;
+        private readonly Func<T, Task> performActionAsync;
+        private readonly Func<T, bool> canExecuteFn;
+        private readonly bool allowConcurrentExecutions;
+        private bool isExecuting;
 
-        // The two flags are the host's command options; this stand-in keeps no state for them.
-        public AsyncCommand(Func<T, Task> execute, Func<T, bool> canExecute = null, bool allowMultipleExecution = false, bool useCommandManager = true)
+        // Cancellation is the host's option for a cancel button; this stand-in keeps no state for it.
+        public AsyncCommand(Func<T, Task> performActionAsync, Func<T, bool> canExecuteFn = null, bool allowCancellation = false, bool allowConcurrentExecutions = true)
         {
-            this.execute = execute;
-            this.canExecute = canExecute;
+            this.performActionAsync = performActionAsync;
+            this.canExecuteFn = canExecuteFn;
+            this.allowConcurrentExecutions = allowConcurrentExecutions;
         }
 
         public event EventHandler CanExecuteChanged
@@ -23,9 +26,24 @@ namespace Melnotro.Controls.Wpf
             remove => CommandManager.RequerySuggested -= value;
         }
 
-        public bool CanExecute(object parameter) => canExecute?.Invoke((T)parameter) ?? true;
+        public bool CanExecute(object parameter) => (allowConcurrentExecutions || !isExecuting) && (canExecuteFn?.Invoke((T)parameter) ?? true);
 
-        public Task ExecuteAsync(T parameter) => execute(parameter);
+        public void RaiseCanExecuteChanged() => CommandManager.InvalidateRequerySuggested();
+
+        public async Task ExecuteAsync(T parameter)
+        {
+            if (!allowConcurrentExecutions && isExecuting)
+                return;
+            isExecuting = true;
+            try
+            {
+                await performActionAsync(parameter);
+            }
+            finally
+            {
+                isExecuting = false;
+            }
+        }
 
         public async void Execute(object parameter) => await ExecuteAsync((T)parameter);
     }

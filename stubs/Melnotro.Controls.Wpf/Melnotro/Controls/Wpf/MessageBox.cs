@@ -33,6 +33,9 @@ namespace Melnotro.Controls.Wpf
             return MessageBoxResult.OK;
         }
 
+        public static MessageBoxResult Show(string message, string caption, MessageBoxButton buttons, MessageBoxImage image, System.Windows.Window owner) =>
+            Show(message, caption, buttons, image);
+
         public static void ShowInfo(string message, string caption) => Write(caption, message);
 
         private static void Write(string caption, string message)

@@ -60,6 +60,18 @@ namespace Melnotro.Controls.Wpf
             return true;
         }
 
+        /// <summary>Sets the field and, when it changed, starts the task without waiting for it.</summary>
+        protected bool SetAndRunTask<T>(ref T field, T value, Func<System.Threading.Tasks.Task> task, [CallerMemberName] string propertyName = null)
+        {
+            if (!Set(ref field, value, propertyName))
+            {
+                return false;
+            }
+
+            task?.Invoke();
+            return true;
+        }
+
         protected bool SetAndRun<T>(ref T field, T value, Action action, [CallerMemberName] string propertyName = null)
         {
             if (!Set(ref field, value, propertyName))

@@ -36,6 +36,25 @@ namespace Melnotro.Controls.Wpf
             }
         }
 
+        /// <summary>Adds the given items with one reset event.</summary>
+        public void AddRangeSuppressChangeEvents(params T[] items)
+        {
+            AddRangeSuppressChangeEvents((System.Collections.Generic.IEnumerable<T>)items);
+        }
+
+        /// <summary>Replaces the whole content with the items, raising one reset event.</summary>
+        public void ReplaceAllSuppressChangeEvents(System.Collections.Generic.IEnumerable<T> items)
+        {
+            using (DeclareSuppressChangeEventsBlock())
+            {
+                Clear();
+                foreach (var item in items)
+                {
+                    Add(item);
+                }
+            }
+        }
+
         public void AddRange(System.Collections.Generic.IEnumerable<T> items)
         {
             foreach (var item in items)

@@ -4,6 +4,7 @@ namespace Melnotro.Dxp.Interfaces
     public enum ImageSize
     {
         Medium,
-        Highdpi
+        Highdpi,
+        Size24
     }
 }

@@ -9,5 +9,12 @@ namespace Melnotro.Controls.Wpf.Dialogs
         }
 
         public string Title { get; set; }
+
+        /// <summary>The registry key the dialog's size is kept under; empty keeps none.</summary>
+        public string SettingsKey { get; protected set; }
+
+        public double? DefaultHeight { get; protected set; }
+
+        public double? DefaultWidth { get; protected set; }
     }
 }

@@ -8,6 +8,7 @@ namespace Melnotro.Controls.Wpf.Dialogs
             : base(title)
         {
             RegistryPath = registryPath;
+            SettingsKey = registryPath;
             DefaultHeight = defaultHeight;
             DefaultWidth = defaultWidth;
             ShowOkButton = showOkButton;
@@ -15,10 +16,6 @@ namespace Melnotro.Controls.Wpf.Dialogs
         }
 
         public string RegistryPath { get; }
-
-        public double? DefaultHeight { get; }
-
-        public double? DefaultWidth { get; }
 
         public bool ShowOkButton { get; }
 

@@ -3,6 +3,7 @@ namespace Melnotro.Sdk.DxpAppServer.SharingServiceProxy
 {
     public enum AccessRight
     {
-        Read
+        Read,
+        Owner
     }
 }

@@ -9,5 +9,15 @@ namespace Melnotro.Sdk.DxpAppServer.SharingServiceProxy
         public SharingControl SharingControl { get; set; }
         public bool CanUpdateSharingControl { get; set; }
         public string Preview3DPCBUrl { get; set; }
+        public string OriginalId { get; set; }
+        public System.DateTime OriginalTimestamp { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string Type { get; set; }
+        public DTOSubjectParameter[] Parameters { get; set; }
+        public string CreatedByFirstName { get; set; }
+        public string CreatedByLastName { get; set; }
+        public bool CanDownload { get; set; }
+        public bool CanShare { get; set; }
     }
 }

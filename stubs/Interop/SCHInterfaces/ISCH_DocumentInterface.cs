@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISCH_DocumentInterface: the server document of a schematic.
+namespace SCHInterfaces
+{
+    public interface ISCH_DocumentInterface
+    {
+        ISchDocument GetIData();
+    }
+}
