@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Melnotro.ProjectDialogs.Helpers;
 using Melnotro.ProjectDialogs.Interfaces;
 using Melnotro.ProjectDialogs.Interfaces.Dto;
 using Autofac;
 using Melnotro.Dxp.Classes;
 using Melnotro.ProjectDialogs.UI;
-using DXP = Melnotro.Dxp.Interfaces.DXP;
 using Melnotro.ProjectDialogs.UI.ViewModels.CloneDialog;
 using Melnotro.ProjectDialogs.Interfaces.Enums;
 

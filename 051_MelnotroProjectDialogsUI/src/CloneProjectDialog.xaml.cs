@@ -4,8 +4,6 @@ using System.Windows.Threading;
 using Melnotro.Dxp.Interfaces;
 using Melnotro.Controls.Wpf;
 using Autofac;
-using DXP = Melnotro.Dxp.Interfaces.DXP;
-using Melnotro.ProjectDialogs.UI.ViewModels.Shared;
 using Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog;
 using Melnotro.ProjectDialogs.UI.ViewModels.CloneDialog;
 using Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog;
@@ -15,13 +13,10 @@ using Melnotro.Dxp.Classes;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
 using System.Windows.Controls.Primitives;
-using Melnotro.Dxp.Classes.ObjectModel;
 
 using Melnotro.ProjectDialogs.Interfaces;
 using Melnotro.Sdk.DxpAppServer.Projects;
 using DevExpress.Utils;
-using DevExpress.Xpf.Core.Native;
-using DevExpress.Xpf.Core.ServerMode;
 
 namespace Melnotro.ProjectDialogs.UI
 {

@@ -167,6 +167,9 @@ namespace Melnotro.ProjectDialogs.UI
                 .SingleInstance();
             containerBuilder.RegisterType<ProjectViewModelFactory>()
                 .SingleInstance();
+            containerBuilder.RegisterType<WorkingCopyChecker>()
+                .As<IWorkingCopyChecker>()
+                .SingleInstance();
             containerBuilder.RegisterType<SharedProjectViewModelFactory>()
                 .SingleInstance();
             containerBuilder.RegisterType<LocalFolderViewModelFactory>()

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Melnotro.ProjectDialogs.Helpers;
 using Melnotro.ProjectDialogs.Interfaces;
 using Autofac;
-using DXP = Melnotro.Dxp.Interfaces.DXP;
 using Melnotro.Dxp.Classes;
 using Melnotro.ProjectDialogs.UI;
-using Melnotro.ProjectDialogs.Interfaces.CommandLine;
 using Melnotro.Sdk.DxpAppServer.Projects;
 using RT_VcsInterfaces;
 using Melnotro.Sdk.DxpAppServer;
@@ -15,7 +12,6 @@ using System.IO;
 using System.Diagnostics;
 using RT_ProjectDialogs;
 using RT_ClientServerInterface;
-using Melnotro.SDK.VCSCoreLib.ExternalVcsProviders;
 
 namespace Melnotro.ProjectDialogs.UI
 {

@@ -5,7 +5,6 @@ using Melnotro.ProjectDialogs.Interfaces.Dto;
 using Melnotro.ProjectDialogs.Interfaces;
 using Melnotro.ProjectDialogs.UI;
 using Autofac;
-using DXP = Melnotro.Dxp.Interfaces.DXP;
 using System.Diagnostics;
 using Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog;
 using System.Windows.Threading;

@@ -26,6 +26,7 @@ using System.Collections.ObjectModel;
 using RT_ClientServerInterface;
 using RT_VcsInterfaces;
 using RT_VCSFileNames;
+using IExternalFiles = Melnotro.VersionControl.Contracts.Interfaces.Models.IExternalFiles;
 
 
 namespace Melnotro.VersionControl.Wpf.ViewModels

@@ -38,8 +38,8 @@ namespace Melnotro.ProjectDialogs.Interfaces
         /// <summary>
         /// Same as ShareProjectAsync, but against an explicit projects service URL and token.
         /// </summary>
-        Task WIPShareProjectAsync(string projectsServiceUrl, string token, string projectGuid, string note,
-            ProjectShareItem[] newMembers, ProjectShareItem[] changedMembers, ProjectShareItem[] removedMembers);
+        Task WIPShareProjectAsync(string serviceURL, string token, string serverProjectID, string note,
+            ProjectShareItem[] shareItem, ProjectShareItem[] changeItem, ProjectShareItem[] removeItem);
 
         /// <summary>
         /// The sharing control is passed as a raw integer.

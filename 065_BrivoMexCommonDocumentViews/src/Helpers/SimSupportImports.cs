@@ -24,5 +24,7 @@ namespace BrivoMex.Common.DocumentViews.Helpers
         }
 
         public static ISimProfileManager SimProfileManager => SimSupportServer?.GetSimProfileManager();
+
+        public static ISimModelCacheManager SimModelCacheManager => SimSupportServer?.GetSimModelCacheManager();
     }
 }

@@ -10,5 +10,7 @@ namespace Melnotro.ProjectDialogs.Interfaces.Mappers
         Rt_EDMS.IEDMS_ManagedProject ToEdms(Project project);
 
         RT_CommonInterfaces.IInterfaces ToEdms(ManagedProjectParameter[] parameters);
+
+        RT_CommonInterfaces.IInterfaces ToEdms(Melnotro.Sdk.DxpAppServer.ProjectsProxy.PJS_PROJECTPARAMETER[] parameters);
     }
 }

@@ -19,12 +19,12 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.Common
         /// </summary>
         private double width = double.NaN;
 
-        public ColumnViewModel(string fieldName, string header = null, Func<Task> onSortAsync = null)
+        public ColumnViewModel(string fieldName, string captionForMenu = null, Func<Task> onSortClickAsync = null)
         {
             FieldName = fieldName;
             // With no header given, the field name is shown.
-            Header = header ?? fieldName;
-            this.onSortAsync = onSortAsync;
+            Header = captionForMenu ?? fieldName;
+            this.onSortAsync = onSortClickAsync;
             Visible = true;
         }
 

@@ -8,8 +8,8 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.Common
     /// </summary>
     public class UnboundColumnViewModel : ColumnViewModel
     {
-        public UnboundColumnViewModel(string fieldName, string header = null, Func<Task> onSortAsync = null)
-            : base(fieldName, header, onSortAsync)
+        public UnboundColumnViewModel(string fieldName, string captionForMenu = null, Func<Task> onSortClickAsync = null)
+            : base(fieldName, captionForMenu, onSortClickAsync)
         {
         }
     }

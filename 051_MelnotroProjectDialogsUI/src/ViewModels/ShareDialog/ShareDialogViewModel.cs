@@ -8,12 +8,9 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog
     using Melnotro.Controls.Wpf;
     using Melnotro.ProjectDialogs.Interfaces;
     using Melnotro.ProjectDialogs.Interfaces.Dto;
-    using Melnotro.ProjectDialogs.UI.Helpers;
     using Melnotro.ProjectDialogs.UI.ViewModels.Common;
     using Melnotro.Sdk.DxpAppServer;
     using Melnotro.Sdk.DxpAppServer.SharingServiceProxy;
-    using Features.Helpers;
-    using Globals.Helpers;
 
     public partial class ShareDialogViewModel : Melnotro365ViewModel
     {
@@ -195,6 +192,11 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog
         {
             get { return this.isBusyCheckCanShare; }
             set { Set(ref this.isBusyCheckCanShare, value); }
+        }
+
+        private void PerformDone()
+        {
+            RaiseCloseDialog();
         }
 
         protected virtual void RaiseCloseDialog()

@@ -101,12 +101,42 @@ namespace BrivoMex.Common.DocumentViews.Models.Config
             return string.Equals(value, bool.TrueString, StringComparison.OrdinalIgnoreCase) || value == "1";
         }
 
+        public static string BoolToString(bool value)
+        {
+            return value ? bool.TrueString : bool.FalseString;
+        }
+
         /// <summary>
         /// Whether the analysis' flag is set to true in the config.
         /// </summary>
         public static bool AnalysisEnabled(this string config, string name)
         {
             return GetParamValue(config, name, out var value) && StringToBool(value);
+        }
+
+        /// <summary>
+        /// The chart and result names of the analyses, in the order of SimulationResultType.
+        /// </summary>
+        private static readonly string[] ResultTypeNames = { string.Empty, "Operating Point", "DC Sweep", "Transient", "AC Sweep" };
+
+        public static string GetResultTypeName(Results.SimulationResultType type)
+        {
+            return ResultTypeNames[(int)type];
+        }
+
+        /// <summary>
+        /// The analysis whose name the chart name starts with, ignoring case; None otherwise.
+        /// </summary>
+        public static Results.SimulationResultType GetResultTypeByName(string name)
+        {
+            for (int i = ResultTypeNames.Length - 1; i > 0; i--)
+            {
+                if (!string.IsNullOrEmpty(name) && name.StartsWith(ResultTypeNames[i], StringComparison.OrdinalIgnoreCase))
+                {
+                    return (Results.SimulationResultType)i;
+                }
+            }
+            return Results.SimulationResultType.None;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using Melnotro.Controls.Wpf;
 using System.Linq;
 using System;
 using System.Threading.Tasks;
+using FeatureState = Melnotro.Sdk.DxpAppServer.LicenseFeatureState;
 
 namespace Melnotro.ProjectDialogs.UI.ViewModels.Common.ProjectSharing
 {

@@ -9,7 +9,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.Enums
     /// <summary>
     /// A flat list of projects
     /// </summary>
-    Flat,
+    FlatView,
 
     /// <summary>
     /// A hierarchy of folders and projects

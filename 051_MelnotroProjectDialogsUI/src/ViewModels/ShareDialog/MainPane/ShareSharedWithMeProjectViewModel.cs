@@ -12,8 +12,6 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog.MainPane
     using Sdk.DxpAppServer.SharingServiceProxy;
     using Interfaces.Dto;
     using Autofac;
-    using Features.Helpers;
-    using Globals.Helpers;
 
     /// <summary>
     /// Share view model for projects owned by someone else and shared with the signed-in user,

@@ -18,5 +18,7 @@ namespace BrivoMex.Common.DocumentViews.Models.Analysis.ACSweep
         public int NoisePointsPerSummary { get; set; }
         public bool ShowMeasTableChart { get; set; }
         public List<OutputExpression> OutputExpressions { get; } = new List<OutputExpression>();
+        public List<string> NoiseSources { get; } = new List<string>();
+        public List<string> Nodes { get; } = new List<string>();
     }
 }

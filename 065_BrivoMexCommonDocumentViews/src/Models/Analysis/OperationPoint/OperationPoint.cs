@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace BrivoMex.Common.DocumentViews.Models.Analysis.OperationPoint
 {
     /// <summary>
@@ -15,5 +17,7 @@ namespace BrivoMex.Common.DocumentViews.Models.Analysis.OperationPoint
         public string OutputRef { get; set; } = "0";
         public OperationPointPoleZeroAnalysisType AnalysisType { get; set; }
         public OperationPointPoleZeroTransferFunctionType TransferFunctionType { get; set; } = OperationPointPoleZeroTransferFunctionType.Vol;
+        public List<string> Sources { get; } = new List<string>();
+        public List<string> Nodes { get; } = new List<string>();
     }
 }

@@ -9,7 +9,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane.ManagedEntit
     /// View model for a project that another user has shared. It is built from a sharing subject
     /// rather than a Project DTO.
     /// </summary>
-    public class SharedProjectViewModel : ManagedEntityViewModel, Interfaces.IManagedProject
+    public class SharedProjectViewModel : ManagedEntityViewModel, ProjectDialogs.Interfaces.IManagedProject
     {
         private readonly DTOSubject subj;
 
@@ -18,7 +18,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane.ManagedEntit
         /// shared project and not the share record.
         /// </summary>
         public SharedProjectViewModel(DTOSubject subj ) : base(
-            new Interfaces.Dto.ServerEntity()
+            new ProjectDialogs.Interfaces.Dto.ServerEntity()
             {
                 CREATEDAT = subj.OriginalTimestamp,
                 GUID = subj.OriginalId,

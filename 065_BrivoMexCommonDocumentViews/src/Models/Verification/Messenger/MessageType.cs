@@ -1,0 +1,8 @@
+namespace BrivoMex.Common.DocumentViews.Models.Verification.Messenger
+{
+    public enum MessageType
+    {
+        Information,
+        Error
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melnotro.ProjectDialogs.Interfaces.Enums
+{
+    public enum OpenDialogMode
+    {
+        OpenProject,
+        OpenOnly,
+        Edit
+    }
+}

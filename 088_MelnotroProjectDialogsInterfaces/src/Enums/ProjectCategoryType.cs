@@ -1,0 +1,9 @@
+namespace Melnotro.ProjectDialogs.Interfaces.Enums
+{
+    public enum ProjectCategoryType
+    {
+        Template,
+        Connection,
+        Vcs
+    }
+}

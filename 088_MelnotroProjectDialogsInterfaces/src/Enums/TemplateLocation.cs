@@ -1,0 +1,9 @@
+namespace Melnotro.ProjectDialogs.Interfaces.Enums
+{
+    public enum TemplateLocation
+    {
+        Unlocated,
+        Public,
+        Enterprise
+    }
+}
