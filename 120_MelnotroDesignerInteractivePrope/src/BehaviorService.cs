@@ -56,8 +56,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         private BaseBehavior CreateBehavior(Type behaviorType, BaseViewModel viewModel)
         {
-            dependencyContainer.ResolveAs<BaseBehavior, BaseViewModel>(behaviorType, viewModel, out var behavior);
-            return behavior;
+            return dependencyContainer.ResolveAs<BaseBehavior, BaseViewModel>(behaviorType, viewModel);
         }
 
         /// <summary>
