@@ -10,7 +10,14 @@ namespace DXP
             Form = argForm;
         }
 
+        public ExternalFormComponent(System.Windows.Forms.Control argHost)
+        {
+            Host = argHost;
+        }
+
         public ServerEditorForm Form { get; }
+
+        public System.Windows.Forms.Control Host { get; }
 
         public IExternalForm ExternalForm { get; private set; }
 

@@ -12,6 +12,7 @@ namespace DXP
         tdrButton2,
         Second,
         TaskDialogResultNo,
-        TaskDialogResultCustomNoLevel2
+        TaskDialogResultCustomNoLevel2,
+        OK
     }
 }

@@ -1,7 +1,147 @@
 // Stand-in for the host's interop interface RT_Outputs.IPrintSettings.
+using Basic;
+
 namespace RT_Outputs
 {
     public interface IPrintSettings
     {
+        bool ShowPrintRegion { get; set; }
+        bool ShowGrid { get; set; }
+        bool IsExportToParametersAvailable { get; }
+        bool IsSaveAsDefaultAvailable { get; }
+        double ZoomStepSize { get; }
+        bool IsMetric();
+        int GetPrintRange();
+        object GetPreviewPage(int pageIndex);
+        bool SelectSpecificArea();
+        bool GetEntireSheet();
+        int GetTopRightPointX();
+        int GetTopRightPointY();
+        int GetBottomLeftPointX();
+        int GetBottomLeftPointY();
+        int GetBoardLayerCount();
+        TV7_Layer GetBoardLayer(int index);
+        string GetLayerName(TV7_Layer layer);
+        bool IsElectricalLayer(TV7_Layer layer);
+        bool IsMechanicalLayer(TV7_Layer layer);
+        int GetBoardClassCount();
+        string GetBoardClassName(int index);
+        int GetPrintoutCount();
+        string GetPrintoutName(int pageIndex);
+        int GetPageLayerCount(int pageIndex);
+        TV7_Layer GetPageLayerId(int pageIndex, int layerIndex);
+        string GetPageLayerName(int pageIndex, int layerIndex);
+        bool IsPageLayerClass(int pageIndex, int layerIndex);
+        int GetLayerPairCount();
+        TV7_Layer GetLayerPairTop(int index);
+        TV7_Layer GetLayerPairBottom(int index);
+        string GetLayerPairKindName(int index);
+        bool ShowSeparateLayerGroups();
+        bool IsDefaultPageSettings(int pageIndex);
+        void AddPageLayer(int pageIndex, uint layerId, string name, bool isLayerClass);
+        int GetPageLayerColor(uint layerId);
+        void SetPageLayerColor(uint layerId, int color);
+        string GetPrintSettingsTitle();
+        bool IsOutJobFirstRun();
+        int GetPagesCount();
+        int GetStartPage();
+        int GetStopPage();
+        void RegeneratePages();
+        void CopyCurrentPage(int pageIndex);
+        void ToggleUnits();
+        void Print();
+        void SaveAllSettings();
+        void RestoreSettings();
+        bool ShowPrinterSettings(string printer);
+        void ApplyPrinterSettings(string printer);
+        void SetPrinterAsDefault(string printer);
+        void SetEntireSheet(bool value);
+        void SetTopRightPointX(int value);
+        void SetTopRightPointY(int value);
+        void SetBottomLeftPointX(int value);
+        void SetBottomLeftPointY(int value);
+        void RenamePage(int pageIndex, string name);
+        void DeletePageLayer(int pageIndex, int layerIndex);
+        void ChangePageLayerPosition(int pageIndex, int firstIndex, int secondIndex);
+        void SetShowSurfaceMount(int pageIndex, bool value);
+        bool GetShowSurfaceMount(int pageIndex);
+        void SetShowThroughHole(int pageIndex, bool value);
+        bool GetShowThroughHole(int pageIndex);
+        void SetShowHoles(int pageIndex, bool value);
+        bool GetShowHoles(int pageIndex);
+        void SetShowDesignViews(int pageIndex, bool value);
+        bool GetShowDesignViews(int pageIndex);
+        void SetMirrorLayers(int pageIndex, bool value);
+        bool GetMirrorLayers(int pageIndex);
+        void SetShowPadNumbers(int pageIndex, bool value);
+        bool GetShowPadNumbers(int pageIndex);
+        void SetShowPadNets(int pageIndex, bool value);
+        bool GetShowPadNets(int pageIndex);
+        void SetPadNumberFontSize(int pageIndex, int value);
+        int GetPadNumberFontSize(int pageIndex);
+        void SetLayerDrillFirst(int pageIndex, int layerIndex, uint layerId);
+        void SetLayerDrillLast(int pageIndex, int layerIndex, uint layerId);
+        void SetPageLayerComponentPrimitivesArcs(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComponentPrimitivesArcs(int pageIndex, int layerIndex);
+        void SetPageLayerComponentPrimitivesFills(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComponentPrimitivesFills(int pageIndex, int layerIndex);
+        void SetPageLayerComponentPrimitivesPads(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComponentPrimitivesPads(int pageIndex, int layerIndex);
+        void SetPageLayerComponentPrimitivesRegions(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComponentPrimitivesRegions(int pageIndex, int layerIndex);
+        void SetPageLayerComponentPrimitivesStrings(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComponentPrimitivesStrings(int pageIndex, int layerIndex);
+        void SetPageLayerComponentPrimitivesTracks(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComponentPrimitivesTracks(int pageIndex, int layerIndex);
+        void SetPageLayerComponentPrimitivesVias(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComponentPrimitivesVias(int pageIndex, int layerIndex);
+        void SetPageLayerFreePrimitivesArcs(int pageIndex, int layerIndex, int state);
+        int GetPageLayerFreePrimitivesArcs(int pageIndex, int layerIndex);
+        void SetPageLayerFreePrimitivesFills(int pageIndex, int layerIndex, int state);
+        int GetPageLayerFreePrimitivesFills(int pageIndex, int layerIndex);
+        void SetPageLayerFreePrimitivesPads(int pageIndex, int layerIndex, int state);
+        int GetPageLayerFreePrimitivesPads(int pageIndex, int layerIndex);
+        void SetPageLayerFreePrimitivesRegions(int pageIndex, int layerIndex, int state);
+        int GetPageLayerFreePrimitivesRegions(int pageIndex, int layerIndex);
+        void SetPageLayerFreePrimitivesStrings(int pageIndex, int layerIndex, int state);
+        int GetPageLayerFreePrimitivesStrings(int pageIndex, int layerIndex);
+        void SetPageLayerFreePrimitivesTracks(int pageIndex, int layerIndex, int state);
+        int GetPageLayerFreePrimitivesTracks(int pageIndex, int layerIndex);
+        void SetPageLayerFreePrimitivesVias(int pageIndex, int layerIndex, int state);
+        int GetPageLayerFreePrimitivesVias(int pageIndex, int layerIndex);
+        void SetPageLayerDesignator(int pageIndex, int layerIndex, int state);
+        int GetPageLayerDesignator(int pageIndex, int layerIndex);
+        void SetPageLayerComments(int pageIndex, int layerIndex, int state);
+        int GetPageLayerComments(int pageIndex, int layerIndex);
+        void SetPageLayerPolygons(int pageIndex, int layerIndex, int state);
+        int GetPageLayerPolygons(int pageIndex, int layerIndex);
+        void SetPageLayerDimensions(int pageIndex, int layerIndex, int state);
+        int GetPageLayerDimensions(int pageIndex, int layerIndex);
+        void SetPageLayerCoordinates(int pageIndex, int layerIndex, int state);
+        int GetPageLayerCoordinates(int pageIndex, int layerIndex);
+        void ShowDrillSymbolsDialog();
+        void RetrieveLayerColorsFromPcb();
+        void ResetAdvancedSettingsToDefault();
+        void SaveAdvancedSettingsAsDefault();
+        void SetUseNetOverrideColor(bool value);
+        bool GetUseNetOverrideColor();
+        void SetPrintPhysicalDesignators(bool value);
+        bool GetPrintPhysicalDesignators();
+        void SetPrintKeepoutObjects(bool value);
+        bool GetPrintKeepoutObjects();
+        void SetEnableFontReplacement(bool value);
+        bool GetEnableFontReplacement();
+        void SetReplaceDefaultFont(bool value);
+        bool GetReplaceDefaultFont();
+        void SetDefaultFont(string value);
+        string GetDefaultFont();
+        void SetReplaceSerifFont(bool value);
+        bool GetReplaceSerifFont();
+        void SetSerifFont(string value);
+        string GetSerifFont();
+        void SetReplaceSansSerifFont(bool value);
+        bool GetReplaceSansSerifFont();
+        void SetSansSerifFont(string value);
+        string GetSansSerifFont();
     }
 }

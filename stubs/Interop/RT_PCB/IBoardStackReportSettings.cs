@@ -3,5 +3,11 @@ namespace RT_PCB
 {
     public interface IBoardStackReportSettings
     {
+        int GetColumnCount();
+        string GetColumnName(int index);
+        bool GetColumnVisible(int index);
+        void SetColumn(int position, string name, bool visible);
+        bool GetUnitsInMils();
+        void SetUnitsInMils(bool value);
     }
 }

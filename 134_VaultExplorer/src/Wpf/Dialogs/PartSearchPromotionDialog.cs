@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Melnotro.Edp.PartSearch.Interfaces;
 using DXP;
+using Melnotro.Dxp.Classes.Utils;
 
 namespace VaultExplorer.Wpf.Dialogs
 {
