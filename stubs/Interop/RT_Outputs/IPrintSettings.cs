@@ -12,6 +12,7 @@ namespace RT_Outputs
         double ZoomStepSize { get; }
         bool IsMetric();
         int GetPrintRange();
+        int GetColorSet();
         object GetPreviewPage(int pageIndex);
         bool SelectSpecificArea();
         bool GetEntireSheet();

@@ -28,6 +28,7 @@ using RT_PCB;
 using PCB;
 using CheckBox = Melnotro.Controls.Wpf.CheckBox;
 using TextBox = Melnotro.Controls.Wpf.TextBox;
+using Grid = System.Windows.Controls.Grid;
 using TextBlock = Melnotro.Controls.Wpf.TextBlock;
 using Button = Melnotro.Controls.Wpf.Button;
 

@@ -33,6 +33,8 @@ namespace Melnotro.Common.Dialogs.PrintPreviewDialog.Infrastructure
 
         PrintRange GetPrintRange();
 
+        PageColorSet GetColorSet();
+
         int GetPagesCount();
 
         int GetStartPage();

@@ -1,6 +1,7 @@
 // Stand-in for the host PCB library's layer helper Melnotro.PCB.V7_Layer: it names and classifies a layer by
 // its ID (1 top, 2-31 mid, 32 bottom, 33-38 overlay/paste/solder pairs, 39-54 planes, 55 drill guide,
-// 56 keep-out, 57-72 and 0x01020000+n mechanical, 73 drill drawing, 74 multi-layer, 75-82 system layers).
+// 56 keep-out, 57-72 and 0x01020000+n mechanical, 73 drill drawing, 74 multi-layer, 75-82 system layers,
+// 83/84 top/bottom pad master, 85 highlight, 86 ignore, 0x01030000+2n/+2n+1 top/bottom coverlay outline of substack n).
 using System;
 using System.Text.RegularExpressions;
 using Basic;
@@ -11,6 +12,7 @@ namespace Melnotro.PCB
     public class V7_Layer
     {
         private const uint MechanicalBase = 0x01020000;
+        private const uint CoverlayOutlineBase = 0x01030000;
 
         public V7_Layer(TV7_Layer layer)
         {
@@ -79,17 +81,14 @@ namespace Melnotro.PCB
         }
 
         /// <summary>The layer's number within its partition: mid-layer 3, plane 2, mechanical 13; 0 for single layers.</summary>
-        public int Number
+        public int Number()
         {
-            get
+            switch (Partition)
             {
-                switch (Partition)
-                {
-                    case TLayerPartition.eMidLayer: return (int)ID - 1;
-                    case TLayerPartition.eInternalPlane: return (int)ID - 38;
-                    case TLayerPartition.eMechanicalLayer: return ID >= MechanicalBase ? (int)(ID - MechanicalBase) : (int)ID - 56;
-                    default: return 0;
-                }
+                case TLayerPartition.eMidLayer: return (int)ID - 1;
+                case TLayerPartition.eInternalPlane: return (int)ID - 38;
+                case TLayerPartition.eMechanicalLayer: return ID >= MechanicalBase ? (int)(ID - MechanicalBase) : (int)ID - 56;
+                default: return 0;
             }
         }
 
@@ -98,8 +97,8 @@ namespace Melnotro.PCB
         public bool IsMechanicalLayer() => In(57, 72) || (ID & 0xFFFF0000) == MechanicalBase;
         public bool InDielectricLayers() => false;
         public bool IsEditable() => In(1, 74);
-        public bool IsTopLayer() => ID == 1 || ID == 33 || ID == 35 || ID == 37;
-        public bool IsBottomLayer() => ID == 32 || ID == 34 || ID == 36 || ID == 38;
+        public bool IsTopLayer() => ID == 1;
+        public bool IsBottomLayer() => ID == 32;
         public bool IsSolderMaskLayer() => ID == 37 || ID == 38;
         public bool IsOverlayLayer() => ID == 33 || ID == 34;
         public bool IsPasteMaskLayer() => ID == 35 || ID == 36;
@@ -126,6 +125,14 @@ namespace Melnotro.PCB
         public bool IsViaHoleLayer() => ID == 82;
         public bool IsDrillLayer() => IsDrillGuide() || IsDrillDrawing();
         public bool IsDielectricLayer() => InDielectricLayers();
+        public bool IsTopPadMasterPlot() => ID == 83;
+        public bool IsBottomPadMasterPlot() => ID == 84;
+        public bool IsHighlightLayer() => ID == 85;
+        public bool IsIgnoreLayer() => ID == 86;
+        public bool IsCoverlayOutlineLayer() => (ID & 0xFFFF0000) == CoverlayOutlineBase;
+        public bool IsCoverlayOutlineTopLayer() => IsCoverlayOutlineLayer() && ID % 2 == 0;
+        public bool IsCoverlayOutlineBottomLayer() => IsCoverlayOutlineLayer() && ID % 2 == 1;
+        public int GetCoverlayOutlineSubstackIndex() => (int)(ID - CoverlayOutlineBase) / 2;
 
         /// <summary>Name of a layer that belongs to no partition.</summary>
         public string LayerConstantToString(uint id) => $"Layer {id}";
@@ -135,7 +142,7 @@ namespace Melnotro.PCB
             TLayerPartition partition = layer.Partition;
             if (partition == TLayerPartition.eNoLayer)
                 return constantToString(layer.ID);
-            return layer.Number > 0 ? partitionToString(partition) + layer.Number : partitionToString(partition);
+            return layer.Number() > 0 ? partitionToString(partition) + layer.Number() : partitionToString(partition);
         }
 
         public override string ToString() => LayerToString(this, p => p.ToString().Substring(1).Replace("Layer", " Layer").Trim() + " ", LayerConstantToString).Replace("  ", " ").Trim();
