@@ -2,6 +2,7 @@ using Melnotro.SimData.DocumentViews.Common;
 using Melnotro.SimData.DocumentViews.ViewModels;
 using Melnotro.SimData.DocumentViews.Views;
 using Melnotro.SimData.DocumentViews.Views.Controls;
+using SDFInterfaces;
 using SDFInterfaces.Include;
 using System;
 using System.Runtime.InteropServices;

@@ -4,6 +4,7 @@ namespace RT_ClientServerInterface
     public interface IClient
     {
         int GetCount();
+        IPluginsRegistry GetPluginsRegistry();
         bool IsQuitting();
         IMacroManager GetMacroManager();
         IServerModule GetServerModule(int index);

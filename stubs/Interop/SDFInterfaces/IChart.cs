@@ -8,6 +8,7 @@ namespace SDFInterfaces
         bool GetProperty_IsMeasurementTableChart();
         bool GetProperty_IsSensitivityChart();
         string GetProperty_RelatedChartId();
+        IChartCollection GetProperty_Parent();
         void SetProperty_Visible(bool value);
     }
 }
