@@ -38,7 +38,7 @@ namespace HyperLynxConnector
                 string model = ComponentRow.Component?.ToString();
                 string t = ComponentRow.T?.ToString();
                 if (!string.IsNullOrEmpty(t))
-                    convertedModel = ConnectorPanel.ConvertValue(t, convertedModel);
+                    convertedModel = ConvertValue(t, convertedModel);
                 if (!string.IsNullOrEmpty(convertedModel) && !string.IsNullOrEmpty(code))
                 {
                     if (convertedModel.ToString().Trim() != "")
@@ -630,6 +630,24 @@ namespace HyperLynxConnector
             }
             return null;
         }
+
+        public static string ConvertValue(string type, string value)
+        {
+            // Spaces are removed and "μ" becomes "u". For C, R and L, only the leading number plus
+            // at most one unit prefix is kept, then the unit is appended. C: "10 nF" gives "10nF"
+            // and "4.7u" gives "4.7uF". R: "4.7K" gives "4.7Kohms". L: "10nH" gives "10nH". C and
+            // L are lower-cased first; R keeps its case so "m" and "M" stay distinct. Text with no
+            // leading number keeps only the unit, e.g. C "abc" gives "F". Other types get the
+            // cleaned text unchanged.
+            var result = value.Trim().Replace(" ","").Replace("μ","u");
+            // Blank input gives "", not a bare unit.
+            if (string.IsNullOrEmpty(result)) return "";
+            if (type == "C") result = Regex.Match(result.ToLower(), @"(\d*\.\d*|\d*)[p?|u?|n?]?").Value + "F";
+            if (type == "R") result =Regex.Match(result, @"(\d*\.\d*|\d*)[m?|K?|M?]?").Value + "ohms";
+            if (type == "L") result = Regex.Match(result.ToLower(), @"(\d*\.\d*|\d*)[n?]?").Value + "H";
+            return result;
+        }
+
         public static char[] nonusableymbols = new char[] 
             { '\\', '(', ')', '/', ';', '!', '<', '>', '|', ',', '`', '"', '$', '\'', '=', '&', '.'
             };

@@ -9,6 +9,8 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        public PostSelectionFilterViewModel PostSelectionFilter { get; protected set; }
+
         protected virtual void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

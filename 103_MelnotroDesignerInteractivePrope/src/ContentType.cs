@@ -9,6 +9,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         /// Integer is first, so it is the enum's default value.
         /// </summary>
         Integer,
+        Button,
         Float,
         String,
         Enum,

@@ -5,5 +5,12 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     /// </summary>
     public interface IDataObject
     {
+        /// <summary>Called before the panel's accumulated changes are written to the object.</summary>
+        void BeforeApplyCumulativeChanges();
+
+        /// <summary>Called after the accumulated changes are written, to commit them to the document.</summary>
+        void ApplyCumulativeChanges();
+
+        void ExecuteAccumulableCommand(IAccumulableCommandDescriptor commandDescriptor);
     }
 }

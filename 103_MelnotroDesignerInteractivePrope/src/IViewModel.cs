@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace Melnotro.Designer.InteractiveProperties.Contracts
 {
     /// <summary>
@@ -5,5 +8,28 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     /// </summary>
     public interface IViewModel
     {
+        Type DataObjectType { get; }
+
+        IEnumerable<IDataObject> DataObjects { get; set; }
+
+        int ObjectCount { get; }
+
+        IViewModelPropertyCollection GetPropertyList();
+
+        string GetSystemName();
+
+        IEnumerable<Type> GetAssociatedBehaviorTypes();
+
+        void AddBehavior(IBehavior behavior);
+
+        void ViewCommandInvoked(string commandName);
+
+        void BeginUpdate();
+
+        void EndUpdate(bool reload = true);
+
+        IPostprocessValueConverter GetPostprocessValueConverter(string propertyName);
+
+        bool CanShowSpecialStringForm(IViewModelProperty property);
     }
 }

@@ -19,7 +19,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         {
             converterTypes.Add("DoubleConverter", typeof(DoubleValueConverter));
             converterTypes.Add(nameof(OpacityValueConverter), typeof(OpacityValueConverter));
-            converterTypes.Add("DoublePercentageConverter", typeof(DoublePercentageValueConvertor));
+            converterTypes.Add("DoublePercentageConverter", typeof(DoublePercentageConvertor));
             converterTypes.Add(nameof(SmartNumericDoubleConverter), typeof(SmartNumericDoubleConverter));
             converterTypes.Add(nameof(ScaleValueConverter), typeof(ScaleValueConverter));
             converterTypes.Add(nameof(RationValueConverter), typeof(RationValueConverter));

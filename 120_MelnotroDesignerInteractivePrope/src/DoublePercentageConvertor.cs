@@ -7,7 +7,7 @@ using Windows=System.Windows;
 
 namespace Melnotro.Designer.InteractiveProperties.Views;
 
-public class DoublePercentageConvertor : ValidationRule, IValueConverter
+public class DoublePercentageConvertor : ValidationRule, IValueConverter, Melnotro.Designer.InteractiveProperties.Contracts.IPresenterValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {

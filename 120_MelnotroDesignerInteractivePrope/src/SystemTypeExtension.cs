@@ -7,10 +7,8 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
-using Melnotro.Designer.InteractiveProperties.DataModel.Common;
 using DevExpress.Xpf.Grid;
 using Melnotro.Controls.Wpf;
-using Melnotro.Designer.InteractiveProperties.Contracts.Common.Base;
 
 namespace Melnotro.Designer.InteractiveProperties.Views
 {

@@ -189,12 +189,35 @@ namespace SelsaRixApi
         }
 
         /// <summary>
-        /// Creates the document, or replaces the one with the same source id, product and part
-        /// number, counting the update in documentUpdatedVersion.
+        /// Imports the posted document, or each one the serializer lists under "bomdocument" or
+        /// "inventorydocument".
         /// </summary>
         private int Import(string kind, string content, out object body)
         {
-            var document = JObject.Parse(content);
+            var posted = JObject.Parse(content);
+            var listed = posted[kind == "bom" ? "bomdocument" : "inventorydocument"] as JArray;
+            return Ok((listed?.Cast<JObject>() ?? new[] { posted }).Select(d => ImportOne(kind, d)).ToList(), out body);
+        }
+
+        /// <summary>
+        /// Creates the document, or replaces the one with the same source id, product and part
+        /// number, counting the update in documentUpdatedVersion. A mergeDocumentId naming a
+        /// document adds the items it lacks to that one instead.
+        /// </summary>
+        private JObject ImportOne(string kind, JObject document)
+        {
+            var merged = Find(kind, (string)document["mergeDocumentId"]);
+            if (merged != null)
+            {
+                var items = merged["items"] as JArray ?? (JArray)(merged["items"] = new JArray());
+                foreach (var item in document["items"] ?? new JArray())
+                {
+                    if (items.All(i => (string)i["name"] != (string)item["name"]))
+                        items.Add(item);
+                }
+                merged["documentUpdatedVersion"] = (long)merged["documentUpdatedVersion"] + 1;
+                return merged;
+            }
             var documents = _documents[kind];
             var existing = documents.FirstOrDefault(d => (string)d["sourceId"] == (string)document["sourceId"]
                 && (string)d["sourceProduct"] == (string)document["sourceProduct"]
@@ -213,7 +236,7 @@ namespace SelsaRixApi
             }
             if (document["generationParams"] == null)
                 document["generationParams"] = new JObject { ["bomType"] = kind == "inventory" ? "CATALOG" : "BOM" };
-            return Ok(new[] { document }, out body);
+            return document;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace InteractiveProperties.Tests
 {
     public class DataObjectFactoryTests
     {
-        private class DataObject : IDataObject
+        private class DataObject : BaseDataObject
         {
             public object Source;
         }

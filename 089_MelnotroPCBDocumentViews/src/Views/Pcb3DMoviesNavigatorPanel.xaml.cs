@@ -34,7 +34,7 @@ namespace Melnotro.PCB.DocumentViews.Views
         {
             // Row handle 0 is the first key frame, so its duration cell never opens an editor;
             // other columns and rows stay editable.
-            e.Cancel = e.RowHandle == 0 && e.Column.FieldName == Resources.FieldName_3DMovie_KeyFrameDuration;
+            e.Cancel = e.RowHandle == 0 && e.Column.FieldName == Properties.Resources.FieldName_3DMovie_KeyFrameDuration;
         }
     }
 }

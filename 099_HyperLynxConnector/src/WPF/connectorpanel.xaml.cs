@@ -1991,22 +1991,8 @@ namespace HyperLynxConnector.WPF
             }
         }
 
-        public static string ConvertValue(string type, string value)
-        {
-            // Spaces are removed and "μ" becomes "u". For C, R and L, only the leading number plus
-            // at most one unit prefix is kept, then the unit is appended. C: "10 nF" gives "10nF"
-            // and "4.7u" gives "4.7uF". R: "4.7K" gives "4.7Kohms". L: "10nH" gives "10nH". C and
-            // L are lower-cased first; R keeps its case so "m" and "M" stay distinct. Text with no
-            // leading number keeps only the unit, e.g. C "abc" gives "F". Other types get the
-            // cleaned text unchanged.
-            var result = value.Trim().Replace(" ","").Replace("μ","u");
-            // Blank input gives "", not a bare unit.
-            if (string.IsNullOrEmpty(result)) return "";
-            if (type == "C") result = Regex.Match(result.ToLower(), @"(\d*\.\d*|\d*)[p?|u?|n?]?").Value + "F";
-            if (type == "R") result =Regex.Match(result, @"(\d*\.\d*|\d*)[m?|K?|M?]?").Value + "ohms";
-            if (type == "L") result = Regex.Match(result.ToLower(), @"(\d*\.\d*|\d*)[n?]?").Value + "H";
-            return result;
-        }
+        /// <summary>The value rule of the .ref file; the export holds it, apart from the view.</summary>
+        public static string ConvertValue(string type, string value) => HyperLynx_Export.ConvertValue(type, value);
 
         private void TextBoxDifferentialPairsFilter_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
         {

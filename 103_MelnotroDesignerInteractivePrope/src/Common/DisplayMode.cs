@@ -6,5 +6,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts.Common;
 public enum DisplayMode
 {
     Panel,
-    Dialog
+    Dialog,
+    Default = Panel,
+    DisplayMode_Normal = Panel
 }

@@ -27,6 +27,8 @@ namespace DXP
 
         public static Rt_EDMS.IEDMS_AFSManager GetDXPAFSManager() => Client?.GetAFSManager();
 
+        public static Rt_Schematic.ISch_ServerInterface SchServer => SCH.GlobalVars.SchServer;
+
         public static RT_PCB.IPCB_ServerInterface PCBServer => Client?.GetServerModuleByName("PCB") as RT_PCB.IPCB_ServerInterface;
     }
 }

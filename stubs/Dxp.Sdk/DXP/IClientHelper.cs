@@ -13,6 +13,10 @@ namespace DXP
 
         public static RT_ClientServerInterface.IDXPMelnotroPortal GetDXPMelnotroPortal(RT_ClientServerInterface.IClient client) => client?.GetDXPMelnotroPortal();
 
+        public static RT_ClientServerInterface.IServerDocument OpenDocumentShowOrHide(RT_ClientServerInterface.IClient client, string kind, string fileName, bool hide) => client?.OpenDocumentShowOrHide(kind, fileName, hide);
+
+        public static RT_ClientServerInterface.IProductInfo ProductInfo(RT_ClientServerInterface.IClient client) => client?.ProductInfo();
+
         public static RT_ClientServerInterface.IServerModule GetServerModuleByName(RT_ClientServerInterface.IClient client, string name) => client?.GetServerModuleByName(name);
     }
 }

@@ -10,6 +10,9 @@ namespace DXP
     {
         public static Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager() => EDP.Utils.GetDXPServerManager();
 
+        /// <summary>Whether the file is there; an empty name is not.</summary>
+        public static bool FileExists(string fileName) => !string.IsNullOrEmpty(fileName) && System.IO.File.Exists(fileName);
+
         /// <summary>The host's program folder, ending with a separator.</summary>
         public static string MelnotroSystemPath => EDP.Utils.MelnotroSystemPath;
 
@@ -73,6 +76,10 @@ namespace DXP
         {
         }
 
+        public static void PercentUpdate()
+        {
+        }
+
         public static void PercentUpdateByNumber(int steps)
         {
         }
@@ -96,7 +103,7 @@ namespace DXP
         {
         }
 
-        public static void ShowWarning(string message, string caption)
+        public static void ShowWarning(string message, string caption = "")
         {
             Console.Error.WriteLine($"Warning: {caption} {message}".Replace("  ", " "));
         }

@@ -11,6 +11,9 @@ namespace EDP
         /// <summary>The comments plug-in's server module, as the host has it loaded.</summary>
         public static object GetCommentServerModule() => DXP.GlobalVars.Client?.GetServerModuleByName("Comments");
 
+        /// <summary>The component search plug-in's server module, as the host has it loaded.</summary>
+        public static object GetComponentSearchCache() => DXP.GlobalVars.Client?.GetServerModuleByName("ComponentSearch");
+
         /// <summary>The integrated library server, as the host has it loaded.</summary>
         public static RT_IntegratedLibrary.IIntegratedLibraryManager LoadIntegratedLibraryManager() => IntegratedLibrary.GlobalVars.IntegratedLibraryServer;
 

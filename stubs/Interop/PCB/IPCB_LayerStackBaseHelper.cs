@@ -6,5 +6,6 @@ namespace PCB
     public static class IPCB_LayerStackBaseHelper
     {
         public static IPCB_LayerObjectIterator Iterator(IPCB_LayerStack stack) => stack.Iterator();
+        public static IPCB_LayerObjectIterator Iterator(IPCB_LayerStackBase stack) => stack.Iterator();
     }
 }

@@ -6,5 +6,6 @@ namespace PCB
     public static class IPCB_PrimitiveParametersHelper
     {
         public static IPCB_ParameterList ExportToList(IPCB_PrimitiveParameters parameters) => parameters.ExportToList();
+        public static IPCB_Parameter FindParameterByName(IPCB_PrimitiveParameters parameters, string name) => parameters.FindParameterByName(name);
     }
 }

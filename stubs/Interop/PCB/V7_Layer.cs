@@ -16,6 +16,10 @@ namespace PCB
         {
         }
 
+        public V7_Layer(IV7_Layer layer) : base(new Basic.TV7_Layer { ID = layer.ID })
+        {
+        }
+
         public V7_Layer(TV6_Layer layer) : base(new Basic.TV7_Layer { ID = (uint)layer })
         {
         }

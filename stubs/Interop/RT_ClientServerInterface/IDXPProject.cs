@@ -11,6 +11,7 @@ namespace RT_ClientServerInterface
         string DM_ManagedProjectGUID();
         /// <summary>The project's version-control project (an RT_VcsInterfaces.IVcsProject), or null when it is not under version control.</summary>
         object DM_GetVCSProject();
+        void DM_AddSourceDocument(string documentPath);
         void DM_RemoveSourceDocument(string documentPath);
         void DM_RefreshInWorkspaceForm();
         DXP.IDXPDocument DM_GetDocumentFromPath(string documentPath);

@@ -6,5 +6,6 @@ namespace RT_ClientServerInterface
         bool TryGetValue(string argSection, string argName, out string argValue);
 
         bool SupportsUIFeature(string argFeature, bool argDefault);
+        string GetValue(string argSection, string argName);
     }
 }

@@ -8,6 +8,9 @@ namespace RT_Library
         eLibIdentifierKindPath,
         es_LibKind_HRIDs,
         eLibIdentifierKind_Any,
-        eLibIdentifierKind_NameWithType
+        eLibIdentifierKind_NameWithType,
+        eLI_Any,
+        eLI_FullPath,
+        eIdIsDiskFilename
     }
 }

@@ -5,6 +5,7 @@ namespace RT_PCB
     {
         void SetState_FilterAll();
         void AddFilter_ObjectSet(TObjectSet objectSet);
+        void AddFilter_AllLayers();
         IPCB_Primitive FirstPCBObject();
         IPCB_Primitive NextPCBObject();
     }

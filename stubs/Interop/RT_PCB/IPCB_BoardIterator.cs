@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_BoardIterator : IPCB_AbstractIterator
     {
         void AddFilter_IPCB_LayerSet(IPCB_LayerSet layerSet);
+        void AddFilter_Method(TIterationMethod method);
     }
 }

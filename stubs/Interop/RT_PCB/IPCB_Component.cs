@@ -12,6 +12,8 @@ namespace RT_PCB
         int GetState_YLocation();
         double GetState_Rotation();
         string GetState_SourceUniqueId();
+        string GetState_SourceCompDesignItemID();
+        string GetState_SourceDescription();
         bool ReferencePointOutsideArea();
     }
 }

@@ -3,5 +3,7 @@ namespace RT_PCB
 {
     public interface IPCB_DifferentialPair
     {
+        IPCB_Net GetState_PositiveNet();
+        IPCB_Net GetState_NegativeNet();
     }
 }

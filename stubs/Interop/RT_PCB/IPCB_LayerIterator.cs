@@ -3,7 +3,9 @@ namespace RT_PCB
 {
     public interface IPCB_LayerIterator
     {
+        bool First();
         bool Next();
+        PCB.IV7_Layer Layer();
         IPCB_LayerObject LayerObject();
     }
 }

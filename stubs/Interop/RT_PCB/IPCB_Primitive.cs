@@ -20,5 +20,7 @@ namespace RT_PCB
         bool GetState_InBoard();
         string GetState_ObjectIDString();
         TViewableObjectID GetState_ViewableObjectID();
+        void BeginModify();
+        void EndModify();
     }
 }

@@ -7,5 +7,6 @@ namespace RT_PCB
         IPCB_Parameter GetParameterByIndex(int index);
         void SwitchToCurrentVariant();
         IPCB_ParameterList ExportToList();
+        IPCB_Parameter FindParameterByName(string name);
     }
 }

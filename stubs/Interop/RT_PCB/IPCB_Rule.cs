@@ -7,5 +7,7 @@ namespace RT_PCB
         string GetState_Scope2Expression();
         string GetState_Name();
         bool IsValid();
+        bool GetState_DRCEnabled();
+        void SetState_DRCEnabled(bool enabled);
     }
 }

@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         IPCB_Rule GetState_Rule();
         string GetState_Description();
+        bool GetState_Waived();
     }
 }

@@ -5,5 +5,12 @@ namespace RT_SchDataModel
     {
         int Count();
         rt_basic.TLocation GetLocation(int index);
+        void SetLocation(int index, rt_basic.TLocation location);
+        void SetCount(int count);
+        void Add(rt_basic.TLocation location);
+        void Insert(int index, rt_basic.TLocation location);
+        void Remove(int index);
+        void Clear();
+        void Assign(ISchDataVertices source);
     }
 }

@@ -24,5 +24,6 @@ namespace RT_Workspace
         IParameter DM_Parameters(int index);
         int DM_ImplementationCount();
         IComponentImplementation DM_Implementations(int index);
+        TComponentKind DM_ComponentKind();
     }
 }

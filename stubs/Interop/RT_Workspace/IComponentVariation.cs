@@ -15,5 +15,6 @@ namespace RT_Workspace
         int DM_VariationCount();
         IParameterVariation DM_Variations(int index);
         string DM_UniqueId();
+        IParameterVariation DM_FindParameterVariation(string parameterName);
     }
 }

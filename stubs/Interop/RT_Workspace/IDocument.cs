@@ -27,5 +27,8 @@ namespace RT_Workspace
         INet DM_Nets(int index);
         void DM_ScrapCompile(bool force);
         void DM_Compile();
+        int DM_IndentLevel();
+        int DM_ChildDocumentCount();
+        IDocument DM_ChildDocuments(int index);
     }
 }

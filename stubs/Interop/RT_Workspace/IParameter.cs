@@ -10,5 +10,6 @@ namespace RT_Workspace
         IVariedValueItem DM_VariedValueItems(int index);
         string DM_Name();
         void DM_SetValue(string value);
+        string DM_UniqueId();
     }
 }

@@ -44,5 +44,8 @@ namespace RT_Workspace
         IProjectVariant DM_ProjectVariants(int index);
         string DM_ManagedProjectGUID();
         int DM_IndexOfSourceDocument(string documentPath);
+        int DM_PhysicalDocumentCount();
+        IDocument DM_PhysicalDocuments(int index);
+        IOutputer DM_Outputers(string outputerName);
     }
 }

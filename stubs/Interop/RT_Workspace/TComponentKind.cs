@@ -3,6 +3,8 @@ namespace RT_Workspace
 {
     public enum TComponentKind
     {
-        eComponentKind_Standard
+        eComponentKind_Standard,
+        eComponentKind_Standard_NoBOM,
+        SchComponent
     }
 }

@@ -18,6 +18,23 @@ namespace RT_Workspace
         eConn_PortOut,
         eConn_SheetEntryBidirectional,
         eConn_SheetEntryIn,
-        eConn_SheetEntryOut
+        eConn_SheetEntryOut,
+        eConnectionCode_Pad_Net,
+        eConnectionCode_Pad_Bridge,
+        eConnectionCode_Pad_OpenStub,
+        eConnectionCode_Pad_Net_OpenStub,
+        eConnectionCode_Pad_InPlane,
+        eConnectionCode_Pad_PowerPlane,
+        eConnectionCode_Pad_Embedded,
+        eConnectionCode_Pad_NeckReliefs,
+        eConnectionCode_PadTrack_InPlane,
+        eConnectionCode_PadTrack_OpenStub,
+        eConnectionCode_PadTrack_Bridge,
+        eConnectionCode_PadTrack_Union,
+        eConnectionCode_Strip_InPlane,
+        eConnectionCode_Strip_OpenStub,
+        eConnectionCode_Strip_Bridge,
+        eConnectionCode_Strip_Union,
+        eConnectionCode_UNC
     }
 }

@@ -10,6 +10,7 @@ namespace RT_Workspace
         eVariationKind_NotFitted = eVariation_NotFitted,
         eVariationKindNotFitted = eVariation_NotFitted,
         eVariationKindAlternate = eVariation_Alternate,
+        eVariationKind_Alternate = eVariation_Alternate,
         eVariationKind_VariantPart = eVariation_Alternate
     }
 }

@@ -37,6 +37,10 @@ namespace Rt_Schematic
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetSymbolYSize = PerUnit(50, 50);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cRectangularGroupDefaultXSize = PerUnit(80, 80);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cRectangularGroupDefaultYSize = PerUnit(50, 50);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultElectricalGridSize_3 = PerUnit(4, 4);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomSizeX_Sheet = PerUnit(1500, 1500);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomSizeY_Sheet = PerUnit(950, 950);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomMarginWidth = PerUnit(20, 20);
 
         /// <summary>The power-port styles drawn as a ground symbol.</summary>
         public static readonly ISet<TPowerObjectStyle> cGroundTypeSet = new HashSet<TPowerObjectStyle>

@@ -37,6 +37,7 @@ namespace Rt_Schematic
         void Mirror(rt_basic.TLocation axis);
         void MoveToXY(int x, int y);
         void SetState_DesignItemId(string value);
+        void AddSchObject(ISch_BasicContainer schObject);
         ISch_Parameter AddSchParameter();
         void Remove_Parameter(ISch_Parameter parameter);
         string GetState_LibReference();

@@ -8,6 +8,7 @@ namespace Rt_Schematic
         uint GetState_Color();
         uint GetState_AreaColor();
         rt_basic.TLocation GetState_Location();
+        void SetState_Location(rt_basic.TLocation value);
         void SetState_AreaColor(uint value);
         Basic.TCoordRect BoundingRectangle();
     }

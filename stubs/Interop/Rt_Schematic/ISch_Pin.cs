@@ -28,6 +28,11 @@ namespace Rt_Schematic
         TPinItemMode GetState_Name_PositionMode();
         int GetState_Designator_CustomPosition_Margin();
         string FullDesignator();
+        void SetState_Designator(string value);
+        void SetState_Name(string value);
+        void SetState_Electrical(TPinElectrical value);
+        void SetState_PinLength(int value);
+        void SetState_Orientation(TRotationBy90 value);
         TIeeeSymbol GetState_Symbol_InnerEdge();
         void SetState_Designator_CustomColor(uint value);
         int GetState_PropagationDelay();

@@ -6,6 +6,7 @@ namespace Rt_Schematic
         void SetState_Transparent(bool value);
         bool GetState_Transparent();
         rt_basic.TLocation GetState_Corner();
+        void SetState_Corner(rt_basic.TLocation value);
         TSize GetState_LineWidth();
         bool GetState_IsSolid();
         rt_basic.TLocation GetState_Location();

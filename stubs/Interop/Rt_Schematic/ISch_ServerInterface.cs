@@ -11,5 +11,9 @@ namespace Rt_Schematic
         void DestroySchObject(ref ISch_BasicContainer argObject);
         ISch_RobotManager GetState_RobotManager();
         ISch_Document LoadSchDocumentByPath(string documentPath);
+        ISch_Document GetSchDocumentByPath(string documentPath);
+        ISch_Document GetCurrentSchDocument();
+        uint PaintLoadedComponentThumbnail(ISch_Component component, int partId, int width, int height);
+        IComponentMetafilePainter CreateComponentMetafilePainter();
     }
 }

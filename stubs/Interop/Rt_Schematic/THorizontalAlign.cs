@@ -5,6 +5,7 @@ namespace Rt_Schematic
     {
         eHA_Center,
         eHA_Left,
-        eHA_Right
+        eHA_Right,
+        cHAlignLeft
     }
 }

@@ -6,6 +6,9 @@ namespace Rt_Schematic
         eDashDotted,
         eDashed,
         eDotted,
-        eSolid
+        eSolid,
+        Solid,
+        eLineStyleSolid,
+        eLineStyleDotted
     }
 }

@@ -3,5 +3,13 @@ namespace Rt_Schematic
 {
     public enum TPinElectrical
     {
+        eElectricInput,
+        eElectricIO,
+        eElectricOutput,
+        eElectricOpenCollector,
+        eElectricPassive,
+        eElectricHiZ,
+        eElectricOpenEmitter,
+        eElectricPower
     }
 }

@@ -10,6 +10,10 @@ namespace Rt_Schematic
         eRotate270,
         eRotate0Degrees = eRotate0,
         eRotate90Degrees = eRotate90,
-        eRotate270Degrees = eRotate270
+        eRotate270Degrees = eRotate270,
+        Rot0 = eRotate0,
+        Rot90 = eRotate90,
+        Rot180 = eRotate180,
+        Rot270 = eRotate270
     }
 }

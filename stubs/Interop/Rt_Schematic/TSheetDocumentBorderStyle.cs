@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public enum TSheetDocumentBorderStyle
     {
         ST_Ansi,
-        ST_Standard
+        ST_Standard,
+        eBorder
     }
 }

@@ -4,6 +4,8 @@ namespace Rt_Schematic
     public enum TSheetOrientation
     {
         ST_Landscape,
-        ST_Portrait
+        ST_Portrait,
+        ePortrait,
+        eHorizontal
     }
 }

@@ -16,6 +16,14 @@ namespace Rt_Schematic
         eM,
         eAutoMetric,
         eImperial,
-        eMetric
+        eMetric,
+        Mils,
+        Millimeters,
+        DXPMils,
+        Dots,
+        DXPDots,
+        Inches,
+        Microns,
+        Centimeters
     }
 }

@@ -4,8 +4,11 @@ namespace Rt_Util
     public enum TPaintColorMode
     {
         ePaintColorMode_FullColor,
+        ePaintColorMode_Color,
         ePaintColorMode_GrayScale,
         ePaintColorMode_Monochrome,
-        ePaintColorMode_MonochromeBackground
+        ePaintColorMode_MonochromeBackground,
+        Grayscale = ePaintColorMode_GrayScale,
+        BlackWhite = ePaintColorMode_Monochrome
     }
 }

@@ -1,4 +1,4 @@
-using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.DataModel;
 using Rt_Comments.Interfaces;
 
 namespace Melnotro.Comments.ServerModule.IppIntegration
@@ -7,7 +7,7 @@ namespace Melnotro.Comments.ServerModule.IppIntegration
   /// The freehand tool's color and line size as the properties panel edits them; each change goes
   /// straight to the carrier.
   /// </summary>
-  public class CommentPolylineDrawingItemDataObject : IDataObject
+  public class CommentPolylineDrawingItemDataObject : BaseDataObject
   {
     private readonly ICommentPolylineDrawingItemCarrier carrier;
 

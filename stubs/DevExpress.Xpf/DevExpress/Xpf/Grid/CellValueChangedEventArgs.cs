@@ -6,5 +6,11 @@ namespace DevExpress.Xpf.Grid
     public class CellValueChangedEventArgs : RoutedEventArgs
     {
         public object Value { get; set; }
+
+        public object OldValue { get; set; }
+
+        public GridColumn Column { get; set; }
+
+        public int RowHandle { get; set; }
     }
 }

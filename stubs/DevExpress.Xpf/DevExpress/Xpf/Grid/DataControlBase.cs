@@ -6,6 +6,8 @@ namespace DevExpress.Xpf.Grid
 {
     public class DataControlBase : Control
     {
+        public const int InvalidRowHandle = int.MinValue;
+
         public IEnumerable ItemsSource { get; set; }
 
         public object CurrentItem { get; set; }

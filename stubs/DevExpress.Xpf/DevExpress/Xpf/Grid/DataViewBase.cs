@@ -12,6 +12,11 @@ namespace DevExpress.Xpf.Grid
 
         public DataControlBase DataControl { get; set; }
 
+        /// <summary>Commits the active editor's value; cells here are edited in place, so there is none pending.</summary>
+        public void PostEditor()
+        {
+        }
+
         public void ScrollIntoView(object item)
         {
             DataControl.CurrentItem = item;

@@ -12,6 +12,57 @@ namespace DevExpress.Xpf.Grid
 
         public event System.EventHandler<CustomColumnSortEventArgs> CustomColumnSort;
 
+        public event System.EventHandler<GridSelectionChangedEventArgs> SelectionChanged;
+
+        public GridColumnCollection Columns { get; } = new GridColumnCollection();
+
+        public System.Collections.Generic.List<GridSummaryItem> GroupSummary { get; } = new System.Collections.Generic.List<GridSummaryItem>();
+
+        public System.Collections.Generic.List<GridSummaryItem> TotalSummary { get; } = new System.Collections.Generic.List<GridSummaryItem>();
+
+        public MultiSelectMode SelectionMode { get; set; }
+
+        public bool ShowBorder { get; set; }
+
+        public bool EnableSmartColumnsGeneration { get; set; }
+
+        public bool AllowLiveDataShaping { get; set; }
+
+        /// <summary>The selected rows; a row handle is the row's index in ItemsSource.</summary>
+        public System.Collections.IList SelectedItems { get; } = new System.Collections.ArrayList();
+
+        public int VisibleRowCount => ItemsSource?.Cast<object>().Count() ?? 0;
+
+        public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
+
+        public int[] GetSelectedRowHandles() => SelectedItems.Cast<object>().Select(row => ItemsSource.Cast<object>().ToList().IndexOf(row)).ToArray();
+
+        public object GetCellValue(int rowHandle, string fieldName) => GetFieldValue(ItemsSource.Cast<object>().ElementAt(rowHandle), fieldName);
+
+        public object GetCellValue(int rowHandle, GridColumn column) => GetCellValue(rowHandle, column.FieldName);
+
+        public object GetFocusedRowCellValue(string fieldName) => GetFieldValue(CurrentItem, fieldName);
+
+        public void SetCellValue(int rowHandle, string fieldName, object value)
+        {
+            var row = ItemsSource.Cast<object>().ElementAt(rowHandle);
+            if (row is System.Collections.Generic.IDictionary<string, object> fields) fields[fieldName] = value;
+            else row.GetType().GetProperty(fieldName).SetValue(row, value);
+        }
+
+        public void SortBy(string fieldName) => SortInfo.Assign(new[] { new GridSortInfo(fieldName, System.ComponentModel.ListSortDirection.Ascending) });
+
+        public void UnselectAll() => SelectedItems.Clear();
+
+        public void RefreshData()
+        {
+        }
+
+        private static object GetFieldValue(object row, string fieldName) =>
+            row is System.Collections.Generic.IDictionary<string, object> fields ? fields[fieldName] : row?.GetType().GetProperty(fieldName)?.GetValue(row);
+
+        public bool IsGroupRowHandle(int rowHandle) => rowHandle < 0 && rowHandle != InvalidRowHandle;
+
         public void CopyToClipboard()
         {
             if (ClipboardCopyMode == ClipboardCopyMode.None || ItemsSource == null)

@@ -15,8 +15,11 @@ namespace Melnotro.Controls.Wpf
         public bool IsVisible
         {
             get => isVisible;
-            set => Set(ref isVisible, value);
+            set => SetVisible(value);
         }
+
+        /// <summary>Shows or hides the column; a band passes the change on to its children.</summary>
+        protected virtual void SetVisible(bool value) => Set(ref isVisible, value, nameof(IsVisible));
 
         public object Origin { get; set; }
     }

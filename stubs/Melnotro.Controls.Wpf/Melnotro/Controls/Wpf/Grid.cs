@@ -3,5 +3,6 @@ namespace Melnotro.Controls.Wpf
 {
     public class Grid : DevExpress.Xpf.Grid.GridControl
     {
+        public bool IsThemed { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace Melnotro.Controls.Wpf
 {
     public class ListView : System.Windows.Controls.ListView
     {
+        public bool IsThemed { get; set; }
     }
 }

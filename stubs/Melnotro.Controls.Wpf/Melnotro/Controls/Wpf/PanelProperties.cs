@@ -1,10 +1,16 @@
-// Stand-in for the host's Melnotro.Controls.Wpf.PanelProperties: attached flags that mark the elements a panel search looks at.
+// Stand-in for the host's Melnotro.Controls.Wpf.PanelProperties: the properties panel control (its children docked as in a DockPanel), with attached flags that mark the elements a panel search looks at.
 using System.Windows;
 
 namespace Melnotro.Controls.Wpf
 {
-    public static class PanelProperties
+    public class PanelProperties : System.Windows.Controls.DockPanel
     {
+        public string HelpURL { get; set; }
+
+        public bool UseExtendedPanel { get; set; }
+
+        public bool CatchKeysEnabled { get; set; }
+
         /// <summary>An element whose text the search matches and highlights.</summary>
         public static readonly DependencyProperty ElementSearchable = DependencyProperty.RegisterAttached(
             "ElementSearchable", typeof(bool), typeof(PanelProperties), new PropertyMetadata(false));

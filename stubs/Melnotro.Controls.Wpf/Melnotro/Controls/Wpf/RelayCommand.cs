@@ -25,6 +25,11 @@ namespace Melnotro.Controls.Wpf
             this.requeryOnCommandManager = requeryOnCommandManager;
         }
 
+        public RelayCommand(Action<T> execute, Predicate<T> canExecute, bool? useCommandManager)
+            : this(execute, canExecute != null ? t => canExecute(t) : (Func<T, bool>)null, useCommandManager ?? true)
+        {
+        }
+
         public event EventHandler CanExecuteChanged
         {
             add
@@ -44,8 +49,12 @@ namespace Melnotro.Controls.Wpf
 
         public void RaiseCanExecuteChanged() => canExecuteChanged?.Invoke(this, EventArgs.Empty);
 
-        public bool CanExecute(object parameter) => canExecute?.Invoke((T)parameter) ?? true;
+        public bool CanExecute(object parameter) => OnCanExecute(parameter);
 
-        public void Execute(object parameter) => execute((T)parameter);
+        public void Execute(object parameter) => OnExecute(parameter);
+
+        protected virtual bool OnCanExecute(object parameter) => canExecute?.Invoke((T)parameter) ?? true;
+
+        protected virtual void OnExecute(object parameter) => execute((T)parameter);
     }
 }

@@ -3,5 +3,6 @@ namespace Melnotro.Controls.Wpf
 {
     public class TextBlock : System.Windows.Controls.TextBlock
     {
+        public bool IsSelectable { get; set; }
     }
 }

@@ -3,5 +3,20 @@ namespace Melnotro.Controls.Wpf
 {
     public class TextBoxSearch : System.Windows.Controls.TextBox
     {
+        public static readonly System.Windows.DependencyProperty DataBoundControlProperty = System.Windows.DependencyProperty.Register(
+            "DataBoundControl", typeof(object), typeof(TextBoxSearch));
+
+        /// <summary>The control whose rows the search text filters, by the properties named in DataBoundPropertyNames.</summary>
+        public object DataBoundControl
+        {
+            get { return GetValue(DataBoundControlProperty); }
+            set { SetValue(DataBoundControlProperty, value); }
+        }
+
+        public string DataBoundPropertyNames { get; set; }
+
+        public SearchMode SearchMode { get; set; }
+
+        public bool IsThemed { get; set; }
     }
 }

@@ -3,11 +3,11 @@ using System.Windows;
 
 namespace DevExpress.Mvvm.UI.Interactivity
 {
-    public abstract class Behavior<T> : DependencyObject where T : DependencyObject
+    public abstract class Behavior<T> : Behavior where T : DependencyObject
     {
         protected T AssociatedObject { get; private set; }
 
-        public void Attach(DependencyObject dependencyObject)
+        public override void Attach(DependencyObject dependencyObject)
         {
             AssociatedObject = (T)dependencyObject;
             OnAttached();

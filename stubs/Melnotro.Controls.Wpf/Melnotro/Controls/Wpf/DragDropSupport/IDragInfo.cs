@@ -7,5 +7,7 @@ namespace Melnotro.Controls.Wpf.DragDropSupport
     {
         IEnumerable SourceCollection { get; }
         int SourceIndex { get; }
+
+        object Data { get; }
     }
 }

@@ -9,5 +9,11 @@ namespace Melnotro.Controls.Wpf.DragDropSupport
         object Data { get; }
         IEnumerable TargetCollection { get; }
         int InsertIndex { get; }
+
+        object TargetItem { get; }
+
+        System.Windows.Data.CollectionViewGroup TargetGroup { get; }
+
+        RelativeInsertPosition InsertPosition { get; }
     }
 }

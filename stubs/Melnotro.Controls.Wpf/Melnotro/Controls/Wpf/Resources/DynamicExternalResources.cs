@@ -6,5 +6,7 @@ namespace Melnotro.Controls.Wpf.Resources
     public static class DynamicExternalResources
     {
         public static ImageSource ServerComponentImage { get; set; }
+
+        public static DrawingImage AfsServerImage { get; set; }
     }
 }

@@ -5,6 +5,9 @@ namespace Melnotro.Controls.Wpf.Settings
     {
         Setting GetOrCreateSetting<T>(string name, T defaultValue);
 
+        /// <summary>The setting of that name if it was read or made before, else null.</summary>
+        ISetting FindExisitingOrCachedSetting<T>(string name, T value);
+
         void SaveSettings();
     }
 }

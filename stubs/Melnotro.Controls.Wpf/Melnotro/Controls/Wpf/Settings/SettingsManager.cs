@@ -18,6 +18,8 @@ namespace Melnotro.Controls.Wpf.Settings
             return setting;
         }
 
+        public ISetting FindExisitingOrCachedSetting<T>(string name, T value) => settings.TryGetValue(name, out var setting) ? setting : null;
+
         public void SaveSettings()
         {
         }

@@ -13,6 +13,16 @@ namespace Melnotro.Edp.Classes.Utils
             this.comObject = comObject;
         }
 
+        /// <summary>The identity of a COM object (its IUnknown), so two wrappers of one object give the same code.</summary>
+        public static long GetComObjectHashCode(object comObject)
+        {
+            if (comObject == null || !Marshal.IsComObject(comObject))
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(comObject);
+            var unknown = Marshal.GetIUnknownForObject(comObject);
+            Marshal.Release(unknown);
+            return unknown.ToInt64();
+        }
+
         public void Dispose()
         {
             if (comObject != null && Marshal.IsComObject(comObject))

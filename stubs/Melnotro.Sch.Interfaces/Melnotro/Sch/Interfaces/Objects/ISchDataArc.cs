@@ -14,5 +14,6 @@ namespace Melnotro.Sch.Interfaces.Objects
         double GetStartAngle();
         double GetEndAngle();
         int GetRadius();
+        TSize GetLineWidth();
     }
 }

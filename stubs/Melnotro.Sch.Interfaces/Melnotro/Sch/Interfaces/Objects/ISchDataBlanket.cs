@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataBlanket : ISchDataGraphicalObject
+    public interface ISchDataBlanket : ISchDataPolygon
     {
     }
 }

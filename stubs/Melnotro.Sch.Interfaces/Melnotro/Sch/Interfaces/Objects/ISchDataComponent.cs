@@ -14,5 +14,8 @@ namespace Melnotro.Sch.Interfaces.Objects
         bool GetShowHiddenFields();
         ISchDataLabel GetDesignator();
         ISchDataLabel GetComment();
+        RT_Workspace.TComponentKind GetComponentKind();
+        string GetGenericComponentTemplateGuid();
+        void SetGeneralField(int value);
     }
 }

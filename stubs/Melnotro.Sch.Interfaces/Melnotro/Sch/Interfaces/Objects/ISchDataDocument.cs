@@ -7,5 +7,13 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataDocument : ISchDataObject
     {
+        bool GetUseCustomSheet();
+        int GetCustomX();
+        int GetCustomY();
+        int GetCustomXZones();
+        int GetCustomYZones();
+        int GetCustomMarginWidth();
+        TSheetStyle GetSheetStyle();
+        TSheetOrientation GetWorkspaceOrientation();
     }
 }

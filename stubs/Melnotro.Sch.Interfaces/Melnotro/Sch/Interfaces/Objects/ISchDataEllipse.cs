@@ -8,5 +8,7 @@ namespace Melnotro.Sch.Interfaces.Objects
     public interface ISchDataEllipse : ISchDataGraphicalObject
     {
         int GetSecondaryRadius();
+        TSize GetLineWidth();
+        void SetLineWidth(TSize argValue);
     }
 }

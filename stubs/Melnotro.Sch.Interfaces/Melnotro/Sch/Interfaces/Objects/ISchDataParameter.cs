@@ -8,5 +8,7 @@ namespace Melnotro.Sch.Interfaces.Objects
     public interface ISchDataParameter
     {
         bool GetIsHidden();
+        TParameterType GetParamType();
+        void SetParamType(TParameterType argValue);
     }
 }

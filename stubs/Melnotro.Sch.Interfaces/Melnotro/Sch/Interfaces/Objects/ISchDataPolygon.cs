@@ -9,5 +9,7 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         ISchDataVertices GetVertices();
         TSize GetLineWidth();
+        TLineStyle GetLineStyle();
+        void SetLineStyle(TLineStyle argValue);
     }
 }

@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataSheetSymbol
+    public interface ISchDataSheetSymbol : ISchDataObject
     {
         void SetSheetName(ISchDataSheetName argValue);
         ISchDataSheetName GetSheetName();

@@ -1,7 +1,7 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessComponent.
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
-    public interface ISchDataHarnessComponent
+    public interface ISchDataHarnessComponent : ISchDataGraphicalObject
     {
     }
 }

@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
-    public interface ISchDataHarnessLayoutConnectionPoint
+    public interface ISchDataHarnessLayoutConnectionPoint : ISchDataGraphicalObject
     {
         void SetStyle(THarnessLayoutConnectionPointStyle value);
     }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessLayoutLabel.
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
-    public interface ISchDataHarnessLayoutLabel
+    public interface ISchDataHarnessLayoutLabel : ISchDataLabel
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessWire.
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
-    public interface ISchDataHarnessWire
+    public interface ISchDataHarnessWire : ISchDataWire
     {
     }
 }

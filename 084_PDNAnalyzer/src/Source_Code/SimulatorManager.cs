@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using PDNA.DataModel;
+using PDNA.Services;
+using PDNAnalyzer.Data.Settings;
+using RT_PCB;
+using RT_Workspace;
+
+namespace PDNAnalyzer
+{
+    /// <summary>
+    /// The power networks, regulators and settings of one board's DC analysis.
+    /// </summary>
+    public class SimulatorManager
+    {
+        public SimulatorManager(IPCB_Board board)
+        {
+            Board = board;
+            BoardFileName = board?.GetState_FileName();
+            BoardInfo = new BoardInfo(board);
+        }
+
+        public IPCB_Board Board { get; }
+
+        public string BoardFileName { get; }
+
+        public BoardInfo BoardInfo { get; }
+
+        public IEnumerable<NetObject> Nets => BoardInfo.Nets;
+
+        public IEnumerable<ComponentObject> Components => BoardInfo.Components;
+
+        public string Name { get; set; }
+
+        public IList<NetworkModel> Networks { get; } = new List<NetworkModel>();
+
+        public IList<VoltageRegulatorModel> VoltageRegulators { get; } = new List<VoltageRegulatorModel>();
+
+        public SimulationSettings Settings { get; set; } = new SimulationSettings();
+
+        /// <summary>
+        /// The .pdna file this setup was last loaded from or saved to.
+        /// </summary>
+        public string CurrentTemplateFile { get; set; }
+
+        public bool TemplateModified { get; set; }
+
+        public bool IsRunningSimulation { get; set; }
+
+        public IProject Project => PDNAServiceProvider.ADService.GetProjectByDocumentName(BoardFileName);
+
+        /// <summary>
+        /// The board's net of that name, or null.
+        /// </summary>
+        public NetObject GetNetObject(string name)
+        {
+            return Nets.FirstOrDefault(x => x.Name == name);
+        }
+
+        /// <summary>
+        /// The folder of the board, where setups are saved unless the project remembers another.
+        /// </summary>
+        public string GetDefaultConfigFolder()
+        {
+            return string.IsNullOrEmpty(BoardFileName) ? "" : Path.GetDirectoryName(BoardFileName);
+        }
+    }
+}

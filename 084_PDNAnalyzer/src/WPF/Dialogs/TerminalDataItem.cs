@@ -1,0 +1,9 @@
+namespace PDNAnalyzer.WPF.Dialogs
+{
+    /// <summary>
+    /// One terminal's row in an element's tooltip.
+    /// </summary>
+    public class TerminalDataItem
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace SchLibGenerationTool.ViewModel
+{
+    /// <summary>
+    /// Closes the dialog that shows the view model, with its result.
+    /// </summary>
+    public interface IClosable
+    {
+        void Close(bool result);
+    }
+}

@@ -1,0 +1,428 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.DataModel;
+
+namespace Melnotro.Designer.InteractiveProperties.Views
+{
+    /// <summary>
+    /// Base of the panel's view models: its public properties, less those marked
+    /// ViewGeneratorIgnore, are the properties the panel shows; the data objects of the selection
+    /// are held here, and behaviours attached by the behaviour service decide what is enabled and
+    /// visible.
+    /// </summary>
+    public abstract class BaseViewModel : IViewModel, INotifyPropertyChanged, IDisposable
+    {
+        private readonly List<IBehavior> behaviors = new List<IBehavior>();
+        private ViewModelPropertyCollection propertyList;
+        private List<IDisposable> deferredCollectionUpdate;
+        private int updateCount;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public event EventHandler<WrapperPropertyChangeEventArg> WrapperPropertyChange;
+
+        #region Data objects
+
+        [ViewGeneratorIgnore]
+        public virtual Type DataObjectType => null;
+
+        [ViewGeneratorIgnore]
+        public virtual string DataObjectTypeDisplayName => DataObjectType?.Name;
+
+        protected IEnumerable<IDataObject> DataObjectsInternal { get; set; }
+
+        [ViewGeneratorIgnore]
+        public virtual IEnumerable<IDataObject> DataObjects
+        {
+            get => DataObjectsInternal;
+            set
+            {
+                if (DataObjectsInternal == value)
+                {
+                    return;
+                }
+
+                DataObjectsInternal = value;
+                OnPropertyChanged(nameof(DataObjects));
+                OnPropertyChanged(nameof(ObjectCount));
+            }
+        }
+
+        [ViewGeneratorIgnore]
+        public virtual int ObjectCount => DataObjectsInternal?.Count() ?? 0;
+
+        [ViewGeneratorIgnore]
+        public bool MultiSelectionMode => ObjectCount > 1;
+
+        [ViewGeneratorIgnore]
+        public bool IsPlacing { get; set; }
+
+        [ViewGeneratorIgnore]
+        public bool IsShown { get; set; }
+
+        [ViewGeneratorIgnore]
+        public virtual MeasurementSystem MeasurementSystem =>
+            DataObjectsInternal?.OfType<IMeasurementSystemProvider>().FirstOrDefault()?.MeasurementSystem ?? MeasurementSystem.Imperial;
+
+        [ViewGeneratorIgnore]
+        public virtual string ModelId => DataObjectType?.Name ?? GetType().Name;
+
+        [ViewGeneratorIgnore]
+        public virtual bool IsUpdating => updateCount > 0;
+
+        [ViewGeneratorIgnore]
+        public HashSet<string> UpdatedPropertiesEnabled { get; } = new HashSet<string>();
+
+        [ViewGeneratorIgnore]
+        public HashSet<string> UpdatedPropertiesVisible { get; } = new HashSet<string>();
+
+        protected IAnalyticsService AnalyticsService => BaseViewModelDependenciesProvider.AnalyticsService;
+
+        public virtual void Initialize()
+        {
+        }
+
+        /// <summary>
+        /// Drops the data objects that belong to a document that is closing. A plain data object
+        /// does not know its document, so only view models whose objects do override this.
+        /// </summary>
+        public virtual void CleanupDataObjectsForDocument(long documentComHashCode)
+        {
+        }
+
+        public virtual void ImmediateCleanupExternalObjects()
+        {
+            DataObjectsInternal = null;
+        }
+
+        /// <summary>While set, collection updates register here and are released by the caller.</summary>
+        public void SetDeferredCollectionUpdate(List<IDisposable> deferredCollectionUpdate)
+        {
+            this.deferredCollectionUpdate = deferredCollectionUpdate;
+        }
+
+        protected void AddDeferredCollectionUpdate(IDisposable update)
+        {
+            deferredCollectionUpdate?.Add(update);
+        }
+
+        public virtual void ActualizeMeasurementSystem()
+        {
+            foreach (var property in GetPropertyList())
+            {
+                property.UpdateValue();
+            }
+        }
+
+        #endregion
+
+        #region Properties
+
+        public virtual IViewModelPropertyCollection GetPropertyList()
+        {
+            if (propertyList != null)
+            {
+                return propertyList;
+            }
+
+            propertyList = new ViewModelPropertyCollection();
+            foreach (var propertyInfo in GetType().GetProperties()
+                         .Where(p => !p.GetCustomAttributes(typeof(ViewGeneratorIgnoreAttribute), false).Any()))
+            {
+                propertyList.Add(CreateViewModelProperty(propertyInfo));
+            }
+
+            SetInitialState();
+            return propertyList;
+        }
+
+        /// <summary>A single view model leaves nothing out.</summary>
+        public virtual IViewModelPropertyCollection GetExceptPropertyList()
+        {
+            return new ViewModelPropertyCollection();
+        }
+
+        protected IViewModelProperty CreateViewModelProperty(PropertyInfo propertyInfo)
+        {
+            var caption = (propertyInfo.GetCustomAttribute(typeof(DisplayNameAttribute)) as DisplayNameAttribute)?.DisplayName ?? propertyInfo.Name;
+            var factory = BaseViewModelDependenciesProvider.FactoryPropertyViewModel;
+            var property = factory != null
+                ? factory.CreateViewModelProperty(caption, propertyInfo, propertyInfo.GetCustomAttribute(typeof(PropertyAttribute)) as PropertyAttribute)
+                : new ViewModelProperty(propertyInfo) { Caption = caption };
+
+            property.OnGetPropertyValue = GetPropertyValue;
+            property.OnSetPropertyValue = SetPropertyValue;
+            property.Visible = GetPropertyVisible(property.Name);
+            property.Enabled = GetPropertyEnabled(property.Name);
+            return property;
+        }
+
+        public IViewModelProperty GetPropertyByName(string propertyName)
+        {
+            return GetPropertyList().TryGetViewModelProperty(propertyName, out var property) ? property : null;
+        }
+
+        public virtual object GetPropertyValue(string propertyName)
+        {
+            return GetType().GetProperty(propertyName)?.GetValue(this);
+        }
+
+        public virtual void SetPropertyValue(string propertyName, object value)
+        {
+            var propertyInfo = GetType().GetProperty(propertyName);
+            if (propertyInfo == null || !propertyInfo.CanWrite)
+            {
+                return;
+            }
+
+            AnalyticsService?.ReportPropertyValueChanged(this, propertyName);
+            var start = StartRecordTime();
+            BeginUpdate();
+            try
+            {
+                propertyInfo.SetValue(this, value);
+            }
+            finally
+            {
+                EndUpdate();
+            }
+
+            SetValueDefined(propertyName);
+            UpdateDependentProperties(propertyName);
+            StopRecordTime(start, propertyName);
+            OnPropertyChanged(propertyName);
+        }
+
+        /// <summary>A value is defined when every selected object gives the same one.</summary>
+        public virtual bool GetPropertyValueDefined(IViewModelProperty prop)
+        {
+            return prop != null;
+        }
+
+        protected virtual void SetValueDefined(string propName)
+        {
+            var property = GetPropertyByName(propName);
+            if (property != null)
+            {
+                SetValueDefined(property);
+            }
+        }
+
+        protected virtual void SetValueDefined(IViewModelProperty prop)
+        {
+            var wrapperDefinedValue = prop.GetValueAsWrapperDefinedValue();
+            prop.ValueDefined = wrapperDefinedValue != null
+                ? wrapperDefinedValue.SetDefinedValue(prop.Excluded ? false : (bool?)null, GetPropertyValueWrappers(prop.Name))
+                : !prop.Excluded && GetPropertyValueDefined(prop);
+        }
+
+        public virtual IEnumerable<object> GetPropertyValueWrappers(string propName)
+        {
+            return Enumerable.Empty<object>();
+        }
+
+        /// <summary>The values an enum property offers: all of its members.</summary>
+        public virtual IEnumerable<object> GetPropertyPossibleValues(PropertyInfo prop)
+        {
+            return prop.PropertyType.IsEnum ? Enum.GetValues(prop.PropertyType).Cast<object>() : null;
+        }
+
+        public virtual bool UseRestrictedPossibleValues(PropertyInfo prop)
+        {
+            return false;
+        }
+
+        /// <summary>The converter that turns an accumulated value into the one written to each object; none by default.</summary>
+        public virtual IPostprocessValueConverter GetPostprocessValueConverter(string propertyName)
+        {
+            return null;
+        }
+
+        /// <summary>Whether a multi-selection may show the property's values as one special string.</summary>
+        public virtual bool CanShowSpecialStringForm(IViewModelProperty property)
+        {
+            return false;
+        }
+
+        public virtual bool IsAdvancedPropertyExcluded(IViewModelProperty property)
+        {
+            return false;
+        }
+
+        public virtual bool IsCombinedSelectionPropertyExcluded(IViewModelProperty property)
+        {
+            return false;
+        }
+
+        public virtual bool IsSummarizableProperty(string propertyName)
+        {
+            return false;
+        }
+
+        public virtual string GetSummarizeValueProperty(string propertyName)
+        {
+            return propertyName;
+        }
+
+        public virtual object Summarize(string propertyName, object[] values)
+        {
+            return values.FirstOrDefault();
+        }
+
+        public virtual void ProcessWrapperPropertyChange(string viewModelPropertyName, IBaseWrapper wrapper, string wrapperPropertyName)
+        {
+            EmitPropertyChangedEvent(viewModelPropertyName);
+        }
+
+        protected void RaiseWrapperPropertyChange(string viewModelPropertyName, IBaseWrapper wrapper, string wrapperPropertyName)
+        {
+            var args = new WrapperPropertyChangeEventArg(viewModelPropertyName, wrapper, wrapperPropertyName);
+            WrapperPropertyChange?.Invoke(this, args);
+            if (!args.Handled)
+            {
+                ProcessWrapperPropertyChange(viewModelPropertyName, wrapper, wrapperPropertyName);
+            }
+        }
+
+        #endregion
+
+        #region Updates
+
+        public virtual void BeginUpdate()
+        {
+            updateCount++;
+        }
+
+        public virtual void EndUpdate(bool reload = true)
+        {
+            if (updateCount > 0 && --updateCount == 0 && reload)
+            {
+                OnReload();
+            }
+        }
+
+        /// <summary>Reads every shown value again after an update.</summary>
+        protected virtual void OnReload()
+        {
+            UpdatedPropertiesEnabled.Clear();
+            UpdatedPropertiesVisible.Clear();
+            if (propertyList == null)
+            {
+                return;
+            }
+
+            foreach (var property in propertyList)
+            {
+                SetValueDefined(property);
+                property.RaisePropertyValueChanged();
+            }
+        }
+
+        public virtual void Unload()
+        {
+            IsShown = false;
+        }
+
+        protected Stopwatch StartRecordTime()
+        {
+            return Stopwatch.StartNew();
+        }
+
+        protected void StopRecordTime(Stopwatch start, string propertyName)
+        {
+            start.Stop();
+        }
+
+        public void EmitPropertyChangedEvent(string propertyName)
+        {
+            GetPropertyByName(propertyName)?.UpdateValue();
+            OnPropertyChanged(propertyName);
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+
+        #region Behaviours
+
+        public virtual IEnumerable<Type> GetAssociatedBehaviorTypes()
+        {
+            return Enumerable.Empty<Type>();
+        }
+
+        public void AddBehavior(IBehavior behavior)
+        {
+            if (behavior != null)
+            {
+                behaviors.Add(behavior);
+            }
+        }
+
+        /// <summary>A property is enabled or visible only when every behaviour agrees.</summary>
+        public bool GetPropertyEnabled(string propertyName)
+        {
+            return behaviors.All(b => b.GetPropertyEnabled(propertyName));
+        }
+
+        public bool GetPropertyVisible(string propertyName)
+        {
+            return behaviors.All(b => b.GetPropertyVisible(propertyName));
+        }
+
+        public void SetInitialState()
+        {
+            foreach (var behavior in behaviors)
+            {
+                behavior.SetInitialState();
+            }
+        }
+
+        public void UpdateDependentProperties(string propertyName)
+        {
+            foreach (var behavior in behaviors)
+            {
+                behavior.ViewModelPropertyChanged(propertyName);
+                behavior.UpdateDependentProperties(propertyName);
+            }
+        }
+
+        public void ViewCommandInvoked(string commandName)
+        {
+            foreach (var behavior in behaviors)
+            {
+                behavior.ViewCommandInvoked(commandName);
+            }
+        }
+
+        #endregion
+
+        #region Names
+
+        public string GetSystemName()
+        {
+            return GetSystemViewModelName();
+        }
+
+        protected virtual string GetSystemViewModelName()
+        {
+            return GetType().Name;
+        }
+
+        #endregion
+
+        public virtual void Dispose()
+        {
+            Unload();
+            behaviors.Clear();
+            DataObjectsInternal = null;
+        }
+    }
+}

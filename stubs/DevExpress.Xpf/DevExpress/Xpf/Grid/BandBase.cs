@@ -1,0 +1,9 @@
+// Stand-in for DevExpress.Xpf.Grid.BandBase: a band of a banded grid view, which groups columns under one header.
+using System.Windows;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class BandBase : DependencyObject
+    {
+    }
+}

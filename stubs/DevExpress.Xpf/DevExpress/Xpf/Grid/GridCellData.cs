@@ -1,0 +1,8 @@
+// Stand-in for DevExpress.Xpf.Grid.GridCellData: the data of a grid cell, handed to cell template selectors.
+namespace DevExpress.Xpf.Grid
+{
+    public class GridCellData
+    {
+        public RowData RowData { get; set; }
+    }
+}

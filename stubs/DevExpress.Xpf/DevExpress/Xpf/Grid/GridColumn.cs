@@ -1,0 +1,23 @@
+// Stand-in for DevExpress.Xpf.Grid.GridColumn: a grid column bound to a row field.
+using System.Windows;
+using DevExpress.Xpf.Editors.Settings;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class GridColumn : ColumnBase
+    {
+        public string FieldName { get; set; }
+
+        public object Header { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        public ColumnSortMode SortMode { get; set; }
+
+        public FixedStyle Fixed { get; set; }
+
+        public BaseEditSettings EditSettings { get; set; }
+
+        public DataTemplate CellTemplate { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host WPF control library's Melnotro.Controls.Wpf.AutoComplete.Model.IIntelliSenseSourceObject: an entry the auto-complete offers.
+namespace Melnotro.Controls.Wpf.AutoComplete.Model
+{
+    public interface IIntelliSenseSourceObject
+    {
+    }
+}

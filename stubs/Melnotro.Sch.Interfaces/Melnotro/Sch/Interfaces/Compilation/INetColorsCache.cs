@@ -1,0 +1,7 @@
+// Stand-in for the host's Melnotro.Sch.Interfaces.Compilation.INetColorsCache.
+namespace Melnotro.Sch.Interfaces.Compilation
+{
+    public interface INetColorsCache
+    {
+    }
+}
