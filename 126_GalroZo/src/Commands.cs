@@ -13,6 +13,8 @@ using MessageBox = System.Windows.Forms.MessageBox;
 using Application = System.Windows.Forms.Application;
 using SelsaRix.GarmeTia;
 
+namespace GalroZo.Source_Code.Commands;
+
 /// <summary>
 /// This class executes the commands.
 /// </summary>

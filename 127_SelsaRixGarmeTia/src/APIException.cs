@@ -29,6 +29,10 @@ namespace SelsaRix.GarmeTia
         public APIUnauthorizedException(string message) : base(message)
         {
         }
+
+        public APIUnauthorizedException(string message, params object[] args) : base(message, args)
+        {
+        }
     }
 
     /// <summary>

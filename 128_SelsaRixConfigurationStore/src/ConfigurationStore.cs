@@ -29,6 +29,16 @@ namespace SelsaRix.ConfigurationStore
 
         public EBOMType BOMtype => Configuration?.BOMtype ?? EBOMType.MultiLevelBOM;
 
+        public string ConfigurationFolder => Path.GetDirectoryName(FilePath);
+
+        public int LogLevel => Configuration?.LogLevel ?? 0;
+
+        public string ApiUrl => Configuration?.UrlApi;
+
+        public string UserLogin => Configuration?.UserLogin;
+
+        public string UserPassword => Configuration?.UserPassword;
+
         /// <summary>
         /// Reads the file each time; a missing file gives a new model with its defaults.
         /// </summary>

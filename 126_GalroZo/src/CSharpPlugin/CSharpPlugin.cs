@@ -6,9 +6,6 @@ namespace CSharpPlugin
     using System.Runtime.InteropServices;
 
     using DXP;
-    using NB.Mess;
-    using ModuleData;
-    using GalroZo.Source_Code.Core;
 
     /// <summary>
     /// AutoDispatch exposes this module to the host through late-bound COM dispatch, so its public
@@ -135,7 +132,7 @@ namespace CSharpPlugin
             new GalroZo.Source_Code.Commands.Commands().Command_GeneratePartNumber(argView, ref argParametes);
         }
          
-        private void GetState_GeneratePartNumber(DXP.IServerDocumentView argContext, ref string argParameters, ref bool argEnabled, ref bool argChecked, ref bool argVisible, ref string argCaption, ref string argImageFile)
+        private void GetState_GeneratePartNumber(IServerDocumentView argContext, ref string argParameters, ref bool argEnabled, ref bool argChecked, ref bool argVisible, ref string argCaption, ref string argImageFile)
         {
             new GalroZo.Source_Code.Commands.Commands().GetState_GeneratePartNumber(argContext, ref argParameters, ref argEnabled, ref argChecked, ref argVisible, ref argCaption, ref argImageFile);
         }

@@ -35,6 +35,22 @@ namespace SelsaRix.InternalLogger
             _logFile = System.IO.Path.Combine(logFolder, "SelsaRix.log");
         }
 
+        /// <summary>
+        /// As Init(logFolder); every level is written whatever the configured one.
+        /// </summary>
+        public static void Init(string logFolder, int logLevel) => Init(logFolder);
+
+        /// <summary>
+        /// The links with one more to the log file once Init has named it; null links start a new list.
+        /// </summary>
+        public static System.Collections.Generic.List<Tuple<string, string>> GetLogFilePath(System.Collections.Generic.List<Tuple<string, string>> links)
+        {
+            links = links ?? new System.Collections.Generic.List<Tuple<string, string>>();
+            if (_logFile != null)
+                links.Add(new Tuple<string, string>("Log file", _logFile));
+            return links;
+        }
+
         public static void Trace(string message, params object[] args) => Write("TRACE", null, message, args);
 
         public static void Debug(string message, params object[] args) => Write("DEBUG", null, message, args);

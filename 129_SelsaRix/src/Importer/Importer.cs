@@ -1296,7 +1296,7 @@ namespace SelsaRix.Importer
 
 				// CAD.Files and CAD Configurations
 				requestBase.requestId = Guid.NewGuid().ToString();
-				requestBase.storageType = _configuration.CloudType;
+				requestBase.storageType = (EStorageType)_configuration.CloudType;
 
 				// Previews were already handled above, so they are left out of the batch for the
 				// configured cloud.

@@ -244,5 +244,8 @@ namespace DXP
 
         // A licence check: the stand-in host holds no editor licence, so it always refuses.
         public static bool CheckUsingEditorLicense(RT_ClientServerInterface.IServerSecurity serverSecurity) => false;
+
+        /// <summary>Whether the plug-in runs under an editor licence: the same check, so it always refuses here.</summary>
+        public static bool IsUsingEditorLicense(ServerModule module) => CheckUsingEditorLicense(module as RT_ClientServerInterface.IServerSecurity);
     }
 }

@@ -37,6 +37,10 @@ namespace EDP
 
         public static RT_ComponentSearch.IComponentSearch GetComponentSearch() => ComponentSearch;
 
+        public static RT_SupplierManager.ISupplierManager SupplierManager { get; set; } = Interop.HostObject.Create<RT_SupplierManager.ISupplierManager>();
+
+        public static object GetSupplierManager() => SupplierManager;
+
         public static RT_LibraryInterface.ILibraryInterface GetLibraryInterface() => LibraryInterface;
 
         private const double CoordsPerMil = 10000;
@@ -52,6 +56,8 @@ namespace EDP
         public static double CoordToMMs(int coord) => coord / CoordsPerMil * 0.0254;
 
         public static int MilsToCoord(double mils) => (int)Math.Round(mils * CoordsPerMil);
+
+        public static double MilsToRealCoord(double mils) => mils * CoordsPerMil;
 
         public static int MMsToCoord(double mms) => (int)Math.Round(mms / 0.0254 * CoordsPerMil);
 

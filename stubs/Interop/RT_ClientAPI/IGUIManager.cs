@@ -7,6 +7,8 @@ namespace RT_ClientAPI
         bool GetPanelIsVisibleInAnyForm(string panelName);
         bool GetPanelIsOpen(string panelName);
         void SetPanelVisibleInCurrentForm(string panelName, bool visible);
+        rt_basic.IInterfaceList GetActionListFromTree(string treeName);
+        void BeginDragDrop(RT_DragDrop.IDragDropObject dragDropObject);
         bool IsPanelVisibleInCurrentForm(string panelName);
         rt_basic.TRect GetInUseUserRect(RT_ClientServerInterface.IServerDocumentView view, string userName);
     }

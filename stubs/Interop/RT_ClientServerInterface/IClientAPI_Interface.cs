@@ -24,5 +24,8 @@ namespace RT_ClientServerInterface
         string SpecialFolder_MelnotroAllUserApplicationData();
         string SpecialFolder_MelnotroSystemButtons();
         string SpecialFolder_MelnotroHelp();
+        string ExtractWholeFileNameFromPath(string path);
+        bool ExistSpecific(string path);
+        string ConvertFileNameToExeFileName(string fileName);
     }
 }

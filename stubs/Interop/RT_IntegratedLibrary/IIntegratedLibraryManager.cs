@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface RT_IntegratedLibrary.IIntegratedLibraryManager.
 namespace RT_IntegratedLibrary
 {
-    public interface IIntegratedLibraryManager
+    public interface IIntegratedLibraryManager : ILibraryServer
     {
         ILibraryDataReader GetDataReader();
         int GetComponentCount(string libraryPath);

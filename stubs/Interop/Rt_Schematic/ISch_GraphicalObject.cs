@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public interface ISch_GraphicalObject : ISch_BasicContainer
     {
         void SetState_Color(uint value);
+        void GraphicallyInvalidate();
         bool GetState_GraphicallyLocked();
         uint GetState_Color();
         uint GetState_AreaColor();

@@ -8,6 +8,7 @@ namespace Rt_Schematic
         bool GetState_AllowLibrarySynchronize();
         bool GetState_ShowName();
         string GetState_Name();
+        void SetState_Name(string value);
         bool GetState_AllowDatabaseSynchronize();
         bool GetState_ValueIsReadOnly();
         bool GetState_IsSystemParameter();

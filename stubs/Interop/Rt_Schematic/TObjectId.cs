@@ -6,7 +6,6 @@ namespace Rt_Schematic
         eSchParamSet,
         eTextObject,
         eParameter,
-        eSchComponent,
         eSchLine,
         eSchPin,
         eSheet,
@@ -360,6 +359,8 @@ namespace Rt_Schematic
         eLayoutGraph,
         eLayoutRectangle,
         eDesignonlyImage,
-        eValuesOVF
+        eValuesOVF,
+        // A component's id under its other name.
+        eSchComponent = eComponent
     }
 }

@@ -14,6 +14,7 @@ namespace Rt_Schematic
         Rot0 = eRotate0,
         Rot90 = eRotate90,
         Rot180 = eRotate180,
-        Rot270 = eRotate270
+        Rot270 = eRotate270,
+        sr0 = eRotate0
     }
 }

@@ -5,6 +5,7 @@ namespace Rt_Schematic
     {
         ST_Ansi,
         ST_Standard,
-        eBorder
+        eBorder,
+        sdbsDefault = ST_Standard
     }
 }

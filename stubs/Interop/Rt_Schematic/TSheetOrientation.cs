@@ -6,6 +6,7 @@ namespace Rt_Schematic
         ST_Landscape,
         ST_Portrait,
         ePortrait,
-        eHorizontal
+        eHorizontal,
+        sorPortrait = ST_Portrait
     }
 }

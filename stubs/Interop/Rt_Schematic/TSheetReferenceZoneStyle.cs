@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public enum TSheetReferenceZoneStyle
     {
         RZS_ASME,
-        RZS_Default
+        RZS_Default,
+        srsDefault = RZS_Default
     }
 }

@@ -62,7 +62,7 @@ namespace GalroZo.Source_Code.Models
                 parameter.DM_UniqueId();
                 var name = parameter.DM_Name();
                 var stringValue = parameter.DM_Value();
-                var valueType = Helper.GetCADType(parameter);
+                var valueType = Utils.GetCadParamType(parameter);
                 // The parameter name serves as both id and display name, so there is no
                 // "partProperty_" prefix here.
                 var prop = new CADProperty(name, name, stringValue, valueType);

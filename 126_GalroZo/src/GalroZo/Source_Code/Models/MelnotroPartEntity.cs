@@ -164,7 +164,7 @@ namespace GalroZo.Source_Code.Models
                 {
                     // Builds the property cache so _properties is not null before the add.
                     Properties.ToList();
-                    var newValue = schObject.GetState_Text();
+                    var newValue = param.GetState_Text();
                     _properties.Add(new CADProperty("partProperty_" + name, "Part Number", newValue));
                     break;
                 }

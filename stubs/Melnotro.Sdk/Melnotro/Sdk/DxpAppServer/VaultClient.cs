@@ -29,6 +29,10 @@ namespace Melnotro.Sdk.DxpAppServer
 
         public virtual IEnumerable<VaultItemRevision> GetItemRevisions(string filter, VaultRequestOptions options) => new VaultItemRevision[0];
 
+        /// <summary>The revision of that GUID, or null.</summary>
+        public virtual VaultItemRevision GetItemRevisionByGuid(string revisionGuid, VaultRequestOptions options) =>
+            System.Linq.Enumerable.FirstOrDefault(GetItemRevisions("GUID = '" + revisionGuid + "'", options));
+
         public virtual IEnumerable<VaultItemRevisionLink> GetItemRevisionLinks(string filter) => new VaultItemRevisionLink[0];
 
         public virtual IEnumerable<VaultItemLink> GetItemLinks(string filter) => new VaultItemLink[0];

@@ -11,5 +11,18 @@ namespace Melnotro.Sch.Interfaces.Objects
         int GetOwnerPartId();
         byte GetOwnerPartDisplayMode();
         TLocation GetLocation();
+        void SetLocation(TLocation value);
+        uint GetColor();
+        void SetColor(uint value);
+        uint GetAreaColor();
+        void SetAreaColor(uint value);
+        void SetOwnerPartId(int value);
+        void SetOwnerPartDisplayMode(byte value);
+        byte GetSelectionMemoryFlags();
+        void SetSelectionMemoryFlags(byte value);
+        int GetUnionIndex();
+        void SetUnionIndex(int value);
+        bool GetGraphicallyLocked();
+        void SetGraphicallyLocked(bool value);
     }
 }

@@ -8,5 +8,10 @@ namespace Melnotro.Sch.Interfaces.Objects
     public interface ISchDataRectangularEntryContainer : ISchDataGraphicalObject
     {
         void SetLineWidth(TSize argValue);
+        TSize GetLineWidth();
+        int GetXSize();
+        void SetXSize(int argValue);
+        int GetYSize();
+        void SetYSize(int argValue);
     }
 }

@@ -8,5 +8,12 @@ namespace Melnotro.Sch.Interfaces.Objects.Harness
     public interface ISchDataHarnessLayoutConnectionPoint : ISchDataGraphicalObject
     {
         void SetStyle(THarnessLayoutConnectionPointStyle value);
+        THarnessLayoutConnectionPointStyle GetStyle();
+        TRotationBy90 GetOrientation();
+        void SetOrientation(TRotationBy90 value);
+        int GetFontID();
+        void SetFontID(int value);
+        string GetText();
+        void SetText(string value);
     }
 }

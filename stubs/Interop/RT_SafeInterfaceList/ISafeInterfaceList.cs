@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_SafeInterfaceList.ISafeInterfaceList.
+namespace RT_SafeInterfaceList
+{
+    public interface ISafeInterfaceList
+    {
+        int GetCount();
+        object GetItem(int index);
+    }
+}
