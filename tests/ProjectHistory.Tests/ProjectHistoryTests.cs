@@ -132,7 +132,7 @@ namespace ProjectHistory.Tests
         public void ProjectsServerIsFoundAmongTheWorkspacesAndLoggedInTo()
         {
             var afsManager = HostObject.Create<IEDMS_AFSManager>();
-            var workspaces = HostObject.Create<IEDMS_ObjectList>();
+            var workspaces = HostObject.Create<IEDMS_UserWorkspaceInfoList>();
             var workspaceInfo = HostObject.Create<IEDMS_UserWorkspaceInfo>();
             HostObject.Answer(workspaceInfo, "GetName", "Team");
             HostObject.Answer(workspaceInfo, "GetSpaceSubscriptionGuid", "w9");

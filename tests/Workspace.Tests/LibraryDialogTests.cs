@@ -37,7 +37,7 @@ namespace Workspace.Tests
 
         private static IEDMS_ObjectList List(params object[] items)
         {
-            var list = HostObject.Create<IEDMS_ObjectList>();
+            var list = HostObject.Create<IEDMS_UserWorkspaceInfoList>();
             HostObject.Answer(list, "GetCount", items.Length);
             HostObject.Answer(list, "GetItem", args => items[(int)args[0]]);
             return list;

@@ -25,7 +25,7 @@ namespace Workspace.Tests
 
         private static IEDMS_ObjectList List(params object[] items)
         {
-            var list = HostObject.Create<IEDMS_ObjectList>();
+            var list = HostObject.Create<IEDMS_UserWorkspaceInfoList>();
             HostObject.Answer(list, "GetCount", items.Length);
             HostObject.Answer(list, "Get", args => items[(int)args[0]]);
             return list;

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Melnotro.Edp.Classes;
-using Melnotro.Edp.Classes.Component.Data;
-using Melnotro.Edp.Classes.Component.Data.Contracts;
 using Melnotro.Edp.Classes.Component.specification.AfsFederation;
 using Melnotro.Edp.Interfaces.ComponentService.Data;
 using Melnotro.Edp.PartSearch.Engine.Interfaces;
@@ -11,17 +9,15 @@ using Melnotro.Edp.PartSearch.Engine.Interfaces.EdpInteraction.ComponentPlacemen
 using Melnotro.Edp.PartSearch.Plugin.ServiceHost;
 using Melnotro.Edp.SupplyChain.Afs;
 using Melnotro.Edp.SupplyChain.Afs.Config;
-using Melnotro.Edp.SupplyChain.Afs.Wrappers;
 using Melnotro.Edp.SupplyChain.Contracts.AfsInteraction;
 using Melnotro.RtDotNetHelpers;
 using Melnotro.Sdk.DxpAppServer;
-using Melnotro.Sdk.DxpAppServer.AfsDownloads;
 using Melnotro.Sdk.DxpAppServer.Extentions;
+using Melnotro.Sdk.DxpAppServer.VaultServiceProxy;
 using IntegratedLibrary;
 using RT_ClientServerInterface;
 using RT_DragDrop;
 using RT_IntegratedLibrary;
-using RT_ULB;
 
 namespace Melnotro.Edp.PartSearch.Plugin.EdpInteraction
 {

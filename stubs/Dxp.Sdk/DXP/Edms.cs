@@ -11,6 +11,9 @@ namespace DXP
 
         public static Rt_EDMS.IEDMS_AFSManager GetAfsManager() => GlobalVars.Client?.GetAFSManager();
 
+        // The stand-in client signs in to no comments service, so there are no comment preferences.
+        public static Rt_Comments.Interfaces.ICommentsServicePreferences GetCurrentCommentsServicePreferences() => null;
+
         public static string GetServerTypeUIName() => IsConnectedToWorkspace() ? "Workspace" : "Server";
 
         // Documents edited without a local file exist only with a server session; this stand-in opens none.

@@ -29,6 +29,9 @@ namespace DXP
 
         public static Rt_Schematic.ISch_ServerInterface SchServer => SCH.GlobalVars.SchServer;
 
+        /// <summary>The file extension the host gives a document kind, without the dot.</summary>
+        public static string DocumentKindExtension(string documentKind) => Client?.GetDefaultExtensionForDocumentKind(documentKind);
+
         public static RT_PCB.IPCB_ServerInterface PCBServer => Client?.GetServerModuleByName("PCB") as RT_PCB.IPCB_ServerInterface;
     }
 }

@@ -19,5 +19,28 @@ namespace DXP
         public string Caption { get; }
 
         public bool GetIsPanel() => true;
+
+        /// <summary>The host shows, hides and focuses the panel and hands it notifications.</summary>
+        public void Show() => ShowImpl();
+
+        public void Hide() => HideImpl();
+
+        public void SetFocus() => SetFocusImpl();
+
+        public void ReceiveNotification(INotification argNotification)
+        {
+            if (argNotification is ITypedNotification typedNotification)
+                ReceiveNotificationImpl(typedNotification);
+        }
+
+        protected virtual void ShowImpl() => Form?.Show();
+
+        protected virtual void HideImpl() => Form?.Hide();
+
+        protected virtual void SetFocusImpl() => Form?.Focus();
+
+        protected virtual void ReceiveNotificationImpl(ITypedNotification argNotification)
+        {
+        }
     }
 }

@@ -108,6 +108,11 @@ namespace DXP
             Console.Error.WriteLine($"Warning: {caption} {message}".Replace("  ", " "));
         }
 
+        public static void ShowMessage(string message)
+        {
+            Console.Error.WriteLine(message);
+        }
+
         public static void ShowError(string message, string caption)
         {
             Console.Error.WriteLine($"Error: {caption} {message}".Replace("  ", " "));

@@ -4,5 +4,7 @@ namespace SCH
     public static class GlobalVars
     {
         public static Rt_Schematic.ISch_ServerInterface SchServer { get; set; }
+
+        public static object GetSchServerModule() => SchServer;
     }
 }

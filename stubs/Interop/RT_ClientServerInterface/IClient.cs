@@ -3,6 +3,7 @@ namespace RT_ClientServerInterface
 {
     public interface IClient
     {
+        string GetProductVersion();
         int GetCount();
         IPluginsRegistry GetPluginsRegistry();
         bool IsQuitting();

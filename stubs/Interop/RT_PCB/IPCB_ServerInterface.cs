@@ -15,5 +15,6 @@ namespace RT_PCB
         IPCB_GeometryMaker PCBGeometryMaker();
         IPCB_ParametersFactory GetParametersFactory();
         IPCB_Board GetPCBBoardByPath(string path);
+        IPCB_Board LoadPCBBoardByPath(string path);
     }
 }

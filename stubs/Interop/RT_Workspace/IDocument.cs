@@ -30,5 +30,10 @@ namespace RT_Workspace
         int DM_IndentLevel();
         int DM_ChildDocumentCount();
         IDocument DM_ChildDocuments(int index);
+        string DM_UniqueId();
+        int DM_PhysicalDocumentCount();
+        IDocument DM_PhysicalDocument(int index);
+        string DM_PhysicalInstancePath();
+        string DM_PhysicalInstanceName();
     }
 }

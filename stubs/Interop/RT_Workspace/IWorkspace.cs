@@ -15,5 +15,6 @@ namespace RT_Workspace
         RT_ClientServerInterface.IDXPProject Internal_DM_FocusedProject();
         RT_ClientServerInterface.IDXPProject Internal_DM_OpenProject(string projectPath, bool show);
         bool DM_IsReferencedAsDeviceSheet(string documentPath);
+        IProject DM_GetCurrentProject();
     }
 }

@@ -5,6 +5,7 @@ namespace RT_Workspace
     {
         eError_AlternateItemPairFail,
         eError_AlternateItemFail,
-        eError_DesignatorNotUniqueInPhysicalSheet_Or_NotUniqueInProject
+        eError_DesignatorNotUniqueInPhysicalSheet_Or_NotUniqueInProject,
+        eErrorKind_None
     }
 }

@@ -4,7 +4,7 @@ namespace Rt_EDMS
     public interface IEDMS_AFSManager
     {
         bool IsWorkspace(IEDMS_Vault argVault);
-        IEDMS_ObjectList GetWorkspaces();
+        IEDMS_UserWorkspaceInfoList GetWorkspaces();
         IEDMS_ObjectList GetOnPremServers();
         void AddNewWorkspace();
         bool IsWorkspaceAccountLicenseAvailable();

@@ -11,6 +11,8 @@ namespace Rt_EDMS
         bool IsConnected();
         bool Login(string workspaceId);
         void LoginWithWorkspace(string workspaceId);
+        void LoginWithUI(string workspaceId);
+        IEDMS_ServersSettings GetServersSettings();
         IEDMS_SettingsService GetSettingsService();
         IEDMS_ProjectsService GetProjectsService();
             Interfaces.INotificationService GetNotificationService();

@@ -9,5 +9,6 @@ namespace Rt_EDMS
         string GetFirstName();
         string GetLastName();
         string GetEmail();
+        bool GetIsAdmin();
     }
 }

@@ -18,6 +18,7 @@ namespace Rt_EDMS
         string GetHostName();
         bool GetEnabled();
         IULB_ItemRevision ItemRevisionByGUID(string itemRevisionGuid);
+        IULB_Item ItemByGUID(string itemGuid);
         string GetServiceURL();
         string GetCatalogURL();
         IULB_Folder FolderByHRID(string folderHrid, string parentFolderGuid);

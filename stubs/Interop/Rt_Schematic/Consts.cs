@@ -33,6 +33,7 @@ namespace Rt_Schematic
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultRectangleCornerY = PerUnit(50, 50);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultRoundRectCornerXRadius = PerUnit(20, 20);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultRoundRectCornerYRadius = PerUnit(20, 20);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultPortWidth = PerUnit(40, 40);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetSymbolXSize = PerUnit(80, 80);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetSymbolYSize = PerUnit(50, 50);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cRectangularGroupDefaultXSize = PerUnit(80, 80);
@@ -63,6 +64,6 @@ namespace Rt_Schematic
         }
 
         private static IReadOnlyDictionary<T, string> Names<T>() where T : struct =>
-            System.Linq.Enumerable.ToDictionary((T[])System.Enum.GetValues(typeof(T)), v => v, v => System.Text.RegularExpressions.Regex.Replace(v.ToString(), "^e", ""));
+            System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Distinct((T[])System.Enum.GetValues(typeof(T))), v => v, v => System.Text.RegularExpressions.Regex.Replace(v.ToString(), "^e", ""));
     }
 }

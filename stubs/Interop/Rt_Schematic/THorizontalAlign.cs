@@ -6,6 +6,12 @@ namespace Rt_Schematic
         eHA_Center,
         eHA_Left,
         eHA_Right,
-        cHAlignLeft
+        cHAlignLeft,
+        eAlignRight = eHA_Right,
+        thaLeft = eHA_Left,
+        thaCenter = eHA_Center,
+        thaRight = eHA_Right,
+        eHAlign_Center = eHA_Center,
+        eHAlign_Right = eHA_Right
     }
 }

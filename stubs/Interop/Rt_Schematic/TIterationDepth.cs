@@ -5,6 +5,8 @@ namespace Rt_Schematic
     {
         eIterateAllLevels,
         eIterateFirstLevel,
-        eFirstLevel
+        eFirstLevel,
+        eProcessAllLevels,
+        eIterateFirstLevel_OnlyChildren
     }
 }

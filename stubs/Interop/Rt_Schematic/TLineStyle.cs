@@ -7,8 +7,14 @@ namespace Rt_Schematic
         eDashed,
         eDotted,
         eSolid,
-        Solid,
         eLineStyleSolid,
-        eLineStyleDotted
+        Solid = eLineStyleSolid,
+        eLineStyleDotted,
+        tlsSolid = eSolid,
+        tlsDash = eDashed,
+        tlsDot = eDotted,
+        tlsDashDot = eDashDotted,
+        eLineStyleDashed = eDashed,
+        eLineStyleDashDotted = eDashDotted
     }
 }

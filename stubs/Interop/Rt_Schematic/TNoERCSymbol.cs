@@ -3,5 +3,11 @@ namespace Rt_Schematic
 {
     public enum TNoERCSymbol
     {
+        eCross,
+        eCircle,
+        eSquare,
+        eRectAndCross,
+        eRound,
+        eCrosshair3D
     }
 }

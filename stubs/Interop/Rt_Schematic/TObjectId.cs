@@ -6,6 +6,7 @@ namespace Rt_Schematic
         eSchParamSet,
         eTextObject,
         eParameter,
+        eSchComponent,
         eSchLine,
         eSchPin,
         eSheet,
@@ -359,8 +360,6 @@ namespace Rt_Schematic
         eLayoutGraph,
         eLayoutRectangle,
         eDesignonlyImage,
-        eValuesOVF,
-        // A component's id under its other name.
-        eSchComponent = eComponent
+        eValuesOVF
     }
 }

@@ -8,6 +8,10 @@ namespace Rt_Schematic
             Ids = ids;
         }
 
+        public TObjectSet(System.Collections.Generic.IEnumerable<TObjectId> ids) : this(System.Linq.Enumerable.ToArray(ids))
+        {
+        }
+
         public TObjectId[] Ids { get; private set; }
 
         public bool ContainsValue(TObjectId id) => Ids != null && System.Array.IndexOf(Ids, id) >= 0;

@@ -4,8 +4,8 @@ namespace Rt_Schematic
     public enum TParameterType
     {
         eParameterType_String,
-        String,
         eTextParameter,
+        String = eTextParameter,
         eBooleanParameter
     }
 }

@@ -3,5 +3,7 @@ namespace Rt_Schematic
 {
     public enum TPinTextRotationAnchor
     {
+        ptra_Pin,
+        ptra_Component
     }
 }

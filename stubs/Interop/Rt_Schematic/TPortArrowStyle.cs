@@ -10,6 +10,15 @@ namespace Rt_Schematic
         PAS_NoneVertical,
         PAS_Right,
         PAS_Top,
-        PAS_TopButtom
+        PAS_TopButtom,
+        pasNone_Horizontal = PAS_None,
+        pasLeft = PAS_Left,
+        pasRight = PAS_Right,
+        pasLeftRight = PAS_LeftRight,
+        pasNone_Vertical = PAS_NoneVertical,
+        pasTop = PAS_Top,
+        pasBottom = PAS_Buttom,
+        pasTopBottom = PAS_TopButtom,
+        eNoArrow = PAS_None
     }
 }

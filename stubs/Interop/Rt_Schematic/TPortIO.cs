@@ -6,6 +6,11 @@ namespace Rt_Schematic
         P_Bidirectional,
         P_Input,
         P_Output,
-        P_Unspecified
+        P_Unspecified,
+        Unspecified = P_Unspecified,
+        Output = P_Output,
+        Input = P_Input,
+        Bidirect = P_Bidirectional,
+        eUnspecified = P_Unspecified
     }
 }

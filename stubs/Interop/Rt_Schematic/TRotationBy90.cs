@@ -15,6 +15,14 @@ namespace Rt_Schematic
         Rot90 = eRotate90,
         Rot180 = eRotate180,
         Rot270 = eRotate270,
-        sr0 = eRotate0
+        sr0 = eRotate0,
+        bRotate0 = eRotate0,
+        bRotate90 = eRotate90,
+        bRotate180 = eRotate180,
+        bRotate270 = eRotate270,
+        rBy90None = eRotate0,
+        rBy90One = eRotate90,
+        rBy90Two = eRotate180,
+        rBy90Three = eRotate270
     }
 }

@@ -6,6 +6,7 @@ namespace Rt_Schematic
         ST_Ansi,
         ST_Standard,
         eBorder,
+        BORDERSTYLE_NONE,
         sdbsDefault = ST_Standard
     }
 }

@@ -7,6 +7,7 @@ namespace Rt_Schematic
         ST_Portrait,
         ePortrait,
         eHorizontal,
+        ORIENTATION_LANDSCAPE,
         sorPortrait = ST_Portrait
     }
 }

@@ -9,6 +9,9 @@ namespace Rt_Util
         ePaintColorMode_Monochrome,
         ePaintColorMode_MonochromeBackground,
         Grayscale = ePaintColorMode_GrayScale,
-        BlackWhite = ePaintColorMode_Monochrome
+        BlackWhite = ePaintColorMode_Monochrome,
+        eTrueColor = ePaintColorMode_FullColor,
+        eMonochromeColor = ePaintColorMode_GrayScale,
+        eBlackAndWhite = ePaintColorMode_Monochrome
     }
 }

@@ -3,8 +3,11 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface IBasicPolyline
+    public interface IBasicPolyline : IGraphicalObject
     {
         TLineStyle GetState_LineStyle();
+        int GetState_VerticesCount();
+        rt_basic.TLocation GetState_Vertex(int index);
+        Rt_Schematic.TSize GetState_LineWidth();
     }
 }

@@ -11,5 +11,8 @@ namespace SCHInterfaces
         int GetState_SelectedVertexIndex2();
         bool GetState_Transparent();
         TLocation GetState_Vertex(int index);
+        int GetState_VerticesCount();
+        Rt_Schematic.TLineStyle GetState_LineStyle();
+        int GetState_HitSegment(rt_basic.TLocation location, int tolerance);
     }
 }

@@ -21,5 +21,9 @@ namespace SCHInterfaces
         Rt_Schematic.TCursorShape Get_GraphicsCursorStyle();
         bool Get_DisableFileFormatReportBackward();
         bool Get_DisableFileFormatReportForward();
+        int Get_AF_DimLevel();
+        uint Get_ResizeColor();
+        uint Get_MultiSelectionColor();
+        bool Get_SingleSlashNegation();
     }
 }

@@ -10,5 +10,11 @@ namespace SCHInterfaces
         void GraphicallyInvalidate();
         string GetState_UniqueId();
         RT_ClientServerInterface.IServerDocument ServerDocumentBasic();
+        uint Get_UnderlineColorForDrawing(IBasicContainer container);
+        bool IsEditableInCurrentView(IGraphicalObject graphicalObject);
+        bool GetState_ShowTemplateGraphics();
+        Rt_Schematic.TObjectId GetState_ObjectId();
+        void UpdateDisplayForLogicalSheet();
+        void UpdateDisplayForChangedPhysicalSheet(string physicalName);
     }
 }

@@ -11,6 +11,12 @@ namespace Melnotro.Controls
 
         public static IDictionary<string, string> Attributes { get; private set; } = new Dictionary<string, string>();
 
+        public static Color PanelBackgroundColor => Dark ? Color.FromArgb(45, 45, 48) : SystemColors.Control;
+
+        public static Color DarkBorderColor => Dark ? Color.FromArgb(28, 28, 30) : SystemColors.ControlDark;
+
+        private static bool Dark => ThemeName != null && ThemeName.Contains("Dark");
+
         public static void Init(string themeName)
         {
             Init(themeName, new Dictionary<string, string>());
@@ -27,9 +33,8 @@ namespace Melnotro.Controls
         /// </summary>
         public static void ApplySkin(Control control)
         {
-            bool dark = ThemeName != null && ThemeName.Contains("Dark");
-            control.BackColor = dark ? Color.FromArgb(45, 45, 48) : SystemColors.Control;
-            control.ForeColor = dark ? Color.WhiteSmoke : SystemColors.ControlText;
+            control.BackColor = PanelBackgroundColor;
+            control.ForeColor = Dark ? Color.WhiteSmoke : SystemColors.ControlText;
         }
     }
 }

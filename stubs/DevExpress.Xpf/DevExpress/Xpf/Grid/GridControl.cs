@@ -14,6 +14,8 @@ namespace DevExpress.Xpf.Grid
 
         public event System.EventHandler<GridSelectionChangedEventArgs> SelectionChanged;
 
+        public event System.EventHandler<CustomColumnDisplayTextEventArgs> CustomColumnDisplayText;
+
         public GridColumnCollection Columns { get; } = new GridColumnCollection();
 
         public System.Collections.Generic.List<GridSummaryItem> GroupSummary { get; } = new System.Collections.Generic.List<GridSummaryItem>();
@@ -69,5 +71,7 @@ namespace DevExpress.Xpf.Grid
                 return;
             Clipboard.SetText(string.Join("\r\n", ItemsSource.Cast<object>()));
         }
+
+        public void CopySelectedItemsToClipboard() => Clipboard.SetText(string.Join("\r\n", SelectedItems.Cast<object>()));
     }
 }

@@ -1,11 +1,37 @@
 // Stand-in for DevExpress.Xpf.Grid.TableView: a grid view that reports cell validation and cell edits.
 using System;
+using System.IO;
+using System.IO.Packaging;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace DevExpress.Xpf.Grid
 {
     public class TableView : GridViewBase
     {
         public event EventHandler<GridCellValidationEventArgs> ValidateCell;
+
+        /// <summary>Writes a header row of field names and then every row, as the one sheet of an .xlsx workbook.</summary>
+        public void ExportToXlsx(string filePath)
+        {
+            XNamespace ns = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+            const string relationships = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+            var grid = (GridControl)DataControl;
+            var rows = new[] { grid.Columns.Select(column => (object)column.FieldName) }.Concat(
+                (grid.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>()).Select((row, index) => grid.Columns.Select(column => grid.GetCellValue(index, column.FieldName))));
+            using (var package = Package.Open(filePath, FileMode.Create))
+            {
+                var workbook = package.CreatePart(new Uri("/xl/workbook.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml");
+                package.CreateRelationship(workbook.Uri, TargetMode.Internal, relationships + "/officeDocument");
+                var sheet = package.CreatePart(new Uri("/xl/worksheets/sheet1.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml");
+                var sheetId = workbook.CreateRelationship(new Uri("worksheets/sheet1.xml", UriKind.Relative), TargetMode.Internal, relationships + "/worksheet").Id;
+                using (var stream = workbook.GetStream())
+                    new XElement(ns + "workbook", new XElement(ns + "sheets", new XElement(ns + "sheet", new XAttribute("name", "Sheet1"), new XAttribute("sheetId", 1), new XAttribute(XNamespace.Get(relationships) + "id", sheetId)))).Save(stream);
+                using (var stream = sheet.GetStream())
+                    new XElement(ns + "worksheet", new XElement(ns + "sheetData", rows.Select(cells => new XElement(ns + "row",
+                        cells.Select(value => new XElement(ns + "c", new XAttribute("t", "inlineStr"), new XElement(ns + "is", new XElement(ns + "t", value)))))))).Save(stream);
+            }
+        }
 
         public event EventHandler<CellValueChangedEventArgs> CellValueChanged;
 

@@ -1,11 +1,39 @@
 // Stand-in for the host's Melnotro.Edp.Classes.DataHelpers.PcbHelperService: layer look-ups on a board's layer stack.
 using System.Collections.Generic;
+using System;
+using System.Linq;
+using Melnotro.Edp.Interfaces.DataHelpers;
 using RT_PCB;
 
 namespace Melnotro.Edp.Classes.DataHelpers
 {
-    public class PcbHelperService
+    public class PcbHelperService : IPcbHelperService
     {
+        public string GetClassNamesForNet(IPCB_Net net, IPCB_Board board) => string.Empty;
+        public string GetClassNamesForPrimitive(IPCB_Primitive primitive, TClassMemberKind memberKind, IPCB_Board board, bool addSuperClasses = false) => string.Empty;
+        public string GetClassNameForNet(IPCB_Net net, IPCB_Board board) => string.Empty;
+        public string GetClassNameForDiffPair(IPCB_DifferentialPair diffPair, IPCB_Board board) => string.Empty;
+        public string GetClassNameForSignal(IPCB_PinPair signal, IPCB_Board board) => string.Empty;
+        public IPCB_PadViaTemplate GetPadViaTemplateById(string id, IPCB_Board board) => null;
+        public IPCB_PadViaTemplate GetPadViaTemplateForPrimitive(IPCB_Primitive primitive, IPCB_Board board) => null;
+        public IEnumerable<IPCB_Net> GetNetList(IPCB_Board board) => Enumerable.Empty<IPCB_Net>();
+        public void RunDrillPairsDialog(IPCB_Board board) { }
+        public IEnumerable<IPCB_DrillLayerPair> GetDrillPairs(IPCB_Board board) => Enumerable.Empty<IPCB_DrillLayerPair>();
+        public void IterateSignalLayersIncludeHidden(IPCB_Board board, Action<IPCB_LayerObject> action)
+        {
+            foreach (var layer in GetSignalLayers(board))
+                action(layer);
+        }
+        public IEnumerable<IPCB_LayerObject> GetElectricalLayers(IPCB_Board board) => GetSignalLayers(board).Concat(GetInternalPlaneLayers(board));
+        public IEnumerable<IPCB_LayerObject> GetMechanicalLayers(IPCB_Board board) => Enumerable.Empty<IPCB_LayerObject>();
+        public IEnumerable<IPCB_LayerObject> GetMiscLayers(IPCB_Board board, bool includeKeepout = false) => Enumerable.Empty<IPCB_LayerObject>();
+        public IEnumerable<IPCB_LayerObject> GetFreeMechanicalLayers(IPCB_Board board) => Enumerable.Empty<IPCB_LayerObject>();
+        public IEnumerable<IPCB_LayerObject> GetLayersInDisplayOrder(IPCB_Board board, bool includeKeepout = false) => GetElectricalLayers(board);
+        public IEnumerable<IPCB_LayerObject> ApplyValidLayerSet(IEnumerable<IPCB_LayerObject> layers, PCBInterfaces.IPCB_LayerRestriction layerRestriction) => layers;
+        public IEnumerable<IPCB_LayerObject> AddLayerIfNotInSet(IEnumerable<IPCB_LayerObject> layers, Basic.TV7_Layer? layer, IPCB_Board board) => layers;
+        public IPCB_LayerObject GetKeepoutLayer(IPCB_Board board) => null;
+        public void OpenLayerStackManagerDialog(string parameters = null) { }
+
         public IEnumerable<IPCB_LayerObject> GetSignalLayers(IPCB_Board board)
         {
             return GetLayers(board, TLayerClassID.eLayerClass_Signal);

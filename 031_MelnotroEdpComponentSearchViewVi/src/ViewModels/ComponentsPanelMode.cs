@@ -1,0 +1,9 @@
+namespace Melnotro.Edp.ComponentSearch.View.ViewModels
+{
+    public enum ComponentsPanelMode
+    {
+        Normal,
+        Replace,
+        ServerModelsSearch
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melnotro.Edp.ComponentSearch.View.ViewModels
+{
+    public enum UnmanagedFiltersViewType
+    {
+        WorkspaceConnected,
+        NoWorkspace,
+        IsNotConnectedToWorkspace
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface SCHInterfaces.IConnection.
+namespace SCHInterfaces
+{
+    public interface IConnection
+    {
+        bool GetState_IsManualJunction();
+        int GetState_ObjectsCount();
+        Rt_Schematic.TSize GetState_Size();
+    }
+}

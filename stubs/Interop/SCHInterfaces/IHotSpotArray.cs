@@ -1,0 +1,10 @@
+// Stand-in for the host's interop interface SCHInterfaces.IHotSpotArray.
+namespace SCHInterfaces
+{
+    public interface IHotSpotArray
+    {
+        void AddObjectHotSpots(IGraphicalObject graphicalObject);
+        int GetState_Count();
+        rt_basic.TLocation GetState_HotSpot(int index);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface SCHInterfaces.IHotSpotArrayFactory.
+namespace SCHInterfaces
+{
+    public interface IHotSpotArrayFactory
+    {
+        IHotSpotArray CreateHotSpotArray();
+    }
+}

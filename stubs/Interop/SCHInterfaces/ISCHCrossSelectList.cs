@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISCHCrossSelectList.
+namespace SCHInterfaces
+{
+    public interface ISCHCrossSelectList
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchVirtualParameter.
+namespace SCHInterfaces
+{
+    public interface ISchVirtualParameter : IGraphicalObject
+    {
+        bool GetState_IsHidden();
+    }
+}

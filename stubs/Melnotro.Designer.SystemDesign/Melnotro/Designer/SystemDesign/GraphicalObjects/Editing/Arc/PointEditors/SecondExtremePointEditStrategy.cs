@@ -1,0 +1,14 @@
+// Stand-in for the system-design editor's Melnotro.Designer.SystemDesign.GraphicalObjects.Editing.Arc.PointEditors.SecondExtremePointEditStrategy: moves the second end handle of an arc.
+using System.Windows;
+using Melnotro.Designer.SystemDesign.GraphicalObjects.Implementation.Geometry;
+
+namespace Melnotro.Designer.SystemDesign.GraphicalObjects.Editing.Arc.PointEditors
+{
+    public class SecondExtremePointEditStrategy
+    {
+        public void EditPoint(ArcDocumentItem arc, Point point)
+        {
+            arc.SecondExtremePoint = point;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the system-design editor's Melnotro.Designer.SystemDesign.GraphicalObjects.Serialization.V1.RegionDocumentItemData: the saved form of a drawing item.
+namespace Melnotro.Designer.SystemDesign.GraphicalObjects.Serialization.V1
+{
+    public class RegionDocumentItemData : DrawingDocumentItemData
+    {
+        public int? LineStyleId { get; set; }
+        public int? FillStyleId { get; set; }
+    }
+}
