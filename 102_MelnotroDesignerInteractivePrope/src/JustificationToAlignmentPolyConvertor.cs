@@ -3,6 +3,7 @@ using System.Windows.Data;
 using System.Globalization;
 
 using Melnotro.Controls.Wpf;
+using Melnotro.Designer.InteractiveProperties.Contracts;
 
 namespace Melnotro.Designer.InteractiveProperties.Common.Views
 {

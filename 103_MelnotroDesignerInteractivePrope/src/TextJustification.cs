@@ -14,6 +14,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         CenterRight,
         BottomLeft,
         BottomCenter,
-        BottomRight
+        BottomRight,
+        None
     }
 }

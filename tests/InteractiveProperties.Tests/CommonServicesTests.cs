@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Autofac;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
@@ -40,7 +41,7 @@ namespace InteractiveProperties.Tests
         [Fact]
         public void JustificationsMapToBoardAndSchematicValues()
         {
-            foreach (TextJustification justification in Enum.GetValues(typeof(TextJustification)))
+            foreach (TextJustification justification in Enum.GetValues(typeof(TextJustification)).Cast<TextJustification>().Where(j => j != TextJustification.None))
             {
                 Assert.Equal(justification, TextJustificationHelper.FromPcbTextJustification(TextJustificationHelper.ToPcbTextJustification(justification)));
             }

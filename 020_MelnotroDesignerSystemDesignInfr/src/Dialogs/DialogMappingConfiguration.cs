@@ -7,15 +7,11 @@ using Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Resolvers;
 using Melnotro.Designer.SystemDesign.LogicalObjects.Implementation;
 using Melnotro.Designer.SystemDesign.LogicalObjects.Implementation.Components;
 using Melnotro.Designer.SystemDesign.LogicalObjects.Implementation.Modules;
-using Melnotro.Designer.SystemDesign.Services.Compare;
 using Melnotro.Designer.SystemDesign.UI.DataWrappers.PhysicalConnectionWrapper;
 using Melnotro.Designer.SystemDesign.UI.InteractiveProperties.Converters;
 using Melnotro.Designer.SystemDesign.UI.Models.ConnectionManager;
 using Melnotro.Designer.SystemDesign.UI.Models.HitTestResolver;
 using Melnotro.Designer.SystemDesign.UI.Models.SplitEntries;
-using Melnotro.Designer.SystemDesign.UI.ViewModels.ConnectionManager.Helpers;
-using Melnotro.Designer.SystemDesign.UI.ViewModels.CreateEntries.Helpers;
-using Melnotro.Designer.SystemDesign.UI.ViewModels.RuleViolationsList.ViolationSelectionStrategies;
 using Melnotro.Infrastructure.Composition;
 using AutoMapper;
 using RT_SystemDesign.ECO;
@@ -67,17 +63,17 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Dialogs
                             wrapper =>
                                 $"{wrapper.LogicalConnection.Id}#{wrapper.LogicalConnection.ConnectionType.ToString().Replace("sdct", string.Empty)} ({wrapper.LogicalConnection.Designator ?? string.Empty})"))
                 .ForMember(record => record.IsConnectionSwapSupported,
-                    opts => opts.ResolveUsing(wrapper => connectionSwapSupported.Contains(wrapper.LogicalConnection.ConnectionType)))
+                    opts => opts.MapFrom(wrapper => connectionSwapSupported.Contains(wrapper.LogicalConnection.ConnectionType)))
                 .ForMember(record => record.PhysicalConnectionId,
-                    opts => opts.ResolveUsing(
+                    opts => opts.MapFrom(
                             wrapper => wrapper.PhysicalConnection != null ? wrapper.PhysicalConnection.Id : 0))
                 .ForMember(record => record.WireId, opts => opts.MapFrom(wrapper => wrapper.Designator))
-                .ForMember(record => record.OldWireNetName, opts => opts.ResolveUsing<WrapperNetNameResolver>())
-                .ForMember(record => record.WireNetName, opts => opts.ResolveUsing<WrapperNetNameResolver>())
-                .ForMember(record => record.FromModuleNet, opts => opts.ResolveUsing<ModuleNetResolverFrom>())
-                .ForMember(record => record.ToModuleNet, opts => opts.ResolveUsing<ModuleNetResolverTo>())
+                .ForMember(record => record.OldWireNetName, opts => opts.MapFrom<WrapperNetNameResolver>())
+                .ForMember(record => record.WireNetName, opts => opts.MapFrom<WrapperNetNameResolver>())
+                .ForMember(record => record.FromModuleNet, opts => opts.MapFrom<ModuleNetResolverFrom>())
+                .ForMember(record => record.ToModuleNet, opts => opts.MapFrom<ModuleNetResolverTo>())
                 .ForMember(record => record.CanEditWireNetName,
-                    opts => opts.ResolveUsing<CanEditWireNetNameResolver>());
+                    opts => opts.MapFrom<CanEditWireNetNameResolver>());
 
             // A document and its composition service are mapped into the whole list of connection
             // rows by ConnectionAddressTypeConverter, not member by member.
@@ -97,7 +93,7 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Dialogs
                                     component.Pins.Where(pin => pin.GetMatedComponent() != null)
                                         .Select(pin => pin.GetMatedComponent()).FirstOrDefault())))
                 .ForMember(record => record.Id, opts => opts.MapFrom(component => component.Id))
-                .ForMember(record => record.ComponentType, opts => opts.UseValue(ModuleEntryComponentType.Part));
+                .ForMember(record => record.ComponentType, opts => opts.MapFrom(_ => ModuleEntryComponentType.Part));
 
             // The mated name is built from the mated pin and the connection of the pin's entry.
             // The entry is cast to ModuleEntry, so a pin whose entry is not a ModuleEntry throws
@@ -111,7 +107,13 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Dialogs
                                     PinDescriptionConverter.ConvertToMated(pin.GetMatedPin(),
                                         ((ModuleEntry)pin.GetEntry()).Connection)))
                 .ForMember(record => record.Id, opts => opts.MapFrom(pin => pin.Id))
-                .ForMember(record => record.ComponentType, opts => opts.UseValue(ModuleEntryComponentType.Pin));
+                .ForMember(record => record.ComponentType, opts => opts.MapFrom(_ => ModuleEntryComponentType.Pin));
+
+            // Parts and pins reach an entry's list as BaseLogicalObject, so each is mapped by its
+            // own type through the two maps above.
+            cfg.CreateMap<BaseLogicalObject, ModuleEntryComponent>()
+                .Include<Component, ModuleEntryComponent>()
+                .Include<Pin, ModuleEntryComponent>();
 
             // Only an entry with more than one part lists its parts; an entry with zero or one
             // part lists its pins instead. After mapping, the rows are reordered by name with

@@ -20,14 +20,14 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
             cfg.CreateMap<TextDocumentItem, TextData>()
                 .IncludeBase<DrawingDocumentItem, DrawingDocumentItemData>()
                 .ForMember(data => data.FontStyleId, opts =>
-                    opts.ResolveUsing((res, dest, member, context) =>
+                    opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetStyleId<FontStyle>(context, StyleType.FontStyle, res?.Font)));
 
             cfg.CreateMap<TextData, TextDocumentItem>()
                  .IgnoreAllNullStructure()
                  .IncludeBase<DrawingDocumentItemData, DrawingDocumentItem>()
                  .ForMember(item => item.Font, opts =>
-                    opts.ResolveUsing((res, dest, member, context) =>
+                    opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetFontStyleById(context, res?.FontStyleId)));
         }
 
@@ -39,7 +39,7 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
         {
             cfg.CreateMap<ArcDocumentItem, ArcDocumentItemData>()
                  .ForMember(data => data.LineStyleId, opts =>
-                     opts.ResolveUsing((res, dest, member, context) =>
+                     opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetStyleId<LineStyle>(context, StyleType.LineStyle, res?.LineStyle)))
                  .IncludeBase<DrawingDocumentItem, DrawingDocumentItemData>();
 
@@ -48,7 +48,7 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
             cfg.CreateMap<ArcDocumentItemData, ArcDocumentItem>()
                  .IgnoreAllNullStructure()
                  .ForMember(data => data.LineStyle, opts =>
-                     opts.ResolveUsing((res, dest, member, context) =>
+                     opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetLineStyleById(context, res?.LineStyleId)))
                  .IncludeBase<DrawingDocumentItemData, DrawingDocumentItem>();
         }
@@ -59,10 +59,10 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
             // so an id of one kind is never read back as the other.
             cfg.CreateMap<RegionDocumentItem, RegionDocumentItemData>()
                  .ForMember(data => data.LineStyleId, opts =>
-                     opts.ResolveUsing((res, dest, member, context) =>
+                     opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetStyleId<LineStyle>(context, StyleType.LineStyle, res?.LineStyle)))
                  .ForMember(data => data.FillStyleId, opts =>
-                     opts.ResolveUsing((res, dest, member, context) =>
+                     opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetStyleId<FillStyle>(context, StyleType.FillStyle, res?.FillStyle)))
                  .IncludeBase<DrawingDocumentItem, DrawingDocumentItemData>();
 
@@ -72,10 +72,10 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
             cfg.CreateMap<RegionDocumentItemData, RegionDocumentItem>()
                  .IgnoreAllNullStructure()
                  .ForMember(data => data.LineStyle, opts =>
-                     opts.ResolveUsing((res, dest, member, context) =>
+                     opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetLineStyleById(context, res?.LineStyleId)))
                  .ForMember(data => data.FillStyle, opts =>
-                     opts.ResolveUsing((res, dest, member, context) =>
+                     opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetFillStyleById(context, res?.FillStyleId)))
                  .IncludeBase<DrawingDocumentItemData, DrawingDocumentItem>()
                  .AfterMap((data, item) => item.NotifySegmentsChanged());

@@ -18,7 +18,7 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
             cfg.CreateMap<GraphicalObjects.Implementation.LinkedPropertyDocumentItem, LinkedPropertyData>()
                 .IncludeBase<GraphicalObjects.Implementation.DrawingDocumentItem, DrawingDocumentItemData>()
                 .ForMember(data => data.ParentId, opts => opts.Condition(item => item.Parent != null))
-                .ForMember(data => data.FontStyleId, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetStyleId<UI.Graphics.Font.FontStyle>(context, Services.Serialization.StyleType.FontStyle, res?.Font)))
+                .ForMember(data => data.FontStyleId, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetStyleId<UI.Graphics.Font.FontStyle>(context, Services.Serialization.StyleType.FontStyle, res?.Font)))
                 .ForMember(data => data.LogicalObjectId, opts => opts.MapFrom(i => i == null || i.Source == null ? (int?)null : i.Source.Id))
                 .ForMember(data => data.DirectName, opts => opts.MapFrom(i => i.Name))
                 .ForMember(data => data.DirectValue, opts => opts.MapFrom(i => i.Value));
@@ -31,9 +31,9 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
                 .IncludeBase<DrawingDocumentItemData, GraphicalObjects.Implementation.DrawingDocumentItem>()
                 .IgnoreAllNullStructure()
                 .ForMember(item => item.Source, opts => opts.Condition(i => i.LogicalObjectId != null))
-                .ForMember(item => item.Source, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetLogicalObject(context, res?.LogicalObjectId)))
+                .ForMember(item => item.Source, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetLogicalObject(context, res?.LogicalObjectId)))
 
-                .ForMember(data => data.PropertyFont, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetFontStyleById(context, res?.FontStyleId)))
+                .ForMember(data => data.PropertyFont, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetFontStyleById(context, res?.FontStyleId)))
                 .ForMember(data => data.Name, opts => opts.MapFrom(i => i.DirectName))
                 .ForMember(data => data.Value, opts => opts.MapFrom(i => i.DirectValue))
                 .ConstructUsing(data => new GraphicalObjects.Implementation.LinkedPropertyDocumentItem(data.Id, null, data.PropertyNamePath, data.PropertyValuePath));
@@ -49,8 +49,8 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
         {
             cfg.CreateMap<GraphicalObjects.Implementation.ModuleDocumentItem, ModuleData>()
                 .IncludeBase<GraphicalObjects.Implementation.DrawingDocumentItem, DrawingDocumentItemData>()
-                .ForMember(data => data.LineStyleId, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetStyleId<UI.Graphics.LineStyles.LineStyle>(context, Services.Serialization.StyleType.LineStyle, res?.LineStyle)))
-                .ForMember(data => data.FillStyleId, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetStyleId<SdDrawing.Interfaces.Data.Document.Page.Items.FillStyle>(context, Services.Serialization.StyleType.FillStyle, res?.FillStyle)))
+                .ForMember(data => data.LineStyleId, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetStyleId<UI.Graphics.LineStyles.LineStyle>(context, Services.Serialization.StyleType.LineStyle, res?.LineStyle)))
+                .ForMember(data => data.FillStyleId, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetStyleId<SdDrawing.Interfaces.Data.Document.Page.Items.FillStyle>(context, Services.Serialization.StyleType.FillStyle, res?.FillStyle)))
                 ;
 
             // The two LogicalObject entries merge into one member configuration: the resolver runs
@@ -60,9 +60,9 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
                 .IncludeBase<DrawingDocumentItemData, GraphicalObjects.Implementation.DrawingDocumentItem>()
                 .IgnoreAllNullStructure()
                 .ForMember(item => item.LogicalObject, opts => opts.Condition(i => i.LogicalObjectId != null))
-                .ForMember(item => item.LineStyle, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetLineStyleById(context, res?.LineStyleId)))
-                .ForMember(item => item.FillStyle, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetFillStyleById(context, res?.FillStyleId)))
-                .ForMember(item => item.LogicalObject, opts => opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetLogicalObject(context, res?.LogicalObjectId)))
+                .ForMember(item => item.LineStyle, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetLineStyleById(context, res?.LineStyleId)))
+                .ForMember(item => item.FillStyle, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetFillStyleById(context, res?.FillStyleId)))
+                .ForMember(item => item.LogicalObject, opts => opts.MapFrom((res, dest, member, context) => MappingHelper.GetLogicalObject(context, res?.LogicalObjectId)))
                 ;
         }
     }

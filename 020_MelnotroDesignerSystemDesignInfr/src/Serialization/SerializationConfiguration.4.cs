@@ -24,11 +24,11 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
 				{
 					// Styles are stored by id, so the style itself must be resolvable from the
 					// mapping context when loading.
-					opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetStyleId<LineStyle>(context, StyleType.LineStyle, res?.LineStyle));
+					opts.MapFrom((res, dest, member, context) => MappingHelper.GetStyleId<LineStyle>(context, StyleType.LineStyle, res?.LineStyle));
 				})
 				.ForMember(data => data.FillStyleId, opts =>
 				{
-					opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetStyleId<FillStyle>(context, StyleType.FillStyle, res?.FillStyle));
+					opts.MapFrom((res, dest, member, context) => MappingHelper.GetStyleId<FillStyle>(context, StyleType.FillStyle, res?.FillStyle));
 				})
 				.ForMember(data => data.LogicalObjectId, opts =>
 				{
@@ -54,15 +54,15 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
 				.IgnoreAllNullStructure()
 				.ForMember(item => item.LineStyle, opts =>
 				{
-					opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetLineStyleById(context, res?.LineStyleId));
+					opts.MapFrom((res, dest, member, context) => MappingHelper.GetLineStyleById(context, res?.LineStyleId));
 				})
 				.ForMember(item => item.FillStyle, opts =>
 				{
-					opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetFillStyleById(context, res?.FillStyleId));
+					opts.MapFrom((res, dest, member, context) => MappingHelper.GetFillStyleById(context, res?.FillStyleId));
 				})
 				.ForMember(item => item.LogicalObject, opts =>
 				{
-					opts.ResolveUsing((res, dest, member, context) => MappingHelper.GetLogicalObject(context, res?.LogicalObjectId));
+					opts.MapFrom((res, dest, member, context) => MappingHelper.GetLogicalObject(context, res?.LogicalObjectId));
 				})
 				.ForMember(data => data.DockedToModuleSide, opts =>
 				{

@@ -22,13 +22,13 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
                     // Fonts are not written inline. The title font becomes a shared font style id,
                     // so notes with equal fonts can refer to one stored style. A null item or font
                     // is passed on to the helper as null.
-                    opts.ResolveUsing((res, dest, member, context) =>
+                    opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetStyleId<UI.Graphics.Font.FontStyle>(context,
                             Services.Serialization.StyleType.FontStyle, res?.TitleFont));
                 })
                 .ForMember(data => data.ElementFontStyleId, opts =>
                 {
-                    opts.ResolveUsing((res, dest, member, context) =>
+                    opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetStyleId<UI.Graphics.Font.FontStyle>(context,
                             Services.Serialization.StyleType.FontStyle, res?.ElementFont));
                 });
@@ -41,18 +41,18 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
             cfg.CreateMap<GraphicalObjects.Serialization.V1.NoteDocumentItemData,
                     Interfaces.Data.Document.Page.Items.Note.NoteDocumentItem>()
                 .IncludeBase<GraphicalObjects.Serialization.V1.DrawingDocumentItemData,
-                    Interfaces.Data.Document.Page.Items.Note.NoteDocumentItem>()
+                    GraphicalObjects.Implementation.DrawingDocumentItem>()
                 .IgnoreAllNullStructure()
                 .ForMember(data => data.TitleFont, opts =>
                 {
                     // Turns the stored style id back into a font. A missing id reaches the helper
                     // as null.
-                    opts.ResolveUsing((res, dest, member, context) =>
+                    opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetFontStyleById(context, res?.TitleFontStyleId));
                 })
                 .ForMember(data => data.ElementFont, opts =>
                 {
-                    opts.ResolveUsing((res, dest, member, context) =>
+                    opts.MapFrom((res, dest, member, context) =>
                         MappingHelper.GetFontStyleById(context, res?.ElementFontStyleId));
                 });
         }
@@ -74,7 +74,7 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
                 })
                 .ForMember(data => data.Bitmap, opts =>
                 {
-                    opts.ResolveUsing(MappingHelper.GetArrayFromBitmap);
+                    opts.MapFrom(MappingHelper.GetArrayFromBitmap);
                 });
             // Loading goes through the helper, which turns the stored byte array back into a
             // bitmap.
@@ -83,7 +83,7 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
                 .IncludeBase<GraphicalObjects.Serialization.V1.DrawingDocumentItemData,
                     GraphicalObjects.Implementation.DrawingDocumentItem>()
                 .IgnoreAllNullStructure()
-                .ForMember(data => data.Bitmap, opts => { opts.ResolveUsing(MappingHelper.GetBitmapFromArray); });
+                .ForMember(data => data.Bitmap, opts => { opts.MapFrom(MappingHelper.GetBitmapFromArray); });
         }
 
     }

@@ -23,18 +23,18 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
 
             cfg.CreateMap<CalloutDocumentItem, CalloutDocumentItemData>()
                 .IncludeBase<DrawingDocumentItem, DrawingDocumentItemData>()
-                .ForMember(data => data.LineStyleId, opts => opts.ResolveUsing((res, dest, member, context) =>
+                .ForMember(data => data.LineStyleId, opts => opts.MapFrom((res, dest, member, context) =>
                 {
                     // Styles are saved as shared ids looked up through the mapping context, so
                     // identical styles share one stored entry; a null callout or style is passed
                     // on as null.
                     return MappingHelper.GetStyleId<LineStyle>(context, Services.Serialization.StyleType.LineStyle, res?.LineStyle);
                 }))
-                .ForMember(data => data.FontStyleId, opts => opts.ResolveUsing((res, dest, member, context) =>
+                .ForMember(data => data.FontStyleId, opts => opts.MapFrom((res, dest, member, context) =>
                 {
                     return MappingHelper.GetStyleId<FontStyle>(context, Services.Serialization.StyleType.FontStyle, res?.FontStyle);
                 }))
-                .ForMember(data => data.ArrowStyleId, opts => opts.ResolveUsing((res, dest, member, context) =>
+                .ForMember(data => data.ArrowStyleId, opts => opts.MapFrom((res, dest, member, context) =>
                 {
                     return MappingHelper.GetStyleId<ArrowStyle>(context, Services.Serialization.StyleType.ArrowStyle, res?.ArrowStyle);
                 }))
@@ -49,17 +49,17 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
             cfg.CreateMap<CalloutDocumentItemData, CalloutDocumentItem>()
                 .IncludeBase<DrawingDocumentItemData, DrawingDocumentItem>()
                 .IgnoreAllNullStructure()
-                .ForMember(data => data.LineStyle, opts => opts.ResolveUsing((res, dest, member, context) =>
+                .ForMember(data => data.LineStyle, opts => opts.MapFrom((res, dest, member, context) =>
                 {
                     // The reverse mapping rebuilds the style object from its stored id through the
                     // same context, so the style table must be available before items are read.
                     return MappingHelper.GetLineStyleById(context, res?.LineStyleId);
                 }))
-                .ForMember(data => data.FontStyle, opts => opts.ResolveUsing((res, dest, member, context) =>
+                .ForMember(data => data.FontStyle, opts => opts.MapFrom((res, dest, member, context) =>
                 {
                     return MappingHelper.GetFontStyleById(context, res?.FontStyleId);
                 }))
-                .ForMember(data => data.ArrowStyle, opts => opts.ResolveUsing((res, dest, member, context) =>
+                .ForMember(data => data.ArrowStyle, opts => opts.MapFrom((res, dest, member, context) =>
                 {
                     return MappingHelper.GeArrowStyleById(context, res?.ArrowStyleId);
                 }))

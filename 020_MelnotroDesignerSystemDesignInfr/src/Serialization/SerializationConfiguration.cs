@@ -1,7 +1,7 @@
 namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
 {
-	using Melnotro.Designer.SystemDesign.Domain;
-	using Melnotro.Designer.SystemDesign.Domain.Common;
+	using Melnotro.Designer.SystemDesign.GraphicalObjects.Implementation;
+	using Melnotro.Designer.SystemDesign.GraphicalObjects.Serialization.V1;
 	using AutoMapper;
 
 	/// <summary>
@@ -25,11 +25,18 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Serialization
 		{
 			// The base constructor runs this once, and the configuration cannot take new maps
 			// after it is built, so every map the serializer needs must be registered through
-			// these four calls on the same expression.
-			RegisterDtoCoreObjects(cfg);
-			RegisterDtoPrimitives(cfg);
-			RegisterDtoLinesSettings(cfg);
-			RegisterDrawingItemsMapping(cfg);
+			// these calls on the same expression. The item maps include the base item maps.
+			cfg.CreateMap<DrawingDocumentItem, DrawingDocumentItemData>();
+			cfg.CreateMap<DrawingDocumentItemData, DrawingDocumentItem>().IgnoreAllNullStructure().ForMember(item => item.Parent, opts => opts.Ignore());
+			RegisterText(cfg);
+			RegisterArc(cfg);
+			RegisterRegion(cfg);
+			RegisterLinkedProperty(cfg);
+			RegisterModule(cfg);
+			RegisterModuleEntry(cfg);
+			RegisterNote(cfg);
+			RegisterPicture(cfg);
+			RegisterCallout(cfg);
 		}
 	}
 }

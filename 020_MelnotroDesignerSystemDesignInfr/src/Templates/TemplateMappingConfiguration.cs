@@ -50,15 +50,15 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Templates
 			// therefore always come out non-selectable and marked as originating from the
 			// template.
 			cfg.CreateMap<SheetTemplatePrimitive, DrawingDocumentItem>()
-				.ForMember(item => item.Selectable, opts => opts.UseValue(false))
-				.ForMember(item => item.OriginatedFromTemplate, opts => opts.UseValue(true));
+				.ForMember(item => item.Selectable, opts => opts.MapFrom(_ => false))
+				.ForMember(item => item.OriginatedFromTemplate, opts => opts.MapFrom(_ => true));
 
 			cfg.CreateMap<LineTemplatePrimitive, LineDocumentItem>()
 				.IncludeBase<SheetTemplatePrimitive, DrawingDocumentItem>()
 				.ConstructUsing((src, context) => new LineDocumentItem(((DrawingDocument)((IDictionary<string, object>)context.Options.Items)["DrawingDocument"]).GenItemId()))
-				.ForMember(item => item.StartPoint, opts => opts.ResolveUsing<PointResolverStart>())
-				.ForMember(item => item.EndPoint, opts => opts.ResolveUsing<PointResolverEnd>())
-				.ForMember(item => item.LineStyle, opts => opts.ResolveUsing(primitive => new LineStyle
+				.ForMember(item => item.StartPoint, opts => opts.MapFrom<PointResolverStart>())
+				.ForMember(item => item.EndPoint, opts => opts.MapFrom<PointResolverEnd>())
+				.ForMember(item => item.LineStyle, opts => opts.MapFrom(primitive => new LineStyle
 				{
 					Color = primitive.Color,
 					DashPattern = LineStyleTemplateConverter.Convert(primitive.Style).DashPattern,
@@ -68,20 +68,20 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Templates
 			cfg.CreateMap<ImageTemplatePrimitive, PictureDocumentItem>()
 				.IncludeBase<SheetTemplatePrimitive, DrawingDocumentItem>()
 				.ConstructUsing((src, context) => new PictureDocumentItem(((DrawingDocument)((IDictionary<string, object>)context.Options.Items)["DrawingDocument"]).GenItemId()))
-				.ForMember(item => item.Rect, opts => opts.ResolveUsing((src, dest, result, context) => new RectangleResolver("Rect").Resolve(src, dest, new Rect(), context)))
-				.ForMember(item => item.Bitmap, opts => opts.ResolveUsing((Func<ImageTemplatePrimitive, PictureDocumentItem, Bitmap, ResolutionContext, Bitmap>)
+				.ForMember(item => item.Rect, opts => opts.MapFrom((src, dest, result, context) => new RectangleResolver("Rect").Resolve(src, dest, new Rect(), context)))
+				.ForMember(item => item.Bitmap, opts => opts.MapFrom((Func<ImageTemplatePrimitive, PictureDocumentItem, Bitmap, ResolutionContext, Bitmap>)
 					((src, dst, result, context) => new BitmapResolver("ImagePath").Resolve(src, dst, result, context))));
 
 			cfg.CreateMap<RectangleTemplatePrimitive, RectangleDocumentItem>()
 				.IncludeBase<SheetTemplatePrimitive, DrawingDocumentItem>()
 				.ConstructUsing((src, context) => new RectangleDocumentItem(((DrawingDocument)((IDictionary<string, object>)context.Options.Items)["DrawingDocument"]).GenItemId()))
-				.ForMember(item => item.Rect, opts => opts.ResolveUsing((src, dest, result, context) => new RectangleResolver("Rect").Resolve(src, dest, new Rect(), context)))
-				.ForMember(item => item.LineStyle, opts => opts.ResolveUsing(primitive => new LineStyle
+				.ForMember(item => item.Rect, opts => opts.MapFrom((src, dest, result, context) => new RectangleResolver("Rect").Resolve(src, dest, new Rect(), context)))
+				.ForMember(item => item.LineStyle, opts => opts.MapFrom(primitive => new LineStyle
 				{
 					Color = primitive.Color,
 					Thickness = LineThicknessTemplateConverter.Convert(primitive.Size).Thickness
 				}))
-				.ForMember(item => item.FillStyle, opts => opts.ResolveUsing(primitive => new FillStyle
+				.ForMember(item => item.FillStyle, opts => opts.MapFrom(primitive => new FillStyle
 				{
 					Color = primitive.IsTransparent ? Color.FromArgb(127, primitive.FillColor.R, primitive.FillColor.G, primitive.FillColor.B) : primitive.FillColor
 				}));
@@ -89,7 +89,7 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Templates
 			cfg.CreateMap<ArcTemplatePrimitive, ArcDocumentItem>()
 				.IncludeBase<SheetTemplatePrimitive, DrawingDocumentItem>()
 				.ConstructUsing((src, context) => new ArcDocumentItem(((DrawingDocument)((IDictionary<string, object>)context.Options.Items)["DrawingDocument"]).GenItemId()))
-				.ForMember(item => item.CenterPoint, opts => opts.ResolveUsing((src, dest, result, context) =>
+				.ForMember(item => item.CenterPoint, opts => opts.MapFrom((src, dest, result, context) =>
 				{
 					var rect = new RectangleResolver("Rect").Resolve(src, dest, new Rect(), context);
 					// The arc centre is the middle of the resolved bounding rect.
@@ -97,8 +97,8 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Templates
 				}))
 				.ForMember(item => item.StartAngle, opts => opts.MapFrom(i => i.StartAngle))
 				.ForMember(item => item.EndAngle, opts => opts.MapFrom(i => i.EndAngle))
-				.ForMember(item => item.Radius, opts => opts.ResolveUsing<RadiusResolver>())
-				.ForMember(item => item.LineStyle, opts => opts.ResolveUsing(primitive => new LineStyle
+				.ForMember(item => item.Radius, opts => opts.MapFrom<RadiusResolver>())
+				.ForMember(item => item.LineStyle, opts => opts.MapFrom(primitive => new LineStyle
 				{
 					Color = primitive.Color,
 					Thickness = LineThicknessTemplateConverter.Convert(primitive.Size).Thickness
@@ -117,9 +117,9 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Templates
 
 			cfg.CreateMap<TemplatePrimitiveFont, FontStyle>()
 				.ForMember(item => item.Size, opts => opts.MapFrom(i => i.Size * RenderCoefficient))
-				.ForMember(item => item.Color, opts => opts.ResolveUsing(primitive => primitive.Color))
+				.ForMember(item => item.Color, opts => opts.MapFrom(primitive => primitive.Color))
 				.ForMember(item => item.FamilyName, opts => opts.MapFrom(i => i.FontName))
-				.ForMember(item => item.Decorations, opts => opts.ResolveUsing(primitive => FontDecorationFlags.None
+				.ForMember(item => item.Decorations, opts => opts.MapFrom(primitive => FontDecorationFlags.None
 					| (primitive.Bold ? FontDecorationFlags.Bold : FontDecorationFlags.None)
 					| (primitive.Italic ? FontDecorationFlags.Italic : FontDecorationFlags.None)
 					| (primitive.Underline ? FontDecorationFlags.Underline : FontDecorationFlags.None)
@@ -128,12 +128,12 @@ namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping.Templates
 			cfg.CreateMap<LabelTemplatePrimitive, TextDocumentItem>()
 				.ConstructUsing((src, context) => new TextDocumentItem(((DrawingDocument)((IDictionary<string, object>)context.Options.Items)["DrawingDocument"]).GenItemId()))
 				.IncludeBase<SheetTemplatePrimitive, DrawingDocumentItem>()
-				.ForMember(item => item.UseDocumentFont, opts => opts.UseValue(false))
+				.ForMember(item => item.UseDocumentFont, opts => opts.MapFrom(_ => false))
 				.ForMember(item => item.Text, opts => opts.MapFrom(i => i.Text))
 				.ForMember(item => item.Color, opts => opts.MapFrom(i => i.Font.Color))
 				.ForMember(item => item.Font, opts => opts.MapFrom(i => i.Font))
-				.ForMember(item => item.Rect, opts => opts.ResolveUsing((src, dest, result, context) => new RectangleResolver("Rect").Resolve(src, dest, new Rect(), context)))
-				.ForMember(item => item.Rotation, opts => opts.ResolveUsing(p => RotationTemplateConverter.Convert(p.Orientation)))
+				.ForMember(item => item.Rect, opts => opts.MapFrom((src, dest, result, context) => new RectangleResolver("Rect").Resolve(src, dest, new Rect(), context)))
+				.ForMember(item => item.Rotation, opts => opts.MapFrom(p => RotationTemplateConverter.Convert(p.Orientation)))
 				.AfterMap((primitive, item) =>
 				{
 					// Rect is copied into a local because Rect is a value type. Offset on

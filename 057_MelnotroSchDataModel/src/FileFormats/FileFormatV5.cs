@@ -2,6 +2,9 @@ using System;
 
 namespace Melnotro.Sch.DataModel.FileFormats
 {
+    // The Interfaces.Objects names below are the engine's contracts, not this part's Interfaces namespace.
+    using Interfaces = Melnotro.Sch.Interfaces;
+
     public sealed partial class FileFormatV5 : FileFormatBase
     {
         /// <summary>
@@ -622,6 +625,273 @@ namespace Melnotro.Sch.DataModel.FileFormats
           RT_SchDataModel.ISchDataSerializer argSerializer)
         {
             return this.ImportFontTable(argSerializer);
+        }
+
+        private bool? pinFunctionFeatureEnabled;
+
+        /// <summary>
+        /// Every kind without an entry of its own: components, pins, labels, polygons and wires,
+        /// lines, and the graphical-object fields of anything else.
+        /// </summary>
+        protected override void ExportObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            switch (argObject)
+            {
+                case Interfaces.Objects.ISchDataComponent component:
+                    this.ExportComponent(argSerializer, component);
+                    break;
+                case Interfaces.Objects.ISchDataPin pin:
+                    this.ExportPin(argSerializer, pin);
+                    break;
+                case Interfaces.Objects.ISchDataLabel label:
+                    this.ExportLabel(argSerializer, label);
+                    break;
+                case Interfaces.Objects.ISchDataPolygon polygon:
+                    this.ExportPolygon(argSerializer, polygon);
+                    break;
+                case Interfaces.Objects.ISchDataLine line:
+                    this.ExportLine(argSerializer, line);
+                    break;
+                default:
+                    this.ExportGraphicalObject(argSerializer, argObject);
+                    break;
+            }
+        }
+
+        protected override void ImportObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            switch (argObject)
+            {
+                case Interfaces.Objects.ISchDataComponent component:
+                    this.ImportComponent(argSerializer, component);
+                    break;
+                case Interfaces.Objects.ISchDataPin pin:
+                    this.ImportPin(argSerializer, pin);
+                    break;
+                case Interfaces.Objects.ISchDataLabel label:
+                    this.ImportLabel(argSerializer, label);
+                    break;
+                case Interfaces.Objects.ISchDataPolygon polygon:
+                    this.ImportPolygon(argSerializer, polygon);
+                    break;
+                case Interfaces.Objects.ISchDataLine line:
+                    this.ImportLine(argSerializer, line);
+                    break;
+                default:
+                    this.ImportGraphicalObject(argSerializer, argObject);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Writes what ImportDocument reads, in the same order: the font table first, then the
+        /// settings. ReferenceZonesOn is stored negated, as the import reads it.
+        /// </summary>
+        private void ExportDocument(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            Interfaces.Objects.ISchDataDocument document = argObject as Interfaces.Objects.ISchDataDocument;
+            if (document == null)
+                return;
+            this.ExportStyleAndFontTable(argSerializer, document);
+            argSerializer.Export_Boolean(true, "UseMBCS");
+            argSerializer.Export_Boolean(argSerializer.GetIsBOC(), "IsBOC");
+            argSerializer.Export_Boolean(document.GetHotSpotGridOn(), "HotSpotGridOn");
+            argSerializer.Export_Coord(document.GetHotSpotGridSize(), "HotSpotGridSize");
+            argSerializer.Export_Byte((byte)document.GetSheetStyle(), "SheetStyle");
+            argSerializer.Export_FontID(document.GetSystemFont(), "SystemFont");
+            argSerializer.Export_SheetDocumentBorderStyle(document.GetDocumentBorderStyle(), "DocumentBorderStyle");
+            argSerializer.Export_SheetOrientation(document.GetWorkspaceOrientation(), "WorkspaceOrientation");
+            argSerializer.Export_Boolean(document.GetBorderOn(), "BorderOn");
+            argSerializer.Export_Boolean(document.GetTitleBlockOn(), "TitleBlockOn");
+            argSerializer.Export_Color(document.GetColor(), "Color");
+            argSerializer.Export_Color(document.GetAreaColor(), "AreaColor");
+            argSerializer.Export_Boolean(document.GetSnapGridOn(), "SnapGridOn");
+            argSerializer.Export_Coord(document.GetSnapGridSize(), "SnapGridSize");
+            argSerializer.Export_Boolean(document.GetVisibleGridOn(), "VisibleGridOn");
+            argSerializer.Export_Coord(document.GetVisibleGridSize(), "VisibleGridSize");
+            argSerializer.Export_Coord(document.GetCustomX(), "CustomX");
+            argSerializer.Export_Coord(document.GetCustomY(), "CustomY");
+            argSerializer.Export_Boolean(document.GetUseCustomSheet(), "UseCustomSheet");
+            argSerializer.Export_Boolean(document.GetShowHiddenPins(), "ShowHiddenPins");
+            argSerializer.Export_Boolean(!document.GetReferenceZonesOn(), "ReferenceZonesOn");
+            argSerializer.Export_LongInt(document.GetCustomXZones(), "CustomXZones");
+            argSerializer.Export_LongInt(document.GetCustomYZones(), "CustomYZones");
+            argSerializer.Export_Coord(document.GetCustomMarginWidth(), "CustomMarginWidth");
+            argSerializer.Export_Boolean(document.GetShowTemplateGraphics(), "ShowTemplateGraphics");
+            argSerializer.Export_LongInt((int)document.GetDisplayUnit(), "Display_Unit");
+            argSerializer.Export_LongInt((int)document.GetReferenceZoneStyle(), "ReferenceZoneStyle");
+            argSerializer.Export_DynamicString(document.GetReleaseVaultGUID(), "ReleaseVaultGUID");
+            argSerializer.Export_DynamicString(document.GetReleaseItemGUID(), "ReleaseItemGUID");
+            argSerializer.Export_DynamicString(document.GetItemRevisionGUID(), "ItemRevisionGUID");
+            argSerializer.Export_String(document.GetTemplateFileName(), "TemplateFileName");
+            argSerializer.Export_String(document.GetTemplateVaultGUID(), "TemplateVaultGUID");
+            argSerializer.Export_String(document.GetTemplateItemGUID(), "TemplateItemGUID");
+            argSerializer.Export_String(document.GetTemplateRevisionGUID(), "TemplateRevisionGUID");
+            argSerializer.Export_String(document.GetTemplateVaultHRID(), "TemplateVaultHRID");
+            argSerializer.Export_String(document.GetTemplateRevisionHRID(), "TemplateRevisionHRID");
+            argSerializer.Export_String(document.GetPropsVaultGUID(), "PropsVaultGUID");
+            argSerializer.Export_String(document.GetPropsRevisionGUID(), "PropsRevisionGUID");
+            argSerializer.Export_DynamicString(document.GetFileVersionInfo(), "FileVersionInfo");
+        }
+
+        /// <summary>
+        /// A component is placed by its location; its pins, designator and comment are objects of
+        /// their own that name it as owner.
+        /// </summary>
+        private void ExportComponent(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
+        {
+            this.ExportGraphicalObject(argSerializer, argObject);
+            argSerializer.Export_Coord(argObject.GetLocation().X, "Location.X");
+            argSerializer.Export_Coord(argObject.GetLocation().Y, "Location.Y");
+        }
+
+        private void ImportComponent(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
+        {
+            this.ImportGraphicalObject(argSerializer, argObject);
+            this.ImportLocation(argSerializer, argObject);
+        }
+
+        private void ExportPin(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
+        {
+            this.ExportComponent(argSerializer, argObject);
+        }
+
+        private void ImportPin(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
+        {
+            this.ImportComponent(argSerializer, argObject);
+        }
+
+        private void ExportLabel(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataLabel argObject)
+        {
+            this.ExportGraphicalObject(argSerializer, argObject);
+            Objects.SchDataLabel label = argObject as Objects.SchDataLabel;
+            if (label == null)
+                return;
+            argSerializer.Export_Coord(label.GetLocation().X, "Location.X");
+            argSerializer.Export_Coord(label.GetLocation().Y, "Location.Y");
+            argSerializer.Export_Color(label.GetColor(), "Color");
+            argSerializer.Export_FontID(label.GetFontID(), "FontID");
+            argSerializer.Export_RotationBy90(label.GetOrientation(), "Orientation");
+            argSerializer.Export_LongInt((int)label.GetJustification(), "Justification");
+            argSerializer.Export_DynamicString(label.GetText(), "Text");
+        }
+
+        private void ImportLabel(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataLabel argObject)
+        {
+            this.ImportGraphicalObject(argSerializer, argObject);
+            Objects.SchDataLabel label = argObject as Objects.SchDataLabel;
+            if (label == null)
+                return;
+            this.ImportLocation(argSerializer, label);
+            uint Color = 0u;
+            argSerializer.Import_Color(ref Color, "Color");
+            label.SetColor(Color);
+            int FontID = 1;
+            argSerializer.Import_FontID(ref FontID, "FontID");
+            label.SetFontID(FontID);
+            Rt_Schematic.TRotationBy90 Orientation = Rt_Schematic.TRotationBy90.sr0;
+            argSerializer.Import_RotationBy90(ref Orientation, "Orientation");
+            label.SetOrientation(Orientation);
+            int Justification = 0;
+            argSerializer.Import_LongInt(ref Justification, "Justification");
+            label.SetJustification((Rt_Schematic.TTextJustification)Justification);
+            string Text = string.Empty;
+            argSerializer.Import_DynamicString(ref Text, "Text");
+            label.SetText(Text);
+        }
+
+        private void ExportWire(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataWire argObject)
+        {
+            this.ExportPolygon(argSerializer, argObject as Interfaces.Objects.ISchDataPolygon ?? (object)argObject as Interfaces.Objects.ISchDataPolygon);
+        }
+
+        private void ImportWire(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataWire argObject)
+        {
+            this.ImportPolygon(argSerializer, (object)argObject as Interfaces.Objects.ISchDataPolygon);
+        }
+
+        /// <summary>
+        /// Vertices are stored as LocationCount, then X1, Y1, X2, Y2... A line style beyond the
+        /// plain range goes in LineStyleExt as well.
+        /// </summary>
+        private void ExportPolygon(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataPolygon argObject)
+        {
+            if (argObject == null)
+                return;
+            this.ExportGraphicalObject(argSerializer, argObject);
+            argSerializer.Export_Color((argObject as Objects.SchDataGraphicalObject)?.GetColor() ?? 0u, "Color");
+            argSerializer.Export_Size(argObject.GetLineWidth(), "LineWidth");
+            argSerializer.Export_Byte((byte)argObject.GetLineStyle(), "LineStyle");
+            this.ExportLineStyleExt(argSerializer, argObject.GetLineStyle());
+            RT_SchDataModel.ISchDataVertices vertices = argObject.GetVertices();
+            argSerializer.Export_LongInt(vertices.Count(), "LocationCount");
+            for (int i = 0; i < vertices.Count(); i++)
+            {
+                argSerializer.Export_Coord(vertices.GetLocation(i).X, "X" + (i + 1));
+                argSerializer.Export_Coord(vertices.GetLocation(i).Y, "Y" + (i + 1));
+            }
+        }
+
+        private void ImportPolygon(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataPolygon argObject)
+        {
+            if (argObject == null)
+                return;
+            this.ImportGraphicalObject(argSerializer, argObject);
+            uint Color = 0u;
+            argSerializer.Import_Color(ref Color, "Color");
+            (argObject as Objects.SchDataGraphicalObject)?.SetColor(Color);
+            Rt_Schematic.TSize LineWidth = Rt_Schematic.TSize.sizXSmall;
+            argSerializer.Import_Size(ref LineWidth, "LineWidth");
+            (argObject as Objects.SchDataPolygon)?.SetLineWidth(LineWidth);
+            byte LineStyle = 0;
+            argSerializer.Import_Byte(ref LineStyle, "LineStyle");
+            Rt_Schematic.TLineStyle lineStyle = (Rt_Schematic.TLineStyle)LineStyle;
+            this.ImportLineStyleExt(argSerializer, ref lineStyle);
+            argObject.SetLineStyle(lineStyle);
+            int LocationCount = 0;
+            argSerializer.Import_LongInt(ref LocationCount, "LocationCount");
+            RT_SchDataModel.ISchDataVertices vertices = argObject.GetVertices();
+            vertices.Clear();
+            for (int i = 1; i <= LocationCount; i++)
+            {
+                rt_basic.TLocation location;
+                location.X = 0;
+                location.Y = 0;
+                argSerializer.Import_Coord(ref location.X, "X" + i);
+                argSerializer.Import_Coord(ref location.Y, "Y" + i);
+                vertices.Add(location);
+            }
+        }
+
+        private void ExportLine(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataLine argObject)
+        {
+            this.ExportGraphicalObject(argSerializer, argObject);
+            argSerializer.Export_Coord(argObject.GetLocation().X, "Location.X");
+            argSerializer.Export_Coord(argObject.GetLocation().Y, "Location.Y");
+            argSerializer.Export_Coord(argObject.GetCorner().X, "Corner.X");
+            argSerializer.Export_Coord(argObject.GetCorner().Y, "Corner.Y");
+        }
+
+        private void ImportLine(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataLine argObject)
+        {
+            this.ImportGraphicalObject(argSerializer, argObject);
+            this.ImportLocation(argSerializer, argObject);
+            rt_basic.TLocation Corner;
+            Corner.X = 0;
+            Corner.Y = 0;
+            argSerializer.Import_Coord(ref Corner.X, "Corner.X");
+            argSerializer.Import_Coord(ref Corner.Y, "Corner.Y");
+            (argObject as Objects.SchDataLine)?.SetCorner(Corner);
+        }
+
+        private void ImportLocation(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            rt_basic.TLocation Location;
+            Location.X = 0;
+            Location.Y = 0;
+            argSerializer.Import_Coord(ref Location.X, "Location.X");
+            argSerializer.Import_Coord(ref Location.Y, "Location.Y");
+            (argObject as Objects.SchDataGraphicalObject)?.SetLocation(Location);
         }
     }
 }

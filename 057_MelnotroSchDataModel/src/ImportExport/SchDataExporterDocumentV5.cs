@@ -7,24 +7,15 @@ using RT_SchDataModel;
 using Rt_Schematic;
 using rt_basic;
 
-using Melnotro.Dxp.Interfaces.Common.Status;
 using Melnotro.Edp.Interfaces;
 using Melnotro.Sch.Interfaces;
 using Melnotro.Sch.Interfaces.Objects;
-using Melnotro.Sch.Interfaces.Shapes;
-using Melnotro.Sch.Interfaces.SpatialObjects;
 using Melnotro.Sch.DataModel.ImportExport.EventHandlers;
 using Melnotro.Sch.DataModel.Events;
 using Melnotro.Sch.DataModel.Iterator;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Preferences;
-using Melnotro.GenericComponents.Contracts;
-using Melnotro.Sch.Interfaces.Shapes.ShapeHandlers;
-using Melnotro.Sch.Interfaces.Util;
-using Melnotro.Sch.Interfaces.Objects.ModelLink;
-using Melnotro.Sch.DataModel.Objects.ModelLink;
 using Melnotro.Sch.Base;
-using Melnotro.Sch.Base.Area;
 
 namespace Melnotro.Sch.DataModel.ImportExport
 {

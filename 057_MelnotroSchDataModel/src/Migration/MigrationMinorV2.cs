@@ -1,5 +1,5 @@
 using Melnotro.Sch.Interfaces.Objects;
-using RT_Schematic;
+using Rt_Schematic;
 using RT_SchDataModel;
 using rt_basic;
 using Melnotro.Sch.DataModel.Objects;

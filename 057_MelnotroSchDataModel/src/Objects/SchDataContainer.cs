@@ -12,6 +12,8 @@ namespace Melnotro.Sch.DataModel.Objects
 	{
 		private readonly List<ISchDataObject> children = new List<ISchDataObject>();
 
+		private readonly HashSet<string> uniqueIds = new HashSet<string>();
+
 		protected SchDataContainer(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{
 		}
@@ -58,6 +60,7 @@ namespace Melnotro.Sch.DataModel.Objects
 			children.Add(child);
 			child.SetOwnerContainer(this);
 			child.SetInContainer(true);
+			FixObjectUniqueIdIfRequired(child);
 		}
 
 		public void Remove(ISchDataObject child)
@@ -66,7 +69,36 @@ namespace Melnotro.Sch.DataModel.Objects
 			{
 				child.SetOwnerContainer(null);
 				child.SetInContainer(false);
+				RemoveObject(child.GetUniqueId());
 			}
+		}
+
+		/// <summary>
+		/// A child added without a unique id, or with one another child already holds, gets a new
+		/// id, and the change is recorded.
+		/// </summary>
+		protected virtual void FixObjectUniqueIdIfRequired(ISchDataObject obj)
+		{
+			string oldUniqueId = obj.GetUniqueId();
+			if (oldUniqueId.Length != 0 && uniqueIds.Add(oldUniqueId))
+			{
+				return;
+			}
+			obj.SetUniqueId(GenerateUniqueId());
+			uniqueIds.Add(obj.GetUniqueId());
+			RecordObjectUniqueIdChange(obj, oldUniqueId);
+		}
+
+		protected virtual void RecordObjectUniqueIdChange(ISchDataObject obj, string oldUniqueId)
+		{
+		}
+
+		/// <summary>
+		/// Frees the unique id of a child that was removed.
+		/// </summary>
+		protected virtual void RemoveObject(string uniqueId)
+		{
+			uniqueIds.Remove(uniqueId);
 		}
 	}
 }

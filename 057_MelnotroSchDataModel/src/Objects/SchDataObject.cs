@@ -9,7 +9,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// Base of every object of the schematic data model: its owner links, the save-time indexes
 	/// and its unique id and handle.
 	/// </summary>
-	public abstract class SchDataObject : ISchDataObject
+	public abstract class SchDataObject : ISchDataObject, Melnotro.Sch.DataModel.Interfaces.IUniqueIdOwner
 	{
 		private readonly TObjectId objectId;
 		private ISch_BasicContainer owner;
@@ -85,7 +85,9 @@ namespace Melnotro.Sch.DataModel.Objects
 		/// <summary>
 		/// Stores the id without the checks an override of SetUniqueId may add.
 		/// </summary>
-		protected void UpdateUniqueId(string value) => uniqueId = value ?? string.Empty;
+		public void UpdateUniqueId(string value) => uniqueId = value ?? string.Empty;
+
+		public void ResetUniqueId() => uniqueId = string.Empty;
 
 		/// <summary>
 		/// Eight capital letters, the form unique ids have in stored files.
@@ -198,6 +200,17 @@ namespace Melnotro.Sch.DataModel.Objects
 		/// The objects a field of this one holds (for example a sheet symbol's name and file name),
 		/// which are saved and iterated with it.
 		/// </summary>
+		/// <summary>
+		/// Makes this object the owner container of each of its field objects.
+		/// </summary>
+		public void SetOwnerContainerForFieldObjects()
+		{
+			foreach (ISchDataObject fieldObject in GetFieldObjects())
+			{
+				fieldObject.SetOwnerContainer(this);
+			}
+		}
+
 		public virtual IEnumerable<ISchDataObject> GetFieldObjects()
 		{
 			yield break;

@@ -86,6 +86,9 @@ namespace Melnotro.Sch.DataModel.Objects
 			return style;
 		}
 
+		// The engine's contract names the same style as a TPortStyle.
+		TPortStyle ISchDataPort.GetStyle() => (TPortStyle)style;
+
 		public uint GetTextColor()
 		{
 			return textColor;

@@ -1,7 +1,6 @@
 using Melnotro.Sch.Interfaces.Objects;
 using RT_SchDataModel;
 using Rt_Schematic;
-using Rt_Support;
 
 namespace Melnotro.Sch.DataModel.Objects
 {

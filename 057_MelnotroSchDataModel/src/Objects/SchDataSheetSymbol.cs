@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Melnotro.Sch.Interfaces.Objects;
-using Melnotro.Sch.Interfaces.Settings.Serializer;
 using RT_SchDataModel;
 using rt_basic;
 using Rt_Schematic;
-using Rt_Support;
 
 namespace Melnotro.Sch.DataModel.Objects
 {

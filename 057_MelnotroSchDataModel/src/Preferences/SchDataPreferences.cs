@@ -1,4 +1,3 @@
-using Melnotro.Sch.Base.Preferences;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Base.Settings;
 using Melnotro.Sch.DataModel.Migration;

@@ -59,6 +59,28 @@ namespace Melnotro.Sch.DataModel.Utils
 		};
 
 		/// <summary>
+		/// The unit system a display unit belongs to: metric for the metric units, else imperial.
+		/// </summary>
+		public static TUnitSystem ToUnitSystem(this TUnit unit)
+		{
+			switch (unit)
+			{
+				case TUnit.eMM:
+				case TUnit.eUnitMM:
+				case TUnit.eCM:
+				case TUnit.eM:
+				case TUnit.eAutoMetric:
+				case TUnit.eMetric:
+				case TUnit.Millimeters:
+				case TUnit.Centimeters:
+				case TUnit.Microns:
+					return TUnitSystem.eUnitSystem_Metric;
+				default:
+					return TUnitSystem.eUnitSystem_Englsh;
+			}
+		}
+
+		/// <summary>
 		/// The ids of the first set that are not in the second.
 		/// </summary>
 		public static TObjectSet CreateExcept(TObjectSet objectSet, TObjectSet except)

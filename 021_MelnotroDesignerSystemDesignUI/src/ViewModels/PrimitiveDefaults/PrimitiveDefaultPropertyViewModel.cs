@@ -73,6 +73,11 @@ namespace Melnotro.Designer.SystemDesign.UI.ViewModels.PrimitiveDefaults
             oldValue = getter(DataModel);
         }
 
+        public void EndEdit()
+        {
+            // Value writes go straight to the model, so there is nothing left to commit.
+        }
+
         public void CancelEdit()
         {
             // Cancel writes the old value straight to the model and raises no change notification,

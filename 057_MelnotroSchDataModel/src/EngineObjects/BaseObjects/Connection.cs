@@ -1,4 +1,5 @@
 using Rt_Schematic;
+using SCHInterfaces;
 
 namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
 {

@@ -1,4 +1,3 @@
-using Melnotro.Sch.DataModel.Model;
 using Melnotro.Sch.DataModel.Preferences;
 using Melnotro.Sch.Interfaces.Objects;
 using Rt_Schematic;

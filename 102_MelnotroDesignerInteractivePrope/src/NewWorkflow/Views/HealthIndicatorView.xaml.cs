@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.ViewModels;
-using Melnotro.Designer.InteractiveProperties.DataModel.Parameters;
 
 namespace Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.Views
 {

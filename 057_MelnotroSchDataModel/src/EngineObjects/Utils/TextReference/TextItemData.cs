@@ -1,4 +1,3 @@
-using Melnotro.Sch.Interfaces.Attributes;
 using rt_basic;
 using RT_Workspace;
 

@@ -10,6 +10,11 @@ namespace Infrastructure.Messaging.Implementation
     /// </summary>
     public class Messenger : IMessenger
     {
+        /// <summary>
+        /// The messenger shared by callers that are not given one.
+        /// </summary>
+        public static Messenger Default { get; } = new Messenger();
+
         private readonly List<Tuple<Type, object, Action<object>>> registrations = new List<Tuple<Type, object, Action<object>>>();
 
         public void Register<TMessage>(object recipient, Action<TMessage> action) where TMessage : IMessage

@@ -12,7 +12,6 @@ using Melnotro.Designer.SystemDesign.Helpers;
 using Melnotro.Designer.SystemDesign.Interfaces.Data.Document.Page.Items;
 using Melnotro.Designer.SystemDesign.Interfaces.Data.Document.Page.Items.Note;
 using Melnotro.Designer.SystemDesign.Interfaces.Editing;
-using Melnotro.Designer.SystemDesign.Interfaces.SmartRubberBand;
 using Melnotro.Designer.SystemDesign.LogicalObjects.Editing;
 using Melnotro.Designer.SystemDesign.LogicalObjects.Implementation.Modules;
 using Melnotro.Infrastructure.Commands.Types;

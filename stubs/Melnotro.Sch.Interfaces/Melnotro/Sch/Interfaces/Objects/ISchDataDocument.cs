@@ -82,5 +82,7 @@ namespace Melnotro.Sch.Interfaces.Objects
         string GetFileVersionInfo();
         void SetFileVersionInfo(string value);
         void MarkFontEntryInFontTable();
+        int GetMinorVersion();
+        void SetMinorVersion(int value);
     }
 }

@@ -3,7 +3,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataLibrary : ISchDataObject
+    public interface ISchDataLibrary : ISchDataDocument
     {
         ISchDataComponent GetCurrentComponent();
         ISchDataObjectList GetComponentList();

@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataParameter
+    public interface ISchDataParameter : ISchDataObject
     {
         bool GetIsHidden();
         TParameterType GetParamType();

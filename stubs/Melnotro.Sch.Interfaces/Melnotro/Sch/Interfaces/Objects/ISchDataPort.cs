@@ -10,5 +10,16 @@ namespace Melnotro.Sch.Interfaces.Objects
         TPortStyle GetStyle();
         int GetWidth();
         int GetHeight();
+        void SetName(string value);
+        void SetHarnessType(string value);
+        void SetStyle(TPortArrowStyle value);
+        void SetBorderWidth(TSize value);
+        void SetIOType(TPortIO value);
+        void SetAlignment(THorizontalAlign value);
+        void SetTextColor(uint value);
+        void SetFontID(int value);
+        void SetWidth(int value);
+        void SetHeight(int value);
+        void SetAutoSize(bool value);
     }
 }

@@ -3,5 +3,7 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataRTFLink
     {
+        void SetRTFFileName(string argValue);
+        void SetCollapsed(bool argValue);
     }
 }

@@ -3,5 +3,6 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataRichTextDocument
     {
+        void SetShowBorder(bool argValue);
     }
 }

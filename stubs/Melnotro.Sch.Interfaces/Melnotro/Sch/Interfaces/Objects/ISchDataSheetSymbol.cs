@@ -10,5 +10,15 @@ namespace Melnotro.Sch.Interfaces.Objects
         void SetSheetName(ISchDataSheetName argValue);
         ISchDataSheetName GetSheetName();
         void SetOwnerContainerForFieldObjects();
+        ISchDataSheetFileName GetSheetFileName();
+        void SetSheetFileName(ISchDataSheetFileName argValue);
+        void SetIsSolid(bool argValue);
+        void SetShowHiddenFields(bool argValue);
+        void SetSymbolType(TSheetSymbolType argValue);
+        void SetDesignItemId(string argValue);
+        void SetSourceLibraryName(string argValue);
+        void SetVaultGUID(string argValue);
+        void SetItemGUID(string argValue);
+        void SetRevisionGUID(string argValue);
     }
 }

@@ -1,0 +1,9 @@
+using AutoMapper;
+
+namespace Melnotro.Designer.SystemDesign.Infrastructure.Mapping
+{
+    public interface IMapperFactory
+    {
+        IMapper GetMapper(MapperDestination destination);
+    }
+}

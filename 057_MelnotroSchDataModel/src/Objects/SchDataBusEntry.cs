@@ -1,0 +1,14 @@
+using Rt_Schematic;
+
+namespace Melnotro.Sch.DataModel.Objects
+{
+	/// <summary>
+	/// The short slanted line joining a wire to a bus.
+	/// </summary>
+	public class SchDataBusEntry : SchDataLine
+	{
+		public SchDataBusEntry(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
+		{
+		}
+	}
+}

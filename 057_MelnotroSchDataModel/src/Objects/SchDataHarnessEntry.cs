@@ -1,0 +1,14 @@
+using Rt_Schematic;
+
+namespace Melnotro.Sch.DataModel.Objects
+{
+	/// <summary>
+	/// One entry of a harness connector.
+	/// </summary>
+	public class SchDataHarnessEntry : SchDataBasicEntry
+	{
+		public SchDataHarnessEntry(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
+{
+    public enum ExternalObjectSupportInfo
+    {
+        None,
+        Full
+    }
+}

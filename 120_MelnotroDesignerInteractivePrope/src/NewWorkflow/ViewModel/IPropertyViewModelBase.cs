@@ -1,0 +1,18 @@
+using System;
+
+namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
+{
+    /// <summary>
+    /// One property row of the new workflow's panel.
+    /// </summary>
+    public interface IPropertyViewModelBase
+    {
+        Guid PropertyId { get; }
+
+        string PropAutomationId { get; }
+
+        void Update();
+
+        void ReleaseDataObjects();
+    }
+}

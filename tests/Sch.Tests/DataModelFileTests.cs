@@ -1,0 +1,104 @@
+using System.IO;
+using Melnotro.Sch.DataModel;
+using Melnotro.Sch.DataModel.FileFormats;
+using Melnotro.Sch.DataModel.ImportExport.Types;
+using Melnotro.Sch.DataModel.Objects;
+using Melnotro.Sch.DataModel.Serialization;
+using rt_basic;
+using RT_SchDataModel;
+using Rt_Schematic;
+using Xunit;
+
+namespace Sch.Tests
+{
+    public class DataModelFileTests
+    {
+        private static string TempFile(string name) => Path.Combine(Path.GetTempPath(), "sch-tests-" + name);
+
+        [Fact]
+        public void SheetAndWireSavedInTheV5FormatLoadBack()
+        {
+            var sheet = new SchDataSheet(null, TObjectId.eSheet);
+            sheet.SetSnapGridSize(25);
+            sheet.SetTitleBlockOn(true);
+            sheet.SetReferenceZonesOn(false);
+            sheet.SetTemplateFileName("A4.SchDot");
+            var wire = new SchDataWire(null, TObjectId.eWire);
+            wire.SetColor(128);
+            wire.SetOwnerIndexForSave(0);
+            wire.GetVertices().Add(new TLocation { X = 10, Y = 20 });
+            wire.GetVertices().Add(new TLocation { X = 90, Y = 20 });
+            string path = TempFile("sheet.SchDoc");
+            FileFormatBase format = SchDataModel.Instance.GetFileFormat(TFileFormatVersion.eFileFormatCurrent);
+
+            using (var writer = (SchDataSerializer)SchDataModel.Instance.GetSerializer(TSerializerType.eBinary, path, SchDataSerializer.ModeCreate))
+            {
+                writer.StartStream(string.Empty, "FileHeader");
+                writer.Export_Instruction(31, "RECORD");
+                format.ExportToFile(writer, sheet);
+                writer.Export_Instruction(27, "RECORD");
+                format.ExportToFile(writer, wire);
+                writer.EndStream();
+            }
+
+            var loadedSheet = new SchDataSheet(null, TObjectId.eSheet);
+            var loadedWire = new SchDataWire(null, TObjectId.eWire);
+            byte code = 0;
+            using (var reader = (SchDataSerializer)SchDataModel.Instance.GetSerializer(TSerializerType.eBinary, path, 0))
+            {
+                reader.StartStream(string.Empty, "FileHeader");
+                Assert.True(reader.Import_Instruction(ref code, "RECORD"));
+                Assert.Equal(31, code);
+                format.ImportFromFile(reader, loadedSheet);
+                Assert.True(reader.Import_Instruction(ref code, "RECORD"));
+                Assert.Equal(27, code);
+                format.ImportFromFile(reader, loadedWire);
+                Assert.False(reader.Import_Instruction(ref code, "RECORD"));
+            }
+
+            Assert.Equal(25, loadedSheet.GetSnapGridSize());
+            Assert.True(loadedSheet.GetTitleBlockOn());
+            Assert.False(loadedSheet.GetReferenceZonesOn());
+            Assert.Equal("A4.SchDot", loadedSheet.GetTemplateFileName());
+            Assert.Equal(128u, loadedWire.GetColor());
+            Assert.Equal(0, loadedWire.GetOwnerIndexForSave());
+            Assert.Equal(2, loadedWire.GetVertices().Count());
+            Assert.Equal(90, loadedWire.GetVertices().GetLocation(1).X);
+        }
+
+        [Fact]
+        public void ReadingAMissingStreamFailsAndAMissingKeyKeepsTheDefault()
+        {
+            string path = TempFile("keys.asc");
+            using (var writer = new SchDataSerializer(TSerializerType.eASCII1, path, SchDataSerializer.ModeCreate))
+            {
+                writer.StartStream(string.Empty, "FileHeader");
+                writer.Export_Instruction(0, "RECORD");
+                writer.Export_LongInt(7, "Weight");
+            }
+
+            using (var reader = new SchDataSerializer(TSerializerType.eASCII1, path, 0))
+            {
+                Assert.False(reader.StreamExists(string.Empty, "Storage"));
+                Assert.Throws<IOException>(() => reader.StartStream(string.Empty, "Storage"));
+                reader.StartStream(string.Empty, "FileHeader");
+                byte code = 9;
+                reader.Import_Instruction(ref code, "RECORD");
+                int weight = 0, missing = -1;
+                Assert.True(reader.Import_LongInt(ref weight, "WEIGHT"));
+                Assert.False(reader.Import_LongInt(ref missing, "MinorVersion"));
+                Assert.Equal((0, 7, -1), (code, weight, missing));
+            }
+        }
+
+        [Fact]
+        public void PartNamesAreLettersForDotNamingAndNumbersOtherwise()
+        {
+            var dotNaming = new SchDataComponentInfo(0);
+            var numericNaming = new SchDataComponentInfo(1);
+
+            Assert.Equal(("A", "Z", "AA"), (dotNaming.GetPartName(1), dotNaming.GetPartName(26), dotNaming.GetPartName(27)));
+            Assert.Equal("3", numericNaming.GetPartName(3));
+        }
+    }
+}
