@@ -1,7 +1,10 @@
 using System;
 using Melnotro.Sch.DataModel.FileFormats;
+using Melnotro.Sch.DataModel.ImportExport;
+using Melnotro.Sch.DataModel.ImportExport.EventHandlers;
 using Melnotro.Sch.DataModel.Preferences;
 using Melnotro.Sch.DataModel.Serialization;
+using Melnotro.Sch.Interfaces.Objects;
 using RT_SchDataModel;
 
 namespace Melnotro.Sch.DataModel
@@ -76,6 +79,39 @@ namespace Melnotro.Sch.DataModel
                 throw new ApplicationException(string.Format("File format version {0} is not supported", version));
             }
             return fileFormatV5;
+        }
+
+        /// <summary>
+        /// Writes the object to the file in the storage kind and version asked for. The file is
+        /// written only when the whole export ran; on failure the message says why.
+        /// </summary>
+        public bool ExportObject(ISchDataObject obj, string filePath, TSerializerType serializerType, TFileFormatVersion version, IDataModelEventHandler eventHandler, out string errorMessage)
+        {
+            errorMessage = string.Empty;
+            try
+            {
+                ISchDataSerializer serializer = GetSerializer(serializerType, filePath, SchDataSerializer.ModeCreate);
+                CreateExporter(obj, filePath, serializer, version, eventHandler).Run();
+                serializer.DoFinalize();
+                return true;
+            }
+            catch (Exception e)
+            {
+                errorMessage = e.Message;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Sheets are written in version 5; any other object or version throws.
+        /// </summary>
+        protected virtual SchDataImporterExporterBase CreateExporter(ISchDataObject obj, string fileName, ISchDataSerializer serializer, TFileFormatVersion version, IDataModelEventHandler eventHandler)
+        {
+            if (obj == null)
+                throw new ArgumentNullException("obj");
+            if (obj is ISchDataSheet sheet && version == TFileFormatVersion.eV5)
+                return new SchDataExporterSheetV5(sheet, fileName, serializer, eventHandler);
+            throw new ApplicationException(string.Format("Exporter for object type {0} and version {1} is not supported", obj.GetObjectID(), version));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Sch.Tests
         private static string TempFile(string name) => Path.Combine(Path.GetTempPath(), "sch-tests-" + name);
 
         [Fact]
-        public void SheetAndWireSavedInTheV5FormatLoadBack()
+        public void SheetSavedInTheV5FormatLoadsBack()
         {
             var sheet = new SchDataSheet(null, TObjectId.eSheet);
             sheet.SetSnapGridSize(25);
@@ -25,28 +25,28 @@ namespace Sch.Tests
             sheet.SetTemplateFileName("A4.SchDot");
             var wire = new SchDataWire(null, TObjectId.eWire);
             wire.SetColor(128);
-            wire.SetOwnerIndexForSave(0);
             wire.GetVertices().Add(new TLocation { X = 10, Y = 20 });
             wire.GetVertices().Add(new TLocation { X = 90, Y = 20 });
+            sheet.Add(wire);
             string path = TempFile("sheet.SchDoc");
+
+            Assert.True(SchDataModel.Instance.ExportObject(sheet, path, TSerializerType.eBinary, TFileFormatVersion.eV5, null, out string error), error);
+
             FileFormatBase format = SchDataModel.Instance.GetFileFormat(TFileFormatVersion.eFileFormatCurrent);
-
-            using (var writer = (SchDataSerializer)SchDataModel.Instance.GetSerializer(TSerializerType.eBinary, path, SchDataSerializer.ModeCreate))
-            {
-                writer.StartStream(string.Empty, "FileHeader");
-                writer.Export_Instruction(31, "RECORD");
-                format.ExportToFile(writer, sheet);
-                writer.Export_Instruction(27, "RECORD");
-                format.ExportToFile(writer, wire);
-                writer.EndStream();
-            }
-
             var loadedSheet = new SchDataSheet(null, TObjectId.eSheet);
             var loadedWire = new SchDataWire(null, TObjectId.eWire);
             byte code = 0;
+            string header = string.Empty;
+            int weight = 0;
             using (var reader = (SchDataSerializer)SchDataModel.Instance.GetSerializer(TSerializerType.eBinary, path, 0))
             {
+                Assert.True(reader.StreamExists(string.Empty, "Storage"));
+                Assert.True(reader.StreamExists(string.Empty, "Additional"));
                 reader.StartStream(string.Empty, "FileHeader");
+                reader.Import_Instruction(ref code, "RECORD");
+                reader.Import_String(ref header, "HEADER");
+                reader.Import_LongInt(ref weight, "Weight");
+                Assert.Equal(("Cylelor for Windows - Schematic Capture Binary File Version 5.0", 2), (header, weight));
                 Assert.True(reader.Import_Instruction(ref code, "RECORD"));
                 Assert.Equal(31, code);
                 format.ImportFromFile(reader, loadedSheet);
@@ -61,9 +61,20 @@ namespace Sch.Tests
             Assert.False(loadedSheet.GetReferenceZonesOn());
             Assert.Equal("A4.SchDot", loadedSheet.GetTemplateFileName());
             Assert.Equal(128u, loadedWire.GetColor());
-            Assert.Equal(0, loadedWire.GetOwnerIndexForSave());
+            // The wire lies on the sheet itself, so it has no owner slot.
+            Assert.Equal(-1, loadedWire.GetOwnerIndexForSave());
             Assert.Equal(2, loadedWire.GetVertices().Count());
             Assert.Equal(90, loadedWire.GetVertices().GetLocation(1).X);
+        }
+
+        [Fact]
+        public void ExportingAnObjectWithoutAnExporterFailsWithAMessage()
+        {
+            var wire = new SchDataWire(null, TObjectId.eWire);
+
+            Assert.False(SchDataModel.Instance.ExportObject(wire, TempFile("wire.SchDoc"), TSerializerType.eBinary, TFileFormatVersion.eV5, null, out string error));
+            Assert.Contains("not supported", error);
+            Assert.Throws<System.ApplicationException>(() => SchDataModel.Instance.GetFileFormat(TFileFormatVersion.eV4));
         }
 
         [Fact]

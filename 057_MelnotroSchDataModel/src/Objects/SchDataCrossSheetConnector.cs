@@ -5,7 +5,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// <summary>
 	/// A power-style symbol that joins a net to the same net on other sheets.
 	/// </summary>
-	public class SchDataCrossSheetConnector : SchDataPower
+	public class SchDataCrossSheetConnector : SchDataPower, Melnotro.Sch.Interfaces.Objects.ISchDataCrossSheetConnector
 	{
 		public SchDataCrossSheetConnector(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{

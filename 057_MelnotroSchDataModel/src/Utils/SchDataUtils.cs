@@ -39,7 +39,7 @@ namespace Melnotro.Sch.DataModel
 			{ TObjectId.eNote, 209 }, { TObjectId.eProbe, 210 }, { TObjectId.eCompileMask, 211 }, { TObjectId.eHarnessConnector, 215 },
 			{ TObjectId.eHarnessEntry, 216 }, { TObjectId.eHarnessConnectorType, 217 }, { TObjectId.eSignalHarness, 218 },
 			{ TObjectId.eDeviceSheetSymbol, 220 }, { TObjectId.eBlanket, 225 }, { TObjectId.eHyperlink, 226 },
-			{ TObjectId.eRichTextDocument, 240 }, { TObjectId.eRTFLink, 241 }
+			{ TObjectId.eRichTextDocument, 240 }, { TObjectId.eRTFLink, 241 }, { TObjectId.eSheet, 31 }
 		};
 
 		private static readonly Dictionary<int, TObjectId> ObjectIds = BinaryCodes.ToDictionary(pair => pair.Value, pair => pair.Key);
@@ -74,6 +74,14 @@ namespace Melnotro.Sch.DataModel
 				name = (char)('A' + (number - 1) % 26) + name;
 			}
 			return name;
+		}
+
+		/// <summary>
+		/// The unit system of the document's display unit; without a document, the preferred one.
+		/// </summary>
+		public static TUnitSystem GetUnitSystem(Melnotro.Sch.Interfaces.Objects.ISchDataDocument document)
+		{
+			return document != null ? Melnotro.Sch.DataModel.Utils.RtSchematicExt.ToUnitSystem(document.GetDisplayUnit()) : Melnotro.Sch.DataModel.Preferences.SchDataPreferences.Instance.GetDefaultUnitSystem();
 		}
 
 		public static int GetBinaryCodeForObject(ISchDataObject dataObject)

@@ -9,6 +9,7 @@ namespace RT_SchDataModel
         TLookupDepth_AllChildren,
         TLookupDepth_RootAndAllPorts,
         eSingleLevel,
-        eDepth1
+        eDepth1,
+        eAcceptOnlyNamedChildren
     }
 }

@@ -10,5 +10,6 @@ namespace Melnotro.Sch.Interfaces.Objects
         string GetText();
         TRotationBy90 GetOrientation();
         TTextJustification GetJustification();
+        void UpdateFontIDFromOrientation(bool argDisplayAsRotated);
     }
 }

@@ -3,5 +3,6 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataSheet : ISchDataDocument, ISchDataContainer
     {
+        System.Collections.Generic.List<ISchDataReuseBlockInfo> GetReuseBlockInfoList();
     }
 }
