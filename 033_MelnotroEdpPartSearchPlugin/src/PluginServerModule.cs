@@ -10,8 +10,7 @@ using RT_ClientServerInterface;
 namespace Melnotro.Edp.PartSearch.Plugin
 {
     /// <summary>
-    /// The part search server module: its panel, the part search the host calls, and the Search
-    /// command (Text=keywords).
+    /// The part search server module: its panel and the part search the host calls.
     /// </summary>
     public class PluginServerModule : ServerModule
     {
@@ -29,18 +28,6 @@ namespace Melnotro.Edp.PartSearch.Plugin
         public RT_PartSearch.IPartSearch PartSearch { get; }
 
         public PartSearchViewModel Panel { get; private set; }
-
-        protected override void InitializeCommands()
-        {
-            CommandLauncher.RegisterCommand("Search", SearchCommand, null);
-        }
-
-        private void SearchCommand(IServerDocumentView view, StringBuilder parameters)
-        {
-            var text = string.Empty;
-            DXP.Utils.GetParamterValue(parameters.ToString(), "Text", ref text);
-            PartSearch.Search(text);
-        }
 
         protected override IServerDocument NewDocumentInstance(string argKind, string argFileName) => null;
 

@@ -5,6 +5,13 @@ namespace Melnotro.GeometryMaker
         Solid,
         Dash,
         Dot,
-        DashAndDot
+        DashAndDot,
+        DashAndTwoDots,
+        DashDot = DashAndDot,
+        DashDotDot = DashAndTwoDots,
+        EDLineDashStyleSolid = Solid,
+        EDLineDashStyleDash = Dash,
+        EDLineDashStyleDot = Dot,
+        EDLineDashStyleDashDot = DashAndDot
     }
 }

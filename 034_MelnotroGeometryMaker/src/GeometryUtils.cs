@@ -28,5 +28,20 @@ namespace Melnotro.GeometryMaker
             double radian = Radian(angle);
             return new RawVector2((float)(centerX + radiusX * Math.Cos(radian)), (float)(centerY - radiusY * Math.Sin(radian)));
         }
+
+        /// <summary>
+        /// The point at radius from the centre, angle degrees counter-clockwise from the X axis,
+        /// in world coordinates (Y up).
+        /// </summary>
+        public static System.Drawing.Point GetPointFromAngle(int centerX, int centerY, int radius, float angle)
+        {
+            return GetPointFromAngleForEllipse(centerX, centerY, radius, radius, angle);
+        }
+
+        public static System.Drawing.Point GetPointFromAngleForEllipse(int centerX, int centerY, int radiusX, int radiusY, float angle)
+        {
+            var radians = Radian(angle);
+            return new System.Drawing.Point(centerX + (int)Math.Round(radiusX * Math.Cos(radians)), centerY + (int)Math.Round(radiusY * Math.Sin(radians)));
+        }
     }
 }

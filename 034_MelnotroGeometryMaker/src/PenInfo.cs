@@ -26,7 +26,28 @@ namespace Melnotro.GeometryMaker
 
         public Color Color { get; private set; }
         public double Width { get; }
-        public DashStyleInfo DashStyle { get; }
+        private DashStyleInfo dashStyle;
+        private System.Drawing.Drawing2D.LineJoin lineJoin = System.Drawing.Drawing2D.LineJoin.Round;
+
+        public DashStyleInfo DashStyle
+        {
+            get => dashStyle;
+            set
+            {
+                dashStyle = value;
+                ClearCache();
+            }
+        }
+
+        public System.Drawing.Drawing2D.LineJoin LineJoin
+        {
+            get => lineJoin;
+            set
+            {
+                lineJoin = value;
+                ClearCache();
+            }
+        }
         public double MinWidth { get; }
 
         /// <summary>
@@ -36,7 +57,7 @@ namespace Melnotro.GeometryMaker
 
         public PenInfo Transform(IDrawTransform transform)
         {
-            return new PenInfo(Color, transform.ApplyZoom(Width), DashStyle, MinWidth);
+            return new PenInfo(Color, transform.ApplyZoom(Width), DashStyle, MinWidth) { LineJoin = LineJoin };
         }
 
         public void UpdateZoom(float zoom)
@@ -63,7 +84,7 @@ namespace Melnotro.GeometryMaker
                     DashStyle = ToGdiDashStyle(DashStyle),
                     StartCap = LineCap.Round,
                     EndCap = LineCap.Round,
-                    LineJoin = System.Drawing.Drawing2D.LineJoin.Round
+                    LineJoin = LineJoin
                 };
             }
             return gdiPen;
@@ -82,7 +103,7 @@ namespace Melnotro.GeometryMaker
                 StartCap = CapStyle.Round,
                 EndCap = CapStyle.Round,
                 DashCap = CapStyle.Round,
-                LineJoin = SharpDX.Direct2D1.LineJoin.Round,
+                LineJoin = LineJoin == System.Drawing.Drawing2D.LineJoin.Miter ? SharpDX.Direct2D1.LineJoin.Miter : SharpDX.Direct2D1.LineJoin.Round,
                 MiterLimit = 10
             };
         }
@@ -110,6 +131,8 @@ namespace Melnotro.GeometryMaker
                     return System.Drawing.Drawing2D.DashStyle.Dot;
                 case DashStyleInfo.DashAndDot:
                     return System.Drawing.Drawing2D.DashStyle.DashDot;
+                case DashStyleInfo.DashAndTwoDots:
+                    return System.Drawing.Drawing2D.DashStyle.DashDotDot;
                 default:
                     return System.Drawing.Drawing2D.DashStyle.Solid;
             }
@@ -125,6 +148,8 @@ namespace Melnotro.GeometryMaker
                     return SharpDX.Direct2D1.DashStyle.Dot;
                 case DashStyleInfo.DashAndDot:
                     return SharpDX.Direct2D1.DashStyle.DashDot;
+                case DashStyleInfo.DashAndTwoDots:
+                    return SharpDX.Direct2D1.DashStyle.DashDotDot;
                 default:
                     return SharpDX.Direct2D1.DashStyle.Solid;
             }

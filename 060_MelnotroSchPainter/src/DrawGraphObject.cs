@@ -48,6 +48,10 @@ namespace Melnotro.Sch.Painter
     public static class SchematicConstants
     {
         public const int BaseUnit = 100000;
+        private const int sch_lineSmallest = 0;
+        private const int sch_lineSmall = 100000;
+        private const int sch_lineMedium = 300000;
+        private const int sch_lineLarge = 500000;
         public const int InternalPrecision = 10000;
         public const double DefaultDrawSize = 100000000.0;
         public const double PrintZoomFactor = 0.000099999997473787516;

@@ -52,7 +52,7 @@ namespace Melnotro.Sch.Painter
         }
 
 
-        public static void Export_ToScreen_Show(ISchPainterContext context, DrawObjectInfo graphObject, bool allowHandles, bool allowGuideLines, bool ignoreEnableDraw, bool backgroundOnly,
+        public static void Export_ToScreen_Show(ISchPainterContext context, DrawObjectInfo graphObject, bool allowHandles, bool allowGuideLines, bool ignoreEnableDraw = false, bool backgroundOnly = false,
                                                 ISchDocument ownerDocOverride = null)
         {
             if (graphObject == null)
@@ -843,7 +843,7 @@ namespace Melnotro.Sch.Painter
             x1 = temp;
         }
 
-        protected void DrawTextWithOverline(ISchPainterContext context, int x, int y, string str, FontInfo font, System.Drawing.Color color, TextAlignment justifyFlag, TRotationBy90 orientation)
+        protected void DrawTextWithOverline(ISchPainterContext context, int x, int y, string str, FontInfo font, System.Drawing.Color color, TextAlignment justifyFlag, TRotationBy90 orientation = TRotationBy90.eRotate0)
         {
             {
                 var modifiedString = str;

@@ -7,7 +7,7 @@ namespace Melnotro.Designer.InteractiveProperties.Common;
 /// <summary>
 /// The services a provider's data objects need, handed on as one dependency.
 /// </summary>
-public interface IEdpDataObjectHelper
+public interface IEdpDataObjectHelper : IDataObjectHelper
 {
     IPcbHelperService PcbHelperService { get; }
     IVaultHelperService VaultHelperService { get; }

@@ -5,7 +5,9 @@ namespace InteractiveProperties.Providers.SCH.Contracts;
 public enum ComponentPartSelectionMode
 {
     CurrentComponent,
-    AllComponents
+    AllComponents,
+    CurrentPartOnly = CurrentComponent, // The schematic provider's names for the two modes
+    AnyPartUsingSameRules = AllComponents
 }
 
 public static class ComponentPartSelectionModeExtensions

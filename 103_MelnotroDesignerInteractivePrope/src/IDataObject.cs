@@ -12,5 +12,22 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         void ApplyCumulativeChanges();
 
         void ExecuteAccumulableCommand(IAccumulableCommandDescriptor commandDescriptor);
+
+        /// <summary>The provider's key for the kind of object wrapped, unique within its domain.</summary>
+        int ObjectId { get; }
+
+        DataObjectDomain GetDomain();
+
+        ExternalObjectType GetExternalObjectType();
+
+        DataObjects.PropertiesPanelDisplayMode DisplayMode { get; set; }
+
+        /// <summary>The identity of the document the object was read from.</summary>
+        long DocumentHash { get; set; }
+
+        /// <summary>Opens a batch of edits that the object's document applies as one.</summary>
+        void BeginGroupUpdate();
+
+        void EndGroupUpdate();
     }
 }

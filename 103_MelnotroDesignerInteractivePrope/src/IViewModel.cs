@@ -14,6 +14,27 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
 
         int ObjectCount { get; }
 
+        /// <summary>True when the panel shows several objects at once.</summary>
+        bool MultiSelectionMode { get; }
+
+        int SelectedObjectCount { get; }
+
+        string ModelId { get; }
+
+        string DataObjectTypeDisplayName { get; }
+
+        bool IsUpdating { get; }
+
+        bool IsDialogMode { get; }
+
+        bool ShowTitle { get; set; }
+
+        bool NeedsDisplayObjectCount { get; }
+
+        event EventHandler EndUpdateCompleted;
+
+        void ImmediateCleanupExternalObjects();
+
         IViewModelPropertyCollection GetPropertyList();
 
         string GetSystemName();

@@ -80,5 +80,9 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         void OnClosingDocument(IServerDocument document);
 
         void OnDocumentProjectChanged(IServerDocument document);
+
+        void RefreshActiveViews(int formId);
+
+        void CleanupViewsCache(int formId);
     }
 }

@@ -6,6 +6,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     public enum MeasurementSystem
     {
         Metric,
-        Imperial
+        Imperial,
+        Mils = Imperial // The schematic converters' name for the imperial (mil) system
     }
 }

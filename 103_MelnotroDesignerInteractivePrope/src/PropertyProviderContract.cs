@@ -9,7 +9,10 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     public enum DocumentSelectionMode
     {
         ActiveDocumentOnly,
-        OpenedDocumentsSameProject
+        OpenedDocumentsSameProject,
+        MultiplePrimitives,
+        SingleDocument = ActiveDocumentOnly, // The schematic provider's names for the two scopes
+        MultiDocument = OpenedDocumentsSameProject
     };
 
     public interface IPropertyProvider

@@ -24,5 +24,11 @@ namespace InteractiveProperties.LibraryMigrator.DataModel
 
             return null;
         }
+
+        /// <summary>The library migrator runs no interactive process, so there is none to wrap.</summary>
+        public IDataObject CreateDataObjectFromExternalProcess(object externalProcess)
+        {
+            return null;
+        }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
+using LibraryMigrator.Contracts.Integration;
 using LibraryMigrator.Contracts.Interfaces;
 
 namespace InteractiveProperties.LibraryMigrator.DataModel
@@ -79,6 +80,11 @@ namespace InteractiveProperties.LibraryMigrator.DataModel
         public override IDataObject CreateDataObjectFromExternalObject(object externalObject)
         {
             return dataObjectFactory.CreateDataObjectFromExternalObject(externalObject);
+        }
+
+        public override IDataObject CreateDataObjectFromExternalProcess(object externalProcess)
+        {
+            return dataObjectFactory.CreateDataObjectFromExternalProcess(externalProcess);
         }
     }
 }

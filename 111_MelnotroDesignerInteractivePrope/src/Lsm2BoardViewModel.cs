@@ -2,14 +2,10 @@
 using Melnotro.Data.Dimensional;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.Lsm.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.Lsm.DataModel.LsmService;
-using Melnotro.Designer.InteractiveProperties.Providers.Lsm.DataModel.LsmStep;
 using Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Dxp.Interfaces.Behaviors;
 using Melnotro.Infrastructure.Validation;
 using Melnotro.LayerStackManager;
-using Melnotro.LayerStackManager.Data.StackLayers.Services.Service;
 using Melnotro.LayerStackManager.Integrations.Board;
 using System;
 using System.Collections.Generic;

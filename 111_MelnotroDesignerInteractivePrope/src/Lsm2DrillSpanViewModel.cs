@@ -1,9 +1,7 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.Lsm.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.Lsm.DataModel.LsmService;
 using Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Dxp.Interfaces.Behaviors;
 using Melnotro.Infrastructure.Validation;
 using Melnotro.LayerStackManager.Module.IppIntegration.Adapters;
 using System;

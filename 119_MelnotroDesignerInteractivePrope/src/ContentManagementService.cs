@@ -5,7 +5,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Utility;
 using RT_ClientServerInterface;
 
 namespace Melnotro.Designer.InteractiveProperties.Server;

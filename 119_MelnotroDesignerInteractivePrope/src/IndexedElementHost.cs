@@ -170,7 +170,7 @@ namespace Melnotro.Designer.InteractiveProperties.Server
       }
     }
 
-    private nint WndProc(nint hwnd, int msg, nint wParam, nint lParam, ref bool handled)
+    private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
     {
       if (msg == IndexedElementHost.WM_KEYDOWN)
       {

@@ -21,17 +21,14 @@ using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Server.Implementation.Helpers;
 using Melnotro.Designer.InteractiveProperties.Views;
 using WindowsApi;
-using AIDP = Melnotro.Designer.InteractiveProperties.DataModel.Implementation.Primitives;
 using Melnotro.Designer.InteractiveProperties.DataModel.Implementation.Helpers;
 
 using Melnotro.Edp.Interfaces.Extenstions;
-using Melnotro.DisplayHandling;
 
 using DXP;
 
 using RT_ClientServerInterface;
 
-using Melnotro.Designer.InteractiveProperties.Common.Presenters;
 
 namespace Melnotro.Designer.InteractiveProperties.Server
 {
@@ -282,7 +279,7 @@ namespace Melnotro.Designer.InteractiveProperties.Server
                 var str = $"Action={action}|SetFocus={needFocus}|ObjectKind=Panel|ID={panelId}";
                 var client = GlobalVars.Client;
                 var curView = client.GetCurrentView();
-                Utils.MessageRouterSendCommandToModule("Client:CustomizeResources", ref str, curView);
+                DXP.Utils.MessageRouterSendCommandToModule("Client:CustomizeResources", ref str, curView);
                 curView?.SetFocus();
 
                 // Forces visibility only for panels valid in the current form that are still

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Utility;
 using RT_ClientServerInterface;
 
 namespace Melnotro.Designer.InteractiveProperties.Server;

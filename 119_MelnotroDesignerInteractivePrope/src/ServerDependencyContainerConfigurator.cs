@@ -1,6 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Contracts.Generic;
-using Melnotro.Designer.InteractiveProperties.Server.Implementation.Models;
 using Melnotro.Designer.InteractiveProperties.Server.Implementation.Services;
 using Melnotro.Designer.InteractiveProperties.Server.Implementation.Views;
 using Melnotro.Edp.Classes.DataHelpers;
@@ -14,16 +12,14 @@ using Autofac;
 using RT_ClientServerInterface;
 using RT_ProductFeatureInterfaces;
 using AnalyticsService = Melnotro.Designer.InteractiveProperties.Server.Implementation.Services.AnalyticsService;
-using ContentManagementService = Melnotro.Designer.InteractiveProperties.DataModel.ContentManagementService;
-using HostingInteractionService = Melnotro.Designer.InteractiveProperties.Server.Implementation.HostingInteractionService;
-using PropertyProviderManager = Melnotro.Designer.InteractiveProperties.Server.Implementation.PropertyProviderManager;
-using SettingsService = Melnotro.Designer.InteractiveProperties.Server.Implementation.SettingsService;
-using UiService = Melnotro.Designer.InteractiveProperties.Server.Implementation.UI.UiService;
+using ContentManagementService = Melnotro.Designer.InteractiveProperties.Server.ContentManagementService;
+using HostingInteractionService = Melnotro.Designer.InteractiveProperties.Server.HostingInteractionService;
+using PropertyProviderManager = Melnotro.Designer.InteractiveProperties.Server.PropertyProviderManager;
+using SettingsService = Melnotro.Designer.InteractiveProperties.Server.SettingsService;
+using UiService = Melnotro.Designer.InteractiveProperties.Server.UiService;
 using Melnotro.Designer.InteractiveProperties.Contracts.Services;
-using Melnotro.Edp.Interfaces.Services;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View;
-using Melnotro.Edp.UI.Services;
 
 namespace Melnotro.Designer.InteractiveProperties.Server
 {

@@ -26,6 +26,9 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         public event EventHandler<WrapperPropertyChangeEventArg> WrapperPropertyChange;
 
+        /// <summary>Raised when the outermost EndUpdate ends an update.</summary>
+        public event EventHandler EndUpdateCompleted;
+
         #region Data objects
 
         [ViewGeneratorIgnore]
@@ -47,10 +50,28 @@ namespace Melnotro.Designer.InteractiveProperties.Views
                     return;
                 }
 
+                foreach (var dataObject in DataObjectsInternal?.ToList() ?? new List<IDataObject>())
+                {
+                    OnDataObjectUnassigned(dataObject);
+                }
                 DataObjectsInternal = value;
+                foreach (var dataObject in value?.ToList() ?? new List<IDataObject>())
+                {
+                    OnDataObjectAssigned(dataObject);
+                }
                 OnPropertyChanged(nameof(DataObjects));
                 OnPropertyChanged(nameof(ObjectCount));
             }
+        }
+
+        /// <summary>Called for each data object the panel hands to this view model, once it is in DataObjects.</summary>
+        public virtual void OnDataObjectAssigned(IDataObject dataObject)
+        {
+        }
+
+        /// <summary>Called for each data object the panel takes from this view model, while it is still in DataObjects.</summary>
+        public virtual void OnDataObjectUnassigned(IDataObject dataObject)
+        {
         }
 
         [ViewGeneratorIgnore]
@@ -75,6 +96,17 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         [ViewGeneratorIgnore]
         public virtual bool IsUpdating => updateCount > 0;
 
+        /// <summary>Shown in a dialog rather than in the panel.</summary>
+        [ViewGeneratorIgnore]
+        public bool IsDialogMode { get; set; }
+
+        [ViewGeneratorIgnore]
+        public bool ShowTitle { get; set; } = true;
+
+        /// <summary>The objects the post-selection filter leaves; all of them unless a view model filters.</summary>
+        [ViewGeneratorIgnore]
+        public virtual int SelectedObjectCount => ObjectCount;
+
         [ViewGeneratorIgnore]
         public HashSet<string> UpdatedPropertiesEnabled { get; } = new HashSet<string>();
 
@@ -82,6 +114,41 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         public HashSet<string> UpdatedPropertiesVisible { get; } = new HashSet<string>();
 
         protected IAnalyticsService AnalyticsService => BaseViewModelDependenciesProvider.AnalyticsService;
+
+        [ViewGeneratorIgnore]
+        public virtual string Title => DataObjectTypeDisplayName;
+
+        [ViewGeneratorIgnore]
+        public virtual bool NeedsDisplayObjectCount => true;
+
+        [ViewGeneratorIgnore]
+        public virtual bool UseNotificationsPanel => false;
+
+        [ViewGeneratorIgnore]
+        public virtual bool HaveNotifications => false;
+
+        [ViewGeneratorIgnore]
+        public virtual IEnumerable<IPanelNotificationMessage> NotificationMessages => Enumerable.Empty<IPanelNotificationMessage>();
+
+        /// <summary>
+        /// The value of the named property that every data object shares; null when they differ
+        /// or there are none.
+        /// </summary>
+        protected object GetDataObjectPropertyValue(string propertyName)
+        {
+            var values = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
+                .Select(o => o.GetType().GetProperty(propertyName)?.GetValue(o)).Distinct().Take(2).ToList();
+            return values.Count == 1 ? values[0] : null;
+        }
+
+        /// <summary>Writes the value to the named property of every data object.</summary>
+        protected void SetDataObjectPropertyValue(string propertyName, object value)
+        {
+            foreach (var dataObject in DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
+            {
+                dataObject.GetType().GetProperty(propertyName)?.SetValue(dataObject, value);
+            }
+        }
 
         public virtual void Initialize()
         {
@@ -300,9 +367,14 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         public virtual void EndUpdate(bool reload = true)
         {
-            if (updateCount > 0 && --updateCount == 0 && reload)
+            if (updateCount > 0 && --updateCount == 0)
             {
-                OnReload();
+                if (reload)
+                {
+                    OnReload();
+                }
+
+                EndUpdateCompleted?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -344,7 +416,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             OnPropertyChanged(propertyName);
         }
 
-        protected void OnPropertyChanged(string propertyName)
+        protected void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
@@ -420,9 +492,15 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         public virtual void Dispose()
         {
+            Dispose(true);
             Unload();
             behaviors.Clear();
             DataObjectsInternal = null;
+        }
+
+        /// <summary>Releases what a view model holds beyond its data objects (subscriptions and the like).</summary>
+        protected virtual void Dispose(bool disposing)
+        {
         }
     }
 }

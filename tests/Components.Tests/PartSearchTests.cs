@@ -139,9 +139,9 @@ namespace Components.Tests
         }
 
         [Fact]
-        public void TheSearchCommandShowsThePanelWithTheFoundParts()
+        public void TheHostsPartSearchShowsThePanelWithTheFoundParts()
         {
-            host.Run("PartSearch:Search(Text=0603)");
+            module.PartSearch.Search("0603");
 
             Assert.Equal(new[] { "RC0603-10K", "GRM-1U" }, module.Panel.FoundParts.Select(p => p.Data.PartNumber));
         }

@@ -7,6 +7,10 @@ using Interop;
 using PDNA.DataModel;
 using PDNAnalyzer;
 using PDNAnalyzer.Common;
+using PDNAnalyzer.Implementation.Controllers;
+using PDNAnalyzer.Implementation.View;
+using PDNAnalyzer.Source_Code;
+using Melnotro.Outpost.Addins.Dxp.Interfaces.DXPEnums;
 using PDNAnalyzer.Data.Settings;
 using PDNAnalyzer.Serialization;
 using RT_ClientServerInterface;
@@ -233,6 +237,60 @@ namespace Simulation.Tests
             Assert.Equal(new[] { 10, 20, 0 }, legend.Vertices[0]);
             Assert.Equal(1, legend.Texts[0].X);
             Assert.StartsWith("{\"name\" :{\"Colors\":[]", legend.ToJsonString());
+        }
+
+        [Fact]
+        public void ControllerMarksAChangedSetupAsUnsaved()
+        {
+            Directory.CreateDirectory(folder);
+            var simulator = new SimulatorManager(Board("Main.PcbDoc")) { CurrentTemplateFile = Path.Combine(folder, "Rails.pdna") };
+            File.WriteAllText(simulator.CurrentTemplateFile, "{}");
+            var view = new MainView();
+            new SimulatorController(view, simulator);
+
+            simulator.TemplateModified = true;
+
+            Assert.Equal("Rails *", view.CurrentTemplate);
+        }
+
+        [Fact]
+        public void PanelFollowsTheSelectedBoardUnlessASimulationRuns()
+        {
+            Directory.CreateDirectory(folder);
+            IPCB_Board first = Board("First.PcbDoc"), second = Board("Second.PcbDoc");
+            var host = new PluginHost();
+            HostObject.Answer(host.Client, "GetProductVersion", "16.0.8");
+            var pcbServer = HostObject.Create<IPCB_ServerInterface>();
+            HostObject.Answer(pcbServer, "LoadPCBBoardByPath", args => (string)args[0] == first.GetState_FileName() ? first : second);
+            HostObject.Answer(host.Client, "GetServerModuleByName", args => pcbServer);
+            var project = HostObject.Create<RT_Workspace.IProject>();
+            HostObject.Answer(project, "DM_ProjectFullPath", Path.Combine(folder, "Main.PrjPcb"));
+            HostObject.Answer(project, "DM_GetDocumentFromPath", args => HostObject.Create<RT_Workspace.IDocument>());
+            var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
+            HostObject.Answer(workspace, "DM_ProjectCount", 1);
+            HostObject.Answer(workspace, "DM_Projects", project);
+            HostObject.Answer(workspace, "DM_FocusedProject", project);
+            HostObject.Answer(host.Client, "GetDXPWorkspace", workspace);
+            var panel = new SelvenoPIDCMainPanel();
+
+            panel.ReceiveNotification(Selected(first.GetState_FileName()));
+            Assert.Same(first, panel.SimulatorManager.Board);
+
+            panel.SimulatorManager.IsRunningSimulation = true;
+            panel.ReceiveNotification(Selected(second.GetState_FileName()));
+            Assert.Same(first, panel.SimulatorManager.Board);
+        }
+
+        private static ITypedNotification Selected(string boardPath)
+        {
+            var document = HostObject.Create<IServerDocument>();
+            HostObject.Answer(document, "GetKind", "PCB");
+            HostObject.Answer(document, "GetFileName", boardPath);
+            var notification = HostObject.Create<ITypedNotification>(typeof(IDocumentNotification));
+            HostObject.Answer(notification, "GetNotificationType", "melnotro.dxp.document");
+            HostObject.Answer(notification, "GetNotificationCode", (int)DocumentNotifyKind.DOCNOTIFY_DOCUMENT_SELECTION_CHANGED);
+            HostObject.Answer(notification, "GetServerDocument", document);
+            return notification;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Threading;
 using Interop;
 using Melnotro.ClientWebSocketWrapper;
 using RT_ClientServerInterface;
@@ -47,7 +48,8 @@ namespace Workspace.Tests
 
                 socket.Start();
                 Assert.Equal("open session-1 client-7", Next());
-                Assert.True(socket.GetCanReceiveOrSend());
+                // The server sees the open before the client's state changes: wait for it.
+                Assert.True(SpinWait.SpinUntil(socket.GetCanReceiveOrSend, TimeSpan.FromSeconds(10)));
 
                 socket.Send("hello");
                 Assert.Equal("message hello", Next());

@@ -1,7 +1,7 @@
 using System;
 using SharpDX.Mathematics.Interop;
 
-namespace Melnotro.GeometryMaker.GeometryItem
+namespace Melnotro.GeometryMaker
 {
     /// <summary>
     /// One recorded drawing call, in the coordinates of the group that holds it, drawn again onto a

@@ -23,6 +23,7 @@ namespace Melnotro.Sch.DataModel.Objects
 		private int ownerIndexForSave = -1;
 		private string uniqueId = string.Empty;
 		private string handle = string.Empty;
+		private int generalField;
 
 		protected SchDataObject(ISch_BasicContainer owner, TObjectId objectId)
 		{
@@ -77,6 +78,14 @@ namespace Melnotro.Sch.DataModel.Objects
 		public int GetOwnerIndexForSave() => ownerIndexForSave;
 
 		public void SetOwnerIndexForSave(int argValue) => ownerIndexForSave = argValue;
+
+		/// <summary>
+		/// A scratch mark that the engine sets while it walks objects, e.g. to pair children on a
+		/// restore; it is not stored in files.
+		/// </summary>
+		public int GetGeneralField() => generalField;
+
+		public void SetGeneralField(int argValue) => generalField = argValue;
 
 		public string GetUniqueId() => uniqueId;
 

@@ -100,5 +100,24 @@ namespace Melnotro.Sch.DataModel.Utils
         {
             return harnessDesignAvailable;
         }
+
+        // The switches below are not copied and keep their defaults.
+        public bool VaultOnlyLibraries() => default;
+        public bool IsConstraintManagerAvailable() => default;
+        public bool SystemLevelDesignViewOnly() => default;
+        public bool HarnessDesignViewOnly() => default;
+        public bool ElectronicsSystemDesignAvailable() => default;
+        public bool AllowSelfSignedCertificates() => default;
+        public bool LongPathsSupport() => default;
+        public bool ElectronicsSystemDesignViewOnly() => default;
+        public bool DesignReuse20() => default;
+        public bool GetManageMissingFiles() => default;
+        public bool ForceSignin() => default;
+        public bool MBAUseOpenCascade() => default;
+        public bool PriorityChineseSignin() => default;
+        public bool MelnotroLiveSignin() => default;
+        public string ClientCode() => default;
+        public bool Multithreading() => default;
+        public bool AdvancedViaFencing() => default;
     }
 }

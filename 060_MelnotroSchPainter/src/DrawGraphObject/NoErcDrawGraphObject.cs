@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using Melnotro.GeometryMaker;
-using Melnotro.GeometryMaker.ObjectModel;
-using Melnotro.GeometryMaker.Utils;
 using Melnotro.Sch.Painter.Extensions;
 using Rt_Schematic;
 

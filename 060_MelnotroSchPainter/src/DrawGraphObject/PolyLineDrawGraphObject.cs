@@ -5,9 +5,7 @@ using System.Linq.Expressions;
 using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
 using rt_basic;
-using Rt_Document;
 using Rt_Schematic;
-using SchInterfaces;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

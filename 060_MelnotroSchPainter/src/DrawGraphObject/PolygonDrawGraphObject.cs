@@ -4,7 +4,6 @@ using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
 using rt_basic;
 using Rt_Schematic;
-using SchInterfaces;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

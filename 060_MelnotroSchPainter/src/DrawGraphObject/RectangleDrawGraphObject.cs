@@ -4,13 +4,9 @@ using System.Drawing.Drawing2D;
 using Melnotro.Dxp.Classes;
 using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
-using DXPInterfaces;
 using rt_basic;
-using Rt_Document;
 using Rt_Schematic;
-using SchInterfaces;
 using SCHInterfaces;
-using SharpDX.Direct2D1;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject
 {

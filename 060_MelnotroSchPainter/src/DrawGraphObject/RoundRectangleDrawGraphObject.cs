@@ -3,7 +3,6 @@ using System.Drawing;
 using Melnotro.GeometryMaker;
 using rt_basic;
 using Rt_Schematic;
-using SchInterfaces;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

@@ -71,5 +71,17 @@ namespace Melnotro.VariantManager.Contracts.Integration
         /// </summary>
         /// <param name="parameter">Адаптер параметра, который будет удаляться</param>
         void DeleteVariantParameter(IVariantParameter parameter);
+
+        // Called by the properties panel's variants data object (part 118).
+        bool GetIsInNotFittedState();
+        bool GetOverwriteSchematicSymbol();
+        void SetOverwriteSchematicSymbol(bool value);
+        bool GetOverwritePcbFootprint();
+        void SetOverwritePcbFootprint(bool value);
+        void DeleteVariantParameters(IVariantParameter[] parameters);
+        bool IsNameInUse(string name);
+        void ShowQuickReport(object dataSource);
+        void ExportSelectedParameters(IComponentParameter[] parameters);
+        void UpdateValuesFromLibrary();
     }
 }

@@ -1,4 +1,5 @@
 using PDNAnalyzer.Data;
+using PDNAnalyzer.Source_Code;
 using RT_ClientServerInterface;
 
 namespace CSharpPlugin
@@ -13,6 +14,14 @@ namespace CSharpPlugin
         }
 
         public static PDNServerOptions PDNServerOptions { get; } = new PDNServerOptions();
+
+        /// <summary>
+        /// The host asks for the analyzer's panel by name; it shows the main panel form.
+        /// </summary>
+        public override IServerView CreateServerView(string argName)
+        {
+            return new SelvenoPIDCServerPanelView(new SelvenoPIDCMainPanel(), argName, "PDN Analyzer");
+        }
 
         protected override IServerDocument NewDocumentInstance(string argKind, string argFileName)
         {

@@ -30,5 +30,10 @@ namespace PDNAnalyzer.Data
         /// The folder the last setup was loaded from or saved to.
         /// </summary>
         public string DefaultConfigFolder { get; set; } = "";
+
+        /// <summary>
+        /// The setups of the project used last, the newest at the end.
+        /// </summary>
+        public List<string> RecentConfigList { get; } = new List<string>();
     }
 }

@@ -7,17 +7,14 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Melnotro.Outpost.Addins.Dxp.Interfaces.DXPEnums;
-using Melnotro.Outpost.Addins.Dxp.Interfaces.WidgetContainer;
-using Melnotro.Outpost.Addins.Dxp.Interfaces;
-using Melnotro.PCBEditor.Interfaces;
-using Melnotro.Outpost.Addins.Dxp.Commandline;
-using Melnotro.Outpost.Addins.Dxp.Interfaces.EngineeringDocuments;
 using PDNAnalyzer.Common;
 using PDNAnalyzer.Implementation.View;
 using PDNAnalyzer.Implementation.Controllers;
 using PDNA.Services;
 using PDNA.DataModel;
 using PDNAnalyzer.Source_Code;
+using PDNAnalyzer.Source_Code.Server;
+using RT_ClientServerInterface;
 
 namespace PDNAnalyzer.Source_Code
 {
@@ -34,8 +31,8 @@ namespace PDNAnalyzer.Source_Code
         /// <summary>
         /// Manage simulators for loading simulator from former state
         /// </summary>
-        private Dictionary<PCB.IPCB_Board, SimulatorManager> boardSimulators = new Dictionary<PCB.IPCB_Board, SimulatorManager>();
-        private Dictionary<EDP.IProject, DXP.IServerDocument> projectPCBServerDocs = new Dictionary<EDP.IProject, DXP.IServerDocument>();
+        private Dictionary<IPCB_Board, SimulatorManager> boardSimulators = new Dictionary<IPCB_Board, SimulatorManager>();
+        private Dictionary<IProject, IServerDocument> projectPCBServerDocs = new Dictionary<IProject, IServerDocument>();
 
         /// <summary>
         /// Current running simulator
@@ -143,13 +140,13 @@ namespace PDNAnalyzer.Source_Code
         /// The first failure sets the message. The view and the label are always left in opposite
         /// visibility.
         /// </summary>
-        internal bool ValidateSimulation(DXP.IServerDocument serverDoc)
+        internal bool ValidateSimulation(IServerDocument serverDoc)
         {
             bool validSimResult = false;
 
             this.msgLabel.Text = "";
             IADService adService = PDNAServiceProvider.ADService;
-            EDP.IProject curProject = adService.GetCurrentProject();
+            IProject curProject = adService.GetCurrentProject();
 
             // AD Version check
             if (!this.IsValidADVersion())
@@ -188,7 +185,7 @@ namespace PDNAnalyzer.Source_Code
         }
 
 
-        internal void HandleDocumentClosed(DXP.IServerDocument serverDoc)
+        internal void HandleDocumentClosed(IServerDocument serverDoc)
         {
             if (serverDoc == null)
             {
@@ -235,7 +232,7 @@ namespace PDNAnalyzer.Source_Code
         /// <summary>
         /// With no simulator given, the stored or newly created per-board simulator is used.
         /// </summary>
-        private void SetState_FromServerDocument(DXP.IServerDocument serverDoc, SimulatorManager simulator = null)
+        private void SetState_FromServerDocument(IServerDocument serverDoc, SimulatorManager simulator = null)
         {
             if (serverDoc == null)
             {
@@ -291,7 +288,7 @@ namespace PDNAnalyzer.Source_Code
         /// </summary>
         /// <param name="pcbDoc"></param>
         /// <param name="simulator"></param>
-        private void SetState_FromBoardDocument(DXP.IServerDocument pcbDoc, SimulatorManager simulator)
+        private void SetState_FromBoardDocument(IServerDocument pcbDoc, SimulatorManager simulator)
         {
             // 防止AD启动后自动打开IntroductionDoc.pcb
             // Because AD seems to always open a generic PCB document, whose FileName is IntroDoc.PcbDoc
@@ -302,7 +299,7 @@ namespace PDNAnalyzer.Source_Code
 
             // The board is loaded by file path. When that yields null, the panel keeps showing
             // whatever it showed before.
-            PCB.IPCB_Board board = PCB.IPCB_ServerInterfaceHelper.LoadPCBBoardByPath(PCB.GlobalVars.PCBServer, pcbDoc.GetFileName());
+            IPCB_Board board = PCB.IPCB_ServerInterfaceHelper.LoadPCBBoardByPath(DXP.GlobalVars.PCBServer, pcbDoc.GetFileName());
 
             // Only send message when selecting a pcb file
             if (board == null)
@@ -338,7 +335,7 @@ namespace PDNAnalyzer.Source_Code
 
         }
 
-        public void ReceiveNotification(DXP.INotification argNotification)
+        public void ReceiveNotification(ITypedNotification argNotification)
         {
             if (argNotification == null)
             {
@@ -357,24 +354,24 @@ namespace PDNAnalyzer.Source_Code
             // PCB DOC received notifications
             if (notificationType == "melnotro.dxp.document")
             {
-                DXP.IDataForDocumentNotification documentArg = argNotification.GetNotificationData() as DXP.IDataForDocumentNotification;
+                IDocumentNotification documentArg = argNotification as IDocumentNotification;
                 if (documentArg == null)
                 {
                     return;
                 }
-                DXP.IServerDocument serverDoc = DXP.IDataForDocumentNotificationHelper.GetServerDocument(documentArg);
+                IServerDocument serverDoc = documentArg.GetServerDocument();
 
                 // 1. Selected documents changed
                 if (notificationCode == (int)DocumentNotifyKind.DOCNOTIFY_DOCUMENT_SELECTION_CHANGED)
                 {
-                    DXP.IServerDocument pcbDoc = DXP.IDataForDocumentNotificationHelper.GetServerDocument(documentArg);
+                    IServerDocument pcbDoc = documentArg.GetServerDocument();
                     this.SetState_FromServerDocument(pcbDoc);
                 }
 
                 // 2. Opened Document closed
                 else if (notificationCode == (int)DocumentNotifyKind.DOCNOTIFY_POST_CLOSEDOCUMENT)
                 {
-                    DXP.IServerDocument pcbDoc = DXP.IDataForDocumentNotificationHelper.GetServerDocument(documentArg);
+                    IServerDocument pcbDoc = documentArg.GetServerDocument();
                     this.HandleDocumentClosed(pcbDoc);
                 }
 
@@ -382,7 +379,7 @@ namespace PDNAnalyzer.Source_Code
                 else if (notificationCode == (int)DocumentNotifyKind.EDP_PROJECT_STRUCTURE_CHANGED)
                 {
 
-                    EDP.IProject project = this.melnotroDesignerService.GetCurrentProject();
+                    IProject project = this.melnotroDesignerService.GetCurrentProject();
                     this.HandleProjectChanged();
 
                 }
@@ -403,7 +400,7 @@ namespace PDNAnalyzer.Source_Code
         /// The interface call forwards to the private method with the same simulator, so both paths
         /// behave alike.
         /// </summary>
-        void IMainUI.SetState_FromServerDocument(DXP.IServerDocument pcbDoc, SimulatorManager simulator)
+        void IMainUI.SetState_FromServerDocument(IServerDocument pcbDoc, SimulatorManager simulator)
         {
             this.SetState_FromServerDocument(pcbDoc, simulator);
         }
@@ -415,9 +412,9 @@ namespace PDNAnalyzer.Source_Code
         /// loaded PCB in logical document order. Returns null when there is no project or no loaded
         /// PCB.
         /// </summary>
-        public DXP.IServerDocument GetPcbDocumentFromCurrentProject()
+        public IServerDocument GetPcbDocumentFromCurrentProject()
         {
-            EDP.IProject prj = this.melnotroDesignerService.GetCurrentProject();
+            IProject prj = this.melnotroDesignerService.GetCurrentProject();
             if (prj != null)
             {
                 try
@@ -426,10 +423,10 @@ namespace PDNAnalyzer.Source_Code
                     // still runs.
                     if (this.projectPCBServerDocs.ContainsKey(prj) && this.projectPCBServerDocs[prj] != null)
                     {
-                        DXP.IServerDocument serverDoc = this.projectPCBServerDocs[prj];
+                        IServerDocument serverDoc = this.projectPCBServerDocs[prj];
                         if (serverDoc != null)
                         {
-                            EDP.IDocument doc = EDP.IProjectHelper.DM_GetDocumentFromPath(prj, serverDoc.GetFileName());
+                            IDocument doc = EDP.IProjectHelper.DM_GetDocumentFromPath(prj, serverDoc.GetFileName());
                             if (doc != null && doc.DM_DocumentIsLoaded())
                             {
                                 return serverDoc;
@@ -448,7 +445,7 @@ namespace PDNAnalyzer.Source_Code
                     {
                         // The kind is compared case-sensitively to "PCB" here, unlike the GetKind
                         // checks elsewhere in this class.
-                        EDP.IDocument doc = EDP.IProjectHelper.DM_LogicalDocuments(prj, i);
+                        IDocument doc = EDP.IProjectHelper.DM_LogicalDocuments(prj, i);
                         // 寻找当前活动PCB，用于验证文档是否Loaded到客户端
                         if (doc.DM_DocumentKind() == "PCB" && doc.DM_DocumentIsLoaded())
                         {

@@ -1,4 +1,5 @@
 using PDNAnalyzer.Source_Code.Server;
+using RT_ClientServerInterface;
 
 namespace PDNAnalyzer.Source_Code
 {
@@ -20,7 +21,7 @@ namespace PDNAnalyzer.Source_Code
             this.mainUI = mainUI;
         }
 
-        protected override void ReceiveNotificationImpl(DXP.INotification argNotification)
+        protected override void ReceiveNotificationImpl(ITypedNotification argNotification)
         {
             mainUI.ReceiveNotification(argNotification);
         }
@@ -28,7 +29,7 @@ namespace PDNAnalyzer.Source_Code
 	    /// <summary>
         /// Sets this panel's state based on a server document.
         /// </summary>
-        internal void SetState_FromServerDocument(DXP.IServerDocument pcbDoc)
+        internal void SetState_FromServerDocument(IServerDocument pcbDoc)
         {
             // No second argument is passed to mainUI.
             mainUI.SetState_FromServerDocument(pcbDoc, null);
@@ -58,10 +59,10 @@ namespace PDNAnalyzer.Source_Code
         protected override void ShowImpl()
         {
             //Set the current document and then show it.
-            DXP.IServerDocumentView view = DXP.IClientHelper.GetCurrentView(DXP.GlobalVars.Client);
-            if (view != null && DXP.IServerDocumentViewHelper.GetOwnerDocument(view) != null)
+            IServerDocumentView view = DXP.IClientHelper.GetCurrentView(DXP.GlobalVars.Client);
+            if (view != null && view.GetOwnerDocument() != null)
             {
-                SetState_FromServerDocument(DXP.IServerDocumentViewHelper.GetOwnerDocument(view));
+                SetState_FromServerDocument(view.GetOwnerDocument());
             }
 
             base.ShowImpl();

@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PDNA.DataModel;
 using PDNA.Services;
 using PDNAnalyzer.Data.Settings;
+using PDNAnalyzer.Source_Code;
 using RT_PCB;
 using RT_Workspace;
 
@@ -44,9 +46,45 @@ namespace PDNAnalyzer
         /// </summary>
         public string CurrentTemplateFile { get; set; }
 
-        public bool TemplateModified { get; set; }
+        /// <summary>
+        /// Whether the setup changed since it was loaded or saved; a change is announced.
+        /// </summary>
+        public bool TemplateModified
+        {
+            get { return templateModified; }
+            set
+            {
+                if (templateModified == value)
+                {
+                    return;
+                }
+                templateModified = value;
+                OnTemplateModified?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private bool templateModified;
 
         public bool IsRunningSimulation { get; set; }
+
+        public event EventHandler<ProgressChangedEventArgs> SimulationProgressChanged;
+
+        public event EventHandler ResultLoaded;
+
+        public event EventHandler OnTemplateModified;
+
+        /// <summary>
+        /// Stops a running simulation and reports it cancelled; with none running, nothing happens.
+        /// </summary>
+        public void CancelSolver()
+        {
+            if (!IsRunningSimulation)
+            {
+                return;
+            }
+            IsRunningSimulation = false;
+            SimulationProgressChanged?.Invoke(this, new ProgressChangedEventArgs { Status = ProgressStatus.Cancelled });
+        }
 
         public IProject Project => PDNAServiceProvider.ADService.GetProjectByDocumentName(BoardFileName);
 

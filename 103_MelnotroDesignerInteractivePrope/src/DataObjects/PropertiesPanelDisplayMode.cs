@@ -8,5 +8,6 @@ public enum PropertiesPanelDisplayMode
     DocumentPrimitiveProperties,
     DefaultPrimitiveProperties,
     EmbeddedProperties,
-    DialogProperties
+    DialogProperties,
+    MultipleSelected
 }

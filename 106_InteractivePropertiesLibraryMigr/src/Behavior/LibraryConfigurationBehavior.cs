@@ -2,6 +2,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.LM.Views;
 using Melnotro.Designer.InteractiveProperties.Views;
 using InteractiveProperties.LibraryMigrator.DataModel;
 using LibraryMigrator.Contracts;
+using Utils = LibraryMigrator.Contracts.Utils;
 using System.Linq;
 
 namespace InteractiveProperties.LibraryMigrator.View.Behavior

@@ -48,6 +48,11 @@ namespace InteractiveProperties.LibraryMigrator.View.Services
 				/// Both outs start as null, so every false return leaves them null. A true return
 				/// can still have a null namingScheme.
 				/// </summary>
+				public bool ChooseComponentTemplateFromServer(out ValueSettingsComponentTemplate componentTemplate, out bool isAddedToCache)
+				{
+						return Utils.ChooseComponentTemplateFromServer(dirService, out componentTemplate, out isAddedToCache);
+				}
+
 				public bool ChooseFolderPathFromServer(bool checkTemplateNamingScheme, out ValueSettingsString folderPath, out ValueSettingsString namingScheme)
 				{
 						folderPath = null;

@@ -142,7 +142,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors
             UpdateDependentProperties(nameof(Lsm2BoardViewModel.IsRightIntrusionsLinked));
             UpdateDependentProperties(nameof(Lsm2BoardViewModel.IsLeftIntrusionsLinked));
 
-            UpdatePropertyEnabled(nameof(BaseLayerStackViewModel.StackSource));
+            UpdatePropertyEnabled(nameof(Lsm2BoardViewModel.StackSource));
             UpdateDependentProperties(nameof(Lsm2BoardViewModel.IsRigidFlex2));
         }
     }

@@ -5,7 +5,6 @@ using Melnotro.Dxp.Classes;
 using Melnotro.Edp.Classes;
 using Melnotro.Edp.Interfaces.DataHelpers;
 using Melnotro.OptionsPages.Service;
-using Melnotro.OptionsPages.Service.Extensions;
 using DXP;
 using RT_ClientServerInterface;
 using RT_IPP;
@@ -13,8 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Melnotro.OptionsPages.Service.Services;
-using Melnotro.Designer.InteractiveProperties.Contracts.Generic;
-using Melnotro.Edp.Classes.Common;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 using RT_ProductFeatureInterfaces;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View;
@@ -116,7 +113,7 @@ namespace Melnotro.Designer.InteractiveProperties.Server.Implementation
         {
             panelForm.SetViewNewWorkflow(
                 dataObjects.ToArray(),
-                documentKind);
+                documentKind, false, null, null, false);
         }
 
         private void SetupViewOldWorkflow(IList<IDataObject> dataObjects)

@@ -10,5 +10,8 @@ namespace LibraryMigrator.Server
         public int GetNotificationCode() => (int)NotificationSelectionChangedCode.SelectionChanged;
 
         public string GetNotificationType() => LibraryMigratorServerModule.Name;
+
+        // The change itself is the news: the panels read the selection from the document.
+        public object GetNotificationData() => null;
     }
 }

@@ -5,5 +5,8 @@ namespace DXP
 {
     public class ADWideStrings : List<string>, RT_CommonInterfaces.IStrings
     {
+        public int GetCount() => Count;
+
+        public string GetItem(int index) => this[index];
     }
 }

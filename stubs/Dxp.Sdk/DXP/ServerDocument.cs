@@ -45,6 +45,12 @@ namespace DXP
 
         public bool GetModified() => modified;
 
+        /// <summary>The host is closing the document; it closes none here.</summary>
+        public bool GetBeingClosed() => false;
+
+        /// <summary>The host shows every document it opens.</summary>
+        public bool GetIsShown() => true;
+
         private System.DateTime modifiedDate;
 
         public virtual void SetModified(bool value)

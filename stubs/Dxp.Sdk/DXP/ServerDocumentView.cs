@@ -22,6 +22,11 @@ namespace DXP
         /// <summary>The window of the view; no window exists here.</summary>
         public System.IntPtr GetHandle() => System.IntPtr.Zero;
 
+        /// <summary>The host focuses the view; no window exists here.</summary>
+        public void SetFocus()
+        {
+        }
+
         /// <summary>The host asks a view which of its services (drag and drop, ...) it serves.</summary>
         public bool SupportsService(string argServiceName) => SupportsServiceImpl(argServiceName);
 

@@ -14,6 +14,7 @@ namespace DXP
         {
             ModuleName = moduleName;
             InitializeCommands();
+            RegisterOptionsPages();
         }
 
         protected ServerModule(IClient client, string moduleName) : this(moduleName)
@@ -33,6 +34,15 @@ namespace DXP
         protected virtual void InitializeCommands()
         {
         }
+
+        /// <summary>The options pages the module registers, by name; the host creates a page when its preferences show it.</summary>
+        public Dictionary<string, System.Func<EDP.OptionsForm>> OptionsPageCreators { get; } = new Dictionary<string, System.Func<EDP.OptionsForm>>();
+
+        protected virtual void RegisterOptionsPages()
+        {
+        }
+
+        protected void RegisterOptionsPageCreator(string argPageName, System.Func<EDP.OptionsForm> argCreator) => OptionsPageCreators[argPageName] = argCreator;
 
         public IEnumerable<IServerView> Views => views;
 

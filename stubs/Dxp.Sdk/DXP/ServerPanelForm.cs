@@ -3,5 +3,10 @@ namespace DXP
 {
     public class ServerPanelForm : System.Windows.Forms.Form
     {
+        /// <summary>WPF content hosted in the panel draws its text as the host's panels do.</summary>
+        protected void SetRenderOptions(System.Windows.UIElement element)
+        {
+            System.Windows.Media.TextOptions.SetTextFormattingMode(element, System.Windows.Media.TextFormattingMode.Display);
+        }
     }
 }

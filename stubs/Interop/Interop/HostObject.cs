@@ -13,6 +13,8 @@ namespace Interop
     {
         private readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
         private readonly Dictionary<string, object> children = new Dictionary<string, object>();
+        // Properties whose answer a setter stored, so the next setter stores again.
+        private readonly HashSet<string> stored = new HashSet<string>();
 
         private readonly Type[] also;
 
@@ -38,7 +40,10 @@ namespace Interop
         {
             var proxy = (HostObject)RemotingServices.GetRealProxy(host);
             lock (proxy.answers)
+            {
                 proxy.answers[member] = value;
+                proxy.stored.Remove(member);
+            }
         }
 
         public override IMessage Invoke(IMessage message)
@@ -53,12 +58,17 @@ namespace Interop
 
         private object Call(MethodInfo method, object[] args)
         {
+            // A host object is the same object only to itself, as the host's COM objects are; plug-ins key dictionaries by them.
+            if (method.DeclaringType == typeof(object) && method.Name == "Equals")
+                return args[0] != null && RemotingServices.IsTransparentProxy(args[0]) && RemotingServices.GetRealProxy(args[0]) == this;
+            if (method.DeclaringType == typeof(object) && method.Name == "GetHashCode")
+                return GetHashCode();
             string name = method.Name.StartsWith("get_") || method.Name.StartsWith("set_") ? method.Name.Substring(4) : method.Name;
             Func<object[], object> answer;
             // Plug-ins call the host from background threads too.
             lock (answers)
             {
-                if (!answers.TryGetValue(name, out answer))
+                if (!answers.TryGetValue(name, out answer) || method.Name.StartsWith("set_") && stored.Contains(name))
                     answer = null;
             }
             if (answer != null)
@@ -73,6 +83,7 @@ namespace Interop
                 {
                     answers[key] = a => value;
                     answers["Get" + key] = a => value;
+                    stored.Add(key);
                 }
                 return null;
             }

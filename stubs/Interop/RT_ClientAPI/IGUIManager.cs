@@ -11,5 +11,8 @@ namespace RT_ClientAPI
         void BeginDragDrop(RT_DragDrop.IDragDropObject dragDropObject);
         bool IsPanelVisibleInCurrentForm(string panelName);
         rt_basic.TRect GetInUseUserRect(RT_ClientServerInterface.IServerDocumentView view, string userName);
+        bool AddKeyToBuffer(int key, bool alt, bool shift, bool ctrl);
+        void LaunchCurrentHotkey();
+        bool IsPanelValidInCurrentForm(string panelName);
     }
 }

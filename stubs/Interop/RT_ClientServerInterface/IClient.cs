@@ -47,12 +47,13 @@ namespace RT_ClientServerInterface
         System.IntPtr GetMainWindowHandle();
         void HandleException(string message);
         void SendMessage(string argProcess, ref string argParameters, IServerDocumentView argContext);
-            System.IntPtr GetRealMainWindowHandle();
+        System.IntPtr GetRealMainWindowHandle();
         RT_ClientAPI.IGUIManager GetGUIManager();
         DXP.IUIThemeManager GetUIThemeManager();
         IServerDocument OpenDocument(string documentKind, string path);
         void UnregisterNotificationHandler(INotificationHandler handler);
         IServerRecord GetServerRecordByName(string name);
         string GetDefaultExtensionForDocumentKind(string documentKind);
+        void RegisterDotNetObjectInterface(string name, object dotNetObject);
     }
 }

@@ -27,5 +27,6 @@ namespace RT_ClientServerInterface
         string ExtractWholeFileNameFromPath(string path);
         bool ExistSpecific(string path);
         string ConvertFileNameToExeFileName(string fileName);
+        string GetPrevSettings_SpecialKey_SoftwareMelnotroAppDXP(int previousVersionIndex);
     }
 }

@@ -7,5 +7,6 @@ namespace RT_ClientServerInterface
         bool ReadBoolean(string argName);
         int ReadInteger(string argName);
         bool ReadFeatureBoolean(string argName, bool defaultValue);
+        void RegisterBoolean(string argName, bool defaultValue, string description);
     }
 }

@@ -7,5 +7,6 @@ namespace RT_ClientServerInterface
         IOptionsWriter GetOptionsWriter(string serverName);
         IOptionsReader GetGlobalOptionsReader(string scope);
         IOptionsWriter GetGlobalOptionsWriter(string scope);
+        IOptionsWriter GetOptionsWriter_ForIniFile(string fileName);
     }
 }

@@ -7,5 +7,6 @@ namespace RT_ClientServerInterface
         void WriteBoolean(string section, string name, bool value);
         void WriteInteger(string section, string name, int value);
         void WriteDouble(string section, string name, double value);
+        void Flush();
     }
 }

@@ -19,5 +19,8 @@ namespace RT_ClientServerInterface
         bool DoFileSave(string formatName);
         bool SupportsReload();
         bool DoFileLoad();
+        bool GetBeingClosed();
+        bool GetIsShown();
+        void NotifyViews(INotification notification);
     }
 }

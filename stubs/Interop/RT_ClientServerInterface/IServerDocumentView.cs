@@ -5,5 +5,6 @@ namespace RT_ClientServerInterface
     {
         IServerDocument GetOwnerDocument();
         System.IntPtr GetHandle();
+        void SetFocus();
     }
 }

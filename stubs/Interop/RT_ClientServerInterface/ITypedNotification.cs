@@ -5,5 +5,6 @@ namespace RT_ClientServerInterface
     {
         int GetNotificationCode();
         string GetNotificationType();
+        object GetNotificationData();
     }
 }

@@ -3,5 +3,8 @@ namespace RT_CommonInterfaces
 {
     public interface IStrings
     {
+        int GetCount();
+        string GetItem(int index);
+        void Add(string item);
     }
 }

@@ -5,6 +5,7 @@ namespace RT_IntegratedLibrary
     {
         eLibraryTypeIntegrated,
         eLibraryTypeComposit,
-        eLibraryTypeTransferredOutdated
+        eLibraryTypeTransferredOutdated,
+        Footprint
     }
 }

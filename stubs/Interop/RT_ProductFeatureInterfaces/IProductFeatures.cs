@@ -6,5 +6,6 @@ namespace RT_ProductFeatureInterfaces
         IPCBFeatures GetPCBFeatures();
         ISystemFeatures GetSystemFeatures();
         ISchematicFeatures GetSchematicFeatures();
+        ILibraryMigratorFeatures GetLibraryMigratorFeatures();
     }
 }

@@ -13,5 +13,22 @@ namespace RT_ProductFeatureInterfaces
         bool HandleLocalFiles();
         bool CommentsBySubjectID();
         bool HarnessDesignAvailable();
+        bool VaultOnlyLibraries();
+        bool IsConstraintManagerAvailable();
+        bool SystemLevelDesignViewOnly();
+        bool HarnessDesignViewOnly();
+        bool ElectronicsSystemDesignAvailable();
+        bool AllowSelfSignedCertificates();
+        bool LongPathsSupport();
+        bool ElectronicsSystemDesignViewOnly();
+        bool DesignReuse20();
+        bool GetManageMissingFiles();
+        bool ForceSignin();
+        bool MBAUseOpenCascade();
+        bool PriorityChineseSignin();
+        bool MelnotroLiveSignin();
+        string ClientCode();
+        bool Multithreading();
+        bool AdvancedViaFencing();
     }
 }

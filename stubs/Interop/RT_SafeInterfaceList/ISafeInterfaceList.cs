@@ -5,5 +5,7 @@ namespace RT_SafeInterfaceList
     {
         int GetCount();
         object GetItem(int index);
+        int GetCount_ISafeInterfaceList();
+        object Get_ISafeInterfaceList(int index);
     }
 }

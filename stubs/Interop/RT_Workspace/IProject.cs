@@ -47,5 +47,7 @@ namespace RT_Workspace
         int DM_PhysicalDocumentCount();
         IDocument DM_PhysicalDocuments(int index);
         IOutputer DM_Outputers(string outputerName);
+        int DM_ManagedParameterCount();
+        IParameter DM_ManagedParameters(int index);
     }
 }

@@ -42,5 +42,7 @@ namespace Rt_Schematic
         void Remove_Parameter(ISch_Parameter parameter);
         string GetState_LibReference();
         string FullPartDesignator(int partId);
+        bool IsGenericComponent();
+        bool IsMultiPartComponent();
     }
 }

@@ -39,5 +39,6 @@ namespace Rt_Schematic
         void AddSchObject(ISch_BasicContainer schObject);
         TSheetStyle GetState_SheetStyle();
         bool GetState_BorderOn();
+        void Notify_FullUpdate();
     }
 }

@@ -12,5 +12,9 @@ namespace Rt_Schematic
         void SetState_Location(rt_basic.TLocation value);
         void SetState_AreaColor(uint value);
         Basic.TCoordRect BoundingRectangle();
+        void SetState_EnableDraw(bool value);
+        void PreProcess_Import_FromUser();
+        void PostProcess_Import_FromUser();
+        bool GetState_Selection();
     }
 }

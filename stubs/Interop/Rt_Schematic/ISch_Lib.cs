@@ -5,5 +5,6 @@ namespace Rt_Schematic
     {
         bool GetState_AlwaysShowCD();
         bool GetState_ShowHiddenPins();
+        ISch_Component GetState_CurrentSchComponent();
     }
 }

@@ -13,5 +13,7 @@ namespace Rt_Schematic
         bool GetState_ValueIsReadOnly();
         bool GetState_IsSystemParameter();
         string GetState_CalculatedValueString();
+        ISch_Parameter GetSafeParameterObject();
+        void RestoreFromCopy(ISch_Parameter source);
     }
 }

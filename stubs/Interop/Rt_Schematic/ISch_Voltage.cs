@@ -4,5 +4,8 @@ namespace Rt_Schematic
     public interface ISch_Voltage
     {
         string GetState_SignalType();
+        bool GetState_IsVoltageComponent();
+        string GetState_SignalName();
+        void SetState_SignalType(string value);
     }
 }

@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public enum TCrossSheetConnectorStyle
     {
         eStyleLeft,
-        eStyleRight
+        eStyleRight,
+        ccsCustom
     }
 }

@@ -7,6 +7,8 @@ namespace Rt_Schematic
         eIterateFirstLevel,
         eFirstLevel,
         eProcessAllLevels,
-        eIterateFirstLevel_OnlyChildren
+        eIterateFirstLevel_OnlyChildren,
+        eFoundProperChild,
+        itChildren
     }
 }

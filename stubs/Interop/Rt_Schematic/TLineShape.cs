@@ -9,6 +9,8 @@ namespace Rt_Schematic
         eShapeSquare,
         eSolidArrow,
         eSolidTail,
-        eTail
+        eTail,
+        eCircle = eShapeCircle,
+        eSquare = eShapeSquare
     }
 }

@@ -8,6 +8,10 @@ namespace Rt_Schematic
         eSquare,
         eRectAndCross,
         eRound,
-        eCrosshair3D
+        eCrosshair3D,
+        eCheckBox,
+        eStar,
+        eTriangle,
+        eX
     }
 }

@@ -360,6 +360,7 @@ namespace Rt_Schematic
         eLayoutGraph,
         eLayoutRectangle,
         eDesignonlyImage,
-        eValuesOVF
+        eValuesOVF,
+        eVoltage
     }
 }

@@ -24,6 +24,16 @@ namespace Rt_Schematic
         ePowerSignalGround,
         ePowerGndEarthRound,
         ePowerGndEarthStandard,
-        ePowerGndEarthStealth
+        ePowerGndEarthStealth,
+        eCircle,
+        eArrow1,
+        eArrow2,
+        eWave,
+        ePowerGround,
+        eSignalGround,
+        eEarth,
+        eAltGnd,
+        eDigitalGnd,
+        ePowerGndAlt
     }
 }

@@ -23,6 +23,10 @@ namespace Rt_Schematic
         rBy90None = eRotate0,
         rBy90One = eRotate90,
         rBy90Two = eRotate180,
-        rBy90Three = eRotate270
+        rBy90Three = eRotate270,
+        r0 = eRotate0,
+        r90 = eRotate90,
+        r180 = eRotate180,
+        r270 = eRotate270
     }
 }

@@ -3,9 +3,11 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface IArc
+    public interface IArc : IGraphicalObject
     {
         TSize GetState_LineWidth();
         int GetState_Radius();
+        double GetState_StartAngle();
+        double GetState_EndAngle();
     }
 }

@@ -10,5 +10,8 @@ namespace SCHInterfaces
         TObjectId GetState_ObjectId();
         bool GetState_IsAccessible();
         SCHInterfaces.ISchDocument GetOwnerDocumentExt();
+        object I_Replicate_SetOriginal();
+        bool GetState_IsInContainer();
+        void I_RestoreFromCopy(IBasicContainer source);
     }
 }

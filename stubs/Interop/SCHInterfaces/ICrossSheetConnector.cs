@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ICrossSheetConnector
+    public interface ICrossSheetConnector : ILabel
     {
         TCrossSheetConnectorStyle GetCrossSheetConnectorStyle();
     }

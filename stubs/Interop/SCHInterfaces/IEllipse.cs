@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface IEllipse
+    public interface IEllipse : IGraphicalObject
     {
         bool GetState_IsSolid();
         TSize GetState_LineWidth();

@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface IEllipticalArc
+    public interface IEllipticalArc : IArc
     {
         int GetState_SecondaryRadius();
     }

@@ -31,5 +31,6 @@ namespace SCHInterfaces
         uint GetState_ErrorColor();
         bool GetState_Thickened();
         IGraphicalObject GetState_GraphicalContainer();
+        ISchDocument GetDocument();
     }
 }

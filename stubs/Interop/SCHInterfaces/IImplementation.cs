@@ -8,5 +8,8 @@ namespace SCHInterfaces
         ISchParameter AddParameter(TParameterType type, string name, string value);
         void RemoveParameter(ISchParameter parameter);
         ISchParameter GetState_ParameterByName(string name);
+        string GetState_MapAsString();
+        void SetState_MapAsString(string value);
+        string GetState_ModelName();
     }
 }

@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface IJunction
+    public interface IJunction : IGraphicalObject
     {
         TSize GetState_Size();
     }

@@ -5,10 +5,20 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ILabel
+    public interface ILabel : IGraphicalObject
     {
         TRotationBy90 GetState_Orientation();
         TTextJustification GetState_Justification();
         bool GetState_IsMirrored();
+        bool CanDisplaySuperScript();
+        string GetState_DisplayString();
+        TRotationBy90 GetState_DrawOrientation();
+        int GetState_FontId();
+        bool GetState_IsMouseOver();
+        string GetState_SuperScriptDisplayString();
+        int GetState_SuperscriptFontId();
+        string GetState_SuperscriptString();
+        string GetState_Text();
+        string GetState_Url();
     }
 }

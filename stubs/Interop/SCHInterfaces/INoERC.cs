@@ -5,11 +5,11 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface INoERC
+    public interface INoERC : IGraphicalObject
     {
         bool GetIsActive();
         bool GetSuppressAll();
-        TIeeeSymbol GetSymbol();
+        TNoERCSymbol GetSymbol();
         TRotationBy90 GetOrientation();
     }
 }

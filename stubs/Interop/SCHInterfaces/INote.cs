@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface INote
+    public interface INote : ITextFrame
     {
         bool GetState_Collapsed();
     }

@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface IPie
+    public interface IPie : IArc
     {
         bool GetState_IsSolid();
         TSize GetState_LineWidth();

@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface IPolyline
+    public interface IPolyline : IBasicPolyline
     {
         TLineShape GetState_EndLineShape();
         TSize GetState_LineShapeSize();

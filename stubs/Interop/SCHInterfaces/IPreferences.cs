@@ -25,5 +25,21 @@ namespace SCHInterfaces
         uint Get_ResizeColor();
         uint Get_MultiSelectionColor();
         bool Get_SingleSlashNegation();
+        bool Get_DisplayNameSpecialString();
+        bool Get_DisplayStringsAsRotated();
+        uint Get_EmptyValueTextColor();
+        bool Get_RunInPlaceEditing();
+        bool Get_MustHoldShiftToSelect();
+        Rt_Schematic.TObjectSet Get_HoldShiftToSelectObjectSet();
+        bool Get_Metafile_Notes();
+        bool Get_Metafile_NotesCollapsed();
+        bool Get_Metafile_NoERCMarkers();
+        string Get_Metafile_StrNoERCSymbolsToShow();
+        bool Get_DoubleClickRunsInspector();
+        ISch_SelectionFilter GetInspectorSelectionFilter(string documentKind);
+        TChosenDocumentScope Get_DocumentScope();
+        void Set_DocumentScope(TChosenDocumentScope value);
+        RT_Workspace.TLibraryScope Get_LibraryScope();
+        void Set_LibraryScope(RT_Workspace.TLibraryScope value);
     }
 }

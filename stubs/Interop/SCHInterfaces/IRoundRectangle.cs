@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface IRoundRectangle
+    public interface IRoundRectangle : IRectangle
     {
         int GetState_CornerXRadius();
         int GetState_CornerYRadius();

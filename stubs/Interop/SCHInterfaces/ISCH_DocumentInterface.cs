@@ -4,5 +4,9 @@ namespace SCHInterfaces
     public interface ISCH_DocumentInterface
     {
         ISchDocument GetIData();
+        ISchDocument GetIDataWrapped();
+        Rt_Schematic.ISch_Lib GetISchLibraryWrapped();
+        object GetISchSheetWrapped();
+        TChosenDocumentScope GetDocumentScope();
     }
 }

@@ -25,5 +25,8 @@ namespace SCHInterfaces
         void SetState_Dimmed(bool value);
         ISchDocument GetDocument();
         IImplementation GetState_ImplementationCurrentByModelType(string modelType);
+        object GetState_VariantComponent();
+        bool GetState_HasVariantComponent();
+        ISchParameter GetState_ParameterByName(string name);
     }
 }

@@ -16,5 +16,10 @@ namespace SCHInterfaces
         Rt_Schematic.TObjectId GetState_ObjectId();
         void UpdateDisplayForLogicalSheet();
         void UpdateDisplayForChangedPhysicalSheet(string physicalName);
+        Rt_Schematic.TUnit GetState_Unit();
+        void SetState_Unit(Rt_Schematic.TUnit value);
+        ISch_SelectionFilter GetState_SelectionFilter();
+        object ServerDocument();
+        RT_SafeInterfaceList.ISafeInterfaceList GetAllObjectsOfKind(Rt_Schematic.TObjectId kind);
     }
 }

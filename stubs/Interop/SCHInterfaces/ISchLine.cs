@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ISchLine
+    public interface ISchLine : IGraphicalObject
     {
         TLineStyle GetState_LineStyle();
         TSize GetState_LineWidth();

@@ -5,9 +5,10 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ISchPowerObject
+    public interface ISchPowerObject : ILabel
     {
         bool GetState_ShowNetName();
-        TPortArrowStyle GetState_Style();
+        TPowerObjectStyle GetState_Style();
+        bool IsBusObject();
     }
 }

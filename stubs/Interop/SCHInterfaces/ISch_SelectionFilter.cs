@@ -3,5 +3,8 @@ namespace SCHInterfaces
 {
     public interface ISch_SelectionFilter
     {
+        bool GetState_Enabled();
+        void SetState_Enabled(bool value);
+        bool IsSelectionAllowed(IGraphicalObject graphicalObject);
     }
 }

@@ -6,5 +6,9 @@ namespace SCHInterfaces
         void BeginUpdate();
         void Clear();
         void EndUpdate();
+        int Count();
+        object At(int index);
+        void Add(IGraphicalObject graphicalObject);
+        void ForceSelectionChangedNotify();
     }
 }

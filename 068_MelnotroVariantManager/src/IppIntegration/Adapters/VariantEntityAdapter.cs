@@ -309,5 +309,50 @@ namespace Melnotro.VariantManager.IppIntegration.Adapters
         {
             return isVariantAvailable;
         }
+
+        public bool GetIsInNotFittedState()
+        {
+            return variantPart?.Kind == VariationKind.NotFitted;
+        }
+
+        // The document keeps no overwrite choice per variant: both stay on.
+        public bool GetOverwriteSchematicSymbol() => true;
+
+        public void SetOverwriteSchematicSymbol(bool value)
+        {
+        }
+
+        public bool GetOverwritePcbFootprint() => true;
+
+        public void SetOverwritePcbFootprint(bool value)
+        {
+        }
+
+        public void DeleteVariantParameters(IVariantParameter[] parameters)
+        {
+            foreach (var parameter in parameters)
+            {
+                DeleteVariantParameter(parameter);
+            }
+        }
+
+        public bool IsNameInUse(string name)
+        {
+            return Repository.GetVariantByName(Document, name) != null;
+        }
+
+        public void ShowQuickReport(object dataSource)
+        {
+            Repository.ShowQuickReport(dataSource as Contracts.DataModel.Primitives.Reporting.IQuickReportSource);
+        }
+
+        // The document has no export of single parameters nor a library refresh of their values.
+        public void ExportSelectedParameters(IComponentParameter[] parameters)
+        {
+        }
+
+        public void UpdateValuesFromLibrary()
+        {
+        }
     }
 }

@@ -1,4 +1,3 @@
-using Melnotro.Controls.Wpf;
 using PDNAnalyzer.Common;
 using PDNAnalyzer.Interfaces.View;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using Melnotro.Controls.Wpf;
 using Newtonsoft.Json;
 using PDNAnalyzer.Common;
 using PDNAnalyzer.Interfaces.View;

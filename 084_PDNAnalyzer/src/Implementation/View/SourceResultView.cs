@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Melnotro.Panels.Designer;
 using PDNAnalyzer.Common;
 using PDNAnalyzer.Interfaces.View;
 using PDNAnalyzer.Properties;

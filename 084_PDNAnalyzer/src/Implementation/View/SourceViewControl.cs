@@ -2,13 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using PDNA.DataModel.Action;
-using PDNA.DataModel.Calculate;
 using PDNAnalyzer.Common;
 using PDNAnalyzer.Interfaces.View;
 using PDNAnalyzer.Properties;
-using PDNAnalyzer.Services;
-using PDNA.DataModel.Request;
 
 namespace PDNAnalyzer.Implementation.View
 {

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using RT_AnalyticsMonitorInterface;
 using RT_LoggerInterfaces;
-using DXP = Melnotro.DXP.Server.Core.DXP;
 using ILogger = RT_LoggerInterfaces.ILogger;
 
 namespace Melnotro.Designer.InteractiveProperties.Server.Implementation.Services;

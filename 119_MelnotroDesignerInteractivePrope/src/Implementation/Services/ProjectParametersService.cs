@@ -3,7 +3,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts.Services;
 using Melnotro.Edp.Classes.Utils;
 using RT_ClientServerInterface;
 using RT_Workspace;
-using DXP = Melnotro.DXP.Server.Core.DXP;
 
 namespace Melnotro.Designer.InteractiveProperties.Server.Implementation.Services;
 

@@ -9,6 +9,9 @@ namespace Melnotro.Controls
     {
         public static string ThemeName { get; private set; }
 
+        /// <summary>The skin the host draws its forms in; none until the host sets one.</summary>
+        public static string SkinName { get; set; }
+
         public static IDictionary<string, string> Attributes { get; private set; } = new Dictionary<string, string>();
 
         public static Color PanelBackgroundColor => Dark ? Color.FromArgb(45, 45, 48) : SystemColors.Control;
@@ -26,6 +29,12 @@ namespace Melnotro.Controls
         {
             ThemeName = themeName;
             Attributes = attributes ?? new Dictionary<string, string>();
+        }
+
+        public static void ApplyDefaultStyle(Control control)
+        {
+            control.BackColor = SystemColors.Control;
+            control.ForeColor = SystemColors.ControlText;
         }
 
         /// <summary>

@@ -5,5 +5,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     {
         None,
         Critical,
+        Default,
     }
 }

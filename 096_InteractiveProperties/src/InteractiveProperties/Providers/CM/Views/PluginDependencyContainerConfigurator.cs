@@ -1,6 +1,8 @@
 using System.ComponentModel.Composition;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Autofac;
+using InteractiveProperties.Providers.CM.DataModel;
+using InteractiveProperties.Providers.CM.DataModel.Contracts;
 
 namespace InteractiveProperties.Providers.CM.Views
 {
@@ -11,6 +13,7 @@ namespace InteractiveProperties.Providers.CM.Views
         {
             // One provider and one resource provider are shared for the container's lifetime.
             builder.RegisterType<CmPropertyProvider>().As<IPropertyProvider>().SingleInstance();
+            builder.RegisterType<CmDataObjectFactory>().As<ICmDataObjectFactory>().SingleInstance();
             builder.RegisterType<CmPropertyResourceProvider>().As<IPropertyResourceProvider>().SingleInstance();
             // Every view model type in this assembly is registered, so new ones need no entry
             // here.

@@ -32,7 +32,7 @@ namespace InteractiveProperties.Providers.VM.DataModel
                 {
                     // Only entities in the Variants domain are kept; entities of other domains and
                     // other kinds are skipped.
-                    case ExternalObjectType.Entity when potentialDataObject.GetDomain() == DataObjectDomain.Variants:
+                    case ExternalObjectType.Primitive when potentialDataObject.GetDomain() == DataObjectDomain.Variants:
                         // Dictionary.Add throws if two registered types report the same ObjectId,
                         // so ids must be unique within each map.
                         dataObjectRegisteredTypes.Add(potentialDataObject.ObjectId, potentialDataObject.GetType());

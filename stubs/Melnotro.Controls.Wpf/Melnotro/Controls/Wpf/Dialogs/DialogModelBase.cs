@@ -16,5 +16,14 @@ namespace Melnotro.Controls.Wpf.Dialogs
         public double? DefaultHeight { get; protected set; }
 
         public double? DefaultWidth { get; protected set; }
+
+        /// <summary>Whether OK may be pressed; null always allows it.</summary>
+        public System.Func<bool> CanAcceptFunc { get; set; }
+
+        /// <summary>The help topic F1 opens; null gives the dialog no help.</summary>
+        public string HelpKey { get; set; }
+
+        /// <summary>Raised when the model asks its dialog to accept, as OK does.</summary>
+        public event System.Action DialogAcceptRequested;
     }
 }

@@ -6,11 +6,17 @@ namespace Melnotro.Edp.Classes.Utils
 {
     public sealed class ComObjectReleaser : IDisposable
     {
-        private readonly object comObject;
+        private readonly object[] comObjects;
 
-        public ComObjectReleaser(object comObject)
+        public ComObjectReleaser(params object[] comObjects)
         {
-            this.comObject = comObject;
+            this.comObjects = comObjects;
+        }
+
+        public static void ReleaseComObject(object comObject)
+        {
+            if (comObject != null && Marshal.IsComObject(comObject))
+                Marshal.ReleaseComObject(comObject);
         }
 
         /// <summary>The identity of a COM object (its IUnknown), so two wrappers of one object give the same code.</summary>
@@ -25,8 +31,8 @@ namespace Melnotro.Edp.Classes.Utils
 
         public void Dispose()
         {
-            if (comObject != null && Marshal.IsComObject(comObject))
-                Marshal.ReleaseComObject(comObject);
+            foreach (var comObject in comObjects ?? new object[0])
+                ReleaseComObject(comObject);
         }
     }
 }

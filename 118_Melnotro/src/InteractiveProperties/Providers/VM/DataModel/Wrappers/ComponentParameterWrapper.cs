@@ -62,7 +62,7 @@ namespace InteractiveProperties.Providers.VM.DataModel.Wrappers
         /// </summary>
         public bool IsReadOnly => !(ComponentParameter?.GetState_IsEditable() ?? false);
 
-        public bool IsEntity => ComponentParameter?.GetState_ParameterType() == VariantParameterType.Selection_Entity;
+        public bool IsEntity => ComponentParameter?.GetState_ParameterType() == VariantParameterType.SchEntityName;
 
         public ObservableCollection<string> Parameters
         {

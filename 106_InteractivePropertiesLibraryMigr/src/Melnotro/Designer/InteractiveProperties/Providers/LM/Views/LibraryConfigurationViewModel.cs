@@ -65,7 +65,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.LM.Views
         /// </summary>
         private void ParameterMappingViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(ObservableCollectionViewModel<ParameterMappingViewModel, ParameterMappingWrapper>.Items))
+            if (e.PropertyName == nameof(ParameterMappingCollectionViewModel.Items))
             {
                 OnPropertyChanged(nameof(ParameterMappings));
             }

@@ -4,7 +4,6 @@ using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.VM.Wrappers;
-using Melnotro.Designer.InteractiveProperties.Utils;
 
 using Melnotro.VariantManager.Contracts.Integration;
 
@@ -36,7 +35,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.VM.DataModel
 
         public override DataObjectDomain GetDomain()
         {
-            return DataObjectDomain.PN_PropertyType_Domain_VM_Variants;
+            return DataObjectDomain.Variants;
         }
 
         public int VariantsCount => ParentObject?.GetState_VariantsCount() ?? 0;

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using Melnotro.Sch.Painter.DrawGraphObject;
+using Rt_Schematic;
+
+namespace Melnotro.Sch.Painter
+{
+    /// <summary>
+    /// One drawer per object kind, shared by every paint.
+    /// </summary>
+    public static class GraphicsFactory
+    {
+        private static readonly Dictionary<TObjectId, IDrawGraphObject> drawings = new Dictionary<TObjectId, IDrawGraphObject>
+        {
+            { TObjectId.eWire, new WireDrawGraphObject() },
+            { TObjectId.eRectangle, new RectangleDrawGraphObject() },
+            { TObjectId.eRoundRectangle, new RoundRectangleDrawGraphObject() },
+            { TObjectId.ePolygon, new PolygonDrawGraphObject() },
+            { TObjectId.ePolyline, new PolyLineDrawGraphObject() },
+            { TObjectId.eLine, new LineDrawGraphObject() },
+            { TObjectId.eBusEntry, new BusEntryDrawGraphObject() },
+            { TObjectId.eJunction, new JunctionDrawGraphObject() },
+            { TObjectId.eArc, new ArcDrawGraphObject() },
+            { TObjectId.eEllipticalArc, new EllipticalArcDrawGraphObject() },
+            { TObjectId.ePie, new PieDrawGraphObject() },
+            { TObjectId.eEllipse, new EllipseDrawGraphObject() },
+            { TObjectId.eErrorMarker, new ErrorMarkerDrawGraphObject() },
+            { TObjectId.eLabel, new LabelDrawGraphObject() },
+            { TObjectId.eTextFrame, new TextFrameDrawGraphObject() },
+            { TObjectId.eNote, new NoteDrawGraphObject() },
+            { TObjectId.eTemplate, new TemplateDrawGraphObject() },
+            { TObjectId.eNoERC, new NoErcDrawGraphObject() },
+            { TObjectId.eCrossSheetConnector, new CrossSheetConnectorDrawGraphObject() },
+            { TObjectId.ePowerObject, new PowerObjectDrawGraphObject() },
+            { TObjectId.eConnectionLine, new ConnectionLineDrawGraphObject() },
+            { TObjectId.eHarnessWire, new HarnessWireDrawGraphObject() },
+        };
+
+        /// <summary>
+        /// Null for a kind that has no drawing.
+        /// </summary>
+        public static IDrawGraphObject GetGraphicalObjectDrawing(TObjectId objectId)
+        {
+            return drawings.TryGetValue(objectId, out var drawing) ? drawing : null;
+        }
+    }
+}

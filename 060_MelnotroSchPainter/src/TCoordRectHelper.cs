@@ -1,0 +1,17 @@
+using System;
+using System.Drawing;
+using Basic;
+
+namespace Melnotro.Sch.Painter
+{
+    public static class TCoordRectHelper
+    {
+        /// <summary>
+        /// The rectangle between the two corners, whichever way round they are.
+        /// </summary>
+        public static Rectangle ToRectangle(this TCoordRect rect)
+        {
+            return Rectangle.FromLTRB(Math.Min(rect.Left, rect.Right), Math.Min(rect.Top, rect.Bottom), Math.Max(rect.Left, rect.Right), Math.Max(rect.Top, rect.Bottom));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PDNAnalyzer.Interfaces.View
+{
+    /// <summary>
+    /// A component tile.
+    /// </summary>
+    public interface IComponentView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PDNAnalyzer.Interfaces.View
+{
+    /// <summary>
+    /// The main view of the analyzer.
+    /// </summary>
+    public interface ISimulatorView
+    {
+    }
+}

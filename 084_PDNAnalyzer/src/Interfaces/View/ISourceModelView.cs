@@ -1,0 +1,9 @@
+namespace PDNAnalyzer.Interfaces.View
+{
+    /// <summary>
+    /// A source tile.
+    /// </summary>
+    public interface ISourceModelView : IPinModelView
+    {
+    }
+}

@@ -1,0 +1,17 @@
+namespace Melnotro.Designer.InteractiveProperties.Contracts
+{
+    /// <summary>
+    /// The document domain a data object belongs to; a provider's factory keeps only the data
+    /// objects of its own domain.
+    /// </summary>
+    public enum DataObjectDomain
+    {
+        Misc,
+        LayerStackManager,
+        LocalFile,
+        Variants,
+        Schematic,
+        Pcb,
+        Sch = Schematic // The schematic factory's name for the schematic domain
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.ComponentModel;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+
+namespace Melnotro.Designer.InteractiveProperties.DataModel
+{
+    /// <summary>
+    /// Base of the editable row wrappers a data object lists (parameters, mappings, checks): it holds
+    /// the wrapped model object, or only the text shown for an empty or display-only row.
+    /// </summary>
+    public abstract class BaseWrapper<T> : IBaseWrapper where T : class
+    {
+        protected BaseWrapper(T wrappedObject)
+        {
+            WrappedObject = wrappedObject;
+        }
+
+        protected BaseWrapper(T wrappedObject, string displayValue)
+            : this(wrappedObject)
+        {
+            DisplayValue = displayValue;
+        }
+
+        protected BaseWrapper(string emptyValue)
+        {
+            DisplayValue = emptyValue;
+        }
+
+        public T WrappedObject { get; }
+
+        object IBaseWrapper.WrappedObject => WrappedObject;
+
+        public string DisplayValue { get; }
+
+        public virtual int SelectionKey => WrappedObject?.GetHashCode() ?? 0;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public event EventHandler<WrapperPropertyChangedEventArgs> WrapperPropertyChanged;
+
+        /// <summary>A row that its list cannot lose, such as a fixed check, ignores removal.</summary>
+        public void Remove()
+        {
+        }
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            WrapperPropertyChanged?.Invoke(this, new WrapperPropertyChangedEventArgs(propertyName));
+        }
+
+        public override string ToString()
+        {
+            return DisplayValue ?? WrappedObject?.ToString() ?? string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// The wrapper of an untyped model object, such as a host entity's parameter.
+    /// </summary>
+    public abstract class BaseWrapper : BaseWrapper<object>
+    {
+        protected BaseWrapper(object wrappedObject)
+            : base(wrappedObject)
+        {
+        }
+
+        protected BaseWrapper(string emptyValue)
+            : base(emptyValue)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host SDK's DXP.TViewNotification.
+namespace DXP
+{
+    public enum TViewNotification
+    {
+        VN_Select
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the host SDK's DXP.ViewNotification: a view notification of one code, sent to a document's views.
+using RT_ClientServerInterface;
+
+namespace DXP
+{
+    public class ViewNotification : IViewNotification
+    {
+        private readonly TViewNotification code;
+
+        public ViewNotification(TViewNotification code)
+        {
+            this.code = code;
+        }
+
+        public int GetCode() => (int)code;
+    }
+}

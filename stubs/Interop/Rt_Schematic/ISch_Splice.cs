@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface Rt_Schematic.ISch_Splice.
+namespace Rt_Schematic
+{
+    public interface ISch_Splice : ISch_GraphicalObject
+    {
+        TSpliceObjectStyle GetState_Style();
+        void SetState_Style(TSpliceObjectStyle value);
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.IBusEntry.
+namespace SCHInterfaces
+{
+    public interface IBusEntry : ISchLine
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.IErrorMarker.
+namespace SCHInterfaces
+{
+    public interface IErrorMarker : IGraphicalObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchHarnessWire.
+namespace SCHInterfaces
+{
+    public interface ISchHarnessWire : IWire
+    {
+    }
+}

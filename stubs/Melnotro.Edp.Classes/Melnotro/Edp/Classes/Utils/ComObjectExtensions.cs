@@ -1,0 +1,8 @@
+// Stand-in for the host's COM helper extensions: the identity of a COM object.
+namespace Melnotro.Edp.Classes.Utils
+{
+    public static class ComObjectExtensions
+    {
+        public static long GetComObjectHashCode(this object comObject) => ComObjectReleaser.GetComObjectHashCode(comObject);
+    }
+}
