@@ -19,6 +19,9 @@ namespace Simulation.Tests
         {
             public string Identity { get; set; }
             public RuleType RuleType { get; set; }
+            public IRuleData Template { get; set; }
+            public string Name { get; set; }
+            public uint InternalPriority { get; set; }
             public override string ToString() => "Rule " + Identity;
         }
 

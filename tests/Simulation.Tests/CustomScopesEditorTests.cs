@@ -29,6 +29,8 @@ namespace Simulation.Tests
                 result = Answer;
                 return Answer != null;
             }
+
+            public bool ShowConfirmDialog(string message, string caption) => Answer != null;
         }
 
         private static AdvancedScopeExpressionModel Scope(string name, string expression, bool isDefault = false) =>

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using Melnotro.ConstraintsManager.Abstractions;
+using Melnotro.ConstraintsManager.Abstractions.DataModel;
 using Melnotro.ConstraintsManager.Implementation.DataModel;
 using Melnotro.ConstraintsManager.UI.Models.Presenters;
 using Melnotro.ConstraintsManager.UI.Models.Rules;

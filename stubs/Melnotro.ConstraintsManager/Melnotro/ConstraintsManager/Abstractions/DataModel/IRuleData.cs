@@ -6,5 +6,13 @@ namespace Melnotro.ConstraintsManager.Abstractions.DataModel
         string Identity { get; }
 
         RuleType RuleType { get; }
+
+        string Name { get; }
+
+        /// <summary>The order in which the board applies rules of one type.</summary>
+        uint InternalPriority { get; set; }
+
+        /// <summary>The rule of a linked constraint set whose values this rule takes.</summary>
+        IRuleData Template { get; set; }
     }
 }

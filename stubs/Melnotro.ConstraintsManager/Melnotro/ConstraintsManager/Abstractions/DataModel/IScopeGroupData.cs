@@ -4,5 +4,10 @@ namespace Melnotro.ConstraintsManager.Abstractions.DataModel
     public interface IScopeGroupData
     {
         string Name { get; }
+
+        /// <summary>The from and to scopes of an advanced rule.</summary>
+        IScopeData ScopeDataFrom { get; set; }
+
+        IScopeData ScopeDataTo { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace Melnotro.ConstraintsManager.Abstractions.Integrations.PcbIntegration
 
         /// <summary>The query builder makes a new expression; true when the user accepts it.</summary>
         bool OpenExpressionBuilder(out string result);
+
+        /// <summary>Asks the user to confirm; true for yes.</summary>
+        bool ShowConfirmDialog(string message, string caption);
     }
 }
