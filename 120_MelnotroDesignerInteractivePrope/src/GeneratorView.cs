@@ -72,7 +72,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         private View RawViewToView(GroupPanel rawView, IViewModel viewModel, DisplayMode displayMode = DisplayMode.DisplayMode_Normal, bool isWarmup = false)
         {
             // The View instance is resolved from the container, keyed by display mode.
-            dependencyContainer.Resolve<View, DisplayMode>(displayMode, out View view);
+            View view = dependencyContainer.Resolve<View, DisplayMode>(displayMode);
             view.Initialize();
             view.Bind(rawView, viewModel, isWarmup);
             return view;

@@ -4,9 +4,9 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 {
     public class LabelEditorBinder : BinderBase
     {
-        private readonly Controls.Wpf.Label label;
+        private readonly Melnotro.Controls.Wpf.Label label;
 
-        public LabelEditorBinder(Controls.Wpf.Label label)
+        public LabelEditorBinder(Melnotro.Controls.Wpf.Label label)
         {
             this.label = label;
         }

@@ -155,6 +155,30 @@ namespace InteractiveProperties.Tests
         }
 
         [Fact]
+        public void ContentBinderCarriesAPropertyToItsEditorUntilRebound()
+        {
+            // The view generator's Presenters show a property through a ContentBinder; the
+            // generated controls themselves are WPF, which Mono can't load.
+            var pad = (PadViewModel)Show(Document(1), new PadDataObject());
+            var width = new ContentBinder(pad, pad.GetPropertyByName("Width"));
+            var changes = new List<string>();
+            width.PropertyChanged += (s, e) => changes.Add(e.PropertyName);
+
+            new ContentBinder(pad, pad.GetPropertyByName("Locked")).Value = true;
+
+            Assert.False(width.Enabled);
+            Assert.Contains(nameof(ContentBinder.Enabled), changes);
+
+            var other = (PadViewModel)Show(Document(2), new PadDataObject());
+            width.ReBind(other, other.GetPropertyByName("Width"));
+            changes.Clear();
+            pad.GetPropertyByName("Locked").Value = false;
+
+            Assert.Empty(changes);
+            Assert.True(width.Enabled);
+        }
+
+        [Fact]
         public void AccumulatedChangesAreWrittenToEveryObjectOnApply()
         {
             var service = container.Resolve<IChangeAccumulationService>();

@@ -16,6 +16,7 @@ using Melnotro.ConstraintsManager.UI.Models.Design;
 using Melnotro.ConstraintsManager.UI.Models.Presenters;
 using Melnotro.ConstraintsManager.UI.Models.Rules;
 using Melnotro.ConstraintsManager.UI.Services;
+using Melnotro.ConstraintsManager.UI.ViewModels.Design;
 using Melnotro.ConstraintsManager.Validation.Interfaces;
 using Melnotro.ConstraintsManager.Violation;
 using Melnotro.Infrastructure.Commands.Implementation;
@@ -219,6 +220,46 @@ namespace Simulation.Tests
             Assert.Empty(validated);
             from.Expression = "InNet('VCC')";
             Assert.Equal(ValidationKind.Expression, Assert.Single(validated));
+        }
+
+        [Fact]
+        public void TheDesignDocumentListsItsConstraintsByNameAndHandsOnRuleChanges()
+        {
+            IConstraintData Named(string name, params IRuleData[] rules)
+            {
+                var constraint = Constraint(rules);
+                HostObject.Answer(constraint, "ScopeGroup", new ScopeGroupData { Name = name });
+                return constraint;
+            }
+            var clearance = new Rule { Identity = "c1", RuleType = RuleType.Clearance };
+            var dialogs = HostObject.Create<IDialogsProvider>();
+            var viewModel = new DesignDocumentViewModel(new ConstraintsType(false), new[] { Named("VCC", clearance), Named("GND") },
+                Editing(), HostObject.Create<IComparisonService>(), HostObject.Create<IValidationService>(),
+                HostObject.Create<IViolationService>(), HostObject.Create<INavigationService>(), dialogs,
+                HostObject.Create<IAnalyticsService>(), null);
+            var changed = new List<BaseRule>();
+            viewModel.RuleChanged += (s, e) => changed.Add(e.Rule);
+
+            Assert.Equal(new[] { "GND", "VCC", null }, viewModel.Items.Select(m => m.Name));
+            Assert.IsType<EmptyDesignConstraintModel>(viewModel.Items.Last());
+
+            var rule = viewModel.Items[1].Rules.Single();
+            Assert.True(rule.ChangeRule(() => { }));
+            Assert.Same(rule, Assert.Single(changed));
+
+            // A change the user refuses to detach from its constraint set is not handed on.
+            viewModel.Items[1].ConstraintSet = Constraint(new Rule { Identity = "s1", RuleType = RuleType.Clearance });
+            Assert.False(rule.ChangeRule(() => { }));
+            Assert.Single(changed);
+
+            // A scope picked in the empty row gets its row in name order; a listed one is only selected.
+            var gnd = viewModel.Items[0];
+            viewModel.AddConstraint(gnd.ScopeGroupData);
+            Assert.Same(gnd, viewModel.CurrentItem);
+            viewModel.AddConstraint(new ScopeGroupData { Name = "Power" });
+            Assert.Equal(new[] { "GND", "Power", "VCC", null }, viewModel.Items.Select(m => m.Name));
+            Assert.True(viewModel.TryCreateConstraintClass(new ConstraintsType(true), "Power"));
+            Assert.False(viewModel.TryCreateConstraintClass(new ConstraintsType(true), "Power"));
         }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the host's Melnotro.ConstraintsManager.Implementation.DataModel.ScopeGroupData: a scope group of the constraints document.
+using Melnotro.ConstraintsManager.Abstractions;
 using Melnotro.ConstraintsManager.Abstractions.DataModel;
 
 namespace Melnotro.ConstraintsManager.Implementation.DataModel
@@ -6,6 +7,8 @@ namespace Melnotro.ConstraintsManager.Implementation.DataModel
     public class ScopeGroupData : IScopeGroupData
     {
         public string Name { get; set; }
+
+        public ScopeGroupType GroupType { get; set; }
 
         public IScopeData ScopeDataFrom { get; set; }
 
