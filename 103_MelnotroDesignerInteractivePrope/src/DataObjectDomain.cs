@@ -12,6 +12,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         Variants,
         Schematic,
         Pcb,
+        SystemDesign,
         Sch = Schematic // The schematic factory's name for the schematic domain
     }
 }

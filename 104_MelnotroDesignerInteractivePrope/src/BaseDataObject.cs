@@ -1,3 +1,4 @@
+using System;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 
 namespace Melnotro.Designer.InteractiveProperties.DataModel
@@ -73,6 +74,75 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
 
         public virtual void EndGroupUpdate()
         {
+        }
+
+        /// <summary>Opened by an edit that a batch of updates does not already hold open.</summary>
+        public virtual void BeginUpdate()
+        {
+        }
+
+        public virtual void EndUpdate()
+        {
+        }
+
+        /// <summary>True where the panel is embedded in another view and edits are not reported one by one.</summary>
+        public bool IsEmbeddedProperties { get; set; }
+
+        public virtual bool IsEditable => true;
+
+        /// <summary>The document that holds the wrapped object; null where the object has none.</summary>
+        public virtual object GetObjectDocument() => null;
+
+        /// <summary>A data object without smart-edit strings ignores the text.</summary>
+        public virtual void SetSpecialStringForSelectedObject(string value, object attribute, object[] documents)
+        {
+        }
+
+        private int transactionDepth;
+
+        /// <summary>Nested transactions join the outermost one: only it opens and closes the document's.</summary>
+        protected void BeginTransaction()
+        {
+            if (transactionDepth++ == 0)
+            {
+                DoBeginTransaction();
+            }
+        }
+
+        protected void EndTransaction()
+        {
+            if (transactionDepth > 0 && --transactionDepth == 0)
+            {
+                DoEndTransaction();
+            }
+        }
+
+        protected virtual void DoBeginTransaction()
+        {
+        }
+
+        protected virtual void DoEndTransaction()
+        {
+        }
+
+        /// <summary>Runs an edit of the wrapped object inside one transaction.</summary>
+        public virtual void InvokeDomainMethod(Action method)
+        {
+            BeginTransaction();
+            try
+            {
+                method();
+            }
+            finally
+            {
+                EndTransaction();
+            }
+        }
+
+        /// <summary>Writes a value to the wrapped object inside one transaction.</summary>
+        protected void CallDomainSetter<T>(Action<T> setter, T value)
+        {
+            InvokeDomainMethod(() => setter(value));
         }
     }
 }

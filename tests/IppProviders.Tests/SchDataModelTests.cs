@@ -115,5 +115,36 @@ namespace IppProviders.Tests
             Assert.Equal(Converter.MeasurementSystemToInternal(1.5m, metric), relative);
             Assert.Throws<System.FormatException>(() => converter.ConvertBack("", metric));
         }
+
+        [Fact]
+        public void JunctionEditGoesBackToThePrimitiveInsideOneRobotModification()
+        {
+            var messages = new List<ushort>();
+            var robot = HostObject.Create<ISch_RobotManager>();
+            HostObject.Answer(robot, "SendMessage", a => { messages.Add((ushort)a[2]); return null; });
+            var sch = HostObject.Create<RT_ClientServerInterface.IServerModule>(typeof(ISch_ServerInterface));
+            HostObject.Answer(sch, "GetState_RobotManager", robot);
+            var client = HostObject.Create<RT_ClientServerInterface.IClient>();
+            HostObject.Answer(client, "GetServerModuleByName", a => (string)a[0] == "SCH" ? sch : null);
+            DXP.GlobalVars.Client = client;
+
+            var junction = HostObject.Create<ISch_Junction>(typeof(IGraphicalObject));
+            HostObject.Answer(junction, "GetState_ObjectId", (TObjectId)16);
+            HostObject.Answer(junction, "GetState_Location", new rt_basic.TLocation { X = 100, Y = 40 });
+            var moves = new List<string>();
+            HostObject.Answer(junction, "MoveByXY", a => { moves.Add(a[0] + "," + a[1]); return null; });
+
+            var factory = LoadSchPlugin().Resolve<ISchDataObjectFactory>();
+            var dataObject = Assert.IsType<SchJunctionDataObject>(factory.CreateDataObjectFromExternalObject(junction));
+            dataObject.Initialize();
+
+            dataObject.Size = TSize.eLarge;
+            Assert.Equal(TSize.eLarge, junction.GetState_Size());
+            Assert.Equal(new[] { Rt_Core.SchMessageID.eMessage_BeginModify, Rt_Core.SchMessageID.eMessage_EndModify }, messages);
+
+            // The primitive moves only by a delta, worked out from where it stands.
+            dataObject.X = 250;
+            Assert.Equal(new[] { "150,0" }, moves);
+        }
     }
 }

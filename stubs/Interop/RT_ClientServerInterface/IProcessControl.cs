@@ -5,7 +5,7 @@ namespace RT_ClientServerInterface
     {
         void PreProcess(IServerDocumentView view, System.Text.StringBuilder parameters);
         void PostProcess(IServerDocumentView view, System.Text.StringBuilder parameters);
-        void PreProcess(IServerDocument document, System.Text.StringBuilder parameters);
-        void PostProcess(IServerDocument document, System.Text.StringBuilder parameters);
+        void PreProcess(object document, System.Text.StringBuilder parameters);
+        void PostProcess(object document, System.Text.StringBuilder parameters);
     }
 }

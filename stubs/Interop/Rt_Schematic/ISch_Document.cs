@@ -40,5 +40,6 @@ namespace Rt_Schematic
         TSheetStyle GetState_SheetStyle();
         bool GetState_BorderOn();
         void Notify_FullUpdate();
+        string GenerateUniqueID();
     }
 }

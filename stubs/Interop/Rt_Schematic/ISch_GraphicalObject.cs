@@ -13,8 +13,8 @@ namespace Rt_Schematic
         void SetState_AreaColor(uint value);
         Basic.TCoordRect BoundingRectangle();
         void SetState_EnableDraw(bool value);
-        void PreProcess_Import_FromUser();
-        void PostProcess_Import_FromUser();
         bool GetState_Selection();
+        void SetState_GraphicallyLocked(bool value);
+        void SetState_UniqueId(string value);
     }
 }

@@ -3,6 +3,7 @@ namespace Rt_Schematic
 {
     public interface ISch_Junction : ISch_GraphicalObject
     {
-        int GetState_Size();
+        TSize GetState_Size();
+        void SetState_Size(TSize value);
     }
 }

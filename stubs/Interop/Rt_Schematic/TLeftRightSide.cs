@@ -10,6 +10,10 @@ namespace Rt_Schematic
         sdrsLeft,
         eSchDev_LeftSide,
         eSchDev_TopSide,
-        eSchDev_BottomSide
+        eSchDev_BottomSide,
+        sLeft,
+        sRight,
+        sTop,
+        sBottom
     }
 }

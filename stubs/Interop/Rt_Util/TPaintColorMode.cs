@@ -12,6 +12,8 @@ namespace Rt_Util
         BlackWhite = ePaintColorMode_Monochrome,
         eTrueColor = ePaintColorMode_FullColor,
         eMonochromeColor = ePaintColorMode_GrayScale,
-        eBlackAndWhite = ePaintColorMode_Monochrome
+        eBlackAndWhite = ePaintColorMode_Monochrome,
+        Normal = ePaintColorMode_FullColor,
+        Monochrome = ePaintColorMode_GrayScale
     }
 }

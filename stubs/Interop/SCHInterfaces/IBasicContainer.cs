@@ -13,5 +13,7 @@ namespace SCHInterfaces
         object I_Replicate_SetOriginal();
         bool GetState_IsInContainer();
         void I_RestoreFromCopy(IBasicContainer source);
+        bool GetState_IsEditable();
+        bool GetState_IsSchematicBlockObject();
     }
 }

@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface ICollapsibleRectangle
+    public interface ICollapsibleRectangle : IRectangle
     {
         bool GetState_Collapsed();
     }

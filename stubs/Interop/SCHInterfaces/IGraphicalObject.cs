@@ -32,5 +32,6 @@ namespace SCHInterfaces
         bool GetState_Thickened();
         IGraphicalObject GetState_GraphicalContainer();
         ISchDocument GetDocument();
+        void MoveByXY(int dx, int dy);
     }
 }

@@ -35,6 +35,7 @@ namespace SCHInterfaces
         bool Get_Metafile_NotesCollapsed();
         bool Get_Metafile_NoERCMarkers();
         string Get_Metafile_StrNoERCSymbolsToShow();
+        bool Get_Metafile_Probes();
         bool Get_DoubleClickRunsInspector();
         ISch_SelectionFilter GetInspectorSelectionFilter(string documentKind);
         TChosenDocumentScope Get_DocumentScope();

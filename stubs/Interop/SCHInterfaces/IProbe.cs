@@ -3,8 +3,9 @@ using Rt_Schematic;
 
 namespace SCHInterfaces
 {
-    public interface IProbe
+    public interface IProbe : IParameterSet, IGraphicalObject
     {
+        bool IsSimulationProbe();
         uint GetState_Color();
         void SetState_Color(uint value);
         ISchParameter GetState_ProbeName();

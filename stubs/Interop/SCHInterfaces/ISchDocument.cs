@@ -21,5 +21,6 @@ namespace SCHInterfaces
         ISch_SelectionFilter GetState_SelectionFilter();
         object ServerDocument();
         RT_SafeInterfaceList.ISafeInterfaceList GetAllObjectsOfKind(Rt_Schematic.TObjectId kind);
+        ISchExpressionManager GetExpressionManager();
     }
 }

@@ -5,21 +5,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Wrappers;
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Contracts
 {
     /// <summary>
-    /// Location.
-    /// </summary>
-    public interface ILocationDataObject : Melnotro.Designer.InteractiveProperties.Contracts.IDataObject
-    {
-        /// <summary>
-        /// X coordinate.
-        /// </summary>
-        Int32 X {get; set;}
-        /// <summary>
-        /// Y coordinate.
-        /// </summary>
-        Int32 Y {get; set;}
-    }
-
-    /// <summary>
     /// Size.
     /// </summary>
     public interface ISizeDataObject : Melnotro.Designer.InteractiveProperties.Contracts.IDataObject

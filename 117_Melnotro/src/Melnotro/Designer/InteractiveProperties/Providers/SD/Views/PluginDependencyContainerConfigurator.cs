@@ -8,6 +8,7 @@ using System.ComponentModel.Composition;
 
 using Melnotro.Edp.Interfaces.DataHelpers;
 using InteractiveProperties.Providers.SD.Views;
+using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel.Contracts;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
 {
@@ -22,6 +23,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
         {
             builder.RegisterType<SdPropertyResourceProvider>().As<IPropertyResourceProvider>().SingleInstance();
             builder.RegisterType<SdPropertyProvider>().As<IPropertyProvider>().SingleInstance();
+            builder.RegisterType<SdDataObjectFactory>().As<ISdDataObjectFactory>().SingleInstance();
             // Every view model in this assembly is registered as IViewModel, so a new view model
             // class is picked up without touching this method.
             builder
@@ -30,6 +32,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
                 .As<IViewModel>();
             // These services come from the host container and are shared with it rather than
             // created by the plug-in.
+            this.RegisterHostInstance<IDataObjectHelper>(hostContainer, builder);
             this.RegisterHostInstance<IColorService>(hostContainer, builder);
             this.RegisterHostInstance<IVaultHelperService>(hostContainer, builder);
             this.RegisterHostInstance<IViewRepresentationService>(hostContainer, builder);

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISheet.
+namespace SCHInterfaces
+{
+    public interface ISheet : ISchDocument, IGraphicalObject
+    {
+    }
+}
