@@ -16,6 +16,11 @@ namespace Melnotro.Sch.Painter
         public static Color Disabled { get; } = Color.FromArgb(192, 192, 192);
         public static Color ShadowBase { get; } = Color.FromArgb(128, 128, 128);
         public static Color NoteCollapse { get; } = Color.FromArgb(255, 128, 0);
+        public static Color Probe { get; } = Color.FromArgb(255, 0, 0);
+        public static Color Directive { get; } = Color.FromArgb(128, 0, 0);
+        public static Color CompileMaskCollapse { get; } = Color.FromArgb(0, 128, 255);
+        public static Color BridgeTopShade { get; } = Color.FromArgb(240, 240, 240);
+        public static Color ShadowSlopeShade { get; } = Color.FromArgb(160, 160, 160);
 
         public static Color FromDelphiColor(uint color)
         {
@@ -53,6 +58,11 @@ namespace Melnotro.Sch.Painter
         public static Color ApplyLight(Color color, int level)
         {
             return ModifyColor(level, color, Color.FromArgb(color.A, Color.White));
+        }
+
+        public static Color ApplyDark(Color color, int level)
+        {
+            return ModifyColor(level, color, Color.FromArgb(color.A, Color.Black));
         }
 
         public static Color GetStateGrayLevel(Color color)

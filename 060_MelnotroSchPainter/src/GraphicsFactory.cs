@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Melnotro.Sch.Painter.DrawGraphObject;
+using Melnotro.Sch.Painter.DrawGraphObject.Harness;
 using Rt_Schematic;
 
 namespace Melnotro.Sch.Painter
@@ -33,6 +34,13 @@ namespace Melnotro.Sch.Painter
             { TObjectId.ePowerObject, new PowerObjectDrawGraphObject() },
             { TObjectId.eConnectionLine, new ConnectionLineDrawGraphObject() },
             { TObjectId.eHarnessWire, new HarnessWireDrawGraphObject() },
+            { TObjectId.eProbe, new ProbeDrawGraphObject() },
+            { TObjectId.eCompileMask, new CompileMaskDrawGraphObject() },
+            { TObjectId.eHarnessEntry, new HarnessEntryDrawGraphObject() },
+            { TObjectId.eBus, new BusDrawGraphObject() },
+            { TObjectId.eSignalHarness, new SignalHarnessDrawGraphObject() },
+            { TObjectId.eSchComponent, new SchComponentDrawGraphObject() },
+            { TObjectId.eHarnessComponent, new HarnessComponentDrawGraphObject() },
         };
 
         /// <summary>

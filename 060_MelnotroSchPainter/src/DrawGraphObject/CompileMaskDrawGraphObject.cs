@@ -1,12 +1,9 @@
 using System.Drawing;
 using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
-using rt.font;
 using rt_basic;
 using RT_SafeInterfaceList;
-using RtParser;
 using Rt_Schematic;
-using RtInterfaces;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

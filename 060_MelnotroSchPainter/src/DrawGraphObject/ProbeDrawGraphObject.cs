@@ -1,6 +1,8 @@
 using System.Drawing;
+using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
 using rt_basic;
+using Rt_Schematic;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

@@ -4,8 +4,6 @@ using rt_basic;
 using Rt_Util;
 using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
-using Melnotro.Sch.Painter.Syntax;
-using Melnotro.Sch.Painter.Services;
 using System;
 using System.Drawing;
 
