@@ -6,7 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using ComponentSync.Core.Configuration;
 using ComponentSync.Server;
-using ComponentSync.Server.Extensions;
 using ComponentSync.Server.Mapping;
 using LibraryMigrator.Engine;
 

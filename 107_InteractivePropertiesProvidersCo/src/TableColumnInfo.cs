@@ -8,7 +8,7 @@ namespace InteractiveProperties.Providers.ComponentSync.DataModel
     /// </summary>
     public class TableColumnInfo
     {
-        public TableColumnInfo(string columnName, bool isUsed)
+        public TableColumnInfo(string columnName, bool isUsed = false)
         {
             this.ColumnName = columnName;
             this.IsUsed = isUsed;

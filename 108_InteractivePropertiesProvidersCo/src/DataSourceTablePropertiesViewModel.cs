@@ -405,7 +405,7 @@ public class DataSourceTablePropertiesViewModel : StrictlyTypedViewModel
 
     /// <summary>
     /// Resets every selected table in turn. BeginUpdate and EndUpdate put the whole batch in one
-    /// update, and force makes the refresh run even if a reset throws.
+    /// update, and the finally makes the refresh run even if a reset throws.
     /// </summary>
     private async void ResetToDefaultMessageHandler(ResetToDefaultMessage msg)
     {
@@ -424,7 +424,7 @@ public class DataSourceTablePropertiesViewModel : StrictlyTypedViewModel
         }
         finally
         {
-            EndUpdate(force: true);
+            EndUpdate(true);
         }
     } 
 

@@ -1,5 +1,6 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Extensions;
+using InteractiveProperties.LibraryMigrator.View.ViewModels;
 using InteractiveProperties.Providers.ComponentSync.DataModel;
 using InteractiveProperties.Providers.ComponentSync.DataModel.Wrappers;
 using System;
@@ -173,7 +174,7 @@ namespace InteractiveProperties.Providers.ComponentSync.Views.ViewModels
         if (String.IsNullOrEmpty(i))
           continue;
 
-        if (LibraryMigrator.Contracts.Utils.IsComponentLinkParameter(i))
+        if (global::LibraryMigrator.Contracts.Utils.IsComponentLinkParameter(i))
           continue;
 
         String str = i.ToUpper();
@@ -242,7 +243,7 @@ namespace InteractiveProperties.Providers.ComponentSync.Views.ViewModels
     {
       foreach (var i in viewModel.DataObjects)
       {
-        var q = i.TableMapper.PartChoiceMappings.Exists(m => IsSameText(m.ManufacturerColumn, columnName));
+        var q = i.TableMapper.PartChoiceMappings.Exists(m => m.ManufacturerColumn.IsSameText(columnName));
         if (!q)
           return false;
       }
@@ -253,7 +254,7 @@ namespace InteractiveProperties.Providers.ComponentSync.Views.ViewModels
     {
       foreach (var i in viewModel.DataObjects)
       {
-        var q = i.TableMapper.PartChoiceMappings.Exists(m => IsSameText(m.PartNumberColumn, columnName));
+        var q = i.TableMapper.PartChoiceMappings.Exists(m => m.PartNumberColumn.IsSameText(columnName));
         if (!q)
           return false;
       }

@@ -11,7 +11,7 @@ namespace InteractiveProperties.Providers.ComponentSync.Views.ViewModels
     private int quantity;
     private TableColumnInfo assignedColumn;
 
-    public PriceBreakMappingItemViewModel(PriceBreakItemMappingCollection dataSource, int quantity, string columnName)
+    public PriceBreakMappingItemViewModel(PriceBreakItemMappingCollection dataSource, int quantity, string columnName = null)
     {
       // Quantities must be positive; zero or negative is rejected at construction.
       if (quantity <= 0)

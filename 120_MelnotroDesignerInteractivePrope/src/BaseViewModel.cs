@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -149,6 +150,18 @@ namespace Melnotro.Designer.InteractiveProperties.Views
                 dataObject.GetType().GetProperty(propertyName)?.SetValue(dataObject, value);
             }
         }
+
+        /// <summary>The shared value of the calling property's namesake on the data objects; default when they differ.</summary>
+        protected T GetDataObjectPropertyValue<T>([CallerMemberName] string propertyName = null) =>
+            GetDataObjectPropertyValue(propertyName) is T value ? value : default;
+
+        /// <summary>Writes the value to the calling property's namesake on every data object.</summary>
+        protected void SetDataObjectPropertyValue<T>(T value, [CallerMemberName] string propertyName = null) =>
+            SetDataObjectPropertyValue(propertyName, (object)value);
+
+        /// <summary>A name and a text value take the named form, not the calling property's.</summary>
+        protected void SetDataObjectPropertyValue(string propertyName, string value) =>
+            SetDataObjectPropertyValue(propertyName, (object)value);
 
         public virtual void Initialize()
         {

@@ -84,7 +84,7 @@ namespace Components.Tests
 
             using (var data = new DbDataSourceTableDataLoader(OdbcConnectionString, name).LoadData(new[] { "mpn", "resistance" }, 5))
             {
-                Assert.Equal(new[] { "mpn", "resistance" }, data.Header);
+                Assert.Equal(new[] { "mpn", "resistance" }, data.ColumnNames);
                 Assert.Equal(new[] { "RC0603-10K", "CRCW0603-1K" }, data.Rows.Select(r => (string)r[0]).ToArray());
             }
 

@@ -1,4 +1,5 @@
 using ComponentSync.Core.Configuration;
+using ComponentSync.Server;
 using ComponentSync.Server.ViewModels;
 using Host;
 using Xunit;
@@ -26,6 +27,16 @@ namespace Components.Tests
             public DestinationServerInfo Info;
 
             public DestinationServerInfo GetServerInfo() => Info;
+
+            public string ChooseComponentTypeFromServer() => null;
+
+            public ComponentTemplateInfo ChooseComponentTemplateFromServer(out bool isSourceChanged)
+            {
+                isSourceChanged = false;
+                return null;
+            }
+
+            public string ChooseFolderPathFromServer() => null;
         }
 
         [Fact]

@@ -21,5 +21,7 @@ namespace ComponentSync.Core.Configuration
         public string LifeCycleDefinition { get; set; }
 
         public string FolderPath { get; set; }
+
+        public bool KeepLifecycleState { get; set; }
     }
 }

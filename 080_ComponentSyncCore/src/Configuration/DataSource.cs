@@ -5,14 +5,17 @@ namespace ComponentSync.Core.Configuration
     /// <summary>
     /// A database, spreadsheet or folder of CSV files, reached through its connection string.
     /// </summary>
-    public class DataSource
+    public abstract class DataSource
     {
-        internal DataSource(string connectionString, string name, Func<DataSource, string, DataSourceTable> createTable)
+        internal DataSource(SynchronizationConfiguration configuration, string connectionString, string name, Func<DataSource, string, DataSourceTable> createTable)
         {
+            Configuration = configuration;
             ConnectionString = connectionString;
             Name = name;
-            Tables = new DataSourceTableCollection(name2 => createTable(this, name2));
+            Tables = new DataSourceTableCollection(this, name2 => createTable(this, name2));
         }
+
+        public SynchronizationConfiguration Configuration { get; }
 
         public string Name { get; set; }
 

@@ -8,22 +8,24 @@ namespace ComponentSync.Core.Configuration
     public class DataSourceCollection : IEnumerable<DataSource>
     {
         private readonly List<DataSource> dataSources = new List<DataSource>();
+        private readonly SynchronizationConfiguration configuration;
         private readonly Func<DataSource, string, DataSourceTable> createTable;
 
-        internal DataSourceCollection(Func<DataSource, string, DataSourceTable> createTable)
+        internal DataSourceCollection(SynchronizationConfiguration configuration, Func<DataSource, string, DataSourceTable> createTable)
         {
+            this.configuration = configuration;
             this.createTable = createTable;
         }
 
-        public DataSource GetDatabaseDataSource(string connectionString) =>
-            dataSources.FirstOrDefault(d => string.Equals(d.ConnectionString, connectionString, StringComparison.OrdinalIgnoreCase));
+        public DatabaseDataSource GetDatabaseDataSource(string connectionString) =>
+            dataSources.OfType<DatabaseDataSource>().FirstOrDefault(d => string.Equals(d.ConnectionString, connectionString, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>
         /// Without a name the data source is named after the database the connection string names.
         /// </summary>
-        public DataSource AddDatabaseDataSource(string connectionString, string name = null)
+        public DatabaseDataSource AddDatabaseDataSource(string connectionString, string name = null)
         {
-            var dataSource = new DataSource(connectionString, name ?? NameOf(connectionString), createTable);
+            var dataSource = new DatabaseDataSource(configuration, connectionString, name ?? NameOf(connectionString), createTable);
             dataSources.Add(dataSource);
             return dataSource;
         }

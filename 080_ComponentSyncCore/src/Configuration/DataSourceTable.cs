@@ -1,3 +1,5 @@
+using ComponentSync.Core.Data;
+
 namespace ComponentSync.Core.Configuration
 {
     /// <summary>
@@ -13,8 +15,20 @@ namespace ComponentSync.Core.Configuration
 
         public DataSource DataSource { get; }
 
+        /// <summary>
+        /// The database schema the table stands in; null where the database has none.
+        /// </summary>
+        public string Schema { get; internal set; }
+
         public string Name { get; }
 
+        /// <summary>
+        /// The schema and the table name, as the database's schema lists the table.
+        /// </summary>
+        public string FullName => string.IsNullOrEmpty(Schema) ? Name : Schema + "." + Name;
+
         public ParameterMappingCollection ParameterMappings { get; } = new ParameterMappingCollection();
+
+        public DataSourceTableDataLoader GetDataLoader() => new DbDataSourceTableDataLoader(DataSource.ConnectionString, Name);
     }
 }

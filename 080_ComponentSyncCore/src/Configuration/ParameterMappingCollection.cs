@@ -26,6 +26,10 @@ namespace ComponentSync.Core.Configuration
             return mapping;
         }
 
+        public bool Remove(ParameterMapping mapping) => mappings.Remove(mapping);
+
+        public void Clear() => mappings.Clear();
+
         public IEnumerator<ParameterMapping> GetEnumerator() => mappings.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

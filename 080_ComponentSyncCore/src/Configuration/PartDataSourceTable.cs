@@ -11,5 +11,10 @@ namespace ComponentSync.Core.Configuration
         }
 
         public string PlmInstanceId { get; set; }
+
+        /// <summary>
+        /// The columns that hold the part's price at each break quantity.
+        /// </summary>
+        public PriceBreakItemMappingCollection PriceBreaksMapping { get; } = new PriceBreakItemMappingCollection();
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace ComponentSync.Core.Configuration
 {
     /// <summary>
@@ -7,12 +9,20 @@ namespace ComponentSync.Core.Configuration
     {
         protected SynchronizationConfiguration()
         {
-            DataSources = new DataSourceCollection(CreateTable);
+            DataSources = new DataSourceCollection(this, CreateTable);
         }
 
         public DataSourceCollection DataSources { get; }
 
         public ServerInfo Destination { get; set; }
+
+        public event EventHandler<DataSourceTableEventArgs> DataSourceTableAdded;
+
+        public event EventHandler<DataSourceTableEventArgs> DataSourceTableRemoved;
+
+        internal void OnDataSourceTableAdded(DataSourceTable table) => DataSourceTableAdded?.Invoke(this, new DataSourceTableEventArgs(table));
+
+        internal void OnDataSourceTableRemoved(DataSourceTable table) => DataSourceTableRemoved?.Invoke(this, new DataSourceTableEventArgs(table));
 
         /// <summary>
         /// The kind of table this configuration holds.

@@ -12,12 +12,12 @@ namespace ComponentSync.Core.Data
 
         public DataSourceTableData(string[] header, IEnumerable<object[]> rows, params IDisposable[] owned)
         {
-            Header = header;
+            ColumnNames = header;
             Rows = rows;
             this.owned = owned;
         }
 
-        public string[] Header { get; }
+        public string[] ColumnNames { get; }
 
         public IEnumerable<object[]> Rows { get; }
 

@@ -27,6 +27,7 @@ namespace ComponentSync.Core.Data
                     {
                         var table = new DbTableInfo
                         {
+                            Schema = new[] { "TABLE_SCHEMA", "TABLE_SCHEM" }.Where(tableRow.Table.Columns.Contains).Select(c => tableRow[c] as string).FirstOrDefault(),
                             Name = tableRow["TABLE_NAME"].ToString(),
                             Description = tableRow.Table.Columns.Cast<DataColumn>().Any(a => a.ColumnName == "DESCRIPTION")
                                 ? tableRow["DESCRIPTION"].ToString()

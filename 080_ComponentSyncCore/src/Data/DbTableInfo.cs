@@ -5,7 +5,11 @@ namespace ComponentSync.Core.Data
     /// </summary>
     public class DbTableInfo
     {
+        public string Schema { get; set; }
+
         public string Name { get; set; }
+
+        public string FullName => string.IsNullOrEmpty(Schema) ? Name : Schema + "." + Name;
 
         public string Description { get; set; }
 

@@ -12,16 +12,13 @@ namespace ComponentSync.Core.PartSyncExecution
     /// </summary>
     internal static class PlmPartReader
     {
-        public const string ManufacturerParameter = "Manufacturer";
-        public const string MpnParameter = "Manufacturer Part Number";
-
         public static IEnumerable<DTOPlmPart> ReadParts(PartDataSourceTable table)
         {
             var mappings = table.ParameterMappings.Where(m => m.IsIncluded).ToList();
-            var loader = new DbDataSourceTableDataLoader(table.DataSource.ConnectionString, table.Name);
+            var loader = table.GetDataLoader();
             using (var data = loader.LoadData())
             {
-                var columns = data.Header.Select((name, index) => new { name, index })
+                var columns = data.ColumnNames.Select((name, index) => new { name, index })
                     .ToDictionary(c => c.name, c => c.index, StringComparer.OrdinalIgnoreCase);
                 foreach (var row in data.Rows)
                 {
@@ -34,9 +31,9 @@ namespace ComponentSync.Core.PartSyncExecution
                         }
 
                         var value = row[index] is DBNull ? string.Empty : Convert.ToString(row[index]);
-                        if (mapping.ParameterName == ManufacturerParameter)
+                        if (mapping.ParameterName == PlmPartParameters.Manufacturer)
                             part.ManufacturerName = value;
-                        else if (mapping.ParameterName == MpnParameter)
+                        else if (mapping.ParameterName == PlmPartParameters.ManufacturerPartNumber)
                             part.MPN = value;
                         else
                             part.Parameters[mapping.ParameterName] = value;
