@@ -45,6 +45,82 @@ namespace Melnotro.Sch.DataModel
             Helper = helper;
         }
 
+        /// <summary>
+        /// A new data object of the kind, owned by the given engine object. Kinds stored as records
+        /// come from the record-code table; documents, the clipboard container and the kinds with no
+        /// record code are made here.
+        /// Null for a kind the model keeps no data object for.
+        /// </summary>
+        public ISchDataObject CreateDataModelObject(Rt_Schematic.ISch_BasicContainer owner, Rt_Schematic.TObjectId objectId)
+        {
+            ISchDataObject dataObject;
+            switch (objectId)
+            {
+                case Rt_Schematic.TObjectId.eSheet:
+                    dataObject = new Objects.SchDataSheet(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eLibrary:
+                case Rt_Schematic.TObjectId.eSheetLibrary:
+                case Rt_Schematic.TObjectId.eSchLib:
+                    dataObject = new Objects.SchDataLibrary(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eHarnessWiringDiagram:
+                    dataObject = new Objects.Harness.SchDataHarnessWiringDiagram(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eHarnessLayoutDrawing:
+                    dataObject = new Objects.Harness.SchDataHarnessLayoutDrawing(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eClipBoardContainer:
+                    dataObject = new Objects.SchDataClipBoardContainer(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eCrossSheetConnector:
+                    // Stored as a power object; the importer turns the record back into one of these.
+                    dataObject = new Objects.SchDataCrossSheetConnector(owner, Rt_Schematic.TObjectId.eSchCrossSheetConnector);
+                    break;
+                case Rt_Schematic.TObjectId.eConnectionLine:
+                    dataObject = new Objects.SchDataConnectionLine(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eTaskHolder:
+                    dataObject = new Objects.SchDataTaskHolder(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eCommentThread:
+                    dataObject = new Objects.SchDataCommentThread(owner, objectId);
+                    break;
+                case Rt_Schematic.TObjectId.eCommentThreadNote:
+                    dataObject = new Objects.SchDataCommentThreadNote(owner, objectId);
+                    break;
+                default:
+                    if (EngineToDataObjectIds.TryGetValue(objectId, out Rt_Schematic.TObjectId dataObjectId))
+                    {
+                        objectId = dataObjectId;
+                    }
+                    dataObject = FileFormatUtils.CreateObjectByBinaryCode(SchDataUtils.GetBinaryCodeForObjectId(objectId), SchDataPreferences.Instance.GetDefaultUnitSystem());
+                    break;
+            }
+            dataObject?.SetOwner(owner);
+            return dataObject;
+        }
+
+        /// <summary>
+        /// The engine objects name some kinds otherwise than their data objects and the record-code
+        /// table do.
+        /// </summary>
+        private static readonly System.Collections.Generic.Dictionary<Rt_Schematic.TObjectId, Rt_Schematic.TObjectId> EngineToDataObjectIds =
+            new System.Collections.Generic.Dictionary<Rt_Schematic.TObjectId, Rt_Schematic.TObjectId>
+            {
+                { Rt_Schematic.TObjectId.eSchComponent, Rt_Schematic.TObjectId.eComponent },
+                { Rt_Schematic.TObjectId.eSchPin, Rt_Schematic.TObjectId.ePin },
+                { Rt_Schematic.TObjectId.eSchPort, Rt_Schematic.TObjectId.ePort },
+                { Rt_Schematic.TObjectId.eSchParameter, Rt_Schematic.TObjectId.eParameter },
+                { Rt_Schematic.TObjectId.eSchParameterSet, Rt_Schematic.TObjectId.eParameterSet },
+                { Rt_Schematic.TObjectId.eSchSymbol, Rt_Schematic.TObjectId.eSymbol },
+                { Rt_Schematic.TObjectId.eSchImplementation, Rt_Schematic.TObjectId.eImplementation },
+                { Rt_Schematic.TObjectId.eParameter_Designator, Rt_Schematic.TObjectId.eDesignator },
+                { Rt_Schematic.TObjectId.ePowerObject, Rt_Schematic.TObjectId.ePower },
+                { Rt_Schematic.TObjectId.eNoErc, Rt_Schematic.TObjectId.eNoERC },
+                { Rt_Schematic.TObjectId.eHarnessType, Rt_Schematic.TObjectId.eHarnessConnectorType }
+            };
+
         public ISchDataPreferences GetPreferences()
         {
             return SchDataPreferences.Instance;
@@ -103,7 +179,7 @@ namespace Melnotro.Sch.DataModel
         }
 
         /// <summary>
-        /// Sheets are written in version 5; any other object or version throws.
+        /// Sheets and libraries are written in version 5 or 4; any other object or version throws.
         /// </summary>
         protected virtual SchDataImporterExporterBase CreateExporter(ISchDataObject obj, string fileName, ISchDataSerializer serializer, TFileFormatVersion version, IDataModelEventHandler eventHandler)
         {
@@ -111,7 +187,69 @@ namespace Melnotro.Sch.DataModel
                 throw new ArgumentNullException("obj");
             if (obj is ISchDataSheet sheet && version == TFileFormatVersion.eV5)
                 return new SchDataExporterSheetV5(sheet, fileName, serializer, eventHandler);
+            if (obj is ISchDataSheet sheetV4 && version == TFileFormatVersion.eV4)
+                return new SchDataExporterSheetV4(sheetV4, fileName, serializer, eventHandler);
+            if (obj is ISchDataLibrary library && version == TFileFormatVersion.eV5)
+                return new SchDataExporterLibraryV5(library, fileName, serializer, eventHandler);
+            if (obj is ISchDataLibrary libraryV4 && version == TFileFormatVersion.eV4)
+                return new SchDataExporterLibraryV4(libraryV4, fileName, serializer, eventHandler);
             throw new ApplicationException(string.Format("Exporter for object type {0} and version {1} is not supported", obj.GetObjectID(), version));
+        }
+
+        /// <summary>
+        /// Reads the file into the object in the storage kind and version asked for; on failure
+        /// the message says why.
+        /// </summary>
+        public bool ImportObject(ISchDataObject obj, string filePath, TSerializerType serializerType, TFileFormatVersion version, IDataModelEventHandler eventHandler, out string errorMessage)
+        {
+            errorMessage = string.Empty;
+            try
+            {
+                ISchDataSerializer serializer = GetSerializer(serializerType, filePath, 0);
+                CreateImporter(obj, filePath, serializer, version, eventHandler).Run();
+                return true;
+            }
+            catch (Exception e)
+            {
+                errorMessage = e.Message;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Reads the library file and hands out its component with this library reference, compared
+        /// ignoring case; false with a message when the file can't be read or holds no such
+        /// component.
+        /// </summary>
+        public bool ImportComponent(string libraryFilePath, string libraryReference, TSerializerType serializerType, TFileFormatVersion version, IDataModelEventHandler eventHandler, out ISchDataComponent component, out string errorMessage)
+        {
+            component = null;
+            var library = new Objects.SchDataLibrary(null, Rt_Schematic.TObjectId.eLibrary);
+            if (!ImportObject(library, libraryFilePath, serializerType, version, eventHandler, out errorMessage))
+                return false;
+            ISchDataObjectList components = library.GetComponentList();
+            for (int i = 0; i < components.Count(); i++)
+            {
+                if (components.Get(i) is ISchDataComponent candidate && string.Equals(candidate.GetLibReference(), libraryReference, StringComparison.OrdinalIgnoreCase))
+                {
+                    component = candidate;
+                    return true;
+                }
+            }
+            errorMessage = string.Format("Component {0} not found in {1}", libraryReference, libraryFilePath);
+            return false;
+        }
+
+        /// <summary>
+        /// Sheets are read in version 5; any other object or version throws.
+        /// </summary>
+        protected virtual SchDataImporterExporterBase CreateImporter(ISchDataObject obj, string fileName, ISchDataSerializer serializer, TFileFormatVersion version, IDataModelEventHandler eventHandler)
+        {
+            if (obj == null)
+                throw new ArgumentNullException("obj");
+            if (obj is ISchDataSheet sheet && version == TFileFormatVersion.eV5)
+                return new SchDataImporterSheetV5(sheet, fileName, serializer, eventHandler);
+            throw new ApplicationException(string.Format("Importer for object type {0} and version {1} is not supported", obj.GetObjectID(), version));
         }
     }
 }

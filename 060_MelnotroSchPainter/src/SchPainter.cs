@@ -22,5 +22,15 @@ namespace Melnotro.Sch.Painter
             Context.DrawGroup = Context.Graphics.CreateOrFindGroup(null, SchematicConstants.DocumentMainGroup);
             DrawGraphObjectBase.Export_ToScreen_Show(Context, DrawObjectInfo.GetObjectInfo(Context, graphicalObject), allowHandles, allowGuideLines, ignoreEnableDraw);
         }
+
+        /// <summary>
+        /// Measures the text in the font with this id through the context's geometry maker.
+        /// </summary>
+        public void GetStringWidthAndHeight(ref int width, ref int height, string text, int fontId, bool isTwipesConversionRequired = true, bool useDefaultFont = true, bool includeExtent = true)
+        {
+            var size = Context.Graphics.MeasureString(text, DrawGraphObjectBase.GetFontInfo(Context, fontId), includeExtent);
+            width = (int)size.X;
+            height = (int)size.Y;
+        }
     }
 }

@@ -42,6 +42,18 @@ namespace Melnotro.Designer.InteractiveProperties.Common
             return values.Count == 1 ? values[0] : default;
         }
 
+        /// <summary>True when every wrapper has the same value.</summary>
+        protected bool GetDefinedValue<TResult>(Func<T, TResult> getter)
+        {
+            return (Wrappers ?? Enumerable.Empty<T>()).Select(getter).Distinct().Take(2).Count() < 2;
+        }
+
+        /// <summary>The kind of row the analytics report names; none by default.</summary>
+        protected virtual string EditTypeName => null;
+
+        /// <summary>The key the grid keeps a selected row by.</summary>
+        public virtual int SelectionKey => GetHashCode();
+
         protected void SetValue(Action<T> setter)
         {
             foreach (var wrapper in Wrappers ?? Enumerable.Empty<T>())

@@ -29,5 +29,8 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         void BeginGroupUpdate();
 
         void EndGroupUpdate();
+
+        /// <summary>Runs an edit of the wrapped object inside one transaction.</summary>
+        void InvokeDomainMethod(System.Action method);
     }
 }

@@ -8,5 +8,8 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         string ObjectCaption { get; }
 
         bool Checked { get; set; }
+
+        /// <summary>Rereads the item's caption and state.</summary>
+        void NotifyPropertiesChanged();
     }
 }

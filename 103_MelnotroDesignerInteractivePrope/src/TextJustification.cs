@@ -1,4 +1,4 @@
-namespace Melnotro.Designer.InteractiveProperties.Contracts
+namespace Melnotro.Designer.InteractiveProperties.Common
 {
     /// <summary>
     /// Text alignment shared by the board and schematic providers.

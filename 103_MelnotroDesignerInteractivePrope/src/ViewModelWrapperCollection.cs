@@ -15,7 +15,24 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         private int suppressChangeEvents;
         private ViewModelWrapperCollection<T> selectedItems;
 
-        public ViewModelWrapperCollection<T> SelectedItems => selectedItems ??= new ViewModelWrapperCollection<T>();
+        public ViewModelWrapperCollection<T> SelectedItems
+        {
+            get
+            {
+                if (selectedItems == null)
+                {
+                    selectedItems = new ViewModelWrapperCollection<T>();
+                    selectedItems.CollectionChanged += (sender, e) => SelectionChanged();
+                }
+
+                return selectedItems;
+            }
+        }
+
+        /// <summary>Called when the rows selected in the grid change.</summary>
+        protected virtual void SelectionChanged()
+        {
+        }
 
         /// <summary>True while a row is being edited in the grid.</summary>
         public bool IsEditing => this.OfType<IEditingObject>().Any(i => i.IsEditing);
@@ -28,12 +45,12 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
             }
         }
 
-        public void ClearSelectedItems()
+        public virtual void ClearSelectedItems()
         {
             selectedItems?.Clear();
         }
 
-        public void NotifyPropertiesChanged()
+        public virtual void NotifyPropertiesChanged()
         {
             foreach (var item in this.OfType<INotifyObject>().ToList())
             {
@@ -44,10 +61,30 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         /// <summary>Lets go of the rows and the selection when the editor is done with them.</summary>
         public void Cleanup()
         {
+            Cleanup(true);
+        }
+
+        protected virtual void Cleanup(bool disposing)
+        {
             ClearSelectedItems();
             using (DeclareSuppressChangeEventsBlock())
             {
                 Clear();
+            }
+        }
+
+        /// <summary>Holds back the change events of a batch of edits until the matching EndUpdate.</summary>
+        public void BeginUpdate()
+        {
+            suppressChangeEvents++;
+        }
+
+        /// <summary>Ends a batch; the last one raises one reset where raiseReset is set.</summary>
+        public void EndUpdate(bool raiseReset)
+        {
+            if (suppressChangeEvents > 0 && --suppressChangeEvents == 0 && raiseReset)
+            {
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
 

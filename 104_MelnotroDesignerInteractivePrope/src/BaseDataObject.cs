@@ -7,7 +7,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
     /// Base of the data objects the property providers wrap around a document's objects; the panel
     /// shows its name for the selection.
     /// </summary>
-    public abstract class BaseDataObject : IDataObject, System.ComponentModel.INotifyPropertyChanged
+    public abstract class BaseDataObject : IDataObject, System.ComponentModel.INotifyPropertyChanged, IDisposable
     {
         protected BaseDataObject()
         {
@@ -62,7 +62,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>Tells the panel's bindings that a property of the wrapped object changed.</summary>
-        protected virtual void OnPropertyChanged(string propertyName)
+        protected virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
@@ -95,6 +95,29 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
 
         /// <summary>A data object without smart-edit strings ignores the text.</summary>
         public virtual void SetSpecialStringForSelectedObject(string value, object attribute, object[] documents)
+        {
+        }
+
+        /// <summary>
+        /// Finds the property (and the row of a list property) that shows an object nested in the
+        /// wrapped one, so the panel can focus it; a data object without nested objects finds none.
+        /// </summary>
+        public virtual bool GetNestedObjectForFocus(object nestedObject, out string propertyName, out bool needToFocusWrapper, out object wrapper)
+        {
+            propertyName = null;
+            needToFocusWrapper = false;
+            wrapper = null;
+            return false;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>A data object that holds no wrappers or subscriptions has nothing to let go.</summary>
+        protected virtual void Dispose(bool disposing)
         {
         }
 
@@ -140,7 +163,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
         }
 
         /// <summary>Writes a value to the wrapped object inside one transaction.</summary>
-        protected void CallDomainSetter<T>(Action<T> setter, T value)
+        public void CallDomainSetter<T>(Action<T> setter, T value)
         {
             InvokeDomainMethod(() => setter(value));
         }

@@ -8,7 +8,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
     /// Base of the editable row wrappers a data object lists (parameters, mappings, checks): it holds
     /// the wrapped model object, or only the text shown for an empty or display-only row.
     /// </summary>
-    public abstract class BaseWrapper<T> : IBaseWrapper where T : class
+    public abstract class BaseWrapper<T> : IBaseWrapper
     {
         protected BaseWrapper(T wrappedObject)
         {
@@ -32,7 +32,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
 
         public string DisplayValue { get; }
 
-        public virtual int SelectionKey => WrappedObject?.GetHashCode() ?? 0;
+        public virtual int SelectionKey => (WrappedObject as object)?.GetHashCode() ?? 0;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -45,13 +45,25 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
 
         protected void NotifyPropertyChanged(string propertyName)
         {
+            NotifyPropertyChanged(propertyName, false);
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged; an edit made through the wrapper also raises
+        /// WrapperPropertyChanged, which a refresh of the shown value does not.
+        /// </summary>
+        protected void NotifyPropertyChanged(string propertyName, bool notifyDependent)
+        {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-            WrapperPropertyChanged?.Invoke(this, new WrapperPropertyChangedEventArgs(propertyName));
+            if (notifyDependent)
+            {
+                WrapperPropertyChanged?.Invoke(this, new WrapperPropertyChangedEventArgs(propertyName));
+            }
         }
 
         public override string ToString()
         {
-            return DisplayValue ?? WrappedObject?.ToString() ?? string.Empty;
+            return DisplayValue ?? (WrappedObject as object)?.ToString() ?? string.Empty;
         }
     }
 

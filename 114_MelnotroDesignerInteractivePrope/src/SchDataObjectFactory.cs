@@ -446,7 +446,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH
                 {
                     otherSimImplementation.SetState_MapAsString(portMap);
 
-                    ISchParameter excludedPartsParameter = GetExcludedPartsParameter(otherSimImplementation);
+                    SCHInterfaces.ISchParameter excludedPartsParameter = GetExcludedPartsParameter(otherSimImplementation);
                     if (excludedPartsParameter is null)
                     {
                         // Continue still runs the finally block, so the closing robot message is
@@ -468,7 +468,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH
             return (component as ISchComponent)?.GetState_ImplementationCurrentByModelType("SIM");
         }
 
-        private ISchParameter GetExcludedPartsParameter(IImplementation implementation)
+        private SCHInterfaces.ISchParameter GetExcludedPartsParameter(IImplementation implementation)
         {
             return implementation.GetState_ParameterByName("Excluded Parts");
         }

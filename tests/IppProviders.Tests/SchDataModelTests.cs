@@ -73,7 +73,7 @@ namespace IppProviders.Tests
             // A simulation generic component is looked up under its own offset, which no data
             // object of this part registers.
             var simulated = Component();
-            var parameter = HostObject.Create<ISchParameter>();
+            var parameter = HostObject.Create<SCHInterfaces.ISchParameter>();
             HostObject.Answer(parameter, "GetState_Text", "TRUE");
             HostObject.Answer(simulated, "GetState_ParameterByName", a => (string)a[0] == "SimulationGenericComponent" ? parameter : null);
             Assert.Null(factory.CreateDataObjectFromExternalObject(simulated));

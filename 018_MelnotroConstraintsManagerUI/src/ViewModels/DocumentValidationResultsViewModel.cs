@@ -6,7 +6,7 @@ using Melnotro.ConstraintsManager.Validation.Interfaces;
 namespace Melnotro.ConstraintsManager.UI.ViewModels
 {
     /// <summary>The brief of a document's validation: whether it found warnings or errors.</summary>
-    public class DocumentValidationResultsViewModel
+    public class DocumentValidationResultsViewModel : IValidationResult
     {
         public DocumentValidationResultsViewModel(IEnumerable<IValidationConclusion> conclusions)
         {

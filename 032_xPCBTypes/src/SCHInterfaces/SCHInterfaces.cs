@@ -62,6 +62,10 @@ namespace SCHInterfaces
         cdBottom = 5,
         cdBottomLeft = 6,
         cdLeft = 7,
+        eSizeIncreaseX = 8,
+        eSizeDecreaseX = 9,
+        eSizeIncreaseY = 10,
+        eSizeDecreaseY = 11,
     }
 
     public enum TStyleOrientation : byte

@@ -17,5 +17,29 @@ namespace Melnotro.Sch.Base.EdpUtils
             }
             return Path.IsPathRooted(identifier) ? TLibIdentifierKind.eLI_FullPath : TLibIdentifierKind.eIdIsDiskFilename;
         }
+
+        /// <summary>
+        /// The identifier a component keeps for its library: "*" for any library, the full path or
+        /// the file name as the kind says, with the database table after a "|" when there is one.
+        /// For example, a full path "C:\Libs\R.DbLib" with table "Resistors" gives
+        /// "C:\Libs\R.DbLib|Resistors".
+        /// </summary>
+        public static string CalculateLibraryIdentifier(TLibIdentifierKind kind, string libraryPath, string tableName)
+        {
+            string identifier;
+            switch (kind)
+            {
+                case TLibIdentifierKind.eLI_Any:
+                    identifier = "*";
+                    break;
+                case TLibIdentifierKind.eIdIsDiskFilename:
+                    identifier = Path.GetFileName(libraryPath ?? string.Empty);
+                    break;
+                default:
+                    identifier = libraryPath ?? string.Empty;
+                    break;
+            }
+            return string.IsNullOrEmpty(tableName) ? identifier : identifier + "|" + tableName;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Melnotro.Sch.Base.Extensions;
@@ -19,5 +20,14 @@ public static class EnumerableExtensions
             yield return previous;
             previous = enumerator.Current;
         }
+    }
+
+    /// <summary>
+    /// Runs the action on each item, in order.
+    /// </summary>
+    public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+    {
+        foreach (var item in source)
+            action(item);
     }
 }

@@ -17,7 +17,7 @@ public static class ListUtils
     /// <param name="count">The number of objects to retrieve.</param>
     /// <param name="getterFunc">The function used to retrieve an object at a given index.</param>
     /// <returns>An IEnumerable of objects of type T.</returns>
-    public static IEnumerable<T> GetObjects<T>(int count, Func<int, T> getterFunc)
+    public static IEnumerable<T> GetObjects<T>(this int count, Func<int, T> getterFunc)
     {
         // A count of zero or less yields an empty sequence. The getter is called again on each
         // enumeration.

@@ -104,4 +104,12 @@ public static class StringExtensions
 
         return text!.Substring(0, pos) + newValue + text.Substring(pos + oldValue.Length);
     }
+
+    /// <summary>
+    /// True for a non-blank path without characters that a path cannot hold.
+    /// </summary>
+    public static bool IsValidPath(this string? path)
+    {
+        return !string.IsNullOrWhiteSpace(path) && path!.IndexOfAny(System.IO.Path.GetInvalidPathChars()) < 0;
+    }
 }

@@ -38,7 +38,7 @@ namespace Melnotro.Sch.DataModel.Defaults
             TObjectId.eLabel,
             TObjectId.eLine,
             TObjectId.eNetLabel,
-            TObjectId.eNoErc,
+            TObjectId.eNoERC,
             TObjectId.eComponent,
             TObjectId.ePie,
             TObjectId.ePin,
@@ -213,7 +213,7 @@ namespace Melnotro.Sch.DataModel.Defaults
                     return SchLib.Create(dataObject as SchDataLibrary);
                 case TObjectId.eSymbol:
                     return SchSymbol.Create(dataObject as SchDataSymbol);
-                case TObjectId.eNoErc:
+                case TObjectId.eNoERC:
                     return SchNoErc.Create(dataObject as SchDataNoERC);
                 case TObjectId.eErrorMarker:
                     return SchErrorMarker.Create(dataObject as SchDataErrorMarker);
@@ -308,7 +308,7 @@ namespace Melnotro.Sch.DataModel.Defaults
         {
             fileName = GetFileNameForUnit(fileName, unitSystem);
 
-            SchSheet sheet = SchSheet.Create();
+            SchSheet sheet = SchSheet.Create(null);
             List<IBasicContainer> lstCont = new List<IBasicContainer>();
             foreach (TObjectId objectId in ParametricObjects)
             {
@@ -342,7 +342,7 @@ namespace Melnotro.Sch.DataModel.Defaults
             fileName = GetFileNameForUnit(fileName, unitSystem);
             if (!File.Exists(fileName))
                 return;
-            SchSheet sheet = SchSheet.Create();
+            SchSheet sheet = SchSheet.Create(null);
             if (SaveLoadUtilsBase.LoadSheetFile(sheet, fileName, TSerializerType.eSchDataModelDefaultSerializer,
                 TFileFormatVersion.eFileFormatVersion_Ver1, false))
             {

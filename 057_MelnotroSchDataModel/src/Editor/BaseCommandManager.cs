@@ -9,12 +9,11 @@ using NLog.Fluent;
 using rt_basic;
 using RT_CommonInterfaces;
 using RT_SchDataModel;
-using RT_StorageInterfaces;
 using Rt_Schematic;
 using SCHInterfaces;
 using System.Collections.Generic;
 using System.Linq;
-using ISchDocument = Rt_Schematic.ISchDocument;
+using ISchDocument = SCHInterfaces.ISchDocument;
 
 namespace Melnotro.Sch.DataModel.Editor
 {

@@ -7,12 +7,11 @@ using NLog;
 using NLog.Fluent;
 using rt_basic;
 using RT_CommonInterfaces;
-using RT_StorageInterfaces;
 using Rt_Schematic;
 using SCHInterfaces;
 using System;
 using System.Collections.Generic;
-using ISchDocument = Rt_Schematic.ISchDocument;
+using ISchDocument = SCHInterfaces.ISchDocument;
 
 namespace Melnotro.Sch.DataModel.Editor
 {

@@ -34,8 +34,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private static int CompareObjectsForSave(SCHInterfaces.IBasicContainer left, SCHInterfaces.IBasicContainer right)
 		{
-			int binCodeForObject = RtSchematicExt.GetBinCodeForObject(left);
-			int binCodeForObject2 = RtSchematicExt.GetBinCodeForObject(right);
+			int binCodeForObject = SchDataUtils.GetBinaryCodeForObjectId(left.GetState_ObjectId());
+			int binCodeForObject2 = SchDataUtils.GetBinaryCodeForObjectId(right.GetState_ObjectId());
 			int result;
 			// With codes 230 and 10, the result is 220 and the first object sorts after the
 			// second, whatever the owner indexes are.
@@ -389,6 +389,35 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		{
 			SCHInterfaces.ISchDocument ownerDocumentExt = this.GetOwnerDocumentExt();
 			return ownerDocumentExt == null || ownerDocumentExt.GetState_IsEditable();
+		}
+
+		/// <summary>
+		/// An object placed from a reuse block is listed, by unique id, in an undissolved block of
+		/// its sheet.
+		/// </summary>
+		public bool GetState_IsSchematicBlockObject()
+		{
+			string uniqueId = this.GetState_UniqueId();
+			return !string.IsNullOrEmpty(uniqueId) && ((this.DataObject.GetTopMostContainer() as SchDataSheet)?.GetReuseBlockInfoList().Any(info => !info.IsDissolved && info.GetPartInfoList().Any(part => string.Equals(part.GetUniqueId(), uniqueId, StringComparison.OrdinalIgnoreCase))) ?? false);
+		}
+
+		/// <summary>
+		/// Runs the object's own properties dialog; an object without one changes nothing.
+		/// </summary>
+		public virtual bool Import_FromUser()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Called before and after the host's properties dialog edits the object.
+		/// </summary>
+		public virtual void PreProcess_Import_FromUser()
+		{
+		}
+
+		public virtual void PostProcess_Import_FromUser()
+		{
 		}
 
 		public void SetState_IgnoreOnLoad(bool value)

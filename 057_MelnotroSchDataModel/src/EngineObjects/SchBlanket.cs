@@ -1,26 +1,44 @@
 using Melnotro.Sch.DataModel.Objects;
+using Rt_Schematic;
+using SCHInterfaces;
 
 namespace Melnotro.Sch.DataModel.EngineObjects
 {
 	/// <summary>
-	/// The engine object of a blanket. It keeps the count of its data object's vertices, and is
-	/// told when the migration adds vertices to the data object.
+	/// The engine object of a blanket: a polygon that applies directives to the objects it covers.
+	/// It keeps the count of its data object's vertices, and is told when the migration adds
+	/// vertices to the data object.
 	/// </summary>
-	public class SchBlanket
+	public class SchBlanket : SchPolygon, ISchBlanket
 	{
-		private readonly SchDataBlanket dataObject;
-
 		private int locationCount;
 
-		public SchBlanket(SchDataBlanket dataObject)
+		protected SchBlanket(SchDataBlanket dataObject)
+			: base(dataObject)
 		{
-			this.dataObject = dataObject;
 			SynchronizeLocationCountFromInner();
+		}
+
+		public static SchBlanket Create(SchDataBlanket dataObject)
+		{
+			var schBlanket = new SchBlanket(dataObject);
+			schBlanket.Init();
+			return schBlanket;
+		}
+
+		protected override SchBasicContainer CreateInstance(object dataObject)
+		{
+			return Create(dataObject as SchDataBlanket);
+		}
+
+		public override TObjectId GetState_ObjectId()
+		{
+			return TObjectId.eBlanket;
 		}
 
 		public void SynchronizeLocationCountFromInner()
 		{
-			locationCount = dataObject.GetVertices().Count();
+			locationCount = GetState_VerticesCount();
 		}
 	}
 }

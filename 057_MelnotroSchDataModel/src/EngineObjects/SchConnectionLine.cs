@@ -1,4 +1,3 @@
-using Melnotro.Sch.DataModel.Cloning;
 using Melnotro.Sch.DataModel.Objects;
 using Rt_Schematic;
 using SCHInterfaces;

@@ -75,6 +75,15 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			RemoveObject(container);
 		}
 
+		/// <summary>
+		/// Takes the object out and leaves it pointing at no container.
+		/// </summary>
+		public void RemoveContainedObjectAndClearOwnerContainer(SCHInterfaces.IBasicContainer container)
+		{
+			RemoveContainedObject(container);
+			(container as SchContainer)?.SetOwnerContainerOnly(null);
+		}
+
 		public void RemoveObject(SCHInterfaces.IBasicContainer container)
 		{
 			ISchDataObject dataObject = (container as IDataObjectOwner)?.GetDataObject();

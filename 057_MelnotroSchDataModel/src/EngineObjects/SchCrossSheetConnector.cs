@@ -1,5 +1,6 @@
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
+using BoundingRectangle = Melnotro.Sch.DataModel.EngineObjects.Utils.BoundingRectangle;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Preferences;
 using Melnotro.Sch.DataModel.Utils;
@@ -102,12 +103,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
         public TCrossSheetConnectorStyle GetCrossSheetConnectorStyle()
         {
-            return GetState_Style();
+            return (TCrossSheetConnectorStyle)GetState_Style();
         }
 
         public void SetCrossSheetConnectorStyle(TCrossSheetConnectorStyle value)
         {
-            SetState_Style(value);
+            SetState_Style((TPowerObjectStyle)value);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
     /// Designator label of a component; its displayed text comes from the owning component's part
     /// data where available.
     /// </summary>
-    public class SchDesignator : SchParameter, IDesignator
+    public class SchDesignator : SchParameter, IDesignator, ISch_Designator
     {
         public new SchDataDesignator DataObject
         {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Melnotro.Sch.DataModel.Cloning;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.DataModel.Objects;
 using Rt_Schematic;

@@ -4,7 +4,6 @@ using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Utils;
 using Melnotro.Sch.Interfaces;
 using System;
-using RT_SchDataModel.Interfaces;
 using Rt_Schematic;
 
 namespace Melnotro.Sch.DataModel.EngineObjects

@@ -10,7 +10,6 @@ using Melnotro.Sch.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using RT_SchDataModel.Interfaces;
 using Rt_Util;
 using Rt_Schematic;
 
@@ -574,7 +573,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                         }
 
                         //If not exists try to relative from project path
-                        path = RtUtilEx.GetOwnerDocumentFullPath(this);
+                        path = RtWorkspaceExt.GetOwnerDocumentFullPath(this);
                         if (path.IsValidPath())
                         {
                             path = System.IO.Path.GetDirectoryName(path);
@@ -593,7 +592,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             }
 
             //Relative to the Schematic ProjectFile Path
-            path = RtUtilEx.GetOwnerDocumentFullPath(this);
+            path = RtWorkspaceExt.GetOwnerDocumentFullPath(this);
             if (path.IsValidPath())
             {
                 path = System.IO.Path.GetDirectoryName(path);
@@ -608,7 +607,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             try
             {
                 // The project lookup may throw; it is treated as having no project path.
-                path = RtUtilEx.GetOwnerProjectFullPath(this);
+                path = RtWorkspaceExt.GetOwnerProjectFullPath(this);
             }
             catch
             {

@@ -20,6 +20,7 @@ using RT_SafeInterfaceList;
 using RT_SchDataModel;
 using Rt_Schematic;
 using SCHInterfaces;
+using BoundingRectangle = Melnotro.Sch.DataModel.EngineObjects.Utils.BoundingRectangle;
 
 namespace Melnotro.Sch.DataModel.EngineObjects
 {
@@ -103,6 +104,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             ISchComponent state_CurrentSchComponent = GetCurrentComponent();
             return state_CurrentSchComponent;
+        }
+
+        ISch_Component ISch_Lib.GetState_CurrentSchComponent()
+        {
+            return GetState_Current_SchComponent();
         }
 
         public void AddComponent(ISchComponent component)
@@ -381,7 +387,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             // Drawing is disabled and the old area invalidated before the copy; the finally block
             // always re-enables drawing, invalidates again and sends message 3 to pair with
             // message 2, even if the copy throws.
-            schParameter2.SetEnableDraw(false);
+            schParameter2.SetState_EnableDraw(false);
             schParameter2.GraphicallyInvalidate();
             schParameter2.PreProcess_Import_FromUser();
             try
@@ -391,7 +397,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             finally
             {
                 schParameter2.PostProcess_Import_FromUser();
-                schParameter2.SetEnableDraw(true);
+                schParameter2.SetState_EnableDraw(true);
                 schParameter2.GraphicallyInvalidate();
                 if (robotManager != null)
                 {

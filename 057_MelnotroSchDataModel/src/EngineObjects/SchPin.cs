@@ -21,6 +21,7 @@ using Rt_Schematic;
 using SCHInterfaces;
 using System;
 using System.Collections.Generic;
+using Consts = Rt_Schematic.Consts;
 
 namespace Melnotro.Sch.DataModel.EngineObjects
 {
@@ -501,7 +502,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             // If the pin has been detached from its container, the original container is used.
             // Inside a library, the library's current component is the owner.
-            IBasicContainer basicContainer = ((Container != null) ? Container : GetState_OriginalContainer());
+            IBasicContainer basicContainer = ((Container != null) ? (IBasicContainer)Container : GetState_OriginalContainer());
             if (basicContainer != null)
             {
                 if (basicContainer.GetState_ObjectId() == TObjectId.eSchComponent)
@@ -665,6 +666,19 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             DataObject.SetNameCustomPositionMargin(value);
         }
 
+        /// <summary>
+        /// The margin across the pin; outside Custom mode the name sits on the pin's line (0).
+        /// </summary>
+        public int GetState_Name_CustomPosition_VerticalMargin()
+        {
+            return DataObject.GetNamePositionMode() != TPinItemMode.ePinItemMode_Custom ? 0 : DataObject.GetNameCustomPositionVerticalMargin();
+        }
+
+        public void SetState_Name_CustomPosition_VerticalMargin(int value)
+        {
+            DataObject.SetNameCustomPositionVerticalMargin(value);
+        }
+
         public TPinItemMode GetState_Name_FontMode()
         {
             return DataObject.GetNameFontMode();
@@ -765,6 +779,16 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public void SetState_Designator_CustomPosition_Margin(int value)
         {
             DataObject.SetDesignatorCustomPositionMargin(value);
+        }
+
+        public int GetState_Designator_CustomPosition_VerticalMargin()
+        {
+            return DataObject.GetDesignatorPositionMode() != TPinItemMode.ePinItemMode_Custom ? 0 : DataObject.GetDesignatorCustomPositionVerticalMargin();
+        }
+
+        public void SetState_Designator_CustomPosition_VerticalMargin(int value)
+        {
+            DataObject.SetDesignatorCustomPositionVerticalMargin(value);
         }
 
         public TPinItemMode GetState_Designator_FontMode()

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using Melnotro.Sch.DataModel.Defaults.GlobalEngineObjects;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
-using Melnotro.Sch.DataModel.EngineObjects.BaseObjects.Visitor.Visitors;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.DataModel.FontManager;
 using Melnotro.Sch.DataModel.ImportExport;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Preferences;
-using Melnotro.Sch.DataModel.Rt_Objects;
 using Melnotro.Sch.DataModel.Utils;
 using RT_SchDataModel;
 using Rt_Schematic;
@@ -752,6 +750,17 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		{
 			// Relies on every vertical style ordering after eNoneVertical in the enum.
 			return DataObject.GetStyle() >= TPortArrowStyle.eNoneVertical;
+		}
+
+		/// <summary>
+		/// Sizes the port to its name, as OrCAD draws ports: the name's width plus the port's
+		/// height for the two ends, rounded up to the snap grid.
+		/// </summary>
+		private void AdjustWidth()
+		{
+			Basic.TCoordRect nameBounds = Melnotro.Sch.Base.Utils.IoCProvider.Resolve<Melnotro.Sch.Interfaces.Objects.IStringSizeCalculator>().GetStringBounds(GetState_Location(), DataObject.GetName(), DataObject.GetFontID());
+			DataObject.SetWidth(Math.Abs(nameBounds.Width()) + DataObject.GetHeight());
+			RegridWidth();
 		}
 
 		public void RegridWidth()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melnotro.DotNetContracts.RtInterop;
 using Melnotro.DotNetSupport;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
@@ -140,7 +139,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			// Duplicates are removed first. Otherwise the by-name lookup below could match any one
 			// of several parameters with the same name.
 			RemoveDuplicatedSystemParameters();
-			TSystemParameterKind[] documentSystemParameters = RtWorkspaceExt.DocumentSystemParameters;
+			IEnumerable<TSystemParameterKind> documentSystemParameters = RtWorkspaceExt.DocumentSystemParameters;
 			foreach (TSystemParameterKind tSystemParameterKind in documentSystemParameters)
 			{
 				// The None kind has no name entry, so it is skipped.
@@ -335,7 +334,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			{
 				return locationArray;
 			}
-			using (ComWrapperExt<IDocument> comWrapperExt = new ComWrapperExt<IDocument>(project.DM_GetScrapDocument(ServerDocumentBasic().GetFileName()), project, keepAlive: false))
+			using (ComWrapperExt<IDocument> comWrapperExt = new ComWrapperExt<IDocument>(project.DM_GetScrapDocument(ServerDocumentBasic().GetFileName()), project, false))
 			{
 				if (comWrapperExt.Value == null || comWrapperExt.Value.DM_NeedsScrapCompile())
 				{
@@ -346,7 +345,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			// and display mode are considered.
 			TObjectId[] primitivesIds = new TObjectId[16]
 			{
-				TObjectId.ePort, TObjectId.ePin, TObjectId.eWire, TObjectId.eBusEntry, TObjectId.eNote, TObjectId.eBus, TObjectId.eNoErc, TObjectId.eSymbol, TObjectId.eSignalHarness, TObjectId.eHarnessEntry,
+				TObjectId.ePort, TObjectId.ePin, TObjectId.eWire, TObjectId.eBusEntry, TObjectId.eNote, TObjectId.eBus, TObjectId.eNoERC, TObjectId.eSymbol, TObjectId.eSignalHarness, TObjectId.eHarnessEntry,
 				TObjectId.ePowerObject, TObjectId.eImage, TObjectId.ePolyline, TObjectId.eParameterSet, TObjectId.eBlanket, TObjectId.eCollapsedHarnessEntriesFolder
 			};
 			LocationRec item = default(LocationRec);
@@ -496,7 +495,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 				}
 			}
 			// Marks the array as computed rather than default before it is refilled.
-			locationArray.SetState_Default(newDefault: false);
+			locationArray.SetState_Default(false);
 			{
 				foreach (LocationRec item6 in list)
 				{
@@ -712,7 +711,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		{
 			// The file version info is set only for schematic sheet file names, and only when a
 			// version provider is registered.
-			if (FileExtensionsHelper.IsSchematicSheet(GetState_DocumentName()))
+			if (FileExtensionsHelper.IsSchematicDocument(GetState_DocumentName()))
 			{
 				IImplementedFileVersionInfo iImplementedFileVersionInfo = IoCProvider.ResolveOptional<IImplementedFileVersionInfo>();
 				if (iImplementedFileVersionInfo != null)

@@ -8,7 +8,7 @@ namespace Melnotro.Sch.DataModel.FontManager
 	/// fonts that objects use are flagged before a save, and the translator renumbers the flagged
 	/// fonts 1, 2, ... for the file.
 	/// </summary>
-	public class SchDataFontManager
+	public class SchDataFontManager : Rt_Schematic.ISch_FontManager
 	{
 		public static SchDataFontManager Instance { get; } = new SchDataFontManager();
 
@@ -131,6 +131,22 @@ namespace Melnotro.Sch.DataModel.FontManager
 			string description = name + "," + size + "," + rotation + (underline ? ",U" : string.Empty) + (italic ? ",I" : string.Empty) + (bold ? ",B" : string.Empty) + (strikeOut ? ",S" : string.Empty);
 			return GetFontIdFromDescription(description);
 		}
+
+		public void GetFontSpec(int fontId, ref int size, ref int rotation, ref bool underline, ref bool italic, ref bool bold, ref bool strikeout, ref string fontName)
+		{
+			size = GetSize(fontId);
+			rotation = GetRotation(fontId);
+			underline = GetUnderLine(fontId);
+			italic = GetItalic(fontId);
+			bold = GetBold(fontId);
+			strikeout = GetStrikeOut(fontId);
+			fontName = GetFontName(fontId);
+		}
+
+		/// <summary>
+		/// A font turned by 90 or 270 degrees writes upwards or downwards.
+		/// </summary>
+		public bool IsFontVertical(int fontId) => GetRotation(fontId) % 180 == 90;
 
 		public void ResetFontIdTranslator(FontIdTranslator translator)
 		{

@@ -7,12 +7,12 @@ using System.Text;
 using Melnotro.Sch.DataModel.ImageCache;
 using Melnotro.Sch.DataModel.ImportExport.EventHandlers;
 using Melnotro.Sch.DataModel.ImportExport.Types;
+using Melnotro.Sch.DataModel.Serialization.Types;
 using Melnotro.Sch.DataModel.Iterator;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Preferences;
 using Melnotro.Sch.DataModel.Events;
 using Melnotro.Sch.DataModel.FontManager;
-using Melnotro.Sch.DataModel.Serialization.Types;
 using Melnotro.Sch.Interfaces.Objects;
 using Rt_Schematic;
 using RT_SchDataModel;
@@ -88,7 +88,7 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		protected override TFileFormatVersion GetVersion()
 		{
-			return (TFileFormatVersion)1;
+			return TFileFormatVersion.eV5;
 		}
 
 		private string GetHeader()
@@ -98,12 +98,12 @@ namespace Melnotro.Sch.DataModel.ImportExport
 			{
 				return "Protel for Windows - Schematic Library Editor Binary File Version 5.0";
 			}
-			if (serializerType == (TSerializerType)1)
+			if (serializerType == TSerializerType.eASCII1)
 			{
 				return "Protel for Windows - Schematic Library Editor Ascii File Version 5.0";
 			}
 			
-            if (serializerType == (TSerializerType)4)
+            if (serializerType == TSerializerType.eJSON)
 			{
 				return "Melnotro Designer - Schematic Library Editor Json File Version 5.0";
 			}
@@ -404,7 +404,7 @@ namespace Melnotro.Sch.DataModel.ImportExport
 							{
 								// Owner indexes are rebased to the current component for every
 								// serializer except type 4, which keeps the absolute index.
-								if (this.Serializer.GetSerializerType() != (TSerializerType)4)
+								if (this.Serializer.GetSerializerType() != TSerializerType.eJSON)
 								{
 									schDataContainer.SetOwnerIndexForSave(schDataContainer.GetOwnerIndexForSave() - num2);
 								}

@@ -11,7 +11,6 @@ using Melnotro.Sch.DataModel.ImageCache;
 using Melnotro.Sch.DataModel.ImportExport.EventHandlers;
 using Melnotro.Sch.DataModel.Interfaces;
 using Melnotro.Sch.DataModel.Objects;
-using Melnotro.Sch.DataModel.V18;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Edp.Interfaces;
 using System.IO;

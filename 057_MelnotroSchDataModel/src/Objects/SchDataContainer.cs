@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Melnotro.Sch.DataModel.Interfaces;
+using Melnotro.Sch.Interfaces.Objects;
 using RT_SchDataModel;
 using Rt_Schematic;
 
@@ -47,12 +49,54 @@ namespace Melnotro.Sch.DataModel.Objects
 					processor.ProcessObject(child, filter);
 				}
 				if (child is SchDataContainer childContainer && filter != null
-					&& (filter.Depth == TLookupDepth.TLookupDepth_AllChildren
+					&& (filter.Depth == TLookupDepth.TLookupDepth_AllChildren || filter.Depth == TLookupDepth.EDEPTH_ALLDESCENDENTS
 						|| (filter.Depth == TLookupDepth.TLookupDepth_RootAndAllPorts && passed && child.GetObjectID() == TObjectId.ePort)))
 				{
 					childContainer.GetIteratedObjectList(processor);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The first child parameter with this name, compared ignoring case; null when there is
+		/// none.
+		/// </summary>
+		public ISchDataParameter GetParameterByName(string name)
+		{
+			foreach (ISchDataObject child in children)
+			{
+				if (child is SchDataParameter parameter && string.Equals(parameter.GetName(), name, StringComparison.OrdinalIgnoreCase))
+				{
+					return parameter;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The object itself and everything it holds, at every level.
+		/// </summary>
+		public int CountAllLevels()
+		{
+			int count = 1;
+			foreach (ISchDataObject child in children)
+			{
+				count += child is Melnotro.Sch.Interfaces.Objects.ISchDataContainer container ? container.CountAllLevels() : 1;
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Moves a child to the given position among the children; an index past the end puts it
+		/// last. Objects that are not children stay where they are.
+		/// </summary>
+		public void MoveObjectToIndex(ISchDataObject child, int index)
+		{
+			if (!children.Remove(child))
+			{
+				return;
+			}
+			children.Insert(Math.Max(0, Math.Min(index, children.Count)), child);
 		}
 
 		public void Add(ISchDataObject child)

@@ -1,3 +1,4 @@
+using RT_SchDataModel;
 using Rt_Schematic;
 
 namespace Melnotro.Sch.DataModel.Objects
@@ -11,6 +12,32 @@ namespace Melnotro.Sch.DataModel.Objects
 		protected SchDataDocument(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{
 		}
+
+		/// <summary>
+		/// The storage format the document was last written in.
+		/// </summary>
+		public string GetDataFormat() => dataFormat;
+
+		public void SetDataFormat(string value) => dataFormat = value ?? string.Empty;
+
+		/// <summary>
+		/// Puts the template objects first among the children, in their order, so they lie under
+		/// everything else.
+		/// </summary>
+		public void MoveSpecialObjectsToTop()
+		{
+			int position = 0;
+			for (int i = 0; i < Count(); i++)
+			{
+				ISchDataObject child = GetAt(i);
+				if (child.GetObjectID() == TObjectId.eTemplate)
+				{
+					MoveObjectToIndex(child, position++);
+				}
+			}
+		}
+
+		private string dataFormat = string.Empty;
 
 		public int GetHotSpotGridSize() => hotSpotGridSize;
 

@@ -33,6 +33,11 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public virtual void SetLocation(TLocation value) => location = value;
 
+		public virtual void MoveToXY(int x, int y)
+		{
+			MoveByXY(x - location.X, y - location.Y);
+		}
+
 		public virtual void MoveByXY(int x, int y)
 		{
 			location.X += x;

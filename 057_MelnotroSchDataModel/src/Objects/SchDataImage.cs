@@ -28,6 +28,23 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetOrientation(TRotationBy90 value) => orientation = value;
 
+		public bool GetKeepAspect() => keepAspect;
+
+		public void SetKeepAspect(bool value) => keepAspect = value;
+
+		public override void CopyFieldsTo(RT_SchDataModel.ISchDataObject argDataObject)
+		{
+			base.CopyFieldsTo(argDataObject);
+			if (argDataObject is SchDataImage image)
+			{
+				image.imageId = imageId;
+				image.embedImage = embedImage;
+				image.fileName = fileName;
+				image.orientation = orientation;
+				image.keepAspect = keepAspect;
+			}
+		}
+
 		/// <summary>
 		/// Whether the image cache holds a picture for this image.
 		/// </summary>
@@ -37,5 +54,6 @@ namespace Melnotro.Sch.DataModel.Objects
 		private bool embedImage;
 		private string fileName = string.Empty;
 		private TRotationBy90 orientation;
+		private bool keepAspect;
 	}
 }

@@ -15,21 +15,49 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetCorner(rt_basic.TLocation value) => corner = value;
 
+		/// <summary>
+		/// The second point moves with the location, so the line keeps its length.
+		/// </summary>
+		public override void MoveByXY(int x, int y)
+		{
+			base.MoveByXY(x, y);
+			corner.X += x;
+			corner.Y += y;
+		}
+
 		public override void CopyFieldsTo(RT_SchDataModel.ISchDataObject argDataObject)
 		{
 			base.CopyFieldsTo(argDataObject);
 			if (argDataObject is SchDataLine line)
 			{
 				line.corner = corner;
+				line.lineWidth = lineWidth;
+				line.lineStyle = lineStyle;
 			}
+		}
+
+		/// <summary>
+		/// A new line is drawn small and solid.
+		/// </summary>
+		public override void SetDefault(TUnitSystem unit)
+		{
+			base.SetDefault(unit);
+			lineWidth = TSize.eSmall;
+			lineStyle = TLineStyle.eLineStyleSolid;
 		}
 
 		public TSize GetLineWidth() => lineWidth;
 
 		public void SetLineWidth(TSize value) => lineWidth = value;
 
+		public TLineStyle GetLineStyle() => lineStyle;
+
+		public void SetLineStyle(TLineStyle value) => lineStyle = value;
+
 		private rt_basic.TLocation corner;
 
 		private TSize lineWidth;
+
+		private TLineStyle lineStyle;
 	}
 }

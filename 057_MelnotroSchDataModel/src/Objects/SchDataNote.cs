@@ -10,5 +10,27 @@ namespace Melnotro.Sch.DataModel.Objects
 		public SchDataNote(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{
 		}
+
+		public string GetAuthor() => author;
+
+		public void SetAuthor(string value) => author = value;
+
+		public bool GetCollapsed() => collapsed;
+
+		public void SetCollapsed(bool value) => collapsed = value;
+
+		public override void CopyFieldsTo(RT_SchDataModel.ISchDataObject argDataObject)
+		{
+			base.CopyFieldsTo(argDataObject);
+			if (argDataObject is SchDataNote target)
+			{
+				target.author = author;
+				target.collapsed = collapsed;
+			}
+		}
+
+		private bool collapsed;
+
+		private string author = string.Empty;
 	}
 }

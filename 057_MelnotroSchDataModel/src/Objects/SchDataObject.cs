@@ -149,11 +149,24 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		/// <summary>
 		/// After loading, the owner index read from the file points into the list of loaded
-		/// objects; the object at that index becomes the owner container.
+		/// objects; the object at that index becomes the owner container and holds this one as a
+		/// child. An index of -1 stands for the document, the first object of the list.
 		/// </summary>
 		public virtual void UpdateOwner(ISchDataObjectList argList)
 		{
-			SetOwnerContainer(GetOwnerFromList(argList));
+			ISchDataObject ownerObject = GetOwnerFromList(argList);
+			if (ownerObject == null && ownerIndexForSave < 0 && argList != null && argList.Count() > 0 && argList.Get(0) != this)
+			{
+				ownerObject = argList.Get(0);
+			}
+			if (ownerObject is SchDataContainer container)
+			{
+				container.Add(this);
+			}
+			else
+			{
+				SetOwnerContainer(ownerObject);
+			}
 		}
 
 		/// <summary>

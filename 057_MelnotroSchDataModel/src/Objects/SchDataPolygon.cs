@@ -23,10 +23,62 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetLineStyle(TLineStyle argValue) => lineStyle = argValue;
 
+		public bool GetIsSolid() => isSolid;
+
+		public void SetIsSolid(bool value) => isSolid = value;
+
+		public bool GetTransparent() => transparent;
+
+		public void SetTransparent(bool value) => transparent = value;
+
+		/// <summary>
+		/// Every vertex moves with the location, so the shape keeps its form.
+		/// </summary>
+		public override void MoveByXY(int x, int y)
+		{
+			base.MoveByXY(x, y);
+			for (int i = 0; i < vertices.Count(); i++)
+			{
+				rt_basic.TLocation location = vertices.GetLocation(i);
+				location.X += x;
+				location.Y += y;
+				vertices.SetLocation(i, location);
+			}
+		}
+
+		public override void CopyFieldsTo(ISchDataObject argDataObject)
+		{
+			base.CopyFieldsTo(argDataObject);
+			if (argDataObject is not SchDataPolygon polygon)
+			{
+				return;
+			}
+			polygon.vertices.Assign(vertices);
+			polygon.lineWidth = lineWidth;
+			polygon.lineStyle = lineStyle;
+			polygon.isSolid = isSolid;
+			polygon.transparent = transparent;
+		}
+
+		/// <summary>
+		/// A new shape is drawn small and solid, with no vertices.
+		/// </summary>
+		public override void SetDefault(TUnitSystem argUnit)
+		{
+			base.SetDefault(argUnit);
+			vertices.Clear();
+			lineWidth = TSize.eSmall;
+			lineStyle = TLineStyle.eLineStyleSolid;
+		}
+
 		private readonly SchDataVertices vertices = new SchDataVertices();
 
 		private TSize lineWidth;
 
 		private TLineStyle lineStyle;
+
+		private bool isSolid;
+
+		private bool transparent;
 	}
 }

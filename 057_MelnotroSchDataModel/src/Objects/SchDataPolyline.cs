@@ -16,6 +16,40 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetLineShapeSize(TSize argValue) => lineShapeSize = argValue;
 
+		public TLineShape GetStartLineShape() => startLineShape;
+
+		public void SetStartLineShape(TLineShape value) => startLineShape = value;
+
+		public TLineShape GetEndLineShape() => endLineShape;
+
+		public void SetEndLineShape(TLineShape value) => endLineShape = value;
+
+		public override void CopyFieldsTo(RT_SchDataModel.ISchDataObject argDataObject)
+		{
+			base.CopyFieldsTo(argDataObject);
+			if (argDataObject is SchDataPolyline polyline)
+			{
+				polyline.lineShapeSize = lineShapeSize;
+				polyline.startLineShape = startLineShape;
+				polyline.endLineShape = endLineShape;
+			}
+		}
+
+		/// <summary>
+		/// A new polyline has plain ends.
+		/// </summary>
+		public override void SetDefault(TUnitSystem argUnit)
+		{
+			base.SetDefault(argUnit);
+			startLineShape = TLineShape.eNoLineShape;
+			endLineShape = TLineShape.eNoLineShape;
+			lineShapeSize = TSize.eSmall;
+		}
+
 		private TSize lineShapeSize;
+
+		private TLineShape startLineShape;
+
+		private TLineShape endLineShape;
 	}
 }

@@ -223,7 +223,14 @@ namespace Melnotro.Sch.DataModel.Serialization
         {
             if (current == null)
             {
-                throw new InvalidOperationException("No stream is open");
+                // A value written between streams goes to the stream written last, as the reader
+                // takes loose records.
+                if (!writing || streams.Count == 0)
+                {
+                    throw new InvalidOperationException("No stream is open");
+                }
+                current = streams[streams.Count - 1];
+                recordIndex = current.Records.Count - 1;
             }
             // A value before any instruction goes to, or comes from, a first record of its own.
             if (recordIndex < 0)

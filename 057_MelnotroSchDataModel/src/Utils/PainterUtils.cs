@@ -1,10 +1,4 @@
-using Melnotro.Sch.DataModel.EngineObjects.Document;
-using Melnotro.Sch.DataModel.EngineObjects.Document.Schema;
-using Melnotro.Sch.DataModel.EngineObjects.Group;
-using Melnotro.Sch.DataModel.EngineObjects.Polytypes;
-using Melnotro.Sch.DataModel.EngineObjects.Sheet;
 using Melnotro.Sch.DataModel.EngineObjects.Utils.HotSpot;
-using Melnotro.Sch.DataModel.LibraryInterfaces;
 using Melnotro.Sch.DataModel.Utils;
 using Rt_Schematic;
 using SCHInterfaces;

@@ -33,6 +33,58 @@ namespace Melnotro.Sch.DataModel.Utils
 				return names;
 			});
 
+		/// <summary>
+		/// The name shown for a port or sheet entry direction, as in "D0 (Input)".
+		/// </summary>
+		public static string GetStateStringPortIO(this TPortIO portIO)
+		{
+			switch (portIO)
+			{
+				case TPortIO.P_Input:
+					return "Input";
+				case TPortIO.P_Output:
+					return "Output";
+				case TPortIO.P_Bidirectional:
+					return "Bidirectional";
+				default:
+					return "Unspecified";
+			}
+		}
+
+		/// <summary>
+		/// The kinds saved after all others, in the file's additional list: those stored under a
+		/// record code above 225, which the save order puts last.
+		/// </summary>
+		public static readonly TObjectSet AdditionalObjectsSet = new TObjectSet(Enum.GetValues(typeof(TObjectId)).Cast<TObjectId>()
+			.Where(id => SchDataUtils.GetBinaryCodeForObjectId(id) > 225).Distinct());
+
+		/// <summary>
+		/// The kinds that take part in electrical connections.
+		/// </summary>
+		public static readonly TObjectSet ConnectiveObjectsSet = new TObjectSet(TObjectId.eWire, TObjectId.eBus,
+			TObjectId.eBusEntry, TObjectId.eNetLabel, TObjectId.ePort, TObjectId.ePowerObject, TObjectId.eSheetEntry,
+			TObjectId.eJunction, TObjectId.ePin, TObjectId.eSignalHarness, TObjectId.eHarnessEntry,
+			TObjectId.eHarnessConnector, TObjectId.eCrossSheetConnector);
+
+		/// <summary>
+		/// Every object kind with a position on the sheet.
+		/// </summary>
+		public static readonly HashSet<TObjectId> SpatialObjectsSet = new HashSet<TObjectId>(SchDataConsts.SpatialObjectObjectIdSet);
+
+		/// <summary>
+		/// The kinds that name a net.
+		/// </summary>
+		public static readonly HashSet<TObjectId> NetIdentifierObjectsSet = new HashSet<TObjectId>
+		{
+			TObjectId.eNetLabel, TObjectId.ePort, TObjectId.ePowerObject, TObjectId.eSheetEntry, TObjectId.eHarnessEntry,
+			TObjectId.eCrossSheetConnector
+		};
+
+		/// <summary>
+		/// The drawn width of each line width, indexed by its value: smallest, small, medium, large.
+		/// </summary>
+		public static readonly int[] LineWidthArray = { 0, 100000, 300000, 500000 };
+
 		// The IEEE symbols each pin symbol slot can hold, with no symbol in each.
 		public static readonly HashSet<TIeeeSymbol> IeeeSymbolsInner = new HashSet<TIeeeSymbol>
 		{
@@ -87,6 +139,72 @@ namespace Melnotro.Sch.DataModel.Utils
 		{
 			TObjectId[] excluded = except.Ids ?? new TObjectId[0];
 			return new TObjectSet((objectSet.Ids ?? new TObjectId[0]).Where(id => !excluded.Contains(id)).ToArray());
+		}
+
+		/// <summary>
+		/// The workspace project that holds the container's document; null when the document has no
+		/// name or no open project holds it.
+		/// </summary>
+		public static RT_Workspace.IProject Sch_GetOwnerProject(this ISch_BasicContainer container)
+		{
+			string documentName = (container as SCHInterfaces.IBasicContainer)?.GetOwnerDocumentExt()?.GetState_DocumentName();
+			if (string.IsNullOrEmpty(documentName))
+			{
+				return null;
+			}
+			return (DXP.GlobalVars.DXPWorkSpace as RT_Workspace.IWorkspace)?.DM_GetDocumentFromPath(documentName)?.DM_Project();
+		}
+		/// <summary>
+		/// The keyboard cursor shown over a hit part of a selected object: the move cursor over its
+		/// body, a resize cursor over a corner or side handle, the handle cursor over other handles,
+		/// the default cursor where nothing is hit.
+		/// </summary>
+		public static int HitTestResultToCursor(this SCHInterfaces.THitTestResult result)
+		{
+			switch (result)
+			{
+				case SCHInterfaces.THitTestResult.eHitTestResult_NoHit:
+					return (int)TSchKeyboardCursorType.eSchCursor_Default;
+				case SCHInterfaces.THitTestResult.THitTest_Moving:
+					return (int)TSchKeyboardCursorType.eSchCursor_Move;
+				case SCHInterfaces.THitTestResult.THitTest_ResizeLeftTop:
+				case SCHInterfaces.THitTestResult.THitTest_ResizeRightBottom:
+					return (int)TSchKeyboardCursorType.eSchCursor_SizeNWSE;
+				case SCHInterfaces.THitTestResult.THitTest_ResizeLeftBottom:
+				case SCHInterfaces.THitTestResult.THitTest_ResizeRightTop:
+					return (int)TSchKeyboardCursorType.eSchCursor_SizeNESW;
+				case SCHInterfaces.THitTestResult.THitTest_ResizeLeftMidY:
+				case SCHInterfaces.THitTestResult.THitTest_ResizeRightMidY:
+					return (int)TSchKeyboardCursorType.eSchCursor_SizeWE;
+				case SCHInterfaces.THitTestResult.THitTest_ResizeMidXTop:
+				case SCHInterfaces.THitTestResult.THitTest_ResizeMidXBottom:
+					return (int)TSchKeyboardCursorType.eSchCursor_SizeNS;
+				default:
+					return (int)TSchKeyboardCursorType.eSchCursor_DragHandle;
+			}
+		}
+		/// <summary>
+		/// The signed horizontal extent, from the first corner to the second.
+		/// </summary>
+		public static int Width(this TCoordRect rect)
+		{
+			return rect.x2 - rect.x1;
+		}
+
+		/// <summary>
+		/// The signed vertical extent, from the first corner to the second.
+		/// </summary>
+		public static int Height(this TCoordRect rect)
+		{
+			return rect.y2 - rect.y1;
+		}
+
+		/// <summary>
+		/// The point halfway between the two corners.
+		/// </summary>
+		public static rt_basic.TLocation GetCenter(this TCoordRect rect)
+		{
+			return new rt_basic.TLocation { X = (rect.x1 + rect.x2) / 2, Y = (rect.y1 + rect.y2) / 2 };
 		}
 	}
 }

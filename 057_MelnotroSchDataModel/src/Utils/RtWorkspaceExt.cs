@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SCHInterfaces;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel.EngineObjects.Interfaces;
-using Melnotro.Sch.DataModel.EngineObjects.Extensions;
 using Melnotro.Sch.Interfaces.Objects;
 using TSystemParameterKind = RT_Workspace.TSystemParameterKind;
 
@@ -51,7 +50,7 @@ namespace Melnotro.Sch.DataModel.Utils
             return null;
         }
 
-        private static string GetOwnerDocumentFullPath(IBasicContainer container)
+        public static string GetOwnerDocumentFullPath(IBasicContainer container)
         {
             return container?.GetOwnerDocumentExt()?.GetState_DocumentName();
         }
@@ -60,7 +59,7 @@ namespace Melnotro.Sch.DataModel.Utils
         /// True only for a non-empty string that contains '{' and ends with '}', e.g. "a.b{x}"; the
         /// brace need not come first.
         /// </summary>
-        public static bool IsHarnessIdString(string s)
+        public static bool IsHarnessIdString(this string s)
         {
             if (string.IsNullOrEmpty(s) || s.IndexOf('{') == -1 || (s[s.Length - 1] != '}'))
                 return false;
@@ -87,7 +86,7 @@ namespace Melnotro.Sch.DataModel.Utils
         /// Example: "Top.Sub.{Def:123}" gives harnessId "123" and instance name "Top.Sub.Def".
         /// Without '{' the whole name is the id and the instance name is empty.
         /// </summary>
-        public static void ExtractHarnessIdAndInstanceName(string entryName, out string harnessId, out string harnessInstanceName)
+        public static void ExtractHarnessIdAndInstanceName(this string entryName, out string harnessId, out string harnessInstanceName)
         {
             harnessId = entryName;
             harnessInstanceName = string.Empty;

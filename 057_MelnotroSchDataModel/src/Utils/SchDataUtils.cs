@@ -129,6 +129,15 @@ namespace Melnotro.Sch.DataModel
 		}
 
 		/// <summary>
+		/// A handle made by EncodeHandle names its object across documents; a plain unique id
+		/// does not.
+		/// </summary>
+		public static bool IsGlobalHandle(string id)
+		{
+			return DecodeHandle(id, out _, out _);
+		}
+
+		/// <summary>
 		/// Splits a handle made by EncodeHandle; false when it has no sheet part or no object part.
 		/// </summary>
 		public static bool DecodeHandle(string handle, out string sheetPart, out string objectPart)
@@ -143,6 +152,45 @@ namespace Melnotro.Sch.DataModel
 			sheetPart = handle.Substring(0, index);
 			objectPart = handle.Substring(index + 1);
 			return true;
+		}
+
+		/// <summary>
+		/// Splits an internal coordinate into the whole units of the older format, 100000 internal
+		/// units (10 mil) each, and the fraction that format can't hold; e.g. 250000 gives 2 and
+		/// 50000.
+		/// </summary>
+		public static void GetWholeAndFractionalPart_DXP2004SP2_To_DXP2004SP1(int value, out int wholePart, out int fractionalPart)
+		{
+			wholePart = value / 100000;
+			fractionalPart = value % 100000;
+		}
+
+		/// <summary>
+		/// The first parameter held at any depth, children before their own children, whose text is
+		/// this one, compared ignoring case; null when there is none.
+		/// </summary>
+		public static Objects.SchDataParameter FindFirstParameterByText(ISchDataObject container, string text)
+		{
+			if (!(container is Objects.SchDataContainer dataContainer))
+			{
+				return null;
+			}
+			for (int i = 0; i < dataContainer.Count(); i++)
+			{
+				if (dataContainer.GetAt(i) is Objects.SchDataParameter parameter && string.Equals(parameter.GetText(), text, StringComparison.OrdinalIgnoreCase))
+				{
+					return parameter;
+				}
+			}
+			for (int i = 0; i < dataContainer.Count(); i++)
+			{
+				Objects.SchDataParameter found = FindFirstParameterByText(dataContainer.GetAt(i), text);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 	}
 }

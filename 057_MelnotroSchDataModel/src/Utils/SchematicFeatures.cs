@@ -29,6 +29,7 @@ namespace Melnotro.Sch.DataModel.Utils
         private bool customDiffPairNaming;
         private bool supportForAlternatePartsInMultichannels;
         private bool accessibilityOfObjectsOutsideTheOutlineOfSchematicPage;
+        private bool forceLoadDynamicParametersInIPP;
 
         public SchematicFeatures()
         {
@@ -68,6 +69,7 @@ namespace Melnotro.Sch.DataModel.Utils
                 customDiffPairNaming = features.CustomDiffPairNaming();
                 supportForAlternatePartsInMultichannels = features.SupportForAlternatePartsInMultichannels();
                 accessibilityOfObjectsOutsideTheOutlineOfSchematicPage = features.AccessibilityOfObjectsOutsideTheOutlineOfSchematicPage();
+                forceLoadDynamicParametersInIPP = features.ForceLoadDynamicParametersInIPP();
             }
             else
             {
@@ -172,6 +174,11 @@ namespace Melnotro.Sch.DataModel.Utils
         public bool AccessibilityOfObjectsOutsideTheOutlineOfSchematicPage()
         {
             return accessibilityOfObjectsOutsideTheOutlineOfSchematicPage;
+        }
+
+        public bool ForceLoadDynamicParametersInIPP()
+        {
+            return forceLoadDynamicParametersInIPP;
         }
     }
 }

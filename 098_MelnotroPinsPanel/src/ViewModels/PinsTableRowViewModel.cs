@@ -32,7 +32,7 @@ namespace Melnotro.PinsPanel.ViewModels
 
         public int PinOrPkgLength => pin.GetState_PinPackageLength();
 
-        public int PropagationDelay => pin.GetState_PropagationDelay();
+        public double PropagationDelay => pin.GetState_PropagationDelay();
 
         /// <summary>
         /// The pads of the column with this id; setting them validates and commits the column.

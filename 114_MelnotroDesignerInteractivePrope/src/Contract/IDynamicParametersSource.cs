@@ -1,7 +1,6 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Wrappers.DynamicParameter;
-using Melnotro.GenericComponents.Contracts;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 

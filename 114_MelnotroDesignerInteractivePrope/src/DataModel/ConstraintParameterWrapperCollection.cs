@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RT_GenericDatabase;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Edp.Classes.Utils;
 

@@ -10,5 +10,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         /// </summary>
         /// <param name="wrapper">Wrapper to remove.</param>
         void RemoveWrapper(T wrapper);
+
+        /// <summary>
+        /// Runs an edit of a child inside the object's transaction.
+        /// </summary>
+        void InvokeDomainMethod(System.Action method);
     }
 }

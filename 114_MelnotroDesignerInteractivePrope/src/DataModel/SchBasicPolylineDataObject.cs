@@ -1,5 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts;
 using Rt_Schematic;
 
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.GenericComponents.Contracts.Pcb;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel

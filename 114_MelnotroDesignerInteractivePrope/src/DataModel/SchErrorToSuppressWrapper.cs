@@ -1,4 +1,5 @@
 using RT_ClientServerInterface;
+using RT_Workspace;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using RT_GenericDatabase;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Rt_Schematic;

@@ -83,6 +83,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             }
         }
 
+        /// <summary>
+        /// Writes a value to a child of the wrapped object, such as its designator, inside that
+        /// child's own modification.
+        /// </summary>
+        protected void WrapAndCallDomainSetter(ISch_BasicContainer target, Action<object> setter, object value)
+        {
+            InvokeDomainMethod(target, () => setter(value));
+        }
+
         public void InvokeDomainMethod(ISch_BasicContainer parentObject, Action method)
         {
             if (parentObject == null)

@@ -13,7 +13,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
     /// member is itself.
     /// </summary>
     public class SchHarnessEntryWrapper : BaseExtrernalInterfaceWrapper,
-        ISchHarnessEntry, IWrapperGroupEdit<ISchHarnessEntry>
+        ISchHarnessEntry, IWrapperGroupEdit<ISchHarnessEntry>, ISchFont
     {
         private readonly IWrapperGroupEditDataObject<SchHarnessEntryWrapper> dataObject;
 

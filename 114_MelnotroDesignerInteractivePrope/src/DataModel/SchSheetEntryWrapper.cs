@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts.Interfaces;
-using Melnotro.Designer.InteractiveProperties.Contracts.Units.Unit;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Rt_Schematic;
@@ -100,6 +98,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 		public SchFontWrapper Font
 		{
 			get { return font ?? (font = SchFontWrapper.GetFont(this)); }
+		}
+
+		/// <summary>An entry's name sits on the entry itself: it has no justification of its own to edit.</summary>
+		TextJustification IFontWrapperEditor.TextJustification
+		{
+			get => TextJustification.Manual;
+			set { }
 		}
 
 		public IEnumerable<ISchSheetEntry> Wrappers { get; }

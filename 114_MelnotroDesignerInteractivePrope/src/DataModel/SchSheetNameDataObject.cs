@@ -2,11 +2,8 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using SCHInterfaces;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.DataModel.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Helpers;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Options.Properties;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Options.SymbolProperties;
 using Rt_Schematic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;

@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Melnotro.Common.Threading;
 using Melnotro.Common.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using PResult =
-	Melnotro.Designer.InteractiveProperties.DataModel.ReturnResults.TreeElementPropertiesResult;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 {
@@ -124,7 +121,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 			{
 				font.WrapperPropertyChanged += FontPropertyChanged;
 				//Set font is defined property true when select
-				font.SetDefinedValue(true, font);
+				font.SetDefinedValue(true, new[] { font });
 			}
 			if (fontEditor != null)
 			{

@@ -51,7 +51,7 @@ namespace DXP
             parameters.Clear().Append(value);
         }
 
-        public static void MessageRouterSendCommandToModule(string process, string parameters, IServerDocumentView view)
+        public static void MessageRouterSendCommandToModule(string process, string parameters, IServerDocumentView view = null)
         {
             MessageRouterSendCommandToModule(process, ref parameters, view);
         }
@@ -108,12 +108,17 @@ namespace DXP
             Console.Error.WriteLine($"Warning: {caption} {message}".Replace("  ", " "));
         }
 
+        public static void ShowInfo(string message, string caption = "")
+        {
+            Console.Error.WriteLine($"Information: {caption} {message}".Replace("  ", " "));
+        }
+
         public static void ShowMessage(string message)
         {
             Console.Error.WriteLine(message);
         }
 
-        public static void ShowError(string message, string caption)
+        public static void ShowError(string message, string caption = "")
         {
             Console.Error.WriteLine($"Error: {caption} {message}".Replace("  ", " "));
         }
@@ -224,6 +229,13 @@ namespace DXP
         {
             Console.Error.WriteLine($"Confirm: {message}");
             return false;
+        }
+
+        /// <summary>The host's No/Yes/Cancel question; no one answers it here, so it is written to the error stream and cancelled.</summary>
+        public static TDialogResult ConfirmNoYesCancel(string message)
+        {
+            Console.Error.WriteLine($"Confirm: {message}");
+            return TDialogResult.eCancel;
         }
 
         /// <summary>The path with one trailing separator.</summary>

@@ -17,6 +17,9 @@ namespace EDP
         /// <summary>The integrated library server, as the host has it loaded.</summary>
         public static RT_IntegratedLibrary.IIntegratedLibraryManager LoadIntegratedLibraryManager() => IntegratedLibrary.GlobalVars.IntegratedLibraryServer;
 
+        /// <summary>The host's model type manager.</summary>
+        public static RT_IntegratedLibrary.IModelTypeManager LoadModelTypeManager() => Interop.HostObject.Create<RT_IntegratedLibrary.IModelTypeManager>();
+
         public static Rt_EDMS.IEDMS_DXPServerManager GetDXPServerManager() => DXP.GlobalVars.Client?.GetDXPServerManager();
 
         public static bool IsConnectedToWorkspace() => GetDXPServerManager()?.IsConnectedToWorkspace() ?? false;
@@ -46,6 +49,8 @@ namespace EDP
         private const double CoordsPerMil = 10000;
 
         public static string CoordToMilStr(int coord) => (coord / CoordsPerMil).ToString("0.###", CultureInfo.InvariantCulture) + "mil";
+
+        public static string CoordToMMStr(int coord) => CoordToMMStrNoUnit(coord, 0) + "mm";
 
         /// <summary>Millimetres without the unit, rounded to the given decimals (0 keeps four).</summary>
         public static string CoordToMMStrNoUnit(int coord, int decimals) =>

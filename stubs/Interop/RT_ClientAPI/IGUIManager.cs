@@ -14,5 +14,6 @@ namespace RT_ClientAPI
         bool AddKeyToBuffer(int key, bool alt, bool shift, bool ctrl);
         void LaunchCurrentHotkey();
         bool IsPanelValidInCurrentForm(string panelName);
+        System.IntPtr GetCurrentFormHandle();
     }
 }

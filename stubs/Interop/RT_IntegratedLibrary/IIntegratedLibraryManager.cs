@@ -8,5 +8,6 @@ namespace RT_IntegratedLibrary
         string GetComponentName(string libraryPath, int index);
         int ModelCount(string componentName, string libraryPath, string modelType);
         string ModelName(string componentName, string libraryPath, string modelType, int index);
+        void UpdateCachedFileIfNecessary(string fileName);
     }
 }

@@ -11,6 +11,8 @@ namespace RT_Library
         eLibIdentifierKind_NameWithType,
         eLI_Any,
         eLI_FullPath,
-        eIdIsDiskFilename
+        eIdIsDiskFilename,
+        eIdIsDatabaseTableName,
+        eIdIsFullPath
     }
 }

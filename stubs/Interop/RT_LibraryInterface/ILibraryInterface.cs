@@ -5,5 +5,7 @@ namespace RT_LibraryInterface
     {
         string FindComponentDisplayPath(RT_Library.TLibIdentifierKind kind, string vault, string revision);
         bool FindLibraryInformation(RT_Library.TLibIdentifierKind kind, string libraryIdentifier, string designItemId, out string sourceLibraryPath, out string tableName);
+        bool FindComponentSymbol(RT_Library.TLibIdentifierKind libIdentifierKind, string libIdentifier, string designItemId, out string fullLibPath, out string libReference);
+        string GetComponentPlacementParameters(RT_Library.TLibIdentifierKind libIdentifierKind, string libIdentifier, string designItemId);
     }
 }

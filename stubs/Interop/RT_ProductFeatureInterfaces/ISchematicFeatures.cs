@@ -22,5 +22,6 @@ namespace RT_ProductFeatureInterfaces
         bool UseAutomaticSheetNumbering();
         bool UseNewRouter();
         bool SupportForAlternatePartsInMultichannels();
+        bool ForceLoadDynamicParametersInIPP();
     }
 }

@@ -7,5 +7,7 @@ namespace RT_SafeInterfaceList
         object GetItem(int index);
         int GetCount_ISafeInterfaceList();
         object Get_ISafeInterfaceList(int index);
+        void Add_ISafeInterfaceList(object item);
+        void Clear_ISafeInterfaceList();
     }
 }

@@ -8,5 +8,9 @@ namespace RT_SchDataModel
         void AddFunction(string function);
         bool Contains(string function);
         void CopyFrom(ISchDataPinFunctions source);
+        void RemoveFunction(int index);
+        void RemoveFunctionByName(string function);
+        void Clear();
+        string GetFunctionsAsString();
     }
 }

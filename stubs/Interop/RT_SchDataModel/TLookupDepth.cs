@@ -10,6 +10,26 @@ namespace RT_SchDataModel
         TLookupDepth_RootAndAllPorts,
         eSingleLevel,
         eDepth1,
-        eAcceptOnlyNamedChildren
+        eAcceptOnlyNamedChildren,
+        eDepthImmediate,
+        OnlyThisLevel,
+        eChildren,
+        eChildrenOnly,
+        eOnlyChildren,
+        eFirstLevel,
+        cFirstLevel,
+        eLookupFirstLevel,
+        eLookDownNoLevels,
+        eLookDownOneLevel,
+        eLookIn,
+        eSelf,
+        eExactDepth,
+        eLookupDepth_Owned,
+        // Walks every level, as TLookupDepth_AllChildren does.
+        Eld_AllChildrens = TLookupDepth_AllChildren,
+        cAllLevels = TLookupDepth_AllChildren,
+        eAllLevels = TLookupDepth_AllChildren,
+        eLookupDataModel = TLookupDepth_AllChildren,
+        eLookupSubstructures = TLookupDepth_AllChildren
     }
 }

@@ -3,5 +3,9 @@ namespace RT_ThreeStatesSettingStorage
 {
     public interface IUserThreeStatesSettingStorage
     {
+        TThreeStatesSetting GetCurrentState();
+        void SetCurrentState(TThreeStatesSetting value);
+        bool GetSettingValue(int index);
+        void SetSettingValue(int index, bool value);
     }
 }

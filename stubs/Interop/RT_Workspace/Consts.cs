@@ -17,5 +17,10 @@ namespace RT_Workspace
             { RT_Library.TLibIdentifierKind.eLibIdentifierKindIntLibMan, "IntLibMan" },
             { RT_Library.TLibIdentifierKind.eLibIdentifierKindPath, "Path" }
         };
+
+        /// <summary>Names of the system parameters of a document or project: the member name without its kind prefix.</summary>
+        public static readonly IReadOnlyDictionary<TSystemParameterKind, string> cSystemParameterNames =
+            ((TSystemParameterKind[])System.Enum.GetValues(typeof(TSystemParameterKind))).ToDictionary(k => k,
+                k => System.Text.RegularExpressions.Regex.Replace(k.ToString(), "^(eSystemParameter_|sk|e)", ""));
     }
 }

@@ -6,6 +6,7 @@ namespace RT_Workspace
     public interface IDocument : IDMObject, DXP.IDXPDocument
     {
         bool DM_DocumentIsLoaded();
+        bool DM_NeedsScrapCompile();
         bool DM_OpenAndFocusDocument();
         void DM_LoadDocument();
         IServerDocument DM_ServerDocument();
@@ -35,5 +36,11 @@ namespace RT_Workspace
         IDocument DM_PhysicalDocument(int index);
         string DM_PhysicalInstancePath();
         string DM_PhysicalInstanceName();
+        string DM_PhysicalRoomName();
+        int DM_PartCount();
+        IPart DM_Parts(int index);
+        int DM_HarnessNetCount();
+        INet DM_HarnessNets(int index);
+        INet DM_GetNet(string schHandle);
     }
 }

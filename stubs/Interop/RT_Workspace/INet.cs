@@ -9,5 +9,12 @@ namespace RT_Workspace
         int DM_AllNetItemCount();
         INetItem DM_AllNetItems(int index);
         string DM_NetName();
+        string DM_HarnessType();
+        int DM_NetLabelCount();
+        INetItem DM_NetLabels(int index);
+        bool DM_IsBusElement();
+        int DM_PortCount();
+        INetItem DM_Ports(int index);
+        string DM_FullCrossProbeString();
     }
 }

@@ -11,6 +11,13 @@ namespace RT_Workspace
         int DM_PartID();
         string DM_PinNumber();
         string DM_NetName();
+        string DM_NetLabelText();
         string DM_FlattenedNetName();
+        bool DM_IsBusElement();
+        bool DM_IsInferredObject();
+        bool DM_IsInferredFromHarness();
+        string DM_Id();
+        int DM_LocationX();
+        int DM_LocationY();
     }
 }

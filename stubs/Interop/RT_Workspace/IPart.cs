@@ -14,5 +14,8 @@ namespace RT_Workspace
         int DM_PartID();
         string DM_SourceLibraryName();
         string DM_LibraryReference();
+        string DM_PhysicalDesignator();
+        string DM_UniqueIdName();
+        string DM_FullLogicalDesignator();
     }
 }

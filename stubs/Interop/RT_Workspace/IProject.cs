@@ -1,9 +1,10 @@
 // Stand-in for the host's interop interface RT_Workspace.IProject.
 namespace RT_Workspace
 {
-    public interface IProject : RT_ClientServerInterface.IDXPProject
+    public interface IProject : RT_ClientServerInterface.IDXPProject, IDMObject
     {
         string DM_ProjectFileName();
+        IDocument DM_GetScrapDocument(string documentPath);
         string DM_ProjectFullPath();
         bool DM_IsReuseBlock();
         void DM_AddSourceDocument(string documentPath);
@@ -49,5 +50,6 @@ namespace RT_Workspace
         IOutputer DM_Outputers(string outputerName);
         int DM_ManagedParameterCount();
         IParameter DM_ManagedParameters(int index);
+        IDocument DM_GetDocumentFromName(string documentName);
     }
 }

@@ -3,6 +3,7 @@ namespace RT_Workspace
 {
     public interface IWorkspace : RT_ClientServerInterface.IDXPWorkSpace
     {
+        new IMessagesManager DM_MessagesManager();
         IProject DM_OpenProject(string projectPath, bool show);
         void DM_CloseProject(string projectPath);
         IDocument DM_GetDocumentFromPath(string documentPath);
@@ -16,5 +17,6 @@ namespace RT_Workspace
         RT_ClientServerInterface.IDXPProject Internal_DM_OpenProject(string projectPath, bool show);
         bool DM_IsReferencedAsDeviceSheet(string documentPath);
         IProject DM_GetCurrentProject();
+        int DM_NavigationZoomPrecision();
     }
 }

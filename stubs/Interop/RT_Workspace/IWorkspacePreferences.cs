@@ -8,5 +8,6 @@ namespace RT_Workspace
         string GetReleasesTemporaryFolder();
         string GetTemplatePath_Sch();
         string GetDefaultDocumentPath();
+        IVariantOption GetVariantOption();
     }
 }

@@ -6,6 +6,7 @@ namespace RT_Workspace
         eError_AlternateItemPairFail,
         eError_AlternateItemFail,
         eError_DesignatorNotUniqueInPhysicalSheet_Or_NotUniqueInProject,
-        eErrorKind_None
+        eErrorKind_None,
+        NoError = eErrorKind_None
     }
 }

@@ -28,5 +28,10 @@ namespace Rt_EDMS
         RT_CommonInterfaces.IInterfaces GetConfigurationItems(TConfigItemType itemType);
             int GetProjectReleaseCount(string managedProjectGuid);
         IEDMS_Release GetProjectRelease(string managedProjectGuid, int index);
+        bool GetIsContentVault();
+        System.Collections.Generic.IEnumerable<IEDMS_FileType> GetFileTypes();
+        object GetULBItemRevision(string itemRevisionGuid);
+        IEDMS_FilesFileType GetFilesFileType(string fileTypeId, System.DateTimeOffset since);
+        System.Threading.Tasks.Task<EDM_TaskResult<string>> DownloadAsync(string fileVersionUuid, string directory, object callback, bool ensureCached, bool overwrite);
     }
 }

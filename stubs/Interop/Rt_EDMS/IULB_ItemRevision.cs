@@ -17,5 +17,8 @@ namespace Rt_EDMS
         string GetItemHRID();
         bool GetIsActive();
         string GetParameterByName(string name);
+        System.Threading.Tasks.Task<EDM_TaskResult<IULB_ItemRevisionLink[]>> GetChildItemRevisionLinks(EDMS_TYPES.EDMD_ULB_SUBITEMS_API_LEVEL level);
+        System.Threading.Tasks.Task<EDM_TaskResult<IULB_File[]>> GetFiles(EDMS_TYPES.EDMD_ULB_VIEWTYPE viewType);
+        string GetCachePath();
     }
 }

@@ -6,5 +6,8 @@ namespace Rt_EDMS
         string GetLinkTypeGUID();
         string GetParentItemRevisionGUID();
         string GetChildItemRevisionGUID();
+        int GetLinkIndex();
+        IULB_ItemRevision LinkedRevision { get; }
+        string GetParameterByName(string name);
     }
 }

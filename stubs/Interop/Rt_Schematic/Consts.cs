@@ -42,6 +42,14 @@ namespace Rt_Schematic
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomSizeX_Sheet = PerUnit(1500, 1500);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomSizeY_Sheet = PerUnit(950, 950);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomMarginWidth = PerUnit(20, 20);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetFileNamePosition = PerUnit(10, 10);
+        // A new label has no extent until its text is measured.
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultLabelXSize = PerUnit(0, 0);
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultLabelYSize = PerUnit(0, 0);
+
+        /// <summary>Length of a sheet entry's arrow symbol, in coordinate units, for each arrow kind.</summary>
+        public static readonly IReadOnlyDictionary<TArrowKind, int> cSheetEntrySymbolWidths =
+            System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Distinct((TArrowKind[])System.Enum.GetValues(typeof(TArrowKind))), v => v, v => 200000);
 
         /// <summary>The power-port styles drawn as a ground symbol.</summary>
         public static readonly ISet<TPowerObjectStyle> cGroundTypeSet = new HashSet<TPowerObjectStyle>
@@ -52,6 +60,48 @@ namespace Rt_Schematic
             TPowerObjectStyle.ePowerSignalGround, TPowerObjectStyle.ePowerGndEarthRound,
             TPowerObjectStyle.ePowerGndEarthStandard, TPowerObjectStyle.ePowerGndEarthStealth
         };
+
+        /// <summary>The extension of the saved default primitives of each unit system.</summary>
+        public static readonly IReadOnlyDictionary<TUnitSystem, string> cDefaultPrimitivesFileExtension = new Dictionary<TUnitSystem, string>
+        {
+            { TUnitSystem.eUnitSystem_Englsh, ".SchDftImperial" },
+            { TUnitSystem.eUnitSystem_Metric, ".SchDftMetric" }
+        };
+
+        /// <summary>Diameter of a junction for each size, in coordinate units (the painter's junction sizes).</summary>
+        public static readonly IReadOnlyDictionary<TSize, int> cJunctionSizeArray = new Dictionary<TSize, int>
+        {
+            { TSize.eSmallest, 100000 },
+            { TSize.eSmall, 200000 },
+            { TSize.eMedium, 400000 },
+            { TSize.eLarge, 800000 }
+        };
+
+        /// <summary>Half a junction's diameter for each size: how far a connection point reaches.</summary>
+        public static readonly IReadOnlyDictionary<TSize, int> cHalfJunctionSizeArray =
+            System.Linq.Enumerable.ToDictionary(cJunctionSizeArray, pair => pair.Key, pair => pair.Value / 2);
+
+        /// <summary>How far apart two points may lie and still meet, in coordinate units, per unit system (as the connectivity tolerance).</summary>
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cSchInternalTolerance = PerUnit(0, 20000);
+
+        /// <summary>The object kinds that never join a selection: the non-graphical parts of a component.</summary>
+        public static readonly ISet<TObjectId> cNonSelectableObjects = new HashSet<TObjectId>
+        {
+            TObjectId.eImplementationList, TObjectId.eImplementation, TObjectId.eImplementationMap, TObjectId.eMapDefiner
+        };
+
+        /// <summary>Line width of a bus for each size, in coordinate units (the painter's bus widths).</summary>
+        public static readonly IReadOnlyDictionary<TSize, int> BusLineWidthArrayC = new Dictionary<TSize, int>
+        {
+            { TSize.eSmallest, 400000 },
+            { TSize.eSmall, 600000 },
+            { TSize.eMedium, 800000 },
+            { TSize.eLarge, 900000 }
+        };
+
+        /// <summary>Robot-message addresses and payload: every robot, and no event data.</summary>
+        public static readonly object c_BroadCast = null;
+        public static readonly object c_NoEventData = null;
 
         private static IReadOnlyDictionary<TUnitSystem, int> PerUnit(int imperial, int metric)
         {

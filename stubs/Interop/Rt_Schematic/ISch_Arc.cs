@@ -8,5 +8,9 @@ namespace Rt_Schematic
         rt_basic.TLocation GetState_Location();
         int GetState_Radius();
         double GetState_StartAngle();
+        void SetState_EndAngle(double value);
+        void SetState_Radius(int value);
+        void SetState_LineWidth(TSize value);
+        void SetState_StartAngle(double value);
     }
 }

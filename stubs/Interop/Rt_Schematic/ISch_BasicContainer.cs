@@ -14,5 +14,8 @@ namespace Rt_Schematic
         string GetState_IdentifierString();
         void PreProcess_Import_FromUser();
         void PostProcess_Import_FromUser();
+        void SetState_Default(TUnitSystem unitSystem);
+        void SetState_UniqueId(string value);
+        void FreeAllContainedObjects();
     }
 }

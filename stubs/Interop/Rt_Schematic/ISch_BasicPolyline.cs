@@ -6,5 +6,6 @@ namespace Rt_Schematic
         int GetState_VerticesCount();
         TLineStyle GetState_LineStyle();
         rt_basic.TLocation GetState_Vertex(int index);
+        void SetState_LineStyle(TLineStyle value);
     }
 }

@@ -4,5 +4,6 @@ namespace Rt_Schematic
     public interface ISch_CompileMask : ISch_Rectangle
     {
         bool GetState_Collapsed();
+        void SetState_Collapsed(bool value);
     }
 }

@@ -7,5 +7,6 @@ namespace Rt_Schematic
         TTextHorzAnchor GetState_TextHorzAnchor();
         bool GetState_Autoposition();
         TTextVertAnchor GetState_TextVertAnchor();
+        void SetState_Autoposition(bool value);
     }
 }

@@ -44,5 +44,15 @@ namespace Rt_Schematic
         string FullPartDesignator(int partId);
         bool IsGenericComponent();
         bool IsMultiPartComponent();
+        void SetState_DesignatorLocked(bool value);
+        void SetState_ComponentDescription(string value);
+        void SetState_ComponentKind(RT_Workspace.TComponentKind value);
+        void SetState_SourceLibraryName(string value);
+        void SetState_UseLibraryName(bool value);
+        void SetState_DatabaseTableName(string value);
+        void SetState_UseDBTableName(bool value);
+        void SetState_VaultGUID(string value);
+        void SetState_ItemGUID(string value);
+        void SetState_RevisionGUID(string value);
     }
 }

@@ -3,5 +3,6 @@ namespace Rt_Schematic
 {
     public interface ISch_HarnessConnectorType : ISch_ComplexText
     {
+        ISch_BasicContainer GetState_SchBasicContainer();
     }
 }

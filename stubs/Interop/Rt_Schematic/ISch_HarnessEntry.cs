@@ -8,5 +8,10 @@ namespace Rt_Schematic
         string GetState_HarnessType();
         string GetState_Name();
         int GetState_TextFontID();
+        void SetState_TextFontID(int value);
+        uint GetState_TextColor();
+        void SetState_TextColor(uint value);
+        void SetState_Name(string value);
+        void SetState_HarnessType(string value);
     }
 }

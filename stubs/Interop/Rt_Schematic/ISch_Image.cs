@@ -5,5 +5,9 @@ namespace Rt_Schematic
     {
         bool GetState_EmbedImage();
         bool GetState_KeepAspect();
+        void SetState_FileName(string value);
+        void SetState_EmbedImage(bool value);
+        void SetState_KeepAspect(bool value);
+        string GetState_FileName();
     }
 }

@@ -11,5 +11,11 @@ namespace Rt_Schematic
         string GetState_ParameterValue(string name);
         void SetState_ParameterValue(string name, string value);
         string[] GetState_ParameterNames();
+        void SetState_IsCurrent(bool value);
+        int GetState_DatafileLinkCount();
+        ISch_ModelDatafileLink GetState_SchDatafileLink(int index);
+        string GetState_Description();
+        void SetState_ModelType(string value);
+        void SetState_Description(string value);
     }
 }

@@ -9,5 +9,9 @@ namespace Rt_Schematic
         string GetState_Text();
         void SetState_Text(string value);
         TRotationBy90 GetState_Orientation();
+        void SetState_Orientation(TRotationBy90 value);
+        void SetState_Justification(TTextJustification value);
+        void SetState_IsMirrored(bool value);
+        void SetState_FontId(int value);
     }
 }

@@ -6,5 +6,9 @@ namespace Rt_Schematic
         bool GetState_AlwaysShowCD();
         bool GetState_ShowHiddenPins();
         ISch_Component GetState_CurrentSchComponent();
+        void SetState_AlwaysShowCD(bool value);
+        void SetState_ShowHiddenPins(bool value);
+        void TransferComponentsPrimitivesBackFromEditor();
+        void TransferComponentsPrimitivesToEditor();
     }
 }

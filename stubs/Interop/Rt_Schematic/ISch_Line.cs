@@ -10,5 +10,6 @@ namespace Rt_Schematic
         void SetState_Corner(rt_basic.TLocation value);
         TSize GetState_LineWidth();
         TLineStyle GetState_LineStyle();
+        rt_basic.TLocation GetState_Corner();
     }
 }

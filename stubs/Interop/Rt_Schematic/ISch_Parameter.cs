@@ -15,5 +15,18 @@ namespace Rt_Schematic
         string GetState_CalculatedValueString();
         ISch_Parameter GetSafeParameterObject();
         void RestoreFromCopy(ISch_Parameter source);
+        void SetState_AllowLibrarySynchronize(bool value);
+        void SetState_Autoposition(bool value);
+        string GetState_Description();
+        void SetState_Description(string value);
+        void SetState_FontId(int value);
+        void SetState_IsHidden(bool value);
+        void SetState_Justification(TTextJustification value);
+        void SetState_Orientation(TRotationBy90 value);
+        void SetState_ShowName(bool value);
+        ISch_BasicContainer GetState_Container();
+        void SetState_ReadOnlyState(TParameter_ReadOnlyState value);
+        bool GetState_IsConfigurable();
+        ISch_BasicContainer GetState_SchBasicContainer();
     }
 }

@@ -35,7 +35,7 @@ namespace Rt_Schematic
         void SetState_Orientation(TRotationBy90 value);
         TIeeeSymbol GetState_Symbol_InnerEdge();
         void SetState_Designator_CustomColor(uint value);
-        int GetState_PropagationDelay();
+        double GetState_PropagationDelay();
         int GetState_Name_CustomFontID();
         int GetState_OwnerPartDisplayMode();
         void SetState_Name_CustomColor(uint value);
@@ -50,5 +50,39 @@ namespace Rt_Schematic
         rt_basic.TLocation GetState_Location();
         TIeeeSymbol GetState_Symbol_Outer();
         TPinItemMode GetState_Designator_FontMode();
+        void SetState_DefaultValue(string value);
+        void SetState_Description(string value);
+        void SetState_Designator_CustomFontID(int value);
+        void SetState_Designator_CustomPosition_Margin(int value);
+        void SetState_Designator_CustomPosition_RotationAnchor(TPinTextRotationAnchor value);
+        void SetState_Designator_CustomPosition_RotationRelative(TRotationBy90 value);
+        void SetState_Designator_FontMode(TPinItemMode value);
+        void SetState_Designator_PositionMode(TPinItemMode value);
+        void SetState_HiddenNetName(string value);
+        void SetState_IsHidden(bool value);
+        void SetState_Name_CustomFontID(int value);
+        void SetState_Name_CustomPosition_Margin(int value);
+        void SetState_Name_CustomPosition_RotationAnchor(TPinTextRotationAnchor value);
+        void SetState_Name_CustomPosition_RotationRelative(TRotationBy90 value);
+        void SetState_Name_FontMode(TPinItemMode value);
+        void SetState_Name_PositionMode(TPinItemMode value);
+        void SetState_OwnerPartId(int value);
+        void SetState_PinPackageLength(int value);
+        void SetState_PropagationDelay(double value);
+        void SetState_ShowDesignator(bool value);
+        void SetState_ShowName(bool value);
+        void SetState_SwapIdPart(string value);
+        void SetState_SwapIdPartPin(string value);
+        void SetState_SwapIdPin(string value);
+        void SetState_Symbol_Inner(TIeeeSymbol value);
+        void SetState_Symbol_InnerEdge(TIeeeSymbol value);
+        void SetState_Symbol_LineWidth(TSize value);
+        void SetState_Symbol_Outer(TIeeeSymbol value);
+        void SetState_Symbol_OuterEdge(TIeeeSymbol value);
+        int GetState_Designator_CustomPosition_VerticalMargin();
+        void SetState_Designator_CustomPosition_VerticalMargin(int value);
+        int GetState_Name_CustomPosition_VerticalMargin();
+        void SetState_Name_CustomPosition_VerticalMargin(int value);
+        ISch_Component OwnerSchComponent();
     }
 }

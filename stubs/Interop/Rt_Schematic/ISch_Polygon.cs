@@ -8,5 +8,8 @@ namespace Rt_Schematic
         int GetState_VerticesCount();
         bool GetState_IsSolid();
         rt_basic.TLocation GetState_Vertex(int index);
+        void SetState_LineWidth(TSize value);
+        void SetState_IsSolid(bool value);
+        void SetState_Transparent(bool value);
     }
 }

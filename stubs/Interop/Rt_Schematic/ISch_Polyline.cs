@@ -6,5 +6,8 @@ namespace Rt_Schematic
         TLineShape GetState_StartLineShape();
         TLineShape GetState_EndLineShape();
         TSize GetState_LineShapeSize();
+        void SetState_StartLineShape(TLineShape value);
+        void SetState_EndLineShape(TLineShape value);
+        void SetState_LineShapeSize(TSize value);
     }
 }

@@ -10,5 +10,7 @@ namespace Rt_Schematic
         TSize GetState_LineWidth();
         bool GetState_IsSolid();
         rt_basic.TLocation GetState_Location();
+        void SetState_LineWidth(TSize value);
+        void SetState_IsSolid(bool value);
     }
 }

@@ -5,5 +5,8 @@ namespace Rt_Schematic
     {
         int GetState_XSize();
         int GetState_YSize();
+        void SetState_XSize(int value);
+        void SetState_YSize(int value);
+        void SetState_xSizeySize();
     }
 }

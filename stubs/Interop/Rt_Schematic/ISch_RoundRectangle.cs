@@ -5,5 +5,7 @@ namespace Rt_Schematic
     {
         int GetState_CornerXRadius();
         int GetState_CornerYRadius();
+        void SetState_CornerXRadius(int value);
+        void SetState_CornerYRadius(int value);
     }
 }

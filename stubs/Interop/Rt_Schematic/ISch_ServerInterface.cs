@@ -15,6 +15,6 @@ namespace Rt_Schematic
         ISch_Document GetCurrentSchDocument();
         uint PaintLoadedComponentThumbnail(ISch_Component component, int partId, int width, int height);
         IComponentMetafilePainter CreateComponentMetafilePainter();
-        SCHInterfaces.IPreferences GetState_SchPreferences();
+        ISch_Preferences GetState_SchPreferences();
     }
 }

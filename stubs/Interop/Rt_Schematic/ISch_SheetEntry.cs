@@ -9,5 +9,9 @@ namespace Rt_Schematic
         TPortIO GetState_IOType();
         string GetState_HarnessType();
         string GetState_Name();
+        uint GetState_TextColor();
+        int GetState_TextFontID();
+        void SetState_ArrowKind(TArrowKind value);
+        void SetState_TextFontID(int value);
     }
 }

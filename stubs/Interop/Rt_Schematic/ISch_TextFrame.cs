@@ -5,7 +5,7 @@ namespace Rt_Schematic
     {
         int GetState_FontId();
         THorizontalAlign GetState_Alignment();
-        TSize GetState_TextMargin();
+        int GetState_TextMargin();
         bool GetState_ClipToRect();
         bool GetState_ShowBorder();
         string GetState_Text();

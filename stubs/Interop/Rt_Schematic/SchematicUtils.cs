@@ -4,7 +4,7 @@ namespace Rt_Schematic
     public static class SchematicUtils
     {
         /// <summary>A rotation as its angle in degrees, "0 Degrees" to "270 Degrees".</summary>
-        public static string RotationBy90ToString(TRotationBy90 rotation)
+        public static string RotationBy90ToString(this TRotationBy90 rotation)
         {
             switch (rotation)
             {

@@ -3,5 +3,9 @@ namespace Rt_Schematic
 {
     public enum TArrowKind
     {
+        REV_BLACK,
+        REV_HOLLOW,
+        REV_OPEN,
+        REV_TAIL
     }
 }

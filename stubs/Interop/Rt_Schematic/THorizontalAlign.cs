@@ -12,6 +12,11 @@ namespace Rt_Schematic
         thaCenter = eHA_Center,
         thaRight = eHA_Right,
         eHAlign_Center = eHA_Center,
-        eHAlign_Right = eHA_Right
+        eHAlign_Right = eHA_Right,
+        eLeftAlign = eHA_Left,
+        eCenterAlign = eHA_Center,
+        eRightAlign = eHA_Right,
+        eLeft = eHA_Left,
+        eRight = eHA_Right
     }
 }

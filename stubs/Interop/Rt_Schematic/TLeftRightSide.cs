@@ -7,13 +7,13 @@ namespace Rt_Schematic
         eRight,
         eTop,
         eBottom,
-        sdrsLeft,
-        eSchDev_LeftSide,
-        eSchDev_TopSide,
-        eSchDev_BottomSide,
-        sLeft,
-        sRight,
-        sTop,
-        sBottom
+        sdrsLeft = eLeft,
+        eSchDev_LeftSide = eLeft,
+        eSchDev_TopSide = eTop,
+        eSchDev_BottomSide = eBottom,
+        sLeft = eLeft,
+        sRight = eRight,
+        sTop = eTop,
+        sBottom = eBottom
     }
 }

@@ -15,6 +15,8 @@ namespace Rt_Schematic
         tlsDot = eDotted,
         tlsDashDot = eDashDotted,
         eLineStyleDashed = eDashed,
-        eLineStyleDashDotted = eDashDotted
+        eLineStyleDashDotted = eDashDotted,
+        eLineStyle_Solid = eLineStyleSolid,
+        eLineStyle_Dotted = eLineStyleDotted
     }
 }

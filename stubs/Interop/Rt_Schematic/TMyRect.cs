@@ -7,5 +7,7 @@ namespace Rt_Schematic
         public int Top;
         public int Right;
         public int Bottom;
+        public int Width => Right - Left;
+        public int Height => Top - Bottom;
     }
 }

@@ -6,6 +6,9 @@ namespace Rt_Schematic
         eParameterType_String,
         eTextParameter,
         String = eTextParameter,
-        eBooleanParameter
+        eBooleanParameter,
+        eParameter = eParameterType_String,
+        eParameterString = eParameterType_String,
+        eSchString = eParameterType_String
     }
 }

@@ -1,8 +1,22 @@
 // Stand-in for the host's interop enum Rt_Schematic.TParameter_ReadOnlyState.
 namespace Rt_Schematic
 {
+    [System.Flags]
     public enum TParameter_ReadOnlyState
     {
-        eParameter_ReadOnlyState_SystemParameter,
+        eParameter_ReadOnlyState_Normal = 0,
+        eReadOnlyState_NotReadOnly = 0,
+        eParameter_ReadOnlyStateName = 1,
+        eParameter_ReadOnlyStateValue = 2,
+        eParameter_ReadOnlyState_NameAndValue = 3,
+        eParameter_ReadOnlyState_Locked = 1,
+        eParameterReadOnlyState_Designator = 1,
+        eReadOnlyState_System = 3,
+        eParameter_ReadOnlyState_NotRuleEditable = 4,
+        eParameter_ReadOnlyState_SystemParameter = 8,
+        Unlocked = 0,
+        LocalLock = 16,
+        eParameter_EditIsEnabled = 0,
+        eParameter_ValueIsReadOnly = 2
     }
 }

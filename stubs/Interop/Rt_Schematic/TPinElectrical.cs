@@ -10,6 +10,7 @@ namespace Rt_Schematic
         eElectricPassive,
         eElectricHiZ,
         eElectricOpenEmitter,
-        eElectricPower
+        eElectricPower,
+        eElectricBidi = eElectricIO
     }
 }

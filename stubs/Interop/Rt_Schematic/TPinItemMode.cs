@@ -3,6 +3,10 @@ namespace Rt_Schematic
 {
     public enum TPinItemMode
     {
-        eCustomFont
+        eCustomFont,
+        PinItemModeCustom,
+        PinItemModePinDefault,
+        ePinItemMode_Default = PinItemModePinDefault,
+        ePinItemMode_Custom = PinItemModeCustom
     }
 }

@@ -19,6 +19,14 @@ namespace Rt_Schematic
         pasTop = PAS_Top,
         pasBottom = PAS_Buttom,
         pasTopBottom = PAS_TopButtom,
-        eNoArrow = PAS_None
+        eNoArrow = PAS_None,
+        eNoneHorizontal = PAS_None,
+        eLeft = PAS_Left,
+        eRight = PAS_Right,
+        eLeftRight = PAS_LeftRight,
+        eNoneVertical = PAS_NoneVertical,
+        eTop = PAS_Top,
+        eBottom = PAS_Buttom,
+        eTopBottom = PAS_TopButtom
     }
 }

@@ -29,6 +29,10 @@ namespace Rt_Schematic
         eJustify_CenterRight,
         eJustify_TopLeft,
         eJustify_TopCenter,
-        eJustify_TopRight
+        eJustify_TopRight,
+        eJustify_Left = eJustify_BottomLeft,
+        eJustify_Right = eJustify_BottomRight,
+        eCenterLeft = CenterLeft,
+        eCenterRight = CenterRight
     }
 }

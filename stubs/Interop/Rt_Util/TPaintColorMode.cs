@@ -14,6 +14,7 @@ namespace Rt_Util
         eMonochromeColor = ePaintColorMode_GrayScale,
         eBlackAndWhite = ePaintColorMode_Monochrome,
         Normal = ePaintColorMode_FullColor,
-        Monochrome = ePaintColorMode_GrayScale
+        Monochrome = ePaintColorMode_GrayScale,
+        eColorMode_Normal = ePaintColorMode_FullColor
     }
 }

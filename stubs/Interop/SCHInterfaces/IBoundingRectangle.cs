@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface IBoundingRectangle
     {
+        Basic.TCoordRect Calculate();
     }
 }

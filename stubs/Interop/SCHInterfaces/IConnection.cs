@@ -6,5 +6,6 @@ namespace SCHInterfaces
         bool GetState_IsManualJunction();
         int GetState_ObjectsCount();
         Rt_Schematic.TSize GetState_Size();
+        rt_basic.TLocation GetState_Location();
     }
 }

@@ -5,5 +5,6 @@ namespace SCHInterfaces
     {
         int GetState_ConnectionsCount();
         IConnection GetConnectionAt(rt_basic.TLocation location);
+        IConnection GetState_Connection(int argIndex);
     }
 }

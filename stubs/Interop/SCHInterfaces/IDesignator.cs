@@ -1,14 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.IDesignator.
-using Basic;
-using rt_basic;
-using Rt_Schematic;
-using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface IDesignator
+    public interface IDesignator : ISchParameter
     {
-        bool GetState_IsHidden();
-        bool GetState_Autoposition();
-        string GetState_Text();
     }
 }

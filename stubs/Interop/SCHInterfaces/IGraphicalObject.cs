@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface IGraphicalObject
+    public interface IGraphicalObject : IBasicContainer
     {
         uint GetState_AreaColor();
         uint GetState_Color();
@@ -33,5 +33,21 @@ namespace SCHInterfaces
         IGraphicalObject GetState_GraphicalContainer();
         ISchDocument GetDocument();
         void MoveByXY(int dx, int dy);
+        void MoveToXY(int x, int y);
+        void RotateBy90(TLocation center, TRotationBy90 rotateBy);
+        TLocation GetState_CenterLocation();
+        string GetState_LocationString();
+        string GetState_ErrorString();
+        string GetState_Text();
+        string GetState_TextForFindReplace();
+        void SetState_TextForFindReplace(string value);
+        void SetState_xSizeySize();
+        void SetState_Dimmed(bool value);
+        void SetState_SelectionFlag(bool value);
+        void SetState_OwnerPartId(int value);
+        void SetState_OwnerPartDisplayMode(int value);
+        void GraphicallyInvalidate();
+        void Mirror(TLocation axisLocation);
+        int GetState_OwnerPartId();
     }
 }

@@ -8,5 +8,6 @@ namespace SCHInterfaces
     public interface IJunction : IGraphicalObject
     {
         TSize GetState_Size();
+        bool GetState_Locked();
     }
 }

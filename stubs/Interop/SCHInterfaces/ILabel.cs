@@ -20,5 +20,10 @@ namespace SCHInterfaces
         string GetState_SuperscriptString();
         string GetState_Text();
         string GetState_Url();
+        void SetState_Orientation(TRotationBy90 value);
+        void SetState_FontId(int value);
+        void SetState_Justification(TTextJustification value);
+        void UpDateFontFromOrientation();
+        void CopyTo_DisplayAttributes(ILabel label);
     }
 }

@@ -7,7 +7,8 @@ namespace SCHInterfaces
 {
     public interface IParameterSet
     {
-        TPortArrowStyle GetState_Style();
+        TParameterSetStyle GetState_Style();
         TRotationBy90 GetState_Orientation();
+        void OffsetParameters_Default();
     }
 }

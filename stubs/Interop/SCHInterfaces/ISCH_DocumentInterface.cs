@@ -8,5 +8,10 @@ namespace SCHInterfaces
         Rt_Schematic.ISch_Lib GetISchLibraryWrapped();
         object GetISchSheetWrapped();
         TChosenDocumentScope GetDocumentScope();
+        RT_ClientServerInterface.RT_WindowKind GetLocalWindowKind();
+        bool LinkDocumentToReleaseVault(string parameters, ref string errorMsg);
+        bool ReleaseDocument(string parameters, ref string errorMsg);
+        string GetDocumentName();
+        ISCH_GraphicalViewInterface GetFirstGraphicalView();
     }
 }

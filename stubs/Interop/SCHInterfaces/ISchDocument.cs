@@ -3,7 +3,7 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface ISchDocument
+    public interface ISchDocument : IParametrizedGroup
     {
         string GetState_DocumentName();
         ISelectedObjects GetState_SelectedObjects();
@@ -19,8 +19,16 @@ namespace SCHInterfaces
         Rt_Schematic.TUnit GetState_Unit();
         void SetState_Unit(Rt_Schematic.TUnit value);
         ISch_SelectionFilter GetState_SelectionFilter();
-        object ServerDocument();
+        ISCH_DocumentInterface ServerDocument();
         RT_SafeInterfaceList.ISafeInterfaceList GetAllObjectsOfKind(Rt_Schematic.TObjectId kind);
         ISchExpressionManager GetExpressionManager();
+        Rt_Schematic.TUnitSystem GetState_UnitSystem();
+        IViewNotifier GetState_ViewNotifier();
+        bool CanDeleteObject(IGraphicalObject graphicalObject);
+        bool GetState_Layer1EngineImportActive();
+        ISCH_GraphicalViewInterface GetGraphicalView();
+        bool GetState_SnapGridOn();
+        int GetState_SnapGridSize();
+        void UpdateEnvironmentVariables();
     }
 }

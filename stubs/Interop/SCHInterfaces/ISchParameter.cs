@@ -5,20 +5,24 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ISchParameter
+    public interface ISchParameter : IComplexText
     {
         bool GetState_AllowDatabaseSynchronize();
         bool GetState_AllowLibrarySynchronize();
-        bool GetState_Autoposition();
         TParameterType GetState_ParamType();
-        TTextHorzAnchor GetState_TextHorzAnchor();
-        TTextVertAnchor GetState_TextVertAnchor();
+        void SetState_ParamType(TParameterType value);
         bool GetState_ShowName();
+        void SetState_ShowName(bool value);
         string GetState_Name();
-        bool GetState_IsHidden();
-        string GetState_Text();
+        void SetState_Name(string value);
+        new string GetState_Text();
         void SetState_Text(string value);
-        void SetState_Color(uint value);
         void SetState_ReadOnlyState(TParameter_ReadOnlyState value);
+        TParameter_ReadOnlyState GetState_ReadOnlyState();
+        bool GetState_IsSystemParameter();
+        bool GetState_IsRule();
+        void SetState_Location(TLocation value);
+        void PreProcess_Import_FromUser();
+        void PostProcess_Import_FromUser();
     }
 }

@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ISchPin
+    public interface ISchPin : IParametrizedGroup
     {
         ISchComponent OwnerComponent();
         int GetState_Width();
@@ -18,6 +18,7 @@ namespace SCHInterfaces
         bool GetState_ShowDesignator();
         int GetState_PinPackageLength();
         int GetState_PinLength();
+        TLocation GetState_Location();
         TRotationBy90 GetState_Orientation();
         TPinItemMode GetState_Name_PositionMode();
         TPinItemMode GetState_Name_FontMode();
@@ -44,5 +45,12 @@ namespace SCHInterfaces
         void AddSelectedFunction(string functionName);
         void RemoveSelectedFunctionByName(string functionName);
         void GraphicallyInvalidate();
+        void AddDefinedFunction(string function);
+        void ClearDefinedFunctions();
+        void ClearSelectedFunctions();
+        string GetState_SwapIdPin();
+        string GetState_Designator();
+        void SetState_Orientation(TRotationBy90 value);
+        void SetState_PinLength(int value);
     }
 }

@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface ISchReuseBlockImplementation
     {
+        string GetState_BlockServerName();
     }
 }

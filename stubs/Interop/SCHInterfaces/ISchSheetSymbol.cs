@@ -7,5 +7,9 @@ namespace SCHInterfaces
     {
         bool GetState_IsSolid();
         bool GetState_ShowHiddenFields();
+        ISheetName GetState_SheetName();
+        ISheetFileName GetState_SheetFileName();
+        void SetOwnerContainerForFieldObjects();
+        TLocation GetState_Location();
     }
 }

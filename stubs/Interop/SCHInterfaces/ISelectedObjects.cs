@@ -7,7 +7,7 @@ namespace SCHInterfaces
         void Clear();
         void EndUpdate();
         int Count();
-        object At(int index);
+        IGraphicalObject At(int index);
         void Add(IGraphicalObject graphicalObject);
         void ForceSelectionChangedNotify();
     }

@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface ISheet : ISchDocument, IGraphicalObject
     {
+        IConnectionsArray GetState_WireConnections();
     }
 }

@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ISheetFileName
+    public interface ISheetFileName : IComplexText
     {
         bool GetState_Autoposition();
         TTextHorzAnchor GetState_TextHorzAnchor();

@@ -5,6 +5,7 @@ namespace SCHInterfaces
     {
         ECNT_POINT,
         ECNT_METHOD_1,
-        ECNT_METHOD_2
+        ECNT_METHOD_2,
+        eConnectionNodeType_None
     }
 }

@@ -114,7 +114,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
 
         public ISch_BasicContainer CreateObjectByBinaryFileCode(int binaryFileCode)
         {
-            var objID = binaryFileCode.GetObjectIdForBinCode();
+            var objID = SchDataUtils.GetObjectIdForBinaryCode(binaryFileCode);
             var unitSystem = SchDataPreferences.Instance.GetDefaultUnitSystem();
             var schContainer = GetGlobalCopy(objID, unitSystem);
 

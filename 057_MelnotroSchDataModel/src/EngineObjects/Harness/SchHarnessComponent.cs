@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Melnotro.Sch.DataModel.EngineObjects.DocumentObjects.Group;
 using Melnotro.Sch.DataModel.EngineObjects.Iterator;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Objects.Harness;

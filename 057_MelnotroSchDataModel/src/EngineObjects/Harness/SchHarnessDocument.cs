@@ -1,6 +1,3 @@
-using Melnotro.Sch.DataModel.EngineObjects.Connections;
-using Melnotro.Sch.DataModel.EngineObjects.DocumentObjects.Group;
-using Melnotro.Sch.DataModel.EngineObjects.GraphicalObjects.Shapes;
 using Melnotro.Sch.DataModel.EngineObjects.Iterator;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;

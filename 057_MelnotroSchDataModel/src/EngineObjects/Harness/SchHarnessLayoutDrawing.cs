@@ -1,4 +1,3 @@
-using Melnotro.Sch.DataModel.Documents;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Objects.Harness;
 

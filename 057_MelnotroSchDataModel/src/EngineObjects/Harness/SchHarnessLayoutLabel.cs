@@ -1,4 +1,3 @@
-using Melnotro.Sch.DataModel.EngineObjects.DocumentObjects.Label;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Objects.Harness;
 

@@ -1,4 +1,3 @@
-using Melnotro.Sch.DataModel.EngineObjects.GraphicalObjects.Shapes;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Objects.Harness;
 

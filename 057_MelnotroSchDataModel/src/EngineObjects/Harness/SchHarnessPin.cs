@@ -1,7 +1,5 @@
-using Melnotro.Sch.DataModel.EngineObjects.Components;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Objects.Harness;
-using Melnotro.Sch.DataModel.Utilities;
 
 using Rt_Schematic;
 

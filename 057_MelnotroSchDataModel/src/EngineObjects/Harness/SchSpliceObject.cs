@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Melnotro.Sch.DataModel.EngineObjects.DocumentObjects.Label;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Objects.Harness;

@@ -11,12 +11,8 @@ using Rt_Schematic;
 using RT_SchDataModel;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel.EngineObjects.Iterator;
-using Melnotro.Sch.DataModel.EngineObjects.Messaging;
-using Melnotro.Sch.DataModel.FactoryBase;
 using RT_ProductFeatureInterfaces;
 using RT_Workspace;
-using RT_WorkspaceDomain;
-using SCHUserInterfaces;
 using TLocation = rt_basic.TLocation;
 
 namespace Melnotro.Sch.DataModel.EngineObjects.Utils

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using RT_ClientServerInterface;
 using Rt_Schematic;
+using RT_Workspace;
 
 namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 {
@@ -16,6 +20,28 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 		public static bool IsDocumentOrLibraryObjectId(TObjectId objectId)
 		{
 			return IsDocumentObjectId(objectId) || objectId == TObjectId.eSchLib;
+		}
+
+		/// <summary>
+		/// The full paths of the documents of this kind in the project that holds the file, in the
+		/// project's order; the kind of each is asked of the client. Empty when no project holds the
+		/// file.
+		/// </summary>
+		public static IEnumerable<string> GetListOfDocumentInProject(string documentKind, string fileName, IWorkspace workspace, IClient client)
+		{
+			IProject project = workspace?.DM_GetDocumentFromPath(fileName)?.DM_Project();
+			if (project == null || client == null)
+			{
+				yield break;
+			}
+			for (int i = 0; i < project.DM_LogicalDocumentCount(); i++)
+			{
+				string path = project.DM_LogicalDocuments(i)?.DM_FullPath();
+				if (!string.IsNullOrEmpty(path) && string.Equals(client.GetDocumentKindFromDocumentPath(path), documentKind, StringComparison.OrdinalIgnoreCase))
+				{
+					yield return path;
+				}
+			}
 		}
 	}
 }

@@ -46,5 +46,148 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 				&& Math.Min(first.Bottom, first.Top) <= Math.Max(second.Bottom, second.Top)
 				&& Math.Min(second.Bottom, second.Top) <= Math.Max(first.Bottom, first.Top);
 		}
+
+		public static TCoordRect InflateRect(TCoordRect rect, int deltaX, int deltaY)
+		{
+			return new TCoordRect
+			{
+				Left = rect.Left - deltaX,
+				Bottom = rect.Bottom - deltaY,
+				Right = rect.Right + deltaX,
+				Top = rect.Top + deltaY
+			};
+		}
+
+		public static TCoordRect DeflateRect(TCoordRect rect, int deltaX, int deltaY)
+		{
+			return InflateRect(rect, -deltaX, -deltaY);
+		}
+
+		/// <summary>
+		/// Edges count as inside.
+		/// </summary>
+		public static bool LocationInsideRect(rt_basic.TLocation location, TCoordRect rect)
+		{
+			return location.X >= rect.Left && location.X <= rect.Right
+				&& location.Y >= rect.Bottom && location.Y <= rect.Top;
+		}
+
+		public static bool RectEnclosedInRect(TCoordRect inner, TCoordRect outer)
+		{
+			return inner.Left >= outer.Left && inner.Right <= outer.Right
+				&& inner.Bottom >= outer.Bottom && inner.Top <= outer.Top;
+		}
+
+		public static bool LocationsEqual(rt_basic.TLocation first, rt_basic.TLocation second)
+		{
+			return first.X == second.X && first.Y == second.Y;
+		}
+
+		/// <summary>
+		/// Mirrors about the vertical axis through axisLocation; Y is kept.
+		/// </summary>
+		public static rt_basic.TLocation MirrorCoords(rt_basic.TLocation axisLocation, rt_basic.TLocation location)
+		{
+			return new rt_basic.TLocation { X = 2 * axisLocation.X - location.X, Y = location.Y };
+		}
+
+		/// <summary>
+		/// Turns the location counter-clockwise about the centre by the given quarter turns; e.g.
+		/// (1,0) about (0,0) by 90 degrees gives (0,1).
+		/// </summary>
+		public static rt_basic.TLocation RotateLocation(rt_basic.TLocation center, Rt_Schematic.TRotationBy90 rotateBy, rt_basic.TLocation location)
+		{
+			int dx = location.X - center.X;
+			int dy = location.Y - center.Y;
+			switch (rotateBy)
+			{
+				case Rt_Schematic.TRotationBy90.eRotate90:
+					return new rt_basic.TLocation { X = center.X - dy, Y = center.Y + dx };
+				case Rt_Schematic.TRotationBy90.eRotate180:
+					return new rt_basic.TLocation { X = center.X - dx, Y = center.Y - dy };
+				case Rt_Schematic.TRotationBy90.eRotate270:
+					return new rt_basic.TLocation { X = center.X + dy, Y = center.Y - dx };
+				default:
+					return location;
+			}
+		}
+
+		/// <summary>
+		/// Orders the corners so the first is the lower left and the second the upper right.
+		/// </summary>
+		public static void ConvertToPositiveSlope(ref rt_basic.TLocation first, ref rt_basic.TLocation second)
+		{
+			if (first.X > second.X)
+				CoordSwap(ref first.X, ref second.X);
+			if (first.Y > second.Y)
+				CoordSwap(ref first.Y, ref second.Y);
+		}
+
+		/// <summary>
+		/// True when the location lies within tolerance plus half the width of the segment.
+		/// </summary>
+		public static bool HitLineSegment(rt_basic.TLocation location, rt_basic.TLocation start, rt_basic.TLocation end, int tolerance, int width)
+		{
+			double dx = (double)end.X - start.X;
+			double dy = (double)end.Y - start.Y;
+			double lengthSquared = dx * dx + dy * dy;
+			double t = lengthSquared == 0 ? 0 : Math.Max(0, Math.Min(1, ((location.X - start.X) * dx + (location.Y - start.Y) * dy) / lengthSquared));
+			double px = start.X + t * dx - location.X;
+			double py = start.Y + t * dy - location.Y;
+			return Math.Sqrt(px * px + py * py) <= tolerance + width / 2.0;
+		}
+
+		public static TCoordRect MyRectToCoordRect(Rt_Schematic.TMyRect rect)
+		{
+			return new TCoordRect { Left = rect.Left, Bottom = rect.Bottom, Right = rect.Right, Top = rect.Top };
+		}
+
+		/// <summary>
+		/// Widens the rectangle about its centre to at least the given width and height.
+		/// </summary>
+		public static void ClipZoomRect(ref TCoordRect rect, int minWidth, int minHeight)
+		{
+			int width = rect.Right - rect.Left;
+			if (width < minWidth)
+			{
+				rect.Left -= (minWidth - width) / 2;
+				rect.Right = rect.Left + minWidth;
+			}
+			int height = rect.Top - rect.Bottom;
+			if (height < minHeight)
+			{
+				rect.Bottom -= (minHeight - height) / 2;
+				rect.Top = rect.Bottom + minHeight;
+			}
+		}
+
+		/// <summary>
+		/// Clips the zoom rectangle to the boundary, keeping it at least the margins wide and high
+		/// where the boundary has room.
+		/// </summary>
+		public static void ClipZoomRectangleKeepInBoundary(ref TCoordRect zoomRect, TCoordRect boundary, int marginX, int marginY)
+		{
+			ClipZoomRect(ref zoomRect, marginX, marginY);
+			if (zoomRect.Left < boundary.Left)
+			{
+				zoomRect.Right = Math.Min(boundary.Right, zoomRect.Right + boundary.Left - zoomRect.Left);
+				zoomRect.Left = boundary.Left;
+			}
+			if (zoomRect.Right > boundary.Right)
+			{
+				zoomRect.Left = Math.Max(boundary.Left, zoomRect.Left - (zoomRect.Right - boundary.Right));
+				zoomRect.Right = boundary.Right;
+			}
+			if (zoomRect.Bottom < boundary.Bottom)
+			{
+				zoomRect.Top = Math.Min(boundary.Top, zoomRect.Top + boundary.Bottom - zoomRect.Bottom);
+				zoomRect.Bottom = boundary.Bottom;
+			}
+			if (zoomRect.Top > boundary.Top)
+			{
+				zoomRect.Bottom = Math.Max(boundary.Bottom, zoomRect.Bottom - (zoomRect.Top - boundary.Top));
+				zoomRect.Top = boundary.Top;
+			}
+		}
 	}
 }

@@ -139,12 +139,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return ParameterExistsAndParseValue(parameters, parameterName, ref value, parser);
 		}
 
-		public static bool Process(Dictionary<string, string> values, string propName)
+		public static bool Process(this Dictionary<string, string> values, string propName)
 		{
 			return values.ContainsKey(propName);
 		}
 
-		public static bool Process(Dictionary<string, string> values, string propName, Action<bool> setAction, Func<bool> getAction)
+		public static bool Process(this Dictionary<string, string> values, string propName, Action<bool> setAction, Func<bool> getAction)
 		{
 			if (values.TryGetValue(propName, out var value))
 			{
@@ -167,7 +167,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return false;
 		}
 
-		public static bool Process(Dictionary<string, string> values, string propName, Action<string> action)
+		public static bool Process(this Dictionary<string, string> values, string propName, Action<string> action)
 		{
 			if (values.TryGetValue(propName, out var value))
 			{
@@ -177,7 +177,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return false;
 		}
 
-		public static bool Process(Dictionary<string, string> values, string propName, Action<bool> action)
+		public static bool Process(this Dictionary<string, string> values, string propName, Action<bool> action)
 		{
 			if (values.TryGetValue(propName, out var value))
 			{
@@ -189,7 +189,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return false;
 		}
 
-		public static bool Process(Dictionary<string, string> values, string propName, Action<int> action)
+		public static bool Process(this Dictionary<string, string> values, string propName, Action<int> action)
 		{
 			if (values.TryGetValue(propName, out var value) && int.TryParse(value, out var result))
 			{
@@ -199,7 +199,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return false;
 		}
 
-		public static bool Process(Dictionary<string, string> values, string propName, Action<uint> action)
+		public static bool Process(this Dictionary<string, string> values, string propName, Action<uint> action)
 		{
 			if (values.TryGetValue(propName, out var value) && uint.TryParse(value, out var result))
 			{
@@ -209,7 +209,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return false;
 		}
 
-		public static bool Process(Dictionary<string, string> values, string propName, Action<double> action)
+		public static bool Process(this Dictionary<string, string> values, string propName, Action<double> action)
 		{
 			if (values.TryGetValue(propName, out var value) && double.TryParse(value, out var result))
 			{
@@ -230,7 +230,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return false;
 		}
 
-		public static void Process(Dictionary<string, string> values, string propName, out string value, string defaultValue)
+		public static void Process(this Dictionary<string, string> values, string propName, out string value, string defaultValue)
 		{
 			if (!values.TryGetValue(propName, out value))
 			{
@@ -238,7 +238,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			}
 		}
 
-		public static void Process(Dictionary<string, string> values, string propName, out int value, int defaultValue)
+		public static void Process(this Dictionary<string, string> values, string propName, out int value, int defaultValue)
 		{
 			// An unparseable value falls back to the default, the same as a missing key.
 			if (!values.TryGetValue(propName, out var value2) || !int.TryParse(value2, out value))
@@ -247,7 +247,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			}
 		}
 
-		public static void Process(Dictionary<string, string> values, string propName, out bool value, bool defaultValue)
+		public static void Process(this Dictionary<string, string> values, string propName, out bool value, bool defaultValue)
 		{
 			value = defaultValue;
 
@@ -257,7 +257,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			}
 		}
 
-		public static void Process(Dictionary<string, string> values, string propNameLeft, string propNameTop, string propNameRight, string propNameBottom, out TCoordRect value)
+		public static void Process(this Dictionary<string, string> values, string propNameLeft, string propNameTop, string propNameRight, string propNameBottom, out TCoordRect value)
 		{
 			Process(values, propNameLeft, out int left, 0);
 			Process(values, propNameTop, out int top, 0);

@@ -1,4 +1,3 @@
-using Melnotro.Sch.Interfaces.Attributes;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.DataModel.EngineObjects.Utils
@@ -13,11 +12,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
         {
             switch (pin.GetState_Electrical())
             {
-                case RT_Workspace.TPinElectrical.eElectricInput:
+                case Rt_Schematic.TPinElectrical.eElectricInput:
                     return Rt_Schematic.TPortIO.ePI_Input;
-                case RT_Workspace.TPinElectrical.eElectricBidi:
+                case Rt_Schematic.TPinElectrical.eElectricBidi:
                     return Rt_Schematic.TPortIO.ePI_InputOutput;
-                case RT_Workspace.TPinElectrical.eElectricOutput:
+                case Rt_Schematic.TPinElectrical.eElectricOutput:
                     return Rt_Schematic.TPortIO.ePI_Output;
                 default:
                     return Rt_Schematic.TPortIO.ePI_Unspecified;

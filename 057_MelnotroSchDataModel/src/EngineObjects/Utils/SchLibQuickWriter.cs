@@ -30,7 +30,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 				schLib.SetState_FolderGUID(ownerSchLib.GetState_FolderGUID());
 				schLib.SetState_LifeCycleDefinitionGUID(ownerSchLib.GetState_LifeCycleDefinitionGUID());
 				schLib.SetState_RevisionNamingSchemeGUID(ownerSchLib.GetState_RevisionNamingSchemeGUID());
-				schLib.SetState_ReleaseVaultGUID(ownerSchLib.GetState_ReleasevaultGUID());
+				schLib.SetState_ReleaseVaultGUID(ownerSchLib.GetState_ReleaseVaultGUID());
 				primitivesTransferred = true;
 			}
 			if (ownerSchLib != null)
@@ -44,7 +44,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			SchDataModel.Instance.Helper.FileCache_CacheDDBLibraryDocument(vfsAddress, ref cachedFilename);
 			try
 			{
-				SaveLoadUtilsBase.SaveLibraryFile(schLib, cachedFilename, TSerializerType.eBinaryIndexSerializer, TFileFormatVersion.eV6, forceSaveUnchanged: true);
+				SaveLoadUtilsBase.SaveLibraryFile(schLib, cachedFilename, TSerializerType.eBinaryIndexSerializer, TFileFormatVersion.eV6);
 			}
 			finally
 			{

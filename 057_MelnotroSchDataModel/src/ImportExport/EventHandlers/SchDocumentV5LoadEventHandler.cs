@@ -1,10 +1,8 @@
-using Melnotro.Sch.DataModel.DesignItems;
 using Melnotro.Sch.DataModel.EngineObjects;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
 using Melnotro.Sch.DataModel.Events.Interfaces;
 using Melnotro.Sch.DataModel.Migration;
 using Melnotro.Sch.DataModel.Preferences;
-using Melnotro.Sch.DataModel.UniqueIdentifiers;
 using Melnotro.Sch.Interfaces.Objects;
 using RT_SchDataModel;
 using Rt_Schematic;

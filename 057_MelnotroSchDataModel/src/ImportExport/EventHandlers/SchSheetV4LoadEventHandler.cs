@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Edp.Classes.Utils;
 using Melnotro.Edp.Interfaces;
-using Melnotro.reftypes.mscorlib;
 using Melnotro.Sch.DataModel.EngineObjects;
 using Melnotro.Sch.DataModel.EngineObjects.Iterator;
 using Melnotro.Sch.DataModel.Events.Interfaces;
@@ -11,7 +10,7 @@ using Melnotro.Sch.DataModel.Extensions;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.Interfaces;
 using Melnotro.Sch.Interfaces.Objects;
-using Melnotro.StandardTypesDefinitions;
+using RT_SafeInterfaceList;
 using SCHInterfaces;
 using T = Rt_Schematic.T;
 

@@ -1,7 +1,6 @@
 using Melnotro.Sch.DataModel.EngineObjects;
 using Melnotro.Sch.DataModel.Events.Interfaces;
 using Melnotro.Sch.Interfaces.Objects;
-using Melnotro.StandardTypesDefinitions;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers

@@ -4,7 +4,6 @@ using System.Linq;
 using Melnotro.Edp.Classes.Utils;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
-using Melnotro.Designer.InteractiveProperties.DataModel.Common;
 
 #nullable enable
 
@@ -212,7 +211,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataOb
                 // return.
                 using (new ComObjectReleaser(parameter))
                 {
-                    if (SchParameterHelper.GetParameterType(parameter) == Rt_SchematicDirectives.eSch_ParameterType.ePType_UserText && 
+                    if (SchParameterHelper.GetParameterType(parameter) == ParameterType.Parameter && 
                         string.Equals(parameter.GetState_Name(), parameterName, StringComparison.OrdinalIgnoreCase))
                     {
                         return true;

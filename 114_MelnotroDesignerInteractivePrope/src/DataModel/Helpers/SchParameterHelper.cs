@@ -1,3 +1,4 @@
+using System;
 using Rt_Schematic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
@@ -14,6 +15,22 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         public static ISch_BasicContainer GetSafeParameterObject(ISch_Parameter parameter)
         {
             return parameter?.GetSafeParameterObject() ?? parameter;
+        }
+
+        /// <summary>
+        /// What a parameter stands for: a directive's "Rule" or "ClassName", a component link
+        /// ("ComponentLink1URL"...), else a user parameter.
+        /// </summary>
+        public static ParameterType GetParameterType(ISch_Parameter parameter)
+        {
+            var name = parameter?.GetState_Name() ?? string.Empty;
+            if (string.Equals(name, "Rule", StringComparison.OrdinalIgnoreCase))
+                return ParameterType.Rule;
+            if (string.Equals(name, "ClassName", StringComparison.OrdinalIgnoreCase))
+                return ParameterType.Class;
+            if (name.StartsWith("ComponentLink", StringComparison.OrdinalIgnoreCase))
+                return ParameterType.Link;
+            return ParameterType.Parameter;
         }
     }
 }

@@ -14,7 +14,6 @@ using DXP;
 using RT_Workspace;
 using Rt_EDMS;
 using Rt_Schematic;
-using Rt_WorkspaceManager;
 using SCHInterfaces;
 using static Rt_EDMS.EDMS_TYPES;
 

@@ -63,7 +63,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.NewWor
         /// Objects that are not schematic data objects, or whose source is not a graphical object,
         /// are passed as null to the filter.
         /// </summary>
-        public bool IsSelectionAllowed(Contracts.IDataObject dataObject)
+        public bool IsSelectionAllowed(Melnotro.Designer.InteractiveProperties.Contracts.IDataObject dataObject)
         {
             return selectionFilter.IsSelectionAllowed((dataObject as BaseSchDataObject)?.GetSourceObject() as SCHInterfaces.IGraphicalObject);
         }

@@ -20,33 +20,33 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils.BoundingRectangle
         {
             switch (boundingRectangleTypeType)
             {
-                case SCHInterfaces.TBoundingRectangleType.BrAllEnabledChildren:
+                case SCHInterfaces.TBoundingRectangleType.brAllEnabledChildren:
                     return new BrAllEnabledChildren(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrAllSelectedChildren:
+                case SCHInterfaces.TBoundingRectangleType.brAllSelectedChildren:
                     return new BrAllSelectedChildren(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrAllSelectedObjectsAndTheirChildrenForPainting:
+                case SCHInterfaces.TBoundingRectangleType.brAllSelectedObjectsAndTheirChildrenForPainting:
                     return new BrAllSelectedObjectsAndTheirChildrenForPainting(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrAllVisibleChildren:
+                case SCHInterfaces.TBoundingRectangleType.brAllVisibleChildren:
                     return new BrAllVisibleChildren(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrExcludeObjectSet:
+                case SCHInterfaces.TBoundingRectangleType.brExcludeObjectSet:
                     return new BrExcludeObjectSet(grafObject, objectSet);
-                case SCHInterfaces.TBoundingRectangleType.BrExcludeObjectSetAndHiddenObjects:
+                case SCHInterfaces.TBoundingRectangleType.brExcludeObjectSetAndHiddenObjects:
                     return new BrExcludeObjectSetAndHiddenObjects(grafObject, objectSet);
-                case SCHInterfaces.TBoundingRectangleType.BrNonAccessibleChildren:
+                case SCHInterfaces.TBoundingRectangleType.brNonAccessibleChildren:
                     return new BrNonAccessibleChildren(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrNoParameter:
+                case SCHInterfaces.TBoundingRectangleType.brNoParameter:
                     return new BrNoParameter(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrNoParameterNoHiddenObject:
+                case SCHInterfaces.TBoundingRectangleType.brNoParameterNoHiddenObject:
                     return new BrNoParameterNoHiddenObject(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrNoPinNoParameter:
+                case SCHInterfaces.TBoundingRectangleType.brNoPinNoParameter:
                     return new BrNoPinNoParameter(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrNoTemplateNoHiddenParameter:
+                case SCHInterfaces.TBoundingRectangleType.brNoTemplateNoHiddenParameter:
                     return new BrNoTemplateNoHiddenParameter(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrPainting:
+                case SCHInterfaces.TBoundingRectangleType.brPainting:
                     return new BrPainting(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrVisibleChildrenNoParameter:
+                case SCHInterfaces.TBoundingRectangleType.brVisibleChildrenNoParameter:
                     return new BrVisibleChildrenNoParameter(grafObject);
-                case SCHInterfaces.TBoundingRectangleType.BrVisibleChildrenNoPinNoParameter:
+                case SCHInterfaces.TBoundingRectangleType.brVisibleChildrenNoPinNoParameter:
                     return new BrVisibleChildrenNoPinNoParameter(grafObject);
                 default:
                     // A type added to the enum without a case here fails at run time with this

@@ -1,6 +1,7 @@
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Interfaces.Editor;
 using Melnotro.Sch.Interfaces.UI;
+using RT_ClientAPI;
 using RT_ClientServerInterface;
 using Rt_Schematic;
 using SCHInterfaces;
@@ -144,7 +145,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils.Dialogs
             using (var guiManager = new ComWrapperExt<IGUIManager>(
                 DXP.GlobalVars.Client?.GetGUIManager(), DXP.GlobalVars.Client))
                 if (guiManager.Value != null)
-                    Melnotro.Sch.DataModel.Utils.WinApi.SetFocus(guiManager.Value.GetCurrentFormHandle());
+                    Melnotro.Sch.Base.Utils.WinApi.SetFocus(guiManager.Value.GetCurrentFormHandle());
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils.FindReplace
                 {
                     // Only compiled objects can be traced back to their schematic source, so any
                     // other part is skipped.
-                    if (!(part is Interfaces.Compilation.DDM.IDDMObject part_ddm))
+                    if (!(part is Melnotro.Sch.Interfaces.Compilation.DDM.IDDMObject part_ddm))
                         continue;
 
                     if (!(part_ddm.GetSourceObject().GetOwner() is IBasicContainer container))
@@ -78,7 +78,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils.FindReplace
             if ((netLabel.DM_OwnerNetPhysical()?.DM_IsBusElement() ?? true) || netLabel.DM_IsBusElement() || netLabel.DM_IsInferredObject())
                 return;
 
-            if (!(netLabel is Interfaces.Compilation.DDM.IDDMObject netLabel_ddm))
+            if (!(netLabel is Melnotro.Sch.Interfaces.Compilation.DDM.IDDMObject netLabel_ddm))
                 return;
 
             if (!(netLabel_ddm.GetSourceObject().GetOwner() is IBasicContainer container))
@@ -126,7 +126,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils.FindReplace
             if (port.DM_IsInferredFromHarness())
                 return;
 
-            if (!(port is Interfaces.Compilation.DDM.IDDMObject port_ddm))
+            if (!(port is Melnotro.Sch.Interfaces.Compilation.DDM.IDDMObject port_ddm))
                 return;
 
             if (!(port_ddm.GetSourceObject().GetOwner() is IBasicContainer container))
@@ -168,7 +168,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils.FindReplace
                     var subParts = component.DM_SubPartCount().GetObjects(component.DM_SubParts);
                     foreach (var subPart in subParts)
                     {
-                        if (!(subPart is Interfaces.Compilation.DDM.IDDMObject subPart_ddm))
+                        if (!(subPart is Melnotro.Sch.Interfaces.Compilation.DDM.IDDMObject subPart_ddm))
                             continue;
 
 

@@ -4,7 +4,6 @@ using Rt_Schematic;
 using RT_ClientServerInterface;
 using RT_LogicalDocument;
 using RT_SchDataModel;
-using RT_TargetSupport;
 using RT_Workspace;
 using SCHInterfaces;
 using System;
@@ -13,7 +12,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using DXP = Melnotro.Dxp.Classes.DXP;
 using Logger = NLog.Logger;
 using Melnotro.Sch.Base.Extensions;
 using Melnotro.Sch.DataModel.EngineObjects.Iterator;
@@ -22,6 +20,7 @@ using Melnotro.Sch.Interfaces.Editor;
 using Melnotro.Sch.Interfaces.UI;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel.Utils;
+using Consts = Rt_Schematic.Consts;
 
 namespace Melnotro.Sch.DataModel.EngineObjects.Utils.FindReplace
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Melnotro.Sch.Base.Utils;
-using Melnotro.Sch.Interfaces.Compilation.DDM;
 using Melnotro.Sch.Interfaces.Objects;
 using Newtonsoft.Json;
 using RT_ProductFeatureInterfaces;

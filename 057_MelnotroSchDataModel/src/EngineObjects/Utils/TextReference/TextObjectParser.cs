@@ -6,7 +6,6 @@ using Melnotro.Dxp.Classes;
 using Melnotro.Edp.Classes;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel.Utils;
-using Melnotro.Sch.Interfaces.Compilation.DDM;
 using Melnotro.Sch.Interfaces.Objects;
 using Newtonsoft.Json;
 using RT_ProductFeatureInterfaces;

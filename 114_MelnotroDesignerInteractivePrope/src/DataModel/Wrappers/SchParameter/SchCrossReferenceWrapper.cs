@@ -1,6 +1,4 @@
 using System;
-using Melnotro.Designer.InteractiveProperties.NetCoreUI.Contracts.Controls.DataGrid.Grouping;
-using Melnotro.Designer.InteractiveProperties.NetCoreUI.Contracts.Controls.DataGrid.Grouping.Descriptors;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Helpers;
 using Rt_Schematic;
 

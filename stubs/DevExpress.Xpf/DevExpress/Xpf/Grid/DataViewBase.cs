@@ -24,6 +24,10 @@ namespace DevExpress.Xpf.Grid
 
         protected void RaisePropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
+        public System.Collections.Generic.IList<ColumnBase> VisibleColumns { get; private set; }
+
+        protected virtual void SetVisibleColumns(System.Collections.Generic.IList<ColumnBase> columns) => VisibleColumns = columns;
+
         protected virtual DataViewBehavior CreateViewBehavior() => new DataViewBehavior();
 
         protected virtual void UpdateRows()

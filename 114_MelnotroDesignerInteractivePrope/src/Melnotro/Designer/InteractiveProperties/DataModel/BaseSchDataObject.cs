@@ -92,6 +92,9 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
 
         public virtual bool IsSchematicBlockObject { get; } = false;
 
+        /// <summary>The document's object this data object wraps.</summary>
+        public object GetSourceObject() => ParentObject;
+
         #region IMeasurementSystemProvider
 
         public event EventHandler<MeasurementChangedEventArgs> MeasurementSystemChanged;

@@ -6,5 +6,8 @@ namespace Melnotro.Edp.Classes.Vault
     public static class VaultUtils
     {
         public static IEDMS_Vault GetVaultByGuid(string vaultGuid) => EDP.Utils.GetVaultManager()?.GetInstalledVaultByGUID(vaultGuid);
+
+        /// <summary>Whether the installed vault of this GUID is the host's content vault; an unknown vault is not.</summary>
+        public static bool IsContentVault(string vaultGuid) => GetVaultByGuid(vaultGuid)?.GetIsContentVault() ?? false;
     }
 }

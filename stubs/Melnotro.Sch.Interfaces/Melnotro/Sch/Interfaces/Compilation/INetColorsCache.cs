@@ -3,5 +3,6 @@ namespace Melnotro.Sch.Interfaces.Compilation
 {
     public interface INetColorsCache
     {
+        bool TryGetNetColor(string uniqueId, out uint netColor);
     }
 }

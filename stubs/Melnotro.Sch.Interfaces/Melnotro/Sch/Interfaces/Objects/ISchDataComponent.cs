@@ -9,6 +9,7 @@ namespace Melnotro.Sch.Interfaces.Objects
     public interface ISchDataComponent : ISchDataGraphicalObject
     {
         int GetCurrentPartID();
+        string GetLibReference();
         byte GetDisplayMode();
         bool GetShowHiddenPins();
         bool GetShowHiddenFields();
@@ -17,5 +18,16 @@ namespace Melnotro.Sch.Interfaces.Objects
         RT_Workspace.TComponentKind GetComponentKind();
         string GetGenericComponentTemplateGuid();
         void SetGeneralField(int value);
+        ISchDataAliasList GetAliasList();
+        string GetComponentDescription();
+        bool GetDisplayFieldNames();
+        bool GetOverideColors();
+        int GetPartCount();
+        uint GetPinColor();
+        void SetLibReference(string value);
+        int CountAllLevels();
+        void ResetOrientation();
+        void UpdatePrimitivesAccessibility();
+        void ValidateImplementationsCurrentState();
     }
 }

@@ -9,5 +9,8 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         int Count();
         ISchDataObject GetAt(int index);
+        int CountAllLevels();
+        ISchDataParameter GetParameterByName(string name);
+        void MoveObjectToIndex(ISchDataObject child, int index);
     }
 }

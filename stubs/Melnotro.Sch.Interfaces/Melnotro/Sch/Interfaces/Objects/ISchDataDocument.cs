@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataDocument : ISchDataObject
+    public interface ISchDataDocument : ISchDataContainer
     {
         bool GetUseCustomSheet();
         int GetCustomX();
@@ -84,5 +84,7 @@ namespace Melnotro.Sch.Interfaces.Objects
         void MarkFontEntryInFontTable();
         int GetMinorVersion();
         void SetMinorVersion(int value);
+        void MoveSpecialObjectsToTop();
+        void SetDataFormat(string value);
     }
 }

@@ -7,5 +7,6 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         ISchDataComponent GetCurrentComponent();
         ISchDataObjectList GetComponentList();
+        void AddToListForSave(ISchDataObjectList baseList, ISchDataObjectList additionalList);
     }
 }

@@ -10,5 +10,14 @@ namespace Melnotro.Sch.Interfaces.Objects
         bool GetIsHidden();
         TParameterType GetParamType();
         void SetParamType(TParameterType argValue);
+        uint GetColor();
+        int GetFontID();
+        TLocation GetLocation();
+        string GetName();
+        TRotationBy90 GetOrientation();
+        void SetIsHidden(bool value);
+        void SetReadOnlyState(TParameter_ReadOnlyState value);
+        void SetShowName(bool value);
+        string GetFormulaText();
     }
 }

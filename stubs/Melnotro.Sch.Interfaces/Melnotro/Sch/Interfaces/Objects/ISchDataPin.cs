@@ -13,5 +13,33 @@ namespace Melnotro.Sch.Interfaces.Objects
         bool GetIsHidden();
         int GetPinLength();
         TRotationBy90 GetOrientation();
+        void Remove(ISchDataObject child);
+        string GetName();
+        string GetDesignator();
+        string GetDescription();
+        string GetDefaultValue();
+        string GetSwapIdPin();
+        string GetSwapIdPair();
+        string GetSwapIdPartAndPartPin();
+        void SetSwapIdPartAndPartPin(string value);
+        TPinItemMode GetNamePositionMode();
+        TPinItemMode GetNameFontMode();
+        TPinTextRotationAnchor GetNameCustomRotationAnchor();
+        TRotationBy90 GetNameCustomRotationRelative();
+        int GetNameCustomPositionMargin();
+        int GetNameCustomFontID();
+        uint GetNameCustomColor();
+        TPinItemMode GetDesignatorPositionMode();
+        TPinItemMode GetDesignatorFontMode();
+        TPinTextRotationAnchor GetDesignatorCustomRotationAnchor();
+        TRotationBy90 GetDesignatorCustomRotationRelative();
+        int GetDesignatorCustomPositionMargin();
+        int GetDesignatorCustomFontID();
+        uint GetDesignatorCustomColor();
+        TSize GetSymbolLineWidth();
+        int GetPinPackageLength();
+        double GetPropagationDelay();
+        ISchDataPinFunctions GetSelectedFunctions();
+        ISchDataPinFunctions GetDefinedFunctions();
     }
 }

@@ -12,5 +12,13 @@ namespace Melnotro.Sch.Interfaces.Objects
         void SetIsCrossSheetConnector(bool argValue);
         TPowerObjectStyle GetStyle();
         bool GetShowNetName();
+        int GetFontID();
+        bool GetIsCrossSheetConnector();
+        TTextJustification GetJustification();
+        TRotationBy90 GetOrientation();
+        string GetText();
+        string GetFormulaText();
+        bool GetIsMirrored();
+        string GetUrl();
     }
 }

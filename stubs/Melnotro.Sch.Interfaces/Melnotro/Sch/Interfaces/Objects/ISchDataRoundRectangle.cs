@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataRoundRectangle
+    public interface ISchDataRoundRectangle : ISchDataRectangle
     {
         void SetCornerYRadius(int argValue);
         void SetCornerXRadius(int argValue);

@@ -4,5 +4,8 @@ namespace Melnotro.Sch.Interfaces.Objects
     public interface ISchDataSheet : ISchDataDocument, ISchDataContainer
     {
         System.Collections.Generic.List<ISchDataReuseBlockInfo> GetReuseBlockInfoList();
+        void ResetPartsGeneralField();
+        int CountAllLevels();
+        ISchDataParameter GetParameterByName(string name);
     }
 }

@@ -8,5 +8,6 @@ namespace Melnotro.Sch.Interfaces.Objects
     public interface ISchDataTemplate
     {
         void SetFileName(string argValue);
+        void SetIsAccessible(bool argValue);
     }
 }

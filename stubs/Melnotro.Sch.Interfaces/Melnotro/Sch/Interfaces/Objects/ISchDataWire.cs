@@ -7,5 +7,6 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataWire : ISchDataGraphicalObject
     {
+        ISchDataVertices GetVertices();
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the host's interop interface SCHInterfaces.IFoundObjects.
-namespace SCHInterfaces
+// Stand-in for the host's interop interface RT_SchDataModel.IFoundObjects.
+namespace RT_SchDataModel
 {
     public interface IFoundObjects
     {

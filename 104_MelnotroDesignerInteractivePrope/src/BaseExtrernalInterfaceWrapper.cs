@@ -1,0 +1,35 @@
+using System;
+
+namespace Melnotro.Designer.InteractiveProperties.DataModel
+{
+    /// <summary>
+    /// Base of the wrappers of a host object (a net, a footprint, a sheet entry...) that an editor
+    /// lists or picks; an empty choice holds no object and shows its text. A wrapper that holds
+    /// views or lists of its own lets them go when it is disposed.
+    /// </summary>
+    public abstract class BaseExtrernalInterfaceWrapper : BaseWrapper, IDisposable
+    {
+        protected BaseExtrernalInterfaceWrapper(object wrappedObject)
+            : base(wrappedObject)
+        {
+        }
+
+        protected BaseExtrernalInterfaceWrapper(string emptyValue)
+            : base(emptyValue)
+        {
+        }
+
+        /// <summary>The text shown where no object is wrapped.</summary>
+        public string EmptyValue => DisplayValue;
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+}

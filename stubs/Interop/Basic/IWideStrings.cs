@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface Basic.IWideStrings.
+namespace Basic
+{
+    public interface IWideStrings
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_AnalyticsSch.IAnalyticsSch.
+namespace RT_AnalyticsSch
+{
+    public interface IAnalyticsSch
+    {
+        ISelectionTracker SelectionTracker();
+        ISchematicUserActivitiesTracker SchematicUserActivitiesTracker();
+    }
+}

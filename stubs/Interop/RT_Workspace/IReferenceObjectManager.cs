@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_Workspace.IReferenceObjectManager.
+namespace RT_Workspace
+{
+    public interface IReferenceObjectManager
+    {
+        string GetJsonByReferenceObject(IReferenceObject referenceObject);
+        void JumpToObject(string json);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's interop enum Rt_Schematic.TPortConnectedEnd.
+namespace Rt_Schematic
+{
+    public enum TPortConnectedEnd
+    {
+        ePortNone,
+        ePortLeft,
+        ePortRight
+    }
+}

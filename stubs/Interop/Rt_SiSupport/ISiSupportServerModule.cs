@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface Rt_SiSupport.ISiSupportServerModule.
+namespace Rt_SiSupport
+{
+    public interface ISiSupportServerModule
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.IClipBoardContainer.
+namespace SCHInterfaces
+{
+    public interface IClipBoardContainer : IGraphicalObject
+    {
+    }
+}

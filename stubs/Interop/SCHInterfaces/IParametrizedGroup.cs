@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.IParametrizedGroup.
+namespace SCHInterfaces
+{
+    public interface IParametrizedGroup : IGraphicalObject
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface SCHInterfaces.IRobotManager.
+namespace SCHInterfaces
+{
+    public interface IRobotManager
+    {
+        void SendMessage(object source, object destination, ushort messageId, object messageData);
+    }
+}

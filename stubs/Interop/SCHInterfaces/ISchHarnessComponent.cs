@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchHarnessComponent.
+namespace SCHInterfaces
+{
+    public interface ISchHarnessComponent
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchSplice.
+namespace SCHInterfaces
+{
+    public interface ISchSplice
+    {
+    }
+}

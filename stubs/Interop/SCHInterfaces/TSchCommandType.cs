@@ -1,0 +1,7 @@
+// Stand-in for the host's interop enum SCHInterfaces.TSchCommandType.
+namespace SCHInterfaces
+{
+    public enum TSchCommandType
+    {
+    }
+}

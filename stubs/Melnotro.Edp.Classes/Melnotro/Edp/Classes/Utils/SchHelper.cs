@@ -1,0 +1,55 @@
+// Stand-in for the host's Melnotro.Edp.Classes.Utils.SchHelper: schematic object helpers of the host's class library.
+using System.Collections.Generic;
+using Melnotro.Edp.Interfaces.SchematicInterfaces;
+using Rt_Schematic;
+using RT_Workspace;
+
+namespace Melnotro.Edp.Classes.Utils
+{
+    public static class SchHelper
+    {
+        /// <summary>The schematic server's data-model queries, where the SCH server offers them.</summary>
+        public static ISchDataModelUtils GetSchDataModelUtils()
+        {
+            return DXP.GlobalVars.Client?.GetServerModuleByName("SCH") as ISchDataModelUtils;
+        }
+
+        /// <summary>The project of the workspace that holds the object's sheet.</summary>
+        public static IProject GetProject(SCHInterfaces.IBasicContainer container)
+        {
+            var path = (container as ISch_BasicContainer)?.GetState_OwnerSchDocument()?.GetState_DocumentName();
+            return string.IsNullOrEmpty(path) ? null : EDP.GlobalVars.EDPWorkspace?.DM_GetDocumentFromPath(path)?.DM_Project();
+        }
+
+        /// <summary>
+        /// The parameters directly under a parametrized group; system parameters only where
+        /// includeExceptionParameters is set.
+        /// </summary>
+        public static IEnumerable<ISch_Parameter> GetAllParameters(ISch_ParametrizedGroup parametrizedGroup, bool includeExceptionParameters = false)
+        {
+            if (parametrizedGroup == null)
+            {
+                yield break;
+            }
+
+            var iterator = parametrizedGroup.SchIterator_Create();
+            try
+            {
+                var objectSet = new TObjectSet(TObjectId.eParameter);
+                iterator.AddFilter_ObjectSet(ref objectSet);
+                iterator.SetState_IterationDepth(TIterationDepth.eIterateFirstLevel);
+                for (var parameter = iterator.FirstSchObject() as ISch_Parameter; parameter != null; parameter = iterator.NextSchObject() as ISch_Parameter)
+                {
+                    if (includeExceptionParameters || !parameter.GetState_IsSystemParameter())
+                    {
+                        yield return parameter;
+                    }
+                }
+            }
+            finally
+            {
+                parametrizedGroup.SchIterator_Destroy(ref iterator);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's Melnotro.Sch.Interfaces.Compilation.ISchDynamicCompilatorExt.
+namespace Melnotro.Sch.Interfaces.Compilation
+{
+    public interface ISchDynamicCompilatorExt
+    {
+        string GetOwnerProjectPath(string documentPath);
+    }
+}
