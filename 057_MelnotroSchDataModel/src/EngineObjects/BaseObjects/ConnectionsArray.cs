@@ -192,7 +192,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
                     // Pin end is hotspot plus pin length along +X, then rotated about the hotspot
                     // by the pin orientation.
                     TLocation pinEnd = new TLocation {X = hotSpot.X + pin.GetState_PinLength(), Y = hotSpot.Y};
-                    pinEnd = GeometryUtils.RotateLocation(pinEnd, pin.GetState_Orientation(), hotSpot);
+                    pinEnd = GeometryUtils.RotateLocation(hotSpot, pin.GetState_Orientation(), pinEnd);
                     // A junction is added only where the source array has three or more objects at
                     // the pin end; a missing entry compares as false.
                     if (connectionsArraySrc.GetConnectionAt(pinEnd)?.GetState_ObjectsCount() >= 3)
