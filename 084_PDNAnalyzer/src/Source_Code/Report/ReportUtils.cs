@@ -78,13 +78,13 @@ namespace PDNAnalyzer.Source_Code.Report
             string valueStr;
             if (displayUnits == PCB.TUnit.eMIL)
             {
-                valueStr = Utils.CoordToMilStr(value);
+                valueStr = EDP.Utils.CoordToMilStr(value);
                 if(extractUnitName)
                     valueStr = ExtractNums(valueStr);
             }
             else
             {
-                valueStr = Utils.CoordToMMStr(value);
+                valueStr = EDP.Utils.CoordToMMStr(value);
                 if (extractUnitName)
                     valueStr = ExtractNums(valueStr);
             }

@@ -3,7 +3,10 @@ using System.Windows;
 
 namespace DevExpress.Xpf.Grid
 {
-    public class BandBase : DependencyObject
+    public class BandBase : FrameworkContentElement
     {
+        public bool Visible { get; set; } = true;
+
+        public int VisibleIndex { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using DevExpress.Xpf.Grid.Native;
 
 namespace DevExpress.Xpf.Grid
 {
-    public class BaseColumn
+    public class BaseColumn : System.Windows.FrameworkContentElement
     {
         public double Width { get; set; }
 

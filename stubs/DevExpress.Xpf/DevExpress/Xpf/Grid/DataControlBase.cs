@@ -15,5 +15,11 @@ namespace DevExpress.Xpf.Grid
         public object SelectedItem { get; set; }
 
         public DataViewBase View { get; set; }
+
+        public ColumnBase CurrentColumn { get; set; }
+
+        public virtual void UnselectAll()
+        {
+        }
     }
 }

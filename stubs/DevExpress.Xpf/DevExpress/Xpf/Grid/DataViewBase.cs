@@ -12,6 +12,19 @@ namespace DevExpress.Xpf.Grid
 
         public DataControlBase DataControl { get; set; }
 
+        public int FocusedRowHandle { get; set; }
+
+        public System.Windows.Controls.ScrollBarVisibility VerticalScrollbarVisibility { get; set; }
+
+        public System.Windows.Controls.ScrollContentPresenter ScrollContentPresenter { get; set; }
+
+        public DevExpress.Xpf.Editors.BaseEdit ActiveEditor { get; set; }
+
+        /// <summary>Opens the focused cell's editor; the stand-in view draws none.</summary>
+        public void ShowEditor()
+        {
+        }
+
         /// <summary>Commits the active editor's value; cells here are edited in place, so there is none pending.</summary>
         public void PostEditor()
         {

@@ -8,6 +8,8 @@ namespace DevExpress.Xpf.Grid
     {
         public GridColumn this[string fieldName] => this.FirstOrDefault(column => column.FieldName == fieldName);
 
+        public GridColumn GetColumnByFieldName(string fieldName) => this[fieldName];
+
         protected override void InsertItem(int index, GridColumn item)
         {
             base.InsertItem(index, item);

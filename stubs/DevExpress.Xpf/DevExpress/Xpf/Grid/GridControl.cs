@@ -54,7 +54,27 @@ namespace DevExpress.Xpf.Grid
 
         public void SortBy(string fieldName) => SortInfo.Assign(new[] { new GridSortInfo(fieldName, System.ComponentModel.ListSortDirection.Ascending) });
 
-        public void UnselectAll() => SelectedItems.Clear();
+        public override void UnselectAll() => SelectedItems.Clear();
+
+        public GridControlBandCollection Bands { get; } = new GridControlBandCollection();
+
+        public event System.EventHandler<SelectedItemChangedEventArgs> SelectedItemChanged;
+
+        public object GetRow(int rowHandle) => ItemsSource?.Cast<object>().ElementAtOrDefault(rowHandle);
+
+        public void SetCellValue(int rowHandle, GridColumn column, object value) => SetCellValue(rowHandle, column.FieldName, value);
+
+        public void BeginDataUpdate()
+        {
+        }
+
+        public void EndDataUpdate()
+        {
+        }
+
+        public void RefreshRow(int rowHandle)
+        {
+        }
 
         public void RefreshData()
         {

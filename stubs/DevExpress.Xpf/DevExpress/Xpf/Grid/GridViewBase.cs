@@ -5,6 +5,5 @@ namespace DevExpress.Xpf.Grid
     {
         public GridControl Grid => DataControl as GridControl;
 
-        public int FocusedRowHandle { get; set; }
     }
 }

@@ -9,6 +9,8 @@ namespace DevExpress.Xpf.Grid
 
         public int RowHandle { get; set; }
 
+        public object Row { get; set; }
+
         public GridColumn Column { get; set; }
     }
 }

@@ -45,6 +45,15 @@ namespace DevExpress.Xpf.Grid
 
         public System.Collections.Generic.IList<GridCell> GetSelectedCells() => SelectedCells;
 
+        public void SelectCell(int rowHandle, GridColumn column) => SelectedCells.Add(new GridCell(rowHandle, column));
+
+        /// <summary>What lies under an element of the view: a column header where the element sits in one.</summary>
+        public TableViewHitInfo CalcHitInfo(System.Windows.DependencyObject element)
+        {
+            var header = DevExpress.Xpf.Core.Native.LayoutHelper.FindParentObject<GridColumnHeader>(element);
+            return new TableViewHitInfo(header?.DataContext as GridColumn);
+        }
+
         public bool AllowPerPixelScrolling { get; set; }
 
         public bool AutoWidth { get; set; }
