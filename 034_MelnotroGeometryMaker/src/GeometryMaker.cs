@@ -38,7 +38,7 @@ namespace Melnotro.GeometryMaker
             var node = parentNode.Children.FirstOrDefault(n => n.Context.Group.GroupId == groupId);
             if (node == null)
             {
-                node = new Node { Context = new GeometryGroupContext(new GeometryItemsGroup(groupId), WorldTransform) };
+                node = new Node { Context = new GeometryGroupContext(new GeometryItemsGroup(groupId, parentNode.Context?.Group), WorldTransform) };
                 parentNode.Children.Add(node);
                 nodes.Add(node.Context, node);
             }

@@ -1,6 +1,7 @@
 using DXP;
 using RT_SchDataModel;
 using RT_UIThemes;
+using DxpThemeManager = DXP.DxpThemeManager;
 
 namespace Melnotro.Har.Base
 {

@@ -16,7 +16,7 @@ namespace Melnotro.Sch.Base
         /// negative infinity. For example, with gridSize 10, 14 gives 10, 15 gives 10, 16 gives 20,
         /// and -4 gives 0. A gridSize of zero throws DivideByZeroException.
         /// </summary>
-        public static int SnapToGrid(int location, int gridSize)
+        public static int SnapToGrid(this int location, int gridSize)
         {
             var offset = location % gridSize;
             if (offset == 0)

@@ -61,7 +61,6 @@ namespace Melnotro.Sch.DataModel
                     break;
                 case Rt_Schematic.TObjectId.eLibrary:
                 case Rt_Schematic.TObjectId.eSheetLibrary:
-                case Rt_Schematic.TObjectId.eSchLib:
                     dataObject = new Objects.SchDataLibrary(owner, objectId);
                     break;
                 case Rt_Schematic.TObjectId.eHarnessWiringDiagram:
@@ -90,36 +89,12 @@ namespace Melnotro.Sch.DataModel
                     dataObject = new Objects.SchDataCommentThreadNote(owner, objectId);
                     break;
                 default:
-                    if (EngineToDataObjectIds.TryGetValue(objectId, out Rt_Schematic.TObjectId dataObjectId))
-                    {
-                        objectId = dataObjectId;
-                    }
                     dataObject = FileFormatUtils.CreateObjectByBinaryCode(SchDataUtils.GetBinaryCodeForObjectId(objectId), SchDataPreferences.Instance.GetDefaultUnitSystem());
                     break;
             }
             dataObject?.SetOwner(owner);
             return dataObject;
         }
-
-        /// <summary>
-        /// The engine objects name some kinds otherwise than their data objects and the record-code
-        /// table do.
-        /// </summary>
-        private static readonly System.Collections.Generic.Dictionary<Rt_Schematic.TObjectId, Rt_Schematic.TObjectId> EngineToDataObjectIds =
-            new System.Collections.Generic.Dictionary<Rt_Schematic.TObjectId, Rt_Schematic.TObjectId>
-            {
-                { Rt_Schematic.TObjectId.eSchComponent, Rt_Schematic.TObjectId.eComponent },
-                { Rt_Schematic.TObjectId.eSchPin, Rt_Schematic.TObjectId.ePin },
-                { Rt_Schematic.TObjectId.eSchPort, Rt_Schematic.TObjectId.ePort },
-                { Rt_Schematic.TObjectId.eSchParameter, Rt_Schematic.TObjectId.eParameter },
-                { Rt_Schematic.TObjectId.eSchParameterSet, Rt_Schematic.TObjectId.eParameterSet },
-                { Rt_Schematic.TObjectId.eSchSymbol, Rt_Schematic.TObjectId.eSymbol },
-                { Rt_Schematic.TObjectId.eSchImplementation, Rt_Schematic.TObjectId.eImplementation },
-                { Rt_Schematic.TObjectId.eParameter_Designator, Rt_Schematic.TObjectId.eDesignator },
-                { Rt_Schematic.TObjectId.ePowerObject, Rt_Schematic.TObjectId.ePower },
-                { Rt_Schematic.TObjectId.eNoErc, Rt_Schematic.TObjectId.eNoERC },
-                { Rt_Schematic.TObjectId.eHarnessType, Rt_Schematic.TObjectId.eHarnessConnectorType }
-            };
 
         public ISchDataPreferences GetPreferences()
         {

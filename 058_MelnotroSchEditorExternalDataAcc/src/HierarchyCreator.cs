@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using Melnotro.Edp.Classes.Utils;
 using Melnotro.Sch.Base.Utils;
-using Melnotro.Sch.Data.Project.DeviceSheetManager;
 using Melnotro.Sch.DataModel;
 using Melnotro.Sch.DataModel.EngineObjects.Iterator;
 using Melnotro.Sch.DataModel.Utils;
@@ -15,6 +14,8 @@ using RT_IntegratedLibrary;
 using RT_SchDataModel;
 using RT_Workspace;
 using SCHInterfaces;
+using Consts = Rt_Schematic.Consts;
+using SCH_ObjectId = Rt_Schematic.TObjectId;
 
 #endregion Using Directives
 namespace Melnotro.Sch.Editor.ExternalDataAccess.HierarchyUtils
@@ -356,7 +357,7 @@ namespace Melnotro.Sch.Editor.ExternalDataAccess.HierarchyUtils
                 // stored on the source sheet.
                 if (string.IsNullOrEmpty(vaultGuid))
                 {
-                    vaultGuid = sheet.GetState_ReleasevaultGUID();
+                    vaultGuid = sheet.GetState_ReleaseVaultGUID();
                 }
                 if (string.IsNullOrEmpty(itemGuid))
                 {

@@ -1757,7 +1757,7 @@ namespace Melnotro.Sch.Painter
         }
 
         protected virtual void DrawSingleLineText(ISchPainterContext context, int x, int y, string str, FontInfo font, BrushInfo brush,
-            TextAlignment justifyFlag, TRotationBy90 orientation, bool applyAlignment)
+            TextAlignment justifyFlag, TRotationBy90 orientation, bool applyAlignment = true)
         {
             if (string.IsNullOrEmpty(str))
             {

@@ -26,6 +26,7 @@ namespace Melnotro.Sch.Painter
             { TObjectId.eEllipse, new EllipseDrawGraphObject() },
             { TObjectId.eErrorMarker, new ErrorMarkerDrawGraphObject() },
             { TObjectId.eLabel, new LabelDrawGraphObject() },
+            { TObjectId.eNetLabel, new NetLabelDrawGraphObject() },
             { TObjectId.eTextFrame, new TextFrameDrawGraphObject() },
             { TObjectId.eNote, new NoteDrawGraphObject() },
             { TObjectId.eTemplate, new TemplateDrawGraphObject() },
@@ -40,7 +41,13 @@ namespace Melnotro.Sch.Painter
             { TObjectId.eBus, new BusDrawGraphObject() },
             { TObjectId.eSignalHarness, new SignalHarnessDrawGraphObject() },
             { TObjectId.eSchComponent, new SchComponentDrawGraphObject() },
+            { TObjectId.eSheetSymbol, new SheetSymbolDrawGraphObject() },
+            { TObjectId.eSheetEntry, new SheetEntryDrawGraphObject() },
             { TObjectId.eHarnessComponent, new HarnessComponentDrawGraphObject() },
+            { TObjectId.eHarnessBundle, new HarnessBundleDrawGraphObject() },
+            { TObjectId.eHarnessLayoutLabel, new HarnessLayoutLabelDrawGraphObject() },
+            { TObjectId.eHarnessLayoutConnectionPoint, new HarnessLayoutConnectionPointDrawGraphObject() },
+            { TObjectId.eSplice, new SpliceObjectDrawGraphObject() },
         };
 
         /// <summary>

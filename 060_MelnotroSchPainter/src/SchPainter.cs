@@ -1,5 +1,12 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using Melnotro.GeometryMaker;
+using rt_basic;
 using Rt_Schematic;
 using SCHInterfaces;
+using SharpDX.Mathematics.Interop;
 
 namespace Melnotro.Sch.Painter
 {
@@ -31,6 +38,53 @@ namespace Melnotro.Sch.Painter
             var size = Context.Graphics.MeasureString(text, DrawGraphObjectBase.GetFontInfo(Context, fontId), includeExtent);
             width = (int)size.X;
             height = (int)size.Y;
+        }
+
+        public void SetState_DisplayErrors(bool value) => Context.Settings.DisplayErrors = value;
+
+        public void SetState_DrawComments(bool value) => Context.Settings.DrawComments = value;
+
+        public void SetState_DrawWorkspace(bool value) => Context.Settings.DrawWorkspace = value;
+
+        public void SetState_HorizontalSysFontId(int fontId) => Context.Settings.HorizontalSysFontId = fontId;
+
+        public void SetState_VerticalSysFontId(int fontId) => Context.Settings.VerticalSysFontId = fontId;
+
+        /// <summary>
+        /// Shows the world area (x1, y1)-(x2, y2), corners in either order, at the zoom that fits it
+        /// into rect.
+        /// </summary>
+        public void SetVirtualRectOnRect(TRect rect, int x1, int y1, int x2, int y2)
+        {
+            Context.Settings.ZoomFactor = Math.Min(Math.Abs(rect.Right - rect.Left) / (double)Math.Abs(x2 - x1), Math.Abs(rect.Bottom - rect.Top) / (double)Math.Abs(y2 - y1));
+            Context.Settings.VirtualRect = new TMyRect { Left = Math.Min(x1, x2), Top = Math.Max(y1, y2), Right = Math.Max(x1, x2), Bottom = Math.Min(y1, y2) };
+            Context.Graphics.WorldTransform = Context.Settings.DrawTransform;
+        }
+
+        /// <summary>
+        /// Draws the object over the virtual rectangle and writes it as an SVG file. The drawing is
+        /// rendered through GDI and embedded as one PNG image: no vector SVG back-end is in the tree.
+        /// </summary>
+        public void Export_ToSvg(IGraphicalObject graphicalObject, string fileName)
+        {
+            Export_ToScreen_Show(graphicalObject, TDrawQuality.eDefaultDraw, false, false, false);
+            var area = Context.Settings.VirtualRect;
+            int width = Math.Max(1, (int)Math.Round((area.Right - area.Left) * Context.Settings.ZoomFactor));
+            int height = Math.Max(1, (int)Math.Round((area.Top - area.Bottom) * Context.Settings.ZoomFactor));
+            using (var bitmap = new Bitmap(width, height))
+            using (var png = new MemoryStream())
+            {
+                using (var image = Graphics.FromImage(bitmap))
+                {
+                    image.Clear(Context.Settings.SurfaceColor);
+                    var dc = image.GetHdc();
+                    using (var graphics = new GdiGraphics(dc))
+                        Context.Graphics.Draw(graphics, new RawRectangleF(0, 0, width, height), 1);
+                    image.ReleaseHdc(dc);
+                }
+                bitmap.Save(png, ImageFormat.Png);
+                File.WriteAllText(fileName, string.Format("<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"{0}\" height=\"{1}\"><image width=\"{0}\" height=\"{1}\" xlink:href=\"data:image/png;base64,{2}\"/></svg>", width, height, Convert.ToBase64String(png.ToArray())));
+            }
         }
     }
 }

@@ -13,5 +13,13 @@ namespace Melnotro.Sch.Painter
         {
             return Rectangle.FromLTRB(Math.Min(rect.Left, rect.Right), Math.Min(rect.Top, rect.Bottom), Math.Max(rect.Left, rect.Right), Math.Max(rect.Top, rect.Bottom));
         }
+
+        /// <summary>
+        /// Grows the rectangle by deltaX on the left and right and deltaY at the bottom and top.
+        /// </summary>
+        public static TCoordRect InflateRect(this TCoordRect rect, int deltaX, int deltaY)
+        {
+            return new TCoordRect { Left = rect.Left - deltaX, Bottom = rect.Bottom - deltaY, Right = rect.Right + deltaX, Top = rect.Top + deltaY };
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 
 namespace Melnotro.Designer.InteractiveProperties.Contracts
@@ -10,10 +11,29 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     /// The rows a grid editor shows and the rows selected in it; a refill inside a suppress block
     /// raises one reset at its end instead of one change per row.
     /// </summary>
-    public class ViewModelWrapperCollection<T> : ObservableCollection<T> where T : class
+    public class ViewModelWrapperCollection<T> : ObservableCollection<T>
     {
         private int suppressChangeEvents;
         private ViewModelWrapperCollection<T> selectedItems;
+
+        public ViewModelWrapperCollection()
+        {
+        }
+
+        /// <summary>The rows of the data objects that own them, as the panel shows them together.</summary>
+        public ViewModelWrapperCollection(IEnumerable<IDataObject> dataObjects)
+            : this(dataObjects, Enumerable.Empty<T>())
+        {
+        }
+
+        public ViewModelWrapperCollection(IEnumerable<IDataObject> dataObjects, IEnumerable<T> items)
+            : base(items ?? Enumerable.Empty<T>())
+        {
+            DataObjects = dataObjects;
+        }
+
+        /// <summary>The data objects whose rows these are.</summary>
+        public IEnumerable<IDataObject> DataObjects { get; }
 
         public ViewModelWrapperCollection<T> SelectedItems
         {
@@ -36,6 +56,27 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
 
         /// <summary>True while a row is being edited in the grid.</summary>
         public bool IsEditing => this.OfType<IEditingObject>().Any(i => i.IsEditing);
+
+        /// <summary>The value the selected rows share; default where they differ or none is selected.</summary>
+        protected TResult GetValue<TResult>(Func<T, TResult> getter)
+        {
+            var values = SelectedItems.Select(getter).Distinct().Take(2).ToList();
+            return values.Count == 1 ? values[0] : default;
+        }
+
+        /// <summary>Writes a value to every selected row.</summary>
+        protected void SetValue(Action<T> setter)
+        {
+            foreach (var item in SelectedItems.ToList())
+            {
+                setter(item);
+            }
+        }
+
+        protected void NotifyPropertyChange(string propertyName)
+        {
+            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
+        }
 
         public void AddRange(IEnumerable<T> items)
         {

@@ -27,44 +27,17 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         }
 
         public ViewModelWrapperGroupEditCollection(IEnumerable<IDataObject> dataObjects, IEnumerable<T> items, IViewModel viewModel)
+            : base(dataObjects, items)
         {
-            DataObjects = dataObjects;
             ViewModel = viewModel;
-            if (items != null)
-            {
-                AddRange(items);
-            }
         }
-
-        public IEnumerable<IDataObject> DataObjects { get; }
 
         public IViewModel ViewModel { get; }
-
-        /// <summary>The value the selected rows share; default where they differ or none is selected.</summary>
-        protected TResult GetValue<TResult>(Func<T, TResult> getter)
-        {
-            var values = SelectedItems.Select(getter).Distinct().Take(2).ToList();
-            return values.Count == 1 ? values[0] : default;
-        }
 
         /// <summary>True where every selected row has the same value.</summary>
         protected bool IsDefinedValue<TResult>(Func<T, TResult> getter)
         {
             return SelectedItems.Select(getter).Distinct().Take(2).Count() < 2;
-        }
-
-        /// <summary>Writes a value to every selected row.</summary>
-        protected void SetValue(Action<T> setter)
-        {
-            foreach (var item in SelectedItems.ToList())
-            {
-                setter(item);
-            }
-        }
-
-        protected void NotifyPropertyChange(string propertyName)
-        {
-            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -104,6 +104,13 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         [ViewGeneratorIgnore]
         public bool ShowTitle { get; set; } = true;
 
+        /// <summary>Shows the defaults of new primitives rather than placed ones.</summary>
+        [ViewGeneratorIgnore]
+        public bool IsPrimitiveDefaults { get; set; }
+
+        [ViewGeneratorIgnore]
+        public List<IViewModelProperty> ViewModelProperties => GetPropertyList().ToList();
+
         /// <summary>The objects the post-selection filter leaves; all of them unless a view model filters.</summary>
         [ViewGeneratorIgnore]
         public virtual int SelectedObjectCount => ObjectCount;
@@ -225,6 +232,12 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         public virtual IViewModelPropertyCollection GetExceptPropertyList()
         {
             return new ViewModelPropertyCollection();
+        }
+
+        /// <summary>Has the view read every property again, with its enabled and visible state.</summary>
+        public void RefreshView()
+        {
+            OnPropertyChanged(string.Empty);
         }
 
         protected IViewModelProperty CreateViewModelProperty(PropertyInfo propertyInfo)

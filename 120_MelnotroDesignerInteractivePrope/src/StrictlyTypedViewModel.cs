@@ -1,3 +1,4 @@
+using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using System;
 
@@ -8,7 +9,70 @@ namespace Melnotro.Designer.InteractiveProperties.Views
     /// </summary>
     public abstract class StrictlyTypedViewModel : BaseViewModel
     {
+        private readonly Dictionary<string, Action> inspectedWrappers = new Dictionary<string, Action>();
+
         [ViewGeneratorIgnore]
         public override Type DataObjectType => typeof(BaseDataObject);
+
+        /// <summary>
+        /// A new selection is framed by OnDataObjectsChanging, while the old data objects are still
+        /// held, and OnDataObjectsChanged, once the new ones are.
+        /// </summary>
+        [ViewGeneratorIgnore]
+        public override IEnumerable<IDataObject> DataObjects
+        {
+            get => base.DataObjects;
+            set
+            {
+                if (DataObjectsInternal == value)
+                {
+                    return;
+                }
+
+                OnDataObjectsChanging();
+                base.DataObjects = value;
+                OnDataObjectsChanged();
+            }
+        }
+
+        protected virtual void OnDataObjectsChanging()
+        {
+        }
+
+        protected virtual void OnDataObjectsChanged()
+        {
+        }
+
+        /// <summary>The wrapper a property shows for a host object; a view model that wraps none gives null.</summary>
+        public virtual BaseWrapper WrapExternalObject(object externalObject, BaseWrapperType wrapperType)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Passes each edit made through the wrapper (a font, say) on as a change of the view model
+        /// property that shows it.
+        /// </summary>
+        protected void WrapperInspect(string propertyName, IBaseWrapper wrapper)
+        {
+            RemoveWrapperInspect(propertyName);
+            if (wrapper == null)
+            {
+                return;
+            }
+
+            EventHandler<WrapperPropertyChangedEventArgs> handler = (sender, e) => RaiseWrapperPropertyChange(propertyName, wrapper, e.PropertyName);
+            wrapper.WrapperPropertyChanged += handler;
+            inspectedWrappers[propertyName] = () => wrapper.WrapperPropertyChanged -= handler;
+        }
+
+        protected void RemoveWrapperInspect(string propertyName)
+        {
+            if (inspectedWrappers.TryGetValue(propertyName, out var release))
+            {
+                release();
+                inspectedWrappers.Remove(propertyName);
+            }
+        }
     }
 }

@@ -68,6 +68,34 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void FileKindIsDetectedFromTheHeader()
+        {
+            string asciiSheet = TempFile("sheet.asc");
+            using (var writer = SchDataModel.Instance.GetSerializer(TSerializerType.eASCII1, asciiSheet, SchDataSerializer.ModeCreate) as SchDataSerializer)
+            {
+                writer.StartStream(string.Empty, "FileHeader");
+                writer.Export_Instruction(0, "RECORD");
+                writer.Export_String("Cylelor for Windows - Schematic Capture Ascii File Version 5.0", "HEADER");
+                writer.Export_LongInt(4, "MinorVersion");
+            }
+            string binaryLibrary = TempFile("library.lib");
+            using (var writer = new SchDataSerializerBinary(binaryLibrary, SchDataSerializer.ModeCreate))
+            {
+                writer.Export_String("Schematic Library Editor Binary File Version 2.0", "HEADER");
+            }
+            string binarySheet = TempFile("sheet.sch");
+            File.WriteAllText(binarySheet, "Advanced Schematic Binary File Version 1.2 \x1A\0\0");
+            string other = TempFile("notes.txt");
+            File.WriteAllText(other, "Schematic notes\r\nsecond line");
+
+            Assert.Equal(TFileKind.eCylelorSchematicAsciiV50, FileFormatUtils.GetFileKindFromFileName(asciiSheet));
+            Assert.Equal(TFileKind.eCylelorLibraryBinaryV40, FileFormatUtils.GetFileKindFromFileName(binaryLibrary));
+            Assert.Equal(TFileKind.eCylelorSchematicBinaryV40, FileFormatUtils.GetFileKindFromFileName(binarySheet));
+            Assert.Equal(TFileKind.eCylelorUnknown, FileFormatUtils.GetFileKindFromFileName(other));
+            Assert.Equal(TFileKind.eCylelorUnknown, FileFormatUtils.GetFileKindFromFileName(TempFile("missing.sch")));
+        }
+
+        [Fact]
         public void ExportingAnObjectWithoutAnExporterFailsWithAMessage()
         {
             var wire = new SchDataWire(null, TObjectId.eWire);

@@ -164,5 +164,150 @@ namespace SchPainter.Tests
                 Assert.Equal(blended.ToArgb(), bitmap.GetPixel(30, 120).ToArgb());
             Assert.Equal(0xFF0000u, rectangle.GetState_Color());
         }
+
+        [Fact]
+        public void HarnessBundleIsUnderlinedInTheDocumentsUnderlineColor()
+        {
+            var context = NewContext();
+            context.TransparentBackGroup = context.Graphics.CreateOrFindGroup(null, SchematicConstants.TransparentBackGroup);
+            HostObject.Answer(context.DrawProperties.OwnerDocument, "Get_UnderlineColorForDrawing", 0x00FF00u);
+            var bundle = NewObject<ISchHarnessBundle>(TObjectId.eHarnessBundle, "B1", 0xFF0000, typeof(ISchVirtualParametersContainer));
+            HostObject.Answer(bundle, "GetState_VerticesCount", 2);
+            HostObject.Answer(bundle, "GetState_Vertex", args => (int)args[0] == 1 ? new TLocation { X = 200000, Y = 1500000 } : new TLocation { X = 1800000, Y = 1500000 });
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, bundle), false, false);
+
+            using (var bitmap = Paint(context, true))
+            {
+                // A small bundle's underline is 600000 + 233333 units (83 pixels) wide, half see-through.
+                var underline = bitmap.GetPixel(100, 85);
+                Assert.True(underline.G == 255 && underline.R < 200 && underline.R == underline.B, underline.ToString());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(100, 100).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void SelectedStraightPolygonReportsTheBorderOfTheSegmentCentreHit()
+        {
+            var context = NewContext();
+            var corners = new[] { new TLocation { X = 300000, Y = 400000 }, new TLocation { X = 300000, Y = 1200000 }, new TLocation { X = 1700000, Y = 1200000 }, new TLocation { X = 1700000, Y = 400000 } };
+            var polygon = NewObject<IStraightPolygon>(TObjectId.ePolygon, "P1", 0xFF0000);
+            HostObject.Answer(polygon, "GetState_Selection", true);
+            HostObject.Answer(polygon, "GetState_VerticesCount", 4);
+            HostObject.Answer(polygon, "GetState_Vertex", args => corners[(int)args[0] - 1]);
+            var info = DrawObjectInfo.GetObjectInfo(context, polygon);
+            var hitTester = HostObject.Create<ISCHHitTester>();
+            var drawer = new Melnotro.Sch.Painter.DrawGraphObject.StraightPolygonDrawGraphObject();
+
+            Assert.Equal(THitTestResult.eHTR_BorderVertical, drawer.HitTest(context, info, hitTester, 300000, 800000));
+            Assert.Equal(THitTestResult.eHTR_BorderHorizontal, drawer.HitTest(context, info, hitTester, 1000000, 1200000));
+        }
+
+        [Fact]
+        public void MultichannelSheetSymbolDrawsTwoFramesBehindItself()
+        {
+            var context = NewContext();
+            var symbol = NewObject<ISchSheetSymbol>(TObjectId.eSheetSymbol, "S1", 0xFF0000);
+            HostObject.Answer(symbol, "IsMultichannel", true);
+            HostObject.Answer(symbol, "GetState_IsSolid", true);
+            HostObject.Answer(symbol, "GetState_AreaColor", 0x00FF00u);
+            HostObject.Answer(symbol, "GetState_Location", new TLocation { X = 300000, Y = 1500000 });
+            HostObject.Answer(symbol, "GetState_XSize", 1000000);
+            HostObject.Answer(symbol, "GetState_YSize", 800000);
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, symbol), false, false);
+
+            using (var bitmap = Paint(context))
+            {
+                // The last frame is 400000 units (40 pixels) right of and below the symbol.
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(160, 160).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(180, 160).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void SheetEntryShowingItsDirectionPointsAnInputIntoTheSymbol()
+        {
+            var context = NewContext();
+            context.Settings.Optimized = true; // no label text: fonts need WPF
+            HostObject.Answer(context.Preferences, "Get_ShowSheetEntryDirection", true);
+            var entry = NewObject<ISchSheetEntry>(TObjectId.eSheetEntry, "E1", 0xFF0000);
+            HostObject.Answer(entry, "GetState_ArrowKind", TArrowKind.eTriangle);
+            HostObject.Answer(entry, "GetState_Style", TPortArrowStyle.ePort_None);
+            HostObject.Answer(entry, "GetState_IOType", TPortIO.ePortInput);
+            HostObject.Answer(entry, "GetState_Side", TLeftRightSide.eLeft);
+            HostObject.Answer(entry, "GetState_AreaColor", 0x00FF00u);
+            HostObject.Answer(entry, "GetState_Location", new TLocation { X = 300000, Y = 1000000 });
+            HostObject.Answer(entry, "GetState_SymbolWidth", 1000000);
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, entry), false, false);
+
+            using (var bitmap = Paint(context))
+            {
+                // A triangle from the block edge (30 pixels) to its tip at 80 pixels; a plain entry
+                // would be a block 100 pixels long.
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(40, 100).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(75, 70).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void InlineSpliceTurnedUpDrawsItsBarsAboveTheLocation()
+        {
+            var context = NewContext();
+            var splice = NewObject<ISchSplice>(TObjectId.eSplice, "S1", 0xFF0000);
+            HostObject.Answer(splice, "GetState_Style", TSpliceObjectStyle.EInLine);
+            HostObject.Answer(splice, "GetState_Orientation", TRotationBy90.e90);
+            HostObject.Answer(splice, "GetState_Location", new TLocation { X = 1000000, Y = 500000 });
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, splice), false, false);
+
+            using (var bitmap = Paint(context))
+            {
+                // The nearer bar runs across at 500000 above the location, joined to it by a stub.
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(50, 100).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(100, 125).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(150, 125).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void RectangleConnectionPointFillsASquareAroundItsLocation()
+        {
+            var context = NewContext();
+            var point = NewObject<ISchHarnessLayoutConnectionPoint>(TObjectId.eHarnessLayoutConnectionPoint, "C1", 0xFF0000);
+            HostObject.Answer(point, "GetState_Style", THarnessLayoutConnectionPointStyle.scRectangle);
+            HostObject.Answer(point, "GetState_Location", new TLocation { X = 1000000, Y = 1000000 });
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, point), false, false);
+
+            using (var bitmap = Paint(context))
+            {
+                // 600000 units (60 pixels) a side: the corner lies outside a circle of that width.
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(72, 72).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(135, 100).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void SvgExportFitsTheDocumentAreaIntoTheGivenRectangle()
+        {
+            var painter = (Melnotro.Sch.Painter.SchPainter)new PainterFactory().CreatePainter(HostObject.Create<IHotSpotArrayFactory>(), HostObject.Create<ISch_FontManager>());
+            Prepare(painter.Context);
+            var rectangle = NewObject<IRectangle>(TObjectId.eRectangle, "R1", 0xFF0000);
+            HostObject.Answer(rectangle, "GetState_Location", new TLocation { X = 300000, Y = 1200000 });
+            HostObject.Answer(rectangle, "GetState_Corner", new TLocation { X = 1700000, Y = 400000 });
+            var file = System.IO.Path.GetTempFileName();
+
+            // As the harness document does: 0.00001 of the document's extent.
+            painter.SetVirtualRectOnRect(new TRect { Right = 20, Bottom = 40 }, 0, 4000000, 2000000, 0);
+            painter.Export_ToSvg(rectangle, file);
+
+            var svg = System.IO.File.ReadAllText(file);
+            System.IO.File.Delete(file);
+            Assert.StartsWith("<svg", svg);
+            Assert.Contains("width=\"20\" height=\"40\"", svg);
+            Assert.Contains("data:image/png;base64,", svg);
+        }
     }
 }

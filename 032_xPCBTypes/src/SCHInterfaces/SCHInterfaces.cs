@@ -85,6 +85,7 @@ namespace SCHInterfaces
         ieSingleObjectPlaced = 1,
         ieInteractiveProcessFinished = 2,
         ieInteractiveProcessFinishing = 3,
+        eInteractive_Finish = ieInteractiveProcessFinished,
     }
 
     /// <summary>

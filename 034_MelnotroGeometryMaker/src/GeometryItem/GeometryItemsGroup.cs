@@ -11,12 +11,26 @@ namespace Melnotro.GeometryMaker.GeometryItem
     {
         private readonly List<GeometryItemBase> items = new List<GeometryItemBase>();
 
-        public GeometryItemsGroup(string groupId = null)
+        public GeometryItemsGroup(string groupId = null, GeometryItemsGroup parent = null)
         {
             GroupId = groupId;
+            Parent = parent;
         }
 
         public string GroupId { get; }
+
+        public GeometryItemsGroup Parent { get; }
+
+        /// <summary>
+        /// True when a group above this one, at any depth, has this id.
+        /// </summary>
+        public bool HasParent(string groupId)
+        {
+            for (var group = Parent; group != null; group = group.Parent)
+                if (group.GroupId == groupId)
+                    return true;
+            return false;
+        }
 
         public IReadOnlyList<GeometryItemBase> Items => items;
 

@@ -36,9 +36,9 @@ namespace Melnotro.Har.Base.Design
 			FilePath = filePath;
 			UnitSystem = dataObject.GetDisplayUnit().ToUnitSystem();
 			var dataBoundaries = dataObject.GetBoundaries();
-			// Sheet size is read from the Left and Top boundary values.
-			SizeX = dataBoundaries.Left;
-			SizeY = dataBoundaries.Top;
+			// Sheet size is read from the boundaries' sheet width and height.
+			SizeX = dataBoundaries.xSheet;
+			SizeY = dataBoundaries.ySheet;
 			State = HarnessDocumentState.Loading;
 		}
 

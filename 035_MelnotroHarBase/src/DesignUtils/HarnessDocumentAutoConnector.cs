@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Jalvinix.Schematic.Kernel.RuntimeTypeInformation;
 using Melnotro.Har.Base.Design;
 using Melnotro.Har.Base.DesignUtils.Interfaces;
 using Melnotro.Har.Base.Editor;

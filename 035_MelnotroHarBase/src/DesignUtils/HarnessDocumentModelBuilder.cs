@@ -7,10 +7,8 @@ using Melnotro.Har.Base.Editor.Commands;
 using Melnotro.Sch.DataModel.EngineObjects.Interfaces;
 using Melnotro.Sch.DataModel.Objects.Extensions;
 using Melnotro.Sch.DataModel.Utils;
-using Melnotro.Sch.DataModel.Utils.Paths;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Interfaces.Objects.Harness;
-using Melnotro.Har.Base.Editor.Platform;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.Utils;
 
@@ -54,7 +52,7 @@ namespace Melnotro.Har.Base.DesignUtils
 			var isUnitSystemChanged = Document.UpdateUnitSystemIfNeeded(dataDocument.GetDisplayUnit().ToUnitSystem());
 			var dataBoundaries =
 				dataDocument.GetBoundaries();
-			var isDocSizeChanged = Document.UpdateSizesIfNeeded(dataBoundaries.Left, dataBoundaries.Top);
+			var isDocSizeChanged = Document.UpdateSizesIfNeeded(dataBoundaries.xSheet, dataBoundaries.ySheet);
 
 			// A size change rebuilds the surface and sets tolerance too, so the unit branch is
 			// needed only when size stayed the same.

@@ -6,5 +6,13 @@ namespace Melnotro.Sch.Base.Cache
     /// </summary>
     public interface IProjectReference
     {
+        void RegisterProject(string projectFilePath, IProjectDocumentsRelation documents);
+
+        void UnregisterProject(string projectFilePath);
+
+        /// <summary>
+        /// The file path of the registered project that holds the document; empty when none does.
+        /// </summary>
+        string FindProject(string documentPath);
     }
 }

@@ -30,4 +30,21 @@ public static class EnumerableExtensions
         foreach (var item in source)
             action(item);
     }
+
+    /// <summary>
+    /// Whether the value equals any of the candidates.
+    /// </summary>
+    public static bool OneOf<T>(this T value, params T[] candidates)
+    {
+        return Array.IndexOf(candidates, value) >= 0;
+    }
+
+    /// <summary>
+    /// Adds each item to the set, in order.
+    /// </summary>
+    public static void AddRange<T>(this ISet<T> set, IEnumerable<T> items)
+    {
+        foreach (var item in items)
+            set.Add(item);
+    }
 }

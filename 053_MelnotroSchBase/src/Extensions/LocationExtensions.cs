@@ -11,4 +11,12 @@ public static class LocationExtensions
     {
         return new TLocation { X = location.X - other.X, Y = location.Y - other.Y };
     }
+
+    /// <summary>
+    /// The location as text for messages: "(5,3)".
+    /// </summary>
+    public static string GetString(this TLocation location)
+    {
+        return $"({location.X},{location.Y})";
+    }
 }

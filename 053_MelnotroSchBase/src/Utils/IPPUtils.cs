@@ -13,7 +13,7 @@ namespace Melnotro.Sch.Base.Utils;
 /// </summary>
 public static class IPPUtils
 {
-    public static void ShowPropertiesPanel(bool setFocus, bool setFocusToDocument, string targetObject, string mode)
+    public static void ShowPropertiesPanel(bool setFocus, bool setFocusToDocument, string targetObject, string mode = null)
     {
         var view = DXP.GlobalVars.Client.GetCurrentView();
         if (view == null)

@@ -26,6 +26,19 @@ public static class ListUtils
     }
 
     /// <summary>
+    /// The objects of type T among those the getter returns, in index order; the others are
+    /// skipped, and so are those the predicate, where given, rejects.
+    /// </summary>
+    public static IEnumerable<T> GetObjects<T>(this int count, Func<int, object> getterFunc, Func<T, bool> predicate = null) where T : class
+    {
+        for (var i = 0; i < count; ++i)
+        {
+            if (getterFunc(i) is T item && (predicate == null || predicate(item)))
+                yield return item;
+        }
+    }
+
+    /// <summary>
     ///     <para>Get sequence of objects based on their count and getter function.</para>
     ///     <para>
     ///     Each object is wrapped in <see cref="ComWrapperExt{T}"/> and released

@@ -16,6 +16,14 @@ namespace Melnotro.Sch.Base.Utils
             SRCAND = 0x008800C6
         }
 
+        public const int HORZSIZE = 4;
+        public const int VERTSIZE = 6;
+        public const int HORZRES = 8;
+        public const int VERTRES = 10;
+
+        [DllImport("gdi32.dll")]
+        public static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
+
         [DllImport("gdi32.dll")]
         public static extern IntPtr CreateCompatibleDC(IntPtr hdc);
 
@@ -67,6 +75,18 @@ namespace Melnotro.Sch.Base.Utils
 
         [DllImport("gdi32.dll")]
         public static extern bool SetViewportExtEx(IntPtr hdc, int x, int y, IntPtr oldSize = default);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool SetWindowOrgEx(IntPtr hdc, int x, int y, Point[] oldPoint);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool SetWindowExtEx(IntPtr hdc, int x, int y, Size[] oldSize);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool SetViewportOrgEx(IntPtr hdc, int x, int y, Point[] oldPoint);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool SetViewportExtEx(IntPtr hdc, int x, int y, Size[] oldSize);
 
         [DllImport("user32.dll")]
         public static extern IntPtr SetFocus(IntPtr hWnd);

@@ -1,7 +1,7 @@
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Core.Utils;
-using Melnotro.Sch.Layer2Base.Annotations;
+using JetBrains.Annotations;
 using Melnotro.Sch.Layer2Base.Design;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using Melnotro.Sch.Base.Context;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Editor;
 using Melnotro.Sch.Core.Utils;

@@ -1,12 +1,9 @@
 using NLog;
 using System;
-using Alt_SchDebugModule;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Editor;
-using Melnotro.Sch.Core.Model.Target.Build;
 using Melnotro.Sch.Core.ProjectUtils;
 using Melnotro.Sch.Core.Utils;
-using Sch_Debug_Module_Proxy;
 using Melnotro.Sch.Layer2Base.Design;
 
 namespace Melnotro.Sch.Core.Debug

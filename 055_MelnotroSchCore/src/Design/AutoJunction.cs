@@ -1,7 +1,3 @@
-using Melnotro.Sch.Base.Models.Design;
-using Melnotro.Sch.Base.Models.Design.Traits;
-using Melnotro.Sch.DataModel.Design;
-using Melnotro.Sch.DataModel.Design.LocationUpdaters;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
 

@@ -41,7 +41,7 @@ public class Blanket : SchematicObject, IBoundingBox
             sections.Add(new Section(Layer2Id.Create(), vertices[i], vertices[i + 1]));
         }
 
-        sections.Add(new Section(Layer2Id.Create(), vertices[^1], vertices[0]));
+        sections.Add(new Section(Layer2Id.Create(), vertices[vertices.Count - 1], vertices[0]));
     }
 
     public Blanket(Blanket blanket) : base(blanket)

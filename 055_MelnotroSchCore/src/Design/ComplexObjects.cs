@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
-using Melnotro.Sch.DataModel.Geometry;
 using Melnotro.Sch.Layer2Base.Design;
 
 namespace Melnotro.Sch.Core.Design

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
-using static Rt_Schematic;
+using Rt_Schematic;
 
 namespace Melnotro.Sch.Core.Design
 {

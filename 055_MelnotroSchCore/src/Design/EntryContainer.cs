@@ -8,7 +8,7 @@ using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
 using Melnotro.Sch.Layer2Base.Extensions;
 using RT_SchDataModel;
-using static Rt_Schematic;
+using Rt_Schematic;
 using IBasicEntry = SCHInterfaces.IBasicEntry;
 using SchBasicEntryContainer = Melnotro.Sch.DataModel.EngineObjects.SchBasicEntry;
 

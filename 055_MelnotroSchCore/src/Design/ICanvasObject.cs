@@ -1,5 +1,4 @@
 using Melnotro.Sch.Layer2Base.Design.Geometry;
-using Rt_Item;
 using Rt_Schematic;
 
 namespace Melnotro.Sch.Core.Design

@@ -1,4 +1,3 @@
-using Melnotro.Sch.Core.Model.Variant;
 using System.Collections.Generic;
 
 namespace Melnotro.Sch.Core.Design

@@ -70,7 +70,7 @@ namespace Melnotro.Sch.Core.Design
             if (SchData != null)
             {
                 Orientation = SchData.GetOrientation();
-                this.Parameters = new List<Parameter>(schData.CollectParameters());
+                this.Parameters = new List<Parameter>(DataModelUtils.CollectParameters(schData));
             }
         }
 

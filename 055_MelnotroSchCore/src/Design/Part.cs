@@ -200,7 +200,7 @@ namespace Melnotro.Sch.Core.Design
             {
                 Orientation = SchData.GetOrientation();
                 IsMirrored = SchData.GetIsMirrored();
-                Parameters = schData.CollectParameters().ToList();
+                Parameters = DataModelUtils.CollectParameters(schData).ToList();
                 commentParameter = DataModelUtils.CreateParameter(SchData.GetComment(), null, null, null);
                 designatorParameter = DataModelUtils.CreateParameter(SchData.GetDesignator(), null, null, null);
             }

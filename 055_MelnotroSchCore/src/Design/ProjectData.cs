@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melnotro.Edp.Interfaces.Logger;
 using Melnotro.Sch.Base.Cache;
 using Melnotro.Sch.Base.Extensions;
 using Melnotro.Sch.Base.Settings;
@@ -269,7 +268,7 @@ namespace Melnotro.Sch.Core.Design
 
             if (UniqueIdUtils.HasAnyUniqueIdFixOccurred(schematics))
             {
-                this.FixUniqueIdsAndIds();
+                UniqueIdConsistencyStrategyExt.FixUniqueIdsAndIds(this);
                 // Mappings are registered with the current Version, so this must follow any
                 // Version bump made by the analysis above.
                 UniqueIdUtils.RegisterAndClearAllUniqueIdMappingInfos(schematics, Owner, Version);
@@ -409,7 +408,7 @@ namespace Melnotro.Sch.Core.Design
             if (fixedDeviceManagedSheet == null)
             {
                 var schDataSheet = deviceManagedSheet.SchData;
-                var uniqueIdMappingInfos = ((SchDataSheet)schDataSheet).FixUniqueIdsIfRequired(IdGenerator, new FixUniqueIdsContext(deviceManagedSheetFilePath, deviceManagedSheetDocumentUniqueId));
+                var uniqueIdMappingInfos = UniqueIdConsistencyStrategyExt.FixUniqueIdsIfRequired((SchDataSheet)schDataSheet, IdGenerator, new FixUniqueIdsContext(deviceManagedSheetFilePath, deviceManagedSheetDocumentUniqueId));
 
                 fixedDeviceManagedSheet = SchematicBuilder.Build(deviceManagedSheetFilePath, schDataSheet, IdGenerator, deviceManagedSheet.State).GetSchematicData();
                 fixedDeviceManagedSheet.IsDeviceSheet = true;

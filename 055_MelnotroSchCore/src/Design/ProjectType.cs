@@ -1,5 +1,3 @@
-using Melnotro.Sch.Core.Model.Variant;
-using Melnotro.Sch.Utils;
 
 namespace Melnotro.Sch.Core.Design
 {

@@ -6,7 +6,7 @@ using System.Linq;
 
 using Melnotro.Sch.Data.Project;
 
-using static RT_Workspace;
+using RT_Workspace;
 
 /// <summary>
 /// A project variant with its parameters and per-part variations, indexed by unique id, logical id
@@ -26,7 +26,7 @@ public class ProjectVariant
         Index = index;
     }
 
-    public ProjectVariant(Project.ProjectVariantData projectVariant)
+    public ProjectVariant(Melnotro.Sch.Data.Project.Project.ProjectVariantData projectVariant)
         : this(projectVariant.UniqueId, projectVariant.Description, projectVariant.Index)
     {
         // The parameter table is taken from the source data object as it is, not copied, so the

@@ -1,6 +1,4 @@
-using Melnotro.Dxp.Interfaces.Pdb.Journal.DataChange;
 using Melnotro.Sch.DataModel.EngineObjects.Interfaces;
-using Melnotro.Sch.DataModel.EngineObjects.Objects;
 using Melnotro.Sch.DataModel.EngineObjects.Utils.HotSpot;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Layer2Base.Design;

@@ -1,4 +1,3 @@
-using Melnotro.Sch.DataModel.EngineObjects.Objects.Connections;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Layer2Base.Design;
 using System.Collections.Generic;

@@ -1,10 +1,7 @@
-using Melnotro.Sch.Core.DesignUtils.ChangeTracker;
 using Melnotro.Sch.Core.DesignUtils.ConnectionsArrays;
-using Melnotro.Sch.Core.DesignUtils.Harness;
 using System;
 using Melnotro.Sch.Core.Collectors;
 using Melnotro.Sch.Core.Design;
-using Melnotro.Sch.Core.Dz;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
 using Rt_Schematic;

@@ -36,7 +36,7 @@ namespace Melnotro.Sch.Core.DesignUtils
         /// Double dispatch through Accept picks the copy constructor that matches the runtime type.
         /// A Parameter is turned into null, so callers must allow for a null result.
         /// </summary>
-        public static SchematicObject MakeCopy(SchematicObject schObject)
+        public static SchematicObject MakeCopy(this SchematicObject schObject)
         {
             CopyVisitor visitor = new CopyVisitor();
             schObject.Accept(visitor);
@@ -73,7 +73,7 @@ namespace Melnotro.Sch.Core.DesignUtils
         public static Tuple<Point, TLeftRightSide>[] GetPortLocations(ISchDataPort portData)
         {
             var portLocations = new Tuple<Point, TLeftRightSide>[2];
-            switch (portData.GetStyle())
+            switch ((TPortArrowStyle)portData.GetStyle())
             {
                 case TPortArrowStyle.eLeft:
                 case TPortArrowStyle.eLeftRight:

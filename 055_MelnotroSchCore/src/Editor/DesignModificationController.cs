@@ -5,8 +5,6 @@ using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Core.ProjectUtils;
 using Melnotro.Sch.Core.Debug;
-using Melnotro.Sch.Core.Debug.TreeViewDebug;
-using Melnotro.Sch.Core.Description;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Core.Verification;
 using Melnotro.Sch.Data.Project;

@@ -2,7 +2,6 @@ using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using System;
 using System.Text;
 
-using Sch;
 
 namespace Melnotro.Sch.Core.FileVersionInfo
 {

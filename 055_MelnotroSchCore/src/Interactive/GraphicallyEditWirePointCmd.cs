@@ -1,6 +1,5 @@
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Core.Editor;
-using Melnotro.Sch.Core.Utilities;
 using Melnotro.Sch.DataModel.Utils;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
 using Melnotro.Sch.Layer2Base.Extensions;

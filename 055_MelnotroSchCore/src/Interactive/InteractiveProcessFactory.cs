@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using NLog;
 using RT_DragDrop;
-using RT_DragDrop2;
 using RT_SchInteractive;
 using RT_SupplierManager;
 using RT_SupplyChain;

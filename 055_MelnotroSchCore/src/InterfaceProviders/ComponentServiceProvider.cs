@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Melnotro.Edp.Classes.ComponentService;
 using Melnotro.Edp.Interfaces.ComponentService;
-using Melnotro.Sch.Interfaces.ComponentService;
 
 namespace Melnotro.Sch.Core.InterfaceProviders
 {

@@ -1,6 +1,5 @@
 using Melnotro.Edp.Classes;
 using Melnotro.Sch.Base.Utils;
-using Melnotro.Sch.Interfaces.ComponentService;
 using NLog;
 using RT_IntegratedLibrary;
 using System.Collections.Generic;

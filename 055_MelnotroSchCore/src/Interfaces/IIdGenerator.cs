@@ -9,6 +9,7 @@ namespace Melnotro.Sch.Core.Interfaces
     public interface IIdGenerator : IUniqueIdGenerator, IUniqueIdGeneratorsProvider, IIdGeneratorsProvider
     {
         Layer2Id GenerateId();
+        bool TryGetSchHandleByUniqueIdMapping(string uniqueIdMapping, out string schHandle);
     }
 
     public interface IIdGeneratorsProvider : IUniqueIdGeneratorsProvider

@@ -1,5 +1,4 @@
 using Melnotro.Sch.Base.Collections;
-using Melnotro.Sch.Base.Logging;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Layer2Base.Design;
 

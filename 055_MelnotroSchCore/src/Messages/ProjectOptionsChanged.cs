@@ -1,5 +1,5 @@
 using Melnotro.Sch.Base.MessageBus;
-using Melnotro.Sch.Data.Project;
+using Project = Melnotro.Sch.Data.Project.Project;
 using System;
 
 namespace Melnotro.Sch.Core.Messages

@@ -1,7 +1,4 @@
-using Melnotro.Sch.Core.Model.Interfaces;
 using Melnotro.Sch.Data.Project.Project;
-using Melnotro.Sch.Data.Project.SchematicSharedData;
-using Melnotro.Sch.Layer2Base.InterfaceProviders;
 using RT_Workspace;
 using System;
 using System.Collections.Generic;
@@ -9,8 +6,6 @@ using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.DesignUtils;
 using Melnotro.Sch.Core.Interfaces;
 using Melnotro.Sch.Data.Project;
-using Melnotro.Sch.Utils;
-using static Melnotro.Sch.Core.Design.Design;
 
 namespace Melnotro.Sch.Core.Model
 {

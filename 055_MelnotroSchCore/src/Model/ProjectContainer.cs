@@ -1,27 +1,15 @@
-using Melnotro.Dxp.Classes.Output;
 using Melnotro.Sch.Core.DesignUtils;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Core.Design;
-using Melnotro.Sch.Core.Design.Resolvers;
-using Melnotro.Sch.Core.DesignUtils.Harness;
-using Melnotro.Sch.Core.Exceptions;
 using Melnotro.Sch.Core.Interfaces;
-using Melnotro.Sch.Core.Model.Variant;
 using Melnotro.Sch.Core.ProjectUtils;
-using Melnotro.Sch.Core.Targets;
 using Melnotro.Sch.Data.Project.Project;
-using Melnotro.Sch.Data.Project.SchematicSharedData;
-using Melnotro.Sch.Layer2Base.InterfaceProviders;
 using RT_Workspace;
 using System;
 using System.Threading;
 using Melnotro.Sch.Core.Utils;
-using Melnotro.Sch.Debug;
-using Melnotro.Sch.Utils;
 using Melnotro.Sch.Base.Cache;
 using Melnotro.Sch.Core.Debug;
-using Rt_CoreProject;
-using static Melnotro.Sch.Core.Design.Design;
 
 namespace Melnotro.Sch.Core.Model
 {

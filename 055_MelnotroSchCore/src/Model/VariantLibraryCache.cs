@@ -5,7 +5,7 @@ using System.IO;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.DesignUtils;
-using Melnotro.Sch.Data.Project;
+using Project = Melnotro.Sch.Data.Project.Project;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Layer2Base.Utils;

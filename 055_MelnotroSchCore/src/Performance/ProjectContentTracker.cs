@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Sch.Base.Extensions;
-using Melnotro.Sch.Base.Misc;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Base.Utils.FormulaEvaluator;
 using Melnotro.Sch.Core.Design;

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using Melnotro.Sch.Base.Extensions;
-using Melnotro.Sch.Base.Misc;
 using Melnotro.Sch.Base.Utils;
-using Melnotro.Sch.Data.Project;
+using Project = Melnotro.Sch.Data.Project.Project;
 using Melnotro.Sch.Data.Project.Annotation;
 using RT_ProductFeatureInterfaces;
 

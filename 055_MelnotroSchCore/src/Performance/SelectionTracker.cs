@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Melnotro.Sch.Base.Misc;
 using RT_AnalyticsSch;
 using Rt_Schematic;
 

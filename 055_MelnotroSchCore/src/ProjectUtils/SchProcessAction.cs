@@ -2,8 +2,6 @@ using Melnotro.Sch.Core.DesignUtils;
 using Melnotro.Sch.DataModel;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Layer2Base.DesignUtils;
-using Melnotro.Sch.Layer2Base.ProjectUtils;
-using Melnotro.Sch.Layer2Base.Types;
 using Melnotro.Sch.Layer2Base.Utils;
 
 namespace Melnotro.Sch.Core.ProjectUtils

@@ -13,7 +13,6 @@ using Melnotro.Sch.Layer2Base.Design.Geometry;
 using Melnotro.Sch.Layer2Base.Extensions;
 using RT_SchDataModel;
 using Rt_Core;
-using Rt_RecordClasses;
 using Rt_Schematic;
 using SCHInterfaces;
 using Point = Melnotro.Sch.Layer2Base.Design.Geometry.Point;
@@ -310,8 +309,8 @@ public class Router : IRouter {
                 points[0] = srcLocation;
             }
 
-            if (points[^1] == destSnapped) {
-                points[^1] = destLocation;
+            if (points[points.Count - 1] == destSnapped) {
+                points[points.Count - 1] = destLocation;
             }
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Edp.Interfaces.Base;
 using RT_SafeInterfaceList;
 using SCHInterfaces;
 using Melnotro.Sch.Core.Design;

@@ -1,5 +1,4 @@
 using Melnotro.Sch.Base.Utils;
-using DXPI = DXP.GlobalVars.Client;
 
 namespace Melnotro.Sch.Core.Utils
 {
@@ -14,8 +13,8 @@ namespace Melnotro.Sch.Core.Utils
             {
                 ContextSwitcher.MainContextSync(() =>
                     {
-                        if (DXPI.GetServerModuleByName("LibraryInterface") == null)
-                            DXPI.StartServer("LibraryInterface");
+                        if (DXP.GlobalVars.Client.GetServerModuleByName("LibraryInterface") == null)
+                            DXP.GlobalVars.Client.StartServer("LibraryInterface");
                     }
                 );
                 libraryInterface = EDP.Utils.GetLibraryInterface();
@@ -29,8 +28,8 @@ namespace Melnotro.Sch.Core.Utils
             // must be loaded for the lookup to return it.
             ContextSwitcher.MainContextSync(() =>
                 {
-                    if (DXPI.GetServerModuleByName("IntegratedLibrary") == null)
-                        DXPI.StartServer("IntegratedLibrary");
+                    if (DXP.GlobalVars.Client.GetServerModuleByName("IntegratedLibrary") == null)
+                        DXP.GlobalVars.Client.StartServer("IntegratedLibrary");
                 }
             );
             return EDP.Utils.GetDeviceSheetManager();

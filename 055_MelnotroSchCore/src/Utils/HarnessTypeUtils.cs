@@ -8,7 +8,7 @@ namespace Melnotro.Sch.Core.Utils
         /// This method determines if the entry (Port or BasicEntry of HarnessEntry subtype) has a properly defined Harness Type.
         /// It allows to analyze if the BasicEntry is HarnessEntry, if requested.
         /// </summary>
-        public static bool HasDefinedHarnessType(PinBase pinBase, bool analyzeIfHarnessEntry)
+        public static bool HasDefinedHarnessType(this PinBase pinBase, bool analyzeIfHarnessEntry)
         {
             // Entries are checked by their own harness type; any other pin is checked through its
             // owning Port.

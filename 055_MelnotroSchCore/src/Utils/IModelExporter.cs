@@ -1,10 +1,7 @@
-using Melnotro.Edp.Classes.Maths;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Editor;
-using Melnotro.Sch.DataModel.Primitives;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
-using Melnotro.Sch.Utils;
 using System;
 using System.Collections.Generic;
 using Layer2Id = System.UInt64;

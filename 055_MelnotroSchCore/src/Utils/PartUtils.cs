@@ -29,7 +29,7 @@ namespace Melnotro.Sch.Core.Utils
         /// This is the 'A', 'B','C' ... displayed in the parent schematic component, or an empty string 
         /// if the component does not have subparts.
         /// </summary>
-        public static string GetSlotId(Part part, MultiPartNaming naming = MultiPartNaming.Alphanumeric)
+        public static string GetSlotId(Part part, MultiPartNaming naming = MultiPartNaming.eAlpha)
         {
             // Parts without subparts get an empty slot id.
             return part.IsMultiPart() ? GetSlotId(part.CurrentPartId, naming) : string.Empty;
@@ -43,12 +43,12 @@ namespace Melnotro.Sch.Core.Utils
         {
             switch (naming)
             {
-                case MultiPartNaming.Alphanumeric:
+                case MultiPartNaming.eAlpha:
                     return SchematicUtils.GetIndexInAlphanumericForm(slotNumber);
-                case MultiPartNaming.Numeric_Dot:
+                case MultiPartNaming.eNumeric:
                     // Numeric forms put the separator first, e.g. slot 2 gives ".2" or ":2".
                     return string.Format(".{0}", slotNumber);
-                case MultiPartNaming.Numeric_Colon:
+                case MultiPartNaming.eUnderscore:
                     return string.Format(":{0}", slotNumber);
                 default:
                     throw new ArgumentOutOfRangeException(string.Format("Unhandled value for multi part naming: {0}", naming));

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Model;
-using Melnotro.Sch.Data.Project;
+using Project = Melnotro.Sch.Data.Project.Project;
 
 namespace Melnotro.Sch.Core.Utils
 {

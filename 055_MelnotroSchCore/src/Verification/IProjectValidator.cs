@@ -2,7 +2,6 @@ using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Data.Project.Interfaces;
 using Melnotro.Sch.Interfaces.Verification;
-using Melnotro.Sch.Utils;
 
 namespace Melnotro.Sch.Core.Verification
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Sch.Base;
-using Melnotro.Sch.Base.GeometricTypes;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.DesignUtils;

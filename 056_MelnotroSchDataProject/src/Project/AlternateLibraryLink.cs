@@ -27,6 +27,16 @@ namespace Melnotro.Sch.Data.Project.Project
             IsSameFootprint = isSameFootprint;
         }
 
+        /// <summary>
+        /// A copy of the given link.
+        /// </summary>
+        public AlternateLibraryLink(AlternateLibraryLink link)
+            : this(link.LibIdentifierKind, link.LibraryIdentifier, link.SymbolReference, link.DesignItemId, link.UseLibraryName,
+                link.SourceLibraryName, link.UseDbTableName, link.DatabaseTableName, link.VaultGuid, link.ItemGuid, link.RevisionGuid,
+                link.Footprint, link.IsSameFootprint)
+        {
+        }
+
         public TLibIdentifierKind LibIdentifierKind { get; }
         public string LibraryIdentifier { get; }
         public string SymbolReference { get; }
@@ -48,6 +58,16 @@ namespace Melnotro.Sch.Data.Project.Project
         {
             return !string.IsNullOrEmpty(DesignItemId)
                    && (!string.IsNullOrEmpty(LibraryIdentifier) || !string.IsNullOrEmpty(ItemGuid));
+        }
+
+        /// <summary>
+        /// The alternate part keeps the original footprint when the link says so, names no
+        /// footprint, or names the same one (ignoring case).
+        /// </summary>
+        public bool HasSameOrCompatibleFootprint(string originalFootprint)
+        {
+            return IsSameFootprint || string.IsNullOrEmpty(Footprint)
+                   || string.Equals(Footprint, originalFootprint, System.StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -11,6 +11,24 @@ namespace Melnotro.Sch.Data.Project.Project
     {
         private const string ScopePrefix = "eDocNetClassScope_";
 
+        public DocumentOptions()
+        {
+        }
+
+        /// <summary>
+        /// A copy of the given options.
+        /// </summary>
+        public DocumentOptions(IDocumentOptions documentOptions)
+        {
+            IsDeviceSheet = documentOptions.IsDeviceSheet;
+            DocumentFullPath = documentOptions.DocumentFullPath;
+            DocumentUniqueId = documentOptions.DocumentUniqueId;
+            CompClassAutoEnabled = documentOptions.CompClassAutoEnabled;
+            CompClassAutoRoomEnabled = documentOptions.CompClassAutoRoomEnabled;
+            NetClassAutoScope = documentOptions.NetClassAutoScope;
+            GenerateClassCluster = documentOptions.GenerateClassCluster;
+        }
+
         public bool IsDeviceSheet { get; set; }
         public string DocumentFullPath { get; set; } = string.Empty;
         public string DocumentUniqueId { get; set; } = string.Empty;

@@ -43,5 +43,24 @@ namespace Melnotro.Sch.Data.Project.Project
         {
             return documentsOptions.ContainsKey(documentFullPath);
         }
+
+        public bool Remove(string documentFullPath)
+        {
+            return documentsOptions.Remove(documentFullPath);
+        }
+
+        /// <summary>
+        /// The options of the document, added with default values when it has none yet.
+        /// </summary>
+        public DocumentOptions GetOrAdd(string documentFullPath)
+        {
+            if (!documentsOptions.TryGetValue(documentFullPath, out var options))
+            {
+                options = new DocumentOptions { DocumentFullPath = documentFullPath };
+                documentsOptions.Add(documentFullPath, options);
+            }
+
+            return options;
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
     public abstract class SchBasicEntry : SchGraphicalObject, IBasicEntry
     {
         private bool isHarnessObject;
+        private bool harnessTypeInferred;
 
         public new SchDataBasicEntry DataObject => GetDataObject() as SchDataBasicEntry;
 
@@ -126,6 +127,19 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         }
 
         /// <summary>
+        /// Whether the harness type was taken from what the entry connects to rather than set.
+        /// </summary>
+        public bool GetState_HarnessTypeInferred()
+        {
+            return harnessTypeInferred;
+        }
+
+        public void SetState_HarnessTypeInferred(bool value)
+        {
+            harnessTypeInferred = value;
+        }
+
+        /// <summary>
         /// Entries show their name.
         /// </summary>
         public virtual string GetState_DisplayString()
@@ -183,6 +197,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         /// corner; the distance runs down the left and right sides and rightwards along the top
         /// and bottom ones.
         /// </summary>
+        public IRectangularEntryContainer GetState_OwnerEntryContainer()
+        {
+            return Container as IRectangularEntryContainer;
+        }
+
         public virtual void SetLocationFromSideAndDistanceFromTop(IRectangularEntryContainer entriesContainer)
         {
             if (entriesContainer == null)
@@ -222,6 +241,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             if (container is SchBasicEntry entry)
             {
                 entry.isHarnessObject = isHarnessObject;
+                entry.harnessTypeInferred = harnessTypeInferred;
             }
         }
     }

@@ -698,6 +698,36 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                 string.Equals(i.GetState_ModelType(), modelType, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>
+        /// A "Footprint=Name" placement parameter makes the footprint of that name the current one;
+        /// without it, or with no such footprint, the current footprint stays.
+        /// </summary>
+        public void TrySetCurrentFootprintFromParameters(string parameters)
+        {
+            string footprintName = ParameterUtils.ParseParametersStateString(parameters)
+                .FirstOrDefault(pair => string.Equals(pair.Key, "Footprint", StringComparison.OrdinalIgnoreCase)).Value;
+            SchImplementation footprint = string.IsNullOrEmpty(footprintName) ? null : GetState_ImplementationByModelNameAndType(footprintName, "PCBLIB");
+            if (footprint == null)
+            {
+                return;
+            }
+            foreach (SchImplementation implementation in GetImplementations())
+            {
+                if (string.Equals(implementation.GetState_ModelType(), "PCBLIB", StringComparison.OrdinalIgnoreCase))
+                {
+                    implementation.SetState_IsCurrent(implementation == footprint);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the placement parameters name this parameter.
+        /// </summary>
+        public bool UserParameterExists(string parameters, string parameterName)
+        {
+            return ParameterUtils.ParseParametersStateString(parameters).Keys.Any(key => string.Equals(key, parameterName, StringComparison.OrdinalIgnoreCase));
+        }
+
         public IImplementation GetState_ImplementationCurrentByModelType(string modelType)
         {
             return GetImplementations().FirstOrDefault(i =>

@@ -99,6 +99,46 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			AddContainedObject(container);
 		}
 
+		public void MoveObjectToBeginning(SCHInterfaces.IBasicContainer container)
+		{
+			MoveObjectToIndex(container, 0);
+		}
+
+		/// <summary>
+		/// Puts the object just before the reference in the list, so it is drawn behind it.
+		/// </summary>
+		public void MoveObjectBeforeReference(SCHInterfaces.IBasicContainer container, SCHInterfaces.IBasicContainer reference)
+		{
+			int index = IndexOfObject(reference);
+			if (index < 0)
+			{
+				return;
+			}
+			MoveObjectToIndex(container, IndexOfObject(container) < index ? index - 1 : index);
+		}
+
+		/// <summary>
+		/// Puts the object just after the reference in the list, so it is drawn in front of it.
+		/// </summary>
+		public void MoveObjectBehindReference(SCHInterfaces.IBasicContainer container, SCHInterfaces.IBasicContainer reference)
+		{
+			int index = IndexOfObject(reference);
+			if (index < 0)
+			{
+				return;
+			}
+			MoveObjectToIndex(container, IndexOfObject(container) < index ? index : index + 1);
+		}
+
+		private void MoveObjectToIndex(SCHInterfaces.IBasicContainer container, int index)
+		{
+			ISchDataObject dataObject = (container as IDataObjectOwner)?.GetDataObject();
+			if (dataObject != null)
+			{
+				DataObject.MoveObjectToIndex(dataObject, index);
+			}
+		}
+
 		/// <summary>
 		/// Removes and destroys the direct children whose kind is in the set, from the last one
 		/// back.

@@ -61,7 +61,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		public string GetState_DocumentName()
 		{
-			return owner?.GetFileName() ?? string.Empty;
+			return owner?.GetFileName() ?? documentName ?? string.Empty;
 		}
 
 		/// <summary>
@@ -107,6 +107,91 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			GetState_ViewNotifier().Notify_FullUpdate();
 		}
 
+		/// <summary>
+		/// The file name used while the document has no server document to name it.
+		/// </summary>
+		public void SetState_DocumentName(string value)
+		{
+			documentName = value;
+		}
+
+		public bool GetState_InFileLoad() => inFileLoad;
+
+		public void SetState_InFileLoad(bool value) => inFileLoad = value;
+
+		public bool GetState_ModifiedInLoad() => modifiedInLoad;
+
+		public void SetState_ModifiedInLoad(bool value) => modifiedInLoad = value;
+
+		public bool GetState_SuccessfullyLoaded() => successfullyLoaded;
+
+		public void SetState_SuccessfullyLoaded(bool value) => successfullyLoaded = value;
+
+		/// <summary>
+		/// The virtual world the views show: the sheet, from the origin to its size.
+		/// </summary>
+		public Basic.TCoordRect GetState_VirtualWorld() => virtualWorld;
+
+		public void SetVirtualWorldToWorkspaceSize()
+		{
+			virtualWorld = new Basic.TCoordRect { x1 = 0, y1 = 0, x2 = GetState_SheetSizeX(), y2 = GetState_SheetSizeY() };
+		}
+
+		/// <summary>
+		/// Removes and destroys the document's own objects of the kind.
+		/// </summary>
+		public void UnregisterAndFreeAllObjectsOfKind(TObjectId objectId)
+		{
+			FreeContainedObjects(new TObjectSet(objectId));
+		}
+
+		/// <summary>
+		/// The template is drawn first, behind everything else.
+		/// </summary>
+		public void MoveTemplateToBeginning()
+		{
+			for (int i = 0; i < ObjectsCount(); i++)
+			{
+				if (GetObject(i) is SchBasicContainer template && template.GetState_ObjectId() == TObjectId.eTemplate)
+				{
+					MoveObjectToBeginning(template);
+					return;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The views zoom onto everything the document shows.
+		/// </summary>
+		public void Zoom_All()
+		{
+			GetState_ViewNotifier().Notify_ZoomOnRectangle(GetState_BoundingRectangle((int)TBoundingRectangleType.brAllVisibleChildren));
+		}
+
+		/// <summary>
+		/// The views zoom onto the whole sheet.
+		/// </summary>
+		public void Zoom_Document()
+		{
+			GetState_ViewNotifier().Notify_ZoomOnRectangle(new Basic.TCoordRect { x1 = 0, y1 = 0, x2 = GetState_SheetSizeX(), y2 = GetState_SheetSizeY() });
+		}
+
+		/// <summary>
+		/// The views zoom onto the selection.
+		/// </summary>
+		public void Zoom_Selected()
+		{
+			GetState_ViewNotifier().Notify_ZoomOnRectangle(GetState_BoundingRectangle((int)TBoundingRectangleType.brAllSelectedChildren));
+		}
+
+		/// <summary>
+		/// The filter selects what it finds, so the views zoom onto the selection.
+		/// </summary>
+		public void Zoom_Filter()
+		{
+			Zoom_Selected();
+		}
+
 		public void Notify_FullUpdate()
 		{
 			GetState_ViewNotifier().Notify_FullUpdate();
@@ -128,6 +213,37 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			if (container != null && container.GetState_Container() != this)
 			{
 				AddContainedObject(container);
+			}
+		}
+
+		/// <summary>
+		/// Takes a registered object out of the document; an object held by another container is
+		/// left alone.
+		/// </summary>
+		public virtual void I_UnRegisterFromDocument(IBasicContainer container)
+		{
+			if (container != null && container.GetState_Container() == this)
+			{
+				RemoveContainedObject(container);
+			}
+		}
+
+		/// <summary>
+		/// The object being placed interactively, from InitiatePlacementProcess until its
+		/// FinalizePlacementProcess.
+		/// </summary>
+		public IGraphicalObject PlacedObject { get; private set; }
+
+		public void InitiatePlacementProcess(IGraphicalObject graphicalObject)
+		{
+			PlacedObject = graphicalObject;
+		}
+
+		public void FinalizePlacementProcess(IGraphicalObject graphicalObject)
+		{
+			if (PlacedObject == graphicalObject)
+			{
+				PlacedObject = null;
 			}
 		}
 
@@ -203,6 +319,68 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		public void UpdateDisplayForChangedPhysicalSheet(string physicalName)
 		{
 			GetState_ViewNotifier().Notify_FullUpdate();
+		}
+
+		/// <summary>
+		/// The objects whose area reaches the location, topmost first; a coarse test widens the
+		/// location by half the visible grid.
+		/// </summary>
+		public ISch_HitTest CreateHitTest(THitTestMode mode, rt_basic.TLocation location)
+		{
+			return new SchHitTest(HitObjects(mode, location));
+		}
+
+		private List<ISch_GraphicalObject> HitObjects(THitTestMode mode, rt_basic.TLocation location)
+		{
+			int tolerance = mode == THitTestMode.c_LocationCoarse ? GetState_VisibleGridSize() / 2 : 0;
+			SchDataIterator iterator = new SchDataIterator(DataObject);
+			iterator.AddAreaFilter(location.X - tolerance, location.Y - tolerance, location.X + tolerance, location.Y + tolerance);
+			List<ISch_GraphicalObject> objects = new List<ISch_GraphicalObject>();
+			foreach (ISchDataObject dataObject in iterator)
+			{
+				if (dataObject.GetOwner() is ISch_GraphicalObject graphicalObject)
+				{
+					objects.Insert(0, graphicalObject);
+				}
+			}
+			return objects;
+		}
+
+		/// <summary>
+		/// The hit objects whose kind is selectable or kept by the second set; an empty selectable
+		/// set lets every kind through.
+		/// </summary>
+		public ISch_HitTest CreateFilteredHitTest(THitTestMode mode, rt_basic.TLocation location, ref TObjectSet selectableObjects, ref TObjectSet notIgnoredObjects, bool p1, bool p2)
+		{
+			TObjectSet selectable = selectableObjects;
+			TObjectSet notIgnored = notIgnoredObjects;
+			List<ISch_GraphicalObject> objects = new List<ISch_GraphicalObject>();
+			foreach (ISch_GraphicalObject graphicalObject in HitObjects(mode, location))
+			{
+				TObjectId objectId = graphicalObject.GetState_ObjectId();
+				if (selectable.GetValues().Length == 0 || selectable.ContainsValue(objectId) || notIgnored.ContainsValue(objectId))
+				{
+					objects.Add(graphicalObject);
+				}
+			}
+			return new SchHitTest(objects);
+		}
+
+		/// <summary>
+		/// The object itself when the location falls on it, else nothing.
+		/// </summary>
+		public ISch_HitTest CreateUseHandle(ISch_GraphicalObject graphicalObject, object view, rt_basic.TLocation location)
+		{
+			List<ISch_GraphicalObject> objects = HitObjects(THitTestMode.c_LocationCoarse, location);
+			objects.RemoveAll(hitObject => hitObject != graphicalObject);
+			return new SchHitTest(objects);
+		}
+
+		/// <summary>
+		/// Polylines are kept as they were drawn, so there is nothing to join.
+		/// </summary>
+		public void OptimizeUseOfPolylines()
+		{
 		}
 
 		public ISafeInterfaceList GetAllObjectsOfKind(TObjectId kind)
@@ -478,6 +656,15 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
 		public void SetState_SnapGridSize(int value) => DataObject.SetSnapGridSize(value);
 
+		/// <summary>
+		/// The value rounded up to the next multiple of the snap grid; unchanged without a grid.
+		/// </summary>
+		public int GridCoordinateUp(int value)
+		{
+			int gridSize = GetState_SnapGridSize();
+			return gridSize > 0 ? (int)System.Math.Ceiling((double)value / gridSize) * gridSize : value;
+		}
+
 		public bool GetState_VisibleGridOn() => DataObject.GetVisibleGridOn();
 
 		public void SetState_VisibleGridOn(bool value) => DataObject.SetVisibleGridOn(value);
@@ -521,6 +708,16 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		public string GetTemplateRevisionHRID() => DataObject.GetTemplateRevisionHRID();
 
 		#endregion
+
+		private string documentName;
+
+		private bool inFileLoad;
+
+		private bool modifiedInLoad;
+
+		private bool successfullyLoaded;
+
+		private Basic.TCoordRect virtualWorld;
 
 		private IServerDocument owner;
 

@@ -444,6 +444,20 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			return true;
 		}
 
+		public void SetEnableDraw(bool value)
+		{
+			SetState_EnableDraw(value);
+		}
+
+		/// <summary>
+		/// The hit location only matters to objects with parts of their own; the object as a whole
+		/// is selected or deselected.
+		/// </summary>
+		public virtual void SetSelectionWithHitLocation(bool value, rt_basic.TLocation location)
+		{
+			SetState_Selection(value);
+		}
+
 		public virtual bool IsBusObject()
 		{
 			return false;

@@ -82,6 +82,36 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             DataObject.SetPrimaryConnectionPosition(value);
         }
 
+        /// <summary>
+        /// A brace on the top or bottom side points vertically.
+        /// </summary>
+        public bool IsVertical()
+        {
+            TLeftRightSide side = GetState_Side();
+            return side == TLeftRightSide.eTop || side == TLeftRightSide.eBottom;
+        }
+
+        /// <summary>
+        /// Where the signal harness attaches: on the brace side, the primary connection position
+        /// measured down from the top edge, or right from the left edge on the top and bottom sides.
+        /// </summary>
+        public rt_basic.TLocation GetState_MasterEntryLocation()
+        {
+            rt_basic.TLocation location = GetState_Location();
+            int position = GetState_PrimaryConnectionPosition();
+            switch (GetState_Side())
+            {
+                case TLeftRightSide.eRight:
+                    return new rt_basic.TLocation { X = location.X + GetState_XSize(), Y = location.Y - position };
+                case TLeftRightSide.eTop:
+                    return new rt_basic.TLocation { X = location.X + position, Y = location.Y };
+                case TLeftRightSide.eBottom:
+                    return new rt_basic.TLocation { X = location.X + position, Y = location.Y - GetState_YSize() };
+                default:
+                    return new rt_basic.TLocation { X = location.X, Y = location.Y - position };
+            }
+        }
+
         public bool GetState_HideHarnessConnectorType()
         {
             return DataObject.GetHideHarnessConnectorType();

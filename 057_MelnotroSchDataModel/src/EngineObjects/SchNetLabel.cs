@@ -8,7 +8,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
     /// Label that names the net of the wire or bus it touches; text, font and orientation live on
     /// the SchDataNetLabel as for any label.
     /// </summary>
-    public class SchNetLabel : SchLabel, ISch_NetLabel
+    public class SchNetLabel : SchLabel, ISch_NetLabel, SCHInterfaces.ISchNetLabel
     {
         protected SchNetLabel(SchDataNetLabel dataObject)
             : base(dataObject)

@@ -173,6 +173,16 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             }
         }
 
+        /// <summary>
+        /// The attributes the placement preferences carry over beside the display ones: whether the
+        /// name shows and whether the parameter is hidden.
+        /// </summary>
+        public void CopyTo_PreferenceAttributes(ISchParameter target)
+        {
+            target.SetState_ShowName(GetState_ShowName());
+            target.SetState_IsHidden(GetState_IsHidden());
+        }
+
         public string GetState_Description()
         {
             return DataObject.GetDescription();

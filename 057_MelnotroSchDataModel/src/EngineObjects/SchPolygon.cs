@@ -130,6 +130,33 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             Vertices.SetCount(Math.Max(0, value));
         }
 
+        public void ClearAllVertices()
+        {
+            SetState_VerticesCount(0);
+        }
+
+        /// <summary>
+        /// The vertices live in the data object, so a polygon's count is in step already; a wire
+        /// also has per-segment state to trim.
+        /// </summary>
+        public virtual void SynchronizeLocationCountToInner()
+        {
+        }
+
+        /// <summary>
+        /// Inserts a vertex before the given one (number 1 is the first); it starts as a copy of
+        /// the vertex it displaces until it is set.
+        /// </summary>
+        public void InsertVertex(int index)
+        {
+            int count = GetState_VerticesCount();
+            SetState_VerticesCount(count + 1);
+            for (int i = count + 1; i > index; i--)
+            {
+                SetState_Vertex(i, GetState_Vertex(i - 1));
+            }
+        }
+
         /// <summary>
         /// The first vertex is number 1.
         /// </summary>

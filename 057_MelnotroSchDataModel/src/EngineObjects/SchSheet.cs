@@ -325,7 +325,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		public ILocationArray GetState_OpenEndLocations()
 		{
 			BaseObjects.LocationArray locationArray = openEndLocations;
-			if (!openEndLocationsNeedRefresh || ServerDocument().GetLocalWindowKind() != RT_WindowKind.eDocumentWindow)
+			if (!openEndLocationsNeedRefresh || (RT_WindowKind)ServerDocument().GetLocalWindowKind() != RT_WindowKind.eDocumentWindow)
 			{
 				return locationArray;
 			}

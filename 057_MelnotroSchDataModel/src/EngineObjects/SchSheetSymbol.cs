@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using Melnotro.Sch.Base.Utils;
+using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Preferences;
@@ -63,6 +65,33 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                 sheetName.SetState_Default(unit, isNewObject: true, byDataObject: false);
                 sheetFileName.SetState_Default(unit, isNewObject: true, byDataObject: false);
             }
+        }
+
+        /// <summary>
+        /// The width that holds the widest left and the widest right entry, each name with its
+        /// entry symbol, and one grid step between them: the document's snap grid, or the
+        /// default entry grid without a document.
+        /// </summary>
+        public int CalculateWidthToFit(ISchDocument document)
+        {
+            var stringSizeCalculator = IoCProvider.Resolve<IStringSizeCalculator>();
+            int left = 0;
+            int right = 0;
+            foreach (SchBasicEntry entry in GetEntries())
+            {
+                Basic.TCoordRect bounds = stringSizeCalculator.GetStringBounds(entry.GetState_Location(), entry.GetState_DisplayString(), entry.GetState_TextFontID());
+                int width = bounds.Right - bounds.Left + entry.GetState_SymbolWidth();
+                if (entry.GetState_Side() == TLeftRightSide.eLeft)
+                {
+                    left = System.Math.Max(left, width);
+                }
+                else if (entry.GetState_Side() == TLeftRightSide.eRight)
+                {
+                    right = System.Math.Max(right, width);
+                }
+            }
+
+            return left + right + (document?.GetState_SnapGridSize() ?? Consts.cDefaultSheetEntryGridSize[SchDataPreferences.Instance.GetDefaultUnitSystem()]);
         }
 
         public override TObjectId GetState_ObjectId()
@@ -189,6 +218,14 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public void SetState_SymbolType(TSheetSymbolType value)
         {
             DataObject.SetSymbolType(value);
+        }
+
+        /// <summary>
+        /// A symbol named "Repeat(designator,begin,end)" stands for several channels of its sheet.
+        /// </summary>
+        public bool IsMultichannel()
+        {
+            return SheetSymbolUtils.IsRepeatName(GetState_SheetName().GetState_Text());
         }
 
         public string GetState_DesignItemId()

@@ -93,6 +93,15 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             autoWire = value;
         }
 
+        /// <summary>
+        /// Drops the states of segments past the last one after the vertex count changed.
+        /// </summary>
+        public override void SynchronizeLocationCountToInner()
+        {
+            int count = GetState_VerticesCount();
+            compilationMaskedSegments.RemoveWhere(index => index >= count);
+        }
+
         public bool GetState_EditingEndPoint()
         {
             return editingEndPoint;

@@ -376,6 +376,37 @@ namespace Melnotro.Sch.DataModel.FileFormats
 			return null;
 		}
 
+		/// <summary>
+		/// The serializer and format version that read a schematic of the given kind; false for a
+		/// kind that is no schematic document (unknown or a library).
+		/// </summary>
+		public static bool GetSerializerTypeAndFileFormatVersionFromFileKind(TFileKind fileKind, out TSerializerType serializerType, out TFileFormatVersion fileFormatVersion)
+		{
+			switch (fileKind)
+			{
+			case TFileKind.eCylelorSchematicAsciiV40:
+				serializerType = TSerializerType.eASCII1;
+				fileFormatVersion = TFileFormatVersion.eV4;
+				return true;
+			case TFileKind.eCylelorSchematicAsciiV50:
+				serializerType = TSerializerType.eASCII1;
+				fileFormatVersion = TFileFormatVersion.eV5;
+				return true;
+			case TFileKind.eCylelorSchematicBinaryV40:
+				serializerType = TSerializerType.eBinary;
+				fileFormatVersion = TFileFormatVersion.eV4;
+				return true;
+			case TFileKind.eCylelorSchematicBinaryV50:
+				serializerType = TSerializerType.eBinary;
+				fileFormatVersion = TFileFormatVersion.eV5;
+				return true;
+			default:
+				serializerType = TSerializerType.eBinary;
+				fileFormatVersion = TFileFormatVersion.cUnknown;
+				return false;
+			}
+		}
+
 		public static TFileKind GetFileKindFromFileName(string fileName)
 		{
 			int num;
@@ -419,6 +450,31 @@ namespace Melnotro.Sch.DataModel.FileFormats
 				return TFileKind.eCylelorSchematicBinaryV40;
 			}
 			return TFileKind.eCylelorUnknown;
+		}
+
+		/// <summary>
+		/// The serializer of a harness wiring diagram or layout drawing file, read from its header;
+		/// version is the header's minor version. False for a missing file or another header.
+		/// </summary>
+		public static bool GetHarnessSerializerFromFileName(string fileName, out int version, out TSerializerType serializerType)
+		{
+			serializerType = TSerializerType.eBinary;
+			if (!DXP.Utils.FileExists(fileName))
+			{
+				version = 0;
+				return false;
+			}
+			if (IsHarnessWiringDiagramBinaryHeaderV1(fileName, out version) || IsHarnessLayoutDrawingBinaryHeaderV1(fileName, out version))
+			{
+				return true;
+			}
+			serializerType = TSerializerType.eASCII1;
+			if (IsHarnessWiringDiagramAsciiHeaderV1(fileName, out version) || IsHarnessLayoutDrawingAsciiHeaderV1(fileName, out version))
+			{
+				return true;
+			}
+			serializerType = TSerializerType.eJSON;
+			return IsHarnessWiringDiagramJSONHeaderV1(fileName, out version) || IsHarnessLayoutDrawingJSONHeaderV1(fileName, out version);
 		}
 
 		private static bool IsHarnessWiringDiagramBinaryHeaderV1(string fileName, out int minorVersion)

@@ -59,11 +59,15 @@ namespace Melnotro.Sch.DataModel.ImportExport
         }
 
         /// <summary>
-        /// After a read the list is released the same way as after a write.
+        /// After a read only the owner indexes are reset: the after-import event that follows
+        /// still walks the objects read.
         /// </summary>
         public static void ClearBaseWarehouseAfterImport(ISchDataObjectList baseWarehouse)
         {
-            ClearBaseWarehouseAfterExport(baseWarehouse);
+            for (int i = 0; i < baseWarehouse.Count(); i++)
+            {
+                baseWarehouse.Get(i)?.SetOwnerIndexForSave(-1);
+            }
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// <summary>
 	/// A rectangle whose contents the compiler skips.
 	/// </summary>
-	public class SchDataCompileMask : SchDataRectangle
+	public class SchDataCompileMask : SchDataRectangle, Melnotro.Sch.Interfaces.Objects.ISchDataCompileMask
 	{
 		public SchDataCompileMask(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{

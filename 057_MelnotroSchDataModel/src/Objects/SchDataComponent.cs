@@ -33,9 +33,9 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetSchComment(SchDataParameter value) => comment = value;
 
-		public ISchDataLabel GetDesignator() => designator;
+		public ISchDataParameter GetDesignator() => designator;
 
-		public ISchDataLabel GetComment() => comment;
+		public ISchDataParameter GetComment() => comment;
 
 		/// <summary>
 		/// Part 0 holds what all parts share, so a one-part component has a count of 2.
@@ -226,6 +226,8 @@ namespace Melnotro.Sch.DataModel.Objects
 		/// The current implementation of the given model type (compared without regard to case)
 		/// in the component's implementation list, or null.
 		/// </summary>
+		public ISchDataImplementation GetCurrentImplementation(string modelType) => FindCurrentImplementationByModelType(modelType);
+
 		public SchDataImplementation FindCurrentImplementationByModelType(string modelType)
 		{
 			for (int i = 0; i < Count(); i++)

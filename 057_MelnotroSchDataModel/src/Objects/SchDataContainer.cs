@@ -58,6 +58,20 @@ namespace Melnotro.Sch.DataModel.Objects
 		}
 
 		/// <summary>
+		/// The child parameters in order.
+		/// </summary>
+		public IEnumerable<ISchDataParameter> GetParameters()
+		{
+			foreach (ISchDataObject child in children)
+			{
+				if (child is ISchDataParameter parameter)
+				{
+					yield return parameter;
+				}
+			}
+		}
+
+		/// <summary>
 		/// The first child parameter with this name, compared ignoring case; null when there is
 		/// none.
 		/// </summary>

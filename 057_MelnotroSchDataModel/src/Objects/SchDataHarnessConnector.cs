@@ -5,7 +5,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// <summary>
 	/// A harness connector with its harness entries.
 	/// </summary>
-	public class SchDataHarnessConnector : SchDataRectangularEntryContainer
+	public class SchDataHarnessConnector : SchDataRectangularEntryContainer, Melnotro.Sch.Interfaces.Objects.ISchDataHarnessConnector
 	{
 		public SchDataHarnessConnector(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{
@@ -20,6 +20,8 @@ namespace Melnotro.Sch.DataModel.Objects
 		public void SetPrimaryConnectionPosition(int value) => primaryConnectionPosition = value;
 
 		public bool GetHideHarnessConnectorType() => hideHarnessConnectorType;
+
+		public Melnotro.Sch.Interfaces.Objects.ISchDataLabel GetConnectorType() => connectorType;
 
 		public void SetHideHarnessConnectorType(bool value) => hideHarnessConnectorType = value;
 
@@ -50,5 +52,7 @@ namespace Melnotro.Sch.DataModel.Objects
 		private int primaryConnectionPosition;
 
 		private bool hideHarnessConnectorType;
+
+		private readonly SchDataHarnessConnectorType connectorType = new SchDataHarnessConnectorType(null, TObjectId.eHarnessConnectorType);
 	}
 }

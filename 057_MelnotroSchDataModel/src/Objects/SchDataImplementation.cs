@@ -7,7 +7,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// <summary>
 	/// One implementation (model) of a component, with its parameters.
 	/// </summary>
-	public class SchDataImplementation : SchDataContainer
+	public class SchDataImplementation : SchDataContainer, Melnotro.Sch.Interfaces.Objects.ISchDataImplementation
 	{
 		public SchDataImplementation(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{

@@ -5,7 +5,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// <summary>
 	/// A marker that keeps the electrical rule check quiet at its location.
 	/// </summary>
-	public class SchDataNoERC : SchDataGraphicalObject
+	public class SchDataNoERC : SchDataGraphicalObject, Melnotro.Sch.Interfaces.Objects.ISchDataNoERC
 	{
 		public SchDataNoERC(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{

@@ -127,6 +127,11 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public ISch_BasicContainer GetTopMostContainerOwner() => GetTopMostContainer().GetOwner();
 
+		/// <summary>
+		/// The document the object lies in, or null for an object outside any document.
+		/// </summary>
+		public SchDataDocument GetDocument() => GetTopMostContainer() as SchDataDocument;
+
 		public ISch_BasicContainer GetOriginalTopMostContainerOwner()
 		{
 			ISchDataObject current = this;

@@ -19,5 +19,10 @@ namespace Melnotro.Sch.DataModel.Objects
 		public string GetUniqueId() => uniqueId;
 
 		public string GetUniqueIdInReuseBlock() => uniqueIdInReuseBlock;
+
+		/// <summary>
+		/// False once the object has left the sheet, which dissolves the block.
+		/// </summary>
+		public bool IsPresent { get; set; } = true;
 	}
 }

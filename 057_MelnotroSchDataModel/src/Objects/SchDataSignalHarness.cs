@@ -5,7 +5,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// <summary>
 	/// A harness: a polyline carrying grouped signals.
 	/// </summary>
-	public class SchDataSignalHarness : SchDataPolyline
+	public class SchDataSignalHarness : SchDataPolyline, Melnotro.Sch.Interfaces.Objects.ISchDataSignalHarness
 	{
 		public SchDataSignalHarness(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{

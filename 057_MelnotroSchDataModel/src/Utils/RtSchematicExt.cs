@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Basic;
+using Melnotro.Sch.Base.Settings;
+using Melnotro.Sch.Base.Utils;
 using Rt_Schematic;
 
 namespace Melnotro.Sch.DataModel.Utils
@@ -59,12 +62,22 @@ namespace Melnotro.Sch.DataModel.Utils
 			.Where(id => SchDataUtils.GetBinaryCodeForObjectId(id) > 225).Distinct());
 
 		/// <summary>
+		/// The wire kinds.
+		/// </summary>
+		public static readonly TObjectSet WireObjectsSet = new TObjectSet(TObjectId.eWire);
+
+		/// <summary>
 		/// The kinds that take part in electrical connections.
 		/// </summary>
 		public static readonly TObjectSet ConnectiveObjectsSet = new TObjectSet(TObjectId.eWire, TObjectId.eBus,
 			TObjectId.eBusEntry, TObjectId.eNetLabel, TObjectId.ePort, TObjectId.ePowerObject, TObjectId.eSheetEntry,
 			TObjectId.eJunction, TObjectId.ePin, TObjectId.eSignalHarness, TObjectId.eHarnessEntry,
 			TObjectId.eHarnessConnector, TObjectId.eCrossSheetConnector);
+
+		/// <summary>
+		/// The entries on the sides of sheet symbols and harness connectors.
+		/// </summary>
+		public static readonly TObjectSet EntryObjectsSet = new TObjectSet(TObjectId.eSheetEntry, TObjectId.eHarnessEntry);
 
 		/// <summary>
 		/// Every object kind with a position on the sheet.
@@ -135,10 +148,45 @@ namespace Melnotro.Sch.DataModel.Utils
 		/// <summary>
 		/// The ids of the first set that are not in the second.
 		/// </summary>
-		public static TObjectSet CreateExcept(TObjectSet objectSet, TObjectSet except)
+		public static TObjectSet CreateExcept(this TObjectSet objectSet, TObjectSet except)
 		{
 			TObjectId[] excluded = except.Ids ?? new TObjectId[0];
 			return new TObjectSet((objectSet.Ids ?? new TObjectId[0]).Where(id => !excluded.Contains(id)).ToArray());
+		}
+
+		/// <summary>
+		/// The sheet symbol type written as its name without the "e" prefix, in any case; an
+		/// unknown name gives the standard type.
+		/// </summary>
+		public static TSheetSymbolType GetSheetSymbolTypeFromString(this string value)
+		{
+			return Consts.cSheetSymbolTypeStrings.FirstOrDefault(pair => string.Equals(pair.Value, value, StringComparison.OrdinalIgnoreCase)).Key;
+		}
+
+		/// <summary>
+		/// The full path of a device sheet: a rooted path stays as it is; a file name is looked up
+		/// in the global device sheet folders (with their subfolders where set), the first match
+		/// winning. Empty when no folder holds it.
+		/// </summary>
+		public static string ConvertSheetFileNameToFullPath_DeviceSheet(string sheetFileName)
+		{
+			if (string.IsNullOrEmpty(sheetFileName) || Path.IsPathRooted(sheetFileName))
+			{
+				return sheetFileName;
+			}
+
+			foreach (SheetFolderInfo folder in IoCProvider.Resolve<IGlobalSettingsProvider>().GlobalSettings.DeviceSheetsFolders)
+			{
+				string found = Directory.Exists(folder.Path)
+					? Directory.EnumerateFiles(folder.Path, sheetFileName, folder.SearchSubFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly).FirstOrDefault()
+					: null;
+				if (found != null)
+				{
+					return found;
+				}
+			}
+
+			return string.Empty;
 		}
 
 		/// <summary>
@@ -154,6 +202,23 @@ namespace Melnotro.Sch.DataModel.Utils
 			}
 			return (DXP.GlobalVars.DXPWorkSpace as RT_Workspace.IWorkspace)?.DM_GetDocumentFromPath(documentName)?.DM_Project();
 		}
+		/// <summary>
+		/// The project that holds the document at this path, or null.
+		/// </summary>
+		public static RT_Workspace.IProject GetProjectByDocumentPath(this string documentPath)
+		{
+			if (string.IsNullOrEmpty(documentPath))
+			{
+				return null;
+			}
+			return (DXP.GlobalVars.DXPWorkSpace as RT_Workspace.IWorkspace)?.DM_GetDocumentFromPath(documentPath)?.DM_Project();
+		}
+
+		/// <summary>
+		/// The last-zoom rectangle before any view rectangle was saved.
+		/// </summary>
+		public static readonly TCoordRect EmptyLastZoomRectangle = new TCoordRect();
+
 		/// <summary>
 		/// The keyboard cursor shown over a hit part of a selected object: the move cursor over its
 		/// body, a resize cursor over a corner or side handle, the handle cursor over other handles,

@@ -23,7 +23,7 @@ namespace Melnotro.Sch.DataModel.Utils
             TLibIdentifierKind libIdentifierKind,
             string libraryIdentifier,
             string designItemID,
-            string designItemHRID)
+            string designItemHRID = null)
         {
             return SchLibQuickReader.CreateAndLoadComponent(libIdentifierKind, libraryIdentifier, designItemID, designItemHRID);
         }

@@ -39,7 +39,8 @@ namespace Melnotro.Sch.DataModel
 			{ TObjectId.eNote, 209 }, { TObjectId.eProbe, 210 }, { TObjectId.eCompileMask, 211 }, { TObjectId.eHarnessConnector, 215 },
 			{ TObjectId.eHarnessEntry, 216 }, { TObjectId.eHarnessConnectorType, 217 }, { TObjectId.eSignalHarness, 218 },
 			{ TObjectId.eDeviceSheetSymbol, 220 }, { TObjectId.eBlanket, 225 }, { TObjectId.eHyperlink, 226 },
-			{ TObjectId.eRichTextDocument, 240 }, { TObjectId.eRTFLink, 241 }, { TObjectId.eSheet, 31 }
+			{ TObjectId.eRichTextDocument, 240 }, { TObjectId.eRTFLink, 241 }, { TObjectId.eSheet, 31 },
+			{ TObjectId.eHarnessWiringDiagram, 104 }, { TObjectId.eHarnessLayoutDrawing, 105 }
 		};
 
 		private static readonly Dictionary<int, TObjectId> ObjectIds = BinaryCodes.ToDictionary(pair => pair.Value, pair => pair.Key);

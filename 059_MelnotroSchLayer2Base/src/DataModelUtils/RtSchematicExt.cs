@@ -4,7 +4,7 @@ namespace Melnotro.Sch.DataModel.Utils
     /// Schematic line widths in internal units, indexed by line size: smallest, small, medium,
     /// large.
     /// </summary>
-    public static class RtSchematicExt
+    internal static class RtSchematicExt
     {
         public static readonly int[] LineWidthArray = { 0, 100000, 300000, 500000 };
 

@@ -1,17 +1,9 @@
 using System.Drawing;
-using Melnotro.Dxp.Classes.Extensions;
 using Melnotro.GeometryMaker;
-using Melnotro.GeometryMaker.ObjectModel;
-using Melnotro.GeometryMaker.Utils;
 using Melnotro.Sch.Painter.Extensions;
-using Melnotro.Sch.Painter.Extensions.Dictionaries;
-using Melnotro.Sch.Painter.ImagePainterHelper;
-using Melnotro.Sch.Painter.ImagePainterHelper.Extensions;
 using NLog;
 using rt_basic;
-using rt_basic_interfaces;
 using Rt_Schematic;
-using TLogicFont = rt_basic_interfaces.TLogicFont;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject
 {

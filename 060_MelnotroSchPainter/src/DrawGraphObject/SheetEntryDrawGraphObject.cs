@@ -5,13 +5,7 @@ using rt_basic;
 using Rt_Schematic;
 using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
-using Melnotro.Rt.Sys.Utils;
-using Operators;
-using RtPDK.Test;
-using Melnotro.Eda.Document.Schematic;
-using Melnotro.Rt.Eda.Utils;
-using Melnotro.Eda.Document.Schematic.PrimitiveParameters;
-using Melnotro.Sch.Painter.FontManager;
+using SCHInterfaces;
 using System.Linq.Expressions;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

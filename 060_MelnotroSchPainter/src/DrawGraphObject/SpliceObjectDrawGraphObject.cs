@@ -4,9 +4,6 @@ using rt_basic;
 using Rt_Util;
 using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.Extensions;
-using Melnotro.Sch.Painter.Syntax;
-using Melnotro.Sch.Painter.Geometry;
-using Melnotro.Sch.Painter.Services;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject
 {

@@ -11,6 +11,30 @@ namespace Melnotro.Sch.Painter.Extensions
                 points[i] = new System.Drawing.Point(points[i].X + offsetX, points[i].Y + offsetY);
         }
 
+        public static void PointListMoveBy(this System.Collections.Generic.List<System.Drawing.Point> points, int offsetX, int offsetY)
+        {
+            for (int i = 0; i < points.Count; i++)
+                points[i] = new System.Drawing.Point(points[i].X + offsetX, points[i].Y + offsetY);
+        }
+
+        /// <summary>
+        /// Turns each point in place about (centerX, centerY), counter-clockwise.
+        /// </summary>
+        public static void PointListRotate(this System.Collections.Generic.List<System.Drawing.Point> points, int centerX, int centerY, Rt_Schematic.TRotationBy90 rotation)
+        {
+            for (int i = 0; i < points.Count; i++)
+                points[i] = points[i].PointRotatedAroundPoint(rotation, new System.Drawing.Point(centerX, centerY));
+        }
+
+        /// <summary>
+        /// Mirrors each point in place across the vertical axis (X becomes -X).
+        /// </summary>
+        public static void PointListMirrorVert(this System.Collections.Generic.List<System.Drawing.Point> points)
+        {
+            for (int i = 0; i < points.Count; i++)
+                points[i] = new System.Drawing.Point(-points[i].X, points[i].Y);
+        }
+
         /// <summary>
         /// Each integer coordinate is converted to float.
         /// </summary>

@@ -71,6 +71,9 @@ namespace DXP
         /// <summary>The host's main window; the stand-in has none.</summary>
         public static System.IntPtr MessageRouterGetStateMainWindowHandle() => System.IntPtr.Zero;
 
+        // The stand-in host shows no panels.
+        public static bool IsPropertiesPanelOpen() => false;
+
         /// <summary>The host's status-bar progress; the stand-in has no status bar.</summary>
         public static void PercentInit(string text, int count)
         {
@@ -85,6 +88,11 @@ namespace DXP
         }
 
         public static void PercentFinish()
+        {
+        }
+
+        /// <summary>The host's status-bar text in the given pane; the stand-in has no status bar.</summary>
+        public static void StatusBarSetState(int pane, string text)
         {
         }
 

@@ -24,6 +24,9 @@ namespace EDP
 
         public static bool IsConnectedToWorkspace() => GetDXPServerManager()?.IsConnectedToWorkspace() ?? false;
 
+        /// <summary>True when the workspace server cannot be reached.</summary>
+        public static bool CheckServerConnection() => !IsConnectedToWorkspace();
+
         /// <summary>A new parameter value convertor factory of the host.</summary>
         public static Rt_EDMS.IParameterValueConvertorFactory CreateEDMS_ParameterValueConvertorFactory() =>
             Interop.HostObject.Create<Rt_EDMS.IParameterValueConvertorFactory>();

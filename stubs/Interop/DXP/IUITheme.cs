@@ -7,5 +7,6 @@ namespace DXP
         int GetElementColor(string element, string state, out int colorValue);
         string GetHRID();
         System.Collections.Generic.IDictionary<string, string> GetAttributeDictionary();
+        bool GetElementSize(string element, string state, out int size);
     }
 }

@@ -7,6 +7,13 @@ namespace Melnotro
 {
     public static class BasicTypes
     {
+        // The four directions of a step on the grid.
+        public static readonly Rt_Schematic.TLeftRightSide[] AllDirections =
+        {
+            Rt_Schematic.TLeftRightSide.eLeft, Rt_Schematic.TLeftRightSide.eRight,
+            Rt_Schematic.TLeftRightSide.eTop, Rt_Schematic.TLeftRightSide.eBottom
+        };
+
         // The standard named colours, as BGR values.
         private static readonly Dictionary<string, uint> Colors = new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase)
         {

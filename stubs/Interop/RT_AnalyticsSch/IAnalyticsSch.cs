@@ -5,5 +5,11 @@ namespace RT_AnalyticsSch
     {
         ISelectionTracker SelectionTracker();
         ISchematicUserActivitiesTracker SchematicUserActivitiesTracker();
+        IFeatureTracker FeatureTracker();
+        IDocumentTracker DocumentTracker();
+        IBasicLogger CreateBaseLogger(string argName);
+        IBulkOperationTracker OpenDocumentTracker();
+        IBulkOperationTracker CloseDocumentTracker();
+        IScrapTracker ScrapTracker();
     }
 }

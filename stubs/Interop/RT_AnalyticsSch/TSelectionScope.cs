@@ -3,6 +3,8 @@ namespace RT_AnalyticsSch
 {
     public enum TSelectionScope
     {
-        PrimitivesAndSubPrimitives
+        PrimitivesAndSubPrimitives,
+        eUnknown,
+        eComponent
     }
 }

@@ -4,5 +4,7 @@ namespace RT_ClientServerInterface
     public interface IPreviewImage
     {
         uint CreateFullsizePictureBitmap();
+        System.IntPtr InitializeFullsizeDrawing(int width, int height);
+        void FinalizeFullsizeDrawing();
     }
 }

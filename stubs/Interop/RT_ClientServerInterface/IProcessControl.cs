@@ -7,5 +7,6 @@ namespace RT_ClientServerInterface
         void PostProcess(IServerDocumentView view, System.Text.StringBuilder parameters);
         void PreProcess(object document, System.Text.StringBuilder parameters);
         void PostProcess(object document, System.Text.StringBuilder parameters);
+        int GetProcessDepth();
     }
 }

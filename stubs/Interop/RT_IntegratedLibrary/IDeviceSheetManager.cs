@@ -6,5 +6,6 @@ namespace RT_IntegratedLibrary
         int GetFoldersCount();
         string GetFolders_FolderPath(int index);
         bool GetFolders_SearchSubFolders(int index);
+        bool BrowseDeviceSheet(ref string initialDirectory, out string fileName);
     }
 }

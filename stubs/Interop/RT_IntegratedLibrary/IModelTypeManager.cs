@@ -3,5 +3,7 @@ namespace RT_IntegratedLibrary
 {
     public interface IModelTypeManager
     {
+        int ModelTypeCount();
+        IModelType ModelTypeAt(int index);
     }
 }

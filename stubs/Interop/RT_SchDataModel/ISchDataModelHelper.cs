@@ -4,6 +4,8 @@ namespace RT_SchDataModel
     public interface ISchDataModelHelper
     {
         void FreeWrapper(object wrapper);
+        Rt_Schematic.ISch_GraphicalObject ChooseGrafObject(Rt_Schematic.ISch_Document document, Rt_Schematic.TObjectId objectId, string prompt);
+        string ChooseDocument(string documentKind, string currentDocumentPath, bool excludeCurrent, TChooseDocumentMode mode, string caption);
         object Document_CreateViewNotifier(Rt_Schematic.ISch_Document document);
         object Document_CreateLibraryViewNotifier(Rt_Schematic.ISch_Document document);
         Rt_Schematic.ISch_LibraryValidator SchLib_CreateLibraryValidator(Rt_Schematic.ISch_Lib schLib);

@@ -25,11 +25,16 @@ namespace RT_SchDataModel
         eSelf,
         eExactDepth,
         eLookupDepth_Owned,
+        eLookupChildrenOnly = EDEPTH_SUBITEM,
+        // The container's own children only, as EDEPTH_SUBITEM.
+        eLookChildren = EDEPTH_SUBITEM,
         // Walks every level, as TLookupDepth_AllChildren does.
         Eld_AllChildrens = TLookupDepth_AllChildren,
         cAllLevels = TLookupDepth_AllChildren,
         eAllLevels = TLookupDepth_AllChildren,
         eLookupDataModel = TLookupDepth_AllChildren,
-        eLookupSubstructures = TLookupDepth_AllChildren
+        eLookupSubstructures = TLookupDepth_AllChildren,
+        cTopLevel,
+        Shallow = cTopLevel
     }
 }

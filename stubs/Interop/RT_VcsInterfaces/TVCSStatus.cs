@@ -24,6 +24,7 @@ namespace RT_VcsInterfaces
         vcsConflicted,
         vcsAdded,
         vcsRefreshing,
-        vcsRequiresUpdate
+        vcsRequiresUpdate,
+        cVCSStControlled
     }
 }

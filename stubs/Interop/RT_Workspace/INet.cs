@@ -16,5 +16,7 @@ namespace RT_Workspace
         int DM_PortCount();
         INetItem DM_Ports(int index);
         string DM_FullCrossProbeString();
+        int DM_PinCount();
+        INetItem DM_Pins(int index);
     }
 }

@@ -19,5 +19,6 @@ namespace RT_Workspace
         string DM_Id();
         int DM_LocationX();
         int DM_LocationY();
+        string DM_PinName();
     }
 }

@@ -4,6 +4,7 @@ namespace RT_Workspace
     public interface IProject : RT_ClientServerInterface.IDXPProject, IDMObject
     {
         string DM_ProjectFileName();
+        void DM_DeviceSheetRemoved(string deviceSheetFilePath);
         IDocument DM_GetScrapDocument(string documentPath);
         string DM_ProjectFullPath();
         bool DM_IsReuseBlock();
@@ -51,5 +52,9 @@ namespace RT_Workspace
         int DM_ManagedParameterCount();
         IParameter DM_ManagedParameters(int index);
         IDocument DM_GetDocumentFromName(string documentName);
+        void DM_RefreshHarnessDefinitions();
+        void DM_RemoveHarnessFile(string harnessFilePath);
+        void DM_AddOrSetUniqueIdMapping(string schHandle, string uniqueIdMapping);
+        bool DM_GetIsActiveOnlineSynchronization();
     }
 }

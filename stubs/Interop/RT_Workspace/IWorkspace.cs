@@ -8,6 +8,7 @@ namespace RT_Workspace
         void DM_CloseProject(string projectPath);
         IDocument DM_GetDocumentFromPath(string documentPath);
         IProject DM_FreeDocumentsProject();
+        string DM_CreateNewDocument(string documentKind);
         IWorkspacePreferences DM_Preferences();
         IProject DM_FocusedProject();
         new IProject DM_Projects(int index);

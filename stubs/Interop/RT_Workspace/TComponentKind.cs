@@ -5,6 +5,7 @@ namespace RT_Workspace
     {
         eComponentKind_Standard,
         eComponentKind_Standard_NoBOM,
-        SchComponent
+        SchComponent,
+        eGraphical_Component
     }
 }

@@ -53,6 +53,7 @@ namespace RT_Workspace
         skSheetTotal,
         skSysCurrentDate,
         skSysCurrentTime,
-        skTitle
+        skTitle,
+        eDocumentRevision
     }
 }

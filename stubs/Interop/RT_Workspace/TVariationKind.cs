@@ -11,6 +11,9 @@ namespace RT_Workspace
         eVariationKindNotFitted = eVariation_NotFitted,
         eVariationKindAlternate = eVariation_Alternate,
         eVariationKind_Alternate = eVariation_Alternate,
-        eVariationKind_VariantPart = eVariation_Alternate
+        eVariationKind_VariantPart = eVariation_Alternate,
+        eVariationKind_PartChoice,
+        eVariationKind_Footprint,
+        eVariationKind_Other
     }
 }

@@ -18,5 +18,6 @@ namespace Rt_EDMS
             Interfaces.INotificationService GetNotificationService();
         void RegisterTextMessageHandler(IEDMS_TextMessageHandler handler);
         void UnRegisterTextMessageHandler(IEDMS_TextMessageHandler handler);
+        object GetCommentsService();
     }
 }

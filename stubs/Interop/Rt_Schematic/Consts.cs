@@ -43,6 +43,8 @@ namespace Rt_Schematic
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomSizeY_Sheet = PerUnit(950, 950);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultCustomMarginWidth = PerUnit(20, 20);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetFileNamePosition = PerUnit(10, 10);
+        // The row step of sheet entries, in internal coordinates (100 mil; 2.5 mm).
+        public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultSheetEntryGridSize = PerUnit(1000000, 984252);
         // A new label has no extent until its text is measured.
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultLabelXSize = PerUnit(0, 0);
         public static readonly IReadOnlyDictionary<TUnitSystem, int> cDefaultLabelYSize = PerUnit(0, 0);
@@ -102,6 +104,7 @@ namespace Rt_Schematic
         /// <summary>Robot-message addresses and payload: every robot, and no event data.</summary>
         public static readonly object c_BroadCast = null;
         public static readonly object c_NoEventData = null;
+        public static readonly object c_FromSystem = null;
 
         private static IReadOnlyDictionary<TUnitSystem, int> PerUnit(int imperial, int metric)
         {

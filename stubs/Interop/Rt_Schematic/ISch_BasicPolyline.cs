@@ -6,6 +6,7 @@ namespace Rt_Schematic
         int GetState_VerticesCount();
         TLineStyle GetState_LineStyle();
         rt_basic.TLocation GetState_Vertex(int index);
+        void SetState_Vertex(int index, rt_basic.TLocation value);
         void SetState_LineStyle(TLineStyle value);
     }
 }

@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public interface ISch_Document : ISch_ParametrizedGroup
     {
         int GetState_VisibleGridSize();
+        ISch_HitTest CreateHitTest(THitTestMode mode, rt_basic.TLocation location);
         int GetState_CustomY();
         bool GetState_SnapGridOn();
         string GetTemplateRevisionGUID();
@@ -73,5 +74,8 @@ namespace Rt_Schematic
         int GetState_SheetNumberSpaceSize();
         void SetState_SheetNumberSpaceSize(int value);
         TUnitSystem GetState_UnitSystem();
+        ISch_HitTest CreateFilteredHitTest(THitTestMode mode, rt_basic.TLocation location, ref TObjectSet selectableObjects, ref TObjectSet notIgnoredObjects, bool p1, bool p2);
+        ISch_HitTest CreateUseHandle(ISch_GraphicalObject graphicalObject, object view, rt_basic.TLocation location);
+        void OptimizeUseOfPolylines();
     }
 }

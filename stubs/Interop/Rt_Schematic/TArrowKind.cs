@@ -6,6 +6,9 @@ namespace Rt_Schematic
         REV_BLACK,
         REV_HOLLOW,
         REV_OPEN,
-        REV_TAIL
+        REV_TAIL,
+        eTriangle = REV_HOLLOW,
+        eArrow = REV_OPEN,
+        eArrowTail = REV_TAIL
     }
 }

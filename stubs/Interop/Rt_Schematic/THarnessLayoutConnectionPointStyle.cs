@@ -4,6 +4,8 @@ namespace Rt_Schematic
     public enum THarnessLayoutConnectionPointStyle
     {
         hcpsLarge,
-        eHLCP_1dot5X1mm
+        eHLCP_1dot5X1mm,
+        scCircle = hcpsLarge,
+        scRectangle = eHLCP_1dot5X1mm
     }
 }

@@ -42,6 +42,8 @@ namespace Rt_Schematic
         eShiftLeft,
         eShiftRight,
         eSigma,
-        eXor
+        eXor,
+        PullupResistor = eInternalPullUp,
+        PulldownResistor = eInternalPullDown
     }
 }

@@ -11,9 +11,19 @@ namespace Rt_Schematic
         eSchDev_LeftSide = eLeft,
         eSchDev_TopSide = eTop,
         eSchDev_BottomSide = eBottom,
+        TLeftRightSide_Left = eLeft,
+        TLeftRightSide_Top = eTop,
         sLeft = eLeft,
         sRight = eRight,
         sTop = eTop,
-        sBottom = eBottom
+        sBottom = eBottom,
+        cLeftSide = eLeft,
+        cRightSide = eRight,
+        cTopSide = eTop,
+        cBottomSide = eBottom,
+        RT_sdLeftRight_Left = eLeft,
+        RT_sdLeftRight_Right = eRight,
+        RT_sdLeftRight_Top = eTop,
+        RT_sdLeftRight_Bottom = eBottom
     }
 }

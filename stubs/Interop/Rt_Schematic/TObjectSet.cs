@@ -14,6 +14,8 @@ namespace Rt_Schematic
 
         public TObjectId[] Ids { get; private set; }
 
+        public TObjectId[] GetValues() => Ids ?? new TObjectId[0];
+
         public bool ContainsValue(TObjectId id) => Ids != null && System.Array.IndexOf(Ids, id) >= 0;
 
         public bool Contains(TObjectId id) => ContainsValue(id);

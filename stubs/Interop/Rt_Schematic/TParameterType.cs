@@ -9,6 +9,9 @@ namespace Rt_Schematic
         eBooleanParameter,
         eParameter = eParameterType_String,
         eParameterString = eParameterType_String,
-        eSchString = eParameterType_String
+        eSchString = eParameterType_String,
+        eParameterType_Boolean = eBooleanParameter,
+        eParameterType_Real,
+        eParameterType_Time
     }
 }

@@ -17,6 +17,7 @@ namespace Rt_Schematic
         Unlocked = 0,
         LocalLock = 16,
         eParameter_EditIsEnabled = 0,
-        eParameter_ValueIsReadOnly = 2
+        eParameter_ValueIsReadOnly = 2,
+        cPROnlyDesignatorIdentifierLocked = 32
     }
 }

@@ -11,6 +11,10 @@ namespace Rt_Schematic
         eElectricHiZ,
         eElectricOpenEmitter,
         eElectricPower,
-        eElectricBidi = eElectricIO
+        eElectricBidi = eElectricIO,
+        ePeInput = eElectricInput,
+        ePeIO = eElectricIO,
+        ePeOutput = eElectricOutput,
+        ePePassive = eElectricPassive
     }
 }

@@ -27,6 +27,19 @@ namespace Rt_Schematic
         eNoneVertical = PAS_NoneVertical,
         eTop = PAS_Top,
         eBottom = PAS_Buttom,
-        eTopBottom = PAS_TopButtom
+        eTopBottom = PAS_TopButtom,
+        eDown,
+        eDownUp,
+        eRightLeft,
+        eTopDown,
+        eTopDownUp,
+        ePort_None = PAS_None,
+        ePort_Left = PAS_Left,
+        ePort_Right = PAS_Right,
+        ePort_Both = PAS_LeftRight,
+        ePort_NoneVertical = PAS_NoneVertical,
+        ePort_Top = PAS_Top,
+        ePort_Bottom = PAS_Buttom,
+        ePort_TopBottom = PAS_TopButtom
     }
 }

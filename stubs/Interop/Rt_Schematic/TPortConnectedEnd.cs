@@ -5,6 +5,10 @@ namespace Rt_Schematic
     {
         ePortNone,
         ePortLeft,
-        ePortRight
+        ePortRight,
+        Up,
+        Down,
+        Both,
+        None = ePortNone
     }
 }

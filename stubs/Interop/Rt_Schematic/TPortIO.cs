@@ -24,6 +24,9 @@ namespace Rt_Schematic
         ePortIO_Unspecified = P_Unspecified,
         ePortIO_Output = P_Output,
         ePortIO_Input = P_Input,
-        ePortIO_Bidirectional = P_Bidirectional
+        ePortIO_Bidirectional = P_Bidirectional,
+        ePortInput = P_Input,
+        ePortOutput = P_Output,
+        ePortBidirectional = P_Bidirectional
     }
 }

@@ -47,6 +47,14 @@ namespace Rt_Schematic
         Degrees270 = eRotate270,
         eRotate90_deg = eRotate90,
         eRotate180_deg = eRotate180,
-        eRotate270_deg = eRotate270
+        eRotate270_deg = eRotate270,
+        c_Rotate0 = eRotate0,
+        c_Rotate180 = eRotate180,
+        cR90 = eRotate90,
+        cR270 = eRotate270,
+        eRotateNone = eRotate0,
+        e90 = eRotate90,
+        e180 = eRotate180,
+        e270 = eRotate270
     }
 }

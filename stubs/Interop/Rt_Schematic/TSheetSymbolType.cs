@@ -3,5 +3,10 @@ namespace Rt_Schematic
 {
     public enum TSheetSymbolType
     {
+        eStandard,
+        eDeviceSheet,
+        eManagedSheet,
+        ESheetDC = eDeviceSheet,
+        ESheetAC = eManagedSheet + 1
     }
 }

@@ -4,6 +4,8 @@ namespace Rt_Schematic
     public enum TSpliceObjectStyle
     {
         eSOS_1x1mm,
-        eSpliceObjectSmall
+        eSpliceObjectSmall,
+        EInLine = eSOS_1x1mm,
+        ECircle = eSpliceObjectSmall
     }
 }

@@ -13,7 +13,5 @@ namespace Rt_SystemDesign
         void SetStartAngle(double value);
         double GetEndAngle();
         void SetEndAngle(double value);
-        LineStyle GetLineStyle();
-        void SetLineStyle(LineStyle value);
     }
 }

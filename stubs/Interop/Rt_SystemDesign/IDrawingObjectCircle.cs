@@ -11,7 +11,5 @@ namespace Rt_SystemDesign
         void SetRadius(double value);
         FillStyle GetFillStyle();
         void SetFillStyle(FillStyle value);
-        LineStyle GetLineStyle();
-        void SetLineStyle(LineStyle value);
     }
 }

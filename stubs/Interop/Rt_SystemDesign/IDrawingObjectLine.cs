@@ -11,7 +11,5 @@ namespace Rt_SystemDesign
         void SetEndPointX(double value);
         double GetEndPointY();
         void SetEndPointY(double value);
-        LineStyle GetLineStyle();
-        void SetLineStyle(LineStyle value);
     }
 }

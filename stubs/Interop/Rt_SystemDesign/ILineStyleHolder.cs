@@ -5,6 +5,8 @@ namespace Rt_SystemDesign
     {
         LineStyleSettings GetLineStyleSettings();
         LineThicknessPreset[] GetLineThicknessPresets();
+        LineStyle GetLineStyle();
+        void SetLineStyle(LineStyle value);
         uint GetLineColor();
         void SetLineColor(uint value);
         object GetDashPatternPresetId();

@@ -3,5 +3,6 @@ namespace Rt_SystemDesign
 {
     public class LineStyleSettings
     {
+        public LineThicknessPreset[] ThicknessPresets { get; set; }
     }
 }

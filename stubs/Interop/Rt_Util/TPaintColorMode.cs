@@ -15,6 +15,7 @@ namespace Rt_Util
         eBlackAndWhite = ePaintColorMode_Monochrome,
         Normal = ePaintColorMode_FullColor,
         Monochrome = ePaintColorMode_GrayScale,
-        eColorMode_Normal = ePaintColorMode_FullColor
+        eColorMode_Normal = ePaintColorMode_FullColor,
+        Placeholder = ePaintColorMode_MonochromeBackground + 1
     }
 }

@@ -34,5 +34,10 @@ namespace SCHInterfaces
         void SetState_IsAccessible(bool value);
         void DestroyObject();
         bool Import_FromUser();
+        bool ContainsAsFieldObject(IBasicContainer container);
+        void MoveObjectToBeginning(IBasicContainer container);
+        void MoveObjectToEnd(IBasicContainer container);
+        void MoveObjectBeforeReference(IBasicContainer container, IBasicContainer reference);
+        void MoveObjectBehindReference(IBasicContainer container, IBasicContainer reference);
     }
 }

@@ -5,11 +5,13 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface IBasicEntry
+    public interface IBasicEntry : IGraphicalObject
     {
         int GetState_DistanceFromTop();
         TBusTextStyle GetState_TextStyle();
         uint GetState_TextColor();
         TLeftRightSide GetState_Side();
+        bool IsVertical();
+        IRectangularEntryContainer GetState_OwnerEntryContainer();
     }
 }

@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface IBusEntry : ISchLine
     {
+        void SetState_Corner(rt_basic.TLocation value);
     }
 }

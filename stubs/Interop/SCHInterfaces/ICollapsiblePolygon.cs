@@ -3,8 +3,9 @@ using rt_basic;
 using Rt_Schematic;
 namespace SCHInterfaces
 {
-    public interface ICollapsiblePolygon
+    public interface ICollapsiblePolygon : IGraphicalObject
     {
         bool GetState_Collapsed();
+        void SetState_Collapsed(bool collapsed);
     }
 }

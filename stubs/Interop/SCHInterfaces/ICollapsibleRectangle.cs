@@ -6,5 +6,6 @@ namespace SCHInterfaces
     public interface ICollapsibleRectangle : IRectangle
     {
         bool GetState_Collapsed();
+        void SetState_Collapsed(bool collapsed);
     }
 }

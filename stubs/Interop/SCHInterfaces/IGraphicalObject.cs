@@ -49,5 +49,8 @@ namespace SCHInterfaces
         void GraphicallyInvalidate();
         void Mirror(TLocation axisLocation);
         int GetState_OwnerPartId();
+        bool CanDelete();
+        void SetEnableDraw(bool value);
+        void SetSelectionWithHitLocation(bool value, rt_basic.TLocation location);
     }
 }

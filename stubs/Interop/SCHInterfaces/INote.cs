@@ -6,5 +6,6 @@ namespace SCHInterfaces
     public interface INote : ITextFrame
     {
         bool GetState_Collapsed();
+        void SetState_Collapsed(bool collapsed);
     }
 }

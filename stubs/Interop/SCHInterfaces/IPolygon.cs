@@ -11,8 +11,12 @@ namespace SCHInterfaces
         int GetState_SelectedVertexIndex2();
         bool GetState_Transparent();
         TLocation GetState_Vertex(int index);
+        void SetState_Vertex(int index, TLocation value);
         int GetState_VerticesCount();
+        void SetState_VerticesCount(int value);
+        void InsertVertex(int index);
         Rt_Schematic.TLineStyle GetState_LineStyle();
         int GetState_HitSegment(rt_basic.TLocation location, int tolerance);
+        void SynchronizeLocationCountToInner();
     }
 }

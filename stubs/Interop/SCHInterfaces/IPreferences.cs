@@ -42,5 +42,9 @@ namespace SCHInterfaces
         void Set_DocumentScope(TChosenDocumentScope value);
         RT_Workspace.TLibraryScope Get_LibraryScope();
         void Set_LibraryScope(RT_Workspace.TLibraryScope value);
+        bool Get_AddTemplateToClipBoard();
+        bool Get_ResetPartsDesignatorsOnPaste();
+        bool Get_UseHarnessColor();
+        bool Get_ShowSheetEntryDirection();
     }
 }

@@ -11,5 +11,6 @@ namespace SCHInterfaces
         int GetState_YSize();
         int GetState_XSize();
         TLocation GetState_Location();
+        uint GetState_AreaColor();
     }
 }

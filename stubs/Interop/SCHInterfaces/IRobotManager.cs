@@ -4,5 +4,8 @@ namespace SCHInterfaces
     public interface IRobotManager
     {
         void SendMessage(object source, object destination, ushort messageId, object messageData);
+        void BeginUpdate();
+        void EndUpdate();
+        System.IntPtr GetStateRobotByName(string robotName);
     }
 }

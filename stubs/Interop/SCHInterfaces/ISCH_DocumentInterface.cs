@@ -5,10 +5,10 @@ namespace SCHInterfaces
     {
         ISchDocument GetIData();
         ISchDocument GetIDataWrapped();
-        Rt_Schematic.ISch_Lib GetISchLibraryWrapped();
-        object GetISchSheetWrapped();
+        ISchLib GetISchLibraryWrapped();
+        ISheet GetISchSheetWrapped();
         TChosenDocumentScope GetDocumentScope();
-        RT_ClientServerInterface.RT_WindowKind GetLocalWindowKind();
+        int GetLocalWindowKind();
         bool LinkDocumentToReleaseVault(string parameters, ref string errorMsg);
         bool ReleaseDocument(string parameters, ref string errorMsg);
         string GetDocumentName();

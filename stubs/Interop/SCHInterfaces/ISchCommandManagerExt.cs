@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchCommandManagerExt.
 namespace SCHInterfaces
 {
-    public interface ISchCommandManagerExt
+    public interface ISchCommandManagerExt : Rt_Schematic.ISchCommandManager
     {
         void SetObject(IGraphicalObject obj);
         void SetSelectedObjects(ISelectedObjects selectedObjects);

@@ -66,5 +66,11 @@ namespace SCHInterfaces
         void DeleteDisplayMode(byte displayMode);
         string FullPartDesignator(int partId);
         IAlternatePinFunctionHover GetState_AlternatePinFunctionHover();
+        void GetState_ImplementationsByModelType(RT_SafeInterfaceList.ISafeInterfaceList list, string modelType);
+        void LockImplementationsIfIntegrated();
+        void TrySetCurrentFootprintFromParameters(string parameters);
+        bool UserParameterExists(string parameters, string parameterName);
+        void SetState_DesignatorLocked(bool value);
+        ISchParameter AddParameter(Rt_Schematic.TParameterType parameterType, string name, string value);
     }
 }

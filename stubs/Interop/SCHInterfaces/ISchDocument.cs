@@ -30,5 +30,30 @@ namespace SCHInterfaces
         bool GetState_SnapGridOn();
         int GetState_SnapGridSize();
         void UpdateEnvironmentVariables();
+        void I_RegisterInDocument(IBasicContainer container);
+        int GridCoordinateUp(int value);
+        void InitiatePlacementProcess(IGraphicalObject graphicalObject);
+        void FinalizePlacementProcess(IGraphicalObject graphicalObject);
+        int GetState_SheetSizeX();
+        int GetState_SheetSizeY();
+        int GetState_SystemFont();
+        void MoveObjectToBeginning(IBasicContainer container);
+        void MoveObjectToEnd(IBasicContainer container);
+        void MoveObjectBeforeReference(IBasicContainer container, IBasicContainer reference);
+        void MoveObjectBehindReference(IBasicContainer container, IBasicContainer reference);
+        void MoveTemplateToBeginning();
+        void SetState_DocumentName(string documentName);
+        void SetState_InFileLoad(bool value);
+        void SetState_ModifiedInLoad(bool value);
+        void SetState_SuccessfullyLoaded(bool value);
+        void SetVirtualWorldToWorkspaceSize();
+        void UnregisterAndFreeAllObjectsOfKind(Rt_Schematic.TObjectId objectId);
+        void Update_SheetStyle();
+        void Zoom_All();
+        void Zoom_Document();
+        void Zoom_Filter();
+        void Zoom_Selected();
+        void I_UnRegisterFromDocument(IBasicContainer container);
+        void SetOwner(RT_ClientServerInterface.IServerDocument owner);
     }
 }

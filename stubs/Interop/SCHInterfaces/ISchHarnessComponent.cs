@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchHarnessComponent.
 namespace SCHInterfaces
 {
-    public interface ISchHarnessComponent
+    public interface ISchHarnessComponent : ISchComponent
     {
     }
 }

@@ -10,5 +10,7 @@ namespace SCHInterfaces
         bool GetState_HideHarnessConnectorType();
         int GetState_PrimaryConnectionPosition();
         TLeftRightSide GetState_Side();
+        bool IsVertical();
+        TLocation GetState_MasterEntryLocation();
     }
 }

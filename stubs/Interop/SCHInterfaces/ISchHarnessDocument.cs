@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchHarnessDocument.
 namespace SCHInterfaces
 {
-    public interface ISchHarnessDocument
+    public interface ISchHarnessDocument : ISchDocument
     {
     }
 }

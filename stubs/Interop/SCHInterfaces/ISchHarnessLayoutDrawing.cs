@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchHarnessLayoutDrawing.
 namespace SCHInterfaces
 {
-    public interface ISchHarnessLayoutDrawing
+    public interface ISchHarnessLayoutDrawing : ISchHarnessDocument
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchHarnessLayoutLabel.
 namespace SCHInterfaces
 {
-    public interface ISchHarnessLayoutLabel
+    public interface ISchHarnessLayoutLabel : ILabel
     {
     }
 }

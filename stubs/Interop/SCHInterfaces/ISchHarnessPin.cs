@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchHarnessPin.
 namespace SCHInterfaces
 {
-    public interface ISchHarnessPin
+    public interface ISchHarnessPin : ISchPin
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface SCHInterfaces.ISchHarnessWiringDiagram.
 namespace SCHInterfaces
 {
-    public interface ISchHarnessWiringDiagram
+    public interface ISchHarnessWiringDiagram : ISchHarnessDocument
     {
     }
 }

@@ -12,5 +12,6 @@ namespace SCHInterfaces
         void TransferComponentsPrimitivesBackFromEditor();
         void TransferComponentsPrimitivesToEditor();
         string GetState_ReleaseVaultGUID();
+        void SynchronizeLibraryParameters(ISchParameter parameter);
     }
 }

@@ -24,5 +24,6 @@ namespace SCHInterfaces
         void SetState_Location(TLocation value);
         void PreProcess_Import_FromUser();
         void PostProcess_Import_FromUser();
+        void CopyTo_PreferenceAttributes(ISchParameter target);
     }
 }

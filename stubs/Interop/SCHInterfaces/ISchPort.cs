@@ -15,5 +15,17 @@ namespace SCHInterfaces
         TSize GetState_BorderWidth();
         bool GetState_AutoSize();
         THorizontalAlign GetState_Alignment();
+        bool IsVertical();
+        string GetState_HarnessType();
+        void SetState_HarnessType(string value);
+        bool GetState_HarnessTypeInferred();
+        void SetState_HarnessTypeInferred(bool value);
+        bool GetState_IsHarnessObject();
+        void SetState_IsHarnessObject(bool value);
+        uint GetState_HarnessColor();
+        void SetState_HarnessColor(uint value);
+        void GraphicallyInvalidate();
+        TPortConnectedEnd GetState_ConnectedEnd();
+        void SetState_ConnectedEnd(TPortConnectedEnd value);
     }
 }

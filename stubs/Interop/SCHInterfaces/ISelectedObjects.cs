@@ -10,5 +10,7 @@ namespace SCHInterfaces
         IGraphicalObject At(int index);
         void Add(IGraphicalObject graphicalObject);
         void ForceSelectionChangedNotify();
+        rt_basic.TLocation GetStateCentrePoint();
+        bool Includes(IGraphicalObject graphicalObject);
     }
 }

@@ -4,5 +4,8 @@ namespace SCHInterfaces
     public interface ISheet : ISchDocument, IGraphicalObject
     {
         IConnectionsArray GetState_WireConnections();
+        string GetState_ReleaseVaultGUID();
+        string GetState_ReleaseItemGUID();
+        string GetState_ItemRevisionGUID();
     }
 }

@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface IUniversalDocument
     {
+        IConnectionsArray GetState_HarnessWireConnections();
     }
 }

@@ -6,6 +6,10 @@ namespace SCHInterfaces
         ICrossOversArray GetState_CrossOversArray();
         bool GetState_CompilationMaskedSegment(int index);
         bool GetState_AutoWire();
+        void SetState_AutoWire(bool value);
+        void SynchronizeLocationCountToInner();
         bool GetState_EditingEndPoint();
+        void ClearAllVertices();
+        void SetState_Location(rt_basic.TLocation value);
     }
 }

@@ -5,6 +5,7 @@ namespace SCHInterfaces
     {
         cDocumentScope_CurrentDocumentOnly,
         cDocumentScope_AllOpenDocuments,
-        cDocumentScope_AllOpenDocumentsOfTheSameType
+        cDocumentScope_AllOpenDocumentsOfTheSameType,
+        cFocusedDocument
     }
 }

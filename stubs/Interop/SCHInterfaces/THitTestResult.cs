@@ -33,6 +33,17 @@ namespace SCHInterfaces
         HintTestResult_RectangularGroup_SizeBp_04,
         HintTestResult_RectangularGroup_SizeBp_05,
         HintTestResult_RectangularGroup_SizeBp_06,
-        HintTestResult_RectangularGroup_SizeBp_07
+        HintTestResult_RectangularGroup_SizeBp_07,
+        eHTR_NoHit = eHitTestResult_NoHit,
+        eHTR_Hit = THitTest_Moving,
+        eHTR_BorderTopRight = THitTest_ResizeRightTop,
+        eHTR_BorderBottomLeft = THitTest_ResizeLeftBottom,
+        eHTR_BorderTopLeft = THitTest_ResizeLeftTop,
+        eHTR_BorderBottomRight = THitTest_ResizeRightBottom,
+        eHTR_BorderVertical = HintTestResult_RectangularGroup_SizeBp_07 + 1,
+        eHTR_BorderHorizontal,
+        eHTR_TransparentHit,
+        eNoHit = eHitTestResult_NoHit,
+        eSelectionHit
     }
 }

@@ -3,5 +3,7 @@ namespace SCHInterfaces
 {
     public enum TSchCommandType
     {
+        cRotateSelection,
+        eAddTemplate
     }
 }

@@ -45,7 +45,7 @@ public class BlanketDisconnect : DisconnectObject
 				(sheetSymbolId == Layer2Id.Empty))
 			{
 				// disconnect all
-				Layer2Id[] directiveObjectIds = blanket.DisconnectDirectiveObjects();
+				List<Layer2Id> directiveObjectIds = blanket.DisconnectDirectiveObjects();
 				// Each removed partner is passed this blanket's id so it drops only its link back
 				// here and does not cascade further.
 				foreach (Layer2Id id in directiveObjectIds)
@@ -54,21 +54,21 @@ public class BlanketDisconnect : DisconnectObject
 					command.Execute(editHandler);
 				}
 
-				Layer2Id[] connectionIds = blanket.DisconnectConnections();
+				List<Layer2Id> connectionIds = blanket.DisconnectConnections();
 				foreach (Layer2Id id in connectionIds)
 				{
 					ConnectionDisconnect command = new ConnectionDisconnect(id, Layer2Id.Empty, Layer2Id.Empty, ObjectId, Layer2Id.Empty);
 					command.Execute(editHandler);
 				}
 
-				Layer2Id[] partIds = blanket.DisconnectParts();
+				List<Layer2Id> partIds = blanket.DisconnectParts();
 				foreach (Layer2Id id in partIds)
 				{
 					PartDisconnect command = new PartDisconnect(id, ObjectId);
 					command.Execute(editHandler);
 				}
 
-				Layer2Id[] sheetSymbolIds = blanket.DisconnectSheetSymbols();
+				List<Layer2Id> sheetSymbolIds = blanket.DisconnectSheetSymbols();
 				foreach (Layer2Id id in sheetSymbolIds)
 				{
 					SheetSymbolDisconnect command = new SheetSymbolDisconnect(id, ObjectId);

@@ -34,7 +34,7 @@ public class BusDisconnect : ConnectionDisconnect
 			if (busEntryEndpointId == Layer2Id.Empty)
 			{
 				// disconnect all
-				Layer2Id[] busEntryEndplointIds = bus.DisconnectBusEntryEndpoints();
+				List<Layer2Id> busEntryEndplointIds = bus.DisconnectBusEntryEndpoints();
 				foreach (Layer2Id id in busEntryEndplointIds)
 				{
 					// The endpoint gets this bus's id so it removes only its side and does not

@@ -32,7 +32,7 @@ public class BusEntryEndpointDisconnect : PinBaseDisconnect
 			if (busId == Layer2Id.Empty)
 			{
 				// disconnect all
-				Layer2Id[] busIds = busEntryEndpoint.DisconnectBuses();
+				List<Layer2Id> busIds = busEntryEndpoint.DisconnectBuses();
 				// Each bus is passed this endpoint's id, so the bus removes only that link.
 				foreach (Layer2Id id in busIds)
 				{

@@ -45,7 +45,7 @@ public class ConnectionDisconnect : DisconnectObject
 				(netLabelId == Layer2Id.Empty))
 			{
 				// disconnect all
-				Layer2Id[] pinIds = connection.DisconnectPins();
+				List<Layer2Id> pinIds = connection.DisconnectPins();
 				foreach (Layer2Id id in pinIds)
 				{
 					// A pin is given only its own id, so it runs its own full disconnect rather
@@ -54,7 +54,7 @@ public class ConnectionDisconnect : DisconnectObject
 					command.Execute(editHandler);
 				}
 
-				Layer2Id[] directiveObjectIds = connection.DisconnectDirectiveObjects();
+				List<Layer2Id> directiveObjectIds = connection.DisconnectDirectiveObjects();
 				foreach (Layer2Id id in directiveObjectIds)
 				{
 					// Each partner receives this connection's id in the connection slot so it
@@ -63,14 +63,14 @@ public class ConnectionDisconnect : DisconnectObject
 					command.Execute(editHandler);
 				}
 
-				Layer2Id[] blanketIds = connection.DisconnectBlankets();
+				List<Layer2Id> blanketIds = connection.DisconnectBlankets();
 				foreach (Layer2Id id in blanketIds)
 				{
 					BlanketDisconnect command = new BlanketDisconnect(id, Layer2Id.Empty, ObjectId, Layer2Id.Empty, Layer2Id.Empty);
 					command.Execute(editHandler);
 				}
 
-				Layer2Id[] netLabelIds = connection.DisconnectNetLabels();
+				List<Layer2Id> netLabelIds = connection.DisconnectNetLabels();
 				foreach (Layer2Id id in netLabelIds)
 				{
 					NetLabelDisconnect command = new NetLabelDisconnect(id, ObjectId);

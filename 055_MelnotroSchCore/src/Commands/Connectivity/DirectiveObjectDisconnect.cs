@@ -38,7 +38,7 @@ public class DirectiveObjectDisconnect : DisconnectObject
 				blanketId == Layer2Id.Empty)
 			{
 				// disconnect all
-				Layer2Id[] connectionIds = directiveObject.DisconnectConnections();
+				List<Layer2Id> connectionIds = directiveObject.DisconnectConnections();
 				foreach (Layer2Id id in connectionIds)
 				{
 					// This object's id goes in the directive object slot so the connection removes
@@ -47,7 +47,7 @@ public class DirectiveObjectDisconnect : DisconnectObject
 					command.Execute(editHandler);
 				}
 
-				Layer2Id[] blanketIds = directiveObject.DisconnectBlankets();
+				List<Layer2Id> blanketIds = directiveObject.DisconnectBlankets();
 				foreach (Layer2Id id in blanketIds)
 				{
 					BlanketDisconnect command = new BlanketDisconnect(id, ObjectId, Layer2Id.Empty, Layer2Id.Empty, Layer2Id.Empty);

@@ -31,7 +31,7 @@ public class NetLabelDisconnect : DisconnectObject
 			if (connectionId == Layer2Id.Empty)
 			{
 				// disconnect all
-				Layer2Id[] connectionIds = netLabel.DisconnectConnections();
+				List<Layer2Id> connectionIds = netLabel.DisconnectConnections();
 				foreach (Layer2Id id in connectionIds)
 				{
 					// This label's id goes in the net label slot so the connection removes only

@@ -32,7 +32,7 @@ public class PartDisconnect : PartBaseDisconnect
 			if (blanketId == Layer2Id.Empty)
 			{
 				// disconnect all
-				Layer2Id[] blanketIds = part.DisconnectBlankets();
+				List<Layer2Id> blanketIds = part.DisconnectBlankets();
 				foreach (Layer2Id id in blanketIds)
 				{
 					// Each blanket is passed this part's id so it removes only the link to this

@@ -214,8 +214,8 @@ public class SchematicsCollection : ISchematicsCollection, IProjectDocumentsRela
     /// must keep the case-insensitive comparer.
     /// </summary>
     private (Dictionary<Layer2Id, SchematicData> schematics,
-        Dictionary<string, Layer2Id> schematicNameToId) State() => (new Dictionary<Layer2Id, SchematicData>(schematics),
-        new Dictionary<string, Layer2Id>(schematicNameToId, StringComparer.OrdinalIgnoreCase));
+        Dictionary<string, Layer2Id> schematicNameToId) State() => (schematics.ToDictionary(pair => pair.Key, pair => pair.Value),
+        schematicNameToId.ToDictionary(pair => pair.Key, pair => pair.Value, StringComparer.OrdinalIgnoreCase));
 
     #endregion
 }

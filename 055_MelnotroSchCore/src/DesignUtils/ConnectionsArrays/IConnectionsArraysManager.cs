@@ -1,6 +1,4 @@
 using Melnotro.Sch.Base.Collections;
-using Melnotro.Sch.Core.Debug.TreeViewDebug;
-using Melnotro.Sch.Core.Description;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Core.Utils;

@@ -9,7 +9,6 @@ using RT_SchDataModel;
 using System;
 using System.Collections.Generic;
 
-using Sch;
 
 using SCHInterfaces;
 

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Interfaces;
-using Melnotro.Sch.Core.ProjectContainers;
 using Melnotro.Sch.Core.ProjectUtils;
 using Melnotro.Sch.DataModel.Interfaces;
-using Melnotro.Sch.DataModel.Interfaces.DocumentAppearance;
 using Melnotro.Sch.Interfaces.Objects;
-using Melnotro.Sch.Interfaces.TocDocument;
 using NLog;
 using RT_SchDataModel;
 
@@ -97,7 +94,7 @@ namespace Melnotro.Sch.Core.Model.ConsistencyStrategy
         /// Lazily yields every descendant that needs a handle, depth first, covering both indexed
         /// children and field objects.
         /// </summary>
-        public static IEnumerable<ISchDataObject> GetAllChildrenOfSchData(ISchDataContainer dataContainer, bool ignoreParameters = false)
+        public static IEnumerable<ISchDataObject> GetAllChildrenOfSchData(this ISchDataContainer dataContainer, bool ignoreParameters = false)
         {
             // Count() is evaluated again on every pass, so the container should not change while
             // this is enumerated.

@@ -9,7 +9,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Harness
     /// Harness bundle: a wire carrying several harness wires. Its length is the drawn length
     /// until the user sets one by hand.
     /// </summary>
-    internal class SchHarnessBundle : SchWire, ISch_HarnessBundle
+    internal class SchHarnessBundle : SchWire, ISch_HarnessBundle, SCHInterfaces.ISchHarnessBundle
     {
         private long length;
         private bool isLengthSetManually;

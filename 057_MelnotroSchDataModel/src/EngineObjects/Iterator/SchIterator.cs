@@ -121,6 +121,24 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Iterator
 			return GetObjects<T>((container as IDataObjectOwner)?.GetDataObject(), depth, objectId);
 		}
 
+		public static IEnumerable<T> GetObjects<T>(IBasicContainer container, TLookupDepth depth, TObjectSet objectSet)
+		{
+			return new SchIterator((container as IDataObjectOwner)?.GetDataObject(), depth, objectSet).GetObjects<T>();
+		}
+
+		public static IEnumerable<T> GetObjects<T>(IBasicContainer container, TLookupDepth depth, IEnumerable<TObjectId> objectIds)
+		{
+			return GetObjects<T>(container, depth, new TObjectSet(objectIds));
+		}
+
+		/// <summary>
+		/// Every object below the container, of any kind.
+		/// </summary>
+		public static IEnumerable<T> GetObjects<T>(IBasicContainer container)
+		{
+			return new SchIterator((container as IDataObjectOwner)?.GetDataObject(), TLookupDepth.TLookupDepth_AllChildren).GetObjects<T>();
+		}
+
 		public void AddFilter_CurrentPartPrimitives() => dataIterator.AddCurrentPartPrimitivesFilter();
 
 		public void AddFilter(SchDataIteratorFilterAbstract filter) => dataIterator.FilterList.Add(filter);

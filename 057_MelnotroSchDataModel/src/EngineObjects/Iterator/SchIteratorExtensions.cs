@@ -16,5 +16,13 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Iterator
 		{
 			return SchIterator.GetObjects<T>(container, depth, objectId);
 		}
+
+		/// <summary>
+		/// The engine objects of these kinds held by the data object's owner at the given depth.
+		/// </summary>
+		public static IEnumerable<T> GetObjects<T>(this ISchDataObject container, TLookupDepth depth, TObjectSet objectSet)
+		{
+			return new SchIterator(container, depth, objectSet).GetObjects<T>();
+		}
 	}
 }

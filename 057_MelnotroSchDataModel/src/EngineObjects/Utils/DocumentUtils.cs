@@ -11,6 +11,23 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 	/// </summary>
 	public static class DocumentUtils
 	{
+		/// <summary>
+		/// With graphically locked objects in the selection, the user confirms the delete or move;
+		/// without them there is nothing to confirm.
+		/// </summary>
+		public static bool ConfirmUserSelectedLockedObjects(SCHInterfaces.ISchDocument document, bool moving)
+		{
+			var selectedObjects = document.GetState_SelectedObjects();
+			for (int i = 0; i < selectedObjects.Count(); i++)
+			{
+				if (selectedObjects.At(i).GetState_GraphicallyLocked())
+				{
+					return DXP.Utils.ConfirmNoYes(moving ? "The selection holds locked objects. Move them anyway?" : "The selection holds locked objects. Delete them anyway?");
+				}
+			}
+			return true;
+		}
+
 		public static bool IsDocumentObjectId(TObjectId objectId)
 		{
 			return objectId == TObjectId.eSheet || objectId == TObjectId.eSchDocument

@@ -84,6 +84,14 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 		}
 
 		/// <summary>
+		/// Equal within the tolerance along each axis.
+		/// </summary>
+		public static bool LocationsEqual(rt_basic.TLocation first, rt_basic.TLocation second, int tolerance)
+		{
+			return System.Math.Abs(first.X - second.X) <= tolerance && System.Math.Abs(first.Y - second.Y) <= tolerance;
+		}
+
+		/// <summary>
 		/// Mirrors about the vertical axis through axisLocation; Y is kept.
 		/// </summary>
 		public static rt_basic.TLocation MirrorCoords(rt_basic.TLocation axisLocation, rt_basic.TLocation location)
@@ -188,6 +196,157 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 				zoomRect.Bottom = Math.Max(boundary.Bottom, zoomRect.Bottom - (zoomRect.Top - boundary.Top));
 				zoomRect.Top = boundary.Top;
 			}
+		}
+
+		/// <summary>
+		/// The side a pin of the given orientation sits on: a pin at 0 degrees points right.
+		/// </summary>
+		public static Rt_Schematic.TLeftRightSide Convert(Rt_Schematic.TRotationBy90 orientation)
+		{
+			switch (orientation)
+			{
+				case Rt_Schematic.TRotationBy90.eRotate90:
+					return Rt_Schematic.TLeftRightSide.eTop;
+				case Rt_Schematic.TRotationBy90.eRotate180:
+					return Rt_Schematic.TLeftRightSide.eLeft;
+				case Rt_Schematic.TRotationBy90.eRotate270:
+					return Rt_Schematic.TLeftRightSide.eBottom;
+				default:
+					return Rt_Schematic.TLeftRightSide.eRight;
+			}
+		}
+
+		/// <summary>
+		/// Turns the side counter-clockwise by the given quarter turns: right, top, left, bottom.
+		/// </summary>
+		public static Rt_Schematic.TLeftRightSide Rotate(Rt_Schematic.TLeftRightSide side, Rt_Schematic.TRotationBy90 rotation)
+		{
+			for (int turn = 0; turn < (int)rotation; turn++)
+				side = RotateBy90(side);
+			return side;
+		}
+
+		/// <summary>
+		/// Mirrors about a vertical axis: left and right swap, top and bottom stay.
+		/// </summary>
+		public static Rt_Schematic.TLeftRightSide Mirror(Rt_Schematic.TLeftRightSide side)
+		{
+			switch (side)
+			{
+				case Rt_Schematic.TLeftRightSide.eLeft:
+					return Rt_Schematic.TLeftRightSide.eRight;
+				case Rt_Schematic.TLeftRightSide.eRight:
+					return Rt_Schematic.TLeftRightSide.eLeft;
+				default:
+					return side;
+			}
+		}
+
+		/// <summary>
+		/// The side and distance of an entry after its container of the given size turns
+		/// counter-clockwise. The distance runs down from the top edge on the left and right sides
+		/// and right from the left edge on the top and bottom sides. Example: a right entry 10 from
+		/// the top of a 40 wide box turned by 90 degrees is a top entry 10 from the left.
+		/// </summary>
+		public static (Rt_Schematic.TLeftRightSide, int) RotateEntry(Rt_Schematic.TLeftRightSide side, int distanceFromTop,
+			Rt_Schematic.TRotationBy90 rotation, int width, int height)
+		{
+			for (int turn = 0; turn < (int)rotation; turn++)
+			{
+				if (side == Rt_Schematic.TLeftRightSide.eTop || side == Rt_Schematic.TLeftRightSide.eBottom)
+					distanceFromTop = width - distanceFromTop;
+				side = RotateBy90(side);
+				CoordSwap(ref width, ref height);
+			}
+
+			return (side, distanceFromTop);
+		}
+
+		private static Rt_Schematic.TLeftRightSide RotateBy90(Rt_Schematic.TLeftRightSide side)
+		{
+			switch (side)
+			{
+				case Rt_Schematic.TLeftRightSide.eRight:
+					return Rt_Schematic.TLeftRightSide.eTop;
+				case Rt_Schematic.TLeftRightSide.eTop:
+					return Rt_Schematic.TLeftRightSide.eLeft;
+				case Rt_Schematic.TLeftRightSide.eLeft:
+					return Rt_Schematic.TLeftRightSide.eBottom;
+				default:
+					return Rt_Schematic.TLeftRightSide.eRight;
+			}
+		}
+
+		/// <summary>
+		/// The corner of a 90 degree line from first to second that leaves first horizontally.
+		/// </summary>
+		public static void BreakPntForLine90Start(rt_basic.TLocation first, rt_basic.TLocation second, ref rt_basic.TLocation breakPoint)
+		{
+			breakPoint = new rt_basic.TLocation { X = second.X, Y = first.Y };
+		}
+
+		/// <summary>
+		/// The corner of a 90 degree line from first to second that arrives at second horizontally.
+		/// </summary>
+		public static void BreakPntForLine90End(rt_basic.TLocation first, rt_basic.TLocation second, ref rt_basic.TLocation breakPoint)
+		{
+			breakPoint = new rt_basic.TLocation { X = first.X, Y = second.Y };
+		}
+
+		/// <summary>
+		/// The corner of a line from first to second that starts with the 45 degree leg.
+		/// </summary>
+		public static void BreakPntForLine45Start(rt_basic.TLocation first, rt_basic.TLocation second, ref rt_basic.TLocation breakPoint)
+		{
+			int diagonal = System.Math.Min(System.Math.Abs(second.X - first.X), System.Math.Abs(second.Y - first.Y));
+			breakPoint = new rt_basic.TLocation
+			{
+				X = first.X + System.Math.Sign(second.X - first.X) * diagonal,
+				Y = first.Y + System.Math.Sign(second.Y - first.Y) * diagonal
+			};
+		}
+
+		/// <summary>
+		/// The corner of a line from first to second that ends with the 45 degree leg.
+		/// </summary>
+		public static void BreakPntForLine45End(rt_basic.TLocation first, rt_basic.TLocation second, ref rt_basic.TLocation breakPoint)
+		{
+			int diagonal = System.Math.Min(System.Math.Abs(second.X - first.X), System.Math.Abs(second.Y - first.Y));
+			breakPoint = new rt_basic.TLocation
+			{
+				X = second.X - System.Math.Sign(second.X - first.X) * diagonal,
+				Y = second.Y - System.Math.Sign(second.Y - first.Y) * diagonal
+			};
+		}
+
+		public static Rt_Schematic.TLeftRightSide Opposite(Rt_Schematic.TLeftRightSide side)
+		{
+			switch (side)
+			{
+				case Rt_Schematic.TLeftRightSide.eLeft:
+					return Rt_Schematic.TLeftRightSide.eRight;
+				case Rt_Schematic.TLeftRightSide.eRight:
+					return Rt_Schematic.TLeftRightSide.eLeft;
+				case Rt_Schematic.TLeftRightSide.eTop:
+					return Rt_Schematic.TLeftRightSide.eBottom;
+				default:
+					return Rt_Schematic.TLeftRightSide.eTop;
+			}
+		}
+
+		/// <summary>
+		/// Distance from the point (x, y) to the segment (x1, y1)-(x2, y2): to its nearest end when
+		/// the foot of the perpendicular falls outside it.
+		/// </summary>
+		public static double PointToLineDist(int x, int y, int x1, int y1, int x2, int y2)
+		{
+			double dx = x2 - x1;
+			double dy = y2 - y1;
+			double lengthSquared = dx * dx + dy * dy;
+			double t = lengthSquared == 0 ? 0 : System.Math.Max(0, System.Math.Min(1, ((x - x1) * dx + (y - y1) * dy) / lengthSquared));
+			double px = x1 + t * dx - x;
+			double py = y1 + t * dy - y;
+			return System.Math.Sqrt(px * px + py * py);
 		}
 	}
 }

@@ -103,13 +103,13 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return null;
 		}
 
-		public static bool ParameterExistsAndEquals(Dictionary<string, string> parameters, string parameterName, bool expectedValue)
+		public static bool ParameterExistsAndEquals(this Dictionary<string, string> parameters, string parameterName, bool expectedValue)
 		{
 			string expectedValue2 = (expectedValue ? bool.TrueString : bool.FalseString);
 			return ParameterExistsAndEquals(parameters, parameterName, expectedValue2);
 		}
 
-		public static bool ParameterExistsAndEquals(Dictionary<string, string> parameters, string parameterName, string expectedValue)
+		public static bool ParameterExistsAndEquals(this Dictionary<string, string> parameters, string parameterName, string expectedValue)
 		{
 			if (parameters.TryGetValue(parameterName, out var value))
 			{
@@ -122,7 +122,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 		/// value is overwritten with the parser's output even when parsing fails; it is left
 		/// untouched only when the key is missing.
 		/// </summary>
-		public static bool ParameterExistsAndParseValue<T>(Dictionary<string, string> parameters, string parameterName, ref T value, Func<string, (bool, T)> parser)
+		public static bool ParameterExistsAndParseValue<T>(this Dictionary<string, string> parameters, string parameterName, ref T value, Func<string, (bool, T)> parser)
 		{
 			if (parameters.TryGetValue(parameterName, out var value2))
 			{
@@ -133,7 +133,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 			return false;
 		}
 
-		public static bool ParameterExistsAndParseValue<T>(Dictionary<string, string> parameters, string parameterName, Func<string, (bool, T)> parser, out T value)
+		public static bool ParameterExistsAndParseValue<T>(this Dictionary<string, string> parameters, string parameterName, Func<string, (bool, T)> parser, out T value)
 		{
 			value = default(T);
 			return ParameterExistsAndParseValue(parameters, parameterName, ref value, parser);

@@ -25,5 +25,9 @@ namespace Melnotro.Sch.Layer2Base.Design.Geometry
         /// Is combination of horizontal and vertical
         eAny = eHorizontal|eVertical,
 
+        /// Short names used by the router.
+        Right = eRight,
+        Any = eAny,
+
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,6 +9,20 @@ namespace Melnotro.Dxp.Classes
     /// </summary>
     public class AlphaNumericComparator : IComparer, IComparer<object>
     {
+        private readonly StringComparison textComparison = StringComparison.CurrentCulture;
+        private readonly bool descending;
+
+        public AlphaNumericComparator()
+        {
+        }
+
+        /// <summary>Text runs compare by the given comparison; a descending comparator reverses the order.</summary>
+        public AlphaNumericComparator(StringComparison textComparison, bool descending)
+        {
+            this.textComparison = textComparison;
+            this.descending = descending;
+        }
+
         /// <summary>
         /// Non-string arguments compare as equal, so mixed lists keep no defined order for them.
         /// </summary>
@@ -54,17 +69,17 @@ namespace Melnotro.Dxp.Classes
                 {
                     // Text runs, and a digit run against a text run, use culture-sensitive string
                     // comparison.
-                    result = substring1.CompareTo(substring2);
+                    result = string.Compare(substring1, substring2, textComparison);
                 }
 
                 if (result != 0)
                 {
-                    return result;
+                    return descending ? -result : result;
                 }
             }
 
             // When one string is a prefix of the other in run terms, the shorter one sorts first.
-            return sourceLength1 - sourceLength2;
+            return descending ? sourceLength2 - sourceLength1 : sourceLength1 - sourceLength2;
         }
 
         /// <summary>

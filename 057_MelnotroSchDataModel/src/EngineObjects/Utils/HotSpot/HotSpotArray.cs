@@ -6,7 +6,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils.HotSpot
 {
 	/// <summary>
 	/// The points where an object connects or snaps: a polyline's vertices, a line's two ends,
-	/// otherwise the object's location (for a pin, its connection end). Indexes run from 1 to the count.
+	/// otherwise the object's location (for a pin, its connection end). Indexes run from 1 to the
+	/// count.
 	/// </summary>
 	public class HotSpotArray : IHotSpotArray
 	{

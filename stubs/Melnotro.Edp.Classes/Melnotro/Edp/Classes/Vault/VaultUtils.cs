@@ -9,5 +9,13 @@ namespace Melnotro.Edp.Classes.Vault
 
         /// <summary>Whether the installed vault of this GUID is the host's content vault; an unknown vault is not.</summary>
         public static bool IsContentVault(string vaultGuid) => GetVaultByGuid(vaultGuid)?.GetIsContentVault() ?? false;
+
+        /// <summary>Links the component to the vault item revision; the host reloads it from the vault.</summary>
+        public static void UpdateToVaultItemRevision(Rt_Schematic.ISch_Component component, string vaultGuid, string itemGuid, string revisionGuid, string revisionHrid, string vaultHrid)
+        {
+            component.SetState_VaultGUID(vaultGuid);
+            component.SetState_ItemGUID(itemGuid);
+            component.SetState_RevisionGUID(revisionGuid);
+        }
     }
 }

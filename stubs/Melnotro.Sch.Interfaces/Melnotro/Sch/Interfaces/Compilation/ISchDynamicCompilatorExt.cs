@@ -4,5 +4,6 @@ namespace Melnotro.Sch.Interfaces.Compilation
     public interface ISchDynamicCompilatorExt
     {
         string GetOwnerProjectPath(string documentPath);
+        Rt_Schematic.ISchCommandManager CreateCommandManager(string projectPath, string documentPath, bool newRouter);
     }
 }

@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataComplexText : ISchDataGraphicalObject
+    public interface ISchDataComplexText : ISchDataLabel
     {
         bool GetIsHidden();
     }

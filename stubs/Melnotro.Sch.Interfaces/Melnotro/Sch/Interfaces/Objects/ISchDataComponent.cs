@@ -13,8 +13,12 @@ namespace Melnotro.Sch.Interfaces.Objects
         byte GetDisplayMode();
         bool GetShowHiddenPins();
         bool GetShowHiddenFields();
-        ISchDataLabel GetDesignator();
-        ISchDataLabel GetComment();
+        ISchDataParameter GetDesignator();
+        ISchDataParameter GetComment();
+        TRotationBy90 GetOrientation();
+        bool GetIsMirrored();
+        string GetDesignItemId();
+        ISchDataImplementation GetCurrentImplementation(string modelType);
         RT_Workspace.TComponentKind GetComponentKind();
         string GetGenericComponentTemplateGuid();
         void SetGeneralField(int value);
@@ -29,5 +33,11 @@ namespace Melnotro.Sch.Interfaces.Objects
         void ResetOrientation();
         void UpdatePrimitivesAccessibility();
         void ValidateImplementationsCurrentState();
+        string GetSourceLibraryName();
+        string GetDatabaseTableName();
+        string GetVaultGUID();
+        string GetItemGUID();
+        string GetRevisionGUID();
+        void SetDesignItemId(string value);
     }
 }

@@ -11,6 +11,8 @@ namespace Melnotro.Sch.Interfaces.Objects
         ISchDataObject GetAt(int index);
         int CountAllLevels();
         ISchDataParameter GetParameterByName(string name);
+        System.Collections.Generic.IEnumerable<ISchDataParameter> GetParameters();
         void MoveObjectToIndex(ISchDataObject child, int index);
+        System.Collections.Generic.IEnumerable<ISchDataObject> GetFieldObjects();
     }
 }

@@ -6,7 +6,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataGraphicalObject : ISchDataObject
+    public interface ISchDataGraphicalObject : ISchDataContainer
     {
         int GetOwnerPartId();
         byte GetOwnerPartDisplayMode();

@@ -9,6 +9,8 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         string GetText();
         TRotationBy90 GetOrientation();
+        bool GetIsMirrored();
+        void SetText(string value);
         TTextJustification GetJustification();
         void UpdateFontIDFromOrientation(bool argDisplayAsRotated);
     }

@@ -5,7 +5,7 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataParameter : ISchDataObject
+    public interface ISchDataParameter : ISchDataComplexText
     {
         bool GetIsHidden();
         TParameterType GetParamType();
@@ -19,5 +19,6 @@ namespace Melnotro.Sch.Interfaces.Objects
         void SetReadOnlyState(TParameter_ReadOnlyState value);
         void SetShowName(bool value);
         string GetFormulaText();
+        string GetDescription();
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataParameterSet.
+using Rt_Schematic;
+
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataParameterSet
+    public interface ISchDataParameterSet : ISchDataGraphicalObject
     {
+        TRotationBy90 GetOrientation();
     }
 }

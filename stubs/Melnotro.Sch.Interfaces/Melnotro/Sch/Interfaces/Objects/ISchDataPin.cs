@@ -11,6 +11,8 @@ namespace Melnotro.Sch.Interfaces.Objects
         int GetOwnerPartId();
         byte GetOwnerPartDisplayMode();
         bool GetIsHidden();
+        string GetHiddenNetName();
+        void MoveByXY(int x, int y);
         int GetPinLength();
         TRotationBy90 GetOrientation();
         void Remove(ISchDataObject child);
@@ -41,5 +43,7 @@ namespace Melnotro.Sch.Interfaces.Objects
         double GetPropagationDelay();
         ISchDataPinFunctions GetSelectedFunctions();
         ISchDataPinFunctions GetDefinedFunctions();
+        TIeeeSymbol GetSymbolInner();
+        void SetOrientation(TRotationBy90 value);
     }
 }

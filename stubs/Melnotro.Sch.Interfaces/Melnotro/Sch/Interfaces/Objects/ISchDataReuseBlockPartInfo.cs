@@ -5,5 +5,6 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         string GetUniqueId();
         string GetUniqueIdInReuseBlock();
+        bool IsPresent { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace Melnotro.Sch.Interfaces.Objects
         void ResetPartsGeneralField();
         int CountAllLevels();
         ISchDataParameter GetParameterByName(string name);
+        bool IsNewDocument { get; }
+        void SetHasUnsavedUniqueIdsChanges(bool value);
     }
 }

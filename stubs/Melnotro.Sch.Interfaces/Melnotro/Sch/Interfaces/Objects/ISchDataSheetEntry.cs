@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataSheetEntry
+    public interface ISchDataSheetEntry : ISchDataBasicEntry
     {
         void SetStyle(TPortArrowStyle argValue);
         void SetIOType(TPortIO argValue);

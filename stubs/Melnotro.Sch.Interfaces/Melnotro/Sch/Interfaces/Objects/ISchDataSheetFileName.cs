@@ -1,7 +1,7 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataSheetFileName.
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataSheetFileName : RT_SchDataModel.ISchDataObject
+    public interface ISchDataSheetFileName : ISchDataLabel
     {
     }
 }

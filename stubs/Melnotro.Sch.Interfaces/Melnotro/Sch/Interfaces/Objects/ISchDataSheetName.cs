@@ -1,7 +1,7 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.ISchDataSheetName.
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataSheetName : RT_SchDataModel.ISchDataObject
+    public interface ISchDataSheetName : ISchDataLabel
     {
     }
 }

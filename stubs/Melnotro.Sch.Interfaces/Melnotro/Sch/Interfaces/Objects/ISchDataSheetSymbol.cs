@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataSheetSymbol : ISchDataObject
+    public interface ISchDataSheetSymbol : ISchDataRectangularEntryContainer
     {
         void SetSheetName(ISchDataSheetName argValue);
         ISchDataSheetName GetSheetName();

@@ -17,5 +17,6 @@ namespace Melnotro.Sch.Interfaces.Objects
         void SetTextMargin(int argValue);
         void SetWordWrap(bool argValue);
         IReadOnlyList<ITextReferenceItem> TextReferenceItems();
+        IReadOnlyDictionary<TWorkspaceObjectId, int> GetReferencesByObjectId();
     }
 }

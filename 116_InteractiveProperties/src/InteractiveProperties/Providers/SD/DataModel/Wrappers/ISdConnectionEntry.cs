@@ -1,7 +1,6 @@
 namespace InteractiveProperties.Providers.SD.DataModel.Wrappers
 {
     using Melnotro.Designer.InteractiveProperties.Contracts;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable.Display;
     using Rt_SystemDesign;
 
     /// <summary>

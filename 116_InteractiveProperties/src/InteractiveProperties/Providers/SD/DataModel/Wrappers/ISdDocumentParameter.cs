@@ -2,7 +2,6 @@ namespace InteractiveProperties.Providers.SD.DataModel.Wrappers
 {
     using Melnotro.Designer.InteractiveProperties.Contracts;
     using Melnotro.Designer.InteractiveProperties.Contracts.Display;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable;
 
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace InteractiveProperties.Providers.SD.DataModel.Wrappers
    /// <summary>
    /// Note element model; border style is stored as an integer key mapped through a fixed table.
    /// </summary>
-   public class SdNoteElementWrapper : BaseExtrernalInterfaceWrapper
+   public class SdNoteElementWrapper : BaseExtrernalInterfaceWrapper, INotifyObject
    {
       public SdNoteElementWrapper(object containedObject) : base(containedObject)
       {

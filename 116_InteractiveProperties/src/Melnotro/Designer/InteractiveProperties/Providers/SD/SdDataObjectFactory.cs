@@ -9,8 +9,8 @@ using Rt_SystemDesign;
 namespace Melnotro.Designer.InteractiveProperties.Providers.SD
 {
     /// <summary>
-    /// Wraps each drawing primitive in the data object of its kind; a primitive of no known kind
-    /// gives null.
+    /// Wraps each drawing primitive, and the document shown when nothing is selected, in the data
+    /// object of its kind; an object of no known kind gives null.
     /// </summary>
     [Export(ContractNames.DataObjectFactoryName, typeof(ISdDataObjectFactory))]
     public class SdDataObjectFactory : ISdDataObjectFactory
@@ -30,6 +30,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD
                 IDrawingObjectCircle circle => new SdCircleDataObject(circle, dataObjectHelper),
                 IDrawingObjectArc arc => new SdArcDataObject(arc, dataObjectHelper),
                 IDrawingObjectPicture picture => new SdPictureDataObject(picture, dataObjectHelper),
+                IDrawingObjectRectangle rectangle => new SdRectangleDataObject(rectangle, dataObjectHelper),
+                IDrawingObjectText text => new SdTextDataObject(text, dataObjectHelper),
+                IDrawingObjectNote note => new SdNoteDataObject(note, dataObjectHelper),
+                IDrawingObjectRegion region => new SdRegionDataObject(region, dataObjectHelper),
+                IConnectionDrawingObject connection => new SdConnectionDataObject(connection, dataObjectHelper),
+                IModuleEntryDrawingObject moduleEntry => new SdModuleEntryDataObject(moduleEntry, dataObjectHelper),
+                IConnectionEntryDrawingObject connectionEntry => new SdConnectionEntryDataObject(connectionEntry, dataObjectHelper),
+                IModuleDrawingObject module => new SdModuleDataObject(module, dataObjectHelper),
+                IPlaceableComponentDrawingObject component => new SdPlaceableComponentDataObject(component, dataObjectHelper),
+                IDrawingDocument document => new SdDocumentDataObject(document, dataObjectHelper),
                 _ => null
             };
         }

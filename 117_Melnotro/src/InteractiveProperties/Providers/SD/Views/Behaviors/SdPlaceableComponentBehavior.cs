@@ -1,4 +1,3 @@
-using Melnotro.Designer.InteractiveProperties.Powertrain.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.SD.Views;
 using Melnotro.Designer.InteractiveProperties.Views;
 

@@ -1,7 +1,7 @@
 // Stand-in for the host's Melnotro.Sch.Interfaces.Objects.Harness.ISchDataHarnessComponent.
 namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
-    public interface ISchDataHarnessComponent : ISchDataGraphicalObject
+    public interface ISchDataHarnessComponent : ISchDataComponent
     {
     }
 }

@@ -3,5 +3,6 @@ namespace Melnotro.Sch.Interfaces.Objects.Harness
 {
     public interface ISchDataHarnessWire : ISchDataWire
     {
+        Rt_Schematic.TSize GetLineWidth();
     }
 }

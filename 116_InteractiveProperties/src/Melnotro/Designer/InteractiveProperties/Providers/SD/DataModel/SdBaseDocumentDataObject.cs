@@ -4,6 +4,7 @@ using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Rt_SystemDesign;
+using MeasurementSystem = Rt_SystemDesign.MeasurementSystem;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel
 {

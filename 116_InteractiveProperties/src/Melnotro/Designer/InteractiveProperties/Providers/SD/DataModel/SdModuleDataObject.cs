@@ -116,7 +116,7 @@ public class SdModuleDataObject : SdParametrizedDataObject
             // write.
             if (ModuleTitlePosition.X != value)
             {
-                var newPosition = PositionService.GetChangedPosition(ModuleTitlePosition, x: value);
+                var newPosition = PositionService.GetChangedPosition(ModuleTitlePosition, positionX: value);
                 ModuleTitlePosition = newPosition;
                 OnPropertyChanged(nameof(ModuleTitlePositionX));
             }
@@ -183,7 +183,7 @@ public class SdModuleDataObject : SdParametrizedDataObject
         {
             if (ModuleTitlePosition.Y != value)
             {
-                var newPosition = PositionService.GetChangedPosition(ModuleTitlePosition, y: value);
+                var newPosition = PositionService.GetChangedPosition(ModuleTitlePosition, positionY: value);
                 ModuleTitlePosition = newPosition;
                 OnPropertyChanged(nameof(ModuleTitlePositionY));
             }

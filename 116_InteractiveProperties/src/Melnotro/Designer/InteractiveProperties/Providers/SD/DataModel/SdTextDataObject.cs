@@ -2,8 +2,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel
 {
     #region Usings
     using Melnotro.Designer.InteractiveProperties.Contracts;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Display;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable;
     using Melnotro.Designer.InteractiveProperties.DataModel.Contracts.Wrappers.SD;
     using global::InteractiveProperties.Providers.SD.DataModel.Wrappers;
     using Rt_SystemDesign;

@@ -1,5 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel.DataObjects.Primitives;
 using InteractiveProperties.Providers.SD.DataModel.Wrappers;
 using Rt_SystemDesign;
 using System.Linq;

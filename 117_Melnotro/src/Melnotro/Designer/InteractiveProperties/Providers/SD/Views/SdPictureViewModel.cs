@@ -1,6 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel.DataObjects.Primitives;
 using Melnotro.Designer.InteractiveProperties.Views;
 using InteractiveProperties.Providers.SD.DataModel.DataObjects;
 using System;

@@ -1,8 +1,6 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Views;
-using InteractiveProperties.Providers.SD.DataModel.DataObjects.Primitives;
 using InteractiveProperties.Providers.SD.DataModel.Wrappers;
-using InteractiveProperties.Providers.SD.SdProject;
 using InteractiveProperties.Providers.SD.Views.Behaviors;
 using Rt_SystemDesign;
 using System.Collections.Generic;

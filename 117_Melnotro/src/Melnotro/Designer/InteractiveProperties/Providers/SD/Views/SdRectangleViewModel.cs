@@ -6,7 +6,6 @@ using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel.Preferences;
 using Rt_SystemDesign;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views

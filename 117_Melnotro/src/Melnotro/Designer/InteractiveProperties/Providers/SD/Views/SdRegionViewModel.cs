@@ -9,7 +9,6 @@ using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel;
 using InteractiveProperties.Providers.SD.DataModel.Wrappers;
-using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel.Preferences;
 using Rt_SystemDesign;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views

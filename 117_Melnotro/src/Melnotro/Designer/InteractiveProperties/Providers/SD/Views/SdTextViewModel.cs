@@ -1,9 +1,6 @@
-using Melnotro.Designer.InteractiveProperties.Common.Utilities;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel.Contracts.Wrappers.SD;
 using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel.DataObjects.Primitives;
-using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel.Fonts;
 using Melnotro.Designer.InteractiveProperties.Views;
 using InteractiveProperties.Providers.SD.DataModel.DataObjects;
 using InteractiveProperties.Providers.SD.DataModel.Wrappers;

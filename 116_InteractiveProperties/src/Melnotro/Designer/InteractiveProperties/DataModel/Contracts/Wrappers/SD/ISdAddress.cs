@@ -1,8 +1,6 @@
 namespace Melnotro.Designer.InteractiveProperties.DataModel.Contracts.Wrappers.SD
 {
     using Melnotro.Designer.InteractiveProperties.Contracts;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Display;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable;
     /// <summary>
     /// Read-only names for one connection address.
     /// </summary>

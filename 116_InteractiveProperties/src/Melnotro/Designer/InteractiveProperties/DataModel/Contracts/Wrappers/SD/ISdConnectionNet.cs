@@ -2,9 +2,6 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel.Contracts.Wrappers.S
 {
     using System.Collections.Generic;
     using Melnotro.Designer.InteractiveProperties.Contracts;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Display;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable.Display;
     using Rt_SystemDesign;
 
     /// <summary>

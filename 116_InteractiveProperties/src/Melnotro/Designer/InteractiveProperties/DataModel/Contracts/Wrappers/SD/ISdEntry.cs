@@ -1,9 +1,6 @@
 namespace Melnotro.Designer.InteractiveProperties.DataModel.Contracts.Wrappers.SD
 {
     using Melnotro.Designer.InteractiveProperties.Contracts;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Display;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable.Display;
     using global::InteractiveProperties.Providers.SD.DataModel.Wrappers;
     using Rt_SystemDesign;
     using System.Collections.Generic;

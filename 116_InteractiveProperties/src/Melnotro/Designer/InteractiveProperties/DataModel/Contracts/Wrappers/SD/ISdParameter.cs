@@ -2,7 +2,6 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel.Contracts.Wrappers.S
 {
     using Melnotro.Designer.InteractiveProperties.Contracts;
     using Melnotro.Designer.InteractiveProperties.Contracts.Display;
-    using Melnotro.Designer.InteractiveProperties.Contracts.Editable;
     using Rt_SystemDesign;
 
     /// <summary>

@@ -1,0 +1,13 @@
+namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
+{
+    /// <summary>
+    /// Where a placed object's part comes from: the design or project itself, or a (managed) vault item.
+    /// </summary>
+    public enum ComponentSource
+    {
+        Local,
+        Managed,
+        Vault,
+        Project
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchHarnessBundle.
+namespace SCHInterfaces
+{
+    public interface ISchHarnessBundle : IWire
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchNetLabel.
+namespace SCHInterfaces
+{
+    public interface ISchNetLabel : ILabel
+    {
+    }
+}

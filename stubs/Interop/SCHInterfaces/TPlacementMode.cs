@@ -1,0 +1,10 @@
+// Stand-in for the host's interop enum SCHInterfaces.TPlacementMode.
+namespace SCHInterfaces
+{
+    public enum TPlacementMode
+    {
+        cPMMove,
+        cPMOneTime,
+        HarnessInterconnection
+    }
+}
