@@ -43,5 +43,15 @@ namespace Melnotro.GeometryMaker
             var radians = Radian(angle);
             return new System.Drawing.Point(centerX + (int)Math.Round(radiusX * Math.Cos(radians)), centerY + (int)Math.Round(radiusY * Math.Sin(radians)));
         }
+
+        public static double CalculateDistance(System.Drawing.Point point1, System.Drawing.Point point2)
+        {
+            return Math.Sqrt((double)(point2.X - point1.X) * (point2.X - point1.X) + (double)(point2.Y - point1.Y) * (point2.Y - point1.Y));
+        }
+
+        public static System.Drawing.Point CalculateCenter(System.Drawing.Point point1, System.Drawing.Point point2)
+        {
+            return new System.Drawing.Point((point1.X + point2.X) / 2, (point1.Y + point2.Y) / 2);
+        }
     }
 }

@@ -6,7 +6,6 @@ using Melnotro.Har.LayoutDrawing.ECO;
 using Melnotro.Edp.Interfaces;
 using Melnotro.Sch.DataModel;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
-using Melnotro.Sch.DataModel.Operations.UndoRedo;
 using Melnotro.Sch.DataModel.Preferences;
 
 using Melnotro.Sch.Interfaces.Compilation;

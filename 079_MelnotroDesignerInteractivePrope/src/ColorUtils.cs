@@ -9,7 +9,7 @@ public static class ColorUtils
     /// The board colour keeps red in the low byte, so FromArgb's B and R are swapped here; 0x0000FF
     /// gives red 255, green 0 and blue 0, and the top byte is ignored.
     /// </summary>
-    public static Color PcbColorToColor(int pcbColor)
+    public static Color PcbColorToColor(this int pcbColor)
     {
         System.Drawing.Color sysColor = System.Drawing.Color.FromArgb(pcbColor);
         return Color.FromRgb(sysColor.B, sysColor.G, sysColor.R);

@@ -13,6 +13,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         Schematic,
         Pcb,
         SystemDesign,
-        Sch = Schematic // The schematic factory's name for the schematic domain
+        Sch = Schematic, // The schematic factory's name for the schematic domain
+        CommonTuning = Pcb // The PCB data objects' name for the PCB domain, which the PCB factory keeps
     }
 }

@@ -30,6 +30,14 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
 
         void EndGroupUpdate();
 
+        /// <summary>Suspends the object's notifications while one edit is written.</summary>
+        void BeginUpdate();
+
+        void EndUpdate();
+
+        /// <summary>The document's object this data object wraps.</summary>
+        object GetSourceObject();
+
         /// <summary>Runs an edit of the wrapped object inside one transaction.</summary>
         void InvokeDomainMethod(System.Action method);
     }

@@ -19,6 +19,15 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
             DataObjectHelper = dataObjectHelper;
         }
 
+        /// <summary>The id the new workflow registers this kind of data object under; a type that shows several kinds (a keepout track) answers per object.</summary>
+        public virtual Guid ObjectTypeId => GetType().GUID;
+
+        /// <summary>The data object that collects edits to apply them at once; null where edits apply directly.</summary>
+        public virtual IDataObject GetAccumulateChangesProxy(bool isPlacing) => null;
+
+        /// <summary>Whether placing such an object switches the panel to its placing display mode.</summary>
+        public virtual bool ShouldChangeDisplayModeWhenPlacing() => false;
+
         /// <summary>The document's object this data object wraps.</summary>
         protected object ParentObject { get; }
 
@@ -31,6 +40,9 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
         public virtual ExternalObjectType GetExternalObjectType() => ExternalObjectType.Primitive;
 
         public Melnotro.Designer.InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode DisplayMode { get; set; }
+
+        /// <summary>True while the panel edits the primitive defaults rather than an object of a document.</summary>
+        public bool IsPrimitiveDefaults => DisplayMode == Melnotro.Designer.InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode.DefaultPrimitiveProperties;
 
         public long DocumentHash { get; set; }
 
@@ -90,8 +102,14 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
 
         public virtual bool IsEditable => true;
 
+        /// <summary>Whether the document's object behind this data object still exists.</summary>
+        public virtual bool IsAvailable => true;
+
         /// <summary>The document that holds the wrapped object; null where the object has none.</summary>
         public virtual object GetObjectDocument() => null;
+
+        /// <summary>The document's object this data object wraps.</summary>
+        public virtual object GetSourceObject() => ParentObject;
 
         /// <summary>A data object without smart-edit strings ignores the text.</summary>
         public virtual void SetSpecialStringForSelectedObject(string value, object attribute, object[] documents)

@@ -19,9 +19,6 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
         {
         }
 
-        /// <summary>The text shown where no object is wrapped.</summary>
-        public string EmptyValue => DisplayValue;
-
         public void Dispose()
         {
             Dispose(true);

@@ -32,6 +32,9 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
 
         public string DisplayValue { get; }
 
+        /// <summary>The text shown where no object is wrapped.</summary>
+        public string EmptyValue => DisplayValue;
+
         public virtual int SelectionKey => (WrappedObject as object)?.GetHashCode() ?? 0;
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -60,6 +60,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
                 {
                     OnDataObjectAssigned(dataObject);
                 }
+                CheckViewModelEnabled();
                 OnPropertyChanged(nameof(DataObjects));
                 OnPropertyChanged(nameof(ObjectCount));
             }
@@ -73,6 +74,23 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         /// <summary>Called for each data object the panel takes from this view model, while it is still in DataObjects.</summary>
         public virtual void OnDataObjectUnassigned(IDataObject dataObject)
         {
+        }
+
+        /// <summary>True when every selected data object can be edited.</summary>
+        [ViewGeneratorIgnore]
+        public virtual bool IsEditable => DataObjectsInternal?.All(o => (o as BaseDataObject)?.IsEditable ?? true) ?? true;
+
+        [ViewGeneratorIgnore]
+        public bool ViewModelEnabled { get; protected set; } = true;
+
+        /// <summary>The property the view focuses first; none by default.</summary>
+        [ViewGeneratorIgnore]
+        public virtual string DefaultFocusedPropertyName => null;
+
+        /// <summary>The view model is enabled while its selection can be edited.</summary>
+        protected virtual void CheckViewModelEnabled()
+        {
+            ViewModelEnabled = IsEditable;
         }
 
         [ViewGeneratorIgnore]
@@ -149,9 +167,18 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             return values.Count == 1 ? values[0] : null;
         }
 
-        /// <summary>Writes the value to the named property of every data object.</summary>
-        protected void SetDataObjectPropertyValue(string propertyName, object value)
+        /// <summary>Writes the value to the named property of every data object, when the selection can be edited.</summary>
+        protected void SetDataObjectPropertyValue(string propertyName, object value) =>
+            SetDataObjectPropertyValue(propertyName, value, true);
+
+        /// <summary>With checkIsEditable, a selection that can't be edited keeps its value.</summary>
+        protected virtual void SetDataObjectPropertyValue(string propertyName, object value, bool checkIsEditable)
         {
+            if (checkIsEditable && !IsEditable)
+            {
+                return;
+            }
+
             foreach (var dataObject in DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
             {
                 dataObject.GetType().GetProperty(propertyName)?.SetValue(dataObject, value);
@@ -297,6 +324,13 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             return prop != null;
         }
 
+        /// <summary>As BaseBehavior tells it: the named property is listed and its value is defined for the selection.</summary>
+        protected bool IsPropertyValueDefined(string propertyName)
+        {
+            var property = GetPropertyByName(propertyName);
+            return property != null && property.ValueDefined;
+        }
+
         protected virtual void SetValueDefined(string propName)
         {
             var property = GetPropertyByName(propName);
@@ -386,6 +420,15 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         #region Updates
 
+        /// <summary>Hooks for view models whose commands stop while the data objects are swapped.</summary>
+        public virtual void SuspendCommands()
+        {
+        }
+
+        public virtual void ResumeCommands()
+        {
+        }
+
         public virtual void BeginUpdate()
         {
             updateCount++;
@@ -465,7 +508,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         }
 
         /// <summary>A property is enabled or visible only when every behaviour agrees.</summary>
-        public bool GetPropertyEnabled(string propertyName)
+        public virtual bool GetPropertyEnabled(string propertyName)
         {
             return behaviors.All(b => b.GetPropertyEnabled(propertyName));
         }

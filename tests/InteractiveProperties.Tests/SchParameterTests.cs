@@ -22,7 +22,7 @@ namespace InteractiveProperties.Tests
     {
         public static readonly List<ushort> Messages = new List<ushort>();
         public static readonly RT_ClientServerInterface.IServerModule Server =
-            HostObject.Create<RT_ClientServerInterface.IServerModule>(typeof(ISch_ServerInterface), typeof(Melnotro.Edp.Interfaces.SchematicInterfaces.ISchDataModelUtils));
+            HostObject.Create<RT_ClientServerInterface.IServerModule>(typeof(ISch_ServerInterface), typeof(Melnotro.Edp.Interfaces.SchematicInterfaces.ISchDataModelUtils), typeof(IPreferences));
         public static readonly RT_ClientServerInterface.IClient Client = HostObject.Create<RT_ClientServerInterface.IClient>();
 
         static SchHost()

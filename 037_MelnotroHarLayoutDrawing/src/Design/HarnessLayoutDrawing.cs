@@ -3,7 +3,6 @@ using System.Diagnostics;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.DesignUtils;
 
-using Melnotro.Sch.Layer2Base.Design.Primitives;
 using Melnotro.Sch.Interfaces.Objects.Harness;
 
 using Melnotro.Sch.Base.Utils;

@@ -2,7 +2,6 @@ using System;
 
 using Melnotro.Sch.Layer2Base.DesignUtils;
 using Melnotro.Sch.Layer2Base.Design;
-using Melnotro.Sch.Layer2Base.Design.Primitives;
 
 using Melnotro.Har.Base.Design;
 using Melnotro.Har.Base.Editor.Commands;

@@ -1,6 +1,5 @@
 using Melnotro.Sch.Layer2Base.Design;
 
-using Melnotro.Sch.Layer2Base.Design.Primitives;
 using Melnotro.Har.LayoutDrawing.Design;
 using Melnotro.Har.LayoutDrawing.DesignUtils.Interfaces;
 

@@ -1,6 +1,5 @@
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
-using Melnotro.Sch.Layer2Base.Design.Primitives;
 using Melnotro.Sch.Layer2Base.DesignUtils;
 
 namespace Melnotro.Har.LayoutDrawing.DesignUtils

@@ -86,7 +86,7 @@ namespace Melnotro.Sch.DataModel.Defaults
         /// </summary>
         public void CreateGlobalObjects()
         {
-            foreach (TObjectId objectId in Enum.GetValues(typeof(TObjectId)).Cast<TObjectId>())
+            foreach (TObjectId objectId in Enum.GetValues(typeof(TObjectId)).Cast<TObjectId>().Distinct())
             {
                 ISch_BasicContainer o;
                 o = CreateGlobalObject(objectId);

@@ -126,6 +126,22 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             GetState_HarnessConnectorType()?.SetState_IsHidden(value);
         }
 
+        /// <summary>
+        /// The radius of the brace's arcs; the brace is twice as deep.
+        /// </summary>
+        public int GetState_ArcRadius()
+        {
+            return 100000;
+        }
+
+        /// <summary>
+        /// A highlighted brace keeps the connector's own colour.
+        /// </summary>
+        public uint GetState_HighlightColor()
+        {
+            return GetState_Color();
+        }
+
         public bool GetState_HighlightBrace()
         {
             return highlightBrace;

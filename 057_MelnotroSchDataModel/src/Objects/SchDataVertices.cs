@@ -16,8 +16,6 @@ namespace Melnotro.Sch.DataModel.Objects
 
         public TLocation GetLocation(int index) => locations[index];
 
-        public IEnumerable<TLocation> GetPoints() => locations;
-
         public void SetLocation(int index, TLocation location)
         {
             if (index >= locations.Count)

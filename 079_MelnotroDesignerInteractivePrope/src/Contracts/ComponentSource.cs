@@ -8,6 +8,8 @@ namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
         Local,
         Managed,
         Vault,
-        Project
+        Project,
+        File,
+        Placeless
     }
 }

@@ -9,5 +9,7 @@ public enum PropertiesPanelDisplayMode
     DefaultPrimitiveProperties,
     EmbeddedProperties,
     DialogProperties,
-    MultipleSelected
+    MultipleSelected,
+    Creation,
+    Insertion
 }

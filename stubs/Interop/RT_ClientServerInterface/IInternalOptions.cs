@@ -8,5 +8,6 @@ namespace RT_ClientServerInterface
         int ReadInteger(string argName);
         bool ReadFeatureBoolean(string argName, bool defaultValue);
         void RegisterBoolean(string argName, bool defaultValue, string description);
+        int ReadFeatureInteger(string name, int defaultValue);
     }
 }

@@ -9,5 +9,6 @@ namespace RT_IntegratedLibrary
         int ModelCount(string componentName, string libraryPath, string modelType);
         string ModelName(string componentName, string libraryPath, string modelType, int index);
         void UpdateCachedFileIfNecessary(string fileName);
+        bool BrowseDatafileEntity(RT_Library.TLibIdentifierKind kind, ref string libraryIdentifier, ref string entityName, string documentKind, out string localFilePath);
     }
 }

@@ -5,5 +5,6 @@ namespace RT_InteractiveProcess
     {
         object GetState_WorkingObject();
         TInteractiveProcessType GetState_InteractiveProcessType();
+        int GetCode();
     }
 }

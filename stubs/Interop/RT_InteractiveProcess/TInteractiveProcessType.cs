@@ -4,6 +4,8 @@ namespace RT_InteractiveProcess
     public enum TInteractiveProcessType
     {
         eInteractiveProcessType_Object,
-        eInteractiveProcessType_LogicalPoint
+        eInteractiveProcessType_LogicalPoint,
+        eIP_EditSpecificObject,
+        eIP_PlaceNewObject
     }
 }

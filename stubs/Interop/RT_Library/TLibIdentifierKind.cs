@@ -13,6 +13,7 @@ namespace RT_Library
         eLI_FullPath,
         eIdIsDiskFilename,
         eIdIsDatabaseTableName,
-        eIdIsFullPath
+        eIdIsFullPath,
+        eLibIdentifierKind_FullPath
     }
 }

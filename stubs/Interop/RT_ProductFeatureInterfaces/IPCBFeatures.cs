@@ -4,5 +4,6 @@ namespace RT_ProductFeatureInterfaces
     public interface IPCBFeatures
     {
         RT_ProductFeatures.Types.THealthCheckMonitor_Mode HealthCheckMonitor();
+        bool QRCodes();
     }
 }

@@ -12,6 +12,5 @@ namespace RT_SchDataModel
         void Remove(int index);
         void Clear();
         void Assign(ISchDataVertices source);
-        System.Collections.Generic.IEnumerable<rt_basic.TLocation> GetPoints();
     }
 }

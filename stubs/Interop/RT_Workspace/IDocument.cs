@@ -42,5 +42,6 @@ namespace RT_Workspace
         int DM_HarnessNetCount();
         INet DM_HarnessNets(int index);
         INet DM_GetNet(string schHandle);
+        IReuseBlocks DM_ReuseBlocks();
     }
 }

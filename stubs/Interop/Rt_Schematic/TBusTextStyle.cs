@@ -3,5 +3,7 @@ namespace Rt_Schematic
 {
     public enum TBusTextStyle
     {
+        btsFull,
+        btsPrefix
     }
 }

@@ -17,6 +17,10 @@ namespace Rt_Schematic
         eCenterAlign = eHA_Center,
         eRightAlign = eHA_Right,
         eLeft = eHA_Left,
-        eRight = eHA_Right
+        eRight = eHA_Right,
+        eHorizCentreAlign = eHA_Center,
+        eHorizontalAlignment_Center = eHA_Center,
+        eHorizontalAlignment_Left = eHA_Left,
+        eHorizontalAlignment_Right = eHA_Right
     }
 }

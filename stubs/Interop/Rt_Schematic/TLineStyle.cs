@@ -17,6 +17,10 @@ namespace Rt_Schematic
         eLineStyleDashed = eDashed,
         eLineStyleDashDotted = eDashDotted,
         eLineStyle_Solid = eLineStyleSolid,
-        eLineStyle_Dotted = eLineStyleDotted
+        eLineStyle_Dotted = eLineStyleDotted,
+        tsSolid = eSolid,
+        tsDashed = eDashed,
+        tsDotted = eDotted,
+        tsDashDotted = eDashDotted
     }
 }

@@ -85,13 +85,6 @@ namespace Rt_Schematic
         eHarnessLayoutTable,
         eHarnessLayoutNote,
         eHarnessWiringDiagram,
-        HarnessDocument,
-        WiringDiagramComponent,
-        WiringDiagramWire,
-        WiringDiagramPin,
-        HarnessConnector,
-        HarnessLogicalSignal,
-        HarnessEntry,
         WiringDiagramWireHorizontal,
         WiringDiagramWireVertical,
         WiringDiagramWireDiagonal,
@@ -361,6 +354,13 @@ namespace Rt_Schematic
         eLayoutRectangle,
         eDesignonlyImage,
         eValuesOVF,
-        eVoltage
+        eVoltage,
+        HarnessDocument = eHarnessWiringDiagram,
+        WiringDiagramComponent = eHarnessComponent,
+        WiringDiagramWire = eHarnessWire,
+        WiringDiagramPin = eHarnessPin,
+        HarnessConnector = eHarnessConnector,
+        HarnessLogicalSignal = eHarnessLogicalSignal,
+        HarnessEntry = eHarnessEntry
     }
 }

@@ -7,6 +7,8 @@ namespace Rt_Schematic
         ST_Standard,
         eBorder,
         BORDERSTYLE_NONE,
-        sdbsDefault = ST_Standard
+        sdbsDefault = ST_Standard,
+        dbsANSI = ST_Ansi,
+        dbsStandard = ST_Standard
     }
 }

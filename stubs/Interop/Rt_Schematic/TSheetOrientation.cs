@@ -8,6 +8,8 @@ namespace Rt_Schematic
         ePortrait,
         eHorizontal,
         ORIENTATION_LANDSCAPE,
-        sorPortrait = ST_Portrait
+        sorPortrait = ST_Portrait,
+        tso_Landscape = ST_Landscape,
+        tso_Portrait = ST_Portrait
     }
 }

@@ -5,6 +5,8 @@ namespace Rt_Schematic
     {
         RZS_ASME,
         RZS_Default,
-        srsDefault = RZS_Default
+        srsDefault = RZS_Default,
+        rzsBottomRight,
+        rzsUpperLeft
     }
 }

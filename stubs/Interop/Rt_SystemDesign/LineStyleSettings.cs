@@ -1,7 +1,7 @@
-// Stand-in for the host's interop class Rt_SystemDesign.LineStyleSettings.
+// Stand-in for the host's interop struct Rt_SystemDesign.LineStyleSettings.
 namespace Rt_SystemDesign
 {
-    public class LineStyleSettings
+    public struct LineStyleSettings
     {
         public LineThicknessPreset[] ThicknessPresets { get; set; }
     }

@@ -3,5 +3,8 @@ namespace Rt_SystemDesign
 {
     public class LineThicknessPreset
     {
+        public string Name { get; set; }
+        public double Thickness { get; set; }
+        public int Id { get; set; }
     }
 }

@@ -5,6 +5,7 @@ namespace SCHInterfaces
     {
         cPMMove,
         cPMOneTime,
-        HarnessInterconnection
+        HarnessInterconnection,
+        ePM_MouseClick
     }
 }

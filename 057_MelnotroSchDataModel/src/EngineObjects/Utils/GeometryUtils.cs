@@ -321,17 +321,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 
 		public static Rt_Schematic.TLeftRightSide Opposite(Rt_Schematic.TLeftRightSide side)
 		{
-			switch (side)
-			{
-				case Rt_Schematic.TLeftRightSide.eLeft:
-					return Rt_Schematic.TLeftRightSide.eRight;
-				case Rt_Schematic.TLeftRightSide.eRight:
-					return Rt_Schematic.TLeftRightSide.eLeft;
-				case Rt_Schematic.TLeftRightSide.eTop:
-					return Rt_Schematic.TLeftRightSide.eBottom;
-				default:
-					return Rt_Schematic.TLeftRightSide.eTop;
-			}
+			return Melnotro.Sch.DataModel.Utils.RtUtilEx.GetOppositeSide(side);
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel.Implementation.Helpe
         /// Replaces the typographic multiplication, division and minus signs by the operators
         /// Evaluate reads.
         /// </summary>
-        public static string ReplaceAdditionalSymbolsSymbols(string value)
+        public static string ReplaceAdditionalSymbolsSymbols(this string value)
         {
             if (string.IsNullOrEmpty(value))
             {

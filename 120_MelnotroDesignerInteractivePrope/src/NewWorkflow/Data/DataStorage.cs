@@ -45,7 +45,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
 
         public bool IsDefinedForNewWorkflow(IDataObject dataObject, string documentKind)
         {
-            return dataObject != null && GetDocumentKindData(documentKind) != null && dataObjects.ContainsKey(dataObject.GetType().GUID);
+            return dataObject != null && GetDocumentKindData(documentKind) != null && dataObjects.ContainsKey(GetObjectTypeId(dataObject));
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
         public bool IsSelectionSetForNewWorkflow(IEnumerable<IDataObject> selection)
         {
             var list = selection.ToList();
-            return list.Count > 0 && list.All(o => o != null && dataObjects.ContainsKey(o.GetType().GUID));
+            return list.Count > 0 && list.All(o => o != null && dataObjects.ContainsKey(GetObjectTypeId(o)));
         }
 
         /// <summary>
@@ -78,8 +78,8 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
             if (selection.Length == 0 || !IsSelectionSetForNewWorkflow(selection))
                 return result;
 
-            var common = selection.Select(o => dataObjects[o.GetType().GUID])
-                .Aggregate((IEnumerable<Type>)dataObjects[selection[0].GetType().GUID], (acc, types) => acc.Intersect(types));
+            var common = selection.Select(o => dataObjects[GetObjectTypeId(o)])
+                .Aggregate((IEnumerable<Type>)dataObjects[GetObjectTypeId(selection[0])], (acc, types) => acc.Intersect(types));
             foreach (var viewModelType in common)
             {
                 if (properties.TryGetValue(viewModelType, out var property))
@@ -87,6 +87,11 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
             }
 
             return result;
+        }
+
+        private static Guid GetObjectTypeId(IDataObject dataObject)
+        {
+            return (dataObject as Melnotro.Designer.InteractiveProperties.DataModel.BaseDataObject)?.ObjectTypeId ?? dataObject.GetType().GUID;
         }
 
         public DataTemplate GetViewTemplate(Type viewModelType)

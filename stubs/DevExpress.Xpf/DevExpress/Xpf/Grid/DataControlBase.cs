@@ -8,7 +8,21 @@ namespace DevExpress.Xpf.Grid
     {
         public const int InvalidRowHandle = int.MinValue;
 
-        public IEnumerable ItemsSource { get; set; }
+        private IEnumerable itemsSource;
+
+        /// <summary>Raises ItemsSourceChanged with the old and the new source when it is replaced.</summary>
+        public IEnumerable ItemsSource
+        {
+            get => itemsSource;
+            set
+            {
+                var old = itemsSource;
+                itemsSource = value;
+                ItemsSourceChanged?.Invoke(this, new ItemsSourceChangedEventArgs(old, value));
+            }
+        }
+
+        public event System.EventHandler<ItemsSourceChangedEventArgs> ItemsSourceChanged;
 
         public object CurrentItem { get; set; }
 

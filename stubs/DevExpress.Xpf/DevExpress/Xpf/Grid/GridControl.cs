@@ -60,6 +60,26 @@ namespace DevExpress.Xpf.Grid
 
         public event System.EventHandler<SelectedItemChangedEventArgs> SelectedItemChanged;
 
+        private readonly System.Collections.Generic.HashSet<int> expandedMasterRows = new System.Collections.Generic.HashSet<int>();
+
+        public event System.EventHandler<RowEventArgs> MasterRowExpanded;
+
+        public event System.EventHandler<RowEventArgs> MasterRowCollapsed;
+
+        public bool IsMasterRowExpanded(int rowHandle) => expandedMasterRows.Contains(rowHandle);
+
+        public void ExpandMasterRow(int rowHandle)
+        {
+            if (expandedMasterRows.Add(rowHandle))
+                MasterRowExpanded?.Invoke(this, new RowEventArgs(rowHandle, GetRow(rowHandle)));
+        }
+
+        public void CollapseMasterRow(int rowHandle)
+        {
+            if (expandedMasterRows.Remove(rowHandle))
+                MasterRowCollapsed?.Invoke(this, new RowEventArgs(rowHandle, GetRow(rowHandle)));
+        }
+
         public object GetRow(int rowHandle) => ItemsSource?.Cast<object>().ElementAtOrDefault(rowHandle);
 
         public void SetCellValue(int rowHandle, GridColumn column, object value) => SetCellValue(rowHandle, column.FieldName, value);

@@ -18,16 +18,16 @@ namespace InteractiveProperties.Providers.SD.Views.Behaviors
             bool isVisible = true;
             switch (propertyName)
             {
-                case nameof(SdParametrizedViewModel.CommentFont):
-                case nameof(PowertrainModuleViewModelBase.DesignatorFont):
+                case nameof(SdModuleViewModel.CommentFont):
+                case nameof(SdModuleViewModel.DesignatorFont):
 
                     // A view model that is not SdParametrizedViewModel never counts as being in
                     // defaults, so these stay visible.
                     isVisible &= !IsInPrimitiveDefaults();
                     break;
                 
-                case nameof(SdParametrizedViewModel.ModuleTitleFontStyle):
-                case nameof(PowertrainModuleViewModelBase.DesignatorFontStyle):
+                case nameof(SdModuleViewModel.ModuleTitleFontStyle):
+                case nameof(SdModuleViewModel.DesignatorFontStyle):
 
                     // CommentFont is paired here with ModuleTitleFontStyle rather than with a
                     // comment style.
@@ -43,10 +43,10 @@ namespace InteractiveProperties.Providers.SD.Views.Behaviors
             // visibility goes stale when IsPrimitiveDefaults changes.
             if (propertyName == nameof(BaseViewModel.IsPrimitiveDefaults))
             {
-                UpdatePropertyVisible(nameof(PowertrainModuleViewModelBase.DesignatorFont));
-                UpdatePropertyVisible(nameof(PowertrainModuleViewModelBase.DesignatorFontStyle));
-                UpdatePropertyVisible(nameof(SdParametrizedViewModel.CommentFont));
-                UpdatePropertyVisible(nameof(SdParametrizedViewModel.ModuleTitleFontStyle));
+                UpdatePropertyVisible(nameof(SdModuleViewModel.DesignatorFont));
+                UpdatePropertyVisible(nameof(SdModuleViewModel.DesignatorFontStyle));
+                UpdatePropertyVisible(nameof(SdModuleViewModel.CommentFont));
+                UpdatePropertyVisible(nameof(SdModuleViewModel.ModuleTitleFontStyle));
             }
         }
 

@@ -17,14 +17,14 @@ namespace InteractiveProperties.Providers.SD.Views.Behaviors
             bool isVisible = true;
             switch (propertyName)
             {
-                case nameof(PowertrainComponentViewModelBase.DesignatorFont):
+                case nameof(SdParametrizedViewModel.DesignatorFont):
                 {
                     // The mode is read from SdParametrizedViewModel. Any other view model keeps
                     // the font shown and the style hidden.
                     isVisible &= !IsInPrimitiveDefaults();
                     break;
                 }
-                case nameof(PowertrainComponentViewModelBase.DesignatorFontStyle):
+                case nameof(SdParametrizedViewModel.DesignatorFontStyle):
                 {
                     isVisible &= IsInPrimitiveDefaults();
                     break;
@@ -39,8 +39,8 @@ namespace InteractiveProperties.Providers.SD.Views.Behaviors
             // change.
             if (propertyName == nameof(BaseViewModel.IsPrimitiveDefaults))
             {
-                UpdatePropertyVisible(nameof(PowertrainComponentViewModelBase.DesignatorFont));
-                UpdatePropertyVisible(nameof(PowertrainComponentViewModelBase.DesignatorFontStyle));
+                UpdatePropertyVisible(nameof(SdParametrizedViewModel.DesignatorFont));
+                UpdatePropertyVisible(nameof(SdParametrizedViewModel.DesignatorFontStyle));
             }
         }
         

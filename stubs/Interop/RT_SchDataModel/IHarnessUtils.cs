@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_SchDataModel.IHarnessUtils.
+namespace RT_SchDataModel
+{
+    public interface IHarnessUtils
+    {
+        SCHInterfaces.IHarnessSaveLoadUtils SaveLoadUtils();
+    }
+}
