@@ -144,7 +144,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 		private MeasurementSystem GetMeasurementSystem()
 		{
 			// With no board, or no unit reported, imperial is used.
-			return Converter.BoardUnitsToMeasurementSystem(Board?.GetState_DisplayUnit() ?? TUnit.eImperial);
+			return Converter.BoardUnitsToMeasurementSystem(Board?.GetState_DisplayUnit() ?? RT_PCB.TUnit.eImperial);
 		}
 
 		public override void Initialize()

@@ -1,20 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using Melnotro.Edp.Classes.Extensions;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Edp.CommonObjectModel.InteractiveProperties;
 using Basic;
 using Melnotro.Designer.InteractiveProperties.Common;
-using Melnotro.Designer.InteractiveProperties.Common.Tasks;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
-using Melnotro.Edp.Interfaces.InteractiveProperties;
-using Melnotro.Edp.Interfaces.PCB;
-using Melnotro.Edp.Interfaces.PCB.CoreModel;
-using Melnotro.Edp.PCB.Classes.Extensions;
 using RT_PCB = Melnotro.Edp.CommonObjectModel.InteractiveProperties.PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel

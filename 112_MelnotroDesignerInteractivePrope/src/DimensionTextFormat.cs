@@ -7,7 +7,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
     using Melnotro.Designer.InteractiveProperties.Contracts;
     using Melnotro.Designer.InteractiveProperties.DataModel;
 
-    using Base;
     using RT_PCB;
 
     using DimensionUtils = global::DimensionUtils.IPCB_DimensionUtils;

@@ -1,4 +1,3 @@
-using Melnotro.Designer.InteractiveProperties.Common.EdpModel.Contracts;
 
 using Basic;
 

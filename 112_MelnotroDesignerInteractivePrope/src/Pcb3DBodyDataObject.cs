@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.DataModel.Helpers;
-using Melnotro.Designer.InteractiveProperties.DataModel.Primitives.Values;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Edp.Classes;

@@ -1,8 +1,6 @@
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using DXP.DataModelTools.Classes;
-using DXP.DataModelTools.Interfaces;
 using RT_PCB;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.RT_PCB;
 using DXP;
 using PCBInterfaces;
 

@@ -6,7 +6,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
     using Basic;
     using Melnotro.Designer.InteractiveProperties.Common;
     using Melnotro.Designer.InteractiveProperties.Contracts;
-    using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
     using Melnotro.Designer.InteractiveProperties.DataModel;
     using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
     using System;

@@ -1,5 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

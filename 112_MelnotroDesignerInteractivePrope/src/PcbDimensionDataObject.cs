@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using RT_PCB;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using System.ComponentModel.Composition;
 using RT_PCB;

@@ -4,13 +4,11 @@ using System.Linq;
 using System.Xml.Serialization;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using RtPcbWriteOnly;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 
 using EnumIPCB_Layer = Basic.TV7_Layer;
-using RT;
 using RT_PCB;
 using Melnotro.Edp.Classes;
 using Basic;

@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using RtPcbWriteOnly;
-using RT;
 using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel

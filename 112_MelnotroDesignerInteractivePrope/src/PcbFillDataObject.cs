@@ -1,14 +1,11 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
-using DXP.Kernel.Fundamentals;
-using RtPcbWriteOnly;
 using System;
 using System.Xml.Serialization;
 
 using EnumIPCB_Layer = Basic.TV7_Layer;
 using RT_PCB;
-using RT;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

@@ -1,8 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using DXP.Kernel.Fundamentals;
-using RtPcbWriteOnly;
-using RT;
 using RT_PCB;
 using System.Xml.Serialization;
 

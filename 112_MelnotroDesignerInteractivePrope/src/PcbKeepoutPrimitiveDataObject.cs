@@ -4,7 +4,6 @@ using IPCB_Primitive = RT_PCB.IPCB_Primitive;
 using System.Collections.Generic;
 using System.Linq;
 using RT_PCB;
-using RT;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

@@ -2,9 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using DXP.Kernel.Fundamentals;
-using RtPcbWriteOnly;
-using RT;
 using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel

@@ -6,10 +6,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Edp.Basics;
 using Melnotro.Edp.Classes.Utils;
 
-using Melnotro.OperationModel.Service;
 
 using Contracts;
 

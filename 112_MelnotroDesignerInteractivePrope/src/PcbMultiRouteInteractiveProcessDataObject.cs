@@ -1,27 +1,16 @@
 using System;
 using System.Linq;
 using Melnotro.Controls.Wpf;
-using Melnotro.Designer.Framework.ClickHandling;
-using Melnotro.Designer.Framework.ClickHandling.Base;
 using Melnotro.Designer.InteractiveProperties.Common;
-using Melnotro.Designer.InteractiveFilters.SearchExpressionSystem.Interfaces;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.OptionsPages.Interactive.Models;
-using Melnotro.Designer.Framework.Utilities.Geometry;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Drc.Rules;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 using JetBrains.Annotations;
-using BaseDataModel;
 using RT_PCB;
 using PCBInterfaces;
 using System.Windows;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Common.Services;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Common.UI;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Common.Config;
-using Melnotro.EDP.DPS.Utils;
 using System.Collections.Generic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;

@@ -5,8 +5,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 using Common;
 using Contracts;
 using DataModel;
-using RT_Melnotro;
-using RT_Design;
 using InteractiveProperties.Contracts;
 
 public class PcbNetWithLengthInterfaceWrapper : PcbMeasurementInterfaceWrapper

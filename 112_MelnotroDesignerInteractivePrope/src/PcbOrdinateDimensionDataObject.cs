@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using Melnotro.Designer.InteractiveProperties;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.FilterEditor;
 
 using RT_PCB;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataProviders;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

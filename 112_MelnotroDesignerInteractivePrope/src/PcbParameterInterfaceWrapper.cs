@@ -5,6 +5,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {
     using System.Collections.Generic;
     using Contracts;
+    using Melnotro.Designer.InteractiveProperties.Contracts;
     using Melnotro.Designer.InteractiveProperties.DataModel;
 
     /// <summary>

@@ -1,12 +1,12 @@
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {
-    using Contracts.Common;
-    using global::Common;
+    using Melnotro.Designer.InteractiveProperties.Contracts.Common;
     using System.ComponentModel;
     using RT_PCB;
     using Contracts;
+    using Melnotro.Designer.InteractiveProperties.Contracts;
 
-    public class PcbPolyEdgeInterfaceWrapper : PcbMeasurementInterfaceWrapper, Contracts.INotifyObject
+    public class PcbPolyEdgeInterfaceWrapper : PcbMeasurementInterfaceWrapper, Melnotro.Designer.InteractiveProperties.Contracts.INotifyObject
     {
         private readonly bool translateCoordinates;
         private int index;
@@ -46,11 +46,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// <summary>
         /// The chained constructor runs first, so the flag set here overrides its default of true.
         /// </summary>
-        public PcbPolyEdgeInterfaceWrapper(object wrappedObject, int index, IMeasurementSystemProvider pcbDataObject, bool translateCoordinates = true) : this(wrappedObject, pcbDataObject)
+        public PcbPolyEdgeInterfaceWrapper(object wrappedObject, int index, IMeasurementSystemProvider pcbDataObject, bool inBoardUnit = true) : this(wrappedObject, pcbDataObject)
         {
             this.index = index;
             this.OriginalIndex = index;
-            this.translateCoordinates = translateCoordinates;
+            this.translateCoordinates = inBoardUnit;
         }
 
         public IPCB_ShapeEdge Edge { get => edge; private set => edge = value; }
@@ -89,7 +89,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 {
                     value.SetNumericParam(X);
                 }
-                this.x = this.translateCoordinates ? this.CoordTranslator.TranslateXCoordForSet(value.Compute()) : value.Compute();
+                this.x = this.translateCoordinates ? this.CoordTranslator.TranslateXCoordForSet((int)value.Compute()) : (int)value.Compute();
 
                 this.NotifyPropertyChanged(nameof(this.X), true);
                 // Listeners bound to the raw value and to MeasurementSystem are notified as well.
@@ -119,7 +119,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 {
                     value.SetNumericParam(Y);
                 }
-                this.y = this.translateCoordinates ? this.CoordTranslator.TranslateYCoordForSet(value.Compute()) : value.Compute();
+                this.y = this.translateCoordinates ? this.CoordTranslator.TranslateYCoordForSet((int)value.Compute()) : (int)value.Compute();
 
                 this.NotifyPropertyChanged(nameof(this.Y), true);
                 this.NotifyPropertyChanged(nameof(this.OriginalY));

@@ -8,6 +8,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 using Melnotro.Edp.Classes;
 using Melnotro.Edp.Classes.Utils;
 using Basic;
+using PCB;
 using PCBInterfaces;
 using RT_PCB;
 using xPCBTypes;

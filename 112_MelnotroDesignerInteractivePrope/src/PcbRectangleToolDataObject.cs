@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.DataModel.Models;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Edp.Classes;

@@ -6,9 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.OutlineVertices;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
-using PCBServer;
-using PCBServer.SchMechTemplateManager;
-using RT_PCB = PCBServer;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

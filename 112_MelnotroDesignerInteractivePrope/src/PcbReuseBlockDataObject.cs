@@ -1,9 +1,7 @@
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using RT_EDP;
 using RT_PCB;
-using RT_DXP;
 using System;
 using Utils = EDP.Utils;
 

@@ -2,17 +2,10 @@ using System.Collections.Generic;
 using Melnotro.Common.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.DataModel.Extensions;
-using Melnotro.Designer.InteractiveProperties.DataModel.ProvidersUtility;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Attributes;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Common.Constants;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.OutlineVertices;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.PCB_Functions;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ProvidersUtility;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Filters;
 using Basic = Melnotro.Dxp.Basic.Basic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel

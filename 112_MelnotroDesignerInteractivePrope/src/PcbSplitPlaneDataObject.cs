@@ -1,18 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Melnotro.Designer.InteractiveProperties.Common.Extensions;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.DataModel.ProvidersUtility;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Attributes;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Common;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Common.Constants;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Controls.ExtendablePercentageControl;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.Board;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.PCB_Functions;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Filters;
-using Melnotro.Dxp.Basic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

@@ -4,9 +4,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Edp.Interfaces.Dxp.Core.IServerDocView;
-using Melnotro.Edp.Interfaces.Dxp.Core.Notifications;
-using Melnotro.Edp.Interfaces.Edp.Server.DxpClientServer;
 using Basic;
 using RT_PCB;
 

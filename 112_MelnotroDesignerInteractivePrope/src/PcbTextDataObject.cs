@@ -5,7 +5,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Common;
-using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using PCBInterfaces = Melnotro.Designer.CmpAPI.PCB.PCBInterfaces;
 using RT_PCB = Melnotro.Designer.CmpAPI.RealPCB;

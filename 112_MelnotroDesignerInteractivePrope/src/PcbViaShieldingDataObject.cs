@@ -5,7 +5,6 @@ using RT_PCB;
 using Melnotro.Edp.Classes;
 using Melnotro.Edp.Classes.DataHelpers;
 using Melnotro.Edp.Classes.Utils;
-using PCB_Classes;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow;

@@ -3,10 +3,8 @@ using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Edp.Interfaces.NativeTypes.Pcb5;
-using Melnotro.Edp.Interfaces.NativeTypes.Pcb5.View;
-using Melnotro.Edp.Interfaces.NativeTypes.Pcb9;
-using Melnotro.Pcb.Srv.PCBEDPIntf.Pcb5;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 

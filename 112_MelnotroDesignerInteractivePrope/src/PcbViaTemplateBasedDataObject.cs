@@ -7,7 +7,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 using Melnotro.Edp.Classes.DataHelpers;
 using Melnotro.Edp.Classes.Utils;
 using Basic;
-using ISch.Basic;
 using PCB;
 using RT_PCB;
 using System.Collections.Generic;

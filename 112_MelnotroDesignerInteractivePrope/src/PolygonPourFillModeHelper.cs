@@ -45,7 +45,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// All four hatch directions collapse to Hatched, so a round trip also needs the hatching
         /// style helper to recover the direction. Unlisted values throw.
         /// </summary>
-        public static PolygonPourFillMode ToPolygonPourFillMode(TPolyHatchStyle hatchStyle)
+        public static PolygonPourFillMode ToPolygonPourFillMode(this TPolyHatchStyle hatchStyle)
         {
             switch (hatchStyle)
             {

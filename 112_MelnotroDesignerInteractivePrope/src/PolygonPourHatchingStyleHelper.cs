@@ -9,7 +9,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// The hatch direction is not defined for no-hatch or solid fills. Those, and any unlisted
         /// value, fall back to HatchStyle90 rather than throwing.
         /// </summary>
-        public static PolygonPourHatchingStyle ToPolygonPourHatchingStyle(TPolyHatchStyle hatchStyle)
+        public static PolygonPourHatchingStyle ToPolygonPourHatchingStyle(this TPolyHatchStyle hatchStyle)
         {
             switch (hatchStyle)
             {

@@ -12,7 +12,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             return mode is PolygonPourPadSurroundMode.Octagons;
         }
 
-        public static PolygonPourPadSurroundMode ToPolygonPourPadSurroundMode(bool useOctagons)
+        public static PolygonPourPadSurroundMode ToPolygonPourPadSurroundMode(this bool useOctagons)
         {
             if (!useOctagons)
             {

@@ -91,7 +91,7 @@ namespace Pcb.Tests
             HostObject.Answer(region, "GetState_Polygon", (object)null);
             var roomy = Primitive<IPCB_Region2>(TObjectId.eRegionObject);
             HostObject.Answer(roomy, "GetState_Polygon", (object)null);
-            HostObject.Answer(roomy, "GetState_Area", 25.0);
+            HostObject.Answer(roomy, "GetState_Area", 25L);
             var manager = Manager(Board(Component("R1"), second, Component("R2"), region, roomy));
             var observer = new Observer();
             ((IPCB_HealthCheckManagerObservable)manager).AddObserver(observer);

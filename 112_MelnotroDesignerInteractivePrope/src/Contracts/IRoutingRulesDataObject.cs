@@ -1,6 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.DataModel.DataObjects.Documents;
-using Melnotro.Designer.InteractiveProperties.DataModel.Validation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 
-public class GeometryHelper
+public static class GeometryHelper
 {
     public const double AngularTolerance = 0.001;
 
@@ -9,7 +9,7 @@ public class GeometryHelper
     /// </summary>
     /// <param name="angle">angle in degrees</param>
     /// <returns>angle in degrees in range [0, 360]</returns>
-    public static double NormalizeAngle(double angle)
+    public static double NormalizeAngle(this double angle)
     {
         // Values near int range are treated as meaningless and return 0.
         if (Math.Abs(angle) >= int.MaxValue - 1)
@@ -55,7 +55,7 @@ public class GeometryHelper
         return value - Math.Truncate(value);
     }
 
-    public static double Degrees2Radians(double value)
+    public static double Degrees2Radians(this double value)
     {
         return value * (Math.PI / 180);
     }

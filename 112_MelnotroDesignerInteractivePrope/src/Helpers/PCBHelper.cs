@@ -12,7 +12,7 @@ using PCB;
 using static PCB.ImpedanceConstants;
 using DXP;
 using static Melnotro.Edp.Interfaces.EDP_EnumTypes;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers.Bindings;
+using RT_PCB;
 using RT_SafeInterfaceList;
 using PCBInterfaces;
 using GlobalVars = DXP.GlobalVars;

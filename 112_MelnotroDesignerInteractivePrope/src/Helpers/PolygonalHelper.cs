@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.API;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers
 {

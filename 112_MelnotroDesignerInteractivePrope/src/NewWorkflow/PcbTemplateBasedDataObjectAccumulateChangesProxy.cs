@@ -5,10 +5,7 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Basic;
-using Net_DataObjects;
-using Pcb_DataObjects;
 using PCBInterfaces;
-using RT_DataDictionaryProvider;
 using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow

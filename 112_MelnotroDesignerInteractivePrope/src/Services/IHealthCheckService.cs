@@ -1,5 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.DataModel.DataObjects.Documents;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.Documents;
 
 using Basic;

@@ -2,7 +2,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappe
 {
     using Melnotro.Designer.InteractiveProperties.Contracts;
     using Melnotro.Designer.InteractiveProperties.Contracts.Common;
-    using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Common;
     using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
     using System.Collections.Generic;
     using System.Linq;

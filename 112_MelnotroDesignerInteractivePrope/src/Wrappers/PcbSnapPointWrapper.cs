@@ -39,7 +39,7 @@ public class PcbSnapPointWrapper : PcbMeasurementInterfaceWrapper, INotifyObject
                 value.SetNumericParam(this.snapPoint.x);
             // The coordinate is converted back to the region's frame before storing, so the getter
             // and setter form a round trip through the translator.
-            this.snapPoint.x = this.CoordTranslator.TranslateXCoordForSet(value.Compute());
+            this.snapPoint.x = this.CoordTranslator.TranslateXCoordForSet((int)value.Compute());
             // The region is written through the container so that the change runs as a domain
             // operation; with no container the point changes only locally.
             this.InvokeDomainMethod(new Action(this.UpdateWrappedObject));
@@ -60,7 +60,7 @@ public class PcbSnapPointWrapper : PcbMeasurementInterfaceWrapper, INotifyObject
         {
             if (value.IsCalculated)
                 value.SetNumericParam(this.snapPoint.y);
-            this.snapPoint.y = this.CoordTranslator.TranslateYCoordForSet(value.Compute());
+            this.snapPoint.y = this.CoordTranslator.TranslateYCoordForSet((int)value.Compute());
             this.InvokeDomainMethod(new Action(this.UpdateWrappedObject));
             this.NotifyPropertyChanged("Y");
             this.NotifyPropertyChanged("MeasurementSystem");

@@ -34,5 +34,15 @@ namespace PCB
         public bool IsOverlayLayer() => Name.EndsWith("Overlay");
         public bool IsSolderMaskLayer() => Name.EndsWith("Solder");
         public bool IsPasteMaskLayer() => Name.EndsWith("Paste");
+        public bool IsMechanicalLayer() => Name.StartsWith("eMechanical") || Name.StartsWith("eV6_Mechanical");
+        public bool IsCoverlayOutlineLayer() => Name.Contains("Coverlay");
+        public bool IsInternalPlaneLayer() => InInternalPlanes();
+        public bool IsBackGroundLayer() => Name.Contains("BackGround") || Name.Contains("Background");
+        public bool IsKeepOutLayer() => Name.Contains("KeepOut");
+        public bool IsDrillGuide() => Name.Contains("DrillGuide");
+        public bool IsDrillDrawing() => Name.Contains("DrillDrawing");
+        public bool IsPadHoleLayer() => Name.Contains("PadHole");
+        public bool IsViaHoleLayer() => Name.Contains("ViaHole");
+        public static Basic.TV7_Layer V6ToV7(TV6_Layer layer) => new Basic.TV7_Layer { ID = (uint)layer };
     }
 }

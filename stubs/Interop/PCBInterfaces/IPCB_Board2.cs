@@ -8,5 +8,18 @@ namespace PCBInterfaces
         object GetState_GraphicalView();
         GraphicalInterface.IGraphicalView GetState_MainGraphicalView();
         void Update_PCBGraphicalView(bool refresh, bool redraw);
+        bool GetState_IsLibrary();
+        RT_PCB.IPCB_SmartUnionObject UnionManager_GetSmartUnionByIndex(int index);
+        void UpdateSpecialStringsBounds();
+        object GetState_ServerWindow();
+        RT_PCB.IPCB_Rule CreateRuleObject(RT_PCB.TRuleKind kind);
+        void RegisterWithPrimaryWarehouse(RT_PCB.IPCB_Primitive primitive);
+        RT_PCB.IPCB_GridManager GetState_GridManager();
+        void SelectedObjects_Add(RT_PCB.IPCB_Primitive primitive);
+        IPCB_SelectionFilter GetState_SelectionFilter();
+        void SelectedObjects_BeginUpdate();
+        void SelectedObjects_Clear();
+        void SelectedObjects_EndUpdate();
+        void ViewManager_UpdateViews();
     }
 }

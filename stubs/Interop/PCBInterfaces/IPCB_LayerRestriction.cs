@@ -3,5 +3,6 @@ namespace PCBInterfaces
 {
     public interface IPCB_LayerRestriction
     {
+        System.Collections.Generic.IEnumerable<Basic.TV7_Layer> GetState_ForbiddenLayers();
     }
 }

@@ -19,5 +19,7 @@ namespace RT_PCB
         void SetState_StartAngle(double value);
         void SetState_EndAngle(double value);
         void SetState_LineWidth(int value);
+        void SetState_CenterX(int value);
+        void SetState_CenterY(int value);
     }
 }

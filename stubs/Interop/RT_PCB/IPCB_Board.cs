@@ -24,5 +24,18 @@ namespace RT_PCB
         void AddObjectToHighlightObjectList(IPCB_Primitive primitive);
         void SetState_DisplayUnit(TUnit unit);
         void SetState_LayerColor(Basic.TV7_Layer layer, int color);
+        int SelectedObjectsCount();
+        IPCB_Primitive GetState_SelectecObject(int index);
+        Basic.TV7_Layer GetState_RouteToolPathLayer();
+        IPCB_Rule FindDominantRuleForObject(IPCB_Primitive primitive, TRuleKind ruleKind);
+        IPCB_PrimitiveCounter GetPrimitiveCounter();
+        Basic.TV7_Layer GetState_CurrentLayerV7();
+        void SetState_CurrentLayerV7(Basic.TV7_Layer layer);
+        void SetState_LayerIsDisplayed(Basic.TV7_Layer layer, bool value);
+        void ViewManager_GraphicallyInvalidatePrimitive(IPCB_Primitive primitive);
+        void ViewManager_UpdateLayerTabs();
+        IPCB_PinPairsManager GetState_PinPairsManager();
+        IPCB_PadViaLibrary GetState_PadViaLibrary();
+        IPCB_PadViaLibrary GetState_PadViaCache();
     }
 }

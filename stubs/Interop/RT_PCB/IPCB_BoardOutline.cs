@@ -4,5 +4,8 @@ namespace RT_PCB
     public interface IPCB_BoardOutline : IPCB_Primitive
     {
         double GetState_AreaSize();
+        object GetState_SelectedBendingLine();
+        void InvalidateBoardRegions();
+        void Set3DLock(bool value, IPCB_BoardRegion region);
     }
 }

@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         IPCB_Net GetState_PositiveNet();
         IPCB_Net GetState_NegativeNet();
+        string GetState_Name();
     }
 }

@@ -10,5 +10,8 @@ namespace RT_PCB
         TV6_Layer GetState_HighLayer();
         string GetState_Description();
         bool IsSimilarTo(IPCB_DrillLayerPair other);
+        string GetState_Name();
+        Basic.TV7_Layer GetState_LowLayerV7();
+        Basic.TV7_Layer GetState_HighLayerV7();
     }
 }

@@ -12,5 +12,10 @@ namespace RT_PCB
         void SetState_YLocation1(int value);
         void SetState_XLocation2(int value);
         void SetState_YLocation2(int value);
+        void SetState_LocationX(int value);
+        void SetState_LocationY(int value);
+        void SetState_Width(int value);
+        void SetState_Length(int value);
+        void SetState_Rotation(double value);
     }
 }

@@ -8,5 +8,6 @@ namespace RT_PCB
         void ResendLastResults(THealthCheckId argHealthCheckId);
         IPCB_HealthChecksStorage GetHealthChecksStorage();
         IPCB_HealthCheckTypeTrait GetHealthCheckTypeTrait(THealthCheckId argHealthCheckId);
+        void AddObserver(IPCB_HealthCheckManagerObserver observer);
     }
 }

@@ -7,5 +7,6 @@ namespace RT_PCB
         TV6_Layer V6_LayerID();
         void SetState_LayerName(string name);
         string GetState_LayerName();
+        string GetState_LayerDisplayName(TLayerNameDisplayMode mode);
     }
 }

@@ -8,5 +8,13 @@ namespace RT_PCB
         IPCB_LayerObject First(TLayerClassID layerClass);
         IPCB_LayerObject Next(TLayerClassID layerClass, IPCB_LayerObject current);
         string GetState_Name();
+        IPCB_Board Board();
+        int LayerNumberInStack(IPCB_LayerObject layer);
+        Basic.TV7_Layer GetState_TopSignalLayer();
+        Basic.TV7_Layer GetState_BottomSignalLayer();
+        string Id();
+        bool GetState_IsFlex();
+        uint GetState_Color();
+        void SetState_Color(uint value);
     }
 }

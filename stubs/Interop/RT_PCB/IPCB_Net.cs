@@ -7,5 +7,6 @@ namespace RT_PCB
         int GetState_PinCount();
         int GetState_ViaCount();
         int GetState_RoutedLength();
+        bool GetState_InDifferentialPair();
     }
 }

@@ -3,5 +3,8 @@ namespace RT_PCB
 {
     public interface IPCB_PadViaTemplate
     {
+        string GetState_TemplateName();
+        string GetState_TemplateID();
+        TObjectId GetState_ObjectID();
     }
 }

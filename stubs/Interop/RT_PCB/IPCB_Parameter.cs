@@ -5,5 +5,8 @@ namespace RT_PCB
     {
         string GetName();
         string GetValue();
+        void SetValue(string value);
+        void SetName(string name);
+        IPCB_ParameterAttributes GetAttributes();
     }
 }

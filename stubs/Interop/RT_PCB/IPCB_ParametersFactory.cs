@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_ParametersFactory
     {
         IPCB_PrimitiveParameters CreateParameters(IPCB_Primitive primitive);
+        IPCB_PrimitiveParameters CreatePrimitiveParameters(IPCB_Primitive primitive, object variant);
     }
 }

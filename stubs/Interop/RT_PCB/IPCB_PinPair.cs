@@ -4,5 +4,7 @@ namespace RT_PCB
     public interface IPCB_PinPair
     {
         bool GetState_IsBroken();
+        IPCB_Primitive CastToPrimitive();
+        string GetState_Name();
     }
 }

@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         int GetState_PinPairsCount();
         IPCB_PinPair GetState_PinPairs(int index);
+        IPCB_PinPair GetPinPairOf(IPCB_Primitive primitive);
     }
 }

@@ -22,5 +22,12 @@ namespace RT_PCB
         TViewableObjectID GetState_ViewableObjectID();
         void BeginModify();
         void EndModify();
+        int GetState_UnionIndex();
+        IPCB_Component GetState_Component();
+        void CancelModify();
+        bool GetState_Moveable();
+        void SetState_Moveable(bool value);
+        void SetState_IsKeepout(bool value);
+        void SetState_Net(IPCB_Net net);
     }
 }

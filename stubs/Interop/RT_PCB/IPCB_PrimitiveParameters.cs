@@ -8,5 +8,9 @@ namespace RT_PCB
         void SwitchToCurrentVariant();
         IPCB_ParameterList ExportToList();
         IPCB_Parameter FindParameterByName(string name);
+        void SwitchToDefaultVariant();
+        void SwitchAppurtenance(TParameterAppurtenance appurtenance);
+        void RemoveByName(string name);
+        void AddOrSetParameter(IPCB_Parameter parameter);
     }
 }

@@ -7,6 +7,6 @@ namespace RT_PCB
         TRegionKind GetState_Kind();
         int GetHoleCount();
         IPCB_Contour GetMainContour();
-        double GetState_Area();
+        long GetState_Area();
     }
 }

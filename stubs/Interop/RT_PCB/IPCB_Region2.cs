@@ -8,5 +8,19 @@ namespace RT_PCB
         bool GetState_TearDrop();
         double GetTrisArea();
         int GetState_SelfIntersectionsCount();
+        void SetState_Name(string value);
+        int GetState_ArcApproximation();
+        void SetState_ArcApproximation(int value);
+        int GetState_X();
+        int GetState_Y();
+        void MoveToXY(int x, int y);
+        void SetState_Kind(TRegionKind value);
+        int GetState_CavityHeight();
+        void SetState_CavityHeight(int value);
+        void SetState_SnapPoint(int index, TCoordPoint point);
+        void AddSnapPoint(TCoordPoint point);
+        void DeleteSnapPoint(int index);
+        TCoordPoint GetState_SnapPoint(int index);
+        int GetState_SnapCount();
     }
 }

@@ -21,5 +21,6 @@ namespace RT_PCB
         void SetState_PadEntryStability(int value);
         double GetState_MiterSize();
         void SetState_MiterSize(double value);
+        bool GetState_ConflictModeEnabled(TAdvancedRouteMode mode);
     }
 }

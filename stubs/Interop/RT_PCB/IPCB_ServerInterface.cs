@@ -16,5 +16,11 @@ namespace RT_PCB
         IPCB_ParametersFactory GetParametersFactory();
         IPCB_Board GetPCBBoardByPath(string path);
         IPCB_Board LoadPCBBoardByPath(string path);
+        IPCB_SpecialStringConverter GetState_SpecialStringConverter();
+        void DestroyPCBObject(ref IPCB_Primitive primitive);
+        IPCB_Library GetCurrentPCBLibrary();
+        void PreProcess_Clustered();
+        void PostProcess_Clustered();
+        IPCB_Component LoadCompFromLibrary(string footprintName, string libraryFilePath);
     }
 }

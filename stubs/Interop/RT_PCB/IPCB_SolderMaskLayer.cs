@@ -3,5 +3,7 @@ namespace RT_PCB
 {
     public interface IPCB_SolderMaskLayer : IPCB_DielectricLayer
     {
+        int GetState_GetExpansion();
+        TDielectricType GetState_DielectricType();
     }
 }

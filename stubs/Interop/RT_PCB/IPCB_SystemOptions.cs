@@ -7,5 +7,9 @@ namespace RT_PCB
         void SetState_LayerColors_V7(Basic.TV7_Layer layer, uint color);
         string GetState_DefaultTTFont();
         IPCB_RoutingOptionsPage GetOptionsForGlossRetrace();
+        bool GetState_DoubleClickRunsInspector();
+        bool GetState_ComponentLockPrimitives();
+        TPolygonRepourMode GetState_PolygonRepour();
+        void SetState_PolygonRepour(TPolygonRepourMode value);
     }
 }

@@ -15,5 +15,23 @@ namespace RT_PCB
         void SetState_Mirror(bool value);
         int GetState_Size();
         double GetState_Rotation();
+        void SetState_Board(IPCB_Board board);
+        TTextKind GetState_TextKind();
+        void SetState_TextKind(TTextKind value);
+        int GetState_Width();
+        bool GetState_Bold();
+        void SetState_Bold(bool value);
+        bool GetState_Italic();
+        void SetState_Italic(bool value);
+        bool GetState_Inverted();
+        void SetState_Inverted(bool value);
+        int GetState_TTFOffsetFromInvertedRect();
+        void SetState_TTFOffsetFromInvertedRect(int value);
+        int GetState_InvertedTTTextBorder();
+        void SetState_InvertedTTTextBorder(int value);
+        byte GetState_FontID();
+        void SetState_FontID(byte value);
+        string GetState_FontName();
+        void SetState_FontName(string value);
     }
 }

@@ -13,5 +13,9 @@ namespace RT_PCB
         void SetState_X2(int value);
         void SetState_Y2(int value);
         void SetState_Width(int value);
+        void MoveByXY(int dx, int dy);
+        void MoveToXY(int x, int y);
+        int GetState_Length();
+        void SetState_Length(int value);
     }
 }

@@ -15,5 +15,7 @@ namespace RT_PCB
         TPlaneConnectionStyle PlaneConnectionStyleForLayer(TV6_Layer layer);
         int GetState_ReliefAirGap();
         int GetState_ReliefConductorWidth();
+        TV7_PadCache GetState_Cache();
+        void SetState_Cache(TV7_PadCache value);
     }
 }

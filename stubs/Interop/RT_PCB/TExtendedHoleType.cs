@@ -7,6 +7,21 @@ namespace RT_PCB
         eSquareHole,
         eSlotHole,
         eHoleSquare,
-        eHoleSlot
+        eHoleSlot,
+        eExHolePadViaHoles,
+        eExtendedHoleRound,
+        eExtendedHoleSlot,
+        eExtendedHoleSquare,
+        eHoleType_Elongated,
+        eHoleType_Rounded,
+        eRectangular,
+        eRound,
+        eRoundedHoleMode,
+        eSlot,
+        eSlotHoleMode,
+        eSquareHoleMode,
+        ehtRound,
+        ehtSlot,
+        ehtSquare
     }
 }

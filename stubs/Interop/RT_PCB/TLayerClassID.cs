@@ -7,6 +7,8 @@ namespace RT_PCB
         eLayerClass_Paste,
         eLayerClass_Signal,
         eLayerClass_InternalPlane,
-        eLayerClass_Electrical
+        eLayerClass_Electrical,
+        eLayerClassPlaneSplit,
+        eLayerClassSignal
     }
 }

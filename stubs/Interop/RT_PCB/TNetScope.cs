@@ -7,6 +7,7 @@ namespace RT_PCB
         eNetScope_SameNetOnly,
         eNetScope_AnyNet,
         eNetScope_DifferentPairs,
-        eNetScope_SameDiffPairs
+        eNetScope_SameDiffPairs,
+        eNetScope_NamedNetOrNetClass
     }
 }

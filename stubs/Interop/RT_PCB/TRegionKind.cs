@@ -7,6 +7,15 @@ namespace RT_PCB
         eRegionKind_Cutout,
         eRegionKind_NamedRegion,
         eRegionKind_BoardCutout,
-        eBoardRegion
+        eBoardRegion,
+        Cavity,
+        eRegionKind_Board,
+        eRegionKind_Cavity,
+        eRegionKind_CopperPour,
+        eRegionKind_NO_SLIVER_AREA,
+        eRegionKind_Polygon,
+        eRegionKind_PolygonRepour,
+        eRegionKind_SUPPLY_NET,
+        eRegionKind_Split
     }
 }

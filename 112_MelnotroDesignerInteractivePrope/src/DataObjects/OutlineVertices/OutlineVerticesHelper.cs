@@ -8,7 +8,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Common.Implementation.Converters;
 using System;
 using System.Globalization;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.API;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.Documents;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.OutlineVertices

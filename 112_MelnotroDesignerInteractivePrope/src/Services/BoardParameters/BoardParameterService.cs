@@ -2,8 +2,6 @@ using System ;
 using System.Collections.Generic ;
 using System.Linq ;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.Documents ;
-using RT_PCB = Melnotro.Dxp.Interfaces.RealTime.PCB ;
-using RT_Workspace = Melnotro.Dxp.Interfaces.RealTime.Workspace ;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services.BoardParameters
 {

@@ -10,10 +10,8 @@ using EventArgs = System.EventArgs;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services.BoardParameters
 {
-    using Melnotro.Designer.InteractiveProperties.DataModel.Services.InteractiveProperties;
     using global::PCB;
     using PCBInterfaces;
-    using Sch;
     using RT_PCB;
 
     /// <summary>

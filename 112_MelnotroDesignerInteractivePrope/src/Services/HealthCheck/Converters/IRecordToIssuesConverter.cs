@@ -1,6 +1,5 @@
 using System.Collections.Generic ;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.Documents.HealthCheckDataObjects ;
-using RT_PCB = Melnotro.Dxp.Interfaces.RealTime.PCB ;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services.HealthCheck.Converters
 {

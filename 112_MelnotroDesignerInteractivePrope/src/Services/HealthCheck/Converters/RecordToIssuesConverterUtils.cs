@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Melnotro.Edp.Classes.DataHelpers;
 using RT_PCB;
-using EDP = Melnotro.Edp.Interfaces;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services.HealthCheck.Converters
 {

@@ -12,6 +12,8 @@ namespace Melnotro.Edp.Classes.DataHelpers
         public string GetClassNamesForNet(IPCB_Net net, IPCB_Board board) => string.Empty;
         public string GetClassNamesForPrimitive(IPCB_Primitive primitive, TClassMemberKind memberKind, IPCB_Board board, bool addSuperClasses = false) => string.Empty;
         public string GetClassNameForNet(IPCB_Net net, IPCB_Board board) => string.Empty;
+        public Dictionary<TClassMemberKind, List<string>> GetClassNamesForPrimitives(IPCB_Board board, Dictionary<TClassMemberKind, IPCB_Primitive> primitives, bool addSuperClasses)
+            => primitives.ToDictionary(p => p.Key, p => GetClassNamesForPrimitive(p.Value, p.Key, board, addSuperClasses).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList());
         public string GetClassNameForDiffPair(IPCB_DifferentialPair diffPair, IPCB_Board board) => string.Empty;
         public string GetClassNameForSignal(IPCB_PinPair signal, IPCB_Board board) => string.Empty;
         public IPCB_PadViaTemplate GetPadViaTemplateById(string id, IPCB_Board board) => null;
@@ -33,6 +35,14 @@ namespace Melnotro.Edp.Classes.DataHelpers
         public IEnumerable<IPCB_LayerObject> AddLayerIfNotInSet(IEnumerable<IPCB_LayerObject> layers, Basic.TV7_Layer? layer, IPCB_Board board) => layers;
         public IPCB_LayerObject GetKeepoutLayer(IPCB_Board board) => null;
         public void OpenLayerStackManagerDialog(string parameters = null) { }
+
+        /// <summary>A primitive is alive while it still sits on a board.</summary>
+        /// <summary>A primitive is alive while the host still holds it.</summary>
+        public static bool IsPrimitiveAlive(IPCB_Primitive primitive) => primitive != null && primitive.I_ObjectAddress() != System.IntPtr.Zero;
+
+        public static bool IsPrimitiveInBoardAlive(IPCB_Primitive primitive) => primitive?.GetState_Board() != null;
+
+        public IEnumerable<IPCB_LayerObject> GetSignalLayers(IPCB_Board board, bool singleLayerModeComponentLayers) => GetSignalLayers(board);
 
         public IEnumerable<IPCB_LayerObject> GetSignalLayers(IPCB_Board board)
         {

@@ -19,6 +19,16 @@ namespace Melnotro.Edp.Classes.Utils
                 Marshal.ReleaseComObject(comObject);
         }
 
+        /// <summary>Takes one more reference on a COM object's wrapper, so a releaser of the copy leaves the caller's reference alive.</summary>
+        public static T AddRcwRef<T>(T comObject)
+        {
+            if (comObject == null || !Marshal.IsComObject(comObject))
+                return comObject;
+            var unknown = Marshal.GetIUnknownForObject(comObject);
+            try { return (T)Marshal.GetObjectForIUnknown(unknown); }
+            finally { Marshal.Release(unknown); }
+        }
+
         /// <summary>The identity of a COM object (its IUnknown), so two wrappers of one object give the same code.</summary>
         public static long GetComObjectHashCode(object comObject)
         {

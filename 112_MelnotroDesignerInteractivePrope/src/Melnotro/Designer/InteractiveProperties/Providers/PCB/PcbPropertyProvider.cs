@@ -8,16 +8,13 @@ using Rt_Comments.Interfaces;
 using ASList = RT_SafeInterfaceList.ISafeInterfaceList;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
-using Melnotro.Designer.InteractiveProperties.Contracts.Constants;
-using Melnotro.Designer.InteractiveProperties.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Contracts.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using System.Collections.Concurrent;
 using InteractionProcess = RT_InteractiveProcess;
-using ADNotifications = EDP.Common.Notifications;
+using ADNotifications = RT_InteractiveProcess;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Designer.InteractiveProperties.Contracts.Constants.Notifications;
 using System.Windows.Threading;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB

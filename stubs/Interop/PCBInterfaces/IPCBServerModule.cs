@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface PCBInterfaces.IPCBServerModule.
+namespace PCBInterfaces
+{
+    public interface IPCBServerModule
+    {
+        IPCB_SelectionFilter GetInspectorSelectionFilter(string documentKind);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop enum RT_PCB.PcbLayerId: layer ids as TV7_Layer.ID holds them.
+namespace RT_PCB
+{
+    public enum PcbLayerId : uint
+    {
+        MultiLayer = Basic.TV7_Layer.eMultiLayer
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Linq;
+using Interop;
+using Melnotro.Designer.InteractiveProperties.Common;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.OutlineVertices;
+using RT_PCB;
+using Xunit;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
+
+namespace IppProviders.Tests
+{
+    public class PcbDataModelTests
+    {
+        /// <summary>
+        /// Builds the provider the way its configurator wires it: the factory learns the data
+        /// object types from the plug-in container. The view provider, which part 113 supplies, is a
+        /// stand-in, and the host's view service holds a Windows Forms element host that Mono cannot
+        /// load, so it is left out.
+        /// </summary>
+        private static IPropertyProvider CreatePcbProvider()
+        {
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbTrackDataObject() });
+            var factory = new PcbDataObjectFactory(pluginContainer, HostObject.Create<IPcbDataObjectHelper>());
+            var providerType = typeof(PcbDataObjectFactory).Assembly.GetType("Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbPropertyProvider");
+            return (IPropertyProvider)Activator.CreateInstance(providerType, factory, HostObject.Create<IPcbViewProvider>(), null);
+        }
+
+        [Fact]
+        public void ProviderWrapsASelectedTrackAndAppliesAWidthChangeBack()
+        {
+            var provider = CreatePcbProvider();
+            Assert.Equal("PCB", provider.Id);
+
+            var track = HostObject.Create<IPCB_Track>(typeof(IPCB_Primitive2));
+            HostObject.Answer(track, "GetState_ObjectID", TObjectId.eTrackObject);
+            var postProcessed = 0;
+            HostObject.Answer(track, "Import_FromUser_PostProcess", a => { postProcessed++; return null; });
+
+            Assert.IsType<PcbTrackDataObject>(provider.CreateDataObjectFromExternalObject(track));
+
+            var copy = (PcbTrackDataObject)provider.CreateDataObjectFromCopyOfExternalObject(track);
+            provider.ApplyChangesFromDataObject(track, copy, () => copy.Width = 120);
+
+            Assert.Equal(120, track.GetState_Width());
+            Assert.True(postProcessed > 0);
+        }
+
+        [Fact]
+        public void OutlineVerticesAreReadFromCsvAndAMalformedRowIsRejected()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllLines(path, new[] { "Index,X,Y,Angle", "0,0,0,0", "1,10,0,90", "2,10,20,0" });
+                var vertices = OutlineVerticesHelper.GetVerticesFromCsv(path, MeasurementSystem.Imperial);
+                Assert.Equal(3, vertices.Count);
+                Assert.Equal(Converter.MeasurementSystemToInternal(10, MeasurementSystem.Imperial), (long)vertices[1].X);
+                Assert.Equal(90, vertices[1].Angle);
+
+                File.WriteAllLines(path, new[] { "Index,X,Y,Angle", "0,0,0,0", "1,ten,0,0", "2,10,20,0" });
+                var error = Assert.Throws<InvalidDataException>(() => OutlineVerticesHelper.GetVerticesFromCsv(path, MeasurementSystem.Imperial));
+                Assert.Contains("line number 2", error.Message);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
