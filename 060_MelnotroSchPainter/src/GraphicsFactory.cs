@@ -48,6 +48,10 @@ namespace Melnotro.Sch.Painter
             { TObjectId.eHarnessLayoutLabel, new HarnessLayoutLabelDrawGraphObject() },
             { TObjectId.eHarnessLayoutConnectionPoint, new HarnessLayoutConnectionPointDrawGraphObject() },
             { TObjectId.eSplice, new SpliceObjectDrawGraphObject() },
+            { TObjectId.eSchParameter, new SchParameterDrawGraphObject() },
+            { TObjectId.eParameter_Designator, new SchParameterDrawGraphObject() },
+            { TObjectId.eImage, new ImageDrawGraphObject() },
+            { TObjectId.eHarnessConnector, new HarnessConnectorDrawGraphObject() },
         };
 
         /// <summary>

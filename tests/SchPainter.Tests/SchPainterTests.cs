@@ -309,5 +309,65 @@ namespace SchPainter.Tests
             Assert.Contains("width=\"20\" height=\"40\"", svg);
             Assert.Contains("data:image/png;base64,", svg);
         }
+        [Fact]
+        public void SelectedParameterOfAWireIsTiedToTheMiddleOfTheLongestSegment()
+        {
+            var context = NewContext();
+            var wire = NewObject<IWire>(TObjectId.eWire, "W1", 0);
+            HostObject.Answer(wire, "GetState_VerticesCount", 3);
+            HostObject.Answer(wire, "GetState_Vertex", args => new TLocation { X = new[] { 0, 200000, 400000, 1800000 }[(int)args[0]], Y = 1000000 });
+            var parameter = NewObject<ISchParameter>(TObjectId.eSchParameter, "P1", 0);
+            HostObject.Answer(parameter, "GetState_Selection", true);
+            HostObject.Answer(parameter, "GetState_Container", wire);
+            HostObject.Answer(parameter, "GetState_BoundingRectangle", new Basic.TCoordRect { Left = 1100000, Top = 1500000, Right = 1300000, Bottom = 1600000 });
+
+            DrawGraphObjectBase.Export_ToScreen_Selection(context, parameter, false, true);
+
+            // The dashed guide line runs down from the text's corner to (1100000, 1000000).
+            using (var bitmap = Paint(context, true))
+            {
+                var marked = 0;
+                for (var y = 55; y < 98; y++)
+                    marked += bitmap.GetPixel(110, y).ToArgb() != Color.White.ToArgb() ? 1 : 0;
+                Assert.True(marked > 10, marked.ToString());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(30, 75).ToArgb());
+            }
+        }
+        [Fact]
+        public void ImageItemPaintsTheImageIntoItsDevicePixels()
+        {
+            // The image's drawer takes a WPF font for its error text; its geometry item is drawn here.
+            var context = NewContext();
+            var image = HostObject.Create<ISchImage>();
+            object[] painted = null;
+            HostObject.Answer(image, "DrawToHDC", args => painted = args);
+            context.DrawGroup.DrawGeometryItem(new SchImageGeomeryItem(image, null, null, 300000, 1200000, 1700000, 400000, context.Settings.DrawTransform, default));
+
+            Paint(context, true).Dispose();
+
+            Assert.Equal(new object[] { 30, 80, 140, 80 }, new[] { painted[1], painted[2], painted[3], painted[4] });
+        }
+        [Fact]
+        public void HarnessConnectorOnTheRightFillsItsBraceLeftOfTheMasterEntry()
+        {
+            var context = NewContext();
+            var connector = NewObject<ISchHarnessConnector>(TObjectId.eHarnessConnector, "H1", 0);
+            HostObject.Answer(connector, "GetState_Side", TLeftRightSide.sRight);
+            HostObject.Answer(connector, "GetState_Location", new TLocation { X = 500000, Y = 1500000 });
+            HostObject.Answer(connector, "GetState_MasterEntryLocation", new TLocation { X = 1500000, Y = 1000000 });
+            HostObject.Answer(connector, "GetState_XSize", 1000000);
+            HostObject.Answer(connector, "GetState_YSize", 1000000);
+            HostObject.Answer(connector, "GetState_PrimaryConnectionPosition", 500000);
+            HostObject.Answer(connector, "GetState_ArcRadius", 100000);
+            HostObject.Answer(connector, "GetState_AreaColor", 0xFF0000u);
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, connector), false, false);
+
+            using (var bitmap = Paint(context, true))
+            {
+                Assert.NotEqual(Color.White.ToArgb(), bitmap.GetPixel(60, 100).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(160, 100).ToArgb());
+            }
+        }
     }
 }

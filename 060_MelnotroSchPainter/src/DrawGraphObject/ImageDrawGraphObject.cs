@@ -1,15 +1,8 @@
 using System;
 using System.Drawing;
-using Melnotro.Dxp.Classes.Extensions;
 using Melnotro.GeometryMaker;
-using Melnotro.GeometryMaker.ObjectModel;
-using Melnotro.GeometryMaker.Utils;
 using Melnotro.Sch.Painter.Extensions;
-using Melnotro.Sch.Painter.Extensions.Dictionaries;
-using Melnotro.Sch.Painter.ImagePainterHelper;
-using Melnotro.Sch.Painter.ImagePainterHelper.Extensions;
 using rt_basic;
-using Rt_Points;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject
 {

@@ -1,13 +1,10 @@
 using System;
 using System.Drawing;
-using Melnotro.Dxp.Interfaces.Layers;
 using Melnotro.GeometryMaker;
 using Melnotro.Sch.Painter.DrawGraphObject.Primitives;
 using Melnotro.Sch.Painter.Extensions;
 using rt_basic;
-using Rt_Document;
 using Rt_Schematic;
-using SchInterfaces;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

@@ -99,5 +99,26 @@ namespace Melnotro.Sch.Painter.Extensions
                 container.SchIterator_Destroy(ref iterator);
             }
         }
+        /// <summary>
+        /// The corner of the first rectangle and the corner of the second that lie nearest each other.
+        /// </summary>
+        public static void GetClosestCorners(Rectangle rectangle1, Rectangle rectangle2, out Point location1, out Point location2)
+        {
+            location1 = location2 = rectangle1.Location;
+            var shortest = double.MaxValue;
+            foreach (var corner1 in Corners(rectangle1))
+                foreach (var corner2 in Corners(rectangle2))
+                {
+                    var distance = Melnotro.GeometryMaker.GeometryUtils.CalculateDistance(corner1, corner2);
+                    if (distance < shortest)
+                    {
+                        shortest = distance;
+                        location1 = corner1;
+                        location2 = corner2;
+                    }
+                }
+        }
+
+        private static Point[] Corners(Rectangle r) => new[] { new Point(r.Left, r.Top), new Point(r.Right, r.Top), new Point(r.Right, r.Bottom), new Point(r.Left, r.Bottom) };
     }
 }

@@ -5,12 +5,18 @@ using Rt_Schematic;
 using RT_SchDataModel;
 namespace SCHInterfaces
 {
-    public interface ISchHarnessConnector
+    public interface ISchHarnessConnector : IGraphicalObject
     {
         bool GetState_HideHarnessConnectorType();
         int GetState_PrimaryConnectionPosition();
         TLeftRightSide GetState_Side();
         bool IsVertical();
         TLocation GetState_MasterEntryLocation();
+        int GetState_XSize();
+        int GetState_YSize();
+        TSize GetState_LineWidth();
+        int GetState_ArcRadius();
+        bool GetState_HighlightBrace();
+        uint GetState_HighlightColor();
     }
 }

@@ -25,5 +25,7 @@ namespace SCHInterfaces
         void PreProcess_Import_FromUser();
         void PostProcess_Import_FromUser();
         void CopyTo_PreferenceAttributes(ISchParameter target);
+        uint GetState_DisplayColor();
+        int GetState_DisplayFontId();
     }
 }

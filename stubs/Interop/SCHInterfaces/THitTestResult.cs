@@ -44,6 +44,11 @@ namespace SCHInterfaces
         eHTR_BorderHorizontal,
         eHTR_TransparentHit,
         eNoHit = eHitTestResult_NoHit,
-        eSelectionHit
+        eSelectionHit,
+        htInside,
+        htLeftVEntryPos,
+        htRightEntryPos,
+        htTopEntryPos,
+        htBottomEntryPos
     }
 }
