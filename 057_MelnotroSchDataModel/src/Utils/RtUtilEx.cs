@@ -64,34 +64,16 @@ namespace Melnotro.Sch.DataModel.Utils
 		}
 
 		/// <summary>
-		/// A harness id string names an element and its harness type as "{name:type}", both
-		/// non-empty.
+		/// The harness id form that RtWorkspaceExt reads, e.g. "Top.Sub.{Def:123}".
 		/// </summary>
 		public static bool IsHarnessIdString(string text)
 		{
-			if (string.IsNullOrEmpty(text) || !text.StartsWith("{") || !text.EndsWith("}"))
-			{
-				return false;
-			}
-			int colon = text.IndexOf(':');
-			return colon > 1 && colon < text.Length - 2;
+			return text.IsHarnessIdString();
 		}
 
-		/// <summary>
-		/// Splits "{name:type}" into the harness type and the element name, both trimmed; for
-		/// "{D0:USB}" that is "USB" and "D0".
-		/// </summary>
 		public static void ExtractHarnessIdAndInstanceName(string text, out string harnessId, out string instanceName)
 		{
-			int colon = text?.IndexOf(':') ?? -1;
-			if (colon == -1 || !IsHarnessIdString(text))
-			{
-				harnessId = string.Empty;
-				instanceName = text ?? string.Empty;
-				return;
-			}
-			instanceName = text.Substring(1, colon - 1).Trim();
-			harnessId = text.Substring(colon + 1, text.Length - colon - 2).Trim();
+			text.ExtractHarnessIdAndInstanceName(out harnessId, out instanceName);
 		}
 
 		public static Rt_Schematic.TLeftRightSide GetOppositeSide(Rt_Schematic.TLeftRightSide side)
