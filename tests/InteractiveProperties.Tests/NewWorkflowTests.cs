@@ -29,6 +29,7 @@ namespace InteractiveProperties.Tests
             public string PropAutomationId => "Width";
             public void Update() { }
             public void ReleaseDataObjects() { }
+            public event Action<Guid[]> DependentPropertiesChanged { add { } remove { } }
         }
 
         private class LockViewModel : WidthViewModel
@@ -75,6 +76,53 @@ namespace InteractiveProperties.Tests
             Assert.True(storage.IsDefinedForNewWorkflow(new PadDataObject(), "PCB"));
             Assert.False(storage.IsDefinedForNewWorkflow(new PadDataObject(), "SCH"));
             Assert.Empty(storage.CreateProperties(selection, null));
+        }
+            /// <summary>A row of the new workflow's base: writing Width asks the panel to reread the lock row.</summary>
+        [Guid("8F0D2A61-3C3E-4A1B-9B7E-1A2B3C4D5E05")]
+        private class WidthRow : Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModelBase<PadDataObject>
+        {
+            public WidthRow(PadDataObject[] dataObjects) : base(dataObjects) { }
+            public double Width { get => DataObjectsChecked[0].Width; set { SetValue(o => o.Width = value); InvokeNotifyDependentProperties(); } }
+            public override string PropAutomationId => "Width";
+            public override Guid[] DependentPropertiesIds => new[] { typeof(CountingLockViewModel).GUID };
+            public override void Update() { }
+            public override void ReleaseDataObjects() => ReleaseDataObjectsBase();
+            protected override System.Collections.Generic.IEnumerable<string> GetSearchableStrings() { yield return "Width"; }
+        }
+
+        [Guid("8F0D2A61-3C3E-4A1B-9B7E-1A2B3C4D5E04")]
+        private class CountingLockViewModel : LockViewModel, IPropertyViewModelBase
+        {
+            public CountingLockViewModel(IDataObject[] dataObjects) : base(dataObjects) { }
+            public int Updates { get; private set; }
+            public new void Update() => Updates++;
+        }
+
+        [Fact]
+        public void APropertyLimitedToADocumentKindIsShownOnlyThereAndItsWriteUpdatesItsDependents()
+        {
+            var storage = new DataStorage();
+            storage.RegisterDocumentKindData(new DocumentKindData("SCH", null, null));
+            storage.RegisterDocumentKindData(new DocumentKindData("SCHLIB", null, null));
+            storage.RegisterProperty(typeof(WidthRow), typeof(object), new PropVmFactory<PadDataObject>((objects, shared) => new WidthRow(objects)));
+            storage.RegisterProperty(typeof(LockViewModel), typeof(object), new PropVmFactory<IDataObject>((objects, shared) => new CountingLockViewModel(objects)));
+            storage.RegisterDataObjectNotCompletelyDefined(typeof(PadDataObject).GUID, "Pad", "Pad", new[]
+            {
+                new PropertyUsage.Builder(typeof(WidthRow), default).Build(),
+                new PropertyUsage.Builder(typeof(LockViewModel), default).WithDocumentKinds(new[] { "SCH" }).Build()
+            });
+            var pads = new[] { new PadDataObject(), new PadDataObject() };
+
+            var library = new PropertiesCollectionViewModel("SCHLIB", storage);
+            library.SetUp(pads, false);
+            Assert.IsType<WidthRow>(Assert.Single(library.Properties));
+
+            var schematic = new PropertiesCollectionViewModel("SCH", storage);
+            schematic.SetUp(pads, false);
+            var width = (WidthRow)schematic.Properties[0];
+            width.Width = 2.5;
+            Assert.Equal(new[] { 2.5, 2.5 }, pads.Select(p => p.Width));
+            Assert.Equal(1, ((CountingLockViewModel)schematic.Properties[1]).Updates);
         }
     }
 }

@@ -11,5 +11,8 @@ public enum PropertiesPanelDisplayMode
     DialogProperties,
     MultipleSelected,
     Creation,
-    Insertion
+    Insertion,
+    Normal,
+    Document,
+    DoubleClickObject
 }

@@ -18,7 +18,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
 
         private readonly Dictionary<string, DocumentKindData> documentKinds = new Dictionary<string, DocumentKindData>();
         private readonly Dictionary<Type, (Type ViewType, IPropVmFactory Factory)> properties = new Dictionary<Type, (Type, IPropVmFactory)>();
-        private readonly Dictionary<Guid, Type[]> dataObjects = new Dictionary<Guid, Type[]>();
+        private readonly Dictionary<Guid, PropertyUsage[]> dataObjects = new Dictionary<Guid, PropertyUsage[]>();
 
         public void RegisterDocumentKindData(DocumentKindData documentKindData)
         {
@@ -35,7 +35,22 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
         /// </summary>
         public void RegisterDataObject(Guid dataObjectId, params Type[] propertyViewModelTypes)
         {
-            dataObjects[dataObjectId] = propertyViewModelTypes;
+            dataObjects[dataObjectId] = propertyViewModelTypes.Select(t => new PropertyUsage.Builder(t, default).Build()).ToArray();
+        }
+
+        /// <summary>
+        /// Registers the properties, in order, that a data object type shows, each with its group and
+        /// the document kinds it is limited to.
+        /// </summary>
+        public void RegisterDataObject(Guid dataObjectId, string name, string displayName, IEnumerable<PropertyUsage> propertyUsages,
+            Type defaultPropertyViewModelType, string dataObjectTypeName, string viewModelTypeName, string automationName)
+        {
+            dataObjects[dataObjectId] = propertyUsages.ToArray();
+        }
+
+        public void RegisterDataObjectNotCompletelyDefined(Guid dataObjectId, string name, string displayName, IEnumerable<PropertyUsage> propertyUsages)
+        {
+            RegisterDataObject(dataObjectId, name, displayName, propertyUsages, null, null, null, null);
         }
 
         public DocumentKindData GetDocumentKindData(string documentKind)
@@ -72,14 +87,14 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
         /// The properties that all selected objects have in common, in the order of the first object's
         /// registration.
         /// </summary>
-        public List<IPropertyViewModelBase> CreateProperties(IDataObject[] selection, IPropertiesSharedData sharedData)
+        public List<IPropertyViewModelBase> CreateProperties(IDataObject[] selection, IPropertiesSharedData sharedData, string documentKind = null)
         {
             var result = new List<IPropertyViewModelBase>();
             if (selection.Length == 0 || !IsSelectionSetForNewWorkflow(selection))
                 return result;
 
-            var common = selection.Select(o => dataObjects[GetObjectTypeId(o)])
-                .Aggregate((IEnumerable<Type>)dataObjects[GetObjectTypeId(selection[0])], (acc, types) => acc.Intersect(types));
+            var common = selection.Select(o => UsedViewModelTypes(o, documentKind))
+                .Aggregate(UsedViewModelTypes(selection[0], documentKind), (acc, types) => acc.Intersect(types));
             foreach (var viewModelType in common)
             {
                 if (properties.TryGetValue(viewModelType, out var property))
@@ -87,6 +102,11 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
             }
 
             return result;
+        }
+
+        private IEnumerable<Type> UsedViewModelTypes(IDataObject dataObject, string documentKind)
+        {
+            return dataObjects[GetObjectTypeId(dataObject)].Where(u => u.IsUsedIn(documentKind)).Select(u => u.ViewModelType);
         }
 
         private static Guid GetObjectTypeId(IDataObject dataObject)

@@ -14,5 +14,10 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
         void Update();
 
         void ReleaseDataObjects();
+
+        /// <summary>
+        /// Raised with the ids of the rows that must read their values again after this row wrote one.
+        /// </summary>
+        event Action<Guid[]> DependentPropertiesChanged;
     }
 }

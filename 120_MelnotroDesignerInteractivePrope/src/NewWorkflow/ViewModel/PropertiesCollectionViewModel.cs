@@ -14,12 +14,14 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
     {
         private readonly DataStorage dataStorage;
         private readonly IPropertiesSharedData sharedData;
+        private readonly string documentKind;
         private Guid defaultFocusedPropertyId;
         private bool isSettingUp;
 
         public PropertiesCollectionViewModel(string documentKind, DataStorage dataStorage)
         {
             this.dataStorage = dataStorage;
+            this.documentKind = documentKind;
             sharedData = dataStorage.GetDocumentKindData(documentKind)?.CreateSharedData();
         }
 
@@ -56,8 +58,11 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
             {
                 ReleaseDataObjects();
                 Properties.Clear();
-                foreach (var property in dataStorage.CreateProperties(dataObjects, sharedData))
+                foreach (var property in dataStorage.CreateProperties(dataObjects, sharedData, documentKind))
+                {
+                    property.DependentPropertiesChanged += UpdateDependentProperties;
                     Properties.Add(property);
+                }
 
                 IsPlacing = isPlacing;
                 CurrentScope = string.Join(",", dataObjects.Select(o => o.GetType().Name).Distinct());
@@ -98,7 +103,16 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
         public void ReleaseDataObjects()
         {
             foreach (var property in Properties)
+            {
+                property.DependentPropertiesChanged -= UpdateDependentProperties;
                 property.ReleaseDataObjects();
+            }
+        }
+
+        private void UpdateDependentProperties(Guid[] propertyIds)
+        {
+            foreach (var property in Properties.Where(p => propertyIds.Contains(p.PropertyId)))
+                property.Update();
         }
     }
 }

@@ -1,5 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
-using InteractiveProperties.Providers.SCH.Views.Utils;
 
 namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels;
 

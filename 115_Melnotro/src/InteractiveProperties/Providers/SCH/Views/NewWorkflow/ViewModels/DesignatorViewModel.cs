@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using Melnotro.Controls.Wpf;
-using InteractiveProperties.Providers.SCH.Views.Utils;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Contracts;

@@ -1,5 +1,4 @@
 using Melnotro.Controls.Wpf;
-using InteractiveProperties.Providers.SCH.Views.Utils;
 using System.Windows.Input;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;

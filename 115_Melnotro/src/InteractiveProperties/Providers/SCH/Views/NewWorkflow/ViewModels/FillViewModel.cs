@@ -1,4 +1,3 @@
-using InteractiveProperties.Providers.SCH.Views.Utils;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Contracts;
 
 namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels;

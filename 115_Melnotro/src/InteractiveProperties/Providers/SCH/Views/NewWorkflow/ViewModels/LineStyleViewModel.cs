@@ -1,4 +1,3 @@
-using InteractiveProperties.Providers.SCH.Views.Utils;
 using InteractiveProperties.Providers.SCH.Views.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Contracts;
