@@ -451,7 +451,7 @@ namespace Melnotro.Har.Core
             FindProjectWatcher(documentFilePath)?.DocumentSaved(documentFilePath);
         }
 
-        public void DocumentAdded(string projectFilePath, string documentFilePath, HarnessDocumentState documentState)
+        public void DocumentAdded(string projectFilePath, string documentFilePath, HarnessDocumentState documentState = HarnessDocumentState.Unknown)
         {
             Logger.Trace("(V{2}) Harness DocumentAdded: documentFilePath: {0}, projectFilePath: {1}", documentFilePath, projectFilePath, TryGetProjectVersion(projectFilePath));
             try

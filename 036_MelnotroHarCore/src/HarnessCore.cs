@@ -437,7 +437,7 @@ namespace Melnotro.Har.Core
         /// Created once with the core and never replaced, so every document and notification shares
         /// the same watcher.
         /// </summary>
-        private IHarnessChangesWatcher HarnessChangesWatcher { get; } = new HarnessChangesWatcher();
+        private HarnessChangesWatcher HarnessChangesWatcher { get; } = new HarnessChangesWatcher();
         
         #endregion
     }

@@ -6,7 +6,6 @@ using Melnotro.Sch.Base.Collections;
 using Melnotro.Sch.Core.Debug;
 using Melnotro.Sch.Core.Model.ConsistencyStrategy;
 using Melnotro.Sch.Core.SheetsCache;
-using Melnotro.Sch.Core.Utils.ChangeDetector;
 using Melnotro.Sch.DataModel;
 using Melnotro.Sch.DataModel.EngineObjects;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
@@ -21,6 +20,7 @@ using Melnotro.Sch.Interfaces.UI;
 using NLog;
 using RT_ClientServerInterface;
 using Rt_Schematic;
+using RT_SchBase;
 using RT_SchDataModel;
 using RT_SchInteractive;
 using RT_Workspace;
@@ -209,7 +209,7 @@ namespace Melnotro.Sch.Core
             // Unique ids are fixed only after a successful import, whether the sheet was loaded or
             // cached; a failed import yields an empty mapping list and leaves sheet unfixed.
             uniqueIdMappingInfos = importResult
-                ? sheet.FixUniqueIdsIfRequired(
+                ? UniqueIdConsistencyStrategyExt.FixUniqueIdsIfRequired(sheet,
                     uniqueIdGeneratorsProvider,
                     new FixUniqueIdsContext(filePath, sheetUniqueIdFromProject))
                 : UniqueIdConsistencyStrategyExt.EmptyMappingInfos;
@@ -345,7 +345,7 @@ namespace Melnotro.Sch.Core
                     SchDataImporterExporterUtils.ClearBaseWarehouseAfterExport(exportWarehouse);
 
                     var event_ = new SchDataAfterImportDocumentEvent(sheet, baseWarehouse, sheetAndAdditionalWarehouse);
-                    eventHandler.HandleEvent(ImportExportEventType.AfterImport, event_);
+                    eventHandler.HandleEvent(TSchDataNotificationSource.eSchDataNotificationSource_AfterImport, event_);
                 }
                 finally
                 {

@@ -121,6 +121,68 @@ namespace Melnotro.Sch.DataModel
         }
 
         /// <summary>
+        /// A new iterator over the data objects of the container it is later given.
+        /// </summary>
+        public RT_SchBase.ISchDataIterator GetDataIterator()
+        {
+            return new Iterator.SchDataIterator();
+        }
+
+        public ISchDataLibraryIterator GetDataLibraryIterator()
+        {
+            return new Iterator.SchDataLibraryIterator();
+        }
+
+        public ISchDataFontManager GetFontManager()
+        {
+            return FontManager.SchDataFontManager.Instance;
+        }
+
+        public ILibCompInfoReader GetComponentInfoReader(string libraryFilePath, int multiPartNamingMethod)
+        {
+            return new LibCompInfoReader(libraryFilePath, multiPartNamingMethod);
+        }
+
+        public ILibCompFullInfoReader GetComponentFullInfoReader(string libraryFilePath, int multiPartNamingMethod)
+        {
+            return new LibCompInfoReader(libraryFilePath, multiPartNamingMethod);
+        }
+
+        private int printedPageX, printedPageY, printedPageWidth, printedPageHeight;
+
+        /// <summary>
+        /// The page area that images are printed into, in printer units.
+        /// </summary>
+        public void SetPrintedPageSize(int x, int y, int w, int h)
+        {
+            printedPageX = x;
+            printedPageY = y;
+            printedPageWidth = w;
+            printedPageHeight = h;
+        }
+
+        /// <summary>
+        /// An image of orgW x orgH placed in the print box (printX, printY, printW, printH): scaled
+        /// to fit the box with its aspect kept and centred in it. False when a size is not positive
+        /// or the result lies wholly outside the printed page.
+        /// </summary>
+        public bool GetImagePrintSizeAndPos(int orgW, int orgH, int printW, int printH, int printX, int printY, out int x, out int y, out int w, out int h)
+        {
+            x = y = w = h = 0;
+            if (orgW <= 0 || orgH <= 0 || printW <= 0 || printH <= 0)
+            {
+                return false;
+            }
+            double scale = Math.Min((double)printW / orgW, (double)printH / orgH);
+            w = (int)Math.Round(orgW * scale);
+            h = (int)Math.Round(orgH * scale);
+            x = printX + (printW - w) / 2;
+            y = printY + (printH - h) / 2;
+            return printedPageWidth <= 0 || printedPageHeight <= 0
+                || (x < printedPageX + printedPageWidth && x + w > printedPageX && y < printedPageY + printedPageHeight && y + h > printedPageY);
+        }
+
+        /// <summary>
         /// Version 5 is the only format written and read here; any other version throws.
         /// </summary>
         public FileFormatBase GetFileFormat(TFileFormatVersion version)

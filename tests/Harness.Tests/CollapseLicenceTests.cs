@@ -8,6 +8,7 @@ using Rt_Schematic;
 using RT_Workspace;
 using SCHInterfaces;
 using Xunit;
+using INote = SCHInterfaces.INote;
 
 namespace Harness.Tests
 {

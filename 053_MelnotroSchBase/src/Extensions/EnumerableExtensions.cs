@@ -47,4 +47,24 @@ public static class EnumerableExtensions
         foreach (var item in items)
             set.Add(item);
     }
+
+    /// <summary>
+    /// A sequence of the one item.
+    /// </summary>
+    public static IEnumerable<T> ToSingleItemSequence<T>(this T item)
+    {
+        yield return item;
+    }
+
+    /// <summary>
+    /// Removes the first string equal to the item under the comparison; false when there is none.
+    /// </summary>
+    public static bool Remove(this List<string> list, string item, StringComparison comparison)
+    {
+        int index = list.FindIndex(s => string.Equals(s, item, comparison));
+        if (index < 0)
+            return false;
+        list.RemoveAt(index);
+        return true;
+    }
 }

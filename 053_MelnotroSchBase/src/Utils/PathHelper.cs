@@ -208,7 +208,7 @@ public static class PathHelper
         return FreeDocumentProject;
     }
 
-    public static bool IsFreeDocumentsProject(string projectPath)
+    public static bool IsFreeDocumentsProject(this string projectPath)
     {
         // Ordinal, case-sensitive comparison. A null argument throws.
         return projectPath.Equals(FreeDocumentProject);

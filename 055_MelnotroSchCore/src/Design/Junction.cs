@@ -18,6 +18,18 @@ namespace Melnotro.Sch.Core.Design
 
         public Layer2Id PinId { get; private set; } = Layer2Id.Empty;
 
+        /// <summary>
+        /// Settable so a rebuilt junction takes the place of the one it replaces.
+        /// </summary>
+        public new Layer2Id Id { get => base.Id; set => base.Id = value; }
+
+        private Layer2Id ownerConnectorId = Layer2Id.Empty;
+
+        /// <summary>
+        /// The connection that owns the junction; one not yet in a connection holds the id set here.
+        /// </summary>
+        public Layer2Id OwnerConnectorId { get => OwnerObject?.Id ?? ownerConnectorId; set => ownerConnectorId = value; }
+
         public Junction(Layer2Id id, Point location, CoreObject owner)
             : base(id)
         {

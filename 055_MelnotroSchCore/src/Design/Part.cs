@@ -151,6 +151,17 @@ namespace Melnotro.Sch.Core.Design
             CurrentFootprintName = currentFootprintName;
         }
 
+        /// <summary>
+        /// The junctions that this part's pins are attached to on their connections.
+        /// </summary>
+        public IEnumerable<Junction> GetCoreConnectionPoints()
+        {
+            var schematic = GetSchematic();
+            return GetPinsBase(false).Where(p => p.HasConnection())
+                .Select(p => (schematic?.GetObject(p.GetConnectionId()) as Connection)?.GetJunctions().FirstOrDefault(j => j.PinId == p.Id))
+                .Where(j => j != null);
+        }
+
         #region Blankets and Nets
 
         /// <summary>

@@ -104,6 +104,22 @@ namespace Melnotro.Sch.Core.Design
             return connectionId;
         }
 
+        /// <summary>
+        /// A junction attached to this pin at its connection point. A pin with data takes the data's
+        /// end point first, so a pin moved in the data (a part updated from its library) is followed.
+        /// </summary>
+        public Junction ToJunction()
+        {
+            if (GetSchData() is ISchDataPin pinData)
+            {
+                Location = Melnotro.Sch.Layer2Base.Extensions.GeometryExtensions.GetEndLocation(pinData);
+            }
+
+            var junction = new Junction(Layer2Id.Create(), Location, null);
+            junction.ConnectPin(Id);
+            return junction;
+        }
+
         public virtual bool AllowToConnectEmptyConnection()
         {
             return true;

@@ -24,7 +24,7 @@ namespace Melnotro.Sch.Core.DesignUtils
         /// </summary>
         public static bool ReadSchDoc(string schematicFilePath, out SchDataSheet dataSheet, TSerializerType argSerializerType, TFileFormatVersion argVersion, bool useCachedSheetIfPossible, IUniqueIdGeneratorsProvider uniqueIdGeneratorsProvider, string sheetUniqueIdFromProject, out IReadOnlyList<UniqueIdMappingInfo> uniqueIdMappingInfos, CancellationToken? cancellationToken = default)
         {
-            return SchDataModel.Instance.ImportSheet(schematicFilePath, argSerializerType, argVersion, new SchDocumentEmptyLoadEventHandler(), useCachedSheetIfPossible, uniqueIdGeneratorsProvider, sheetUniqueIdFromProject, out dataSheet, out uniqueIdMappingInfos, cancellationToken);
+            return SchDataModel2.Instance.ImportSheet(schematicFilePath, argSerializerType, argVersion, new SchDocumentEmptyLoadEventHandler(), useCachedSheetIfPossible, uniqueIdGeneratorsProvider, sheetUniqueIdFromProject, out dataSheet, out uniqueIdMappingInfos, cancellationToken);
         }
 
         public static bool ReadSchLib(string libraryFilePath, out SchDataLibrary dataLibrary, TSerializerType argSerializerType, TFileFormatVersion argVersion)

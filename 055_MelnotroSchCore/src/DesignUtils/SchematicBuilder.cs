@@ -10,15 +10,14 @@ using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
 using Melnotro.Sch.Layer2Base.Extensions;
-using Melnotro.Sch.Layer2Base.ProjectUtils;
 using Melnotro.Sch.Layer2Base.Utils;
 using Melnotro.Sch.Core.Interfaces;
 using NLog;
-using Melnotro.Sch.Data.Project.Design.Project;
 using Rt_Schematic;
 using ISchDataObject = RT_SchDataModel.ISchDataObject;
 using ISchDataContainer = Melnotro.Sch.Interfaces.Objects.ISchDataContainer;
 using ISchDataNetLabel = Melnotro.Sch.Interfaces.Objects.ISchDataNetLabel;
+using ISchDataVertices = RT_SchDataModel.ISchDataVertices;
 
 namespace Melnotro.Sch.Core.DesignUtils
 {

@@ -236,7 +236,7 @@ namespace Melnotro.Sch.Core.DesignUtils
         /// Only checks the suffix, so any id whose text ends in "_NEXTID_" counts, even one not
         /// made by NextId.
         /// </summary>
-        public static bool IsNextId(Layer2Id id)
+        public static bool IsNextId(this Layer2Id id)
         {
             return id.ToString().EndsWith("_NEXTID_");
         }

@@ -158,6 +158,31 @@ namespace Melnotro.Sch.Core.Editor
             return copy.Id == id ? copy : (copy as IComplexObject<CoreObject>)?.GetObject(id);
         }
 
+        /// <summary>
+        /// A junction lives in its connection, so the edited copy of that connection takes the
+        /// junction's location.
+        /// </summary>
+        public void UpdateObject(Junction junction)
+        {
+            if ((GetObject(junction.OwnerConnectorId) as Connection)?.GetJunction(junction.Id) is Junction current)
+            {
+                current.Location = junction.Location;
+            }
+        }
+
+        /// <summary>
+        /// A junction needs a connection to live in: as the auto connector does for a pin lying on
+        /// a wire, the junction's pin joins a net that has a point at the junction's location.
+        /// </summary>
+        public void AddObject(Junction junction)
+        {
+            var net = dataProvider.GetObjectsByType<Net>().FirstOrDefault(n => n.GetJunction(junction.Location, GetConnectivityTolerance()) != null);
+            if (net != null)
+            {
+                CommandsFactory.Instance.GetConnectCommand<PinBase, Connection>(junction.PinId, net.Id).Execute(this);
+            }
+        }
+
         public IEnumerable<ChangeModel<SchematicObject>> GetChanges() => changes.Values;
 
         public IEnumerable<ChangeModel<SchematicObject>> GetChanges(Func<ChangeModel<SchematicObject>, bool> predicate) =>

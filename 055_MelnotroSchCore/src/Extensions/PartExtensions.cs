@@ -13,7 +13,7 @@ namespace Melnotro.Sch.Core.Extensions
         /// </summary>
         public static IEnumerable<Layer2Id> GetConnectedConnectionsIds(this PartBase part)
         {
-            foreach (var pin in part.GetPinsBase(skipExpandedMultipartsStubs: false))
+            foreach (var pin in part.GetPinsBase(false))
             {
                 var connectionId = pin.GetConnectionId();
                 if (connectionId != Layer2Id.Empty)

@@ -32,7 +32,7 @@ namespace Melnotro.Sch.Core.Extensions
             return schematic.GetProject().Owner.OriginalProject;
         }
 
-        public static void GraphicallyInvalidateFormulaLabels(this SchematicData schematic, string[] parameterNames)
+        public static void GraphicallyInvalidateFormulaLabels(this SchematicData schematic, params string[] parameterNames)
         {
             // Skips the invalidation while the schematic is closed or closing.
             if (schematic.State == SchematicDataState.Closed || schematic.IsClosing) return;

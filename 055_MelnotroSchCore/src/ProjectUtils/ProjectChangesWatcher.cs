@@ -59,6 +59,7 @@ namespace Melnotro.Sch.Core.ProjectUtils
             IIdGenerator idGenerator)
         {
             this.projectData = new Design.ProjectData(idGenerator, projectContainer, projectPath);
+            this.projectData.SheetContentLoader = new DataFile.SheetContentLoader(idGenerator);
             projectContainer.ProjectType = ProjectUtils.GetProjectType(projectPath);
             this.projectDataChangedEvent = projectDataChangedEvent;
             this.projectInfoProvider = projectInfoProvider;
@@ -407,7 +408,7 @@ namespace Melnotro.Sch.Core.ProjectUtils
             }
 
             var context = new FixUniqueIdsContext(documentPath, projectData.GetDocumentUniqueIdFromProject(documentPath));
-            return schDataSheet.FixUniqueIdsIfRequired(provider, context);
+            return UniqueIdConsistencyStrategyExt.FixUniqueIdsIfRequired(schDataSheet, provider, context);
         }
 
         public void DocumentLoading(string documentPath, ISchDataSheet sheet, bool isDeviceSheet, SchematicDataState documentState,
@@ -493,7 +494,7 @@ namespace Melnotro.Sch.Core.ProjectUtils
             // by releasing the ids and rebuilding the model from the file on disk.
             if (!hadAnyUnsavedChanges && schematicData.SchData is SchDataSheet schDataSheet)
             {
-                SchDataModel2.Instance.ProcessSheetUsingEventHandler(schDataSheet, documentPath: documentFullPath, projectFilePath: projectData.ProjectFilePath, eventHandler: new SchDocumentDetachLoadEventHandler());
+                SchDataModel2.Instance.ProcessSheetUsingEventHandler(schDataSheet, ownerSheet: null, filePath: documentFullPath, projectFilePath: projectData.ProjectFilePath, eventHandler: new SchDocumentDetachLoadEventHandler());
                 new SchematicStateProcessor(schematicData).ChangeStateAndProcess(SchematicDataState.eBasic);
 
                 schematicData.IsClosing = false;

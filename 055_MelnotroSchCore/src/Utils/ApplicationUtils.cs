@@ -92,11 +92,11 @@ namespace Melnotro.Sch.Core.Utils
       }
 
       return new ProjectOptions(
-        allowPortNetNames: project.DM_GetAllowPortNetNames(),
-        allowSheetEntryNetNames: project.DM_GetAllowSheetEntryNetNames(),
-        singlePinNetNames: (project as IProjectProperties)?.DM_GetNetlistSinglePinNets() ?? false,
-        appendSheetNumberToLocalNets: project.DM_GetAppendSheetNumberToLocalNets(),
-        nameNetsHierarchically: (project as IProjectProperties)?.DM_GetNameNetsHierarchically() ?? false,
+        allowPortsToNameNets: project.DM_GetAllowPortNetNames(),
+        allowSheetEntriesToNameNets: project.DM_GetAllowSheetEntryNetNames(),
+        allowSinglePinNets: (project as IProjectProperties)?.DM_GetNetlistSinglePinNets() ?? false,
+        appendSheetNumbersToLocalNets: project.DM_GetAppendSheetNumberToLocalNets(),
+        higherLevelNamesTakePriority: (project as IProjectProperties)?.DM_GetNameNetsHierarchically() ?? false,
         powerPortNamesTakePriority: (project as IProjectProperties)?.DM_GetPowerPortNamesTakePriority() ?? false,
         autoSheetNumbering: (project as IProjectProperties)?.DM_GetAutoSheetNumbering() ?? false,
         newIndexingOfSheetSymbols: (project as IProjectProperties)?.DM_GetNewIndexingOfSheetSymbols() ?? false,
@@ -104,27 +104,27 @@ namespace Melnotro.Sch.Core.Utils
         channelRoomNamingStyle: project.DM_ChannelRoomNamingStyle(),
         channelRoomLevelSeparator: project.DM_ChannelRoomLevelSeperator(),
         channelDesignatorFormat: project.DM_ChannelDesignatorFormat(),
-        reportSuppressedErrors: project.DM_ReportSuppressedErrorsInMessages(),
+        reportSuppressedErrorsInMessages: project.DM_ReportSuppressedErrorsInMessages(),
         classGenOptions: CollectProjectClassGenOptions(project),
         documentsOptions: CollectDocumentsOptions(project),
         libraryUpdateOptions: oldProjectOptions.LibraryUpdateOptions,
-        errorReportingOptions: GetErrorLevels(project),
+        errorReporting: GetErrorLevels(project),
         ercConnectionMatrix: (project as IProjectProperties) != null ?
           GetErcConnectionMatrix((project as IProjectProperties)) :
           null,
-        powerObjectsConnectToEachOther: project.DM_GetPinSwapBy_Netlabel(),
-        swappablePinsCanTravelFreely: project.DM_GetPinSwapBy_Pin(),
-        folders: folders,
+        pinSwapByNetLabel: project.DM_GetPinSwapBy_Netlabel(),
+        pinSwapByPin: project.DM_GetPinSwapBy_Pin(),
+        deviceSheetsFolders: folders,
         manageSheetFolders: oldProjectOptions.ManageSheetFolders,
-        projectParameters: projectParameters,
-        projectManagedParameters: managedParameters,
+        parameters: projectParameters,
+        managedParameters: managedParameters,
         project.DM_CrossRefSheetStyle(),
         project.DM_CrossRefLocationStyle(),
         project.DM_CrossRefPorts(),
         project.DM_CrossRefCrossSheets(),
         project.DM_CrossRefSheetEntries(),
-        differentialPairSuffixes: differentialPairSuffixes,
-        annotationStartValue: project is IProjectProperties projectProperties ? projectProperties.DM_GetAutoCrossReferences() : 0);
+        diffPairSuffixes: differentialPairSuffixes,
+        autoCrossReferences: project is IProjectProperties projectProperties ? projectProperties.DM_GetAutoCrossReferences() : 0);
     }
     
     #endregion
@@ -397,7 +397,7 @@ namespace Melnotro.Sch.Core.Utils
           compClassManualEnabled: classGenOptions.GetCompClassManualEnabled(),
           compClassManualRoomEnabled: classGenOptions.GetCompClassManualRoomEnabled(),
           netClassAutoBusEnabled: classGenOptions.GetNetClassAutoBusEnabled(),
-          netClassAutoComponentEnabled: classGenOptions.GetNetClassAutoCompEnabled(),
+          netClassAutoCompEnabled: classGenOptions.GetNetClassAutoCompEnabled(),
           netClassAutoNamedHarnessEnabled: classGenOptions.GetNetClassAutoNamedHarnessEnabled(),
           netClassManualEnabled: classGenOptions.GetNetClassManualEnabled(),
           netClassSeparateForBusSections: classGenOptions.GetNetClassSeparateForBusSections())

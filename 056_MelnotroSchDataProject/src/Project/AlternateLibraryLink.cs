@@ -8,23 +8,23 @@ namespace Melnotro.Sch.Data.Project.Project
     /// </summary>
     public class AlternateLibraryLink
     {
-        public AlternateLibraryLink(TLibIdentifierKind libIdentifierKind, string libraryIdentifier, string symbolReference, string designItemId,
-            bool useLibraryName, string sourceLibraryName, bool useDbTableName, string databaseTableName,
-            string vaultGuid, string itemGuid, string revisionGuid, string footprint, bool isSameFootprint)
+        public AlternateLibraryLink(TLibIdentifierKind lIB_IDENTIFIER_KIND, string libraryIdentifier, string symbolReference, string designItemId,
+            bool useLibraryName, string sourceLibraryName, bool useDBTableName, string databaseTableName,
+            string vaultGuid, string itemGuid, string revisionGuid, string footprintModel, bool sameFootprintForAlt)
         {
-            LibIdentifierKind = libIdentifierKind;
+            LibIdentifierKind = lIB_IDENTIFIER_KIND;
             LibraryIdentifier = libraryIdentifier;
             SymbolReference = symbolReference;
             DesignItemId = designItemId;
             UseLibraryName = useLibraryName;
             SourceLibraryName = sourceLibraryName;
-            UseDbTableName = useDbTableName;
+            UseDbTableName = useDBTableName;
             DatabaseTableName = databaseTableName;
             VaultGuid = vaultGuid;
             ItemGuid = itemGuid;
             RevisionGuid = revisionGuid;
-            Footprint = footprint;
-            IsSameFootprint = isSameFootprint;
+            Footprint = footprintModel;
+            IsSameFootprint = sameFootprintForAlt;
         }
 
         /// <summary>
@@ -37,8 +37,8 @@ namespace Melnotro.Sch.Data.Project.Project
         {
         }
 
-        public TLibIdentifierKind LibIdentifierKind { get; }
-        public string LibraryIdentifier { get; }
+        public TLibIdentifierKind LibIdentifierKind { get; private set; }
+        public string LibraryIdentifier { get; private set; }
         public string SymbolReference { get; }
         public string DesignItemId { get; }
         public bool UseLibraryName { get; }
@@ -48,8 +48,27 @@ namespace Melnotro.Sch.Data.Project.Project
         public string VaultGuid { get; }
         public string ItemGuid { get; }
         public string RevisionGuid { get; }
-        public string Footprint { get; }
+        public string Footprint { get; private set; }
         public bool IsSameFootprint { get; }
+
+        /// <summary>
+        /// Points the link at the library file its component was copied from.
+        /// </summary>
+        public void UpdateLibraryData(string libraryPath)
+        {
+            LibIdentifierKind = TLibIdentifierKind.eLibIdentifierKindPath;
+            LibraryIdentifier = libraryPath;
+        }
+
+        public void UpdateFootprintData(string footprint)
+        {
+            Footprint = footprint;
+        }
+
+        /// <summary>
+        /// A link to a vault item names the item; a library link names a library instead.
+        /// </summary>
+        public bool IsLinkedToVault() => !string.IsNullOrEmpty(ItemGuid);
 
         /// <summary>
         /// A link names a design item, and the library or the vault item that holds it.

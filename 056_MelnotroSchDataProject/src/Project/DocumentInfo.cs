@@ -20,5 +20,10 @@ namespace Melnotro.Sch.Data.Project.Project
         public bool IsFree { get; }
 
         public string UniqueId { get; }
+
+        /// <summary>
+        /// The state the document is to be read in, where a caller set one.
+        /// </summary>
+        public Melnotro.Sch.Interfaces.Design.SchematicDataState? PredefinedState { get; set; }
     }
 }

@@ -17,6 +17,33 @@ namespace Melnotro.Sch.Data.Project.Project
             rows = lines;
         }
 
+        /// <summary>
+        /// Writes the level's letter at the pair, growing the rows with N (no report) as needed.
+        /// </summary>
+        public void SetErrorLevel(TConnectionCode row, TConnectionCode col, TErrorLevel errorLevel)
+        {
+            int rowIndex = (int)row, colIndex = (int)col;
+            while (rows.Count <= rowIndex)
+                rows.Add(string.Empty);
+            char[] letters = rows[rowIndex].PadRight(colIndex + 1, 'N').ToCharArray();
+            switch (errorLevel)
+            {
+                case TErrorLevel.eErrorLevel_Warning:
+                    letters[colIndex] = 'W';
+                    break;
+                case TErrorLevel.eErrorLevel_Error:
+                    letters[colIndex] = 'E';
+                    break;
+                case TErrorLevel.eErrorLevel_Fatal:
+                    letters[colIndex] = 'F';
+                    break;
+                default:
+                    letters[colIndex] = 'N';
+                    break;
+            }
+            rows[rowIndex] = new string(letters);
+        }
+
         public TErrorLevel ErrorLevel(TConnectionCode row, TConnectionCode col)
         {
             int rowIndex = (int)row, colIndex = (int)col;

@@ -388,7 +388,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		public virtual bool GetState_IsEditable()
 		{
 			SCHInterfaces.ISchDocument ownerDocumentExt = this.GetOwnerDocumentExt();
-			return ownerDocumentExt == null || ownerDocumentExt.GetState_IsEditable();
+			// A document is its own owner document, so it ends the walk.
+			return ownerDocumentExt == null || ReferenceEquals(ownerDocumentExt, this) || ownerDocumentExt.GetState_IsEditable();
 		}
 
 		/// <summary>

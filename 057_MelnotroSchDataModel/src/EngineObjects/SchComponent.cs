@@ -4,6 +4,7 @@ using System.Linq;
 using Melnotro.Sch.Base.EdpUtils;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.DataModel.EngineObjects.Utils.AlternatePinFunctions;
+using Melnotro.Sch.DataModel.EngineObjects.VirtualParameters;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Preferences;
 using Melnotro.Sch.DataModel.Utils;
@@ -23,7 +24,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
     /// Every primitive child carries the part (0: all parts) and display mode it belongs to; the
     /// designator and comment are field objects that the component owns apart from its children.
     /// </summary>
-    public class SchComponent : SchParametrizedGroup, ISch_Component, ISchComponent
+    public class SchComponent : SchParametrizedGroup, ISch_Component, ISchComponent, ISchVirtualParametersContainer
     {
         /// <summary>
         /// What happens to the comment when a part is updated from its library reference.
@@ -509,6 +510,54 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             return index >= 0 && index < pinsForPart.Count ? pinsForPart[index] : null;
         }
+
+        /// <summary>
+        /// The pin of the current part (or of part 0) in the current display mode whose
+        /// designator matches, ignoring case; null where none does.
+        /// </summary>
+        public SchPin GetState_PinByDesignator_ForCurrentMode(string designator)
+        {
+            int partId = GetState_CurrentPartID();
+            byte displayMode = GetState_DisplayMode();
+            return GetChildren<SchPin>().FirstOrDefault(pin =>
+                (pin.GetState_OwnerPartId() == 0 || pin.GetState_OwnerPartId() == partId) &&
+                pin.GetState_OwnerPartDisplayMode() == displayMode &&
+                string.Equals(pin.GetState_Designator(), designator, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public void AddOrModifyVirtualParameter(ISch_BasicContainer container, string text, uint color, bool isHidden)
+        {
+            virtualParameterImplementation.AddOrModifyVirtualParameter(container, text, color, isHidden);
+        }
+
+        public void ClearVirtualParameter()
+        {
+            virtualParameterImplementation.ClearVirtualParameter();
+        }
+
+        public ISchVirtualParameter GetVirtualParameter()
+        {
+            return virtualParameterImplementation.GetVirtualParameter();
+        }
+
+        private readonly SchVirtualParameterContainerImplementation<SchComponentVirtualParameter> virtualParameterImplementation = new SchVirtualParameterContainerImplementation<SchComponentVirtualParameter>();
+
+        /// <summary>
+        /// The pin count of all parts in the current display mode, as last counted by
+        /// UpdateAllPinCount; 0 until it has been counted.
+        /// </summary>
+        public int GetAllPinCountRaw()
+        {
+            return allPinCount;
+        }
+
+        public void UpdateAllPinCount()
+        {
+            byte displayMode = GetState_DisplayMode();
+            allPinCount = GetChildren<SchPin>().Count(pin => pin.GetState_OwnerPartDisplayMode() == displayMode);
+        }
+
+        private int allPinCount;
 
         /// <summary>
         /// A hidden pin without a net of its own connects to the net named like the pin.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
+using Melnotro.Sch.DataModel.EngineObjects.VirtualParameters;
 using Melnotro.Sch.DataModel.Objects;
 using rt_basic;
 using Rt_Schematic;
@@ -13,7 +14,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
     /// Electrical wire: a polyline whose vertices live on the data object; it keeps its
     /// crossover marks and the auto-wire and end-point editing flags locally.
     /// </summary>
-    public class SchWire : SchPolygon, ISch_Wire, IWire
+    public class SchWire : SchPolygon, ISch_Wire, IWire, ISchVirtualParametersContainer
     {
         #region -- Variables
 
@@ -163,5 +164,22 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                 wire.autoWire = autoWire;
             }
         }
+
+        public void AddOrModifyVirtualParameter(ISch_BasicContainer container, string text, uint color, bool isHidden)
+        {
+            virtualParameterImplementation.AddOrModifyVirtualParameter(container, text, color, isHidden);
+        }
+
+        public void ClearVirtualParameter()
+        {
+            virtualParameterImplementation.ClearVirtualParameter();
+        }
+
+        public ISchVirtualParameter GetVirtualParameter()
+        {
+            return virtualParameterImplementation.GetVirtualParameter();
+        }
+
+        private readonly SchVirtualParameterContainerImplementation<SchWireVirtualParameter> virtualParameterImplementation = new SchVirtualParameterContainerImplementation<SchWireVirtualParameter>();
     }
 }

@@ -8,7 +8,7 @@ namespace Melnotro.Sch.DataModel.FontManager
 	/// fonts that objects use are flagged before a save, and the translator renumbers the flagged
 	/// fonts 1, 2, ... for the file.
 	/// </summary>
-	public class SchDataFontManager : Rt_Schematic.ISch_FontManager
+	public class SchDataFontManager : Rt_Schematic.ISch_FontManager, RT_SchDataModel.ISchDataFontManager
 	{
 		public static SchDataFontManager Instance { get; } = new SchDataFontManager();
 

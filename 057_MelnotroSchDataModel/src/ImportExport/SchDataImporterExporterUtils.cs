@@ -60,13 +60,15 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
         /// <summary>
         /// After a read only the owner indexes are reset: the after-import event that follows
-        /// still walks the objects read.
+        /// still walks the objects read. Given an export warehouse, the objects are also put in it,
+        /// so that ClearBaseWarehouseAfterExport later resets them with the export's.
         /// </summary>
-        public static void ClearBaseWarehouseAfterImport(ISchDataObjectList baseWarehouse)
+        public static void ClearBaseWarehouseAfterImport(ISchDataObjectList baseWarehouse, ISchDataObjectList exportWarehouse = null)
         {
             for (int i = 0; i < baseWarehouse.Count(); i++)
             {
                 baseWarehouse.Get(i)?.SetOwnerIndexForSave(-1);
+                exportWarehouse?.Add(baseWarehouse.Get(i));
             }
         }
 

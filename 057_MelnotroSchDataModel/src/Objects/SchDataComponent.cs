@@ -12,7 +12,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// A placed component and its parts. The designator and the comment are field objects: they
 	/// are saved and iterated with the component, not as its children.
 	/// </summary>
-	public class SchDataComponent : SchDataParametrizedGroup, ISchDataComponent
+	public class SchDataComponent : SchDataParametrizedGroup, ISchDataComponent, ISchDataDataObjectBasedOwnerSch
 	{
 		public SchDataComponent(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{
@@ -37,6 +37,10 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public ISchDataParameter GetComment() => comment;
 
+		public void SetDesignator(ISchDataDesignator value) => designator = (SchDataDesignator)value;
+
+		public void SetComment(ISchDataParameter value) => comment = (SchDataParameter)value;
+
 		/// <summary>
 		/// Part 0 holds what all parts share, so a one-part component has a count of 2.
 		/// </summary>
@@ -55,6 +59,15 @@ namespace Melnotro.Sch.DataModel.Objects
 		public byte GetDisplayMode() => displayMode;
 
 		public void SetDisplayMode(byte value) => displayMode = value;
+
+		/// <summary>
+		/// The name given to an alternate display mode, or null where it has none.
+		/// </summary>
+		public string GetCustomDisplayModeName(byte mode) => customDisplayModeNames.TryGetValue(mode, out var name) ? name : null;
+
+		public void SetCustomDisplayModeName(byte mode, string name) => customDisplayModeNames[mode] = name;
+
+		private readonly System.Collections.Generic.Dictionary<byte, string> customDisplayModeNames = new System.Collections.Generic.Dictionary<byte, string>();
 
 		public TRotationBy90 GetOrientation() => orientation;
 
@@ -185,6 +198,13 @@ namespace Melnotro.Sch.DataModel.Objects
 		public void SetUseLibraryName(bool value) => useLibraryName = value;
 
 		public bool GetUseDBTableName() => useDBTableName;
+
+		public IEnumerable<T> GetPins<T>() where T : ISchDataPin => GetObjects<T>();
+
+		/// <summary>
+		/// The component data is its own owner data object.
+		/// </summary>
+		public ISchDataObject GetDataObject() => this;
 
 		public void SetUseDBTableName(bool value) => useDBTableName = value;
 

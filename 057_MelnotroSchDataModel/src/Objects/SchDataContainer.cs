@@ -32,6 +32,21 @@ namespace Melnotro.Sch.DataModel.Objects
 		public ISchDataObject GetAt(int index) => children[index];
 
 		/// <summary>
+		/// A copy holds copies of the children, in order.
+		/// </summary>
+		public override ISchDataObject Replicate()
+		{
+			var copy = (SchDataContainer)base.Replicate();
+			foreach (var child in children)
+			{
+				copy.Add(child.Replicate());
+			}
+			return copy;
+		}
+
+		public IEnumerable<T> GetObjects<T>() => System.Linq.Enumerable.OfType<T>(children);
+
+		/// <summary>
 		/// Hands the children that pass the processor's filters to the processor, in order. All
 		/// children are walked down for the all-children depths, passing ports for
 		/// TLookupDepth_RootAndAllPorts; any other depth stays on this level.

@@ -1,3 +1,4 @@
+using Melnotro.Sch.Interfaces.Objects;
 using Rt_Schematic;
 
 namespace Melnotro.Sch.DataModel.Objects
@@ -5,7 +6,7 @@ namespace Melnotro.Sch.DataModel.Objects
 	/// <summary>
 	/// The designator parameter of a component.
 	/// </summary>
-	public class SchDataDesignator : SchDataParameter
+	public class SchDataDesignator : SchDataParameter, ISchDataDesignator
 	{
 		public SchDataDesignator(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{

@@ -118,6 +118,18 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public int GetSystemFont() => systemFont;
 
+		/// <summary>
+		/// Objects of the document are named by their handle; a handle that was the object's old
+		/// unique id follows it to the new one.
+		/// </summary>
+		public void UpdateHandle(ISchDataObject dataObject, string oldUniqueId)
+		{
+			if (dataObject.GetHandle() == oldUniqueId)
+			{
+				dataObject.SetHandle(dataObject.GetUniqueId());
+			}
+		}
+
 		public bool GetHotSpotGridOn() => hotSpotGridOn;
 
 		public void SetHotSpotGridOn(bool value) => hotSpotGridOn = value;

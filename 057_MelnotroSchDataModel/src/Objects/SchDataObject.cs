@@ -189,7 +189,7 @@ namespace Melnotro.Sch.DataModel.Objects
 		/// <summary>
 		/// A new object of the same class and id, with the fields copied over.
 		/// </summary>
-		public ISchDataObject Replicate()
+		public virtual ISchDataObject Replicate()
 		{
 			ISchDataObject copy = (ISchDataObject)Activator.CreateInstance(GetType(), owner, objectId);
 			CopyFieldsTo(copy);

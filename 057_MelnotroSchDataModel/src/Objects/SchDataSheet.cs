@@ -72,6 +72,14 @@ namespace Melnotro.Sch.DataModel.Objects
 		}
 
 		/// <summary>
+		/// Set while the sheet's file is read into it.
+		/// </summary>
+		public void SetIsLoading(bool value)
+		{
+			isLoading = value;
+		}
+
+		/// <summary>
 		/// Clears the general field of the components directly on this sheet only (depth 1), not of
 		/// the nested ones.
 		/// </summary>
@@ -254,6 +262,8 @@ namespace Melnotro.Sch.DataModel.Objects
 		private INetColorsCache netColorsCache;
 
 		private bool hasUnsavedUniqueIdsChanges;
+
+		private bool isLoading;
 
 		private readonly List<ISchDataReuseBlockInfo> reuseBlockInfoList = new List<ISchDataReuseBlockInfo>();
 

@@ -5,7 +5,7 @@ namespace Melnotro.Sch.Layer2Base.Design
     /// </summary>
     public abstract class IdentifiableObject
     {
-        public Layer2Id Id { get; }
+        public Layer2Id Id { get; protected set; }
 
         protected IdentifiableObject(Layer2Id id)
         {

@@ -5,6 +5,10 @@ namespace DXP
 {
     public class ViewNotification : IViewNotification
     {
+        public const int kShutDownProcess = NotificationCode.ViewNotificationCode.eShutdownProcess;
+        public const int kApplicationStarted = 2;
+        public const int kProjectWindowAcquired = 3;
+
         private readonly TViewNotification code;
 
         public ViewNotification(TViewNotification code)

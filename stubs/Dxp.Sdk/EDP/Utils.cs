@@ -8,6 +8,9 @@ namespace EDP
 {
     public static class Utils
     {
+        /// <summary>A length in millimetres rounded to the host's coordinate accuracy (10000 units to the mil, 0.0254 mm a mil).</summary>
+        public static double MMAccuracy(double millimetres) => Math.Round(millimetres / 0.0254 * 10000) * 0.0254 / 10000;
+
         /// <summary>The comments plug-in's server module, as the host has it loaded.</summary>
         public static object GetCommentServerModule() => DXP.GlobalVars.Client?.GetServerModuleByName("Comments");
 
@@ -48,6 +51,10 @@ namespace EDP
         public static object GetSupplierManager() => SupplierManager;
 
         public static RT_LibraryInterface.ILibraryInterface GetLibraryInterface() => LibraryInterface;
+
+        public static RT_IntegratedLibrary.IDeviceSheetManager DeviceSheetManager { get; set; } = Interop.HostObject.Create<RT_IntegratedLibrary.IDeviceSheetManager>();
+
+        public static RT_IntegratedLibrary.IDeviceSheetManager GetDeviceSheetManager() => DeviceSheetManager;
 
         private const double CoordsPerMil = 10000;
 

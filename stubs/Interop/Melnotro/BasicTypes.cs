@@ -23,6 +23,14 @@ namespace Melnotro
             { "clBlue", 0xFF0000 }, { "clFuchsia", 0xFF00FF }, { "clAqua", 0xFFFF00 }, { "clWhite", 0xFFFFFF }
         };
 
+        // The kind's name as the project files write it: the member name without its prefix.
+        public static string GetWorkspaceObjectIdEnumAsString(RT_Workspace.TWorkspaceObjectId workspaceObjectId)
+        {
+            string name = workspaceObjectId.ToString();
+            const string prefix = "cTWorkspaceObject_";
+            return name.StartsWith(prefix) ? name.Substring(prefix.Length) : name;
+        }
+
         public static bool TryGetColor(string name, out uint color)
         {
             return Colors.TryGetValue(name, out color);

@@ -4,5 +4,6 @@ namespace RT_ClientServerInterface
     public interface IServerDocument2 : IServerDocument
     {
         string GetDisplayName();
+        void SetDisplayName(string displayName);
     }
 }

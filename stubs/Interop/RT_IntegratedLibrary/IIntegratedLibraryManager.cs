@@ -10,5 +10,7 @@ namespace RT_IntegratedLibrary
         string ModelName(string componentName, string libraryPath, string modelType, int index);
         void UpdateCachedFileIfNecessary(string fileName);
         bool BrowseDatafileEntity(RT_Library.TLibIdentifierKind kind, ref string libraryIdentifier, ref string entityName, string documentKind, out string localFilePath);
+        string FindDatafileEntitySourceLibraryPath(RT_Library.TLibIdentifierKind kind, string libraryIdentifier, string entityName, string fileKind);
+        string FindDatafileEntityLibraryPath(RT_Library.TLibIdentifierKind kind, string libraryIdentifier, string entityName, string fileKind);
     }
 }

@@ -14,6 +14,7 @@ namespace RT_Library
         eIdIsDiskFilename,
         eIdIsDatabaseTableName,
         eIdIsFullPath,
-        eLibIdentifierKind_FullPath
+        eLibIdentifierKind_FullPath,
+        eLibIdentifierKindUnknown
     }
 }

@@ -7,5 +7,6 @@ namespace RT_LibraryInterface
         bool FindLibraryInformation(RT_Library.TLibIdentifierKind kind, string libraryIdentifier, string designItemId, out string sourceLibraryPath, out string tableName);
         bool FindComponentSymbol(RT_Library.TLibIdentifierKind libIdentifierKind, string libIdentifier, string designItemId, out string fullLibPath, out string libReference);
         string GetComponentPlacementParameters(RT_Library.TLibIdentifierKind libIdentifierKind, string libIdentifier, string designItemId);
+        bool FindComponentAndModelLibraryPath(RT_Library.TLibIdentifierKind kind, string vaultGuid, string revisionGuid, string modelRevisionGuid, string entityName, string fileKind, out string foundIn, out string filePath);
     }
 }

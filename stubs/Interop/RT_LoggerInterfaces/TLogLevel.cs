@@ -5,6 +5,12 @@ namespace RT_LoggerInterfaces
     {
         eLogLevel_Debug,
         LOG_LEVEL_DETAILED,
-        LOG_LEVEL_ERROR
+        LOG_LEVEL_ERROR,
+        lmlFatal,
+        lmlError,
+        lmlWarning,
+        lmlInfo,
+        lmlDebug,
+        lmlTrace
     }
 }

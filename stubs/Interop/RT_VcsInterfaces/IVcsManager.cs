@@ -10,5 +10,7 @@ namespace RT_VcsInterfaces
         RT_VCSFileNames.IVcsFileNamesFactory GetVcsFileNamesFactory();
         void Refresh(RT_VCSFileNames.IVcsFileNames fileNames);
         IVcsRevisions GetRevisions(IVcsProject project, string projectFolder);
+        string GetVcsRevisionStringForDocument(string fileName);
+        bool TryToGetVcsRevisionStringForDocument(string fileName, out string revision);
     }
 }

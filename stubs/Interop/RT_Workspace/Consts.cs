@@ -22,5 +22,18 @@ namespace RT_Workspace
         public static readonly IReadOnlyDictionary<TSystemParameterKind, string> cSystemParameterNames =
             ((TSystemParameterKind[])System.Enum.GetValues(typeof(TSystemParameterKind))).ToDictionary(k => k,
                 k => System.Text.RegularExpressions.Regex.Replace(k.ToString(), "^(eSystemParameter_|sk|e)", ""));
+
+        /// <summary>How each pin electrical type is shown.</summary>
+        public static readonly IReadOnlyDictionary<Rt_Schematic.TPinElectrical, string> cElectricalStrings = new Dictionary<Rt_Schematic.TPinElectrical, string>
+        {
+            { Rt_Schematic.TPinElectrical.eElectricInput, "Input" },
+            { Rt_Schematic.TPinElectrical.eElectricIO, "I/O" },
+            { Rt_Schematic.TPinElectrical.eElectricOutput, "Output" },
+            { Rt_Schematic.TPinElectrical.eElectricOpenCollector, "Open Collector" },
+            { Rt_Schematic.TPinElectrical.eElectricPassive, "Passive" },
+            { Rt_Schematic.TPinElectrical.eElectricHiZ, "HiZ" },
+            { Rt_Schematic.TPinElectrical.eElectricOpenEmitter, "Open Emitter" },
+            { Rt_Schematic.TPinElectrical.eElectricPower, "Power" }
+        };
     }
 }

@@ -25,5 +25,6 @@ namespace RT_Workspace
         int DM_ImplementationCount();
         IComponentImplementation DM_Implementations(int index);
         TComponentKind DM_ComponentKind();
+        string DM_ConfiguratorName();
     }
 }

@@ -12,5 +12,6 @@ namespace RT_Workspace
         IPart DM_Part();
         string DM_GetStringParameterValue(string name);
         string DM_ModelType();
+        bool DM_IsCurrent();
     }
 }

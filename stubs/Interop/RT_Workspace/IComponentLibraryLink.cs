@@ -24,6 +24,7 @@ namespace RT_Workspace
         bool DM_UseDBTableName();
         void DM_SetUseDBTableName(bool value);
         string DM_Footprint();
+        bool DM_IsSameFootprint();
         void DM_SetFootprint(string value);
         bool DM_IsLinkedToVault();
         RT_Library.TLibIdentifierKind DM_LibIdentifierKind();

@@ -11,6 +11,7 @@ namespace RT_Workspace
         void DM_SetReferenceGroupOption(string optionId);
         void DM_SetUniqueId(string uniqueId);
         TVariationKind DM_VariationKind();
+        string DM_AlternatePart();
         void DM_SetVariationKindWithNoCompilation(TVariationKind kind);
         int DM_VariationCount();
         IParameterVariation DM_Variations(int index);

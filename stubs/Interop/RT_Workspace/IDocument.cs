@@ -8,7 +8,7 @@ namespace RT_Workspace
         bool DM_DocumentIsLoaded();
         bool DM_NeedsScrapCompile();
         bool DM_OpenAndFocusDocument();
-        void DM_LoadDocument();
+        bool DM_LoadDocument();
         IServerDocument DM_ServerDocument();
         string DM_FullPath();
         string DM_FileName();
@@ -26,8 +26,8 @@ namespace RT_Workspace
         ITextFrame DM_TextFrames(int index);
         int DM_NetCount();
         INet DM_Nets(int index);
-        void DM_ScrapCompile(bool force);
-        void DM_Compile();
+        bool DM_ScrapCompile(bool force);
+        bool DM_Compile();
         int DM_IndentLevel();
         int DM_ChildDocumentCount();
         IDocument DM_ChildDocuments(int index);
@@ -43,5 +43,9 @@ namespace RT_Workspace
         INet DM_HarnessNets(int index);
         INet DM_GetNet(string schHandle);
         IReuseBlocks DM_ReuseBlocks();
+        bool DM_IsDDMObject();
+        int DM_CurrentInstanceNumber();
+        IDocumentAnnotationOptions DM_AnnotationOptions();
+        bool DM_SmartLoad();
     }
 }

@@ -18,5 +18,9 @@ namespace RT_Workspace
         string DM_FullCrossProbeString();
         int DM_PinCount();
         INetItem DM_Pins(int index);
+        bool DM_HasItemOnDocument(IDocument document);
+        bool DM_IsBusSection();
+        int DM_SubWireCount();
+        INet DM_SubWires(int index);
     }
 }

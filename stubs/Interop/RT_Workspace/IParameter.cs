@@ -11,5 +11,6 @@ namespace RT_Workspace
         string DM_Name();
         void DM_SetValue(string value);
         string DM_UniqueId();
+        IDMObject DM_OriginalOwner();
     }
 }

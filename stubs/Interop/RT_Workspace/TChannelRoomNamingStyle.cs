@@ -4,6 +4,13 @@ namespace RT_Workspace
     public enum TChannelRoomNamingStyle
     {
         eChannelRoomNamingStyle_RoomDesignator,
-        RoomNamingStyle_Pins
+        RoomNamingStyle_Pins,
+        cChannelRoomNamingStyle_AllAlphanumeric,
+        cChannelRoomNamingStyle_BottomAlphanumeric,
+        cChannelRoomNamingStyle_BottomNumeric,
+        cChannelRoomNamingStyle_Chessboard,
+        cChannelRoomNamingStyle_EvenAlphanumeric,
+        PhysicalDesignator_LogicalComponentName,
+        LogicalComponentName_PhysicalDesignator
     }
 }

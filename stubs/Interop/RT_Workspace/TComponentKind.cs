@@ -6,6 +6,7 @@ namespace RT_Workspace
         eComponentKind_Standard,
         eComponentKind_Standard_NoBOM,
         SchComponent,
-        eGraphical_Component
+        eGraphical_Component,
+        eComponentKind_Jumper
     }
 }

@@ -7,6 +7,14 @@ namespace RT_Workspace
         eError_AlternateItemFail,
         eError_DesignatorNotUniqueInPhysicalSheet_Or_NotUniqueInProject,
         eErrorKind_None,
-        NoError = eErrorKind_None
+        NoError = eErrorKind_None,
+        UnconnectedLine,
+        DIFFERENT_CONNECTIONS_ON_NET,
+        MULTIPLE_CONNECTIONS_ON_NET,
+        eErcNoCompPin,
+        eBusIndexOutOfRange,
+        bNetBusIndexRangeInvalid,
+        bNetBusIndexError,
+        bCompReferenceIsEmpty
     }
 }

@@ -54,6 +54,10 @@ namespace RT_Workspace
         skSysCurrentDate,
         skSysCurrentTime,
         skTitle,
-        eDocumentRevision
+        eDocumentRevision,
+        VCS_ProjectRevision,
+        VCS_ProjectRevisionHeadBranch,
+        ePCBParamConfigName,
+        ePCBParamConfigList
     }
 }

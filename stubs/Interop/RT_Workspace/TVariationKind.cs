@@ -14,6 +14,7 @@ namespace RT_Workspace
         eVariationKind_VariantPart = eVariation_Alternate,
         eVariationKind_PartChoice,
         eVariationKind_Footprint,
-        eVariationKind_Other
+        eVariationKind_Other,
+        eKind_AlternatePart = eVariation_Alternate
     }
 }

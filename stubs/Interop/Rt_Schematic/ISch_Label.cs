@@ -13,5 +13,6 @@ namespace Rt_Schematic
         void SetState_Justification(TTextJustification value);
         void SetState_IsMirrored(bool value);
         void SetState_FontId(int value);
+        string GetState_Formula();
     }
 }

@@ -15,6 +15,9 @@ namespace Rt_Schematic
         ePeInput = eElectricInput,
         ePeIO = eElectricIO,
         ePeOutput = eElectricOutput,
-        ePePassive = eElectricPassive
+        ePePassive = eElectricPassive,
+        Input = eElectricInput,
+        Output = eElectricOutput,
+        Bidirectionnal = eElectricIO
     }
 }

@@ -7,6 +7,8 @@ namespace Rt_Schematic
         PinItemModeCustom,
         PinItemModePinDefault,
         ePinItemMode_Default = PinItemModePinDefault,
-        ePinItemMode_Custom = PinItemModeCustom
+        ePinItemMode_Custom = PinItemModeCustom,
+        Automatic = PinItemModePinDefault,
+        Manual = PinItemModeCustom
     }
 }

@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public enum TPinTextRotationAnchor
     {
         ptra_Pin,
-        ptra_Component
+        ptra_Component,
+        Pin = ptra_Pin
     }
 }

@@ -55,6 +55,10 @@ namespace Rt_Schematic
         eRotateNone = eRotate0,
         e90 = eRotate90,
         e180 = eRotate180,
-        e270 = eRotate270
+        e270 = eRotate270,
+        e0Deg = eRotate0,
+        e90Deg = eRotate90,
+        e180Deg = eRotate180,
+        e270Deg = eRotate270
     }
 }

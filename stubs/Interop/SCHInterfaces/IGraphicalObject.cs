@@ -24,6 +24,7 @@ namespace SCHInterfaces
         void SetState_EnableDraw(bool value);
         bool GetState_Dimmed();
         bool GetState_CompilationMasked();
+        void SetState_CompilationMasked(bool value);
         Basic.TCoordRect GetState_BoundingRectangle(int rectangleType);
         void SetState_Color(uint value);
         void SetState_AreaColor(uint value);

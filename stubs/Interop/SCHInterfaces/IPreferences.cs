@@ -46,5 +46,9 @@ namespace SCHInterfaces
         bool Get_ResetPartsDesignatorsOnPaste();
         bool Get_UseHarnessColor();
         bool Get_ShowSheetEntryDirection();
+        bool Get_ShowPinDirection();
+        int Get_PinNameMargin();
+        int Get_PinNumberMargin();
+        void ReportUsageStatistics();
     }
 }

@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface ISCHCrossSelectList
     {
+        bool ItemSelected(string objectType, string designator);
     }
 }

@@ -24,5 +24,6 @@ namespace SCHInterfaces
         void ZoomIn();
         void ZoomOut();
         void ZoomPan();
+        void FullUpdate();
     }
 }

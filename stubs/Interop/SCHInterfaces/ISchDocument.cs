@@ -24,6 +24,7 @@ namespace SCHInterfaces
         ISchExpressionManager GetExpressionManager();
         Rt_Schematic.TUnitSystem GetState_UnitSystem();
         IViewNotifier GetState_ViewNotifier();
+        void Notify_FullUpdate();
         bool CanDeleteObject(IGraphicalObject graphicalObject);
         bool GetState_Layer1EngineImportActive();
         ISCH_GraphicalViewInterface GetGraphicalView();

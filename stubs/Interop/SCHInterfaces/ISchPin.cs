@@ -52,5 +52,10 @@ namespace SCHInterfaces
         string GetState_Designator();
         void SetState_Orientation(TRotationBy90 value);
         void SetState_PinLength(int value);
+        string GetState_PadDesignator();
+        int GetState_PinDesignatorSuperscriptFontID();
+        int GetState_Name_CustomFontID();
+        int GetState_Designator_CustomFontID();
+        bool IsBusPin();
     }
 }

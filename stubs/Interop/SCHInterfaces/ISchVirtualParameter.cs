@@ -4,5 +4,6 @@ namespace SCHInterfaces
     public interface ISchVirtualParameter : IGraphicalObject
     {
         bool GetState_IsHidden();
+        void SetState_IsHidden(bool value);
     }
 }

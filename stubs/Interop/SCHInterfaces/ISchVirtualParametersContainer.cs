@@ -4,5 +4,7 @@ namespace SCHInterfaces
     public interface ISchVirtualParametersContainer
     {
         ISchVirtualParameter GetVirtualParameter();
+        void AddOrModifyVirtualParameter(Rt_Schematic.ISch_BasicContainer container, string text, uint color, bool isHidden);
+        void ClearVirtualParameter();
     }
 }

@@ -4,6 +4,7 @@ namespace SCHInterfaces
     public interface ISheet : ISchDocument, IGraphicalObject
     {
         IConnectionsArray GetState_WireConnections();
+        IConnectionsArray GetState_BusConnections();
         string GetState_ReleaseVaultGUID();
         string GetState_ReleaseItemGUID();
         string GetState_ItemRevisionGUID();

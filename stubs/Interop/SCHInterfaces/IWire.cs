@@ -5,6 +5,7 @@ namespace SCHInterfaces
     {
         ICrossOversArray GetState_CrossOversArray();
         bool GetState_CompilationMaskedSegment(int index);
+        void SetState_CompilationMaskedSegment(int index, bool value);
         bool GetState_AutoWire();
         void SetState_AutoWire(bool value);
         void SynchronizeLocationCountToInner();

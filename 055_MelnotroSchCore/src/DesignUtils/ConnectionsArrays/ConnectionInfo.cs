@@ -30,16 +30,16 @@ namespace Melnotro.Sch.Core.DesignUtils.ConnectionsArrays
         /// type.
         /// </summary>
         public ConnectionInfo(Point location, Layer2Id ownerObjectId, ConnectionInfoOwnerObjectType ownerObjectType)
-            : this(location, ownerObjectId, ownerObjectType, isFirstOccurrence: true, Layer2Id.Empty, TSize.TSize_Smallest, ConnectionsArrayType.eUnknown)
+            : this(location, ownerObjectId, ownerObjectType, isStartLocation: true, Layer2Id.Empty, TSize.TSize_Smallest, ConnectionsArrayType.eUnknown)
         {
         }
         public ConnectionInfo(Point location, Layer2Id ownerObjectId, ConnectionInfoOwnerObjectType ownerObjectType,
-                              bool isFirstOccurrence, Layer2Id ownerSegmentId, TSize size, ConnectionsArrayType type)
+                              bool isStartLocation, Layer2Id ownerSegmentId, TSize size, ConnectionsArrayType type)
         {
             Location = location;
             OwnerObjectId = ownerObjectId;
             OwnerObjectType = ownerObjectType;
-            IsFirstOccurrence = isFirstOccurrence;
+            IsFirstOccurrence = isStartLocation;
             OwnerSegmentId = ownerSegmentId;
             Size = size;
             Type = type;

@@ -100,7 +100,7 @@ namespace Melnotro.Sch.Core.DesignUtils.ConnectionsArrays
             // Each pair of consecutive junctions forms a segment, and both of its ends are
             // recorded under the segment id. Shared junctions between adjacent segments therefore
             // produce one point per segment. Duplicates are skipped by AddIfNotExists.
-            foreach (var junction in connection.GetJunctionsWithoutConsecutiveDuplicates(forceFirstLast: true))
+            foreach (var junction in connection.GetJunctionsWithoutConsecutiveDuplicates(ignoreAutoJunctions: true))
             {
                 if (previousJunction != null)
                 {

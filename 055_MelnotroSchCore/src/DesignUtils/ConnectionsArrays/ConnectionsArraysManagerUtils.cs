@@ -27,7 +27,7 @@ namespace Melnotro.Sch.Core.DesignUtils.ConnectionsArrays
             associatedObjectId = Layer2Id.Empty;
             // Bus signal labels or a harness type make the pin a bus point outright, with no
             // associated object. Harness checks through connections need a data provider.
-            if (pinBase.Signals.Value.IsBusSignalsLabel() || pinBase.HasDefinedHarnessType(ignoreBus: true))
+            if (pinBase.Signals.Value.IsBusSignalsLabel() || pinBase.HasDefinedHarnessType(analyzeIfHarnessEntry: true))
             {
                 type = ConnectionsArrayType.eBus;
             }

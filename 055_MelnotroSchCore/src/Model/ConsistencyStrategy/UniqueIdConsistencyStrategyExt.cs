@@ -310,7 +310,7 @@ namespace Melnotro.Sch.Core.Model.ConsistencyStrategy
       else
       {
         // Handle case when UniqueIdMappingInfo is missed, so should be added.
-        var schHandleForModifiedMapping = UniqueIdGeneratorUtils.GetSchHandleForMapping(originalUniqueIdOwnerData);
+        var schHandleForModifiedMapping = UniqueIdGeneratorUtils.GetSchHandleForMapping(originalUniqueIdOwnerData, Context);
         // Can be an empty line if the object is set to ignore for mapping.
         if (generator.TryGetSchHandleByUniqueIdMapping(originalUniqueId, out var oldExistingMapping))
         {

@@ -155,7 +155,7 @@ namespace Melnotro.Sch.Core.Model.ScrapCompile
 
                 // Bus or harness pins count only in bus/harness mode, and other unmasked pins
                 // count only in plain mode.
-                if (pinBase.Signals.Value.IsBusSignalsLabel() || pinBase.HasDefinedHarnessType())
+                if (pinBase.Signals.Value.IsBusSignalsLabel() || pinBase.HasDefinedHarnessType(true))
                 {
                     if (!lookForBusOrHarnessObjects)
                     {

@@ -59,6 +59,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects.VirtualParameters
             return DataObject.GetIsHidden();
         }
 
+        public void SetState_IsHidden(bool value)
+        {
+            DataObject.SetIsHidden(value);
+        }
+
         /// <summary>
         /// Where a new virtual parameter of the given owner is placed.
         /// </summary>

@@ -3,5 +3,6 @@ namespace EDP.Common.Notifications
 {
     public interface IFastCrossSelectNotification
     {
+        SCHInterfaces.ISCHCrossSelectList GetCrossSelectList();
     }
 }

@@ -5,7 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataBus : ISchDataGraphicalObject
+    public interface ISchDataBus : ISchDataWire
     {
     }
 }

@@ -4,5 +4,6 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataCompileMask : ISchDataRectangle
     {
+        bool GetCollapsed();
     }
 }

@@ -11,10 +11,13 @@ namespace Melnotro.Sch.Interfaces.Objects
         int GetCurrentPartID();
         string GetLibReference();
         byte GetDisplayMode();
+        string GetCustomDisplayModeName(byte displayMode);
         bool GetShowHiddenPins();
         bool GetShowHiddenFields();
         ISchDataParameter GetDesignator();
         ISchDataParameter GetComment();
+        void SetDesignator(ISchDataDesignator value);
+        void SetComment(ISchDataParameter value);
         TRotationBy90 GetOrientation();
         bool GetIsMirrored();
         string GetDesignItemId();
@@ -39,5 +42,12 @@ namespace Melnotro.Sch.Interfaces.Objects
         string GetItemGUID();
         string GetRevisionGUID();
         void SetDesignItemId(string value);
+        string GetSymbolReference();
+        bool GetUseLibraryName();
+        bool GetUseDBTableName();
+        System.Collections.Generic.IEnumerable<T> GetPins<T>() where T : ISchDataPin;
+        bool GetDesignatorLocked();
+        bool GetPartIdLocked();
+        void SetPartIdLocked(bool value);
     }
 }

@@ -14,5 +14,6 @@ namespace Melnotro.Sch.Interfaces.Objects
         System.Collections.Generic.IEnumerable<ISchDataParameter> GetParameters();
         void MoveObjectToIndex(ISchDataObject child, int index);
         System.Collections.Generic.IEnumerable<ISchDataObject> GetFieldObjects();
+        System.Collections.Generic.IEnumerable<T> GetObjects<T>();
     }
 }

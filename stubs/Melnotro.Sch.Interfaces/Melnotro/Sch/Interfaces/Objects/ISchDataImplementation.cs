@@ -3,11 +3,20 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataImplementation : ISchDataObject
+    public interface ISchDataImplementation : ISchDataContainer
     {
         string GetModelName();
         string GetModelType();
         void SetIsCurrent(bool value);
         bool GetIsCurrent();
+        ISchDataObject GetMap();
+        string GetDescription();
+        bool GetIntegratedModel();
+        bool GetUseComponentLibrary();
+        void SetUseComponentLibrary(bool value);
+        string GetModelItemGUID();
+        string GetModelVaultGUID();
+        string GetModelRevisionGUID();
+        ISchDataModelDatafileLinkList GetDatafileLinkList();
     }
 }

@@ -6,5 +6,9 @@ namespace Melnotro.Sch.Interfaces.Objects
     public interface ISchDataNoERC : ISchDataGraphicalObject
     {
         TRotationBy90 GetOrientation();
+        bool GetIsActive();
+        bool GetSuppressAll();
+        string GetStrErrorKindSetToSuppress();
+        string GetStrConnectionPairsToSuppress();
     }
 }

@@ -18,6 +18,7 @@ namespace Melnotro.Sch.Interfaces.Objects
         void Remove(ISchDataObject child);
         string GetName();
         string GetDesignator();
+        TPinElectrical GetElectrical();
         string GetDescription();
         string GetDefaultValue();
         string GetSwapIdPin();

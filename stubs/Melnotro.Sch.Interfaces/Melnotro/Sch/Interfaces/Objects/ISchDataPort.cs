@@ -9,6 +9,8 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         TPortStyle GetStyle();
         int GetWidth();
+        string GetName();
+        string GetHarnessType();
         int GetHeight();
         void SetName(string value);
         void SetHarnessType(string value);

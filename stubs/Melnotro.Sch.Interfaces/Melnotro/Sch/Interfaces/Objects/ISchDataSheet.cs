@@ -9,5 +9,6 @@ namespace Melnotro.Sch.Interfaces.Objects
         ISchDataParameter GetParameterByName(string name);
         bool IsNewDocument { get; }
         void SetHasUnsavedUniqueIdsChanges(bool value);
+        void SetNetColorsCache(Compilation.INetColorsCache value);
     }
 }

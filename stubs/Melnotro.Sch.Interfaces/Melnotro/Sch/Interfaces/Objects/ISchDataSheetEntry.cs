@@ -9,6 +9,7 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         void SetStyle(TPortArrowStyle argValue);
         void SetIOType(TPortIO argValue);
+        TPortIO GetIOType();
         void SetArrowKind(TArrowKind argValue);
         void SetSide(TLeftRightSide value);
     }

@@ -9,6 +9,8 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         void SetSheetName(ISchDataSheetName argValue);
         ISchDataSheetName GetSheetName();
+        TSheetSymbolType GetSymbolType();
+        string GetRevisionGUID();
         void SetOwnerContainerForFieldObjects();
         ISchDataSheetFileName GetSheetFileName();
         void SetSheetFileName(ISchDataSheetFileName argValue);
@@ -20,5 +22,9 @@ namespace Melnotro.Sch.Interfaces.Objects
         void SetVaultGUID(string argValue);
         void SetItemGUID(string argValue);
         void SetRevisionGUID(string argValue);
+        string GetDesignItemId();
+        string GetSourceLibraryName();
+        string GetItemGUID();
+        string GetVaultGUID();
     }
 }

@@ -2,7 +2,7 @@
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataSignalHarness : ISchDataPolyline
+    public interface ISchDataSignalHarness : ISchDataWire
     {
     }
 }

@@ -5,7 +5,7 @@ using RT_Workspace;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataTextFrame
+    public interface ISchDataTextFrame : ISchDataRectangle
     {
         string GetText();
         void SetText(string argValue);

@@ -5,8 +5,7 @@ using RT_SchDataModel;
 
 namespace Melnotro.Sch.Interfaces.Objects
 {
-    public interface ISchDataWire : ISchDataGraphicalObject
+    public interface ISchDataWire : ISchDataPolyline
     {
-        ISchDataVertices GetVertices();
     }
 }

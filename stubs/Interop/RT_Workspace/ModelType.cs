@@ -1,0 +1,8 @@
+// Stand-in for the host's interop enum RT_Workspace.ModelType.
+namespace RT_Workspace
+{
+    public enum ModelType
+    {
+        PCBLIB
+    }
+}

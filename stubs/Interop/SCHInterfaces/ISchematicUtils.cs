@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface SCHInterfaces.ISchematicUtils.
+namespace SCHInterfaces
+{
+    public interface ISchematicUtils
+    {
+    }
+}

@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using System.Linq;
+using Melnotro.Sch.Core.Design;
+using Melnotro.Sch.Core.DesignUtils;
+using Melnotro.Sch.Core.Model.ConsistencyStrategy;
+using Melnotro.Sch.Core.Utils;
+using Melnotro.Sch.Core.ProjectUtils;
+using Melnotro.Sch.DataModel.Objects;
+using Melnotro.Sch.Interfaces.Design;
+using Melnotro.Sch.Layer2Base.Design;
+using rt_basic;
+using Rt_Schematic;
+using RT_Workspace;
+using Xunit;
+
+namespace Sch.Tests
+{
+    public class SchematicBuilderTests
+    {
+        private static SchDataSheet NewSheet()
+        {
+            var sheet = new SchDataSheet(null, TObjectId.eSheet);
+            sheet.SetDefault(TUnitSystem.eUnitSystem_Englsh);
+            sheet.SetUniqueId("SHEETAAA");
+            return sheet;
+        }
+
+        private static SchDataWire Wire(string id, params (int X, int Y)[] points)
+        {
+            var wire = new SchDataWire(null, TObjectId.eWire);
+            wire.SetUniqueId(id);
+            foreach (var point in points)
+            {
+                wire.GetVertices().Add(new TLocation { X = point.X, Y = point.Y });
+            }
+            return wire;
+        }
+
+        [Fact]
+        public void TwoWiresMeetingAtAPointAndTheirNetLabelBuildOneNet()
+        {
+            var sheet = NewSheet();
+            sheet.Add(Wire("WIREAAAA", (100, 100), (300, 100)));
+            sheet.Add(Wire("WIREBBBB", (300, 100), (300, 300)));
+            sheet.Add(Wire("WIRECCCC", (600, 600), (700, 600)));
+            var label = new SchDataNetLabel(null, TObjectId.eNetLabel);
+            label.SetUniqueId("LABELAAA");
+            label.SetText("VCC");
+            label.SetLocation(new TLocation { X = 200, Y = 100 });
+            sheet.Add(label);
+
+            var schematic = SchematicBuilder.Build("/tmp/Sheet1.SchDoc", sheet, new IdGenerator(), SchematicDataState.Open).GetSchematicData();
+
+            var links = schematic.GetConnectionLinksByType(ConnectionType.eNet).ToList();
+            Assert.Equal(2, links.Count);
+            Assert.Equal(new[] { new Layer2Id("WIREAAAA"), new Layer2Id("WIREBBBB") },
+                links.Single(link => link.GetConnectionsIds().Count() == 2).GetConnectionsIds().OrderBy(id => id.ToString()));
+            Assert.Equal(new[] { new Layer2Id("WIREAAAA") }, schematic.GetObject<NetLabel>(new Layer2Id("LABELAAA")).GetConnectionsIds());
+            Assert.Single(schematic.GetNetLabelsCollector().GetOccurrences("VCC"));
+        }
+
+        [Fact]
+        public void APinAtAWireEndIsJoinedToItUntilTheWireIsDeleted()
+        {
+            var sheet = NewSheet();
+            var component = new SchDataComponent(null, TObjectId.eComponent);
+            component.SetUniqueId("PARTAAAA");
+            var pinData = new SchDataPin(null, TObjectId.ePin);
+            pinData.SetUniqueId("PINAAAAA");
+            pinData.SetLocation(new TLocation { X = 80, Y = 100 });
+            pinData.SetPinLength(20);
+            component.Add(pinData);
+            sheet.Add(component);
+            var wire = Wire("WIREAAAA", (100, 100), (300, 100));
+            sheet.Add(wire);
+
+            var builder = SchematicBuilder.Build("/tmp/Sheet1.SchDoc", sheet, new IdGenerator(), SchematicDataState.Open);
+            var pinId = new Layer2Id("PINAAAAA");
+            Assert.Equal(new Layer2Id("WIREAAAA"), builder.GetSchematicData().GetCoreObject<Pin>(pinId).GetConnectionId());
+
+            var action = new SchProcessAction();
+            action.DeleteObject(wire);
+            builder.ProcessObjectsSynchronized(action);
+
+            Assert.Null(builder.GetSchematicData().GetObject(new Layer2Id("WIREAAAA")));
+            Assert.False(builder.GetSchematicData().GetCoreObject<Pin>(pinId).HasConnection());
+        }
+
+        [Fact]
+        public void APartReplicatedForAVariationTakesItsDesignatorAndIdAndLeavesThePlacedPartAlone()
+        {
+            var component = new SchDataComponent(null, TObjectId.eComponent);
+            component.SetUniqueId("PARTAAAA");
+            component.GetDesignator().SetText("R1");
+            var pinData = new SchDataPin(null, TObjectId.ePin);
+            pinData.SetUniqueId("PINAAAAA");
+            component.Add(pinData);
+            var part = new Part(new Layer2Id("PARTAAAA"), component, new List<Pin>());
+            var variant = new ProjectVariant("VARIANT1", "Low", 0);
+            var variation = new Variation("R5", @"\PARTAAAA", TVariationKind.eVariation_Alternate, "", null, variant.Id);
+
+            var definition = PartDefinitionUtils.ReplicateUsingVariation(part, variation, variant);
+
+            Assert.Equal(new Layer2Id("PARTAAAA@Low"), definition.Id);
+            Assert.Equal("R5", definition.Designator);
+            Assert.Equal("R1", part.SchData.GetDesignator().GetText());
+            Assert.NotEqual(new Layer2Id("PINAAAAA"), definition.GetPins().Single().Id);
+        }
+    }
+}
