@@ -63,7 +63,8 @@ namespace Melnotro.GeometryMaker
             }
         }
 
-        public RawVector2 MeasureString(string text, FontInfo font, bool includeExtent = false)
+        // Every caller measures for the screen (forPrecisionDraw false): GDI+ measures the same for both.
+        public RawVector2 MeasureString(string text, FontInfo font, bool includeExtent = false, bool forPrecisionDraw = false)
         {
             using (var bitmap = new Bitmap(1, 1))
             using (var graphics = Graphics.FromImage(bitmap))

@@ -12,7 +12,7 @@ namespace Melnotro.GeometryMaker
         bool CreateOrFindEmptyGroup(IGeometryGroupContext parent, string groupId, out IGeometryGroupContext group);
         bool HasGroup(string parentGroupId, string groupId, bool recursive);
         void ClearGroup(string parentGroupId, string groupId);
-        RawVector2 MeasureString(string text, FontInfo font, bool includeExtent = false);
+        RawVector2 MeasureString(string text, FontInfo font, bool includeExtent = false, bool forPrecisionDraw = false);
         void Draw(I2DGraphics graphics, RawRectangleF drawRect, float zoom);
     }
 }

@@ -13,6 +13,10 @@ namespace Melnotro.GeometryMaker
             Bottom = bottom;
         }
 
+        public RectangleD(System.Drawing.Rectangle rect) : this(rect.Left, rect.Top, rect.Right, rect.Bottom)
+        {
+        }
+
         public double Left { get; }
         public double Top { get; }
         public double Right { get; }

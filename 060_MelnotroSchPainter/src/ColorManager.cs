@@ -21,6 +21,11 @@ namespace Melnotro.Sch.Painter
         public static Color CompileMaskCollapse { get; } = Color.FromArgb(0, 128, 255);
         public static Color BridgeTopShade { get; } = Color.FromArgb(240, 240, 240);
         public static Color ShadowSlopeShade { get; } = Color.FromArgb(160, 160, 160);
+        public static Color EditorGradient1 { get; } = Color.FromArgb(220, 220, 220);
+        public static Color EditorGradient2 { get; } = Color.FromArgb(180, 180, 180);
+        public static Color ReferenceZone { get; } = Color.FromArgb(0, 0, 0);
+        public static Color AlternatePinFunctionHoverBorder { get; } = Color.FromArgb(0, 120, 215);
+        public static Color AlternatePinFunctionHoverBackground { get; } = Color.FromArgb(204, 232, 255);
 
         public static Color FromDelphiColor(uint color)
         {

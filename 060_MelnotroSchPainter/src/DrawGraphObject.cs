@@ -517,6 +517,7 @@ namespace Melnotro.Sch.Painter
         GridDotSmallNoneOnAxes,
         GridDotLarge,
         GridDotLargeNoneOnAxes,
+        GridDotMedium,
     }
 
     public enum LineStyle

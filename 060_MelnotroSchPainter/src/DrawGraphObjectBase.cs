@@ -830,9 +830,9 @@ namespace Melnotro.Sch.Painter
             return context.DrawGroup.PushClip(x1, y1, x2, y2);
         }
 
-        protected Size MeasureString(ISchPainterContext context, string str, FontInfo font, bool includeExtent = false)
+        protected Size MeasureString(ISchPainterContext context, string str, FontInfo font, bool includeExtent = false, bool forPrecisionDraw = false)
         {
-            RawVector2 size = context.Graphics.MeasureString(str, font, includeExtent);
+            RawVector2 size = context.Graphics.MeasureString(str, font, includeExtent, forPrecisionDraw);
             return new Size((int)size.X, (int)size.Y);
         }
 

@@ -52,6 +52,11 @@ namespace Melnotro.Sch.Painter
             { TObjectId.eParameter_Designator, new SchParameterDrawGraphObject() },
             { TObjectId.eImage, new ImageDrawGraphObject() },
             { TObjectId.eHarnessConnector, new HarnessConnectorDrawGraphObject() },
+            { TObjectId.ePin, new PinDrawGraphObject() },
+            { TObjectId.eHarnessPin, new HarnessPinDrawGraphObject() },
+            { TObjectId.eSheet, new DocumentDrawGraphObject() },
+            { TObjectId.eSheetLibrary, new SchLibDrawGraphObject() },
+            { TObjectId.eHarnessLayoutDrawing, new HarnessLayoutDrawingDrawGraphicalObject() },
         };
 
         /// <summary>

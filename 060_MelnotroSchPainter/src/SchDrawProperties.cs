@@ -29,5 +29,6 @@ namespace Melnotro.Sch.Painter
         public int PhysicalViewDimLevel { get; set; }
         public int AFDimLevel { get; set; }
         public bool DisplayStringsAsRotated { get; set; }
+        public bool ShowPinDesignator { get; set; }
     }
 }

@@ -148,6 +148,115 @@ namespace SchPainter.Tests
         }
 
         [Fact]
+        public void ComponentDrawsItsPinLineFromThePinLocationAlongItsOrientation()
+        {
+            var context = NewContext();
+            var pin = NewObject<ISchPin>(TObjectId.ePin, "P1", 0xFF0000, typeof(ISch_BasicContainer), typeof(ISchVirtualParametersContainer));
+            HostObject.Answer(pin, "GetState_Location", new TLocation { X = 1000000, Y = 500000 });
+            HostObject.Answer(pin, "GetState_Orientation", TRotationBy90.e90Deg);
+            HostObject.Answer(pin, "GetState_PinLength", 1000000);
+            HostObject.Answer(pin, "GetVirtualParameter", (object)null);
+            var noChildren = HostObject.Create<ISch_Iterator>();
+            HostObject.Answer(noChildren, "FirstSchObject", (object)null);
+            HostObject.Answer(pin, "SchIterator_Create", noChildren);
+            foreach (var symbol in new[] { "Outer", "OuterEdge", "Inner", "InnerEdge" })
+                HostObject.Answer(pin, "GetState_Symbol_" + symbol, TIeeeSymbol.iso_NoneSym);
+            var iterator = HostObject.Create<ISch_Iterator>();
+            HostObject.Answer(iterator, "FirstSchObject", pin);
+            HostObject.Answer(iterator, "NextSchObject", (object)null);
+            var component = NewObject<IGraphicalObject>(TObjectId.eSchComponent, "C1", 0, typeof(ISchComponent), typeof(ISch_BasicContainer));
+            HostObject.Answer(component, "SchIterator_Create", iterator);
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, component), false, false);
+
+            using (var bitmap = Paint(context))
+            {
+                // Turned 90 degrees, the pin runs up from (100, 150) to (100, 50) in pixels.
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(100, 140).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(100, 60).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(100, 170).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(150, 100).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void SheetFillsItsAreaAndDrawsItsObjectsOverIt()
+        {
+            var context = NewContext();
+            var rectangle = NewObject<IRectangle>(TObjectId.eRectangle, "R1", 0xFF0000, typeof(ISch_BasicContainer));
+            HostObject.Answer(rectangle, "GetState_Location", new TLocation { X = 300000, Y = 700000 });
+            HostObject.Answer(rectangle, "GetState_Corner", new TLocation { X = 700000, Y = 300000 });
+            var iterator = HostObject.Create<ISch_Iterator>();
+            HostObject.Answer(iterator, "FirstSchObject", rectangle);
+            HostObject.Answer(iterator, "NextSchObject", (object)null);
+            var sheet = NewObject<ISheet>(TObjectId.eSheet, "D1", 0, typeof(ISch_BasicContainer));
+            HostObject.Answer(sheet, "SchIterator_Create", iterator);
+            HostObject.Answer(sheet, "GetState_AreaColor", 0x00FF00u);
+            HostObject.Answer(sheet, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, sheet), false, false);
+
+            using (var bitmap = Paint(context, true))
+            {
+                // The sheet covers the lower left quarter; the rectangle's left side runs at 30 pixels.
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(10, 190).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(30, 150).ToArgb());
+                var outside = bitmap.GetPixel(150, 50).ToArgb();
+                Assert.NotEqual(Color.White.ToArgb(), outside);
+                Assert.NotEqual(Color.Lime.ToArgb(), outside);
+            }
+        }
+
+        [Fact]
+        public void SheetWithAVisibleLineGridDrawsALineEveryGridStep()
+        {
+            var context = NewContext();
+            HostObject.Answer(context.Preferences, "Get_VisibleGridStyle", TVisibleGrid.eVisGrid_Line);
+            var noObjects = HostObject.Create<ISch_Iterator>();
+            HostObject.Answer(noObjects, "FirstSchObject", (object)null);
+            var sheet = NewObject<ISheet>(TObjectId.eSheet, "D1", 0, typeof(ISch_BasicContainer));
+            HostObject.Answer(sheet, "SchIterator_Create", noObjects);
+            HostObject.Answer(sheet, "GetState_AreaColor", 0x00FF00u);
+            HostObject.Answer(sheet, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
+            HostObject.Answer(sheet, "GetState_VisibleGridOn", true);
+            HostObject.Answer(sheet, "GetState_VisibleGridSize", 200000);
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, sheet), false, false);
+
+            using (var bitmap = Paint(context, true))
+            {
+                // 200000 units are 20 pixels: a grid line runs down at x = 40, none at x = 50.
+                Assert.Contains(new[] { 39, 40, 41 }, x => bitmap.GetPixel(x, 150).ToArgb() != Color.Lime.ToArgb());
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(50, 150).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void LibraryFillsItsWorkspaceInItsAreaColourUnderItsObjects()
+        {
+            var context = NewContext();
+            var rectangle = NewObject<IRectangle>(TObjectId.eRectangle, "R1", 0xFF0000, typeof(ISch_BasicContainer));
+            HostObject.Answer(rectangle, "GetState_Location", new TLocation { X = 300000, Y = 700000 });
+            HostObject.Answer(rectangle, "GetState_Corner", new TLocation { X = 700000, Y = 300000 });
+            var iterator = HostObject.Create<ISch_Iterator>();
+            HostObject.Answer(iterator, "FirstSchObject", rectangle);
+            HostObject.Answer(iterator, "NextSchObject", (object)null);
+            var library = NewObject<ISchLib>(TObjectId.eSheetLibrary, "L1", 0, typeof(ISch_BasicContainer));
+            HostObject.Answer(library, "SchIterator_Create", iterator);
+            HostObject.Answer(library, "GetState_AreaColor", 0x00FF00u);
+            HostObject.Answer(library, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, library), false, false);
+
+            Assert.Equal(Color.Lime.ToArgb(), context.Settings.SurfaceColor.ToArgb());
+            using (var bitmap = Paint(context, true))
+            {
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(10, 190).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(30, 150).ToArgb());
+            }
+        }
+
+        [Fact]
         public void DisabledObjectIsBlendedIntoTheDocumentArea()
         {
             var context = NewContext();

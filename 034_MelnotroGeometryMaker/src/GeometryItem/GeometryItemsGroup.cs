@@ -40,6 +40,20 @@ namespace Melnotro.GeometryMaker.GeometryItem
         }
 
         /// <summary>
+        /// The union of the items' device-space bounds; false when the group holds no item.
+        /// </summary>
+        public bool GetBounds(out RawRectangleF bounds)
+        {
+            bounds = default;
+            for (var i = 0; i < items.Count; i++)
+            {
+                var b = items[i].Bounds;
+                bounds = i == 0 ? b : new RawRectangleF(Math.Min(bounds.Left, b.Left), Math.Min(bounds.Top, b.Top), Math.Max(bounds.Right, b.Right), Math.Max(bounds.Bottom, b.Bottom));
+            }
+            return items.Count > 0;
+        }
+
+        /// <summary>
         /// Draws every item that meets the drawn rectangle, each inside the clip it was recorded
         /// with.
         /// </summary>

@@ -14,5 +14,23 @@ namespace Melnotro.Sch.Base.Cache
         /// The file path of the registered project that holds the document; empty when none does.
         /// </summary>
         string FindProject(string documentPath);
+
+        /// <summary>
+        /// The compiler's document getters of a project: a logical document by path or by unique
+        /// id, a physical one by path and room.
+        /// </summary>
+        void RegisterDocumentLogicalGetter(string projectFilePath, System.Func<string, object> getter);
+
+        void RegisterDocumentLogicalByUniqueIdGetter(string projectFilePath, System.Func<string, object> getter);
+
+        void RegisterDocumentPhysicalGetter(string projectFilePath, System.Func<string, string, object> getter);
+
+        void UnregisterDocumentsProvider(string projectFilePath);
+
+        /// <summary>
+        /// The compiled physical document of the project's sheet in the room; null when the project
+        /// has no getter or no such document.
+        /// </summary>
+        object GetPhysicalDocument(string projectFilePath, string documentPath, string physicalRoomName);
     }
 }

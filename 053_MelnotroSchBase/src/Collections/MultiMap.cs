@@ -15,6 +15,11 @@ namespace Melnotro.Sch.Base.Collections
             map = new Dictionary<TKey, List<TValue>>();
         }
 
+        public MultiMap(IEqualityComparer<TKey> comparer)
+        {
+            map = new Dictionary<TKey, List<TValue>>(comparer);
+        }
+
         /// <summary>
         /// A copy with lists of its own; the values themselves are shared.
         /// </summary>

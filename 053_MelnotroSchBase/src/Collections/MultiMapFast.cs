@@ -50,6 +50,18 @@ namespace Melnotro.Sch.Base.Collections
             return map.ContainsKey(key);
         }
 
+        public IEnumerable<TKey> Keys => map.Keys;
+
+        public IReadOnlyList<TValue> this[TKey key] => map[key];
+
+        /// <summary>
+        /// Whether the key maps to more than one value.
+        /// </summary>
+        public bool ContainsMultiple(TKey key)
+        {
+            return map.TryGetValue(key, out var values) && values.Count > 1;
+        }
+
         public bool ContainsValue(TKey key, TValue value)
         {
             return map.TryGetValue(key, out var values) && values.Contains(value);

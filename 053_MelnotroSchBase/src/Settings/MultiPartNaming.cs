@@ -7,5 +7,7 @@ public enum MultiPartNaming
 {
     eAlpha,
     eNumeric,
-    eUnderscore
+    eUnderscore,
+    // The compiler's name for the default, letters (A, B...).
+    LetterFirstThenNumber = eAlpha
 }

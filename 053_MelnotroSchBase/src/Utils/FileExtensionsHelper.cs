@@ -11,6 +11,7 @@ public static class FileExtensionsHelper
     private const string SchLibraryExtension = ".SchLib";
     private const string IntegratedLibraryExtension = ".IntLib";
     private const string HarnessProjectExtension = ".PrjHar";
+    private const string PcbProjectExtension = ".PrjPcb";
     private const string HarnessWiringDiagramExtension = ".WirDoc";
     private const string HarnessLayoutDrawingExtension = ".LdrDoc";
 
@@ -37,6 +38,11 @@ public static class FileExtensionsHelper
     public static bool IsIntegratedLibrary(this string filePath)
     {
         return string.Equals(PathHelper.GetExtension(filePath), IntegratedLibraryExtension, StringComparison.OrdinalIgnoreCase);
+    }
+
+    public static bool IsPcbProjectFile(this string filePath)
+    {
+        return string.Equals(PathHelper.GetExtension(filePath), PcbProjectExtension, StringComparison.OrdinalIgnoreCase);
     }
 
     public static bool IsHarnessProjectFile(this string filePath)

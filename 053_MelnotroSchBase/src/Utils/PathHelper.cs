@@ -10,6 +10,7 @@ public static class PathHelper
     /// Placeholder project name used when a document has no project path.
     /// </summary>
     private const string FreeDocumentProject = "Free Documents";
+    public const string FreeDocumentsProject = FreeDocumentProject;
 
     public static string GetMelnotroFolderPath()
     {

@@ -25,6 +25,15 @@ namespace Melnotro.Sch.Core.Debug
         public bool ScrapLoggingEnabled { get; set; }
         public bool EditorRecording { get; set; }
         public bool EditorRecordingMultiple { get; set; }
+        public bool CompilationDisabled { get; set; }
+        /// <summary>Seconds each schematic or project compilation waits before it starts (0: none).</summary>
+        public int SchematicCompilationDelay { get; set; }
+        public int ProjectCompilationDelay { get; set; }
+
+        /// <summary>Attaches the debug module when one is registered.</summary>
+        public void Init() => Access = Base.Utils.IoCProvider.ResolveOptional<IDebugAccess>();
+
+        public void ShutDown() => Access?.ShutDown();
 
         public void SchematicReloadingStarted() => reloadings.SchematicReloadingStarted(Layer2Id.Empty);
 

@@ -18,7 +18,11 @@ namespace Melnotro.Sch.Core.Debug
         eLayer3,
         eUdm,
         eNotification,
-        ePaint
+        ePaint,
+        // The names the compiler uses.
+        Compilation = eLayer3,
+        Compile = eUdm,
+        UserInterface = eNotification
     }
 
     /// <summary>

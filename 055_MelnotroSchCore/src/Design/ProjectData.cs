@@ -120,6 +120,11 @@ namespace Melnotro.Sch.Core.Design
             ProjectContentTracker = project.ProjectContentTracker;
         }
 
+        public IReadOnlyDictionary<Layer2Base.Design.Layer2Id, string> GetSchematicIdToFilePath()
+        {
+            return schematics.Values.ToDictionary(schematic => schematic.Id, schematic => schematic.GetFilePath());
+        }
+
         public SchematicData GetSchematic(Layer2Base.Design.Layer2Id schematicId)
         {
             return schematics.Get(schematicId);

@@ -9,6 +9,8 @@ namespace Melnotro.Sch.Core.Design
         eUnknown,       // project type is not determined
         eRegular,
         eFreeDocuments,
-        eTemporary
+        eTemporary,
+        // The compiler's name for a regular project, whose structure is the logical design.
+        Logical = eRegular
     }
 }

@@ -148,7 +148,7 @@ namespace Melnotro.Sch.Core.DesignUtils
         /// A port attached to a harness always maps to passive, and this check runs before the IO
         /// kind is looked at.
         /// </summary>
-        public static TPinElectrical ConvertToPinElectrical(TPortIO valueToConvert, bool isConnectedToHarness)
+        public static TPinElectrical ConvertToPinElectrical(this TPortIO valueToConvert, bool isConnectedToHarness)
         {
             if (isConnectedToHarness)
             {
@@ -171,7 +171,7 @@ namespace Melnotro.Sch.Core.DesignUtils
             }
         }
         
-        public static TParameterKind ConvertToParameterKind(TParameterType valueToConvert)
+        public static TParameterKind ConvertToParameterKind(this TParameterType valueToConvert)
         {
             switch (valueToConvert)
             {
@@ -308,7 +308,7 @@ namespace Melnotro.Sch.Core.DesignUtils
         /// <summary>
         /// Checks whether the point <paramref name="location"/> is in the grid, i.e. positioned on a grid point. The tolerance <paramref name="maxDelta"/> is given in grid units, provide 0 for strict validation.
         /// </summary>
-        public static bool IsLocationOnGrid(Point location, int gridSize, int maxDelta)
+        public static bool IsLocationOnGrid(this Point location, int gridSize, int maxDelta)
         {
             // The modulo works on the absolute remainder, so negative coordinates are measured
             // against the nearest grid line on either side. Example: grid 10, delta 1, point -19:

@@ -8,7 +8,7 @@ namespace Melnotro.Sch.Core.Model
     /// The signals a name stands for: a bus name such as "D[0..7]" stands for D0 to D7 in the
     /// written order; any other name stands for itself. Names compare without case.
     /// </summary>
-    public readonly struct BusSignals : IEquatable<BusSignals>
+    public sealed class BusSignals : IEquatable<BusSignals>
     {
         private const string RangeOperator = "..";
 
@@ -88,7 +88,13 @@ namespace Melnotro.Sch.Core.Model
             return isBusSignalsLabel;
         }
 
-        public int Count => isBusSignalsLabel ? Math.Abs(LastSignalIdx - FirstSignalIdx) + 1 : 1;
+        public int Count() => isBusSignalsLabel ? Math.Abs(LastSignalIdx - FirstSignalIdx) + 1 : 1;
+
+        /// <summary>
+        /// Generic for a name that is no bus range; a range is forward when written low index first.
+        /// </summary>
+        public Rt_Util.TBusKind BusKind => !isBusSignalsLabel ? Rt_Util.TBusKind.Generic
+            : FirstSignalIdx <= LastSignalIdx ? Rt_Util.TBusKind.Forward : Rt_Util.TBusKind.Reverse;
 
         /// <summary>
         /// The lower of the two range ends.
@@ -160,7 +166,7 @@ namespace Melnotro.Sch.Core.Model
 
         public bool Equals(BusSignals other)
         {
-            return string.Equals(RawText, other.RawText, StringComparison.OrdinalIgnoreCase);
+            return other != null && string.Equals(RawText, other.RawText, StringComparison.OrdinalIgnoreCase);
         }
 
         public override bool Equals(object obj)

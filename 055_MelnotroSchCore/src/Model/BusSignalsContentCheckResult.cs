@@ -10,6 +10,7 @@ namespace Melnotro.Sch.Core.Model
         eEmptyIndex,
         eInvalidIndexFormat,
         eBusPrefixDoesNotMatch,
-        eIndexOutOfRange
+        eIndexOutOfRange,
+        IndexDoesNotExist = eIndexOutOfRange
     }
 }

@@ -26,7 +26,13 @@ namespace Melnotro.Sch.Core.Model
 
         public IReadOnlyList<int> Values => values;
 
+        public IReadOnlyList<int> GetValues() => values;
+
         public bool IsRepeat => values.Length > 0;
+
+        public int Count => values.Length;
+
+        public int GetValue(int index) => values[index];
 
         public virtual IEnumerable<string> GetNames()
         {

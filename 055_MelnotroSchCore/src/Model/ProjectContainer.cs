@@ -19,12 +19,17 @@ namespace Melnotro.Sch.Core.Model
     public enum ActionId
     {
         eCommonAction,
+        None = eCommonAction,
+        InvalidActionId = eCommonAction,
+        ProcessConnectivity = eCommonAction,
         eStructureChanged,
+        ProjectStructureChangedNotificationDoClearMelnotroProjectStructureChanges = eStructureChanged,
         /// <summary>
         /// Notifications for this id need no nested call guard, since they run only on the main
         /// thread.
         /// </summary>
         eSheetNumberingChanged, // DZ for this action id can be always executed on Main Thread, there are no illegal nested calls
+        SheetNumberingUpdateProjectLabels = eSheetNumberingChanged,
         eUniqueIdsFixesMessage, // there is no guarantee here that it's executed on Main Thread. It should be executed on the Main Thread. The corresponding verification message producing can be nested under Recompile routine
     }
 
@@ -36,6 +41,13 @@ namespace Melnotro.Sch.Core.Model
     {
         eNone = 0,
         ePreCompile = 1,
-        ePostCompile = 2
+        ePostCompile = 2,
+        // The names the compiler uses: views and project components are refreshed after the compile.
+        Pre = ePreCompile,
+        PreCompileNotification = ePreCompile,
+        Post = ePostCompile,
+        PostCompileNotification = ePostCompile,
+        UpdateDocumentViews = ePostCompile,
+        RefreshProjectComponents = ePostCompile
     }
 }

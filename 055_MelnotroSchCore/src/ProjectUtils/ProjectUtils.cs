@@ -19,6 +19,68 @@ namespace Melnotro.Sch.Core.ProjectUtils
     /// </summary>
     public static class ProjectUtils
     {
+        private const string CrossRefParameterName = "CrossRef";
+
+        /// <summary>
+        /// A snapshot copy of the whole project for the compiler, so edits made meanwhile don't
+        /// reach it.
+        /// </summary>
+        public static ProjectData CreateProjectCopy(ProjectData project, ProjectCopyOptions copyOptions)
+        {
+            return new ProjectData(project, copyOptions);
+        }
+
+        /// <summary>
+        /// True for the scopes where sheet entries join ports down the hierarchy: hierarchical and
+        /// strict hierarchical.
+        /// </summary>
+        public static bool IsOneOfHierarchicalScopes(this RT_Workspace.TFlattenMode mode)
+        {
+            return mode == RT_Workspace.TFlattenMode.FlattenMode_UNIQUELY || mode == RT_Workspace.TFlattenMode.NONE;
+        }
+
+        /// <summary>
+        /// Where the sheet a device sheet symbol names is found: first the project's device sheets
+        /// of that file name, then each device sheet folder in turn (with its subfolders where set).
+        /// Lazy, so a caller can stop at the first two.
+        /// </summary>
+        public static IEnumerable<(string schFilePath, Base.Settings.SheetFolderInfo folder)> FindLinkedSheetDetails(string sheetName,
+            IEnumerable<Base.Settings.SheetFolderInfo> deviceSheetsFolders, IEnumerable<IDocumentOptions> documentsOptions)
+        {
+            string fileName = System.IO.Path.GetFileName(sheetName);
+            foreach (var documentOptions in documentsOptions)
+            {
+                if (documentOptions.IsDeviceSheet && string.Equals(System.IO.Path.GetFileName(documentOptions.DocumentFullPath), fileName, StringComparison.OrdinalIgnoreCase))
+                    yield return (documentOptions.DocumentFullPath, null);
+            }
+
+            foreach (var folder in deviceSheetsFolders)
+            {
+                if (fileName.Length == 0 || !System.IO.Directory.Exists(folder.Path))
+                    continue;
+                foreach (var path in System.IO.Directory.EnumerateFiles(folder.Path, fileName,
+                             folder.SearchSubFolders ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly))
+                    yield return (path, folder);
+            }
+        }
+
+        /// <summary>
+        /// True when a port, off-sheet connector or sheet entry of a sheet of the project holds a
+        /// cross reference.
+        /// </summary>
+        public static bool IsCrossRefAddedToProject(ProjectData project)
+        {
+            return project.Schematics.Values.Any(schematic => schematic.SchData != null && HasCrossRef(schematic.SchData));
+        }
+
+        private static bool HasCrossRef(Sch.Interfaces.Objects.ISchDataContainer container)
+        {
+            return container.GetObjects<Sch.Interfaces.Objects.ISchDataContainer>().Any(child =>
+                (child is Sch.Interfaces.Objects.ISchDataPort || child is Sch.Interfaces.Objects.ISchDataCrossSheetConnector || child is Sch.Interfaces.Objects.ISchDataSheetEntry)
+                    && child.GetParameterByName(CrossRefParameterName) != null
+                || child is Sch.Interfaces.Objects.ISchDataSheetSymbol && HasCrossRef(child));
+        }
+
         /// <summary>
         /// A deep copy of the schematic owned by the given project copy; graphical parts are
         /// left out when the options say so.

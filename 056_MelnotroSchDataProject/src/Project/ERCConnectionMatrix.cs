@@ -12,6 +12,19 @@ namespace Melnotro.Sch.Data.Project.Project
     {
         private List<string> rows = new List<string>();
 
+        public ERCConnectionMatrix()
+        {
+        }
+
+        /// <summary>
+        /// A copy whose levels change apart from the source's; no source gives an empty matrix.
+        /// </summary>
+        public ERCConnectionMatrix(ERCConnectionMatrix other)
+        {
+            if (other != null)
+                rows = new List<string>(other.rows);
+        }
+
         public void ParseFromStrings(List<string> lines)
         {
             rows = lines;

@@ -11,6 +11,19 @@ namespace Melnotro.Sch.Data.Project.Project
     {
         private readonly Dictionary<TErrorKind, TErrorLevel> errorLevels = new Dictionary<TErrorKind, TErrorLevel>();
 
+        public ErrorReportingOptions()
+        {
+        }
+
+        /// <summary>
+        /// A copy whose levels change apart from the source's; no source gives no levels.
+        /// </summary>
+        public ErrorReportingOptions(ErrorReportingOptions other)
+        {
+            if (other != null)
+                errorLevels = new Dictionary<TErrorKind, TErrorLevel>(other.errorLevels);
+        }
+
         public void SetErrorLevel(TErrorKind errorKind, TErrorLevel errorLevel)
         {
             errorLevels[errorKind] = errorLevel;

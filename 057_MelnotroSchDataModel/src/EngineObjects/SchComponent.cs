@@ -1223,6 +1223,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public void SetState_SheetPartFileName(string value)
         {
             sheetPartFileName = value ?? string.Empty;
+            DataObject?.SetSheetPartFileName(sheetPartFileName);
         }
 
         public bool GetState_OverideColors()

@@ -313,13 +313,25 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
 		public void UpdateDisplayForLogicalSheet()
 		{
+			currentRoomName = string.Empty;
 			GetState_ViewNotifier().Notify_FullUpdate();
 		}
 
 		public void UpdateDisplayForChangedPhysicalSheet(string physicalName)
 		{
+			currentRoomName = physicalName ?? string.Empty;
 			GetState_ViewNotifier().Notify_FullUpdate();
 		}
+
+		/// <summary>
+		/// The room of the physical sheet the view shows; empty while it shows the logical sheet.
+		/// </summary>
+		public string GetCurrentRoomName()
+		{
+			return currentRoomName;
+		}
+
+		private string currentRoomName = string.Empty;
 
 		/// <summary>
 		/// The objects whose area reaches the location, topmost first; a coarse test widens the

@@ -61,6 +61,25 @@ namespace Melnotro.Sch.DataModel.Objects
 		public void SetDisplayMode(byte value) => displayMode = value;
 
 		/// <summary>
+		/// The sheet a sheet part stands for, and the file it is placed from.
+		/// </summary>
+		public string GetSheetPartFileName() => sheetPartFileName;
+
+		public void SetSheetPartFileName(string value) => sheetPartFileName = value ?? string.Empty;
+
+		public string GetTargetFileName() => targetFileName;
+
+		public void SetTargetFileName(string value) => targetFileName = value ?? string.Empty;
+
+		private string sheetPartFileName = string.Empty;
+		private string targetFileName = string.Empty;
+
+		/// <summary>
+		/// The pins of all parts in the current display mode.
+		/// </summary>
+		public int GetAllPinCount() => System.Linq.Enumerable.Count(GetObjects<ISchDataPin>(), pin => pin.GetOwnerPartDisplayMode() == displayMode);
+
+		/// <summary>
 		/// The name given to an alternate display mode, or null where it has none.
 		/// </summary>
 		public string GetCustomDisplayModeName(byte mode) => customDisplayModeNames.TryGetValue(mode, out var name) ? name : null;
@@ -291,6 +310,8 @@ namespace Melnotro.Sch.DataModel.Objects
 			target.currentPartId = currentPartId;
 			target.displayModeCount = displayModeCount;
 			target.displayMode = displayMode;
+			target.sheetPartFileName = sheetPartFileName;
+			target.targetFileName = targetFileName;
 			target.orientation = orientation;
 			target.isMirrored = isMirrored;
 			target.showHiddenPins = showHiddenPins;

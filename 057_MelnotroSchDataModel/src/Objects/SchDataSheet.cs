@@ -25,8 +25,37 @@ namespace Melnotro.Sch.DataModel.Objects
 		/// </summary>
 		public bool IsNewDocument => this.importStatus == ImportStatus.eNotRun;
 
+		/// <summary>
+		/// A free sheet with no owner, as a placeholder for a missing document holds.
+		/// </summary>
+		public SchDataSheet() : this(null, TObjectId.eSheet)
+		{
+		}
+
 		public SchDataSheet(ISch_BasicContainer owner, TObjectId objectId) : base(owner, objectId)
 		{
+		}
+
+		/// <summary>
+		/// The object of the sheet, at any level, that has the unique id; null when none has.
+		/// </summary>
+		public ISchDataObject GetObjectByUniqueId(string uniqueId)
+		{
+			return FindByUniqueId(this, uniqueId);
+		}
+
+		private static ISchDataObject FindByUniqueId(ISchDataContainer container, string uniqueId)
+		{
+			for (int i = 0; i < container.Count(); i++)
+			{
+				ISchDataObject child = container.GetAt(i);
+				if (child.GetUniqueId() == uniqueId)
+					return child;
+				if (child is ISchDataContainer childContainer && FindByUniqueId(childContainer, uniqueId) is ISchDataObject found)
+					return found;
+			}
+
+			return null;
 		}
 
 		/// <summary>

@@ -5,13 +5,10 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using Melnotro.Dxp.Base.Metafiles;
 using Melnotro.Dxp.Classes;
-using Melnotro.Dxp.Gui;
 using Melnotro.Dxp.Interfaces;
 using Melnotro.GeometryMaker;
 using Basic;
-using DXP.GuiInterfaces;
 using RT_ClientServerInterface;
 using Rt_Schematic;
 using rt_basic;
@@ -318,13 +315,13 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			context.DrawGroup.DrawGeometryItem(geometryItem);
 		}
 
-		protected void DrawLineGrid(ISchPainterContext context, Rect rect, Rect clipRect, int gridSize, Color lineColor, Color areaColor, DashStyleInfo lineStyle)
+		protected void DrawLineGrid(ISchPainterContext context, Rect rect, Rect clipRect, int gridSize, Color lineColor, Color areaColor, DashStyleInfo lineStyle = DashStyleInfo.Dash)
 		{
-			var dotLinePenSelected = GetPenInfo(context, lineColor, dashStyle: lineStyle);
+			var dotLinePenSelected = GetPenInfo(context, lineColor, style: lineStyle);
 			var noDotLinePen = dotLinePenSelected;
 			if (lineStyle != DashStyleInfo.Solid)
 			{
-				noDotLinePen = GetPenInfo(context, lineColor, width: 0.5f);
+				noDotLinePen = GetPenInfo(context, lineColor, minWidth: 0.5f);
 			}
 
 			var geometryItem = new LineGridGeometryItem(rect, clipRect, gridSize, dotLinePenSelected, noDotLinePen, context.DrawGroup.WorldTransform);

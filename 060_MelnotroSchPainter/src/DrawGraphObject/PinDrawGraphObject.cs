@@ -7,8 +7,6 @@ using Melnotro.Dxp.Interfaces;
 using Melnotro.Edp.Classes;
 using Melnotro.Edp.Interfaces;
 using Melnotro.GeometryMaker;
-using Melnotro.Sch.Painter.ColorScheme;
-using Melnotro.Sch.Painter.DrawGraphObject.AstNsImages;
 using Melnotro.Sch.Painter.Extensions;
 using Basic;
 using rt_basic;

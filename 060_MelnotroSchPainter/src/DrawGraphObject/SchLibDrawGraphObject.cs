@@ -4,14 +4,9 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using Melnotro.Dxp.Classes;
 using Melnotro.GeometryMaker;
-using Melnotro.Sch.Painter.DrawGraphObject.Special;
 using Melnotro.Sch.Painter.Extensions;
-using Melnotro.Sch.Painter.PainterUtils;
-using DXPInterfaces;
 using rt_basic;
-using Rt_Document;
 using Rt_Schematic;
-using SchInterfaces;
 using SCHInterfaces;
 
 namespace Melnotro.Sch.Painter.DrawGraphObject

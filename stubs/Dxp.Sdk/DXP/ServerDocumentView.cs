@@ -27,6 +27,11 @@ namespace DXP
         {
         }
 
+        /// <summary>The host hands a notification to the view; a plain view does nothing with it.</summary>
+        public virtual void ReceiveNotification(INotification argNotification)
+        {
+        }
+
         /// <summary>The host asks a view which of its services (drag and drop, ...) it serves.</summary>
         public bool SupportsService(string argServiceName) => SupportsServiceImpl(argServiceName);
 

@@ -16,6 +16,10 @@ namespace DXP
             this.code = code;
         }
 
+        public ViewNotification(int code) : this((TViewNotification)code)
+        {
+        }
+
         public int GetCode() => (int)code;
     }
 }

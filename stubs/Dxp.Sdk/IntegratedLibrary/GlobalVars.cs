@@ -5,5 +5,9 @@ namespace IntegratedLibrary
     {
         public static RT_IntegratedLibrary.IIntegratedLibraryManager IntegratedLibraryServer { get; set; } =
             Interop.HostObject.Create<RT_IntegratedLibrary.IIntegratedLibraryManager>();
+
+        // An integrated library is known by its file's extension.
+        public static bool IsIntLibrary(string libraryName) =>
+            string.Equals(System.IO.Path.GetExtension(libraryName ?? string.Empty), ".IntLib", System.StringComparison.OrdinalIgnoreCase);
     }
 }

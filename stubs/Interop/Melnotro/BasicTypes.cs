@@ -31,6 +31,29 @@ namespace Melnotro
             return name.StartsWith(prefix) ? name.Substring(prefix.Length) : name;
         }
 
+        // A connection code from the name a no-ERC marker writes for it: the member name after its last
+        // '_' ("PinIn" for eConn_PinIn), or the code's number.
+        public static bool TryGetConnectionCode(string name, out RT_Workspace.TConnectionCode code)
+        {
+            name = name?.Trim() ?? string.Empty;
+            code = default(RT_Workspace.TConnectionCode);
+            if (int.TryParse(name, out int number))
+            {
+                code = (RT_Workspace.TConnectionCode)number;
+                return Enum.IsDefined(typeof(RT_Workspace.TConnectionCode), number);
+            }
+
+            string member = Enum.GetNames(typeof(RT_Workspace.TConnectionCode)).FirstOrDefault(n =>
+                name.Length != 0 && string.Equals(n.Substring(n.LastIndexOf('_') + 1), name, StringComparison.OrdinalIgnoreCase));
+            if (member == null)
+                return false;
+            code = (RT_Workspace.TConnectionCode)Enum.Parse(typeof(RT_Workspace.TConnectionCode), member);
+            return true;
+        }
+
+        // The host's image list for the project panel is not here: no kind has an image (-1).
+        public static int GetImageIndicesForObjects(RT_Workspace.TWorkspaceObjectId workspaceObjectId) => -1;
+
         public static bool TryGetColor(string name, out uint color)
         {
             return Colors.TryGetValue(name, out color);

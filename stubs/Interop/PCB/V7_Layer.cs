@@ -24,6 +24,8 @@ namespace PCB
         {
         }
 
+        public Basic.TV7_Layer Data => Layer;
+
         private string Name => ID >= DielectricBase ? "Dielectric" : ((TV6_Layer)ID).ToString();
 
         public bool IsDielectricLayer() => ID >= DielectricBase;

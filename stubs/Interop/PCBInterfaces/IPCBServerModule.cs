@@ -4,5 +4,6 @@ namespace PCBInterfaces
     public interface IPCBServerModule
     {
         IPCB_SelectionFilter GetInspectorSelectionFilter(string documentKind);
+        IPCB_UIManager GetState_UIManager();
     }
 }

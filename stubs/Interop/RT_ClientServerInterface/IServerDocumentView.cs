@@ -6,5 +6,6 @@ namespace RT_ClientServerInterface
         IServerDocument GetOwnerDocument();
         System.IntPtr GetHandle();
         void SetFocus();
+        void ReceiveNotification(INotification notification);
     }
 }

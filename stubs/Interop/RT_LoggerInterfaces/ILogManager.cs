@@ -6,5 +6,6 @@ namespace RT_LoggerInterfaces
         ILogger CreateLogger(string sourceLabel);
         bool GetLoggingEnabled();
         ILogger GetDefaultLogger();
+        TLogLevel GetLogLevel();
     }
 }

@@ -37,5 +37,9 @@ namespace RT_PCB
         IPCB_PinPairsManager GetState_PinPairsManager();
         IPCB_PadViaLibrary GetState_PadViaLibrary();
         IPCB_PadViaLibrary GetState_PadViaCache();
+        void UnlinkFromTemplate(IPCB_Primitive primitive);
+        void LinkToTemplate(IPCB_Primitive primitive, IPCB_PadViaTemplate template);
+        IPCB_PadViaLibrary FindLinkedBoardLibrary(IPCB_Primitive primitive);
+        IPCB_DrillLayerPair GetState_LayerPairByPairEx(Basic.TV7_Layer lowLayer, Basic.TV7_Layer highLayer, TDrillLayerPairType pairType);
     }
 }

@@ -6,5 +6,6 @@ namespace RT_PCB
         bool GetState_RigidFlexAdvanced();
         IPCB_HealthCheckManager GetHealthCheckManager();
         bool GetState_SeparateComponentLayers();
+        IPCB_LayerStack GetLayerStackForPrimitive(IPCB_Primitive primitive);
     }
 }

@@ -10,6 +10,7 @@ namespace RT_PCB
         string GetState_Name();
         IPCB_Board Board();
         int LayerNumberInStack(IPCB_LayerObject layer);
+        int LayerNumberInStack(Basic.TV7_Layer layer);
         Basic.TV7_Layer GetState_TopSignalLayer();
         Basic.TV7_Layer GetState_BottomSignalLayer();
         string Id();

@@ -1,15 +1,12 @@
 // Stand-in for the host's interop interface RT_PCB.IPCB_Pad.
 namespace RT_PCB
 {
-    public interface IPCB_Pad : IPCB_Primitive
+    public interface IPCB_Pad : IPCB_Primitive, IPCB_StackObject
     {
         string GetState_Name();
-        int GetState_XLocation();
-        int GetState_YLocation();
         double GetState_Rotation();
         int GetState_PasteMaskExpansion();
         int GetState_SolderMaskExpansion();
-        int GetState_HoleSize();
         int GetState_HoleWidth();
         double GetState_HoleRotation();
         TExtendedHoleType GetState_HoleType();
@@ -18,8 +15,6 @@ namespace RT_PCB
         TShape GetState_ShapeOnLayer(Basic.TV7_Layer layer);
         int GetState_XPadOffsetOnLayer(TV6_Layer layer);
         int GetState_YPadOffsetOnLayer(TV6_Layer layer);
-        void SetState_XLocation(int x);
-        void SetState_YLocation(int y);
         void SetState_Rotation(double rotation);
         bool GetState_IsConnectedToPlane(uint layerId);
         TPlaneConnectionStyle PlaneConnectionStyleForLayer(TV6_Layer layer);
@@ -29,6 +24,5 @@ namespace RT_PCB
         void SetState_TopXSize(int value);
         void SetState_TopYSize(int value);
         void SetState_TopShape(TShape value);
-        void SetState_HoleSize(int value);
     }
 }

@@ -5,6 +5,7 @@ namespace RT_PCB
     {
         string GetState_TemplateName();
         string GetState_TemplateID();
+        string GetFullTemplateID();
         TObjectId GetState_ObjectID();
     }
 }

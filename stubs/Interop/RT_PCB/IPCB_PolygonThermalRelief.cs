@@ -8,5 +8,6 @@ namespace RT_PCB
         TPadViaThermalReliefDataType GetProperty_ThermalReliefDataType(Basic.TV7_Layer layer);
         void SetProperty_ThermalReliefDataType(Basic.TV7_Layer layer, TPadViaThermalReliefDataType type);
         bool EditThermalReliefData(Basic.TV7_Layer layer, ref TPadViaThermalReliefData data);
+        void EditCustomReliefOnLayer(Basic.TV7_Layer layer);
     }
 }

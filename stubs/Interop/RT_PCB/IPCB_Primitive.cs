@@ -6,6 +6,7 @@ namespace RT_PCB
         TObjectId GetState_ObjectID();
         string GetState_DescriptorString();
         string GetState_UniqueId();
+        string GetState_Handle();
         IPCB_Board GetState_Board();
         IPCB_Net GetState_Net();
         TV6_Layer GetState_Layer();
@@ -29,5 +30,18 @@ namespace RT_PCB
         void SetState_Moveable(bool value);
         void SetState_IsKeepout(bool value);
         void SetState_Net(IPCB_Net net);
+        bool GetState_IsTenting_Top();
+        void SetState_IsTenting_Top(bool value);
+        bool GetState_IsTenting_Bottom();
+        void SetState_IsTenting_Bottom(bool value);
+        bool GetState_IsTestPoint_Top();
+        void SetState_IsTestPoint_Top(bool value);
+        bool GetState_IsTestPoint_Bottom();
+        void SetState_IsTestPoint_Bottom(bool value);
+        bool GetState_IsAssyTestPoint_Top();
+        void SetState_IsAssyTestPoint_Top(bool value);
+        bool GetState_IsAssyTestPoint_Bottom();
+        void SetState_IsAssyTestPoint_Bottom(bool value);
+        void SetState_Board(IPCB_Board board);
     }
 }

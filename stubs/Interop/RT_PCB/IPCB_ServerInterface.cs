@@ -22,5 +22,6 @@ namespace RT_PCB
         void PreProcess_Clustered();
         void PostProcess_Clustered();
         IPCB_Component LoadCompFromLibrary(string footprintName, string libraryFilePath);
+        IPCB_PadViaLibraryManager GetState_PadViaLibraryManager();
     }
 }

@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         bool IsCounterHole();
         IPCB_DrillLayerPair FindDrillLayerPair();
+        double GetState_Delay();
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface RT_PCB.IPCB_ViaStitchingSU2.
 namespace RT_PCB
 {
-    public interface IPCB_ViaStitchingSU2 : IPCB_SmartUnionObject
+    public interface IPCB_ViaStitchingSU2 : IPCB_SmartUnionObject, IPCB_Primitive
     {
         IPCB_ViaStitchingOptions2 GetState_Options2();
         IPCB_ViaStitchingOptions2 GetState_Options();

@@ -6,7 +6,7 @@ namespace RT_PCB
         public int AirGapWidth;
         public int ConductorWidth;
         public int Entries;
-        public double Rotation;
+        public TPolygonReliefAngle Rotation;
         public bool UseCustomRelief;
         public bool ConductorByPadEdge;
         public TPlaneConnectStyle ConnectStyle;

@@ -20,5 +20,18 @@ namespace RT_PropertiesDataModel
         bool SetConstraintObjectName(object schConstraintObject, string newName);
         bool IsConstraintObjectNameValid(string name);
         string GetGlobalName();
+        string GetLocalName();
+        string GetDifferentialPairName();
+        bool IsPowerNet();
+        bool IsHighSpeedNet();
+        IParameterProperties GetParameter(int index);
+        int GetParametersCount();
+        IParameterProperties GetRule(int index);
+        int GetRulesCount();
+        IParameterProperties GetClass(int index);
+        int GetClassesCount();
+        uint GetNetColor();
+        void SetCustomNetColor(uint customNetColor);
+        object GetParameterSet();
     }
 }

@@ -3,5 +3,8 @@ namespace RT_PropertiesDataModel
 {
     public interface IParameterProperties
     {
+        object GetParameter();
+        bool IsReadOnly();
+        object GetParameterSet();
     }
 }

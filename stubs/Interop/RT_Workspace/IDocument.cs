@@ -7,6 +7,7 @@ namespace RT_Workspace
     {
         bool DM_DocumentIsLoaded();
         bool DM_NeedsScrapCompile();
+        void DM_UpdateDateModified();
         bool DM_OpenAndFocusDocument();
         bool DM_LoadDocument();
         IServerDocument DM_ServerDocument();
@@ -42,6 +43,7 @@ namespace RT_Workspace
         int DM_HarnessNetCount();
         INet DM_HarnessNets(int index);
         INet DM_GetNet(string schHandle);
+        RT_PropertiesDataModel.INetProperties DM_GetNetProperties(string objectHandle);
         IReuseBlocks DM_ReuseBlocks();
         bool DM_IsDDMObject();
         int DM_CurrentInstanceNumber();

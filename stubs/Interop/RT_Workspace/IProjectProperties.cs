@@ -9,6 +9,7 @@ namespace RT_Workspace
         bool DM_GetAutoSheetNumbering();
         bool DM_GetNewIndexingOfSheetSymbols();
         int DM_GetAutoCrossReferences();
+        void DM_SetAutoCrossReferences(int value);
         TErrorLevel DM_ErrorLevelsForConnections(TConnectionCode first, TConnectionCode second);
         int DM_ProjectDocumentCount();
         IDocument DM_ProjectDocuments(int index);

@@ -7,6 +7,8 @@ namespace RT_Workspace
         eComponentKind_Standard_NoBOM,
         SchComponent,
         eGraphical_Component,
-        eComponentKind_Jumper
+        eComponentKind_Jumper,
+        eComponentKind_Graphical = eGraphical_Component,
+        eComponentKind_Mechanical
     }
 }

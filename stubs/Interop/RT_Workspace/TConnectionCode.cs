@@ -35,6 +35,13 @@ namespace RT_Workspace
         eConnectionCode_Strip_OpenStub,
         eConnectionCode_Strip_Bridge,
         eConnectionCode_Strip_Union,
-        eConnectionCode_UNC
+        eConnectionCode_UNC,
+        DX_UnspecifiedPort,
+        DX_UnspecifiedSheetEntry,
+        // The code a lone item is matched against: the ERC matrix column that rates unconnected items.
+        ccNone = eConn_NetLabel,
+        crNone = eConnectionNone,
+        PRI_NONE = eConnectionNone,
+        Link = eConnectionNone
     }
 }

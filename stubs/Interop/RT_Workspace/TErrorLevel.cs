@@ -6,6 +6,7 @@ namespace RT_Workspace
         eErrorLevel_NoReport,
         eErrorLevel_Warning,
         eErrorLevel_Error,
-        eErrorLevel_Fatal
+        eErrorLevel_Fatal,
+        NoReport = eErrorLevel_NoReport
     }
 }

@@ -15,6 +15,7 @@ namespace RT_Workspace
         eVariationKind_PartChoice,
         eVariationKind_Footprint,
         eVariationKind_Other,
-        eKind_AlternatePart = eVariation_Alternate
+        eKind_AlternatePart = eVariation_Alternate,
+        eVariationKind_AlternateComponent = eVariation_Alternate
     }
 }

@@ -5,5 +5,7 @@ namespace Rt_Schematic
     {
         string GetState_Author();
         bool GetState_Collapsed();
+        void SetState_Author(string value);
+        void SetState_Collapsed(bool value);
     }
 }

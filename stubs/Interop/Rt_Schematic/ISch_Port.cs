@@ -15,5 +15,18 @@ namespace Rt_Schematic
         string GetState_HarnessType();
         uint GetState_TextColor();
         string GetState_Name();
+        void SetState_FontId(int value);
+        string GetState_NetNamesForPort();
+        void SetState_HarnessType(string value);
+        void SetState_Width(int value);
+        void SetState_Height(int value);
+        void SetState_Alignment(THorizontalAlign value);
+        void SetState_BorderWidth(TSize value);
+        void SetState_Style(TPortArrowStyle value);
+        void SetState_Name(string value);
+        void SetState_IOType(TPortIO value);
+        void SetState_AutoSize(bool value);
+        string GetState_CrossRef();
+        void SetState_CrossRef(string value);
     }
 }

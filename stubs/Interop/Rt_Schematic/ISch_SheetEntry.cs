@@ -13,5 +13,12 @@ namespace Rt_Schematic
         int GetState_TextFontID();
         void SetState_ArrowKind(TArrowKind value);
         void SetState_TextFontID(int value);
+        ISch_SheetSymbol GetState_OwnerSchSheetSymbol();
+        void SetState_Name(string value);
+        void SetState_DistanceFromTop(int value);
+        void SetState_HarnessType(string value);
+        void SetState_IOType(TPortIO value);
+        string GetState_CrossRef();
+        void SetState_CrossRef(string value);
     }
 }

@@ -3,5 +3,6 @@ namespace Rt_Schematic
 {
     public interface ISch_Wire : ISch_BasicPolyline
     {
+        ISch_BasicContainer GetState_SchBasicContainer();
     }
 }

@@ -3,6 +3,9 @@ namespace Rt_Schematic
 {
     public static class SchematicUtils
     {
+        /// <summary>The object kind's name, as the host's identifier strings give it.</summary>
+        public static string TObjectIdToIdentifierString(TObjectId objectId) => objectId.ToString();
+
         /// <summary>A rotation as its angle in degrees, "0 Degrees" to "270 Degrees".</summary>
         public static string RotationBy90ToString(this TRotationBy90 rotation)
         {

@@ -18,6 +18,11 @@ namespace Rt_Schematic
         LocalLock = 16,
         eParameter_EditIsEnabled = 0,
         eParameter_ValueIsReadOnly = 2,
-        cPROnlyDesignatorIdentifierLocked = 32
+        cPROnlyDesignatorIdentifierLocked = 32,
+        None = 0,
+        eParameter_ReadOnlyState_NotReadOnly = 0,
+        UserLock = 64,
+        eParameter_ReadOnlyStateWithVisibilityAndFormattingEditing = 128,
+        eParameter_ReadOnlyStateWithFormattingEditing = 256
     }
 }

@@ -9,6 +9,7 @@ namespace Rt_Schematic
         BORDERSTYLE_NONE,
         sdbsDefault = ST_Standard,
         dbsANSI = ST_Ansi,
-        dbsStandard = ST_Standard
+        dbsStandard = ST_Standard,
+        eAnsiBorder = ST_Ansi
     }
 }

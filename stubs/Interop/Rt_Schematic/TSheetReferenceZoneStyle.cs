@@ -7,6 +7,7 @@ namespace Rt_Schematic
         RZS_Default,
         srsDefault = RZS_Default,
         rzsBottomRight,
-        rzsUpperLeft
+        rzsUpperLeft,
+        eReferenceZoneReversed = RZS_ASME
     }
 }

@@ -7,6 +7,7 @@ namespace Rt_Schematic
         eDeviceSheet,
         eManagedSheet,
         ESheetDC = eDeviceSheet,
+        eSheetSymbol_Device = eDeviceSheet,
         ESheetAC = eManagedSheet + 1
     }
 }

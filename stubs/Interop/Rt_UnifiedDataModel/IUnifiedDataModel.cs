@@ -4,5 +4,8 @@ namespace Rt_UnifiedDataModel
     public interface IUnifiedDataModel
     {
         bool SupportsInterface(string handle, out object result);
+        bool InDocumentLoading(string documentPath);
+        bool SupportsDocument(string documentId, System.Guid interfaceId, out object document);
+        void LoadDocumentByPath(string documentPath);
     }
 }

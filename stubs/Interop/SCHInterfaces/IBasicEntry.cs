@@ -13,5 +13,7 @@ namespace SCHInterfaces
         TLeftRightSide GetState_Side();
         bool IsVertical();
         IRectangularEntryContainer GetState_OwnerEntryContainer();
+        bool GetState_HarnessTypeInferred();
+        void SetState_HarnessTypeInferred(bool value);
     }
 }

@@ -49,6 +49,13 @@ namespace SCHInterfaces
         bool Get_ShowPinDirection();
         int Get_PinNameMargin();
         int Get_PinNumberMargin();
+        uint SmartVisibleGridColor(uint areaColor);
+        Rt_Schematic.TVisibleGrid Get_VisibleGridStyle();
+        bool Get_ManualJunctionsDisplay();
+        uint Get_ManualJunctionsColor();
+        Rt_Schematic.TSize Get_ManualJunctionsSize();
+        bool Get_WatermarkDeviceSheet();
+        bool Get_WatermarkReadOnlySheet();
         void ReportUsageStatistics();
     }
 }

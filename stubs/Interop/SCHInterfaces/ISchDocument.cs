@@ -56,5 +56,16 @@ namespace SCHInterfaces
         void Zoom_Selected();
         void I_UnRegisterFromDocument(IBasicContainer container);
         void SetOwner(RT_ClientServerInterface.IServerDocument owner);
+        bool GetState_TitleBlockOn();
+        bool GetState_ReferenceZonesOn();
+        Rt_Schematic.TSheetDocumentBorderStyle GetState_DocumentBorderStyle();
+        Rt_Schematic.TSheetStyle GetState_SheetStyle();
+        int GetState_SheetMarginWidth();
+        bool GetState_VisibleGridOn();
+        int GetState_VisibleGridSize();
+        int GetState_SheetZonesX();
+        int GetState_SheetZonesY();
+        Rt_Schematic.TSheetReferenceZoneStyle GetState_ReferenceZoneStyle();
+        bool GetState_BorderOn();
     }
 }

@@ -27,5 +27,6 @@ namespace SCHInterfaces
         void GraphicallyInvalidate();
         TPortConnectedEnd GetState_ConnectedEnd();
         void SetState_ConnectedEnd(TPortConnectedEnd value);
+        ISchParameter GetState_ParameterByName(string name);
     }
 }

@@ -8,5 +8,6 @@ namespace SCHInterfaces
         string GetState_ReleaseVaultGUID();
         string GetState_ReleaseItemGUID();
         string GetState_ItemRevisionGUID();
+        bool GetState_IsDeviceSheet();
     }
 }

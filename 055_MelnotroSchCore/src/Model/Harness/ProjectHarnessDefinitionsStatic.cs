@@ -12,6 +12,14 @@ namespace Melnotro.Sch.Core.Model.Harness
     public ProjectHarnessDefinitionsStatic(IReadOnlyDictionary<string, HarnessConnectorDef> harnessDefs) : base(harnessDefs) { }
 
     /// <summary>
+    /// The definition of the harness type, or a new empty one when the project defines none.
+    /// </summary>
+    public HarnessConnectorDef GetOrCreateHarnessDefinition(string harnessType)
+    {
+      return HarnessDefs.TryGetValue(harnessType, out var harnessDefinition) ? harnessDefinition : new HarnessConnectorDef(harnessType, false);
+    }
+
+    /// <summary>
     /// Merges the definitions again; false when nothing was merged.
     /// </summary>
     public virtual bool RefreshHarnessDefinitions()

@@ -13,10 +13,14 @@ namespace Melnotro.Edp.Classes.Utils
             this.comObjects = comObjects;
         }
 
-        public static void ReleaseComObject(object comObject)
+        /// <summary>The (first) object this releaser holds.</summary>
+        public object Object => comObjects != null && comObjects.Length > 0 ? comObjects[0] : null;
+
+        public static int ReleaseComObject(object comObject)
         {
             if (comObject != null && Marshal.IsComObject(comObject))
-                Marshal.ReleaseComObject(comObject);
+                return Marshal.ReleaseComObject(comObject);
+            return 0;
         }
 
         /// <summary>Takes one more reference on a COM object's wrapper, so a releaser of the copy leaves the caller's reference alive.</summary>

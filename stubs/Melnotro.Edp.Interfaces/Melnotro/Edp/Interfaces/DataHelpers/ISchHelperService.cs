@@ -3,5 +3,6 @@ namespace Melnotro.Edp.Interfaces.DataHelpers
 {
     public interface ISchHelperService
     {
+        System.Collections.Generic.IEnumerable<object> GetHarnessListFromProject(string documentPath);
     }
 }

@@ -8,6 +8,9 @@ namespace Melnotro.Sch.Interfaces.Objects
 {
     public interface ISchDataComponent : ISchDataGraphicalObject
     {
+        string GetSheetPartFileName();
+        string GetTargetFileName();
+        int GetAllPinCount();
         int GetCurrentPartID();
         string GetLibReference();
         byte GetDisplayMode();

@@ -7,6 +7,9 @@ namespace Melnotro.Sch.Interfaces.Objects
     {
         string GetModelName();
         string GetModelType();
+        void SetModelName(string value);
+        void SetModelType(string value);
+        void SetDescription(string value);
         void SetIsCurrent(bool value);
         bool GetIsCurrent();
         ISchDataObject GetMap();

@@ -17,6 +17,7 @@ namespace Melnotro.Sch.Interfaces.Objects
         void SetStyle(TPortArrowStyle value);
         void SetBorderWidth(TSize value);
         void SetIOType(TPortIO value);
+        TPortIO GetIOType();
         void SetAlignment(THorizontalAlign value);
         void SetTextColor(uint value);
         void SetFontID(int value);

@@ -10,5 +10,6 @@ namespace Melnotro.Sch.Interfaces.Objects
         bool IsNewDocument { get; }
         void SetHasUnsavedUniqueIdsChanges(bool value);
         void SetNetColorsCache(Compilation.INetColorsCache value);
+        RT_SchDataModel.ISchDataObject GetObjectByUniqueId(string uniqueId);
     }
 }

@@ -5,6 +5,9 @@ namespace Melnotro.Sch.Interfaces.Verification
     {
         RT_Workspace.TErrorKind ErrorKind { get; }
         bool IsSuppressed { get; }
+        RT_Workspace.TErrorLevel ErrorLevel { get; set; }
+        RT_Workspace.TConnectionCode Code1 { get; }
+        RT_Workspace.TConnectionCode Code2 { get; }
         string Description();
         string DocumentPath();
     }

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface PCBInterfaces.IPCB_UIManager.
+namespace PCBInterfaces
+{
+    public interface IPCB_UIManager
+    {
+        bool RunEditSingleRuleWithDialog(System.IntPtr parentWindow, RT_PCB.IPCB_Rule rule, IPCB_Board2 board, object scope);
+    }
+}

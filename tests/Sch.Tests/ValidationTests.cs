@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autofac;
+using Basic;
+using Interop;
+using Melnotro.Sch.Base.Utils;
+using Melnotro.Sch.Compilation.Compiler;
+using Melnotro.Sch.Compilation.Compiler.Settings;
+using Melnotro.Sch.Core.Design;
+using Melnotro.Sch.Core.DesignUtils;
+using Melnotro.Sch.Core.Model;
+using Melnotro.Sch.Core.Model.ConsistencyStrategy;
+using Melnotro.Sch.Core.Verification;
+using Melnotro.Sch.Data.Project.Annotation;
+using Melnotro.Sch.Data.Project.Project;
+using Melnotro.Sch.DataModel;
+using Melnotro.Sch.DataModel.EngineObjects;
+using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
+using Melnotro.Sch.DataModel.EngineObjects.Interfaces;
+using Melnotro.Sch.Interfaces.Design;
+using Melnotro.Sch.Interfaces.Objects;
+using Melnotro.Sch.Interfaces.Verification;
+using Melnotro.Sch.SignalCreator.ProjectUtils;
+using rt_basic;
+using RT_ClientServerInterface;
+using Rt_Schematic;
+using RT_Workspace;
+using SCHInterfaces;
+using Xunit;
+
+namespace Sch.Tests
+{
+    /// <summary>
+    /// ERC (part 063): a design compiled by part 054 is checked by the engine the schematic core's
+    /// ProjectValidatorProvider loads, with the project's reporting options and connection matrix.
+    /// </summary>
+    public class ValidationTests
+    {
+        private static readonly IContainer Container;
+
+        static ValidationTests()
+        {
+            DXP.GlobalVars.Client ??= HostObject.Create<IClient>();
+            var builder = new ContainerBuilder();
+            ModelContext.Init(builder);
+            // The painter measures text with WPF, which does not run here: each character is 1 unit wide.
+            var stringSizeCalculator = HostObject.Create<IStringSizeCalculator>();
+            HostObject.Answer(stringSizeCalculator, "GetStringBounds", args =>
+            {
+                var location = (TLocation)args[0];
+                return new TCoordRect { Left = location.X, Bottom = location.Y, Right = location.X + ((string)args[1]).Length * 100000, Top = location.Y + 100000 };
+            });
+            builder.RegisterInstance(stringSizeCalculator).As<IStringSizeCalculator>();
+            Container = builder.Build();
+            var helper = HostObject.Create<RT_SchDataModel.ISchDataModelHelper>();
+            HostObject.Answer(helper, "Document_CreateViewNotifier", HostObject.Create<IViewNotifier>());
+            SchDataModel.Instance.SetHelper(helper);
+        }
+
+        public ValidationTests()
+        {
+            IoCProvider.SetContainer(Container);
+        }
+
+        private static int lastUniqueId;
+
+        private static T Create<T>(TObjectId objectId) where T : class
+        {
+            var schObject = ObjectsFactory.Instance.CreateObjectById(objectId);
+            ((IDataObjectOwner)schObject).GetDataObject().SetUniqueId("ERC" + ++lastUniqueId);
+            return schObject as T;
+        }
+
+        private static TLocation At(int x, int y) => new TLocation { X = x, Y = y };
+
+        /// <summary>A component whose passive pins point right with length 100: each is hot at its start + (100, 0).</summary>
+        private static SchComponent Component(string designator, params (string Designator, int X, int Y)[] pins)
+        {
+            var component = Create<SchComponent>(TObjectId.eComponent);
+            component.GetState_Designator().SetState_Text(designator);
+            foreach (var (pinDesignator, x, y) in pins)
+            {
+                var pin = Create<SchPin>(TObjectId.ePin);
+                pin.SetState_Designator(pinDesignator);
+                pin.SetState_Location(At(x, y));
+                pin.SetState_PinLength(100);
+                pin.SetState_Orientation(TRotationBy90.eRotate0);
+                pin.SetState_Electrical(TPinElectrical.eElectricPassive);
+                component.AddSchObject(pin);
+            }
+
+            return component;
+        }
+
+        private static SchWire Wire(TLocation from, TLocation to)
+        {
+            var wire = Create<SchWire>(TObjectId.eWire);
+            wire.SetState_VerticesCount(2);
+            wire.SetState_Vertex(1, from);
+            wire.SetState_Vertex(2, to);
+            return wire;
+        }
+
+        /// <summary>
+        /// The project's options rate duplicate designators as errors and, in the connection matrix,
+        /// an unconnected passive pin as a warning.
+        /// </summary>
+        private static List<ISchViolation> Check(params ISch_BasicContainer[] objects)
+        {
+            var project = new ProjectData(new IdGenerator(), HostObject.Create<IProjectContainer>(), "/Design/Erc.PrjPcb");
+            var sheet = Create<SchSheet>(TObjectId.eSheet);
+            foreach (var schObject in objects)
+            {
+                sheet.AddSchObject(schObject);
+            }
+
+            var dataSheet = (ISchDataSheet)((IDataObjectOwner)sheet).GetDataObject();
+            project.AddSchematicIfNotExists(SchematicBuilder.Build("/Design/Erc.SchDoc", dataSheet, project.IdGenerator, SchematicDataState.Complete).GetSchematicData());
+
+            var options = ProjectOptions.CreateDefaultProjectOptions();
+            ((ErrorReportingOptions)options.ErrorReporting).SetErrorLevel(TErrorKind.eErrDuplicateComponentDesignator, TErrorLevel.eErrorLevel_Error);
+            ((ERCConnectionMatrix)options.ERCConnectionMatrix).SetErrorLevel(TConnectionCode.eConn_PinPassive, TConnectionCode.eConn_NetLabel, TErrorLevel.eErrorLevel_Warning);
+            var structure = new ProjectStructureBuilder(project.Schematics, options).Build();
+            var annotations = new Annotations(new AnnotationDataContainer());
+            var hierarchies = HierarchyBuilder.Build(project, structure, options, annotations);
+            var compiledData = ProjectCompiler.CreateCompiledData(project, structure, hierarchies, options, new List<ProjectVariant>(), annotations,
+                default, HostObject.Create<IOriginalProjectProvider>(), CompilationSettings.CreateDefault());
+
+            var engine = new ProjectValidatorProvider().GetCheckEngine();
+            return engine.RunLimitAndOrderByRelevance(compiledData, ProjectValidator.DefaultCheckTypes, options.ErrorReporting, options.ERCConnectionMatrix, 1000).ToList();
+        }
+
+        [Fact]
+        public void AnUnconnectedPinAndADuplicateDesignatorAreReportedAtTheirLevels()
+        {
+            // R1-1 of the first R1 is wired to R1-1 of the second; the first R1's pin 2 hangs free.
+            var violations = Check(
+                Component("R1", ("1", 0, 0), ("2", 0, 1000)),
+                Component("R1", ("1", 1000, 0)),
+                Wire(At(100, 0), At(1100, 0)));
+
+            var duplicate = Assert.Single(violations, v => v.ErrorKind == TErrorKind.eErrDuplicateComponentDesignator);
+            Assert.Equal(TErrorLevel.eErrorLevel_Error, duplicate.ErrorLevel);
+            Assert.Contains("R1", duplicate.Description());
+            var unconnected = Assert.Single(violations, v => v.ErrorKind == TErrorKind.UnconnectedLine);
+            Assert.Equal(TErrorLevel.eErrorLevel_Warning, unconnected.ErrorLevel);
+            Assert.Equal("/Design/Erc.SchDoc", unconnected.DocumentPath());
+            System.Console.WriteLine(duplicate.Description() + " | " + unconnected.Description());
+            Assert.DoesNotContain(violations, v => v.ErrorKind != TErrorKind.eErrDuplicateComponentDesignator && v.ErrorKind != TErrorKind.UnconnectedLine);
+        }
+    }
+}
