@@ -14,5 +14,10 @@ public enum PropertiesPanelDisplayMode
     Insertion,
     Normal,
     Document,
-    DoubleClickObject
+    DoubleClickObject,
+    Server,
+    ServerInline,
+    EditingDocumentNormalizedPreviouslyModified,
+    DocumentOptions,
+    Settings
 }

@@ -147,7 +147,7 @@ public class SchPortDataObject : SchParametrizedGroupDataObject, ISchFont,
     #region Other members
 
     private SchFontWrapper font;
-    private ISchParameter crossRef;
+    private SCHInterfaces.ISchParameter crossRef;
 
     public IEnumerable<SchHarnessTypeWrapper> HarnessTypes
     {

@@ -21,5 +21,6 @@ namespace PCBInterfaces
         void SelectedObjects_Clear();
         void SelectedObjects_EndUpdate();
         void ViewManager_UpdateViews();
+        IPCB_UIManager GetState_UIManager();
     }
 }

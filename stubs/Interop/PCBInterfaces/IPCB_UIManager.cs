@@ -4,5 +4,6 @@ namespace PCBInterfaces
     public interface IPCB_UIManager
     {
         bool RunEditSingleRuleWithDialog(System.IntPtr parentWindow, RT_PCB.IPCB_Rule rule, IPCB_Board2 board, object scope);
+        bool EditSingleNet(System.IntPtr parentWindow, RT_PCB.IPCB_Net net, IPCB_Board2 board);
     }
 }

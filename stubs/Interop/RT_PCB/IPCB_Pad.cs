@@ -24,5 +24,9 @@ namespace RT_PCB
         void SetState_TopXSize(int value);
         void SetState_TopYSize(int value);
         void SetState_TopShape(TShape value);
+        IPCB_CounterHoleParamsList GetProperty_CounterHoles();
+        void SetProperty_CounterHoles(IPCB_CounterHoleParamsList counterHoles);
+        void UntieCounterHoles();
+        void UpdateCounterHoles();
     }
 }

@@ -8,7 +8,7 @@ namespace RT_Workspace
     {
         /// <summary>Display names of the component kinds: the member name without its "e" prefix.</summary>
         public static readonly IReadOnlyDictionary<TComponentKind, string> cComponentKinds =
-            ((TComponentKind[])System.Enum.GetValues(typeof(TComponentKind))).Distinct().ToDictionary(k => k, k => k.ToString().TrimStart('e'));
+            ((TComponentKind[])System.Enum.GetValues(typeof(TComponentKind))).Distinct().ToDictionary(k => k, k => Name(k).TrimStart('e'));
 
         /// <summary>How each kind of library identifier is written in project files.</summary>
         public static readonly IReadOnlyDictionary<RT_Library.TLibIdentifierKind, string> cLibIdentifierKindStrings = new Dictionary<RT_Library.TLibIdentifierKind, string>
@@ -59,11 +59,11 @@ namespace RT_Workspace
 
         /// <summary>How each connection code is shown: "eConn_PinOpenCollector" reads "Pin Open Collector".</summary>
         public static readonly IReadOnlyDictionary<TConnectionCode, string> cConnectionCodeStrings =
-            ((TConnectionCode[])System.Enum.GetValues(typeof(TConnectionCode))).Distinct().ToDictionary(c => c, c => Words(c.ToString()));
+            ((TConnectionCode[])System.Enum.GetValues(typeof(TConnectionCode))).Distinct().ToDictionary(c => c, c => Words(Name(c)));
 
         /// <summary>How each error kind is shown: the member name as words.</summary>
         public static readonly IReadOnlyDictionary<TErrorKind, string> cErrorKindStrings =
-            ((TErrorKind[])System.Enum.GetValues(typeof(TErrorKind))).Distinct().ToDictionary(k => k, k => Words(k.ToString()));
+            ((TErrorKind[])System.Enum.GetValues(typeof(TErrorKind))).Distinct().ToDictionary(k => k, k => Words(Name(k)));
 
         /// <summary>How each parameter kind is shown: the member name without its prefix.</summary>
         public static readonly IReadOnlyDictionary<TParameterKind, string> cParameterKindStrings =
@@ -76,6 +76,10 @@ namespace RT_Workspace
             { Rt_Util.TBusKind.btHigh, "Numeric (high to low)" },
             { Rt_Util.TBusKind.btGeneric, "Generic" }
         };
+
+        // The first name declared for a value: ToString may give an alias.
+        private static string Name<T>(T value) where T : struct =>
+            typeof(T).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).First(field => field.GetValue(null).Equals(value)).Name;
 
         // A member name as words: the prefix up to the first '_' or capital goes, capitals start new words.
         private static string Words(string name) =>

@@ -1,0 +1,92 @@
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
+using Rt_Schematic;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
+{
+    /// <summary>
+    /// Properties-panel model for a wire: the polyline's properties and, forwarded to a
+    /// SchNetRelatedDataObject, those of the net the wire stands on.
+    /// </summary>
+    public class SchWireDataObject : SchBasicPolylineDataObject, INetParametersSource
+    {
+        private SchNetRelatedDataObject netRelatedDataObject;
+
+        public SchWireDataObject()
+        {
+        }
+
+        public SchWireDataObject(ISch_Wire parentObject, IDataObjectHelper DataObjectHelper)
+            : base(parentObject, DataObjectHelper)
+        {
+        }
+
+        /// <summary>
+        /// Null when the wrapped object is not a wire.
+        /// </summary>
+        protected new ISch_Wire ParentObject => base.ParentObject as ISch_Wire;
+
+        public override int ObjectId => (int)TObjectId.eWire;
+
+        /// <summary>
+        /// The net is looked up on first use, as the wire's handle names it in the compiled
+        /// document.
+        /// </summary>
+        private SchNetRelatedDataObject NetRelatedDataObject => netRelatedDataObject ??= new SchNetRelatedDataObject(this, ParentObject);
+
+        public SchParameterWrapperCollection NetParameters => NetRelatedDataObject.NetParameters;
+
+        public SchParameterWrapperCollection NetRules => NetRelatedDataObject.NetRules;
+
+        public SchParameterWrapperCollection NetClasses => NetRelatedDataObject.NetClasses;
+
+        public uint PhysicalColor
+        {
+            get => NetRelatedDataObject.PhysicalColor;
+            set => NetRelatedDataObject.PhysicalColor = value;
+        }
+
+        public string PhysicalName => NetRelatedDataObject.PhysicalName;
+
+        public string NetName => NetRelatedDataObject.NetName;
+
+        public string DifferentialPair => NetRelatedDataObject.GetDifferentialPairName();
+
+        public bool HighSpeed
+        {
+            get => NetRelatedDataObject.HighSpeed;
+            set => NetRelatedDataObject.HighSpeed = value;
+        }
+
+        public double HighSpeedValue
+        {
+            get => NetRelatedDataObject.HighSpeedValue;
+            set => NetRelatedDataObject.HighSpeedValue = value;
+        }
+
+        public bool PowerNet
+        {
+            get => NetRelatedDataObject.PowerNet;
+            set => NetRelatedDataObject.PowerNet = value;
+        }
+
+        public double PowerNetValue
+        {
+            get => NetRelatedDataObject.PowerNetValue;
+            set => NetRelatedDataObject.PowerNetValue = value;
+        }
+
+        public bool IsReadOnly => NetRelatedDataObject.IsReadOnly;
+
+        public bool IsPhysicalColorReadOnly => NetRelatedDataObject.IsPhysicalColorReadOnly;
+
+        public SchParameterWrapper AddParameter(string name, string value) => NetRelatedDataObject.AddParameter(name, value);
+
+        public SchParameterWrapper AddParameterCopy(SchParameterWrapper parameter) => NetRelatedDataObject.AddParameterCopy(parameter);
+
+        public bool EditRule(SchParameterWrapper parameter) => NetRelatedDataObject.EditRule(parameter);
+
+        public void RemoveWrapper(SchParameterWrapper wrapper) => NetRelatedDataObject.RemoveWrapper(wrapper);
+    }
+}
