@@ -180,6 +180,18 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
             }
         }
 
+        /// <summary>Runs an edit that needs no modify bracket of the wrapped object.</summary>
+        public virtual void InvokeDomainMethod_WithoutModify(Action method)
+        {
+            method();
+        }
+
+        /// <summary>An object kind the panel no longer offers.</summary>
+        public virtual bool IsDeprecated => false;
+
+        /// <summary>Whether several such objects can be edited together.</summary>
+        public virtual bool IsMultiSelectAvailable => true;
+
         /// <summary>Writes a value to the wrapped object inside one transaction.</summary>
         public void CallDomainSetter<T>(Action<T> setter, T value)
         {

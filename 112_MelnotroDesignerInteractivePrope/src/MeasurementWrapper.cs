@@ -44,6 +44,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             NotifyPropertyChanged(nameof(MeasurementSystem));
         }
 
+        /// <summary>True when every wrapper of the selection has the same value.</summary>
+        protected bool GetDefinedValue<TWrapper, TValue>(IEnumerable<TWrapper> wrappers, Func<TWrapper, TValue> getter)
+        {
+            return wrappers.Select(getter).Distinct().Take(2).Count() < 2;
+        }
+
         private void ListenToMeasurementSystem()
         {
             if (DataObject != null)

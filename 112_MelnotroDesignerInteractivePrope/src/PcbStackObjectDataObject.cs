@@ -209,6 +209,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             return !ParentObject.GetState_Cache().UseSeparateExpansions;
         }
 
+        private void SetUseSameExpansions(bool newValue)
+        {
+            TV7_PadCache cache = ParentObject.GetState_Cache();
+            cache.UseSeparateExpansions = !newValue;
+            SetCache(cache);
+            OnPropertyChanged(nameof(this.UseSameExpansions));
+        }
+
         private int GetPasteMaskExpansion()
         {
             return ParentObject.GetState_Cache().PasteMaskExpansion;
@@ -354,7 +362,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// </summary>
         public override void BeginSuspendModify()
         {
-            if (DisplayMode != PropertiesPanelDisplayMode.Dialog)
+            if (DisplayMode != PropertiesPanelDisplayMode.DialogProperties)
             {
                 BeginModify();
             }
@@ -368,7 +376,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         public override void EndSuspendModify()
         {
             base.EndSuspendModify();
-            if (DisplayMode != PropertiesPanelDisplayMode.Dialog)
+            if (DisplayMode != PropertiesPanelDisplayMode.DialogProperties)
             {
                 EndModifyWithoutViewNotification();
             }

@@ -5,6 +5,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflo
 using Melnotro.Edp.Classes.Utils;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using RT_PCB;
+using PCBInterfaces;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 

@@ -455,6 +455,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 			return !TemplateVia.GetState_Cache().UseSeparateExpansions;
 		}
 
+		private void SetUseSameExpansions(bool newValue)
+		{
+			var newCache = TemplateVia.GetState_Cache();
+			newCache.UseSeparateExpansions = !newValue;
+			SetCache(newCache);
+			OnPropertyChanged("UseSameExpansions");
+		}
+
 		private int GetSolderMaskExpansionBottom() 
 		{
 			return TemplateVia.GetState_Cache().SolderMaskBottomExpansion;

@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 

@@ -24,7 +24,7 @@ namespace IppProviders.Tests
         private static IPropertyProvider CreatePcbProvider()
         {
             var pluginContainer = HostObject.Create<IDependencyContainer>();
-            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbTrackDataObject() });
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbTrackDataObject(), new PcbViaDataObject() });
             var factory = new PcbDataObjectFactory(pluginContainer, HostObject.Create<IPcbDataObjectHelper>());
             var providerType = typeof(PcbDataObjectFactory).Assembly.GetType("Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbPropertyProvider");
             return (IPropertyProvider)Activator.CreateInstance(providerType, factory, HostObject.Create<IPcbViewProvider>(), null);
@@ -48,6 +48,21 @@ namespace IppProviders.Tests
 
             Assert.Equal(120, track.GetState_Width());
             Assert.True(postProcessed > 0);
+        }
+
+        [Fact]
+        public void ProviderWrapsASelectedViaAndAppliesAHoleSizeChangeBack()
+        {
+            var provider = CreatePcbProvider();
+            var via = HostObject.Create<IPCB_Via>(typeof(IPCB_Primitive2));
+            HostObject.Answer(via, "GetState_ObjectID", TObjectId.eViaObject);
+            HostObject.Answer(via, "GetState_HoleSize", 12);
+
+            var dataObject = Assert.IsType<PcbViaDataObject>(provider.CreateDataObjectFromExternalObject(via));
+            Assert.Equal(12, dataObject.HoleSize);
+
+            provider.ApplyChangesFromDataObject(via, dataObject, () => dataObject.HoleSize = 30);
+            Assert.Equal(30, via.GetState_HoleSize());
         }
 
         [Fact]

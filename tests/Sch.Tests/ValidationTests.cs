@@ -21,6 +21,9 @@ using Melnotro.Sch.Interfaces.Design;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Interfaces.Verification;
 using Melnotro.Sch.SignalCreator.ProjectUtils;
+using Melnotro.Sch.Validation.CheckEngine;
+using Melnotro.Sch.Validation.Violations.Components;
+using Melnotro.Sch.Validation.Violations.Nets;
 using rt_basic;
 using RT_ClientServerInterface;
 using Rt_Schematic;
@@ -145,8 +148,49 @@ namespace Sch.Tests
             var unconnected = Assert.Single(violations, v => v.ErrorKind == TErrorKind.UnconnectedLine);
             Assert.Equal(TErrorLevel.eErrorLevel_Warning, unconnected.ErrorLevel);
             Assert.Equal("/Design/Erc.SchDoc", unconnected.DocumentPath());
-            System.Console.WriteLine(duplicate.Description() + " | " + unconnected.Description());
+            Assert.StartsWith("Unconnected Pin R1-2 at ", unconnected.Description());
             Assert.DoesNotContain(violations, v => v.ErrorKind != TErrorKind.eErrDuplicateComponentDesignator && v.ErrorKind != TErrorKind.UnconnectedLine);
+        }
+
+        private static NoErc Marker(string connectionPairs, params TErrorKind[] errorKinds) =>
+            new NoErc(Melnotro.Sch.Layer2Base.Design.Layer2Id.Create(), new Melnotro.Sch.Layer2Base.Design.Geometry.Point(0, 0), errorKinds, connectionPairs, false);
+
+        [Fact]
+        public void AConnectionMatrixFindingIsSuppressedByItsCodePairAndOtherFindingsByTheirKind()
+        {
+            var unconnectedPin = new UnconnectedNetItem(null, null, TConnectionCode.eConn_PinPassive);
+            var duplicate = new DuplicateComponentDesignator(TErrorKind.eErrDuplicateComponentDesignator, "R1", new List<Melnotro.Sch.SignalCreator.Model.IPartInfo>());
+
+            // The pair is written either way round; listing the matrix kind itself suppresses nothing.
+            Assert.True(NoErcsCollectiveInfo.Create(new[] { Marker("NetLabel_PinPassive") }).ShouldBeSuppressed(unconnectedPin));
+            Assert.False(NoErcsCollectiveInfo.Create(new[] { Marker("", TErrorKind.UnconnectedLine) }).ShouldBeSuppressed(unconnectedPin));
+            Assert.True(NoErcsCollectiveInfo.Create(new[] { Marker("", TErrorKind.eErrDuplicateComponentDesignator) }).ShouldBeSuppressed(duplicate));
+            Assert.False(NoErcsCollectiveInfo.Empty.ShouldBeSuppressed(duplicate));
+        }
+
+        [Fact]
+        public void ObjectsTogetherAreSuppressedOnlyWhereEveryOneIsAndOneSuppressedLinkSuppressesAnObject()
+        {
+            var duplicate = new DuplicateComponentDesignator(TErrorKind.eErrDuplicateComponentDesignator, "R1", new List<Melnotro.Sch.SignalCreator.Model.IPartInfo>());
+            var marked = NoErcsCollectiveInfo.Create(new[] { Marker("", TErrorKind.eErrDuplicateComponentDesignator) });
+            var other = NoErcsCollectiveInfo.Create(new[] { Marker("", TErrorKind.eDuplicateNets) });
+
+            Assert.False(NoErcsCollectiveInfo.And(marked, other).ShouldBeSuppressed(duplicate));
+            Assert.False(NoErcsCollectiveInfo.And(marked, NoErcsCollectiveInfo.Empty).ShouldBeSuppressed(duplicate));
+            Assert.True(NoErcsCollectiveInfo.Or(other, marked).ShouldBeSuppressed(duplicate));
+        }
+
+        [Fact]
+        public void ActiveFindingsRankAboveSuppressedOnesAndTheListIsCut()
+        {
+            ISchViolation Finding(TErrorLevel level, bool suppressed) =>
+                new DuplicateComponentDesignator(TErrorKind.eErrDuplicateComponentDesignator, level.ToString(), new List<Melnotro.Sch.SignalCreator.Model.IPartInfo>())
+                    { ErrorLevel = level, IsSuppressed = suppressed };
+            var suppressedFatal = Finding(TErrorLevel.eErrorLevel_Fatal, true);
+            var warning = Finding(TErrorLevel.eErrorLevel_Warning, false);
+            var error = Finding(TErrorLevel.eErrorLevel_Error, false);
+
+            Assert.Equal(new[] { error, warning }, Checker.LimitAndOrderByRelevance(new[] { suppressedFatal, warning, error }, 2));
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Melnotro.Sch.SignalCreator.Model
     using Rt_Schematic;
     using Rt_Util;
     using AlternateLibraryLink = Data.Project.Project.AlternateLibraryLink;
+    using SchematicUtils = Melnotro.Sch.Core.DesignUtils.SchematicUtils;
     /// <summary>
     /// Holds information about selected part replacement made in a variant
     /// </summary>

@@ -12,6 +12,7 @@ namespace Melnotro.Sch.SignalCreator.ModelUtils
     using Melnotro.Sch.SignalCreator.Utils;
     using RT_ProductFeatureInterfaces;
     using Rt_Schematic;
+    using SchematicUtils = Melnotro.Sch.Core.DesignUtils.SchematicUtils;
 
     /// <summary>
     /// Static class that holds related methods for the <see cref="PartInfo"/> class.

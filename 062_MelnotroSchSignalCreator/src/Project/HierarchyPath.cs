@@ -334,6 +334,17 @@ namespace Melnotro.Sch.SignalCreator.Project
             return new HierarchyPath(this, id, schematicId, designator);
         }
 
+        /// <summary>
+        /// Goes down through the sheet symbol in the hierarchical scopes; outside them every sheet
+        /// has the single empty path, so the path stays as it is.
+        /// </summary>
+        public HierarchyPath MoveDownIfPossible(RT_Workspace.TFlattenMode hierarchyMode, SheetSymbol sheetSymbol, string designator)
+        {
+            return Core.ProjectUtils.ProjectUtils.IsOneOfHierarchicalScopes(hierarchyMode)
+                ? MoveDown(sheetSymbol.Id, sheetSymbol.GetSchematicId(), designator)
+                : this;
+        }
+
         public bool IsEmpty()
         {
             return idsPath.Count == 0;

@@ -56,7 +56,7 @@ namespace Melnotro.Sch.SignalCreator.Project
         {
             // Outside the hierarchical modes there are no parent links, unless the caller sets
             // ignoreScope.
-            if (!ignoreScope && !ProjectUtils.IsOneOfHierarchicalScopes(HierarchyMode))
+            if (!ignoreScope && !Core.ProjectUtils.ProjectUtils.IsOneOfHierarchicalScopes(HierarchyMode))
             {
                 return EmptyEntryInfos;
             }
@@ -75,7 +75,7 @@ namespace Melnotro.Sch.SignalCreator.Project
         public IReadOnlyList<SchematicEntryInfo> GetSchematicChildSchematicsInfos(Layer2Id schematicId, bool ignoreScope = false)
         {
             // Same scope rule as the parent lookup.
-            if (!ignoreScope && !ProjectUtils.IsOneOfHierarchicalScopes(HierarchyMode))
+            if (!ignoreScope && !Core.ProjectUtils.ProjectUtils.IsOneOfHierarchicalScopes(HierarchyMode))
             {
                 return EmptyEntryInfos;
             }

@@ -221,7 +221,7 @@ namespace Melnotro.Sch.SignalCreator.ProjectUtils
             {
                 results[0] = results[1] = sheetSymbol.GetSymbolSchematicFileNameRaw();
             }
-            else if (sheetSymbol.GetSymbolType() != TSheetSymbolType.cTSheetSymbolType_Design)
+            else if (sheetSymbol.GetSymbolType() != TSheetSymbolType.eStandard)
             {
                 results[0] = childSchematic.GetFileName();
                 results[1] = sheetSymbol.GetSymbolSchematicFileNameRaw();

@@ -38,10 +38,10 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                                                                                                                   .GetHiddenPinOccurrences(srcHiddenNetName, predicateToGetHiddenPins);
 
             foreach ((CoreObject dstObject, SchematicData dstSchematicData, HierarchyPath dstObjHierarchyPath) in utils.GetObjectsToProcess(
-                                                                                                                        netName: srcHiddenNetName,
+                                                                                                                        objectsName: srcHiddenNetName,
                                                                                                                         TObjectId.eObjId_HiddenPin,
-                                                                                                                        layer2Occurrences: hiddenPinOccurrences,
-                                                                                                                        schematicData: schematicData,
+                                                                                                                        originalList: hiddenPinOccurrences,
+                                                                                                                        currSchematic: schematicData,
                                                                                                                         srcOutLink.HierarchyPath))
             {
                 // Pins whose owning object is masked from compilation in their own sheet are

@@ -63,7 +63,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                     {
                         // A floating label has no connection of its own. An empty Net link stands
                         // in for it, so the net-destination rules apply.
-                        GetOutLink(connectionType, srcNetLabelSignals, dstNetLabel, new ConnectionLink(Layer2Id.Empty, ConnectionType.Net),
+                        GetOutLink(connectionType, srcNetLabelSignals, dstNetLabel, new ConnectionLink(Layer2Id.Empty, ConnectionType.eNet),
                             signalsCreator, hierarchyPath, dataProvider, srcOutLink, dstOutLinks);
                     }
                 }
@@ -82,21 +82,21 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
             var schematicObjectsCollector = signalsCreator.ProjectScopeObjectsCollector;
             switch (srcConnectionType)
             {
-                case ConnectionType.Net:
+                case ConnectionType.eNet:
 
                     GetMatchingNetLabelsInNetSourceCase(matchingNetLabels, schematicObjectsCollector,
                         srcNetLabelSignals.RawText, predicateToGetNetLabels);
 
                     break;
 
-                case ConnectionType.Bus:
+                case ConnectionType.eBus:
 
                     GetMatchingNetLabelsInBusSourceCase(matchingNetLabels, schematicObjectsCollector, srcNetLabelSignals,
                         predicateToGetNetLabels, busSignalIndex);
 
                     break;
 
-                case ConnectionType.SignalHarness:
+                case ConnectionType.eSignalHarness:
 
                     GetMatchingNetLabelsInSignalHarnessSourceCase(matchingNetLabels, schematicObjectsCollector, srcNetLabelSignals.RawText,
                         signalsCreator.GetCreationSignalType(), predicateToGetNetLabels, busSignalIndex, harnessEntriesPath);
@@ -231,19 +231,19 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
 
             switch (srcConnectionType)
             {
-                case ConnectionType.Net:
+                case ConnectionType.eNet:
 
                     dstOutLink = GetOutLinkInNetSourceCase(srcNetLabelSignals.RawText, dstNetLabel, dstConnectionLink,
                         signalsCreator.GetCreationSignalType(), dstHierarchyPath, dstDataProvider);
 
                     break;
-                case ConnectionType.Bus:
+                case ConnectionType.eBus:
 
                     dstOutLink = GetOutLinkInBusSourceCase(srcNetLabelSignals, dstNetLabel, dstConnectionLink,
                         signalsCreator.GetCreationSignalType(), dstHierarchyPath, dstDataProvider, srcOutLink.BusSignalIndex);
 
                     break;
-                case ConnectionType.SignalHarness:
+                case ConnectionType.eSignalHarness:
 
                     dstOutLink = GetOutLinkInSignalHarnessSourceCase(srcNetLabelSignals.RawText, dstNetLabel, dstConnectionLink,
                         signalsCreator.GetCreationSignalType(), dstHierarchyPath, dstDataProvider, srcOutLink.BusSignalIndex, srcOutLink.HarnessEntriesPath);
@@ -273,7 +273,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
             var connectionType = dstConnectionLink.GetConnectionsType();
             switch (connectionType)
             {
-                case ConnectionType.Net:
+                case ConnectionType.eNet:
 
                     // Without repeat sheet entries the label text must equal the source text,
                     // ignoring case. With them, the label text plus one of the entry indexes must
@@ -301,7 +301,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
 
                     break;
 
-                case ConnectionType.Bus:
+                case ConnectionType.eBus:
 
                     if (dstNetLabel.Signals.Value.IsBusSignalsLabel())
                     {
@@ -317,9 +317,9 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
 
                     break;
 
-                case ConnectionType.SignalHarness:
+                case ConnectionType.eSignalHarness:
 
-                    return GetOutLinkInSignalHarnessDestinationCase(ConnectionType.Net, srcNetLabelText, dstNetLabel, dstConnectionLink, creationSignalType,
+                    return GetOutLinkInSignalHarnessDestinationCase(ConnectionType.eNet, srcNetLabelText, dstNetLabel, dstConnectionLink, creationSignalType,
                         dstHierarchyPath, dstDataProvider);
             }
 
@@ -338,7 +338,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
             var connectionType = dstConnectionLink.GetConnectionsType();
             switch (connectionType)
             {
-                case ConnectionType.Bus:
+                case ConnectionType.eBus:
 
                     // TraceHelper decides which member index on the destination bus lines up with
                     // the source member. A null result means no member matches and no link is
@@ -350,7 +350,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
 
                     break;
 
-                case ConnectionType.Net:
+                case ConnectionType.eNet:
 
                     // A wide or whole-bus creation index names no single member, so no scalar net
                     // can match it.
@@ -380,9 +380,9 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
 
                     break;
 
-                case ConnectionType.SignalHarness:
+                case ConnectionType.eSignalHarness:
 
-                    return GetOutLinkInSignalHarnessDestinationCase(ConnectionType.Bus, srcNetLabelSignals.RawText, dstNetLabel,
+                    return GetOutLinkInSignalHarnessDestinationCase(ConnectionType.eBus, srcNetLabelSignals.RawText, dstNetLabel,
                         dstConnectionLink, creationSignalType, dstHierarchyPath, dstDataProvider, busSignalIndex: busSignalIndex);
             }
 
@@ -401,7 +401,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
             var connectionType = dstConnectionLink.GetConnectionsType();
             switch (connectionType)
             {
-                case ConnectionType.SignalHarness:
+                case ConnectionType.eSignalHarness:
 
                     // Same text on both sides means the same harness signal, so the source path
                     // and index are passed on unchanged. Otherwise the harness path is resolved
@@ -412,10 +412,10 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                             busSignalIndex, harnessEntriesPath: harnessEntriesPath);
                     }
 
-                    return GetOutLinkInSignalHarnessDestinationCase(ConnectionType.SignalHarness, srcNetLabelText, dstNetLabel, dstConnectionLink,
+                    return GetOutLinkInSignalHarnessDestinationCase(ConnectionType.eSignalHarness, srcNetLabelText, dstNetLabel, dstConnectionLink,
                         creationSignalType, dstHierarchyPath, dstDataProvider, busSignalIndex, harnessEntriesPath);
 
-                case ConnectionType.Net:
+                case ConnectionType.eNet:
 
                     // Outside a harness creation, a scalar net matches only the source text, a
                     // dot, and the harness entries part built with the bus signal index.
@@ -427,7 +427,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
 
                     break;
 
-                case ConnectionType.Bus:
+                case ConnectionType.eBus:
 
                     // Here the name is built without a signal index, since the bus label names the
                     // whole bus and the source bus signal index is carried on the link instead.
@@ -511,7 +511,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                     // The matched entries are reversed before building the HarnessEntriesPath, so
                     // they run opposite to the order
                     // DoesHarnessTypeContainGivenHarnessEntriesPathString returned.
-                    var reversedHarnessEntriesPath = srcHarnessEntriesPath.Reverse().ToList();
+                    var reversedHarnessEntriesPath = Enumerable.Reverse(srcHarnessEntriesPath).ToList();
                     var harnessEntriesPath_ = new HarnessEntriesPath(reversedHarnessEntriesPath.Select(harEntryDef => harEntryDef.Value),
                         reversedHarnessEntriesPath.Select(harEntryDef => harEntryDef.HarnessType));
                     return new OutLinkInfo(Layer3Id.Create(), NetLabelSchematicObjectId, dstNetLabel, dstHierarchyPath,
@@ -533,8 +533,8 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
             harnessEntriesPathToFindLength = null;
             switch (srcConnectionType)
             {
-                case ConnectionType.Net:
-                case ConnectionType.Bus:
+                case ConnectionType.eNet:
+                case ConnectionType.eBus:
                     // For a scalar or a bus net label in a sheet located at a higher heirarchy,
                     // look for occurrences of signal harness connections pointing to harness names whose harness entries path
                     // components if extracted from right to left and combined should exactly match this up net label's name.
@@ -545,7 +545,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                         harnessEntriesPathStringToFind = srcNetLabelText.Substring((dstNetLabelText + ".").Length);
                     }
                     break;
-                case ConnectionType.SignalHarness:
+                case ConnectionType.eSignalHarness:
                     bool atLeastOneDotMatched = false;
                     // For a scalar or a bus net label in a sheet located at a higher heirarchy,
                     // look for occurrences of signal harness connections pointing to harness names whose harness entries path
@@ -555,7 +555,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                     if (srcNetLabelText.StartsWith(dstNetLabelText + ".", StringComparison.OrdinalIgnoreCase))
                     {
                         var suffix = srcNetLabelText.Substring((dstNetLabelText + ".").Length);
-                        foreach (var splittedSuffix in suffix.Split('.').Reverse())
+                        foreach (var splittedSuffix in Enumerable.Reverse(suffix.Split('.')))
                         {
                             atLeastOneDotMatched = true;
                             // Suffix parts are pushed right to left onto the path. If TryPush
@@ -616,11 +616,11 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
         {
             switch (srcConnectionType)
             {
-                case ConnectionType.Net:
+                case ConnectionType.eNet:
                     // In case of a net source, any floating net label in any hierarchy level
                     // that contains the traced text will be found since all are at hierarchy level 0.
                     return true;
-                case ConnectionType.Bus:
+                case ConnectionType.eBus:
                     // A null index means no single member is traced, so no floating label matches.
                     if (srcOutLink.BusSignalIndex is int busSignalIndex)
                     {
@@ -630,7 +630,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                             dstNetLabelText.Equals(srcNetLabelSignals.GetSignalName(busSignalIndex), StringComparison.OrdinalIgnoreCase);
                     }
                     break;
-                case ConnectionType.SignalHarness:
+                case ConnectionType.eSignalHarness:
                     // A null path gives no name to compare against, so no floating label matches.
                     if (srcOutLink.HarnessEntriesPath is HarnessEntriesPath harnessEntriesPath)
                     {

@@ -39,11 +39,11 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
         {
             switch (srcConnectionType)
             {
-                case ConnectionType.Net:
-                case ConnectionType.Bus:
+                case ConnectionType.eNet:
+                case ConnectionType.eSignalHarness:
                     return getPortRelativeOccurrences(srcPortRelativeSignals.RawText, predicateToGetPortRelatives);
 
-                case ConnectionType.Signal:
+                case ConnectionType.eBus:
                     IEnumerable<(Layer2Id, Layer2Id)> result =
                         getPortRelativeOccurrences(srcPortRelativeSignals.RawText, predicateToGetPortRelatives);
 
@@ -89,7 +89,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
         {
             switch (srcConnectionType)
             {
-                case ConnectionType.Net:
+                case ConnectionType.eNet:
                     if (dstPortRelativeSignals.IsBusSignalsLabel())
                     {
                         // A plain net reaching a bus label connects only to the bit whose name
@@ -104,7 +104,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                     // null.
                     break;
 
-                case ConnectionType.Signal:
+                case ConnectionType.eBus:
                     if (dstPortRelativeSignals.IsBusSignalsLabel())
                     {
                         // With a known index the destination bus must accept the bit under its own
@@ -134,7 +134,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
 
                     break;
 
-                case ConnectionType.Bus:
+                case ConnectionType.eSignalHarness:
                     // A bus source links only to non-bus-label destinations and keeps its harness
                     // path; a bus-label destination falls through and returns null.
                     if (!dstPortRelativeSignals.IsBusSignalsLabel())

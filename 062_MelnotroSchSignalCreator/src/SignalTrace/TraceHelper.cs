@@ -25,7 +25,7 @@ namespace Melnotro.Sch.SignalCreator.SignalTrace
                                         BusSignals signals,
                                         OutLinkInfo srcOutLink,
                                         List<OutLinkInfo> outLinks,
-                                        bool checkLocalSchematic,
+                                        bool checkLocalSchematic = true,
                                         bool matchByRawValueOnly = false)
         {
             // Layer2Id.Empty as the schematic id lets the predicate match ports project-wide

@@ -37,8 +37,8 @@ namespace Melnotro.Sch.SignalCreator.Signals
             Project = project;
             ProjectOptions = projectOptions;
             HierarchyModeForCompile = structure.HierarchyMode;
-            NamingFunctionsProvider = Signals.NamingFunctionsProvider.Create(ProjectOptions, enabled: true);
-            NamingFunctionsWithDisabledProvider = Signals.NamingFunctionsProvider.Create(ProjectOptions, enabled: false);
+            NamingFunctionsProvider = Signals.NamingFunctionsProvider.Create(ProjectOptions, ignoreDisabled: true);
+            NamingFunctionsWithDisabledProvider = Signals.NamingFunctionsProvider.Create(ProjectOptions, ignoreDisabled: false);
             Structure = structure;
             Hierarchies = hierarchies;
             Annotations = annotations;
@@ -108,7 +108,7 @@ namespace Melnotro.Sch.SignalCreator.Signals
             if (pin.HasConnection() &&
                 pin.GetSchematic(schematics) is var schematic &&
                 schematic.GetConnectionLink(pin.GetConnectionId()) is var connectionLink &&
-                connectionLink.Is(ConnectionType.Connection) &&
+                connectionLink.Is(ConnectionType.eNet) &&
                 !connectionLink.IsMasked(schematic))
             {
                 return CreateSignal(connectionLink, hierarchyPath);

@@ -4,7 +4,6 @@ using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.SignalCreator.Project;
 using Melnotro.Sch.SignalCreator.Utils;
 using NLog;
-using Rt_Common;
 using Rt_Schematic;
 using System;
 using System.Collections.Generic;

@@ -76,10 +76,10 @@ namespace Melnotro.Sch.SignalCreator.Signals
         {
             if (!busSignalIndex.HasValue && harnessEntriesPath == null)
             {
-                return ConnectionType.ConnectionLabel;
+                return ConnectionType.eNet;
             }
 
-            return harnessEntriesPath != null ? ConnectionType.ConnectorConnection : ConnectionType.BusSignalLabel;
+            return harnessEntriesPath != null ? ConnectionType.eSignalHarness : ConnectionType.eBus;
         }
 
         public static TBusKind GetBusSignalKind(SignalName signalName)
@@ -426,12 +426,12 @@ namespace Melnotro.Sch.SignalCreator.Signals
         /// </summary>
         public bool IsConnectedObjectNameCorrect(BusSignals signals, Layer2Id objectId, ConnectionLink connectionLink, int? busSignalIndex, Func<IEnumerable<Layer2Id>> connectionsIdsProvider = null, IMaskingDataProvider dataProvider = null)
         {
-            if (connectionLink.Is(ConnectionType.BusSignalLabel))
+            if (connectionLink.Is(ConnectionType.eBus))
             {
                 if (!signals.IsBusSignalsLabel())
                 {
                     // dataProvider must not be null whenever connectionsIdsProvider is given.
-                    if (connectionsIdsProvider == null || connectionsIdsProvider().Select(connId => dataProvider.GetObject<Connection>(connId)).All(conn => conn.GetConnectionType() == ConnectionType.BusSignalLabel))
+                    if (connectionsIdsProvider == null || connectionsIdsProvider().Select(connId => dataProvider.GetObject<Connection>(connId)).All(conn => conn.GetConnectionType() == ConnectionType.eBus))
                     {
                         signalsCreator.RefuseObject(objectId);
                     }
@@ -446,7 +446,7 @@ namespace Melnotro.Sch.SignalCreator.Signals
 
             if (signals.IsBusSignalsLabel())
             {
-                if (connectionsIdsProvider == null || connectionsIdsProvider().Select(connId => dataProvider.GetObject<Connection>(connId)).All(conn => conn.GetConnectionType() != ConnectionType.BusSignalLabel))
+                if (connectionsIdsProvider == null || connectionsIdsProvider().Select(connId => dataProvider.GetObject<Connection>(connId)).All(conn => conn.GetConnectionType() != ConnectionType.eBus))
                 {
                     signalsCreator.RefuseObject(objectId);
                 }
@@ -462,7 +462,7 @@ namespace Melnotro.Sch.SignalCreator.Signals
         /// they should be processed under. Lazily evaluated, so each enumeration runs again.
         /// </summary>
         public IEnumerable<(CoreObject, SchematicData, HierarchyPath)> GetObjectsToProcess(string objectsName, TObjectId objectsType, IEnumerable<(Layer2Id , Layer2Id )> originalList,
-            SchematicData currSchematic, HierarchyPath currHierarchyPath, bool ignoreCurrHierarchy, bool isOneOfHierarchicalScopes = false)
+            SchematicData currSchematic, HierarchyPath currHierarchyPath, bool ignoreCurrHierarchy = false, bool isOneOfHierarchicalScopes = false)
         {
             foreach (var (objId, schId) in originalList)
             {

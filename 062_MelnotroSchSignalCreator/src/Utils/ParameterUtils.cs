@@ -99,7 +99,7 @@ namespace Melnotro.Sch.SignalCreator.Utils
             }
             else if (parameterName.Equals("SheetNumber", StringComparison.OrdinalIgnoreCase) &&
                         parameterType == CompilationType.Sheet &&
-                        annotations.TryGetSheetNumberAnnotation(schematic.GetFileName(), hierarchyPath, out string sheetNumberParamValue))
+                        annotations.TryGetSheetNumberAnnotation(schematic.GetFileName(), hierarchyPath.GetUniqueIdsPathString(), out string sheetNumberParamValue))
             {
                 parameterOverrideValue = sheetNumberParamValue;
             }

@@ -1479,5 +1479,53 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Proper
                 return ResourceManager.GetString("PadShape_SquareHole", resourceCulture);
             }
         }
+        
+        public static string Top {
+            get {
+                return ResourceManager.GetString("Top", resourceCulture);
+            }
+        }
+        
+        public static string Bottom {
+            get {
+                return ResourceManager.GetString("Bottom", resourceCulture);
+            }
+        }
+        
+        public static string Both {
+            get {
+                return ResourceManager.GetString("Both", resourceCulture);
+            }
+        }
+        
+        public static string Tenting {
+            get {
+                return ResourceManager.GetString("Tenting", resourceCulture);
+            }
+        }
+        
+        public static string Covering {
+            get {
+                return ResourceManager.GetString("Covering", resourceCulture);
+            }
+        }
+        
+        public static string Plugging {
+            get {
+                return ResourceManager.GetString("Plugging", resourceCulture);
+            }
+        }
+        
+        public static string Filling {
+            get {
+                return ResourceManager.GetString("Filling", resourceCulture);
+            }
+        }
+        
+        public static string Capping {
+            get {
+                return ResourceManager.GetString("Capping", resourceCulture);
+            }
+        }
     }
 }
