@@ -110,9 +110,9 @@ namespace Sch.Tests
             var sheet = new SchDataSheet(null, TObjectId.eSheet);
             var parameter = new SchDataParameter(null, TObjectId.eParameter);
             var port = new SchDataPort(null, TObjectId.ePort);
-            port.SetStyle(TPortArrowStyle.eRightLeft);
+            port.SetStyle((TPortArrowStyle)99);
             var verticalPort = new SchDataPort(null, TObjectId.ePort);
-            verticalPort.SetStyle(TPortArrowStyle.eDown);
+            verticalPort.SetStyle(TPortArrowStyle.eBottom);
             sheet.Add(parameter);
             sheet.Add(port);
             sheet.Add(verticalPort);
@@ -122,7 +122,7 @@ namespace Sch.Tests
             repairer.FixStyleOfPorts();
 
             Assert.True(parameter.GetIsHidden());
-            Assert.Equal(TPortArrowStyle.eLeftRight, port.GetStyle());
+            Assert.Equal(TPortArrowStyle.eNoArrow, port.GetStyle());
             Assert.Equal(TPortArrowStyle.eBottom, verticalPort.GetStyle());
         }
     }

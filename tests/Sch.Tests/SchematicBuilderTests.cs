@@ -87,6 +87,28 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void APortPlacedWithTheDefaultStyleAndNoWireSitsOnAnEmptyNetAtEachEndWhereverItMoves()
+        {
+            var sheet = NewSheet();
+            var portData = new SchDataPort(null, TObjectId.ePort);
+            portData.SetDefault(TUnitSystem.eUnitSystem_Englsh);
+            portData.SetUniqueId("PORTAAAA");
+            sheet.Add(portData);
+            var builder = SchematicBuilder.Build("/tmp/Sheet1.SchDoc", sheet, new IdGenerator(), SchematicDataState.Open);
+
+            portData.SetLocation(new TLocation { X = 500, Y = 500 });
+            var action = new SchProcessAction();
+            action.UpdateObject(portData);
+            builder.ProcessObjectsSynchronized(action);
+
+            var schematic = builder.GetSchematicData();
+            var port = schematic.GetObject<Port>(new Layer2Id("PORTAAAA"));
+            Assert.All(new[] { port.GetPin1(), port.GetPin2() }, end => Assert.IsType<NetEmpty>(schematic.GetObject(end.GetConnectionId())));
+            // The empty nets the ends had before the move are gone.
+            Assert.Equal(2, schematic.GetObjectsByType<Connection>().Count());
+        }
+
+        [Fact]
         public void APartReplicatedForAVariationTakesItsDesignatorAndIdAndLeavesThePlacedPartAlone()
         {
             var component = new SchDataComponent(null, TObjectId.eComponent);

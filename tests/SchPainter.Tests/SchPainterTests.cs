@@ -179,20 +179,29 @@ namespace SchPainter.Tests
             }
         }
 
-        [Fact]
-        public void SheetFillsItsAreaAndDrawsItsObjectsOverIt()
+        /// <summary>
+        /// A green document of 1000000 units square holding one red rectangle from (300000, 300000) to (700000, 700000).
+        /// </summary>
+        private static T NewDocumentWithARectangle<T>(TObjectId kind, string name) where T : class, IGraphicalObject
         {
-            var context = NewContext();
             var rectangle = NewObject<IRectangle>(TObjectId.eRectangle, "R1", 0xFF0000, typeof(ISch_BasicContainer));
             HostObject.Answer(rectangle, "GetState_Location", new TLocation { X = 300000, Y = 700000 });
             HostObject.Answer(rectangle, "GetState_Corner", new TLocation { X = 700000, Y = 300000 });
             var iterator = HostObject.Create<ISch_Iterator>();
             HostObject.Answer(iterator, "FirstSchObject", rectangle);
             HostObject.Answer(iterator, "NextSchObject", (object)null);
-            var sheet = NewObject<ISheet>(TObjectId.eSheet, "D1", 0, typeof(ISch_BasicContainer));
-            HostObject.Answer(sheet, "SchIterator_Create", iterator);
-            HostObject.Answer(sheet, "GetState_AreaColor", 0x00FF00u);
-            HostObject.Answer(sheet, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
+            var document = NewObject<T>(kind, name, 0, typeof(ISch_BasicContainer));
+            HostObject.Answer(document, "SchIterator_Create", iterator);
+            HostObject.Answer(document, "GetState_AreaColor", 0x00FF00u);
+            HostObject.Answer(document, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
+            return document;
+        }
+
+        [Fact]
+        public void SheetFillsItsAreaAndDrawsItsObjectsOverIt()
+        {
+            var context = NewContext();
+            var sheet = NewDocumentWithARectangle<ISheet>(TObjectId.eSheet, "D1");
 
             DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, sheet), false, false);
 
@@ -235,16 +244,7 @@ namespace SchPainter.Tests
         public void LibraryFillsItsWorkspaceInItsAreaColourUnderItsObjects()
         {
             var context = NewContext();
-            var rectangle = NewObject<IRectangle>(TObjectId.eRectangle, "R1", 0xFF0000, typeof(ISch_BasicContainer));
-            HostObject.Answer(rectangle, "GetState_Location", new TLocation { X = 300000, Y = 700000 });
-            HostObject.Answer(rectangle, "GetState_Corner", new TLocation { X = 700000, Y = 300000 });
-            var iterator = HostObject.Create<ISch_Iterator>();
-            HostObject.Answer(iterator, "FirstSchObject", rectangle);
-            HostObject.Answer(iterator, "NextSchObject", (object)null);
-            var library = NewObject<ISchLib>(TObjectId.eSheetLibrary, "L1", 0, typeof(ISch_BasicContainer));
-            HostObject.Answer(library, "SchIterator_Create", iterator);
-            HostObject.Answer(library, "GetState_AreaColor", 0x00FF00u);
-            HostObject.Answer(library, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
+            var library = NewDocumentWithARectangle<ISchLib>(TObjectId.eSheetLibrary, "L1");
 
             DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, library), false, false);
 

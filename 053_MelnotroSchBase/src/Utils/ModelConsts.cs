@@ -22,13 +22,10 @@ public static class ModelConsts
         eMechanicalRect,
         ePolygon,
         eRoundRect,
-        ePowerObject,
-        eSheetSymbol,
         eARC,
         eImage,
         eBezier,
         eLibraryTitle,
-        eSheetEntry,
         eEllipticalArc,
         eTextRectStyle,
         eTextRect,
@@ -37,8 +34,6 @@ public static class ModelConsts
         eRectangle,
         eRoundedRectangle,
         eText,
-        eSheetName,
-        eSheetFileName,
         eDesignator,
         eNone,
         eRoot,
@@ -52,8 +47,6 @@ public static class ModelConsts
         eLayoutRectangle,
         eTextFrame,
         eDesignonlyImage,
-        eValuesOVF,
-        eBlanket,
-        eCompileMask
+        eValuesOVF
     };
 }

@@ -3,6 +3,7 @@ using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Compilation.AdaptersUtils;
 using Melnotro.Sch.SignalCreator.Model;
 using RT_Workspace;
+using Rt_Schematic;
 using Rt_Util;
 
 namespace Melnotro.Sch.Compilation.Adapters

@@ -4,7 +4,6 @@ using System.Linq;
 using Melnotro.Sch.Compilation.Interfaces;
 using Melnotro.Sch.Core.Utils;
 using Melnotro.Sch.DataModel.Objects;
-using Melnotro.Sch.Interfaces.Compilation.Implementations;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.SignalCreator.Utils;
@@ -277,6 +276,23 @@ namespace Melnotro.Sch.Compilation.Adapters
         public override void SetIsCurrent(bool value)
         {
             implementation.SetIsCurrent(value);
+        }
+
+        /// <summary>
+        /// Takes the model name, type, description and current flag of a host implementation into
+        /// the data object; clearSchEntity empties the handle, as Replicate does.
+        /// </summary>
+        public override void CopyFrom(ISch_Implementation sourceImplementation, bool clearSchEntity)
+        {
+            implementation.SetModelName(sourceImplementation.GetState_ModelName());
+            implementation.SetModelType(sourceImplementation.GetState_ModelType());
+            implementation.SetDescription(sourceImplementation.GetState_Description());
+            implementation.SetIsCurrent(sourceImplementation.GetState_IsCurrent());
+            portMap = null;
+            if (clearSchEntity)
+            {
+                schHandle = string.Empty;
+            }
         }
         #endregion
         #endregion

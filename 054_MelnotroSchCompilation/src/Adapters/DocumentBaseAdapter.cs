@@ -9,17 +9,13 @@ using Melnotro.Dxp.Classes;
 using Melnotro.Dxp.Interfaces;
 using Melnotro.Edp.Interfaces;
 using Melnotro.Sch.Base.Collections;
-using Melnotro.Sch.Base.Model;
 using Melnotro.Sch.Compilation.AdaptersUtils;
 using Melnotro.Sch.Compilation.Compiler;
-using Melnotro.Sch.Compilation.DDM;
 using Melnotro.Sch.Compilation.Interfaces;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Compilation.ViolationManager;
 using Melnotro.Sch.Core.Utils;
-using Melnotro.Sch.DataModel.Project;
 using Melnotro.Sch.Interfaces.Compilation.DDM;
-using Melnotro.Sch.Interfaces.DataModel;
 using Melnotro.Sch.Layer2Base;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.SignalCreator.Model;
@@ -28,6 +24,7 @@ using Melnotro.Sch.SignalCreator.Project;
 using Autofac;
 
 using DMObjectInteraction.Interfaces;
+using IDXPDocument = DXP.IDXPDocument;
 
 using NLog;
 
@@ -305,6 +302,9 @@ namespace Melnotro.Sch.Compilation.Adapters
         public abstract bool DM_SpatialAnalysis(bool argForce, bool argAllowAbort, bool argAbortOnMouseMove);
 
         public abstract string DM_DocumentID();
+
+        /// <summary>The unique id of the sheet the document stands for; none for a document without a sheet.</summary>
+        public virtual string DM_UniqueId() => GetSourceObject()?.GetUniqueId();
 
         public abstract bool DM_IsDocumentFileLessEditing();
 

@@ -159,9 +159,9 @@ namespace Melnotro.Sch.Compilation.Adapters
                 }
             }
 
-            // eMaxType acts as the end sentinel, so Count(type) works for the last real type. This
-            // relies on eMaxType being the last enum member and no object reporting that type.
-            offset[(int) IDMObjectType.eMaxType] = objects.Count;
+            // eLast acts as the end sentinel, so Count(type) works for the last real type. This
+            // relies on eLast being the last enum member and no object reporting that type.
+            offset[(int) IDMObjectType.eLast] = objects.Count;
             // Types with no objects take the start of the next type, working backwards, which
             // gives them a zero-length range.
             for (int i = offset.Length - 2; i >= 0; --i)

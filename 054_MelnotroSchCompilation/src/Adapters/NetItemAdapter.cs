@@ -16,6 +16,7 @@ using Melnotro.Sch.SignalCreator.Project;
 using Rt_Util;
 
 using RT_Workspace;
+using Rt_Schematic;
 
 #endregion
 

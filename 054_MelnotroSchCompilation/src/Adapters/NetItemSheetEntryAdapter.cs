@@ -12,6 +12,7 @@ using Melnotro.Sch.SignalCreator.Project;
 using RT_SchDataModel;
 
 using RT_Workspace;
+using Rt_Schematic;
 
 #endregion
 

@@ -5,7 +5,6 @@ using Melnotro.CrashReport;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Compilation.AdaptersUtils;
 using Melnotro.Sch.Compilation.Interfaces;
-using Melnotro.Sch.Compilation.UpdateOptions;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Extensions;
 using Melnotro.Sch.Core.Model;
@@ -15,7 +14,6 @@ using Melnotro.Sch.Data.Project.Annotation;
 using Melnotro.Sch.Interfaces.Compilation.DDM;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Layer2Base.Design;
-using Melnotro.Sch.Layer2Base.Document;
 using Melnotro.Sch.Layer2Base.Utils;
 using Melnotro.Sch.SignalCreator.Extensions;
 using Melnotro.Sch.SignalCreator.Model;
@@ -264,7 +262,7 @@ namespace Melnotro.Sch.Compilation.Adapters
 
             var project = document?.Project;
             var annotations = project?.Annotations;
-            if (annotations != null && annotations.TryGetDesignatorAnnotationData(uniqueIdName, PartInfo.HierarchyPath, ((CoreObject) PartInfo.Part).GetSchematicId(), project.ProjectHierarchies, out DesignatorAnnotationData designatorAnnotationData))
+            if (annotations != null && annotations.TryGetDesignatorAnnotationData(uniqueIdName, PartInfo.HierarchyPath.GetUniqueIdsPathString(), PartInfo.HierarchyPath.GetObsoleteUniqueIdsPathString(), ((CoreObject) PartInfo.Part).GetSchematicId(), project.ProjectHierarchies, out DesignatorAnnotationData designatorAnnotationData))
             {
                 return new PartAnnotationOptions
                        {

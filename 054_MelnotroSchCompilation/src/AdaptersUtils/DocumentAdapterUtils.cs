@@ -22,7 +22,7 @@ namespace Melnotro.Sch.Compilation.AdaptersUtils
             var dataParameter = new SchDataParameter(null, Rt_Schematic.TObjectId.eParameter);
             dataParameter.SetIsHidden(true);
             dataParameter.SetName(dataParameterName);
-            var parameterData = dataParameter.CreateParameter(dataParameterName, string.Empty, string.Empty);
+            var parameterData = DataModelUtils.CreateParameter(dataParameter, dataParameterName, string.Empty, string.Empty);
             var parameterInfo = new ParameterInfo(parameterData);
             if (TryGetParameterOverrideValue(parameterData, ownerDocument, out var overrideValue))
             {

@@ -10,6 +10,7 @@ using Melnotro.Sch.SignalCreator.Signals;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Data.Project;
 using RT_Workspace;
+using Project = Melnotro.Sch.Data.Project.Project;
 
 namespace Melnotro.Sch.Compilation.AdaptersUtils
 {

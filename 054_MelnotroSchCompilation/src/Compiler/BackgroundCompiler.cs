@@ -24,6 +24,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using IoC = Melnotro.Sch.Base.Utils.IoCProvider;
+using Project = Melnotro.Sch.Data.Project.Project;
 
 namespace Melnotro.Sch.Compilation.Compiler
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RT_DM_Interfaces;
 using RT_Workspace;
 
 namespace Melnotro.Sch.Compilation.Compiler

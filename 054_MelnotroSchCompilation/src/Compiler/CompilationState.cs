@@ -1,14 +1,12 @@
 using Melnotro.Sch.Core.DesignUtils;
-using Melnotro.Sch.Data.Schematic.Types;
 using Melnotro.Sch.SignalCreator.Project;
 using Melnotro.Sch.SignalCreator.Model;
 using System;
 using System.Collections.Generic;
-using Melnotro.Sch.Base.Logging;
 using Melnotro.Sch.Base.Utils;
-using Melnotro.Sch.Core.DesignUtils.GeneratorUtils;
 using Melnotro.Sch.Core.Model;
 using Rt_Schematic;
+using SchematicUtils = Melnotro.Sch.Core.DesignUtils.SchematicUtils;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.Base.Collections;
 

@@ -1,7 +1,6 @@
 using Melnotro.Sch.Compilation.AdaptersUtils;
 using System;
 using System.Collections.Generic;
-using Melnotro.Sch.Base.Interfaces;
 using Melnotro.Sch.Compilation.Interfaces;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Base.Utils;

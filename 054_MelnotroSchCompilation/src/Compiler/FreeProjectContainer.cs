@@ -3,12 +3,9 @@ using Melnotro.Sch.Compilation.AdaptersUtils;
 using Melnotro.Sch.Compilation.Interfaces;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Interfaces;
-using Melnotro.Sch.Base.Logging;
-using Melnotro.Sch.Base.Operation;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Core.ProjectUtils;
 using Melnotro.Sch.Core.DesignUtils;
-using Melnotro.Sch.SignalCreator.Generators;
 using Melnotro.Sch.SignalCreator.Project;
 using RT_ClientServerInterface;
 using RT_SafeInterfaceList;
@@ -219,7 +216,7 @@ namespace Melnotro.Sch.Compilation.Compiler
         {
         }
 
-        public override void RegisterUniqueIdMappings(IEnumerable<(int Version, string ProjectId, IReadOnlyList<Core.Model.ConsistencyStrategy.UniqueIdMappingInfo> Mappings)> uniqueIdMappings)
+        public override void RegisterUniqueIdMappings(IEnumerable<(int ProjectVersion, string SchematicPath, IReadOnlyList<Core.Model.ConsistencyStrategy.UniqueIdMappingInfo> Mappings)> uniqueIdMappings)
         {
         }
 

@@ -12,7 +12,6 @@ using Melnotro.Sch.Compilation.Compiler.Settings;
 using Melnotro.Sch.Compilation.Debug;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.SignalCreator.Model;
-using Melnotro.Sch.SignalCreator.Model.Hierarchies;
 using Melnotro.Sch.SignalCreator.ModelUtils;
 using Melnotro.Sch.SignalCreator.Project;
 using Melnotro.Sch.SignalCreator.ProjectUtils;

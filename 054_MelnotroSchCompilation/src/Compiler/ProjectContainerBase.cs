@@ -112,7 +112,7 @@ namespace Melnotro.Sch.Compilation.Compiler
 		
 		public abstract void RegisterCompilationNotification(Action action, int projectVersion, CompileNotificationType type, ActionId actionId = ActionId.None);
 
-		public abstract void RegisterUniqueIdMappings(IEnumerable<(int workspaceObjectId, string uniqueId, IReadOnlyList<Core.Model.ConsistencyStrategy.UniqueIdMappingInfo> objectParts)> uniqueIdMappings);
+		public abstract void RegisterUniqueIdMappings(IEnumerable<(int ProjectVersion, string SchematicPath, IReadOnlyList<Core.Model.ConsistencyStrategy.UniqueIdMappingInfo> Mappings)> uniqueIdMappings);
 
 		public abstract void ExecuteUsingSchematicBuilder(string schematicFilePath, Action<Core.DesignUtils.SchematicBuilder> action);
 

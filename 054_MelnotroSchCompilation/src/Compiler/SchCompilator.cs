@@ -18,9 +18,10 @@ using Melnotro.Sch.Interfaces.Verification;
 using DXP;
 using EDP;
 using NLog;
+using LogManager = Melnotro.Sch.Compilation.Log.LogManager;
+using GlobalVars = DXP.GlobalVars;
 using RT_ClientServerInterface;
 using RT_ProductFeatureInterfaces;
-using RT_ProductFeatureInterfaces.Constants;
 using RT_Workspace;
 using SCHInterfaces;
 using System;
@@ -37,7 +38,7 @@ namespace Melnotro.Sch.Compilation.Compiler
     /// </summary>
     public sealed class SchCompilator : ISchCompilator, ISchCompilatorExt, IUDMModelChangeNotifier, INotificationHandler
     {
-        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        private static readonly Logger Logger = NLog.LogManager.GetCurrentClassLogger();
 
         /// <summary>
         /// Keyed by project path, compared case-insensitively. The empty-string key holds observers

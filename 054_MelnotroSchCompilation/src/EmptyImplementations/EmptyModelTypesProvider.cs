@@ -13,7 +13,7 @@ namespace Melnotro.Sch.Compilation.EmptyImplementations
 
 		}
 
-		public IEnumerable<(string Kind, string XmlRepresentation)> GetModelTypes()
+		public IEnumerable<(string Name, string Description)> GetModelTypes()
 		{
 			// Yields an empty sequence instead of null.
 			yield break;

@@ -7,7 +7,6 @@ using NLog.Targets;
 using RT_LoggerInterfaces;
 using System;
 using System.Diagnostics.CodeAnalysis;
-using DXP = Melnotro.Dxp.Classes.DXP;
 
 namespace Melnotro.Sch.Compilation.Log
 {

@@ -6,6 +6,7 @@ using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Data.Project;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.SignalCreator.ProjectUtils;
+using Project = Melnotro.Sch.Data.Project.Project;
 
 namespace Melnotro.Sch.Compilation.Model
 {

@@ -57,9 +57,9 @@ namespace Melnotro.Sch.Compilation.Model
             var connectionType = connection.GetConnectionType();
             switch (connectionType)
             {
-                case ConnectionType.Wire:
-                case ConnectionType.BusSlice:
-                    // The same Wire or BusSlice connection gets a bus-slice label and a bus-form
+                case ConnectionType.eNet:
+                case ConnectionType.eBus:
+                    // The same net (wire) or bus (bus slice) connection gets a bus-slice label and a bus-form
                     // default name only for the three bus index error kinds. Every other error
                     // kind labels it as a wire.
                     switch (errorKind)
@@ -76,7 +76,7 @@ namespace Melnotro.Sch.Compilation.Model
                             break;
                     }
                     break;
-                case ConnectionType.Harness:
+                case ConnectionType.eSignalHarness:
                     netName = DefineNetNameForCrossProbe(connection, "N000-X", out locationString);
                     // For a harness, the net name still goes into the name string, but the
                     // descriptor names only the file that holds the harness definition.

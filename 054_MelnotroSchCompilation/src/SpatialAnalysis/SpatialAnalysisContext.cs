@@ -24,6 +24,7 @@ using NLog;
 using RT_SchDataModel;
 using RT_Workspace;
 using SCHInterfaces;
+using Project = Melnotro.Sch.Data.Project.Project;
 
 namespace Melnotro.Sch.Compilation.SpatialAnalysis
 {
@@ -123,7 +124,7 @@ namespace Melnotro.Sch.Compilation.SpatialAnalysis
                 try
                 {
                     schematicCopyBuilder = SchematicBuilder.Create(
-                            new SchematicData(schematicData, SchLoadType.ReadAndLink), true);
+                            new SchematicData(schematicData, Melnotro.Sch.Interfaces.Design.SchematicDataState.Complete), true);
                 }
                 finally
                 {
@@ -165,7 +166,7 @@ namespace Melnotro.Sch.Compilation.SpatialAnalysis
 
             if (dataObjectToBeUpdated is ISchDataContainer schDataContainer)
             {
-                List<ISchDataObject> allChildren = UniqueIdUtils.GetAllChildrenOfSchData(schDataContainer, false);
+                List<ISchDataObject> allChildren = UniqueIdUtils.GetAllChildrenOfSchData(schDataContainer, false).ToList();
 
                 if (allChildren.Any(obj => obj.GetUniqueId().Length == 0))
                 {

@@ -221,7 +221,40 @@ namespace Melnotro.Sch.Core.DesignUtils
             ProcessDirectiveObjects(executor, connectPredicate);
             HandleCoreObjectsOnPinBases(executor);
             HandleFreeNetLabels(executor);
+            HandleFreePinBases(executor);
             ProcessBlankets(executor, connectPredicate, schematic);
+        }
+
+        /// <summary>
+        /// An end of a changed port, power object, cross-sheet connector or entry that touches
+        /// nothing gets its own empty connection, as a lone net label does, so each such end has a
+        /// connection link to compile. Part pins may stay unconnected. An empty connection that its
+        /// pin has left (the object moved or was deleted) and that holds no label or directive is
+        /// removed.
+        /// </summary>
+        private void HandleFreePinBases(CommandExecutor executor)
+        {
+            foreach (ChangeModel<Connection> change in executor.GetChanges<Connection>(chg => !chg.IsDeleted))
+            {
+                if (change.NewObject is IConnectionEmpty && !change.NewObject.GetConnectedPinsIds().Any()
+                    && change.NewObject.GetNetLabelsIds().Count == 0 && change.NewObject.GetDirectiveObjectsIds().Count == 0)
+                {
+                    executor.ExecuteCommand(CommandsFactory.Instance.GetDeleteCommand(change.NewObject.GetType(), change.Id));
+                }
+            }
+
+            foreach (ChangeModel<PartBase> change in executor.GetChanges<PartBase>(chg => !chg.IsDeleted))
+            {
+                foreach (PinBase pinBase in change.NewObject.GetPinsBase(true)
+                    .Where(pin => !(pin is Pin) && !pin.HasConnection() && pin.AllowToConnectEmptyConnection()))
+                {
+                    Connection connection = CreateEmptyConnection(pinBase);
+                    executor.ExecuteCommand(CommandsFactory.Instance.GetAddCommand(connection));
+                    executor.ExecuteCommand(CommandsFactory.Instance.GetConnectCommand(
+                        pinBase.GetType(), pinBase.Id, connection.GetType(), connection.Id));
+                    CollectPoints(connection);
+                }
+            }
         }
 
         /// <summary>

@@ -27,28 +27,16 @@ namespace Melnotro.Sch.Core.DesignUtils
         }
 
         /// <summary>
-        /// Ports with an arrow style the editor does not rotate or mirror get the style of the same
-        /// arrows that it does.
+        /// A port whose arrow style is none of the eight the editor rotates and mirrors (an
+        /// importer may set any value) gets the default style, so its ends can be placed.
         /// </summary>
         public void FixStyleOfPorts()
         {
             foreach (var port in sheet.GetObjects<ISchDataPort>())
             {
-                switch ((TPortArrowStyle)port.GetStyle())
+                if (!Enum.IsDefined(typeof(TPortArrowStyle), (TPortArrowStyle)port.GetStyle()))
                 {
-                    case TPortArrowStyle.eRightLeft:
-                        port.SetStyle(TPortArrowStyle.eLeftRight);
-                        break;
-                    case TPortArrowStyle.eTopDown:
-                        port.SetStyle(TPortArrowStyle.eTop);
-                        break;
-                    case TPortArrowStyle.eDown:
-                        port.SetStyle(TPortArrowStyle.eBottom);
-                        break;
-                    case TPortArrowStyle.eDownUp:
-                    case TPortArrowStyle.eTopDownUp:
-                        port.SetStyle(TPortArrowStyle.eTopBottom);
-                        break;
+                    port.SetStyle(TPortArrowStyle.eNoArrow);
                 }
             }
         }

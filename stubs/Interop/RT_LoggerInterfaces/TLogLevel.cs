@@ -3,14 +3,14 @@ namespace RT_LoggerInterfaces
 {
     public enum TLogLevel
     {
-        eLogLevel_Debug,
-        LOG_LEVEL_DETAILED,
-        LOG_LEVEL_ERROR,
         lmlFatal,
         lmlError,
         lmlWarning,
         lmlInfo,
         lmlDebug,
-        lmlTrace
+        lmlTrace,
+        eLogLevel_Debug,
+        LOG_LEVEL_DETAILED,
+        LOG_LEVEL_ERROR
     }
 }

@@ -56,6 +56,7 @@ namespace RT_Workspace
         void DM_RefreshHarnessDefinitions();
         void DM_RemoveHarnessFile(string harnessFilePath);
         void DM_AddOrSetUniqueIdMapping(string schHandle, string uniqueIdMapping);
+        void DM_FixVariationAfterUniqueIdChange(string oldUniqueId, string newUniqueId, string physicalDesignator, string projectVariantUniqueId, string projectVariantDescription, bool removeOriginal);
         bool DM_GetIsActiveOnlineSynchronization();
         int DM_DeviceSheetFolderCount();
         IDeviceSheetFolder DM_DeviceSheetFolders(int index);

@@ -1,15 +1,17 @@
 // Stand-in for the host's interop enum Rt_Schematic.TPortArrowStyle.
 namespace Rt_Schematic
 {
+    // The four horizontal styles come before the four vertical ones (the data model's
+    // IsVertical compares with eNoneVertical); every other name is one of these eight styles.
     public enum TPortArrowStyle
     {
-        PAS_Buttom,
-        PAS_Left,
-        PAS_LeftRight,
         PAS_None,
-        PAS_NoneVertical,
+        PAS_Left,
         PAS_Right,
+        PAS_LeftRight,
+        PAS_NoneVertical,
         PAS_Top,
+        PAS_Buttom,
         PAS_TopButtom,
         pasNone_Horizontal = PAS_None,
         pasLeft = PAS_Left,
@@ -28,11 +30,11 @@ namespace Rt_Schematic
         eTop = PAS_Top,
         eBottom = PAS_Buttom,
         eTopBottom = PAS_TopButtom,
-        eDown,
-        eDownUp,
-        eRightLeft,
-        eTopDown,
-        eTopDownUp,
+        eRightLeft = PAS_None,
+        eTopDownUp = PAS_NoneVertical,
+        eTopDown = PAS_Top,
+        eDown = PAS_Buttom,
+        eDownUp = PAS_TopButtom,
         ePort_None = PAS_None,
         ePort_Left = PAS_Left,
         ePort_Right = PAS_Right,

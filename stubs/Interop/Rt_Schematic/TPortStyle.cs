@@ -3,6 +3,8 @@ namespace Rt_Schematic
 {
     public enum TPortStyle
     {
-        ePortRightLeft
+        // The first vertical style, as TPortArrowStyle.PAS_NoneVertical, whose values the data
+        // model hands on as this enum.
+        ePortRightLeft = 4
     }
 }

@@ -57,7 +57,7 @@ namespace Melnotro.Sch.Compilation.Adapters.Collectors
             // is not tested again.
             objectIdToBlanketsIds.Add(id, blanketsIds = new List<Layer2Id>());
             SchematicData schematicData = ProjectAdapter.Schematics.Get(netItem.Info.Value.GetSchematicId());
-            IReadOnlyCollection<Blanket> blankets = schematicData.GetBlankets();
+            IEnumerable<Blanket> blankets = schematicData.GetBlankets();
             foreach (Blanket blanket in blankets)
             {
                 // A match on either location counts, and an item is added at most once per blanket

@@ -5,7 +5,6 @@ using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Layer2Base.Design;
-using Melnotro.Sch.Layer2Base.Design.Project;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.SignalCreator.Project;
 

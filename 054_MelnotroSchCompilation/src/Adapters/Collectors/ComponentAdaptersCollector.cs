@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Compilation.Interfaces;
+using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Layer2Base.Design;

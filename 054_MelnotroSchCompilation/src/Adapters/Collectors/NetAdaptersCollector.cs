@@ -14,7 +14,7 @@ using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.SignalCreator.Project;
 
-using NetItemHarnessEntryAdapter = Melnotro.Sch.Compilation.Adapters.SchDomain.NetItems.NetItemHarnessEntryAdapter;
+using NetItemHarnessEntryAdapter = Melnotro.Sch.Compilation.Adapters.NetItemHarnessEntryAdapter;
 
 #endregion
 
@@ -280,7 +280,7 @@ namespace Melnotro.Sch.Compilation.Adapters.Collectors
 
       // Test points count as pins here, so they get linked to the net as well. Every pin the
       // signal reports must already have an adapter, or the whole collection fails.
-      foreach (var signalPinInfo in signal.GetPins(addTestPoints: true))
+      foreach (var signalPinInfo in signal.GetPins(withNonConnectionPin: true))
       {
         if (!this.pinAdapters!.TryGetValue(signalPinInfo.Id, out var netItemPinAdapter))
         {

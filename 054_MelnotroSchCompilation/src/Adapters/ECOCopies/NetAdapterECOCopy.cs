@@ -1,4 +1,5 @@
 using RT_Workspace;
+using Rt_Schematic;
 using Melnotro.Sch.Compilation.AdaptersUtils;
 using Melnotro.Sch.SignalCreator.Model;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Melnotro.Sch.Compilation.AdaptersUtils;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Extensions;
-using Melnotro.Sch.Core.Remote;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
 using Melnotro.Sch.SignalCreator.Model;
@@ -400,6 +399,25 @@ namespace Melnotro.Sch.Compilation.Adapters.PropertiesDataModel
         {
             return parameterSet.Value;
         }
+
+        // The constraint members of the host's newer net properties: the compiled schematic nets
+        // of this version hold no constraints, so the lists are empty and edits are refused.
+        object INetProperties.GetConstraintRule(int index) => null;
+        int INetProperties.GetConstraintRulesCount() => 0;
+        object INetProperties.GetConstraintNetClass(int index) => null;
+        int INetProperties.GetConstraintNetClassesCount() => 0;
+        object INetProperties.GetConstraintDiffPair(int index) => null;
+        int INetProperties.GetConstraintDiffPairsCount() => 0;
+        object INetProperties.GetConstraintDiffPairClass(int index) => null;
+        int INetProperties.GetConstraintDiffPairClassesCount() => 0;
+        object INetProperties.GetConstraintCleranceMatrixRule(int index) => null;
+        int INetProperties.GetConstraintCleranceMatrixRulesCount() => 0;
+        object INetProperties.AddOrUpdateConstraintRule(string uniqueId, int kind, string name, string description, string attributes) => null;
+        bool INetProperties.RemoveConstraintRule(object schConstraint) => false;
+        bool INetProperties.GetConstraintObjectVisibility(object schConstraint) => false;
+        void INetProperties.SetConstraintObjectVisibility(object schConstraint, bool isVisible) { }
+        bool INetProperties.SetConstraintObjectName(object schConstraintObject, string newName) => false;
+        bool INetProperties.IsConstraintObjectNameValid(string name) => false;
 
         private readonly ObjectInfo objectOccurrence;
         private readonly DocumentBaseAdapter ownerDocument;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Melnotro.Sch.Data.Project;
+using Melnotro.Sch.Data.Project.Project;
 
 namespace Melnotro.Sch.Compilation.Compiler.NetColors
 {
@@ -65,6 +65,6 @@ namespace Melnotro.Sch.Compilation.Compiler.NetColors
         /// <summary>
         /// Rebuilt only after a change, because every mutator resets the cached list to null.
         /// </summary>
-        private IReadOnlyList<string> GetOrCreateNetInfosToExport() => netInfosToExport ?? (netInfosToExport = Project.PrjPcbContent.GetNetInfosToExport(netInfos.Map));
+        private IReadOnlyList<string> GetOrCreateNetInfosToExport() => netInfosToExport ?? (netInfosToExport = PrjPcbContent.GetNetInfosToExport(netInfos.Map));
     }
 }

@@ -3,7 +3,6 @@ using Melnotro.Sch.Base.Settings;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Model;
-using Melnotro.Sch.Data.Project.Display;
 using Melnotro.Sch.Interfaces.Compilation;
 using Melnotro.Sch.Interfaces.Design;
 

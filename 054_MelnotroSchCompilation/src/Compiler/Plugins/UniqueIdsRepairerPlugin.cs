@@ -56,7 +56,7 @@ namespace Melnotro.Sch.Compilation.Compiler.Plugins
                 {
                     // The original project is not notified here; the notifications registered
                     // below cover it.
-                    container.SetProjectVariants(fixedVariants, notifyOriginal: false);
+                    container.SetProjectVariants(fixedVariants, requestCompilation: false);
                 }
 
                 UniqueIdUtils.RegisterNotificationsRelatedToUniqueIdsFixes(

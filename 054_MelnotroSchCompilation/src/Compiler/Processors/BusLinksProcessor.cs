@@ -1,7 +1,5 @@
 using Melnotro.Sch.Core.Design;
-using Melnotro.Sch.Core.Events;
 using Melnotro.Sch.Core.Model;
-using Melnotro.Sch.Core.Trace;
 using Melnotro.Sch.Layer2Base.Design;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.SignalCreator.Project;
@@ -38,7 +36,7 @@ namespace Melnotro.Sch.Compilation.Compiler.Processors
 
 		public void Process( CompilationState compilationState )
 		{
-			foreach ( ConnectionLink busLink in compiledData.Project.GetConnectionLinksByType( ConnectionType.BusLink ) )
+			foreach ( ConnectionLink busLink in compiledData.Project.GetConnectionLinksByType( ConnectionType.eBus ) )
 			{
 				// A bus link is compiled once for each hierarchy path in which its schematic
 				// appears.

@@ -3,6 +3,7 @@ using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.SignalCreator.Signals;
 using Melnotro.Sch.SignalCreator.Utils;
 using Melnotro.Sch.SignalCreator.Project;
+using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.Compilation.Model;
 
 namespace Melnotro.Sch.Compilation.Compiler.Processors

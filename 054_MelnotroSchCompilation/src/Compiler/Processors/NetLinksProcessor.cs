@@ -1,0 +1,51 @@
+using Melnotro.Sch.Compilation.Model;
+using Melnotro.Sch.Core.Design;
+using Melnotro.Sch.SignalCreator.Model;
+using Melnotro.Sch.SignalCreator.Project;
+using Melnotro.Sch.SignalCreator.Signals;
+
+namespace Melnotro.Sch.Compilation.Compiler.Processors
+{
+	/// <summary>
+	/// Makes one net from each wire link at each hierarchy path it appears on, unless a signal made
+	/// earlier (from a bus, harness or another link joined by a port or net label) already reached it.
+	/// </summary>
+	public class NetLinksProcessor : IObjectsProcessor
+	{
+		private readonly SignalsCreator signalsCreator;
+		private readonly CompiledData compiledData;
+
+		public NetLinksProcessor( SignalsCreator signalsCreator, CompiledData compiledData )
+		{
+			this.signalsCreator = signalsCreator;
+			this.compiledData = compiledData;
+		}
+
+		public void Process( CompilationState compilationState )
+		{
+			foreach ( ConnectionLink netLink in compiledData.Project.GetConnectionLinksByType( ConnectionType.eNet ) )
+			{
+				SchematicData schematic = signalsCreator.GetSchematic( netLink.GetSchematicId() );
+				if ( schematic.GetCompileMasksCollector().IsMasked( netLink, schematic.GetCoreObject ) )
+				{
+					continue;
+				}
+				foreach ( HierarchyPath hierarchyPath in compiledData.Hierarchies.GetAllHierarchy( netLink.GetSchematicId() ) )
+				{
+					if ( compilationState.VisitedConnectionLinks.Contains( CompilationState.CreateConnectionLinkVisit( netLink, hierarchyPath ) ) )
+					{
+						continue;
+					}
+					SignalInfo signal = signalsCreator.CreateSignal( netLink, hierarchyPath );
+					if ( signal == null )
+					{
+						continue;
+					}
+					compilationState.AddVisitedConnectionLinks( signal );
+					compilationState.AddVisitedPins( signalsCreator.GetVisitedPins(), signal );
+					compiledData.AddSignal( signal );
+				}
+			}
+		}
+	}
+}
