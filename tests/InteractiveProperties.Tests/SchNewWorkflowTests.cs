@@ -68,5 +68,33 @@ namespace InteractiveProperties.Tests
             Assert.Equal(0xFFu, rectangles[0].FillColor);
             Assert.Equal(0u, Get(row, "FillColor"));
         }
+
+        private class ReuseBlock : Melnotro.Designer.InteractiveProperties.DataModel.BaseDataObject, IReuseBlockDataObject
+        {
+            public string ReuseBlockName => "Filter";
+        }
+
+        [Fact]
+        public void AReuseBlockCanBeDissolvedOnlyWhileTheHostSwitchesDesignReuseOn()
+        {
+            SchHost.Start();
+            var type = typeof(SchPropertiesSharedData).Assembly.GetType("InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels.ReuseBlockViewModel");
+            var row = Activator.CreateInstance(type, new IReuseBlockDataObject[] { new ReuseBlock() }, new SchPropertiesSharedData("SCH"));
+            var dissolve = (System.Windows.Input.ICommand)Get(row, "DissolveCommand");
+            var options = DXP.GlobalVars.Client.GetInternalOptions();
+            Assert.Equal("Filter", Get(row, "ValueString"));
+            Assert.False(dissolve.CanExecute(null));
+
+            HostObject.Answer(options, "OptionExists", args => (string)args[0] == "System.DesignReuse2.0");
+            HostObject.Answer(options, "ReadBoolean", true);
+            try
+            {
+                Assert.True(dissolve.CanExecute(null));
+            }
+            finally
+            {
+                HostObject.Answer(options, "OptionExists", false);
+            }
+        }
     }
 }

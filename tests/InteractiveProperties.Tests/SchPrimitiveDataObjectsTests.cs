@@ -98,5 +98,28 @@ namespace InteractiveProperties.Tests
             dataObject.Author = "QA";
             Assert.Equal("QA", note.GetState_Author());
         }
+
+        [Fact]
+        public void ASheetSymbolListsItsEntriesAndAnEntryRenameGoesBackToTheEntry()
+        {
+            var entry = HostObject.Create<ISch_SheetEntry>(typeof(IGraphicalObject));
+            entry.SetState_Name("DATA");
+            var yielded = new Queue<ISch_BasicContainer>(new ISch_BasicContainer[] { entry, null });
+            var iterator = HostObject.Create<ISch_Iterator>();
+            HostObject.Answer(iterator, "FirstSchObject", a => yielded.Dequeue());
+            HostObject.Answer(iterator, "NextSchObject", a => yielded.Dequeue());
+            var symbol = HostObject.Create<ISch_SheetSymbol>(typeof(IGraphicalObject));
+            HostObject.Answer(symbol, "GetState_ObjectId", TObjectId.eSheetSymbol);
+            HostObject.Answer(symbol, "SchIterator_Create", iterator);
+
+            var dataObject = Assert.IsType<SchSheetSymbolDataObject>(Provider().CreateDataObjectFromExternalObject(symbol));
+            dataObject.Initialize();
+            var wrapper = Assert.IsType<SchSheetEntryWrapper>(Assert.Single(dataObject.SheetEntries));
+            Assert.Equal("DATA", wrapper.EntryName);
+
+            wrapper.EntryName = "ADDR";
+            Assert.Equal("ADDR", entry.GetState_Name());
+            Assert.Equal(new[] { Rt_Core.SchMessageID.eMessage_BeginModify, Rt_Core.SchMessageID.eMessage_EndModify }, SchHost.Messages);
+        }
     }
 }

@@ -70,13 +70,12 @@ namespace IppProviders.Tests
         {
             var factory = LoadSchPlugin().Resolve<ISchDataObjectFactory>();
 
-            // A simulation generic component is looked up under its own offset, which no data
-            // object of this part registers.
+            // A simulation generic component is looked up under its own offset.
             var simulated = Component();
             var parameter = HostObject.Create<SCHInterfaces.ISchParameter>();
             HostObject.Answer(parameter, "GetState_Text", "TRUE");
             HostObject.Answer(simulated, "GetState_ParameterByName", a => (string)a[0] == "SimulationGenericComponent" ? parameter : null);
-            Assert.Null(factory.CreateDataObjectFromExternalObject(simulated));
+            Assert.IsType<SchSimulationGenericComponentDataObject>(factory.CreateDataObjectFromExternalObject(simulated));
 
             HostObject.Answer(parameter, "GetState_Text", "False");
             Assert.IsType<SchComponentDataObject>(factory.CreateDataObjectFromExternalObject(simulated));

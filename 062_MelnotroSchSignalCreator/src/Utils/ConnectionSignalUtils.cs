@@ -84,6 +84,13 @@ namespace Melnotro.Sch.SignalCreator.Utils
         }
 
         /// <summary>
+        /// The name a connection's labels give it on its sheet: a bus link its bus label, another its
+        /// net label; empty when it has none.
+        /// </summary>
+        public static SignalName GetConnectionName(this ConnectionLink connectionLink, SchematicData schematic) =>
+            GetConnectionNameFromNetLabel(connectionLink, null, schematic, null, HierarchyPath.Empty, () => string.Empty, connectionLink.Is(ConnectionType.eBus));
+
+        /// <summary>
         /// Names the connection after its net labels (the pin is not used): the label text that
         /// sorts first alphanumerically among the active labels of the connection's kind.
         /// </summary>

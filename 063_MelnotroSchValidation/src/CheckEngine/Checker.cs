@@ -10,9 +10,10 @@ using Melnotro.Sch.Core.Verification;
 using Melnotro.Sch.Data.Project.Interfaces;
 using Melnotro.Sch.Interfaces.Verification;
 using Melnotro.Sch.Validation.Checks;
+using RT_Workspace;
 using NLog;
 using SignalDataModel = Melnotro.Sch.SignalCreator.Model;
-using Workspace = Melnotro.Sch.Data.Project.Melnotro.RT_Workspace;
+using Workspace = RT_Workspace;
 
 namespace Melnotro.Sch.Validation.CheckEngine
 {
@@ -102,19 +103,19 @@ namespace Melnotro.Sch.Validation.CheckEngine
             // exception.
             try
             {
-                if (checkTypes.Contains(CheckType.Schematic))
+                if (checkTypes.Contains(CheckType.eSchematic))
                 {
                     // Fresh instances are created on every run because checks hold state between
                     // their visits and Finish.
                     var schematicChecks = schematicCheckTypes.Select(t => (SchematicViolationCheck)Activator.CreateInstance(t)).ToList();
                     violations.AddRange(RunSchematicChecks(project, compiledData, schematicChecks, reportingOptions, ercConnectionMatrix));
                 }
-                if (checkTypes.Contains(CheckType.Schematic_Long))
+                if (checkTypes.Contains(CheckType.eSchematicLong))
                 {
                     var schematicLongChecks = schematicLongCheckTypes.Select(t => (SchematicViolationCheck)Activator.CreateInstance(t)).ToList();
                     violations.AddRange(RunSchematicChecks(project, compiledData, schematicLongChecks, reportingOptions, ercConnectionMatrix));
                 }
-                if (checkTypes.Contains(CheckType.Project))
+                if (checkTypes.Contains(CheckType.eProject))
                 {
                     var projectChecks = projectCheckTypes.Select(t => (ProjectViolationCheck)Activator.CreateInstance(t)).ToList();
                     violations.AddRange(RunProjectChecks(project, compiledData, projectChecks, reportingOptions, ercConnectionMatrix));

@@ -4,7 +4,7 @@ using Melnotro.Sch.Base.Extensions;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Interfaces.Verification;
-using Workspace = Melnotro.Sch.Data.Project.Melnotro.RT_Workspace;
+using Workspace = RT_Workspace;
 
 namespace Melnotro.Sch.Validation.CheckEngine
 {

@@ -1,19 +1,16 @@
 using System;
 using System.Collections.Generic;
-using Melnotro.Sch.Base.Geometry;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Interfaces;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.SignalCreator.Utils;
-using Workspace = Melnotro.Sch.Data.Project.Melnotro.RT_Workspace;
+using Workspace = RT_Workspace;
 using Melnotro.Dxp.Interfaces;
-using Melnotro.Sch.Base.Runtime;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Interfaces.Verification;
 using Melnotro.Sch.SignalCreator.Signals;
 using SignalDataModel = Melnotro.Sch.SignalCreator.Model;
-using TitleBlock = Melnotro.Sch.Core.Design.TitleBlock;
 
 namespace Melnotro.Sch.Validation.CheckEngine
 {
@@ -22,13 +19,13 @@ namespace Melnotro.Sch.Validation.CheckEngine
         protected ISchematicsCollection Schematics { get; private set; }
         protected CompiledData CompiledData { get; private set; }
 
-        protected ProjectViolationCheck(Workspace.TErrorKind[] errorKinds)
+        protected ProjectViolationCheck(params Workspace.TErrorKind[] errorKinds)
             : base(errorKinds)
         {
         }
 
         /// <summary>
-        /// Skips objects whose Extra is masked on its schematic, matching the masking used for
+        /// Skips objects masked on the schematic of their local signal, matching the masking used for
         /// sheet-level checks.
         /// </summary>
         public static IEnumerable<T> GetObjects<T>(IReadOnlyList<ObjectInfo> signalObjects)
@@ -36,8 +33,9 @@ namespace Melnotro.Sch.Validation.CheckEngine
         {
             foreach (var info in signalObjects)
             {
-                if (info.Extra != null && info.Extra.Schematic != null && info.Extra.Schematic.IsMasked(info.Extra)) continue;
-                if (info.Model is T) yield return (T)info.Model;
+                var schematic = info.LocalSignal?.SchematicData;
+                if (schematic != null && schematic.IsMasked(info.Value)) continue;
+                if (info.Value is T) yield return (T)info.Value;
             }
         }
 

@@ -18,7 +18,7 @@ namespace Melnotro.Sch.Validation.Violations
 
         protected const string CommaSeparator = ",";
         public bool IsSuppressed { get; set; }
-        public RT_ClientServerInterface.TErrorLevel ErrorLevel { get; set; }
+        public RT_Workspace.TErrorLevel ErrorLevel { get; set; }
 
         public abstract string Description();
 
@@ -64,15 +64,15 @@ namespace Melnotro.Sch.Validation.Violations
             Melnotro.Sch.SignalCreator.Model.ObjectInfo linkOccurrence = null;
             switch (connectionsType)
             {
-                case Melnotro.Sch.Core.Design.ConnectionType.Wire:
+                case Melnotro.Sch.Core.Design.ConnectionType.eNet:
                     linkOccurrence = occurrencesCollector.GetConnectionLinkOccurrences(connectionLink.Id).FirstOrDefault();
                     break;
-                case Melnotro.Sch.Core.Design.ConnectionType.Bus:
+                case Melnotro.Sch.Core.Design.ConnectionType.eBus:
                     // A bus link has one occurrence per member signal. Only the occurrence for the
                     // whole bus, with BusSignalIndex -1, carries the bus name.
                     linkOccurrence = occurrencesCollector.GetConnectionLinkOccurrences(connectionLink.Id).FirstOrDefault(occurrence => occurrence.BusSignalIndex == -1);
                     break;
-                case Melnotro.Sch.Core.Design.ConnectionType.HarnessBus:
+                case Melnotro.Sch.Core.Design.ConnectionType.eSignalHarness:
                     // Only the occurrence at the top level of the harness, with an empty entries
                     // path, names the harness bus itself.
                     linkOccurrence = occurrencesCollector.GetConnectionLinkOccurrences(connectionLink.Id).FirstOrDefault(occurrence => occurrence.HarnessEntriesPath.IsEmpty());
@@ -87,7 +87,7 @@ namespace Melnotro.Sch.Validation.Violations
             // When no named occurrence exists, a bus still shows its index range taken from
             // namingObject. For example, indexes 0 and 7 give "N000-X[0..7]". Without bus signals,
             // or for other types, the name is "N000-X".
-            if (connectionsType == Melnotro.Sch.Core.Design.ConnectionType.Bus)
+            if (connectionsType == Melnotro.Sch.Core.Design.ConnectionType.eBus)
             {
                 Melnotro.Sch.Core.Model.BusSignals namingObjectBusSignals = Melnotro.Sch.SignalCreator.Utils.ConnectionSignalUtils.GetBusSignalsFromCoreObject(namingObject);
                 if (namingObjectBusSignals != null)
@@ -296,7 +296,7 @@ namespace Melnotro.Sch.Validation.Violations
                 var str1 = Melnotro.Sch.Compilation.AdaptersUtils.ObjectsDescriptorsUtils.GetObjectDescriptor(Parameters[0].Item2, true);
                 // Maps each kind to its display string before joining them. A kind missing from
                 // cParameterKindStrings would throw here.
-                var str2 = GetMultipleValuesString(differentTypes.Select(diffType => Melnotro.Edp.Interfaces.WorkspaceManager.Consts.cParameterKindStrings[diffType]).ToList());
+                var str2 = GetMultipleValuesString(differentTypes.Select(diffType => RT_Workspace.Consts.cParameterKindStrings[diffType]).ToList());
                 return $"Same parameter contains different types {str1} {str2}";
             }
         }

@@ -1,5 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.ViewModels;
-using Melnotro.Designer.InteractiveProperties.DataModel.ModelParameters;
 using Melnotro.Designer.InteractiveProperties.DataModel.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 

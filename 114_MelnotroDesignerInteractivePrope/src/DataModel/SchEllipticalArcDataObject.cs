@@ -1,5 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Rt = Melnotro.Designer.InteractiveProperties.DataModel.Runtime;
+using Rt = Rt_Schematic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 {
@@ -25,7 +25,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         public override int ObjectId
         {
-            get { return (int)Rt.IModelObject_ObjectId.eSchEllipseArc; }
+            get { return (int)Rt.TObjectId.eSchEllipticalArc; }
         }
         #endregion --- Domain ---
 

@@ -239,6 +239,13 @@ namespace DXP
             return false;
         }
 
+        /// <summary>The host's No/Yes question under a caption; no one answers it here, so it is written to the error stream and answered No.</summary>
+        public static bool ConfirmNoYesWithCaption(string caption, string message)
+        {
+            Console.Error.WriteLine($"Confirm ({caption}): {message}");
+            return false;
+        }
+
         /// <summary>The host's No/Yes/Cancel question; no one answers it here, so it is written to the error stream and cancelled.</summary>
         public static TDialogResult ConfirmNoYesCancel(string message)
         {

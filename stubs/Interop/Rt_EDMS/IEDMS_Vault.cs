@@ -17,6 +17,7 @@ namespace Rt_EDMS
         IULB_FoldersResult GetFoldersByGUID(string folderGuids, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
         string GetHostName();
         bool GetEnabled();
+        IULB_ItemsResult GetItemsByGUID(string itemGuids, TEDMS_GetOptions options, TEDMS_VaultFlags flags, IEDM_AsyncCallback callback, object data);
         IULB_ItemRevision ItemRevisionByGUID(string itemRevisionGuid);
         IULB_Item ItemByGUID(string itemGuid);
         string GetServiceURL();

@@ -20,5 +20,8 @@ namespace Rt_EDMS
         System.Threading.Tasks.Task<EDM_TaskResult<IULB_ItemRevisionLink[]>> GetChildItemRevisionLinks(EDMS_TYPES.EDMD_ULB_SUBITEMS_API_LEVEL level);
         System.Threading.Tasks.Task<EDM_TaskResult<IULB_File[]>> GetFiles(EDMS_TYPES.EDMD_ULB_VIEWTYPE viewType);
         string GetCachePath();
+        bool GetIsApplicable();
+        double GetCreatedDate();
+        double GetReleaseDate();
     }
 }

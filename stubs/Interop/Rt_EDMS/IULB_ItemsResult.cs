@@ -8,5 +8,9 @@ namespace Rt_EDMS
         rt_basic.IInterfaceList GetItemDescControlList();
         string VaultGUID();
         IEDM_Context GetContext();
+        IULB_Item GetItemByGUID(string itemGuid);
+        IULB_ItemRevision GetItemRevisionByGUID(string itemRevisionGuid);
+        int GetRevisionsCount();
+        IULB_ItemRevision GetItemRevision(int index);
     }
 }

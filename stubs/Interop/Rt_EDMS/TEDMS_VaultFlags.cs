@@ -11,6 +11,24 @@ namespace Rt_EDMS
         public bool IsTwoWaySync;
         public bool IsUsePagination;
         public TEDMS_RevSyncControlMode RevSyncMode;
+        public bool IsLoadFile;
+        public bool IsLoadThumbnail;
+
+        public static readonly TEDMS_VaultFlags eEDMS_LoadFile = new TEDMS_VaultFlags { IsLoadFile = true };
+        public static readonly TEDMS_VaultFlags eEDMS_LoadThumbnail = new TEDMS_VaultFlags { IsLoadThumbnail = true };
+
+        /// <summary>Callers that write the flags as a set start from 0, no flag.</summary>
+        public static implicit operator TEDMS_VaultFlags(int noFlags) => default(TEDMS_VaultFlags);
+
+        /// <summary>The flags on in either.</summary>
+        public static TEDMS_VaultFlags operator |(TEDMS_VaultFlags a, TEDMS_VaultFlags b) => new TEDMS_VaultFlags
+        {
+            IsAllowEAC = a.IsAllowEAC | b.IsAllowEAC, IsBasicAccessOnly = a.IsBasicAccessOnly | b.IsBasicAccessOnly,
+            IsCompression = a.IsCompression | b.IsCompression, IsRefreshSchema = a.IsRefreshSchema | b.IsRefreshSchema,
+            IsResync = a.IsResync | b.IsResync, IsTwoWaySync = a.IsTwoWaySync | b.IsTwoWaySync, IsUsePagination = a.IsUsePagination | b.IsUsePagination,
+            IsLoadFile = a.IsLoadFile | b.IsLoadFile, IsLoadThumbnail = a.IsLoadThumbnail | b.IsLoadThumbnail,
+            RevSyncMode = a.RevSyncMode
+        };
 
         /// <summary>The flags named in the set are on.</summary>
         public TEDMS_VaultFlags(TEDMS_VaultFlag[] flags)

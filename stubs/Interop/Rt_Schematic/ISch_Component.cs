@@ -54,5 +54,6 @@ namespace Rt_Schematic
         void SetState_VaultGUID(string value);
         void SetState_ItemGUID(string value);
         void SetState_RevisionGUID(string value);
+        bool GetState_DesignatorLocked();
     }
 }

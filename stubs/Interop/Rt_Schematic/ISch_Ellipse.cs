@@ -9,5 +9,7 @@ namespace Rt_Schematic
         int GetState_SecondaryRadius();
         rt_basic.TLocation GetState_Location();
         int GetState_Radius();
+        void SetState_LineWidth(TSize value);
+        void SetState_IsSolid(bool value);
     }
 }

@@ -4,5 +4,6 @@ namespace Rt_Schematic
     public interface ISch_EllipticalArc : ISch_Arc
     {
         int GetState_SecondaryRadius();
+        void SetState_SecondaryRadius(int value);
     }
 }

@@ -7,5 +7,6 @@ namespace Rt_Schematic
         bool GetState_HideHarnessConnectorType();
         string GetState_HarnessType();
         TSize GetState_LineWidth();
+        void SetState_LineWidth(TSize value);
     }
 }

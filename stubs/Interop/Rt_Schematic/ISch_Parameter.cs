@@ -28,5 +28,6 @@ namespace Rt_Schematic
         void SetState_ReadOnlyState(TParameter_ReadOnlyState value);
         bool GetState_IsConfigurable();
         ISch_BasicContainer GetState_SchBasicContainer();
+        TParameter_ReadOnlyState GetState_ReadOnlyState();
     }
 }

@@ -10,5 +10,8 @@ namespace Rt_Schematic
         ISch_SheetFileName GetState_SchSheetFileName();
         bool GetState_ShowHiddenFields();
         ISch_SheetName GetState_SchSheetName();
+        void SetState_LineWidth(TSize value);
+        void SetState_IsSolid(bool value);
+        void RemoveSchObject(ISch_BasicContainer container);
     }
 }

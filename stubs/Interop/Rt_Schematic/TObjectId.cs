@@ -361,6 +361,7 @@ namespace Rt_Schematic
         HarnessConnector = eHarnessConnector,
         HarnessLogicalSignal = eHarnessLogicalSignal,
         HarnessEntry = eHarnessEntry,
-        eBusLink = eBusObject
+        eBusLink = eBusObject,
+        eReuseSheetSymbol = 600
     }
 }

@@ -23,6 +23,9 @@ namespace Rt_Schematic
         eParameter_ReadOnlyState_NotReadOnly = 0,
         UserLock = 64,
         eParameter_ReadOnlyStateWithVisibilityAndFormattingEditing = 128,
-        eParameter_ReadOnlyStateWithFormattingEditing = 256
+        eParameter_ReadOnlyStateWithFormattingEditing = 256,
+        eReadOnly_Total = 3,
+        eReadOnly_ValueOnly = 1,
+        eReadOnly_Partial = 2
     }
 }

@@ -1,8 +1,6 @@
 using Melnotro.Dxp.Interfaces;
-using Melnotro.Sch.Base.Error;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
-using Melnotro.Sch.Core.Design.Objects.Base;
 using Melnotro.Sch.Core.Interfaces;
 using Melnotro.Sch.SignalCreator.Utils;
 using Melnotro.Sch.Validation.CheckEngine;

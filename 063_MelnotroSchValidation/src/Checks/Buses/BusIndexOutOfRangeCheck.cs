@@ -1,4 +1,3 @@
-using Melnotro.Sch.Base.Error;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Extensions;
 using Melnotro.Sch.Core.Model;
@@ -21,7 +20,7 @@ namespace Melnotro.Sch.Validation.Checks.Buses
         public override void Visit(ConnectionLink connectionLink)
         {
             // Only bus links can have bus entries whose indices need checking.
-            if (!connectionLink.Is(ConnectionType.Bus))
+            if (!connectionLink.Is(ConnectionType.eBus))
             {
                 return;
             }

@@ -1,5 +1,4 @@
 using System;
-using Melnotro.Sch.Base.Error;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Extensions;
@@ -49,7 +48,7 @@ namespace Melnotro.Sch.Validation.Checks.Buses
 
         public void Check(ConnectionLink connectionLink, SuppressionProvider suppressionProvider)
         {
-            if (!connectionLink.Is(ConnectionType.Bus))
+            if (!connectionLink.Is(ConnectionType.eBus))
             {
                 return;
             }

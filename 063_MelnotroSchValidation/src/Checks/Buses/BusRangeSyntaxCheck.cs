@@ -1,6 +1,5 @@
 using System;
 
-using Melnotro.Sch.Base.Error;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Model;
 using Melnotro.Sch.Validation.CheckEngine;
@@ -38,25 +37,25 @@ namespace Melnotro.Sch.Validation.Checks.Buses
             switch (BusSignals.TryParse(connectionItem.GetName(), out BusSignals _))
             {
                 // A clean parse, or a name with no range at all, needs no report.
-                case BusSignalParseResult.Success:
-                case BusSignalParseResult.NoBusRangeSpecified:
+                case BusSignalParseResult.eSuccess:
+                case BusSignalParseResult.eFailureNotABusSignal:
                     // Passed.
                     return;
                 // Structural parse failures are reported as range syntax errors.
-                case BusSignalParseResult.MissingBusRangeEnd:
-                case BusSignalParseResult.MissingBusRangeStart:
-                case BusSignalParseResult.MissingNegativeSign:
-                case BusSignalParseResult.MultipleBusRangesFound:
-                case BusSignalParseResult.IllegalCharactersFoundAfterBusRange:
-                case BusSignalParseResult.GenericSubSignalFoundInRegularBusRange:
+                case BusSignalParseResult.eFailureLeftBracketMissing:
+                case BusSignalParseResult.eFailureRightBracketMissing:
+                case BusSignalParseResult.eFailureRangeOperatorMissing:
+                case BusSignalParseResult.eFailureEmptyLeftRangeString:
+                case BusSignalParseResult.eFailureEmptyRightRangeString:
+                case BusSignalParseResult.eSuccessRightBracketIsNotLastChar:
                     AddViolation(
                         new RangeSyntaxError<T>(TErrorKind.TYPE_TEST_BUS_RANGE_SYNTAX, connectionItem),
                         suppressionProvider.GetNoErcsCollectiveInfo(connectionItem));
                     break;
-                // A range with zero width, or a generic sub-signal range with negative width, is
-                // reported as an illegal value instead of a syntax error.
-                case BusSignalParseResult.InvalidRangeWithZeroWidth:
-                case BusSignalParseResult.InvalidGenericSubSignalRangeWithNegativeWidth:
+                // A range end that is no index (negative or not a number) is reported as an
+                // illegal value instead of a syntax error.
+                case BusSignalParseResult.eFailureNegativeLeftRange:
+                case BusSignalParseResult.eFailureNegativeRightRange:
                     AddViolation(
                         new IllegalBusRangeValue<T>(TErrorKind.TYPE_TEST_ILLEGAL_BUS_RANGE_VALUE, connectionItem),
                         suppressionProvider.GetNoErcsCollectiveInfo(connectionItem));

@@ -1,4 +1,3 @@
-using Melnotro.Sch.Base.Error;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Extensions;
 using Melnotro.Sch.Core.Model;
@@ -25,7 +24,7 @@ namespace Melnotro.Sch.Validation.Checks.Buses
         {
             ConnectionType connectionsType = connectionLink.GetConnectionsType();
             // Links of any type other than wire or bus are not checked.
-            if (connectionsType != ConnectionType.Wire && connectionsType != ConnectionType.Bus)
+            if (connectionsType != ConnectionType.eNet && connectionsType != ConnectionType.eBus)
             {
                 return;
             }
@@ -75,7 +74,7 @@ namespace Melnotro.Sch.Validation.Checks.Buses
             // A bus-style name is an error only on a wire, and a plain name only on a bus.
             if (busSignals.IsBusSignalsLabel())
             {
-                if (connectionsType == ConnectionType.Wire)
+                if (connectionsType == ConnectionType.eNet)
                 {
                     AddViolation(
                         new MismatchedBusAndWire<T>(
@@ -85,7 +84,7 @@ namespace Melnotro.Sch.Validation.Checks.Buses
                         Suppression.GetNoErcsCollectiveInfo(connectionLink));
                 }
             }
-            else if (connectionsType == ConnectionType.Bus)
+            else if (connectionsType == ConnectionType.eBus)
             {
                 AddViolation(
                     new MismatchedBusAndWire<T>(

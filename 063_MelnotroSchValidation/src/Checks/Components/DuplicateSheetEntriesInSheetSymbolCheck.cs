@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melnotro.Sch.Base.Design;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Validation.CheckEngine;
 using Melnotro.Sch.Validation.Violations.Components;

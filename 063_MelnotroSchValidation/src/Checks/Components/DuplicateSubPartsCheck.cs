@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Melnotro.Dxp.Interfaces;
-using Melnotro.Sch.Base.Error;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.Validation.CheckEngine;

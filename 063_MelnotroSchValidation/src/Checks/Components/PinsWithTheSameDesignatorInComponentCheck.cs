@@ -18,6 +18,11 @@ namespace Melnotro.Sch.Validation.Checks.Components
         private readonly Dictionary<string, PinInfo> pinsDesignators = new Dictionary<string, PinInfo>(System.StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, List<PinInfo>> duplicatePins = new Dictionary<string, List<PinInfo>>(System.StringComparer.OrdinalIgnoreCase);
 
+        public PinsWithTheSameDesignatorInComponentCheck()
+            : base(TErrorKind.DuplicatePinsInComponent, TErrorKind.MismatchedHiddenPinConnections, TErrorKind.MismatchedPinVisibility)
+        {
+        }
+
         public override void Visit(IPartInfo partInfo)
         {
             // State is reset per part, so pins are compared only within a component and never

@@ -132,8 +132,8 @@ namespace Melnotro.Sch.Validation.Checks.Components
             Rt_EDMS.IULB_ItemsResult vaultItemsInterface = vault.Value.GetItemsByGUID(string.Join("|", components.Keys), EdmsOptions, EdmsVaultFlags, null, null);
             using (var vaultItems = new ComWrapperExt<Rt_EDMS.IULB_ItemsResult>(vaultItemsInterface, vault.Value, false))
             {
-                Rt_EDMS.IEDM_RecordResultList recordResultInterface = vaultItems.Value.GetResult();
-                using (var recordResult = new ComWrapperExt<Rt_EDMS.IEDM_RecordResultList>(recordResultInterface, vaultItems.Value, false))
+                Rt_EDMS.IEDM_Result recordResultInterface = vaultItems.Value.GetResult();
+                using (var recordResult = new ComWrapperExt<Rt_EDMS.IEDM_Result>(recordResultInterface, vaultItems.Value, false))
                 {
                     if (recordResult.Value.GetSuccess())
                     {

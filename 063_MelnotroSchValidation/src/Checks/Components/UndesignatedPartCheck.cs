@@ -1,10 +1,8 @@
 using System;
 
 using Melnotro.Dxp.Interfaces;
-using Melnotro.Sch.Base.Error;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
-using Melnotro.Sch.Core.Design.Objects.Base;
 using Melnotro.Sch.Validation.CheckEngine;
 using Melnotro.Sch.Validation.Violations.Components;
 

@@ -8,7 +8,7 @@ using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.DesignUtils;
 using Melnotro.Sch.Core.ProjectUtils;
-using Melnotro.Sch.Data.Project.Enums;
+using TPinElectrical = Rt_Schematic.TPinElectrical;
 using Melnotro.Sch.Data.Project.Interfaces;
 using Melnotro.Sch.Layer2Base.Design.Geometry;
 using Melnotro.Sch.Layer2Base.Extensions;
@@ -40,6 +40,11 @@ namespace Melnotro.Sch.Validation.Checks.ConnectionMatrix
         /// here.
         /// </summary>
         private readonly Dictionary<TConnectionCode, List<CoreObject>> connectionCodeToObjects = new Dictionary<TConnectionCode, List<CoreObject>>();
+
+        public ConnectionMatrixCheck()
+            : base(TErrorKind.UnconnectedLine, TErrorKind.DIFFERENT_CONNECTIONS_ON_NET, TErrorKind.MULTIPLE_CONNECTIONS_ON_NET)
+        {
+        }
 
         public override void Visit(ProjectData project, CompiledData compiledData)
         {
@@ -114,7 +119,7 @@ namespace Melnotro.Sch.Validation.Checks.ConnectionMatrix
                 case TPinElectrical.eElectricInput:
                     return TConnectionCode.eConn_PinIn;
 
-                case TPinElectrical.eElectricBidirectional:
+                case TPinElectrical.eElectricIO:
                     return TConnectionCode.eConn_PinBidirectional;
 
                 case TPinElectrical.eElectricOutput:
@@ -149,7 +154,7 @@ namespace Melnotro.Sch.Validation.Checks.ConnectionMatrix
                 case TPinElectrical.eElectricInput:
                     return TConnectionCode.eConn_PortIn;
 
-                case TPinElectrical.eElectricBidirectional:
+                case TPinElectrical.eElectricIO:
                     return TConnectionCode.eConn_PortBidirectional;
 
                 case TPinElectrical.eElectricOutput:
@@ -176,7 +181,7 @@ namespace Melnotro.Sch.Validation.Checks.ConnectionMatrix
                 case TPinElectrical.eElectricInput:
                     return TConnectionCode.eConn_SheetEntryIn;
 
-                case TPinElectrical.eElectricBidirectional:
+                case TPinElectrical.eElectricIO:
                     return TConnectionCode.eConn_SheetEntryBidirectional;
 
                 case TPinElectrical.eElectricOutput:
@@ -245,7 +250,7 @@ namespace Melnotro.Sch.Validation.Checks.ConnectionMatrix
 
             // Hidden power pins are left out, so they never count toward differing or repeated
             // codes.
-            foreach (var pin in signal.GetPins(addHiddenPowerPins: false))
+            foreach (var pin in signal.GetPins(false))
             {
                 CollectNetItemIfValid(pin);
             }
@@ -277,7 +282,7 @@ namespace Melnotro.Sch.Validation.Checks.ConnectionMatrix
         private void CheckUnconnectedNetItems(SignalInfo signal, Func<Layer3Id, SignalInfo> subSignalsProvider, SignalInfo noErcSignalContext)
         {
             List<ObjectInfo> nonPinObjects = signal.GetNonPinObjects().ToList();
-            var pins = signal.GetPins(addHiddenPowerPins: false);
+            var pins = signal.GetPins(false);
 
             // Exactly one item on the net means it hangs alone; e.g. one port and no pins gives 0
             // + 1 = 1.

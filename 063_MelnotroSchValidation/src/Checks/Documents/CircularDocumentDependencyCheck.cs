@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Melnotro.Sch.Compilation.Extensions;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.Interfaces;

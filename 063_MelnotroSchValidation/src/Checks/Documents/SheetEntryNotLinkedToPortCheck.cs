@@ -1,4 +1,3 @@
-using Melnotro.Sch.Compilation.Extensions;
 using Melnotro.Sch.Compilation.Model;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.ProjectUtils;

@@ -54,7 +54,7 @@ namespace Melnotro.Sch.Validation.Checks.Nets
 
     private static int CountOfElectricalInputType(IEnumerable<PinInfo> pins)
     {
-      return pins.Count(p => p.Value.SchData.GetElectrical() == TPinElectrical.eInPin);
+      return pins.Count(p => p.Value.SchData.GetElectrical() == TPinElectrical.eElectricInput);
     }
   }
 }

@@ -10,7 +10,7 @@ namespace Melnotro.Sch.Validation.Checks.Nets
   /// </summary>
   public class HarnessItemOnBusNetCheck : HarnessItemOnNetCheck
   {
-    public HarnessItemOnBusNetCheck() : base(new[] { TErrorKind.HarnessItemOnBusNet }, ConnectionType.Bus)
+    public HarnessItemOnBusNetCheck() : base(new[] { TErrorKind.HarnessItemOnBusNet }, ConnectionType.eBus)
     {
     }
 

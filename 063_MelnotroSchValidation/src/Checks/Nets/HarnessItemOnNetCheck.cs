@@ -73,7 +73,7 @@ namespace Melnotro.Sch.Validation.Checks.Nets
     private ConnectionType GetConnectionType(PinBase pin)
     {
       var connection = Schematic.GetObject<Connection>(pin.GetConnectionId());
-      return connection?.GetConnectionType() ?? ConnectionType.None;
+      return connection?.GetConnectionType() ?? ConnectionType.eNoObject;
     }
 
     protected abstract BaseViolation CreateViolation(CoreObject obj);

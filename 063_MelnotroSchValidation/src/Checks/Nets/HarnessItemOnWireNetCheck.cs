@@ -10,7 +10,7 @@ namespace Melnotro.Sch.Validation.Checks.Nets
   /// </summary>
   public class HarnessItemOnWireNetCheck : HarnessItemOnNetCheck
   {
-    public HarnessItemOnWireNetCheck() : base(new[] { TErrorKind.HarnessItemOnWireNet }, ConnectionType.Wire)
+    public HarnessItemOnWireNetCheck() : base(new[] { TErrorKind.HarnessItemOnWireNet }, ConnectionType.eNet)
     {
     }
 

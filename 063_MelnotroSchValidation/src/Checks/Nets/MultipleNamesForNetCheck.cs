@@ -24,7 +24,7 @@ namespace Melnotro.Sch.Validation.Checks.Nets
   {
     private List<Tuple<ObjectInfo, string>> namingObjects;
     private NetItemsIdsProvider netItemsIdsProvider;
-    private Project.ProjectOptions projectOptions;
+    private Data.Project.Project.ProjectOptions projectOptions;
     /// <summary>
     /// Caches whether each schematic is a device sheet, so each schematic is looked up once.
     /// </summary>

@@ -5,6 +5,7 @@ using Melnotro.Sch.Core.DesignUtils;
 using Melnotro.Sch.SignalCreator.Model;
 using Melnotro.Sch.Validation.CheckEngine;
 using Melnotro.Sch.Validation.Violations.Nets;
+using SchematicUtils = Melnotro.Sch.Core.DesignUtils.SchematicUtils;
 using Rt_Schematic;
 using RT_Workspace;
 
@@ -131,20 +132,20 @@ public class NetWithNoDrivingSourceCheck : ProjectViolationCheck
         switch (objectType)
         {
             case TObjectId.eObjectIdPin:
-                if (electricalType is TPinElectrical.eElectricalIO or TPinElectrical.eElectricalOutput or TPinElectrical.eElectricalOpenCollector or TPinElectrical.eElectricalHiZ
-                    or TPinElectrical.eElectricalOpenEmitter or TPinElectrical.eElectricalPower)
+                if (electricalType is TPinElectrical.eElectricIO or TPinElectrical.eElectricOutput or TPinElectrical.eElectricOpenCollector or TPinElectrical.eElectricHiZ
+                    or TPinElectrical.eElectricOpenEmitter or TPinElectrical.eElectricPower)
                     return true;
                 break;
 
             // For ports the direction is reversed compared with pins: an input port feeds the net
             // from outside the sheet, so input counts as driving.
             case TObjectId.eObjectIdPort:
-                if (electricalType is TPinElectrical.eElectricalInput or TPinElectrical.eElectricalIO)
+                if (electricalType is TPinElectrical.eElectricInput or TPinElectrical.eElectricIO)
                     return true;
                 break;
 
             case TObjectId.eObjectIdSheetEntry:
-                if (electricalType is TPinElectrical.eElectricalIO or TPinElectrical.eElectricalOutput)
+                if (electricalType is TPinElectrical.eElectricIO or TPinElectrical.eElectricOutput)
                     return true;
                 break;
         }
@@ -156,7 +157,7 @@ public class NetWithNoDrivingSourceCheck : ProjectViolationCheck
         switch (objectType)
         {
             case TObjectId.eObjectIdPin:
-                if (electricalType == TPinElectrical.eElectricalPassive)
+                if (electricalType == TPinElectrical.eElectricPassive)
                     return true;
                 break;
 
@@ -164,7 +165,7 @@ public class NetWithNoDrivingSourceCheck : ProjectViolationCheck
             // passive for ports and sheet entries.
             case TObjectId.eObjectIdPort:
             case TObjectId.eObjectIdSheetEntry:
-                if (electricalType is TPinElectrical.eElectricalOpenCollector or TPinElectrical.eElectricalPassive or TPinElectrical.eElectricalHiZ or TPinElectrical.eElectricalOpenEmitter or TPinElectrical.eElectricalPower)
+                if (electricalType is TPinElectrical.eElectricOpenCollector or TPinElectrical.eElectricPassive or TPinElectrical.eElectricHiZ or TPinElectrical.eElectricOpenEmitter or TPinElectrical.eElectricPower)
                     return true;
                 break;
         }

@@ -36,7 +36,8 @@ public class PowerObjectScopeChangeCheck : SchematicViolationCheck
         if (!isEnabled)
             return;
 
-        if (connectionLink.Is(ConnectionType.ePort) || connectionLink.Is(ConnectionType.ePower))
+        // Ports and power objects join wire nets, or touch pin to pin, never buses or harnesses.
+        if (connectionLink.Is(ConnectionType.eNet) || connectionLink.Is(ConnectionType.eNoObject))
             ProcessConnection(connectionLink);
     }
 

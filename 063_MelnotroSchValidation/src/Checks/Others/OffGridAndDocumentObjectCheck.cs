@@ -8,6 +8,7 @@ using Melnotro.Sch.Validation.CheckEngine;
 using Melnotro.Sch.Validation.Violations.Others;
 using RT_Workspace;
 using Rt_Schematic;
+using Consts = Rt_Schematic.Consts;
 
 namespace Melnotro.Sch.Validation.Checks.Others
 {

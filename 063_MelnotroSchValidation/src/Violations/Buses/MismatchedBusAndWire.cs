@@ -29,10 +29,10 @@ namespace Melnotro.Sch.Validation.Violations.Buses
 			// was placed on.
 			switch (this.connectionType)
 			{
-				case ConnectionType.Bus:
+				case ConnectionType.eBus:
 					return $"Bus {ObjectsDescriptorsUtils.GetObjectDescriptor(this.coreObject)} at {locationInCorrectForm} placed on a wire.";
 
-				case ConnectionType.Wire:
+				case ConnectionType.eNet:
 					return $"Wire {ObjectsDescriptorsUtils.GetObjectDescriptor(this.coreObject)} at {locationInCorrectForm} placed on a bus.";
 
 				// Any other connection type yields an empty message rather than an exception.

@@ -4,6 +4,8 @@ using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Interfaces.Design;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Compilation.AdaptersUtils;
+using Melnotro.Sch.Core.Interfaces;
+using Melnotro.Sch.SignalCreator.Model;
 using RT_Workspace;
 
 namespace Melnotro.Sch.Validation.Violations.Nets
@@ -17,6 +19,22 @@ namespace Melnotro.Sch.Validation.Violations.Nets
         private readonly string signalFullName;
         private readonly string documentPath;
         private readonly List<CoreObject> affectedObjects;
+
+        /// <summary>
+        /// The signal's first connection link leads the list, then its pins and its other objects.
+        /// </summary>
+        public NetWithNoDrivingSource(TErrorKind errorKind, SignalInfo signal, ISchematicsCollection schematics)
+            : base(errorKind)
+        {
+            signalFullName = signal.FullNameInfo.FullName;
+            var objects = signal.Objects.Select(obj => obj.Value).Where(obj => obj != null).ToList();
+            affectedObjects = objects.OfType<ConnectionLink>().Take(1).Cast<CoreObject>()
+                .Concat(signal.GetPins(true).Select(pin => (CoreObject)pin.Value))
+                .Concat(objects.Where(obj => !(obj is ConnectionLink)))
+                .ToList();
+            var placedObject = affectedObjects.FirstOrDefault(obj => !(obj is ConnectionLink));
+            documentPath = placedObject?.GetSchematic(schematics).GetFilePath() ?? string.Empty;
+        }
 
         public override string Description()
         {

@@ -32,5 +32,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
                 return ParameterType.Link;
             return ParameterType.Parameter;
         }
+
+        /// <summary>The component that owns a parameter, such as a designator; null for a parameter on its own.</summary>
+        public static ISch_Component GetParentComponent(ISch_Parameter parameter)
+        {
+            return parameter?.GetState_Container() as ISch_Component;
+        }
     }
 }

@@ -7,5 +7,7 @@ namespace Melnotro.Edp.Interfaces.SchematicInterfaces
     {
         IReuseBlockInstancesInfo GetReuseBlocksInstancesInfo(ISch_SchematicBlock schematicBlock, string revisionGuid);
         IReuseBlockInstancesInfo GetReuseBlocksInstancesInfo(ISch_ReuseSheetSymbol reuseSheetSymbol, string revisionGuid);
+        RT_SafeInterfaceList.ISafeInterfaceList ReuseBlocksFindAllInstances(RT_SafeInterfaceList.ISafeInterfaceList reuseBlocks, out string names);
+        void ReuseBlocksDissolve(RT_SafeInterfaceList.ISafeInterfaceList reuseBlocks);
     }
 }

@@ -1,0 +1,19 @@
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Rt_Schematic;
+
+namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
+{
+    /// <summary>
+    /// Properties-panel model for a blanket: a polygon that gathers the directives of the objects
+    /// it covers, shown by its border and fill.
+    /// </summary>
+    public class SchBlanketDataObject : SchPolygonDataObject
+    {
+        public SchBlanketDataObject() { }
+
+        public SchBlanketDataObject(ISch_Blanket parentObject, IDataObjectHelper DataObjectHelper)
+            : base(parentObject, DataObjectHelper) { }
+
+        public override int ObjectId => (int)TObjectId.eBlanket;
+    }
+}
