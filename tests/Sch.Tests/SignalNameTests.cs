@@ -28,6 +28,7 @@ using RT_ClientServerInterface;
 using Rt_Schematic;
 using RT_Workspace;
 using Xunit;
+using static Sch.Tests.SchDesign;
 
 namespace Sch.Tests
 {
@@ -37,69 +38,9 @@ namespace Sch.Tests
     /// </summary>
     public class SignalNameTests
     {
-        private static readonly IContainer Container;
-
-        static SignalNameTests()
-        {
-            DXP.GlobalVars.Client ??= HostObject.Create<IClient>();
-            var builder = new ContainerBuilder();
-            ModelContext.Init(builder);
-            // The painter measures text with WPF, which does not run here: each character is 1 unit wide.
-            var stringSizeCalculator = HostObject.Create<IStringSizeCalculator>();
-            HostObject.Answer(stringSizeCalculator, "GetStringBounds", args =>
-            {
-                var location = (TLocation)args[0];
-                return new TCoordRect { Left = location.X, Bottom = location.Y, Right = location.X + ((string)args[1]).Length * 100000, Top = location.Y + 100000 };
-            });
-            builder.RegisterInstance(stringSizeCalculator).As<IStringSizeCalculator>();
-            Container = builder.Build();
-            var helper = HostObject.Create<RT_SchDataModel.ISchDataModelHelper>();
-            HostObject.Answer(helper, "Document_CreateViewNotifier", HostObject.Create<IViewNotifier>());
-            SchDataModel.Instance.SetHelper(helper);
-        }
-
         public SignalNameTests()
         {
             IoCProvider.SetContainer(Container);
-        }
-
-        private static int lastUniqueId;
-
-        /// <summary>A new object with a unique id, as the editor gives each placed object.</summary>
-        private static T Create<T>(TObjectId objectId) where T : class
-        {
-            var schObject = ObjectsFactory.Instance.CreateObjectById(objectId);
-            ((IDataObjectOwner)schObject).GetDataObject().SetUniqueId("ID" + ++lastUniqueId);
-            return schObject as T;
-        }
-
-        private static TLocation At(int x, int y) => new TLocation { X = x, Y = y };
-
-        /// <summary>A component whose pins (designator, start) point right with length 100, so each ends at start + (100, 0).</summary>
-        private static SchComponent Component(string designator, params (string Designator, int X, int Y)[] pins)
-        {
-            var component = Create<SchComponent>(TObjectId.eComponent);
-            component.GetState_Designator().SetState_Text(designator);
-            foreach (var (pinDesignator, x, y) in pins)
-            {
-                var pin = Create<SchPin>(TObjectId.ePin);
-                pin.SetState_Designator(pinDesignator);
-                pin.SetState_Location(At(x, y));
-                pin.SetState_PinLength(100);
-                pin.SetState_Orientation(TRotationBy90.eRotate0);
-                component.AddSchObject(pin);
-            }
-
-            return component;
-        }
-
-        private static SchWire Wire(TLocation from, TLocation to)
-        {
-            var wire = Create<SchWire>(TObjectId.eWire);
-            wire.SetState_VerticesCount(2);
-            wire.SetState_Vertex(1, from);
-            wire.SetState_Vertex(2, to);
-            return wire;
         }
 
         /// <summary>A port joining wires at its left end (x, y) and its right end (x + 200, y).</summary>
