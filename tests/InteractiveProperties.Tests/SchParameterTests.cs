@@ -1,3 +1,4 @@
+extern alias SchDataModel;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac;
@@ -10,7 +11,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Rt_Schematic;
 using SCHInterfaces;
 using Xunit;
-using SchConfigurator = Melnotro.Designer.InteractiveProperties.Providers.SCH.PluginDependencyContainerConfigurator;
+using SchConfigurator = SchDataModel::Melnotro.Designer.InteractiveProperties.Providers.SCH.PluginDependencyContainerConfigurator;
 
 namespace InteractiveProperties.Tests
 {

@@ -148,6 +148,20 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void ANoErcMarkerDropsOneSuppressedViolationAndKeepsTheOthers()
+        {
+            var noErc = Create<SchNoErc>(TObjectId.eNoERC);
+            noErc.SetStrErrorKindSetToSuppress("\"Floating Input Pins\",\"Unconnected Line\"");
+            noErc.SetStrConnectionPairsToSuppress("IO_OC,PI_PO");
+
+            noErc.RemoveErrorKindSetToSuppress("Floating Input Pins");
+            noErc.RemoveConnectionPairSetToSuppress("PI_PO");
+
+            Assert.Equal("\"Unconnected Line\"", noErc.GetStrErrorKindSetToSuppress());
+            Assert.Equal("IO_OC", noErc.GetStrConnectionPairsToSuppress());
+        }
+
+        [Fact]
         public void RotatingAndMirroringAComponentTurnsItAboutTheGivenPoint()
         {
             var component = Create<SchComponent>(TObjectId.eComponent);

@@ -183,6 +183,14 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             return this.Container as Rt_Schematic.ISch_BasicContainer;
         }
 		
+		/// <summary>
+		/// The object's text: empty here; objects with text, such as net labels, override it.
+		/// </summary>
+		public virtual string GetState_Text()
+		{
+			return string.Empty;
+		}
+
 		public Rt_Schematic.ISch_Document GetState_OwnerSchDocument()
 		{
 			return this.GetOwnerDocumentExt() as Rt_Schematic.ISch_Document;

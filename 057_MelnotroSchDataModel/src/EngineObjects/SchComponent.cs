@@ -727,6 +727,29 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         }
 
         /// <summary>
+        /// A new implementation that belongs to no component until it is added.
+        /// </summary>
+        public ISch_Implementation GetEmptyImplementation()
+        {
+            return SchImplementation.Create(null);
+        }
+
+        public ISch_Implementation AddSchImplementation()
+        {
+            return AddImplementation(string.Empty, string.Empty, string.Empty);
+        }
+
+        public void AddImplementationToComponent(ISch_Implementation implementation)
+        {
+            GetImplementationList(true).AddContainedObject(implementation as SchImplementation);
+        }
+
+        public void RemoveSchImplementation(ISch_Implementation implementation)
+        {
+            GetImplementationList(false)?.RemoveContainedObject(implementation as SchImplementation);
+        }
+
+        /// <summary>
         /// Model types are compared without regard to case.
         /// </summary>
         public void GetState_ImplementationsByModelType(ISafeInterfaceList list, string modelType)
@@ -1080,6 +1103,16 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             return !GetState_UseLibraryName() || string.IsNullOrEmpty(libraryIdentifier) || libraryIdentifier == "*"
                 ? TLibIdentifierKind.eLI_Any
                 : libraryIdentifier.GetLibIdentifierKindFromIdentifier();
+        }
+
+        /// <summary>
+        /// Opens the vault's generic component search, seeded with this component; Replace tells
+        /// whether a component was chosen.
+        /// </summary>
+        public TChooseComponentResult ChooseFromVault()
+        {
+            bool replace = ComponentLibraryUtils.ChooseGenericComponentFromVault(this, out TComponentSearchResult componentSearchResult);
+            return new TChooseComponentResult { Replace = replace, ComponentSearchResult = componentSearchResult };
         }
 
         /// <summary>

@@ -341,7 +341,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// <summary>
 		/// Objects without text return an empty string and ignore a new one.
 		/// </summary>
-		public virtual string GetState_Text()
+		public override string GetState_Text()
 		{
 			return string.Empty;
 		}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.DataModel.Extensions;
 using Melnotro.Sch.DataModel.Objects;
@@ -150,6 +151,35 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public void SetStrConnectionPairsToSuppress(string value)
         {
             DataObject.SetStrConnectionPairsToSuppress(value);
+        }
+
+        /// <summary>
+        /// Drops one error kind from the comma-separated list; entries may be wrapped in double quotes.
+        /// </summary>
+        public void RemoveErrorKindSetToSuppress(string errorKind)
+        {
+            SetStrErrorKindSetToSuppress(RemoveEntry(GetStrErrorKindSetToSuppress(), errorKind));
+        }
+
+        /// <summary>
+        /// Drops one connection pair, such as "IO_OC", from the comma-separated list.
+        /// </summary>
+        public void RemoveConnectionPairSetToSuppress(string connectionPair)
+        {
+            SetStrConnectionPairsToSuppress(RemoveEntry(GetStrConnectionPairsToSuppress(), connectionPair));
+        }
+
+        private static string RemoveEntry(string list, string entry)
+        {
+            return string.Join(",", (list ?? string.Empty).Split(',').Where(item => item.Length > 0 && item.Trim('"') != entry));
+        }
+
+        /// <summary>
+        /// The violation editor dialog for several markers is the host's; without it nothing changes.
+        /// </summary>
+        public bool Import_FromUser_MultipleNoErc(RT_SafeInterfaceList.ISafeInterfaceList noErcList)
+        {
+            return false;
         }
 
         #endregion

@@ -1,6 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
 using Rt_Schematic;
 using SCHInterfaces;

@@ -309,6 +309,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         #region Properties (for UI)
 
+        /// <summary>
+        /// The key of the violation editor's template, which ConnectionPairsToSuppress's editor names.
+        /// </summary>
+        public string ViolationEditorTemplate => nameof(ViolationEditorTemplate);
+
         [PropertyIncludedToPanels]
         public TRotationBy90 Rotation { get { return this.GetRotation();  } set { this.SetRotation(value); } }
 

@@ -17,6 +17,8 @@ namespace DXP
         public static string GetServerTypeUIName() => IsConnectedToWorkspace() ? "Workspace" : "Server";
 
         // Documents edited without a local file exist only with a server session; this stand-in opens none.
+        public static bool IsDocumentFileLessEditing(string path) => GetDocumentFileLessEditingGUIDs(path, out _, out _);
+
         public static bool GetDocumentFileLessEditingGUIDs(string path, out string documentGuid, out string revisionId)
         {
             documentGuid = null;

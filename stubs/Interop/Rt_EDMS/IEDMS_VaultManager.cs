@@ -5,5 +5,7 @@ namespace Rt_EDMS
     {
         IEDMS_Vault GetInstalledVaultByGUID(string vaultGuid);
         IEDMS_Vault GetActiveVault();
+        int GetInstalledVaultCount();
+        IEDMS_Vault GetInstalledVault(int index);
     }
 }

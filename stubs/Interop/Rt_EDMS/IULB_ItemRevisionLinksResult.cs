@@ -4,5 +4,6 @@ namespace Rt_EDMS
     public interface IULB_ItemRevisionLinksResult : IEDM_AsyncResult
     {
         IULB_ItemRevisionLinkList GetItemRevisionLinks();
+        IEDM_Result GetOutput();
     }
 }

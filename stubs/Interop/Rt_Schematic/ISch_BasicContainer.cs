@@ -12,6 +12,7 @@ namespace Rt_Schematic
         TObjectId GetState_ObjectId();
         string GetState_DescriptionString();
         string GetState_IdentifierString();
+        string GetState_Text();
         void PreProcess_Import_FromUser();
         void PostProcess_Import_FromUser();
         void SetState_Default(TUnitSystem unitSystem);

@@ -55,5 +55,15 @@ namespace Rt_Schematic
         void SetState_ItemGUID(string value);
         void SetState_RevisionGUID(string value);
         bool GetState_DesignatorLocked();
+        ISch_BasicContainer GetState_SchBasicContainer();
+        void UpdatePart_PreProcess();
+        void UpdatePart_PostProcess();
+        ISch_Implementation GetEmptyImplementation();
+        ISch_Implementation AddSchImplementation();
+        void AddImplementationToComponent(ISch_Implementation implementation);
+        void RemoveSchImplementation(ISch_Implementation implementation);
+        RT_ComponentSearch.TChooseComponentResult ChooseFromVault();
+        void SetState_GenericComponentTemplateGuid(string value);
+        void ApplyChosenComponent(RT_ComponentSearch.TComponentSearchResult componentSearchResult);
     }
 }

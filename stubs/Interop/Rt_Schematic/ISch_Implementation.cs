@@ -17,5 +17,8 @@ namespace Rt_Schematic
         string GetState_Description();
         void SetState_ModelType(string value);
         void SetState_Description(string value);
+        void SetState_ModelRevisionGUID(string value);
+        void SetState_ModelVaultGUID(string value);
+        bool Import_FromUser();
     }
 }

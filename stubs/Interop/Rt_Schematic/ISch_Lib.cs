@@ -10,5 +10,7 @@ namespace Rt_Schematic
         void SetState_ShowHiddenPins(bool value);
         void TransferComponentsPrimitivesBackFromEditor();
         void TransferComponentsPrimitivesToEditor();
+        bool GetState_IsSingleComponentMode();
+        void SetState_CurrentSchComponentLibReference(string value);
     }
 }

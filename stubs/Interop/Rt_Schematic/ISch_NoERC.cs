@@ -9,5 +9,13 @@ namespace Rt_Schematic
         TNoERCSymbol GetSymbol();
         string GetStrConnectionPairsToSuppress();
         string GetStrErrorKindSetToSuppress();
+        bool GetSuppressAll();
+        void SetSuppressAll(bool value);
+        void SetStrConnectionPairsToSuppress(string value);
+        void SetStrErrorKindSetToSuppress(string value);
+        bool Import_FromUser_MultipleNoErc(RT_SafeInterfaceList.ISafeInterfaceList noErcList);
+        void SetOrientation(TRotationBy90 value);
+        void SetSymbol(TNoERCSymbol value);
+        void SetIsActive(bool value);
     }
 }

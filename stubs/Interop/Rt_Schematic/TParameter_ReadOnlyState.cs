@@ -26,6 +26,8 @@ namespace Rt_Schematic
         eParameter_ReadOnlyStateWithFormattingEditing = 256,
         eReadOnly_Total = 3,
         eReadOnly_ValueOnly = 1,
-        eReadOnly_Partial = 2
+        eReadOnly_Partial = 2,
+        eParameter_ReadOnly_Param = 1,
+        eParameter_ReadOnly_ParamAndValue = 3
     }
 }

@@ -11,5 +11,8 @@ namespace SCHInterfaces
         bool GetSuppressAll();
         TNoERCSymbol GetSymbol();
         TRotationBy90 GetOrientation();
+        void SetSuppressAll(bool value);
+        void RemoveErrorKindSetToSuppress(string errorKind);
+        void RemoveConnectionPairSetToSuppress(string connectionPair);
     }
 }

@@ -5,5 +5,9 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
     /// </summary>
     public interface IPropertiesSharedData
     {
+        Melnotro.Designer.InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode DisplayMode { get; }
+
+        /// <summary>Asks the panel to read all its property rows again.</summary>
+        void InvokeUpdateProperties();
     }
 }

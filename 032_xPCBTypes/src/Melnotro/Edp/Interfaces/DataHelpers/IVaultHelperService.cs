@@ -16,5 +16,7 @@ namespace Melnotro.Edp.Interfaces.DataHelpers
         bool ChooseRevision(ref string vaultGuid, ref string itemGuid, ref string revisionGuid, string contentTypeGuid);
 
         IEDMS_VaultManager GetVaultManager();
+
+        IULB_ItemRevision GetItemRevisionByGuid(string vaultGuid, string revisionGuid);
     }
 }

@@ -12,7 +12,7 @@ namespace Melnotro.Edp.Classes.DataHelpers
         // No revision chooser in this stand-in: the ids stay as they are.
         public bool ChooseRevision(ref string vaultGuid, ref string itemGuid, ref string revisionGuid, string contentTypeGuid) => false;
 
-        public IEDMS_VaultManager GetVaultManager() => null;
+        public IEDMS_VaultManager GetVaultManager() => EDP.Utils.GetVaultManager();
 
         // The revision id names the revision; the vault looks it up by its GUID.
         public IULB_ItemRevision GetItemRevisionByGuid(string itemGuid, string revisionGuid)

@@ -7,6 +7,14 @@ namespace Melnotro.Edp.Classes.Vault
     {
         public static IEDMS_Vault GetVaultByGuid(string vaultGuid) => EDP.Utils.GetVaultManager()?.GetInstalledVaultByGUID(vaultGuid);
 
+        /// <summary>The installed vault of this GUID; false, with the reason, when there is none.</summary>
+        public static bool TryGetVaultByGuid(string vaultGuid, out IEDMS_Vault vault, out string errorMessage)
+        {
+            vault = GetVaultByGuid(vaultGuid);
+            errorMessage = vault == null ? $"Vault {vaultGuid} is not installed" : string.Empty;
+            return vault != null;
+        }
+
         /// <summary>Whether the installed vault of this GUID is the host's content vault; an unknown vault is not.</summary>
         public static bool IsContentVault(string vaultGuid) => GetVaultByGuid(vaultGuid)?.GetIsContentVault() ?? false;
 

@@ -19,5 +19,9 @@ namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow
         public PropertiesPanelDisplayMode DisplayMode { get; set; }
 
         public bool IsLockPrimitive { get; set; }
+
+        public event Action UpdatePropertiesRequested;
+
+        public void InvokeUpdateProperties() => UpdatePropertiesRequested?.Invoke();
     }
 }

@@ -1,0 +1,12 @@
+// Stand-in for the host's Melnotro.Edp.Interfaces.VaultService.IVaultSource: a view model that shows where its objects come from.
+namespace Melnotro.Edp.Interfaces.VaultService
+{
+    public interface IVaultSource
+    {
+        IComponentSource SelectedSource { get; set; }
+
+        void BeginUpdate();
+
+        void EndUpdate();
+    }
+}
