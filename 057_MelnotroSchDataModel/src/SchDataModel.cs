@@ -278,7 +278,7 @@ namespace Melnotro.Sch.DataModel
         }
 
         /// <summary>
-        /// Sheets are read in version 5; any other object or version throws.
+        /// Sheets and libraries are read in version 5; any other object or version throws.
         /// </summary>
         protected virtual SchDataImporterExporterBase CreateImporter(ISchDataObject obj, string fileName, ISchDataSerializer serializer, TFileFormatVersion version, IDataModelEventHandler eventHandler)
         {
@@ -286,6 +286,8 @@ namespace Melnotro.Sch.DataModel
                 throw new ArgumentNullException("obj");
             if (obj is ISchDataSheet sheet && version == TFileFormatVersion.eV5)
                 return new SchDataImporterSheetV5(sheet, fileName, serializer, eventHandler);
+            if (obj is ISchDataLibrary library && version == TFileFormatVersion.eV5)
+                return new SchDataImporterLibraryV5(library, fileName, serializer, eventHandler);
             throw new ApplicationException(string.Format("Importer for object type {0} and version {1} is not supported", obj.GetObjectID(), version));
         }
     }

@@ -1,4 +1,6 @@
 using System.IO;
+using Autofac;
+using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel;
 using Melnotro.Sch.DataModel.FileFormats;
 using Melnotro.Sch.DataModel.ImportExport.Types;
@@ -65,6 +67,33 @@ namespace Sch.Tests
             Assert.Equal(-1, loadedWire.GetOwnerIndexForSave());
             Assert.Equal(2, loadedWire.GetVertices().Count());
             Assert.Equal(90, loadedWire.GetVertices().GetLocation(1).X);
+        }
+
+        [Fact]
+        public void LibrarySavedInTheV5FormatLoadsBackItsComponentAndPin()
+        {
+            // The exporter asks the container the data model sets up for the schematic features.
+            DXP.GlobalVars.Client ??= Interop.HostObject.Create<RT_ClientServerInterface.IClient>();
+            var builder = new ContainerBuilder();
+            ModelContext.Init(builder);
+            IoCProvider.SetContainer(builder.Build());
+            var library = new SchDataLibrary(null, TObjectId.eLibrary);
+            var component = new SchDataComponent(null, TObjectId.eComponent);
+            component.SetLibReference("RES_0805");
+            var pin = new SchDataPin(null, TObjectId.ePin);
+            pin.SetLocation(new TLocation { X = 30, Y = 40 });
+            component.Add(pin);
+            library.AddComponent(component);
+            string path = TempFile("library.SchLib");
+
+            Assert.True(SchDataModel.Instance.ExportObject(library, path, TSerializerType.eBinary, TFileFormatVersion.eV5, null, out string error), error);
+
+            Assert.True(SchDataModel.Instance.ImportComponent(path, "res_0805", TSerializerType.eBinary, TFileFormatVersion.eV5, null, out var loaded, out error), error);
+            Assert.Equal("RES_0805", loaded.GetLibReference());
+            var loadedPin = Assert.IsType<SchDataPin>(Assert.Single(((SchDataComponent)loaded).GetObjects<ISchDataObject>()));
+            Assert.Equal((30, 40), (loadedPin.GetLocation().X, loadedPin.GetLocation().Y));
+            Assert.NotNull(Melnotro.Sch.DataModel.Utils.SaveLoadUtilsBase.LoadComponent(path, "RES_0805", TSerializerType.eBinary, TFileFormatVersion.eFileFormatVersion_Melnotro5));
+            Assert.False(SchDataModel.Instance.ImportComponent(path, "CAP_0805", TSerializerType.eBinary, TFileFormatVersion.eV5, null, out loaded, out error));
         }
 
         [Fact]

@@ -307,7 +307,9 @@ namespace Melnotro.Sch.DataModel.Serialization
                 return false;
             }
             recordIndex++;
-            return Import_Byte(ref value, name);
+            // A record opens with its instruction, whatever name it was written under: a library
+            // writes each pin's as BINARY.
+            return Import_Byte(ref value, name) || Import_Byte(ref value, current.Records[recordIndex].FirstOrDefault().Key ?? name);
         }
 
         public void Export_InstructionEx(int value, string name) => PutInt(name, value);
