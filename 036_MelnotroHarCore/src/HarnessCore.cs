@@ -451,6 +451,12 @@ namespace Melnotro.Har.Core
             return Base.HarnessSaveLoadUtils.Instance;
         }
 
+        /// <summary>The harness data-model queries (bundle contents, compound wires) that the schematic server offers.</summary>
+        public IHarnessDataModelUtils DataModelUtils()
+        {
+            return GlobalVars.Client?.GetServerModuleByName("SCH") as IHarnessDataModelUtils;
+        }
+
         #endregion
     }
 }

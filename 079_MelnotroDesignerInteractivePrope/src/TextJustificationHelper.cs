@@ -75,7 +75,7 @@ public static class TextJustificationHelper
     /// No case yields Manual, so a Manual value does not survive a round trip through the schematic
     /// format.
     /// </summary>
-    public static TextJustification FromSchTextJustification(TTextJustification schJustification)
+    public static TextJustification FromSchTextJustification(this TTextJustification schJustification)
     {
         switch (schJustification)
         {

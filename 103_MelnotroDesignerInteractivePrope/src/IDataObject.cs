@@ -40,5 +40,8 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
 
         /// <summary>Runs an edit of the wrapped object inside one transaction.</summary>
         void InvokeDomainMethod(System.Action method);
+
+        /// <summary>Runs an edit of the wrapped object without marking it modified.</summary>
+        void InvokeDomainMethod_WithoutModify(System.Action method);
     }
 }

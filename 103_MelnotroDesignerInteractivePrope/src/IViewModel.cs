@@ -52,5 +52,11 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         IPostprocessValueConverter GetPostprocessValueConverter(string propertyName);
 
         bool CanShowSpecialStringForm(IViewModelProperty property);
+
+        object GetPropertyValue(string propertyName);
+
+        System.Diagnostics.Stopwatch StartRecordTime();
+
+        void StopRecordTime(System.Diagnostics.Stopwatch start, string propertyName);
     }
 }

@@ -7,6 +7,8 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     {
         Metric,
         Imperial,
-        Mils = Imperial // The schematic converters' name for the imperial (mil) system
+        Mils = Imperial, // The schematic converters' name for the imperial (mil) system
+        Undefined, // No object to take the units from
+        Default = Metric
     }
 }

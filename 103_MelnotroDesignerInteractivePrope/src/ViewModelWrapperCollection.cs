@@ -26,6 +26,12 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         {
         }
 
+        /// <summary>The rows of one data object.</summary>
+        public ViewModelWrapperCollection(IDataObject dataObject)
+            : this(new[] { dataObject })
+        {
+        }
+
         public ViewModelWrapperCollection(IEnumerable<IDataObject> dataObjects, IEnumerable<T> items)
             : base(items ?? Enumerable.Empty<T>())
         {

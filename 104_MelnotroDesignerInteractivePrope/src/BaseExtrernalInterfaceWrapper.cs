@@ -28,5 +28,8 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
         protected virtual void Dispose(bool disposing)
         {
         }
+
+        /// <summary>The name of the kind of object edited, for a wrapper that has no title of its own.</summary>
+        protected virtual string EditTypeName => null;
     }
 }

@@ -8,14 +8,14 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
     /// Base of the editable row wrappers a data object lists (parameters, mappings, checks): it holds
     /// the wrapped model object, or only the text shown for an empty or display-only row.
     /// </summary>
-    public abstract class BaseWrapper<T> : IBaseWrapper
+    public class BaseWrapper<T> : IBaseWrapper
     {
         protected BaseWrapper(T wrappedObject)
         {
             WrappedObject = wrappedObject;
         }
 
-        protected BaseWrapper(T wrappedObject, string displayValue)
+        public BaseWrapper(T wrappedObject, string displayValue)
             : this(wrappedObject)
         {
             DisplayValue = displayValue;
@@ -26,7 +26,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
             DisplayValue = emptyValue;
         }
 
-        public T WrappedObject { get; }
+        public T WrappedObject { get; protected set; }
 
         object IBaseWrapper.WrappedObject => WrappedObject;
 
@@ -40,6 +40,13 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
         public event PropertyChangedEventHandler PropertyChanged;
 
         public event EventHandler<WrapperPropertyChangedEventArgs> WrapperPropertyChanged;
+
+        /// <summary>Drops every handler, so a wrapper taken out of its list tells no one of its changes.</summary>
+        public void UnsubscribeEvents()
+        {
+            PropertyChanged = null;
+            WrapperPropertyChanged = null;
+        }
 
         /// <summary>A row that its list cannot lose, such as a fixed check, ignores removal.</summary>
         public void Remove()

@@ -3,8 +3,6 @@ using System;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Edp.Classes.Utils;
 
-using Component = global::Melnotro.Designer.InteractiveProperties.Contracts.Component;
-using Parameter = global::Melnotro.Designer.InteractiveProperties.Contracts.Parameter;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Melnotro.Edp.Classes;
 using Melnotro.Edp.Classes.Utils;
 using Basic;
 using Melnotro.Designer.InteractiveProperties.Common;
@@ -8,7 +9,6 @@ using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
-using RT_PCB = Melnotro.Edp.CommonObjectModel.InteractiveProperties.PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

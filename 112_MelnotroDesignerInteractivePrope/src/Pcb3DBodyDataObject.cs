@@ -12,8 +12,6 @@ using Melnotro.Edp.Classes;
 using Melnotro.Edp.Classes.Utils;
 using Basic;
 using RT_PCB;
-using IDebuggerService = Melnotro.Edp.Interfaces.IDebuggerService;
-using PCBInterfaces = RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {
@@ -777,7 +775,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 ParentObject.SetOverrideColor(defaultGenericOverrideColor);
         }
 
-        public PCBInterfaces.IPCB_ComponentBody ComponentBody => ParentObject;
+        public RT_PCB.IPCB_ComponentBody ComponentBody => ParentObject;
 
         #region Constructors
 
@@ -786,7 +784,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             OnCreating();
         }
 
-        public Pcb3DBodyDataObject(PCBInterfaces.IPCB_ComponentBody parentObject, IDataObjectHelper DataObjectHelper)
+        public Pcb3DBodyDataObject(RT_PCB.IPCB_ComponentBody parentObject, IDataObjectHelper DataObjectHelper)
             : base(parentObject, DataObjectHelper)
         {
             OnCreating();
@@ -798,7 +796,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// Hides the base property with the component body view. It is null when the base parent is
         /// not a component body, and also for the parameterless constructor.
         /// </summary>
-        protected new PCBInterfaces.IPCB_ComponentBody ParentObject => base.ParentObject as PCBInterfaces.IPCB_ComponentBody;
+        protected new RT_PCB.IPCB_ComponentBody ParentObject => base.ParentObject as RT_PCB.IPCB_ComponentBody;
 
         public override int ObjectId
         {

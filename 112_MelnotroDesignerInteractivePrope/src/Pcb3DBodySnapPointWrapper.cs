@@ -47,7 +47,7 @@ public class Pcb3DBodySnapPointWrapper : PcbMeasurementInterfaceWrapper, INotify
                 {
                     value.SetNumericParam(snapPoint.x);
                 }
-                snapPoint.x = value.Compute();
+                snapPoint.x = (int)value.Compute();
                 InvokeDomainMethod(UpdateWrappedObject);
             }
 
@@ -67,7 +67,7 @@ public class Pcb3DBodySnapPointWrapper : PcbMeasurementInterfaceWrapper, INotify
                 {
                     value.SetNumericParam(snapPoint.y);
                 }
-                snapPoint.y = value.Compute();
+                snapPoint.y = (int)value.Compute();
                 InvokeDomainMethod(UpdateWrappedObject);
             }
 
@@ -87,7 +87,7 @@ public class Pcb3DBodySnapPointWrapper : PcbMeasurementInterfaceWrapper, INotify
                 {
                     value.SetNumericParam(snapPoint.z);
                 }
-                snapPoint.z = value.Compute();
+                snapPoint.z = (int)value.Compute();
                 InvokeDomainMethod(UpdateWrappedObject);
             }
             NotifyPropertyChanged(nameof(Z));

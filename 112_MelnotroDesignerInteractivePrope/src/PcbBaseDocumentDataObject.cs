@@ -4,6 +4,7 @@ using System.Linq;
 using Melnotro.Dxp.Interfaces;
 using Melnotro.Edp.Classes.Utils;
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.DataModel.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow;
 using Basic;
@@ -41,7 +42,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             // under the board's file name.
             if (ParentObject != null)
             {
-                IDXPDocument document = global::DXP.GlobalVars.Client.GetDXPWorkspace()?.DM_GetDocumentFromPath(ParentObject.GetState_FileName());
+                global::DXP.IDXPDocument document = global::DXP.GlobalVars.Client.GetDXPWorkspace()?.DM_GetDocumentFromPath(ParentObject.GetState_FileName());
                 return document?.DM_Project() as IProject;
             }
 
@@ -73,6 +74,38 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             // Success means the name no longer resolves. If another parameter with the same name
             // remains, this reports false.
             return project.DM_GetParameterByName(parameter.DM_Name()) == null;
+        }
+
+        public IReadOnlyDictionary<string, string> GetProjectParameters(string projectPath)
+        {
+            IProject project = global::DXP.GlobalVars.Client.GetDXPWorkspace()?.DM_GetProjectFromPath(projectPath);
+            return ToDictionary(project?.DM_ParameterCount() ?? 0, i => project.DM_Parameters(i));
+        }
+
+        public IReadOnlyDictionary<string, string> GetManagedParameters(string projectPath)
+        {
+            IProject project = global::DXP.GlobalVars.Client.GetDXPWorkspace()?.DM_GetProjectFromPath(projectPath);
+            return ToDictionary(project?.DM_ManagedParameterCount() ?? 0, i => project.DM_ManagedParameters(i));
+        }
+
+        public IReadOnlyDictionary<string, string> GetVariantParameters(string projectPath, string variantId)
+        {
+            IProject project = global::DXP.GlobalVars.Client.GetDXPWorkspace()?.DM_GetProjectFromPath(projectPath);
+            IProjectVariant variant = Enumerable.Range(0, project?.DM_ProjectVariantCount() ?? 0)
+                .Select(i => project.DM_ProjectVariants(i)).FirstOrDefault(v => v.DM_UniqueId() == variantId);
+            return ToDictionary(variant?.DM_ParameterCount() ?? 0, i => variant.DM_Parameters(i));
+        }
+
+        private static IReadOnlyDictionary<string, string> ToDictionary(int count, Func<int, IParameter> parameterAt)
+        {
+            var parameters = new Dictionary<string, string>();
+            for (int i = 0; i < count; i++)
+            {
+                IParameter parameter = parameterAt(i);
+                parameters[parameter.DM_Name()] = parameter.DM_Value();
+            }
+
+            return parameters;
         }
 
         public PcbCursorSnapOptionsWrapper CursorSnapOptions => cursorSnapOptions;

@@ -43,7 +43,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         private IEnumerable<IPCB_Polygon2> GetPolygons()
         {
-            var layerSet = new TV6_LayerSet(Consts.V6_SignalLayers);
+            var layerSet = new TV6_LayerSet(RT_PCB.Consts.V6_SignalLayers);
             // The iterator is created on the first MoveNext and destroyed in the finally block.
             // Callers must enumerate to the end or dispose the enumerator, as foreach does, or the
             // iterator is never destroyed.

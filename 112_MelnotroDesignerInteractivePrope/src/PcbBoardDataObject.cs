@@ -44,7 +44,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         private IEnumerable<IPCB_Polygon2> GetPolygons()
         {
-            var layerSet = new TV6_LayerSet(Consts.V6_SignalLayers);
+            var layerSet = new TV6_LayerSet(RT_PCB.Consts.V6_SignalLayers);
             // The iterator is created lazily and destroyed in the finally block. Enumerate to the
             // end or dispose the enumerator, as foreach does, so BoardIterator_Destroy runs.
             IPCB_BoardIterator iterator = ParentObject.BoardIterator_Create();

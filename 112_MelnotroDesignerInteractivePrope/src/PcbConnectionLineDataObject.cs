@@ -1,7 +1,6 @@
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {
     using Melnotro.Designer.InteractiveProperties.Contracts;
-    using RT_PCB = Melnotro.Dxp.Interfaces.PCB;
     
     /// <summary>
     /// Data object for a connection line. It adds only its own object id over the primitive base.

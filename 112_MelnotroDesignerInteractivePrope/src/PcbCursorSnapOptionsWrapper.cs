@@ -4,6 +4,8 @@ using System.Linq;
 using System.Text;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using RT_PCB;
+using GraphicalInterface;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using DXP;

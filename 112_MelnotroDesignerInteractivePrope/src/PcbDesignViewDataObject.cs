@@ -6,12 +6,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
     using Basic;
     using Melnotro.Designer.InteractiveProperties.Common;
     using Melnotro.Designer.InteractiveProperties.Contracts;
+    using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
     using Melnotro.Designer.InteractiveProperties.DataModel;
     using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using RT_PCB = Dxp.Interfaces.PCB;
 
 	/// <summary>
 	/// Properties-panel data object for a board view. It edits a viewport primitive and the copper
@@ -187,7 +187,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 			{
 				foreach (var layer in EnumerateLayers())
 				{
-					var wrapper = new PcbLayerViewPortWrapper(layer.layer, layer.layerName, Melnotro.Designer.InteractiveProperties.Common.ColorUtils.PcbColorToColor(layer.layer.LayerColor())) { IsVisible = layer.isVisible };
+					var wrapper = new PcbLayerViewPortWrapper(layer.Layer, layer.Name, Melnotro.Designer.InteractiveProperties.Common.ColorUtils.PcbColorToColor(layer.Layer.LayerColor())) { IsVisible = layer.Visible };
 					wrapperLayers.Add(wrapper);
 				}
 			}
@@ -202,7 +202,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 		/// objects are released when enumeration ends or the enumerator is disposed, so callers
 		/// should finish or dispose it.
 		/// </summary>
-		public IEnumerable<(TV7_Layer layer, string layerName, bool isVisible)> EnumerateLayers()
+		public IEnumerable<(TV7_Layer Layer, string Name, bool Visible)> EnumerateLayers()
 		{
 			var visibleLayers = ParentObject.GetState_VisibleLayers();
 			var layerObjectIterator = ChildBoard.LayerObjectIterator(TV6_LayerIteratorDefs.eLIDF_AllLayers).QueryInterface<RT_PCB.IPCB_LayerObjectIterator>();

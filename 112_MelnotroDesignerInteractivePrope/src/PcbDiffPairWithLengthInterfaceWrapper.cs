@@ -1,4 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {

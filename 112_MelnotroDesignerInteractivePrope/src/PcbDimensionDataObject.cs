@@ -4,6 +4,7 @@ using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
+using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
 using RT_PCB;
 using PCBInterfaces;
 

@@ -40,6 +40,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 : (WrappedObject as RT_PCB.IPCB_DrillLayerPair).GetState_Name();
         }
 
+        public string Name => ToString();
+
         public override string ToString()
         {
             // The text is built once and kept, so a later rename of the wrapped pair is not

@@ -142,7 +142,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// <summary>
         /// Iterator: the board is read only when enumeration starts, not when the method is called.
         /// </summary>
-        public IEnumerable<(EnumIPCB_Layer layer, string name, bool visible)> EnumerateLayers()
+        public IEnumerable<(EnumIPCB_Layer Layer, string Name, bool Visible)> EnumerateLayers()
         {
             if (!IsChildBoard)
                 yield break;

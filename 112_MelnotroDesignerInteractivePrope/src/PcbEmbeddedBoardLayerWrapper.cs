@@ -5,7 +5,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
     /// <summary>
     /// A wrapper around a TV7_Layer or TComponentComposite object.
     /// </summary>
-    public class PcbEmbeddedBoardLayerWrapper : PcbLayerWrapper, Contracts.INotifyObject
+    public class PcbEmbeddedBoardLayerWrapper : PcbLayerWrapper, Melnotro.Designer.InteractiveProperties.Contracts.INotifyObject
     {
         private readonly global::PCB.V7_Layer layerV7;
         private readonly RT_PCB.IPCB_EmbeddedBoard embeddedBoard;

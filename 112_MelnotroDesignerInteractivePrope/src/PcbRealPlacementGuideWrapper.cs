@@ -107,7 +107,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
                     // The origin is added back so that SetX receives an absolute coordinate, which
                     // undoes the subtraction in the getter.
-                    Container?.InvokeDomainMethod(() => SetX(computed + OwnerBoardOriginX));
+                    Container?.InvokeDomainMethod(() => SetX((int)computed + OwnerBoardOriginX));
 
                     UpdateBoard();
 
@@ -136,7 +136,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
                     var computed = value.Compute();
 
-                    Container?.InvokeDomainMethod(() => SetY(computed + OwnerBoardOriginY));
+                    Container?.InvokeDomainMethod(() => SetY((int)computed + OwnerBoardOriginY));
 
                     UpdateBoard();
 

@@ -6,7 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.OutlineVertices;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
-using Basic = Melnotro.Dxp.Basic.Basic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {
@@ -81,7 +80,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             // constraint's own coordinates.
             if (this.IsInPcbLibrary == true && this.IsInBoard == false)
             {
-                MoveToXY(updatedX - this.LibraryBoardOrigin, y);
+                MoveToXY(updatedX - LibraryBoardOrigin, y);
             }
             else
             {
@@ -106,7 +105,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
             if (this.IsInPcbLibrary == true && this.IsInBoard == false)
             {
-                MoveToXY(x, updatedY - this.LibraryBoardOrigin);
+                MoveToXY(x, updatedY - LibraryBoardOrigin);
             }
             else
             {
@@ -161,7 +160,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                     {
                         // The edge index is stored in each wrapper so that later edits go to the
                         // matching edge.
-                        PcbPolyEdgeInterfaceWrapper curSegment = new PcbPolyEdgeInterfaceWrapper(regionShape2.GetState_Edge(i), i, this, suppressDOChangedEvents: true);
+                        PcbPolyEdgeInterfaceWrapper curSegment = new PcbPolyEdgeInterfaceWrapper(regionShape2.GetState_Edge(i), i, this);
                         polySegments.Add(curSegment);
                         curSegment.WrapperPropertyChanged += WrapperPropertyChanged;
                     }
@@ -188,6 +187,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         {
             ParentObject?.MoveToXY(x, y);//241826
         }
+
+        public void InsertPolySegmentAt(int index) =>
+            InvokeDomainMethod(() => OutlineVerticesHelper.InsertPolySegmentAt(this, index));
+
+        public void DeletePolySegmentAt(int index) =>
+            InvokeDomainMethod(() =>
+            {
+                var regionShape = ParentObject as RT_PCB.IPCB_RegionShape;
+                regionShape?.DeleteSegmentAt(index);
+                regionShape?.UpdateContourFromShape(true);
+            });
 
         private void WrapperPropertyChanged(object sender, WrapperPropertyChangedEventArgs e)
         {

@@ -9,5 +9,7 @@ public enum PcbSnapRangeType
 
     Fixed,
 
-    Multiplier
+    Multiplier,
+
+    Default
 }

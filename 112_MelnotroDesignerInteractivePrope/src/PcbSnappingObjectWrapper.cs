@@ -94,7 +94,7 @@ public class PcbSnappingObjectWrapperExt : PcbSnappingObjectWrapper
     /// Only editable while some snap unit is active; Container must be set, so the placeholder
     /// constructor cannot serve this property.
     /// </summary>
-    public override bool HasEnabledAvailable => Container.SnapToObjects != CursorSnapUnits.None;
+    public override bool HasEnabledAvailable => Container.SnapToObjects != SnapToObjectsMode.Disable;
 
     public override bool Enabled
     {

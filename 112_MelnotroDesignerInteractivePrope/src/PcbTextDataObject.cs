@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
+using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using PCBInterfaces = Melnotro.Designer.CmpAPI.PCB.PCBInterfaces;
-using RT_PCB = Melnotro.Designer.CmpAPI.RealPCB;
-using RT_Comp = Melnotro.Designer.CmpAPI.RealComponents;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using PcbHelper = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers.PcbHelper;
 
@@ -403,7 +401,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         }
 
         /// <summary>
-        /// Returns NoAutoPos for plain text or for a label without a component. Otherwise it reads
+        /// Returns None for plain text or for a label without a component. Otherwise it reads
         /// the designator's or comment's autoposition from the component.
         /// </summary>
         private TextJustification GetParameterAutoPosition()
@@ -414,7 +412,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 ? TextJustificationHelper.FromPcbTextJustification(IsDesignator
                     ? component.GetState_NameAutoPos()
                     : component.GetState_CommentAutoPos())
-                : TextJustification.NoAutoPos;
+                : TextJustification.None;
         }
 
         private void SetParameterAutoPosition(TextJustification newValue)
@@ -650,12 +648,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             {
                 if (IsDesignator)
                 {
-                    component.ChangeNameAutoposition(RT_PCB.TTextAutoposition.eAutopos_Manual);
+                    component.ChangeNameAutoposition(RT_PCB.TTextAutoposition.Cp_Manual);
                 }
 
                 if (IsComment)
                 {
-                    component.ChangeCommentAutoposition(RT_PCB.TTextAutoposition.eAutopos_Manual);
+                    component.ChangeCommentAutoposition(RT_PCB.TTextAutoposition.Cp_Manual);
                 }
             }
         }

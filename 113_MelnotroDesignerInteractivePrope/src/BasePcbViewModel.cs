@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Melnotro.Designer.InteractiveProperties.Common.Views.Converters;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
@@ -34,17 +33,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
             switch ( wrapperType )
             {
-                case BaseWrapperType.Net:
+                case BaseWrapperType.PcbNet:
                     return new PcbNetInterfaceWrapper( externalObject );
-                case BaseWrapperType.NetWithLength:
+                case BaseWrapperType.PcbNetWithLength:
                     // Length wrappers take the unit system from the first selected object only; if
                     // that object is no measurement provider they receive null.
                     return new PcbNetWithLengthInterfaceWrapper( externalObject, DataObjects?.FirstOrDefault() as IMeasurementSystemProvider );
-                case BaseWrapperType.DifferentialPair:
+                case BaseWrapperType.PcbDiffPairWithLength:
                     return new PcbDiffPairWithLengthInterfaceWrapper( externalObject, DataObjects?.FirstOrDefault() as IMeasurementSystemProvider );
-                case BaseWrapperType.Layer:
+                case BaseWrapperType.PcbLayer:
                     return GetPcbLayerWrapper( externalObject );
-                case BaseWrapperType.DrillPair:
+                case BaseWrapperType.PcbDrillPair:
                     return new PcbDrillPairInterfaceWrapper( externalObject );
                 default:
                     throw new UnexpectedCaseException();

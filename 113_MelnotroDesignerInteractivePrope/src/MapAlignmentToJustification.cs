@@ -82,13 +82,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             { new AlignmentKey(AlignmentVertical.Stretch, AlignmentHorizontal.Center), TextJustification.Manual },
             { new AlignmentKey(AlignmentVertical.Stretch, AlignmentHorizontal.Right), TextJustification.Manual },
             { new AlignmentKey(AlignmentVertical.Bottom, AlignmentHorizontal.Left), TextJustification.BottomLeft },
-            { new AlignmentKey(AlignmentVertical.Center, AlignmentHorizontal.Left), TextJustification.MiddleLeft },
+            { new AlignmentKey(AlignmentVertical.Center, AlignmentHorizontal.Left), TextJustification.CenterLeft },
             { new AlignmentKey(AlignmentVertical.Top, AlignmentHorizontal.Left), TextJustification.TopLeft },
             { new AlignmentKey(AlignmentVertical.Bottom, AlignmentHorizontal.Center), TextJustification.BottomCenter },
-            { new AlignmentKey(AlignmentVertical.Center, AlignmentHorizontal.Center), TextJustification.MiddleCenter },
+            { new AlignmentKey(AlignmentVertical.Center, AlignmentHorizontal.Center), TextJustification.CenterCenter },
             { new AlignmentKey(AlignmentVertical.Top, AlignmentHorizontal.Center), TextJustification.TopCenter },
             { new AlignmentKey(AlignmentVertical.Bottom, AlignmentHorizontal.Right), TextJustification.BottomRight },
-            { new AlignmentKey(AlignmentVertical.Center, AlignmentHorizontal.Right), TextJustification.MiddleRight },
+            { new AlignmentKey(AlignmentVertical.Center, AlignmentHorizontal.Right), TextJustification.CenterRight },
             { new AlignmentKey(AlignmentVertical.Top, AlignmentHorizontal.Right), TextJustification.TopRight }
         };
         /// <summary>

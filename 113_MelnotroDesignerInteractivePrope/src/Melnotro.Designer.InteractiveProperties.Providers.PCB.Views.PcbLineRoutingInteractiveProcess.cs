@@ -253,7 +253,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
             // Raw layer objects are wrapped so that the list and the selection share the Layer
             // wrapper type.
-            var currentLayer = WrapExternalObject(rawWrappedObject, BaseWrapperType.Layer);
+            var currentLayer = WrapExternalObject(rawWrappedObject, BaseWrapperType.PcbLayer);
 
             return currentLayer;
         }

@@ -5,7 +5,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
     public static class NetHolderPrimitiveHelper
     {
-        public static double SummarizeDoubles(object[] values)
+        public static double SummarizeDoubles(this object[] values)
         {
             // Non-double entries are skipped; an empty array gives 0.
             double sum = 0;
@@ -41,7 +41,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             return maximum;
         }
 
-        public static long SummarizeLongs(object[] values)
+        public static long SummarizeLongs(this object[] values)
         {
             long sum = 0;
             foreach (SmartNumericValue<long> v in values.OfType<SmartNumericValue<long>>())

@@ -13,7 +13,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Edp.Classes.Utils;
 using Melnotro.Edp.Interfaces.DataHelpers;
-using Melnotro.Edp.UI.Controls.ControlsViewModual;
+using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
 using DevExpress.Mvvm;
 using RT_CommonInterfaces;
 using RT_PCB;

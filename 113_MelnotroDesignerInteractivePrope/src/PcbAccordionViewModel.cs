@@ -1948,7 +1948,7 @@ public class PcbAccordionViewModel : BasePcbViewModel, IPcbNetHolder
         if (lastSourceNet == null)
             return GetEmptySelectionForExternalListProperty(nameof(LastSourceNet)) as IBaseWrapper;
 
-        var wrapper = WrapExternalObject(lastSourceNet, BaseWrapperType.Net);
+        var wrapper = WrapExternalObject(lastSourceNet, BaseWrapperType.PcbNet);
         return wrapper;
     }
 
@@ -1967,7 +1967,7 @@ public class PcbAccordionViewModel : BasePcbViewModel, IPcbNetHolder
         if (lastSourceDiffPair == null)
             return GetEmptySelectionForExternalListProperty(nameof(LastSourceDiffPair)) as IBaseWrapper;
 
-        var wrapper = WrapExternalObject(lastSourceDiffPair, BaseWrapperType.DifferentialPair);
+        var wrapper = WrapExternalObject(lastSourceDiffPair, BaseWrapperType.PcbDiffPairWithLength);
         return wrapper;
     }
 
@@ -2115,7 +2115,7 @@ public class PcbAccordionViewModel : BasePcbViewModel, IPcbNetHolder
         if (layer == null)
             return GetEmptySelectionForExternalListProperty(nameof(Layer)) as IBaseWrapper;
 
-        var wrapper = WrapExternalObject(layer, BaseWrapperType.Layer);
+        var wrapper = WrapExternalObject(layer, BaseWrapperType.PcbLayer);
         return wrapper;
     }
 

@@ -5,7 +5,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Models;

@@ -814,7 +814,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return GetEmptySelectionForExternalListProperty(nameof(RouteToolPathLayer)) as IBaseWrapper;
             }
 
-            var wrapper = WrapExternalObject(propertyValue, BaseWrapperType.Layer);
+            var wrapper = WrapExternalObject(propertyValue, BaseWrapperType.PcbLayer);
             return wrapper;
         }
 

@@ -1,11 +1,8 @@
 using Melnotro.Common.Wpf;
-using Melnotro.Designer.InteractiveProperties.Controls;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Common;
-using Melnotro.Designer.InteractiveProperties.Common.Helpers;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views;

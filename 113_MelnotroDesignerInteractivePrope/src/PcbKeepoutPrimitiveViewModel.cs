@@ -323,7 +323,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             if (value == null)
                 return GetEmptySelectionForExternalListProperty(nameof(Layer)) as IBaseWrapper;
 
-            var wrapper = WrapExternalObject(value, BaseWrapperType.Layer);
+            var wrapper = WrapExternalObject(value, BaseWrapperType.PcbLayer);
             return wrapper;
         }
 

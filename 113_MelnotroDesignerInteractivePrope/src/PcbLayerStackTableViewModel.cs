@@ -770,7 +770,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return GetEmptySelectionForExternalListProperty(nameof(Layer)) as IBaseWrapper;
             }
 
-            var newWrapper = WrapExternalObject(layerValue, BaseWrapperType.Layer);
+            var newWrapper = WrapExternalObject(layerValue, BaseWrapperType.PcbLayer);
             return newWrapper;
         }
 

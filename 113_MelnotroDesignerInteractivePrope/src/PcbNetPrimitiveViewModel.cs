@@ -5,8 +5,6 @@ using System.Windows.Input;
 using Melnotro.Common.Wpf;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Common;
-using Melnotro.Designer.InteractiveProperties.Common.Enumerations;
-using Melnotro.Designer.InteractiveProperties.Common.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.DataModel;
@@ -17,7 +15,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Models;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Views.ViewModels;
 using Melnotro.Dxp.Classes;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
@@ -565,7 +562,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 // multi-selection do not add their nets.
                 var netItem = DataObjectsInternal?.FirstOrDefault() as PcbPrimitiveDataObject;
                 var nets = netItem?.GetNetList()?.OrderBy(n => n.Name, new NetListComparator())
-                           ?? new List<PcbNetInterfaceWrapper>();
+                           ?? Enumerable.Empty<PcbNetInterfaceWrapper>();
                 // The list always starts with the "No Net" placeholder, so it is never empty, even
                 // when the first object has no net list. Real nets follow in alphanumeric order.
                 return new[] {(PcbNetInterfaceWrapper) GetEmptySelectionForExternalListProperty("Net")}.Concat(nets);
@@ -584,7 +581,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         #region Overrides and event handling
 
-        protected override void OnPropertyChanged(string propertyName)
+        protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
             // Any new selection also discards the cached net information source, because its
@@ -675,7 +672,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             var value = GetDataObjectPropertyValue(nameof(Net));
             // A missing value is shown as the "No Net" placeholder rather than null, so the list
             // control still has an entry to select.
-            return value == null ? GetEmptySelectionForExternalListProperty(nameof(Net)) as IBaseWrapper : WrapExternalObject(value, BaseWrapperType.List);
+            return value == null ? GetEmptySelectionForExternalListProperty(nameof(Net)) as IBaseWrapper : WrapExternalObject(value, BaseWrapperType.PcbNet);
         }
 
         private void SetNet(IBaseWrapper newValue)

@@ -352,7 +352,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             if (obj == null)
                 return GetEmptySelectionForExternalListProperty("Layer") as IBaseWrapper;
             // The raw layer is wrapped so the bound list can compare it with its wrapped items.
-            return WrapExternalObject(obj, BaseWrapperType.Layer) as IBaseWrapper;
+            return WrapExternalObject(obj, BaseWrapperType.PcbLayer) as IBaseWrapper;
         }
 
         private void SetLayer(IBaseWrapper newValue)

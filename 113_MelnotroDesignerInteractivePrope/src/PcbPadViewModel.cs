@@ -1423,7 +1423,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
     }
 
     [DisplayName("Jumper ID")]
-    [Range(0, 1000)]
+    [System.ComponentModel.DataAnnotations.Range(0, 1000)]
     public int JumperID
     {
       get => this.GetJumperID();

@@ -1293,7 +1293,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return GetEmptySelectionForExternalListProperty(nameof(Layer)) as IBaseWrapper;
             }
 
-            var w = WrapExternalObject(v, BaseWrapperType.Layer);
+            var w = WrapExternalObject(v, BaseWrapperType.PcbLayer);
             return w;
         }
 

@@ -14,7 +14,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConve
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Edp.Classes;
 using PCB;
-using RT_PCB = PCB;
+using RT_PCB;
 // ReSharper disable once CheckNamespace
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
@@ -204,7 +204,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // Percentages are shown rounded to three decimals with a trailing "%", for example
             // 12.34567 becomes "12.346%". Lengths are formatted by the length converter in the
             // current measurement system.
-            get => UsePercentPasteMaskExpansion ? $"{GetRoundedValue(PasteMaskExpansionPercent.Compute())}%" : lengthConverter.Convert(PasteMaskExpansion, MeasurementSystem)?.ToString();
+            get => UsePercentPasteMaskExpansion ? $"{GetRoundedValue((double)PasteMaskExpansionPercent.Compute())}%" : lengthConverter.Convert(PasteMaskExpansion, MeasurementSystem)?.ToString();
             set
             {
                 // BeginUpdate and EndUpdate(true) wrap the mode change and the value change, so
@@ -248,7 +248,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // The read-only text shows the form the editable text is not using: the length when
             // the editable text is a percentage, and the percentage otherwise. It is empty while
             // the values differ across the selection or nothing is loaded.
-            get => PastMaskExpansionReadOnlyTextIsDefined && DataObjectsInternal!= null ? UsePercentPasteMaskExpansion ? lengthConverter.Convert(PasteMaskExpansion, MeasurementSystem)?.ToString() : $"{GetRoundedValue(PasteMaskExpansionPercent.Compute())}%" : string.Empty;
+            get => PastMaskExpansionReadOnlyTextIsDefined && DataObjectsInternal!= null ? UsePercentPasteMaskExpansion ? lengthConverter.Convert(PasteMaskExpansion, MeasurementSystem)?.ToString() : $"{GetRoundedValue((double)PasteMaskExpansionPercent.Compute())}%" : string.Empty;
         }
 
         /// <summary>
@@ -604,7 +604,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             {
                 return GetEmptySelectionForExternalListProperty("ActiveLayer") as IBaseWrapper;
             }
-            IBaseWrapper result = WrapExternalObject(obj, BaseWrapperType.ComboBox);
+            IBaseWrapper result = WrapExternalObject(obj, BaseWrapperType.PcbLayer);
             return result;
         }
 

@@ -12,13 +12,11 @@ using Melnotro.Designer.InteractiveProperties.Contracts.Services;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Extensions;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Services;
 using Melnotro.Designer.InteractiveProperties.Views;
-using DataAccess;
 using DevExpress.Data.Extensions;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views

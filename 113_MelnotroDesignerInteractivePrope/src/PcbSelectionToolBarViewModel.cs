@@ -33,7 +33,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 // If there is no provider or it returns no filter, the post-selection filter is
                 // initialized with null instead of being skipped.
                 var selectionFilter = this.propertyProvider?.GetInspectorSelectionFilter(document.GetKind());
-                var dataSelectionFilter = selectionFilter == null ? null : new PcbSelectionFilter(selectionFilter, useDisplay: true);
+                var dataSelectionFilter = selectionFilter == null ? null : new PcbSelectionFilter(selectionFilter, isPostSelection: true);
                 PostSelectionFilter.Initialize(dataSelectionFilter, this.eventAggregator);
             }
         }

@@ -362,7 +362,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return GetEmptySelectionForExternalListProperty(nameof(Layer)) as IBaseWrapper;
             }
 
-            var result = WrapExternalObject(selectedValue, BaseWrapperType.Layer);
+            var result = WrapExternalObject(selectedValue, BaseWrapperType.PcbLayer);
             return result;
         }
 

@@ -2,7 +2,7 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Common.Primitive;
+using RT_PCB;
 using Melnotro.Designer.InteractiveProperties.Views;
 using System;
 using System.Collections.Generic;

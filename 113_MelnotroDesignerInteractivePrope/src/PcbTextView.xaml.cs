@@ -767,7 +767,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return GetEmptySelectionForExternalListProperty(nameof(Layer)) as IBaseWrapper;
             }
 
-            IBaseWrapper iBaseWrapper = WrapExternalObject(viaType, BaseWrapperType.Layer);
+            IBaseWrapper iBaseWrapper = WrapExternalObject(viaType, BaseWrapperType.PcbLayer);
             return iBaseWrapper;
         }
         private void SetLayer(IBaseWrapper newValue)

@@ -10,7 +10,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Models;
-using Melnotro.Designer.InteractiveProperties.Views.Resources;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Views;

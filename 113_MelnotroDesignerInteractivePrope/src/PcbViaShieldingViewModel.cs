@@ -250,7 +250,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return GetEmptySelectionForExternalListProperty("Net") as IBaseWrapper;
 
             // wrap for Editable Property Editors
-            var retVal = this.WrapExternalObject(returnValue, BaseWrapperType.Net);
+            var retVal = this.WrapExternalObject(returnValue, BaseWrapperType.PcbNet);
             return retVal;
         }
 
@@ -269,7 +269,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return GetEmptySelectionForExternalListProperty("TemplateViaNet") as IBaseWrapper;
 
             // wrap for Editable Property Editors
-            var retVal = this.WrapExternalObject(returnValue, BaseWrapperType.Net);
+            var retVal = this.WrapExternalObject(returnValue, BaseWrapperType.PcbNet);
             return retVal;
         }
 

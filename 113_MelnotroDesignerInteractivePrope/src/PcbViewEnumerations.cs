@@ -56,9 +56,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             return new ObservableCollection<DecorationData>
             {
-                new DecorationData { Selector = SnapToObjectsMode.ALL_LAYERS, Caption = "All Layers" },
-                new DecorationData { Selector = SnapToObjectsMode.CURRENT_LAYER, Caption = "Current Layer" },
-                new DecorationData { Selector = SnapToObjectsMode.OFF, Caption = "Off" }
+                new DecorationData { Selector = SnapToObjectsMode.AllLayers, Caption = "All Layers" },
+                new DecorationData { Selector = SnapToObjectsMode.CurrentLayer, Caption = "Current Layer" },
+                new DecorationData { Selector = SnapToObjectsMode.Disable, Caption = "Off" }
             };
         }
 
@@ -71,8 +71,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             return new ObservableCollection<DecorationData>
             {
                 new DecorationData { Selector = PcbDrillTableColumnSortOrder.None, Caption = string.Empty },
-                new DecorationData { Selector = PcbDrillTableColumnSortOrder.Asc, Caption = "Asc" },
-                new DecorationData { Selector = PcbDrillTableColumnSortOrder.Dsc, Caption = "Dsc" },
+                new DecorationData { Selector = PcbDrillTableColumnSortOrder.Ascending, Caption = "Asc" },
+                new DecorationData { Selector = PcbDrillTableColumnSortOrder.Descending, Caption = "Dsc" },
             };
         }
         

@@ -1,9 +1,10 @@
 using System.ComponentModel.Composition;
 using Autofac;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using TalneDor.Designer.InteractiveProperties.Providers.PCB.Views.Services;
-using IOutlineVerticesUpdateViewService = TalneDor.Designer.InteractiveProperties.Providers.PCB.Views.Services.IOutlineVerticesUpdateViewService;
-using OutlineVerticesUpdateService = TalneDor.Designer.InteractiveProperties.Providers.PCB.Views.Services.OutlineVerticesUpdateService;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Services;
+using IOutlineVerticesUpdateViewService = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Services.IOutlineVerticesUpdateViewService;
+using OutlineVerticesUpdateService = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Services.OutlineVerticesUpdateService;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {

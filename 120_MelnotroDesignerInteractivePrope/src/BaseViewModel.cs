@@ -22,6 +22,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         private ViewModelPropertyCollection propertyList;
         private List<IDisposable> deferredCollectionUpdate;
         private int updateCount;
+        private int suppressDisposingCount;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -40,6 +41,8 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         protected IEnumerable<IDataObject> DataObjectsInternal { get; set; }
 
+        protected bool HasDataObjects => DataObjectsInternal?.Any() ?? false;
+
         [ViewGeneratorIgnore]
         public virtual IEnumerable<IDataObject> DataObjects
         {
@@ -51,18 +54,40 @@ namespace Melnotro.Designer.InteractiveProperties.Views
                     return;
                 }
 
-                foreach (var dataObject in DataObjectsInternal?.ToList() ?? new List<IDataObject>())
+                var oldDataObjects = DataObjectsInternal?.ToList() ?? new List<IDataObject>();
+                foreach (var dataObject in suppressDisposingCount == 0 ? oldDataObjects : new List<IDataObject>())
                 {
                     OnDataObjectUnassigned(dataObject);
                 }
                 DataObjectsInternal = value;
                 foreach (var dataObject in value?.ToList() ?? new List<IDataObject>())
                 {
-                    OnDataObjectAssigned(dataObject);
+                    if (suppressDisposingCount == 0 || !oldDataObjects.Contains(dataObject))
+                    {
+                        OnDataObjectAssigned(dataObject);
+                    }
                 }
                 CheckViewModelEnabled();
                 OnPropertyChanged(nameof(DataObjects));
                 OnPropertyChanged(nameof(ObjectCount));
+            }
+        }
+
+        /// <summary>
+        /// While suppressed, swapping DataObjects keeps the old objects assigned; the caller
+        /// releases the ones it dropped with DisposeDataObject.
+        /// </summary>
+        protected void BeginSuppressDisposing() => suppressDisposingCount++;
+
+        protected void EndSuppressDisposing() => suppressDisposingCount--;
+
+        /// <summary>Releases data objects the view model dropped: unassigned, then disposed.</summary>
+        protected void DisposeDataObject(IEnumerable<IDataObject> dataObjects)
+        {
+            foreach (var dataObject in dataObjects.ToList())
+            {
+                OnDataObjectUnassigned(dataObject);
+                (dataObject as IDisposable)?.Dispose();
             }
         }
 
@@ -87,6 +112,9 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         [ViewGeneratorIgnore]
         public virtual string DefaultFocusedPropertyName => null;
 
+        /// <summary>The property the panel focuses now; the default one unless the state of the selection picks another.</summary>
+        public virtual string FocusedPropertyName => DefaultFocusedPropertyName;
+
         /// <summary>The view model is enabled while its selection can be edited.</summary>
         protected virtual void CheckViewModelEnabled()
         {
@@ -104,6 +132,27 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         [ViewGeneratorIgnore]
         public bool IsShown { get; set; }
+
+        private bool isDragging;
+
+        /// <summary>While the selection is dragged in the document.</summary>
+        [ViewGeneratorIgnore]
+        public bool IsDragging
+        {
+            get => isDragging;
+            set
+            {
+                if (isDragging != value)
+                {
+                    isDragging = value;
+                    OnDraggingChanged();
+                }
+            }
+        }
+
+        protected virtual void OnDraggingChanged()
+        {
+        }
 
         [ViewGeneratorIgnore]
         public virtual MeasurementSystem MeasurementSystem =>
@@ -129,9 +178,13 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         [ViewGeneratorIgnore]
         public List<IViewModelProperty> ViewModelProperties => GetPropertyList().ToList();
 
+        protected IViewModelPropertyCollection ViewModelPropertyList => GetPropertyList();
+
         /// <summary>The objects the post-selection filter leaves; all of them unless a view model filters.</summary>
         [ViewGeneratorIgnore]
-        public virtual int SelectedObjectCount => ObjectCount;
+        public virtual int SelectedObjectCount => GetSelectedObjectCount();
+
+        protected virtual int GetSelectedObjectCount() => ObjectCount;
 
         [ViewGeneratorIgnore]
         public HashSet<string> UpdatedPropertiesEnabled { get; } = new HashSet<string>();
@@ -168,7 +221,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         }
 
         /// <summary>Writes the value to the named property of every data object, when the selection can be edited.</summary>
-        protected void SetDataObjectPropertyValue(string propertyName, object value) =>
+        protected virtual void SetDataObjectPropertyValue(string propertyName, object value) =>
             SetDataObjectPropertyValue(propertyName, value, true);
 
         /// <summary>With checkIsEditable, a selection that can't be edited keeps its value.</summary>
@@ -211,7 +264,13 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         public virtual void ImmediateCleanupExternalObjects()
         {
+            ImmediateCleanupWrappers();
             DataObjectsInternal = null;
+        }
+
+        /// <summary>Lets go of the wrappers the view model made; view models with wrapper collections override it.</summary>
+        public virtual void ImmediateCleanupWrappers()
+        {
         }
 
         /// <summary>While set, collection updates register here and are released by the caller.</summary>
@@ -219,6 +278,8 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         {
             this.deferredCollectionUpdate = deferredCollectionUpdate;
         }
+
+        protected List<IDisposable> GetDeferredCollectionUpdate() => deferredCollectionUpdate;
 
         protected void AddDeferredCollectionUpdate(IDisposable update)
         {
@@ -359,10 +420,33 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             return prop.PropertyType.IsEnum ? Enum.GetValues(prop.PropertyType).Cast<object>() : null;
         }
 
+        /// <summary>Reads the property's possible values again.</summary>
+        public void UpdatePossibleValues(IViewModelProperty property)
+        {
+            if (property?.UnderlyingProperty != null)
+            {
+                property.PossibleValues = GetPropertyPossibleValues(property.UnderlyingProperty);
+            }
+        }
+
         public virtual bool UseRestrictedPossibleValues(PropertyInfo prop)
         {
             return false;
         }
+
+        /// <summary>Whether a feature the view model shows is enabled; every feature is, unless a provider's view model says otherwise.</summary>
+        public virtual bool IsEnabledFeature(string featureName) => true;
+
+        /// <summary>The help topic of the panel: the data object's name less "DataObject" (PcbArcDataObject: PcbArc).</summary>
+        public virtual string HelpTopic => GetDataObjectIdForHelpTopic();
+
+        protected string GetDataObjectIdForHelpTopic() => DataObjectType?.Name.Replace("DataObject", string.Empty);
+
+        /// <summary>The entry an external list property offers for "none"; no such entry by default.</summary>
+        protected virtual object GetEmptySelectionForExternalListProperty(string propertyName) => null;
+
+        /// <summary>The comparer that tells whether the selected objects' values of a property are one defined value; none by default.</summary>
+        public virtual Melnotro.Designer.InteractiveProperties.Contracts.Common.IDefinedValueComparer GetDefinedValueComparer(string propertyName) => null;
 
         /// <summary>The converter that turns an accumulated value into the one written to each object; none by default.</summary>
         public virtual IPostprocessValueConverter GetPostprocessValueConverter(string propertyName)
@@ -375,6 +459,9 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         {
             return false;
         }
+
+        /// <summary>Whether the values are read again once a special string form was shown.</summary>
+        protected virtual bool NeedsReloadAfterSpecialStringForm => false;
 
         public virtual bool IsAdvancedPropertyExcluded(IViewModelProperty property)
         {
@@ -440,11 +527,26 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             {
                 if (reload)
                 {
+                    OnReset();
                     OnReload();
                 }
 
-                EndUpdateCompleted?.Invoke(this, EventArgs.Empty);
+                OnEndUpdateCompleted(EventArgs.Empty);
             }
+        }
+
+        protected void OnEndUpdateCompleted(EventArgs e) => EndUpdateCompleted?.Invoke(this, e);
+
+        /// <summary>Reads every value again, as the end of an update does.</summary>
+        public void Reload()
+        {
+            OnReset();
+            OnReload();
+        }
+
+        /// <summary>Drops what the view model cached of its objects, before the values are read again.</summary>
+        protected virtual void OnReset()
+        {
         }
 
         /// <summary>Reads every shown value again after an update.</summary>
@@ -469,12 +571,12 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             IsShown = false;
         }
 
-        protected Stopwatch StartRecordTime()
+        public Stopwatch StartRecordTime()
         {
             return Stopwatch.StartNew();
         }
 
-        protected void StopRecordTime(Stopwatch start, string propertyName)
+        public void StopRecordTime(Stopwatch start, string propertyName)
         {
             start.Stop();
         }
@@ -485,7 +587,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             OnPropertyChanged(propertyName);
         }
 
-        protected void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        protected virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
@@ -535,7 +637,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             }
         }
 
-        public void ViewCommandInvoked(string commandName)
+        public virtual void ViewCommandInvoked(string commandName)
         {
             foreach (var behavior in behaviors)
             {

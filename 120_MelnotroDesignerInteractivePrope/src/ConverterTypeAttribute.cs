@@ -1,6 +1,6 @@
 using System;
 
-namespace Melnotro.Designer.InteractiveProperties.Views
+namespace Melnotro.Designer.InteractiveProperties.Contracts
 {
     /// <summary>Names the registered value converter that shows and parses a view model property.</summary>
     [AttributeUsage(AttributeTargets.Property)]

@@ -1,6 +1,7 @@
 using Melnotro.Controls.Wpf;
 using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Grid;
+using GridFocusedRowChangingArgs = DevExpress.Xpf.Grid.GridFocusedRowChangingArgs;
 
 namespace Melnotro.Designer.InteractiveProperties.Views;
 

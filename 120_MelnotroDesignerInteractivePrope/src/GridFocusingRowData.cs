@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Grid;
+using GridFocusedRowChangingArgs = DevExpress.Xpf.Grid.GridFocusedRowChangingArgs;
 
 using Melnotro.Controls.Wpf;
 

@@ -75,7 +75,7 @@ namespace DesignReuse.Tests
             (bool, string) outcome = (false, null);
             provider.AsyncRefreshProviderData((p, isSuccess, message) => outcome = (isSuccess, message));
             for (int i = 0; i < callbacks.Count; i++)
-                callbacks[i].Item1.Invoke(callbacks[i].Item2);
+                callbacks[i].Item1.HandleResult(callbacks[i].Item2);
             return outcome;
         }
 

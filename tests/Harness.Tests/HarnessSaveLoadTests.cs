@@ -35,7 +35,7 @@ namespace Harness.Tests
 
             Assert.Equal(1, loaded.DataObject.Count());
             var loadedWire = (SchDataWire)loaded.DataObject.GetAt(0);
-            Assert.Equal(90, loadedWire.GetVertices().GetLocation(1).X);
+            Assert.Equal(90, loadedWire.GetVertices().GetLocation(2).X);
         }
 
         [Fact]

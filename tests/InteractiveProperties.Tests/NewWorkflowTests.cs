@@ -29,6 +29,8 @@ namespace InteractiveProperties.Tests
             public string PropAutomationId => "Width";
             public void Update() { }
             public void ReleaseDataObjects() { }
+            public void ScheduleReleaseDataObjects() { }
+            public void InvokeNotifyDependentProperties() { }
             public event Action<Guid[]> DependentPropertiesChanged { add { } remove { } }
         }
 
@@ -124,5 +126,45 @@ namespace InteractiveProperties.Tests
             Assert.Equal(new[] { 2.5, 2.5 }, pads.Select(p => p.Width));
             Assert.Equal(1, ((CountingLockViewModel)schematic.Properties[1]).Updates);
         }
-    }
+    
+        /// <summary>A row for one pad at a time, built through its constructor from the selection, a scale and the shared data.</summary>
+        [ForSingleSelectionOnly]
+        [Guid("8F0D2A61-3C3E-4A1B-9B7E-1A2B3C4D5E06")]
+        private class ScaledWidthRow : Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModelBase<PadDataObject>
+        {
+            public ScaledWidthRow(System.Collections.Generic.IReadOnlyList<PadDataObject> dataObjects, double scale, IPropertiesSharedData sharedData) : base(dataObjects)
+            {
+                ScaledWidth = FirstObjectUnchecked.Width * scale;
+                SharedData = sharedData;
+            }
+            public double ScaledWidth { get; }
+            public IPropertiesSharedData SharedData { get; }
+            public override string PropAutomationId => "ScaledWidth";
+            public override Guid[] DependentPropertiesIds => Array.Empty<Guid>();
+            public override void Update() { }
+            public override void ReleaseDataObjects() => ReleaseDataObjectsBase();
+            protected override System.Collections.Generic.IEnumerable<string> GetSearchableStrings() { yield return "Width"; }
+        }
+
+        private class SharedData : IPropertiesSharedData
+        {
+            public Melnotro.Designer.InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode DisplayMode => default;
+            public void InvokeUpdateProperties() { }
+        }
+
+        [Fact]
+        public void AReflectionBuiltRowGetsTheSelectionItsDependenciesAndTheSharedDataAndIsLeftOutOfAMultipleSelection()
+        {
+            var storage = new DataStorage();
+            storage.RegisterProperty(typeof(ScaledWidthRow), typeof(object), new PropVmFactoryReflection<ScaledWidthRow>(new object[] { 2.0 }));
+            storage.RegisterDataObject(typeof(PadDataObject).GUID, typeof(ScaledWidthRow));
+            var shared = new SharedData();
+
+            var row = Assert.IsType<ScaledWidthRow>(Assert.Single(storage.CreateProperties(new IDataObject[] { new PadDataObject { Width = 1.5 } }, shared)));
+            Assert.Equal(3.0, row.ScaledWidth);
+            Assert.Same(shared, row.SharedData);
+
+            Assert.Empty(storage.CreateProperties(new IDataObject[] { new PadDataObject(), new PadDataObject() }, shared));
+        }
+}
 }

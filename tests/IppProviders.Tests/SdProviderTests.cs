@@ -72,6 +72,7 @@ namespace IppProviders.Tests
             Assert.IsType<SdPictureDataObject>(factory.CreateDataObjectFromExternalObject(HostObject.Create<IDrawingObjectPicture>()));
             Assert.IsType<SdTextDataObject>(factory.CreateDataObjectFromExternalObject(HostObject.Create<IDrawingObjectText>()));
             Assert.IsType<SdRegionDataObject>(factory.CreateDataObjectFromExternalObject(HostObject.Create<IDrawingObjectRegion>()));
+            Assert.IsType<SdVirtualModuleDataObject>(factory.CreateDataObjectFromExternalObject(HostObject.Create<IVirtualModuleDrawingObject>()));
             Assert.Null(factory.CreateDataObjectFromExternalProcess(HostObject.Create<IDrawingObjectLine>()));
         }
     

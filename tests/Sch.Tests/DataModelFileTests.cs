@@ -66,7 +66,7 @@ namespace Sch.Tests
             // The wire lies on the sheet itself, so it has no owner slot.
             Assert.Equal(-1, loadedWire.GetOwnerIndexForSave());
             Assert.Equal(2, loadedWire.GetVertices().Count());
-            Assert.Equal(90, loadedWire.GetVertices().GetLocation(1).X);
+            Assert.Equal(90, loadedWire.GetVertices().GetLocation(2).X);
         }
 
         [Fact]

@@ -81,6 +81,11 @@ namespace Sch.Tests
             component.Add(goodParameter);
             sheet.Add(wire);
             sheet.Add(component);
+            // A blanket given by two opposite corners gets all four, in order round the rectangle.
+            var blanket = new SchDataBlanket(null, TObjectId.eBlanket);
+            blanket.GetVertices().Add(new TLocation { X = 0, Y = 0 });
+            blanket.GetVertices().Add(new TLocation { X = 10, Y = 5 });
+            sheet.Add(blanket);
 
             SchSheetModelMigration.Fix(sheet);
 
@@ -89,6 +94,8 @@ namespace Sch.Tests
             Assert.Equal(TSize.Small, wire.GetLineShapeSize());
             Assert.Equal(TParameterType.String, parameter.GetParamType());
             Assert.Equal(TParameterType.eBooleanParameter, goodParameter.GetParamType());
+            Assert.Equal(new[] { (0, 0), (10, 0), (10, 5), (0, 5) },
+                Enumerable.Range(1, blanket.GetVertices().Count()).Select(i => (blanket.GetVertices().GetLocation(i).X, blanket.GetVertices().GetLocation(i).Y)));
         }
 
         [Fact]

@@ -87,6 +87,35 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void AWireEndMovedOffAPinLeavesThatPinUnjoinedAndThePinAtTheOtherEndJoined()
+        {
+            var sheet = NewSheet();
+            foreach (var (part, pin, x) in new[] { ("PARTAAAA", "PINAAAAA", 80), ("PARTBBBB", "PINBBBBB", 280) })
+            {
+                var component = new SchDataComponent(null, TObjectId.eComponent);
+                component.SetUniqueId(part);
+                var pinData = new SchDataPin(null, TObjectId.ePin);
+                pinData.SetUniqueId(pin);
+                pinData.SetLocation(new TLocation { X = x, Y = 100 });
+                pinData.SetPinLength(20);
+                component.Add(pinData);
+                sheet.Add(component);
+            }
+            var wire = Wire("WIREAAAA", (100, 100), (300, 100));
+            sheet.Add(wire);
+            var builder = SchematicBuilder.Build("/tmp/Sheet1.SchDoc", sheet, new IdGenerator(), SchematicDataState.Open);
+
+            wire.GetVertices().SetLocation(2, new TLocation { X = 300, Y = 200 });
+            var action = new SchProcessAction();
+            action.UpdateObject(wire);
+            builder.ProcessObjectsSynchronized(action);
+
+            var schematic = builder.GetSchematicData();
+            Assert.Equal(new Layer2Id("WIREAAAA"), schematic.GetCoreObject<Pin>(new Layer2Id("PINAAAAA")).GetConnectionId());
+            Assert.False(schematic.GetCoreObject<Pin>(new Layer2Id("PINBBBBB")).HasConnection());
+        }
+
+        [Fact]
         public void APortPlacedWithTheDefaultStyleAndNoWireSitsOnAnEmptyNetAtEachEndWhereverItMoves()
         {
             var sheet = NewSheet();

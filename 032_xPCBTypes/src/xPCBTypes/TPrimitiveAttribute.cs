@@ -413,4 +413,7 @@ public enum TPrimitiveAttribute : short
     /// members up to 32767.
     /// </summary>
     ePrimitiveAttribute_BottomCounterholeAngle,
+    eAttributeComment,
+    eDesignatorKind,
+    ePrim_Room_Region,
 }

@@ -12,7 +12,7 @@ namespace Melnotro.Har.Base.Extensions
 	{
 		public static IEnumerable<Point> GetPoints(this ISchDataVertices vertices)
 		{
-			for (int i = 0; i < vertices.Count(); i++)
+			for (int i = 1; i <= vertices.Count(); i++)
 			{
 				yield return vertices.GetLocation(i).ToPoint();
 			}

@@ -10,7 +10,7 @@ namespace Melnotro.Sch.Core.Extensions
     {
         public static IEnumerable<TLocation> GetPoints(this ISchDataVertices vertices)
         {
-            for (var i = 0; i < vertices.Count(); i++)
+            for (var i = 1; i <= vertices.Count(); i++)
                 yield return vertices.GetLocation(i);
         }
     }

@@ -6,18 +6,16 @@ using System.Text;
 using RT_PerformanceAnalytics;
 using Rt_Schematic;
 using Rt_EDMS;
-using Melnotro.Sch.Core.ProjectSystem;
 using Melnotro.Edp.Classes.DataHelpers;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Edp.Classes;
 using Melnotro.Sch.DataModel.EngineObjects.Utils;
 using Melnotro.Sch.Core.Utils;
 using RT_ClientServerInterface;
-using SCH_RT_Interfaces2;
 using SCHInterfaces;
 using Basic;
-using SCH_RT_Interfaces;
 using Melnotro.Edp.Classes.Utils;
+using TPlacementMode = SCHInterfaces.TPlacementMode;
 
 namespace Melnotro.Sch.Core.Interactive
 {

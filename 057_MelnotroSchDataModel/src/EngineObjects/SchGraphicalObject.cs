@@ -136,6 +136,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			return GetState_OwnBoundingRectangle();
 		}
 
+		/// <summary>The object with all its enabled children.</summary>
+		public TCoordRect BoundingRectangle_Full()
+		{
+			return GetState_BoundingRectangle((int)TBoundingRectangleType.brAllEnabledChildren);
+		}
+
 		public TCoordRect GetState_BoundingRectangle(int rectangleType)
 		{
 			TObjectSet objectSet = new TObjectSet();

@@ -97,10 +97,10 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             this.AddFieldToHash(parameters, "IsSolid", DataObject.GetIsSolid());
             this.AddFieldToHash(parameters, "Transparent", DataObject.GetTransparent());
             this.AddFieldToHash(parameters, "LocationCount", Vertices.Count());
-            for (int i = 0; i < Vertices.Count(); i++)
+            for (int i = 1; i <= Vertices.Count(); i++)
             {
-                this.AddFieldToHash(parameters, "X" + (i + 1), Vertices.GetLocation(i).X);
-                this.AddFieldToHash(parameters, "Y" + (i + 1), Vertices.GetLocation(i).Y);
+                this.AddFieldToHash(parameters, "X" + i, Vertices.GetLocation(i).X);
+                this.AddFieldToHash(parameters, "Y" + i, Vertices.GetLocation(i).Y);
             }
         }
 
@@ -162,7 +162,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         /// </summary>
         public TLocation GetState_Vertex(int index)
         {
-            return Vertices.GetLocation(index - 1);
+            return Vertices.GetLocation(index);
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         /// </summary>
         public void SetState_Vertex(int index, TLocation value)
         {
-            Vertices.SetLocation(index - 1, value);
+            Vertices.SetLocation(index, value);
         }
 
         public int GetState_SelectedVertexIndex()
@@ -201,7 +201,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             for (int i = 1; i < Vertices.Count(); i++)
             {
-                if (DistanceToSegment(location, Vertices.GetLocation(i - 1), Vertices.GetLocation(i)) <= tolerance)
+                if (DistanceToSegment(location, Vertices.GetLocation(i), Vertices.GetLocation(i + 1)) <= tolerance)
                 {
                     return i;
                 }
@@ -278,9 +278,9 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             {
                 return base.GetState_OwnBoundingRectangle();
             }
-            TLocation first = Vertices.GetLocation(0);
+            TLocation first = Vertices.GetLocation(1);
             var result = new Basic.TCoordRect { Left = first.X, Right = first.X, Bottom = first.Y, Top = first.Y };
-            for (int i = 1; i < Vertices.Count(); i++)
+            for (int i = 2; i <= Vertices.Count(); i++)
             {
                 TLocation vertex = Vertices.GetLocation(i);
                 result.Left = Math.Min(result.Left, vertex.X);
@@ -294,7 +294,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public override void MoveByXY(int x, int y)
         {
             base.MoveByXY(x, y);
-            for (int i = 0; i < Vertices.Count(); i++)
+            for (int i = 1; i <= Vertices.Count(); i++)
             {
                 TLocation vertex = Vertices.GetLocation(i);
                 vertex.X += x;
@@ -306,7 +306,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public override void RotateBy90(TLocation centerLocation, TRotationBy90 rotateBy)
         {
             base.RotateBy90(centerLocation, rotateBy);
-            for (int i = 0; i < Vertices.Count(); i++)
+            for (int i = 1; i <= Vertices.Count(); i++)
             {
                 Vertices.SetLocation(i, GeometryUtils.RotateLocation(centerLocation, rotateBy, Vertices.GetLocation(i)));
             }
@@ -315,7 +315,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public override void Mirror(TLocation axisLocation)
         {
             base.Mirror(axisLocation);
-            for (int i = 0; i < Vertices.Count(); i++)
+            for (int i = 1; i <= Vertices.Count(); i++)
             {
                 TLocation vertex = Vertices.GetLocation(i);
                 vertex.X = 2 * axisLocation.X - vertex.X;

@@ -825,10 +825,10 @@ namespace Melnotro.Sch.DataModel.FileFormats
             this.ExportLineStyleExt(argSerializer, argObject.GetLineStyle());
             RT_SchDataModel.ISchDataVertices vertices = argObject.GetVertices();
             argSerializer.Export_LongInt(vertices.Count(), "LocationCount");
-            for (int i = 0; i < vertices.Count(); i++)
+            for (int i = 1; i <= vertices.Count(); i++)
             {
-                argSerializer.Export_Coord(vertices.GetLocation(i).X, "X" + (i + 1));
-                argSerializer.Export_Coord(vertices.GetLocation(i).Y, "Y" + (i + 1));
+                argSerializer.Export_Coord(vertices.GetLocation(i).X, "X" + i);
+                argSerializer.Export_Coord(vertices.GetLocation(i).Y, "Y" + i);
             }
         }
 

@@ -37,7 +37,7 @@ namespace Melnotro.Sch.DataModel.Objects
 		public override void MoveByXY(int x, int y)
 		{
 			base.MoveByXY(x, y);
-			for (int i = 0; i < vertices.Count(); i++)
+			for (int i = 1; i <= vertices.Count(); i++)
 			{
 				rt_basic.TLocation location = vertices.GetLocation(i);
 				location.X += x;

@@ -204,7 +204,7 @@ namespace Melnotro.TemplateManager.DataProviders
                 this.handler = handler;
             }
 
-            public void Invoke(object result) => handler(result);
+            public void HandleResult(Rt_EDMS.IEDM_AsyncResult result) => handler(result);
         }
     }
 }

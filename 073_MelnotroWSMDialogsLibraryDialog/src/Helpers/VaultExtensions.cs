@@ -45,7 +45,7 @@ namespace Melnotro.WSM.Dialogs.LibraryDialog.Helpers
                 this.tcs = tcs;
             }
 
-            public void Invoke(object result)
+            public void HandleResult(IEDM_AsyncResult result)
             {
                 tcs.SetResult((object)((IULB_FoldersResult)result).GetFolders());
             }

@@ -10,6 +10,11 @@ namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
         Vault,
         Project,
         File,
-        Placeless
+        Placeless,
+        Library,
+        Integrated = Library,
+        SchLib = Library,
+        LocalLibrary = Library,
+        VaultLocalCopy = Vault
     }
 }

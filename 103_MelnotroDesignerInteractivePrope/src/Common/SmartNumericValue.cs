@@ -77,6 +77,11 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts.Common
         public string Expression { get; set; }
 
         /// <summary>
+        /// The value the expression computes to, as the implicit conversion gives it.
+        /// </summary>
+        public T Value => TryCompute();
+
+        /// <summary>
         ///     Gets or sets a value indicating whether expression uses a property which can be changed dynamically to determin
         ///     the need of re-evaluation after the property has been changed
         /// </summary>
@@ -340,12 +345,14 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts.Common
         }
 
         /// <summary>
-        /// Returns the computed value boxed as T.
+        /// Returns the computed value.
         /// </summary>
-        public object Compute()
+        public T Compute()
         {
             return TryCompute();
         }
+
+        object ISmartNumericValue.Compute() => Compute();
 
         #endregion
 

@@ -8,5 +8,29 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts.Extensions
     {
         public static bool ContainsIgnoreCase(this IEnumerable<string> source, string value) =>
             source.Contains(value, StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The index of the first item that matches, or -1.
+        /// </summary>
+        public static int FindIndex<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+        {
+            var index = 0;
+            foreach (var item in source)
+            {
+                if (predicate(item))
+                {
+                    return index;
+                }
+                index++;
+            }
+            return -1;
+        }
+
+        /// <summary>The first item of each key, in order.</summary>
+        public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            var keys = new HashSet<TKey>();
+            return source.Where(item => keys.Add(keySelector(item)));
+        }
     }
 }

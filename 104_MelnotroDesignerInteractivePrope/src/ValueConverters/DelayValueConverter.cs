@@ -40,6 +40,9 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters
             return GetStringValue(value);
         }
 
+        /// <summary>The text of a delay in the given measurement system, as the object form gives it.</summary>
+        public string Convert(ValueType value, MeasurementSystem measurementSystem) => (string)Convert((object)value, (object)measurementSystem);
+
         public object ConvertBack(object value, object parameter)
         {
             MeasurementSystem measurement = (MeasurementSystem)parameter;

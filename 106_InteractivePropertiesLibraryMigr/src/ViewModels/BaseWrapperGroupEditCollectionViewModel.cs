@@ -188,7 +188,7 @@ public abstract partial class BaseWrapperGroupEditCollectionViewModel<TCollectio
     /// <summary>
     ///     Notify the property has been changed. You don't normally use this method
     /// </summary>
-    public void NotifyPropertiesChanged()
+    public virtual void NotifyPropertiesChanged()
     {
         OnPropertyChanged(nameof(Items));
         // Reading Items lazy-loads the collection if it is not built yet.

@@ -21,6 +21,11 @@ public interface INetInformationDataObject : IDataObject, IMeasurementSystemProv
     double Delay { get; }
 
     /// <summary>
+    /// False once the wrapped object is gone from its document.
+    /// </summary>
+    bool IsAvailable { get; }
+
+    /// <summary>
     /// Drops the cached class lists so that they are loaded again on next access.
     /// </summary>
     void InvalidateLoadedClasses();

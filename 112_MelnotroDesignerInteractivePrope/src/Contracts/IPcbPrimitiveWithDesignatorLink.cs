@@ -13,4 +13,8 @@ public interface IPcbPrimitiveWithDesignatorLink : IPcbPrimitiveWithParameters, 
 
     bool DesignatorReadOnly { get; }
 
+    object GetObjectDocument();
+
+    void SetSpecialStringForSelectedObject(string value, object attribute, object[] documents);
+
 }

@@ -18,4 +18,9 @@ public interface IPourableDataObject : IDataObject
     IEnumerable<IPCB_Net> EnumerateNets();
 
     IPCB_Net Net { get; set; }
+
+    /// <summary>
+    /// False once the wrapped object is gone from its document.
+    /// </summary>
+    bool IsAvailable { get; }
 }

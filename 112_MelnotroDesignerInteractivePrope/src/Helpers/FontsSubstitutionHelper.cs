@@ -1,7 +1,6 @@
 using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using DXP = Melnotro.Dxp.Classes.DXP;
 
 using PCBInterfaces;
 using RT_PCB;

@@ -528,7 +528,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helper
 
                 // SharedUnion is available for 3D Pads starting with AD23.
                 // To not allow going back in history, forbid to manage SharedUnion for 3D pads prior to AD23
-                if (primitive2.GetState_Board() is not IPCB_Board4)
+                if (primitive2.GetState_Board() is not RT_PCB.IPCB_Board4)
                 {
                     return;
                 }

@@ -6,7 +6,6 @@ using Melnotro.Edp.Classes.Utils;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Rt_EDesignData;
-using DXP = Melnotro.Dxp.Classes.DXP;
 
 using RT_PCB;
 using RT_Workspace;

@@ -15,7 +15,7 @@ public class MeasureAnalyticsScope : IDisposable
 	private readonly string analyticsPropName;
 	private readonly Stopwatch? sw;
 
-	public MeasureAnalyticsScope(IAnalyticsService? analyticsService, string scope, string analyticsPropName, bool reportStartChanging)
+	public MeasureAnalyticsScope(IAnalyticsService? analyticsService, string scope, string analyticsPropName, bool reportStartChanging = true)
 	{
 		this.analyticsService = analyticsService;
 		this.scope = scope;

@@ -67,6 +67,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueC
             )}{Converter.GetMeasurementUnitName(measurementSystem)}";
         }
 
+        /// <summary>
+        /// The text of a length in the given measurement system, as the object form gives it.
+        /// </summary>
+        public string Convert(int value, MeasurementSystem measurementSystem) => (string)Convert((object)value, (object)measurementSystem);
+
+        /// <summary>
+        /// The text of a boxed length, such as a rule limit held as a ValueType, in the given measurement system.
+        /// </summary>
+        public string Convert(ValueType value, MeasurementSystem measurementSystem) => (string)Convert((object)value, (object)measurementSystem);
+
         public object ConvertBack(object value, object parameter)
         {
             if (parameter is not MeasurementSystem)

@@ -8,7 +8,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappe
     /// <summary>
     /// Represent the PCB Pad Layer field
     /// </summary>
-    public interface IPcbPadLayerWrapper : IPcbLayerWrapper, IWrapperDefinedValue
+    public interface IPcbPadLayerWrapper : IPcbLayerWrapper, IWrapperDefinedValue, IBaseWrapper
     {
         /// <summary>
         /// Get the Layer kind.

@@ -68,7 +68,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappe
             set
             {
                 // Compute() reduces the value to a plain int; only the resolved number is stored.
-                maskExpansion = value.Compute();
+                maskExpansion = (int)value.Compute();
                 // The second argument is passed only here, so an edit to the expansion value is
                 // handled differently from a flag change.
                 NotifyPropertyChanged(nameof(MaskExpansion), true);

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Media;
 using Melnotro.Designer.InteractiveProperties.Common;
+using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties;
@@ -505,10 +506,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappe
             int nHoleSize = (int)HoleSize.Compute();
             if (Shape == RoundHole)
             {
-                if ((DataObject.TopCounterHoleFeature != TCounterHoleFeature.cfNone &&
+                if ((DataObject.TopCounterHoleFeature != PadFeatureType.None &&
                      nHoleSize > DataObject.TopCounterHoleFeatureSize)
                     ||
-                    (DataObject.BottomCounterHoleFeature != TCounterHoleFeature.cfNone &&
+                    (DataObject.BottomCounterHoleFeature != PadFeatureType.None &&
                      nHoleSize > DataObject.BottomCounterHoleFeatureSize))
                 {
                     return false;

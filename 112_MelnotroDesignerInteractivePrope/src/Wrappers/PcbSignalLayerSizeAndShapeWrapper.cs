@@ -56,6 +56,8 @@ public class PcbSignalLayerSizeAndShapeWrapper : PcbLayerSizeAndShapeWrapperBase
     /// </summary>
     public PcbThermalReliefWrapper PcbThermalRelief => this.pcbThermalRelief ?? (this.pcbThermalRelief = new PcbThermalReliefWrapper(this.ActualLayer, this.DataObject));
 
+    public TPadViaThermalReliefData ThermalReliefData => this.PcbThermalRelief.ThermalReliefData;
+
     /// <summary>
     ///     Gets the edit thremal relief command.
     /// </summary>

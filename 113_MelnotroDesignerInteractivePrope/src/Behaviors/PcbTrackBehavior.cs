@@ -5,7 +5,6 @@ using Basic;
 using RT_PCB;
 using System.Linq;
 using static Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.PcbTrackDataObject;
-using Melnotro.Designer.InteractiveProperties.DataModel.Extensions;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors

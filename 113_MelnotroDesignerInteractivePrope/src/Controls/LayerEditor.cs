@@ -9,6 +9,7 @@ using Melnotro.Designer.InteractiveProperties.Common.Views.Controls;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using ToggleButton = System.Windows.Controls.Primitives.ToggleButton;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Controls;
 
@@ -177,7 +178,7 @@ public class LayerEditor : UserControl
         if (row == null) return;
 
         // When the row is not in the dictionary, the default pair deconstructs to a null button.
-        var (button, _) = rowToggleButtonDictionary.FirstOrDefault(keyValuePair => row.Equals(keyValuePair.Value));
+        var button = rowToggleButtonDictionary.FirstOrDefault(keyValuePair => row.Equals(keyValuePair.Value)).Key;
         if (button == null) return;
 
         row.PreviewMouseLeftButtonDown -= Row_PreviewMouseLeftButtonDown;

@@ -28,7 +28,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Controls
         public static readonly DependencyProperty HoleTypeProperty = DependencyProperty.Register("HoleType", typeof(TExtendedHoleType), typeof(PadTypeVisual),
                                                                                                  new PropertyMetadata(default(TExtendedHoleType)));
         public static readonly DependencyProperty MeasurementSystemProperty = DependencyProperty.Register("MeasurementSystem", typeof(MeasurementSystem), typeof(PadTypeVisual),
-                                                                                                          new PropertyMetadata(MeasurementSystem.Millimeters));
+                                                                                                          new PropertyMetadata(MeasurementSystem.Metric));
 
         /// <summary>
         /// The default grey brush is built once and shared by all instances.

@@ -7,6 +7,7 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Binding = System.Windows.Data.Binding;
+using ValidationResult = System.Windows.Controls.ValidationResult;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters
 {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using ValidationResult = System.Windows.Controls.ValidationResult;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters
 {

@@ -28,10 +28,9 @@ public class ParameterGroupToStringConverter : IValueConverter
                     return "Board";
                 case ParameterGroup.Components:
                     return "Components";
-                case ParameterGroup.PCB:
+                case ParameterGroup.Pcb:
                     return "PCB";
-                // The Principle member is labelled "Primitives".
-                case ParameterGroup.Principle:
+                case ParameterGroup.Primitives:
                     return "Primitives";
                 case ParameterGroup.Fab:
                     return "FAB";

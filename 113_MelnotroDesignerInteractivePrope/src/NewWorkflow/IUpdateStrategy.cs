@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Melnotro.Designer.InteractiveProperties.Contracts;
 
-using BasicHeadless;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow
 {
@@ -35,7 +34,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// <param name="reportStartChanging">Indicates whether start modify should be reported after property value was updated.
         /// true means reporting modify start after property updated
         /// false means passed delegate will be executed in between start/finish modify activities.</param>
-        void ExecuteUpdate<TDataObject>(IReadOnlyList<TDataObject> dataObjects, Action<TDataObject> setter, Guid propertyId, string analyticsPropName, bool reportStartChanging = true)
+        void ExecuteUpdate<TDataObject>(IReadOnlyList<TDataObject> dataObjects, Action<TDataObject> setter, Guid propertyId, string analyticsPropName = null, bool reportStartChanging = true, bool suspendModify = false)
             where TDataObject : IDataObject;
 
         /// <summary>Executes property update action with suspend modify.</summary>

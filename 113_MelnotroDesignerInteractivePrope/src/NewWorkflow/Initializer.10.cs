@@ -13,6 +13,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// </summary>
         private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbMultiRouteInteractiveProcessDataObject()
         {
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(LayerViewModel),
                     GroupIdConstants.Properties)
@@ -25,27 +26,32 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     typeof(MultiRoutingPreviewViewModel),
                     GroupIdConstants.Properties)
                 .Build();
+#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRouteModeViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)
                 .Build();
             // The editors in the interactive-routing group are told apart by sub-group id; those
             // without one share the group's default slot.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingCornerStyleViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RouteCornerStyle)
                 .Build();
+#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingGlossEffortViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingGlossEffort)
                 .Build();
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingElementOptionsViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingElementOptions)
                 .Build();
+#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRulesViewModel),
                     GroupIdConstants.Rules)
@@ -72,10 +78,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     typeof(RoutingGlossEffortViewModel),
                     GroupIdConstants.Properties)
                 .Build();
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingHuggingStyleViewModel),
                     GroupIdConstants.Properties)
                 .Build();
+#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRouteModeViewModel),
                     GroupIdConstants.Properties)
@@ -99,11 +107,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingPadEntryStability)
                 .Build();
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingMiterAndArcSizeViewModel),
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
+#endif
         }
 
         /// <summary>
@@ -116,10 +126,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     typeof(RoutingGlossEffortViewModel),
                     GroupIdConstants.Properties)
                 .Build();
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingHuggingStyleViewModel),
                     GroupIdConstants.Properties)
                 .Build();
+#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRouteModeViewModel),
                     GroupIdConstants.Properties)
@@ -134,11 +146,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingPadEntryStability)
                 .Build();
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingMiterAndArcSizeViewModel),
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
+#endif
         }
     }
 }

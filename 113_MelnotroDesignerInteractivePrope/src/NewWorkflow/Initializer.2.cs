@@ -4,96 +4,28 @@ using System.Windows;
 using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.Views;
 using Melnotro.Designer.InteractiveProperties.DataModel.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.DataModel.NewWorkflow.Events.Base;
-using Melnotro.Designer.InteractiveProperties.DataModel.NewWorkflow.Services.Abstractions;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.Configuration;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.DataObjects;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.DataObjects.BendStackRegions;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.DataObjects.HoleCavities;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.DataObjects.ShieldingParameter;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.DataObjects.StitchingParameter;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.Events;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.ViewMappings;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.ViewMappings.ViaFencing;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.AccordionPreview;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ArcGeometry;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.AssemblyVariant;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.BendStackRegion;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Body3dModelTypes;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ComponentHighlight;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ComponentParameters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ComponentSource;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ComponentTextLink;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DesignView;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DrillTable;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DrillTable.BadHoleAction;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.LayerStackTable;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation.Sections;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.OleObject;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.OutlineVertices;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PCB3DComponent;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PcbBoard;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PcbBoard3d;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PcbBoardRegion;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PcbInteractiveRouting;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PcbPadSpecific;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PcbViaSpecific;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PolygonPour;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ReuseBlock;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ShapeBasedPcbPrims;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ShieldingParameters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.StitchingParameters;
+#if PCB_VIEWS_PENDING
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.TestPoint;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ViaFencing;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ViaInfoFilter;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ViaStacks;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.XOut;
+#endif
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ArcGeometry;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.AssemblyVariant;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.AccordionPreview;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.Board3dLayerStack;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.BoardOutline;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.Body3dModelTypes;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ComponentHighlight;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ComponentParameters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ComponentSource;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.DesignView;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.DrillTable;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.DrillTable.BadHoleAction;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.LayerStackTable;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.NetInformation;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.OleObject;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.OutlineVertices;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PCB3DComponent;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PcbBoard;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PcbBoard3d;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PcbBoardRegion;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PcbInteractiveRouting;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PcbPadSpecific;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PcbViaSpecific;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PolygonPour;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.PolygonPourPreview;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ReuseBlock;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ShapeBasedPcbPrims;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ShieldingParameters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.StitchingParameters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.TestPoint;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ViaFencing;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ViaInfoFilter;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ViaStacks;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.XOut;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels.HighlightComponent;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels.ObjectsFilterControl;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels.PrimitivesFilter;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels.Snapping;
-using InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ShapeBasedPcbPrims;
 using PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow
@@ -125,11 +57,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             reuseBlockDataLoaderFactory = new PcbReuseBlockDataLoaderFactory(vaultItemService, colorService);
             // The net-information factory is handed to NetInformationViewModel below. It must
             // therefore exist before that registration runs.
+#if PCB_VIEWS_PENDING
             additionalNetInformationViewModelFactory = new AdditionalNetInformationViewModelFactory(settingsService,
                 delayFormatter, 
                 lengthFormatter, 
                 currentFormatter,
                 resistanceFormatter);
+#endif
 
             var newWorkflow = DataStorage.Instance;
 
@@ -179,32 +113,40 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // This takes the factory built at the top of the method rather than separate
             // formatters. Moving this line above that assignment would pass null.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(NetInformationViewModel), typeof(NetInformationView),
                 new PropVmFactoryReflection<NetInformationViewModel>(new object[] {additionalNetInformationViewModelFactory}));
+#endif
 
             // Each mapping pairs a view model type with the view that shows it. The object array
             // holds the extra dependencies handed to the factory for that view model, so keep its
             // contents and order in step with what the view model takes whenever either side
             // changes.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignatorViewModel), typeof(SimpleTextBoxWithBtnPropertyView),
                 new PropVmFactoryReflection<DesignatorViewModel>());
+#endif
             // LayerViewModel and RestrictedLayerViewModel share one view, and
             // RouteToolPathLayerViewModel uses it too further down. A change to LayerView affects
             // all three.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(LayerViewModel), typeof(LayerView),
                 new PropVmFactoryReflection<LayerViewModel>());
             newWorkflow.RegisterProperty(typeof(RestrictedLayerViewModel), typeof(LayerView),
                 new PropVmFactoryReflection<RestrictedLayerViewModel>());
             newWorkflow.RegisterProperty(typeof(NetEditorViewModel), typeof(NetEditorView),
                 new PropVmFactoryReflection<NetEditorViewModel>(new object[] { navigationPcbService }));
+#endif
             newWorkflow.RegisterProperty(typeof(PropagationDelayViewModel), typeof(SimpleTextBoxPropertyView),
                 new PropVmFactoryReflection<PropagationDelayViewModel>(new object[] {delayFormatter}));
             newWorkflow.RegisterProperty(typeof(PinPackageLengthViewModel), typeof(SimpleTextBoxPropertyView),
                 new PropVmFactoryReflection<PinPackageLengthViewModel>(new object[] { lengthFormatter }));
             newWorkflow.RegisterProperty(typeof(ElectricalTypeViewModel), typeof(SimpleComboBoxPropertyView),
                 new PropVmFactoryReflection<ElectricalTypeViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(TemplateViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<TemplateViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(LibraryViewModel),
                 typeof(LibraryView), new PropVmFactoryReflection<LibraryViewModel>());
             newWorkflow.RegisterProperty(typeof(JumperIdViewModel),
@@ -221,20 +163,24 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<PadViaVisualizerViewModel>(new object[] {settingsService, analyticsService}));
             // This has four dependencies in a fixed order: formatter, shape service, then the
             // double and byte percentage converters.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(PadViaStackViewModel), typeof(PadViaStackView),
                 new PropVmFactoryReflection<PadViaStackViewModel>(new object[]
                 {
                     lengthFormatter, shapeService, doublePercentageConvertor, bytePercentageConvertor
                 }));
+#endif
             newWorkflow.RegisterProperty(typeof(HoleViewModel), typeof(HoleView),
                 new PropVmFactoryReflection<HoleViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(PadFeaturesViewModel), typeof(PadFeaturesView),
                 new PropVmFactoryReflection<PadFeaturesViewModel>(new object[] { lengthFormatter, angleDegreeConverter}));
             // Fabrication and assembly test points share TestPointView.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(FabricationTestPointViewModel), typeof(TestPointView),
                 new PropVmFactoryReflection<FabricationTestPointViewModel>());
             newWorkflow.RegisterProperty(typeof(AssemblyTestPointViewModel), typeof(TestPointView),
                 new PropVmFactoryReflection<AssemblyTestPointViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(RectangleSizeViewModel), typeof(RectangleSizeView),
                 new PropVmFactoryReflection<RectangleSizeViewModel>(new object[] { lengthFormatter }));
             newWorkflow.RegisterProperty(typeof(RectangleChamferFilletSizeViewModel), typeof(SimpleTextBoxPropertyView),
@@ -250,15 +196,19 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     lengthFormatter, doublePercentageConvertor
                 }));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(SolderMaskViewModel), typeof(ViaSolderMaskView),
                 new PropVmFactoryReflection<SolderMaskViewModel>(new object[] { lengthFormatter }));
+#endif
             newWorkflow.RegisterProperty(typeof(PrimitiveLockedInfoViewModel),
                 typeof(PrimitiveLockedInfoView),
                 new PropVmFactoryReflection<PrimitiveLockedInfoViewModel>(new object[] {navigationPcbService}));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DrillPairViewModel),
                 typeof(DrillPairView), new PropVmFactoryReflection<DrillPairViewModel>(new object[] {pcbHelperService}));
             newWorkflow.RegisterProperty(typeof(ViaTypesAndFeaturesViewModel), typeof(ViaTypesAndFeaturesView),
                 new PropVmFactoryReflection<ViaTypesAndFeaturesViewModel>());
+#endif
 
             // The view type is written with its namespace so that the name resolves to the PCB
             // arc-geometry view rather than to a type of the same name in another imported
@@ -284,8 +234,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<TrackEndViewModel>(new object[] { lengthFormatter }));
             newWorkflow.RegisterProperty(typeof(TrackLengthViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<TrackLengthViewModel>(new object[] {lengthFormatter}));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RegionKindViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<RegionKindViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(RegionArcApproxViewModel),
                 typeof(RegionArcApproxView), new PropVmFactoryReflection<RegionArcApproxViewModel>(new object[] {lengthFormatter}));
             // The area is shown read-only in a text block and formatted by the area formatter, not
@@ -353,8 +305,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 typeof(TextParameterAutoPositionView),
                 new PropVmFactoryReflection<TextParameterAutoPositionViewModel>());
 
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ComponentParametersViewModel),
                 typeof(ComponentParametersView), new PropVmFactoryReflection<ComponentParametersViewModel>());
+#endif
             // Designator and comment links share ComponentTextLinkView, and both need the
             // navigation service.
             newWorkflow.RegisterProperty(typeof(DesignatorLinkViewModel),
@@ -429,6 +383,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // Unlike the net models, the accordion target takes the length formatter first and the
             // delay formatter second.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(AccordionTargetViewModel2),
                 typeof(AccordionTargetView2), new PropVmFactoryReflection<AccordionTargetViewModel2>(new object[] {lengthFormatter, delayFormatter}));
             newWorkflow.RegisterProperty(typeof(AccordionPreviewViewModel),
@@ -440,6 +395,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     doublePercentageConvertor,
                     analyticsService
                 }));
+#endif
 
             newWorkflow.RegisterProperty(typeof(StitchingParametersViewModel),
                 typeof(StitchingParametersView), new PropVmFactoryReflection<StitchingParametersViewModel>(new object[]
@@ -486,10 +442,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     vaultHelperService
                 }));
 
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(PolygonPourActionsViewModel), typeof(PolygonPourActionsView),
                 new PropVmFactoryReflection<PolygonPourActionsViewModel>());
+#endif
             // The pour preview uses a square-mils formatter here, not the areaFormatter used
             // elsewhere for areas.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(PolygonPourPreviewViewModel),
                 typeof(PolygonPourPreviewView),
                 new PropVmFactoryReflection<PolygonPourPreviewViewModel>(new object[]
@@ -499,6 +458,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     squareMilsFormatter,
                     analyticsService
                 }));
+#endif
 
             newWorkflow.RegisterProperty(typeof(TableAlignmentViewModel),
                 typeof(SimpleComboBoxPropertyView),
@@ -515,6 +475,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(DrillTableDualUnitsViewModel),
                 typeof(DrillTableDualUnitsView),
                 new PropVmFactoryReflection<DrillTableDualUnitsViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(LayerStackTableBoardThicknessViewModel),
                 typeof(SimpleCheckBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<LayerStackTableBoardThicknessViewModel>());
@@ -524,8 +485,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(LayerStackTableColumnsViewModel),
                 typeof(LayerStackTableColumnsView),
                 new PropVmFactoryReflection<LayerStackTableColumnsViewModel>(new object[] { settingsService, lengthFormatter }));
+#endif
             // The drill-table columns and symbols both depend on the view representation service.
             // For the columns it is the first argument.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DrillTableColumnsViewModel),
                 typeof(DrillTableColumnsView),
                 new PropVmFactoryReflection<DrillTableColumnsViewModel>(new object[]
@@ -534,6 +497,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     settingsService,
                     lengthFormatter
                 }));
+#endif
             newWorkflow.RegisterProperty(typeof(DrillTableSymbolsViewModel),
                 typeof(DrillTableSymbolsView),
                 new PropVmFactoryReflection<DrillTableSymbolsViewModel>(new object[]
@@ -576,6 +540,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 typeof(SimpleTextBoxWithFontsAvailabilityCheckView), new PropVmFactoryReflection<DimensionTextGapViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(DimensionArrowStyleViewModel),
                 typeof(DimensionArrowStyleView), new PropVmFactoryReflection<DimensionArrowStyleViewModel>(new object[] {lengthFormatter}));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DimensionUnitsViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<DimensionUnitsViewModel>());
             newWorkflow.RegisterProperty(typeof(DimensionPrecisionViewModel),
@@ -583,22 +548,27 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(DimensionTextFormatViewModel),
                 typeof(SimpleComboBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionTextFormatViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(DimensionArrowLineWidthViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<DimensionArrowLineWidthViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(DimensionExtensionLineHeightViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<DimensionExtensionLineHeightViewModel>(new object[] {lengthFormatter}));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DimensionStartPointViewModel),
                 typeof(SimpleDoubleTextBoxPropertyView), new PropVmFactoryReflection<DimensionStartPointViewModel>(new object[] {lengthFormatter}));
+#endif
             newWorkflow.RegisterProperty(typeof(DimensionEndPointViewModel),
                 typeof(SimpleDoubleTextBoxPropertyView), new PropVmFactoryReflection<DimensionEndPointViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(DimensionSampleViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<DimensionSampleViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DimensionPrefixViewModel),
                 typeof(SimpleTextBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionPrefixViewModel>());
             newWorkflow.RegisterProperty(typeof(DimensionSuffixViewModel),
                 typeof(SimpleTextBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionSuffixViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(DimensionTextPositionViewModel),
                 typeof(SimpleComboBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionTextPositionViewModel>());
@@ -618,17 +588,21 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             newWorkflow.RegisterProperty(typeof(LineWidthViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<LineWidthViewModel>(new object[] {lengthFormatter}));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ComponentUniqueIdViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<ComponentUniqueIdViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(BoardSnappingToViewModel),
                 typeof(BoardSnappingToView),
                 new PropVmFactoryReflection<BoardSnappingToViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardSnapOnLayersViewModel),
                 typeof(BoardSnapOnLayersView),
                 new PropVmFactoryReflection<BoardSnapOnLayersViewModel>());
             newWorkflow.RegisterProperty(typeof(BoardObjectsForSnappingViewModel),
                 typeof(BoardObjectsForSnappingView),
                 new PropVmFactoryReflection<BoardObjectsForSnappingViewModel>(new object[] { lengthFormatter }));
+#endif
             // The board size needs three dependencies: the length and area formatters and the
             // double percentage converter.
             newWorkflow.RegisterProperty(typeof(BoardSizeViewModel),
@@ -638,15 +612,19 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     areaFormatter,
                     doublePercentageConvertor
                 }));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardInfoViewModel), typeof(BoardInfoView),
                 new PropVmFactoryReflection<BoardInfoViewModel>(new object[] {analyticsService, pcbHelperService}));
             newWorkflow.RegisterProperty(typeof(BoardGridManagerViewModel),
                 typeof(BoardGridManagerView), new PropVmFactoryReflection<BoardGridManagerViewModel>(new object[] {analyticsService, settingsService}));
             newWorkflow.RegisterProperty(typeof(BoardGuideManagerViewModel),
                 typeof(BoardGuideManagerView), new PropVmFactoryReflection<BoardGuideManagerViewModel>(new object[] {lengthFormatter, analyticsService, settingsService}));
+#endif
             // Board units are shown with the common document-units view.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardUnitsViewModel), typeof(Common.Views.NewWorkflow.Views.DocumentUnitsView),
                 new PropVmFactoryReflection<BoardUnitsViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(BoardPolygonNamingSchemeViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<BoardPolygonNamingSchemeViewModel>());
             newWorkflow.RegisterProperty(typeof(BoardDesignatorDisplayViewModel),
@@ -660,6 +638,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(BoardSheetLockViewModel),
                 typeof(SimpleCheckBoxPropertyView),
                 new PropVmFactoryReflection<BoardSheetLockViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardParametersViewModel),
                 typeof(BoardParametersView),
                 new PropVmFactoryReflection<BoardParametersViewModel>(new object[] { settingsService }));
@@ -669,13 +648,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(BoardHealthCheckIssuesViewModel),
                 typeof(BoardHealthCheckIssuesView),
                 new PropVmFactoryReflection<BoardHealthCheckIssuesViewModel>(new object[] { settingsService }));
+#endif
             newWorkflow.RegisterProperty(typeof(NetInformationInteractiveViewModel),
                 typeof(NetInformationInteractiveView),
                 new PropVmFactoryReflection<NetInformationInteractiveViewModel>(new object[] { delayFormatter, lengthFormatter }));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DiffPairInformationInteractiveViewModel),
                 typeof(DiffPairInformationInteractiveView),
                 new PropVmFactoryReflection<DiffPairInformationInteractiveViewModel>(new object[] { delayFormatter, lengthFormatter }));
+#endif
 
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignViewSourceViewModel), typeof(SimpleComboButtonPropertyView),
                 new PropVmFactoryReflection<DesignViewSourceViewModel>());
             newWorkflow.RegisterProperty(typeof(DesignViewSourceDocumentViewModel),
@@ -685,7 +668,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<DesignViewDefineAreaViewModel>());
             newWorkflow.RegisterProperty(typeof(DesignViewMirrorViewModel), typeof(SimpleCheckBoxPropertyView),
                 new PropVmFactoryReflection<DesignViewMirrorViewModel>());
+#endif
             // The design-view scale is the only mapping here that uses the scale converter.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignViewScaleViewModel), typeof(SimpleTextBoxPropertyView),
                 new PropVmFactoryReflection<DesignViewScaleViewModel>(new object[] { scaleConverter}));
             newWorkflow.RegisterProperty(typeof(DesignViewTitleViewModel), typeof(SimpleTextBoxPropertyView),
@@ -696,6 +681,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<DesignViewAreaViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(DesignViewLayersViewModel), typeof(DesignViewLayersView),
                 new PropVmFactoryReflection<DesignViewLayersViewModel>(new object[] { settingsService}));
+#endif
 
             newWorkflow.RegisterProperty(typeof(BoardArrayColumnViewModel), typeof(SimpleTextBoxPropertyView),
                 new PropVmFactoryReflection<BoardArrayColumnViewModel>());
@@ -716,15 +702,19 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<BoardRegionPriorityViewModel>());
             newWorkflow.RegisterProperty(typeof(BoardRegionLocked3DViewModel), typeof(SimpleCheckBoxPropertyView),
                 new PropVmFactoryReflection<BoardRegionLocked3DViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardRegionLayerStackViewModel), typeof(BoardRegionLayerStackView),
                 new PropVmFactoryReflection<BoardRegionLayerStackViewModel>());
+#endif
             // The 3D alignment grid uses the angle-degree converter, as the pad features do above.
             newWorkflow.RegisterProperty(typeof(Board3dAlignmentGridViewModel),
                 typeof(Board3dAlignmentGridView),
                 new PropVmFactoryReflection<Board3dAlignmentGridViewModel>(new object[] { lengthFormatter, angleDegreeConverter}));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RouteToolPathLayerViewModel),
                 typeof(LayerView),
                 new PropVmFactoryReflection<RouteToolPathLayerViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(LibraryFootprintPropertiesViewModel),
                 typeof(LibraryFootprintPropertiesView), new PropVmFactoryReflection<LibraryFootprintPropertiesViewModel>(new object[]
                 {
@@ -744,10 +734,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(Body3dColorInfoViewModel),
                 typeof(Body3dColorInfoView),
                 new PropVmFactoryReflection<Body3dColorInfoViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(Body3dSnapPointsViewModel),
                 typeof(Body3dSnapPointsView),
                 new PropVmFactoryReflection<Body3dSnapPointsViewModel>(new object[] { settingsService, lengthFormatter }));
+#endif
 
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(Body3dModelTypesViewModel),
                 typeof(Body3dModelTypesView),
                 new PropVmFactoryReflection<Body3dModelTypesViewModel>(new object[]
@@ -757,6 +750,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     colorService,
                     vaultHelperService
                 }));
+#endif
             newWorkflow.RegisterProperty(typeof(OleObjectEditDataViewModel), typeof(OleObjectEditDataView),
                 new PropVmFactoryReflection<OleObjectEditDataViewModel>());
             newWorkflow.RegisterProperty(typeof(OleObjectPlaceHolderViewModel), typeof(OleObjectPlaceHolderView),
@@ -769,18 +763,24 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<RoutingDiffPairGapViewModel>());
             newWorkflow.RegisterProperty(typeof(RoutingRulesViewModel), typeof(RoutingRulesView),
                 new PropVmFactoryReflection<RoutingRulesViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingPreviewViewModel), typeof(RoutingPreviewView),
                 new PropVmFactoryReflection<RoutingPreviewViewModel>(new object[] { settingsService, lengthFormatter, analyticsService }));
             newWorkflow.RegisterProperty(typeof(MultiRoutingPreviewViewModel), typeof(MultiRoutingPreviewView),
                 new PropVmFactoryReflection<MultiRoutingPreviewViewModel>(new object[] {lengthFormatter}));
+#endif
             newWorkflow.RegisterProperty(typeof(RoutingRouteModeViewModel), typeof(SimpleComboBoxWithShortcutPropertyView),
                 new PropVmFactoryReflection<RoutingRouteModeViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingCornerStyleViewModel), typeof(RoutingCornerStyleView),
                 new PropVmFactoryReflection<RoutingCornerStyleViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(RoutingGlossEffortViewModel), typeof(RoutingGlossEffortView),
                 new PropVmFactoryReflection<RoutingGlossEffortViewModel>());
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingElementOptionsViewModel), typeof(RoutingElementOptionsView),
                 new PropVmFactoryReflection<RoutingElementOptionsViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(RoutingClearanceOptionsViewModel), typeof(RoutingClearanceOptionsView),
                 new PropVmFactoryReflection<RoutingClearanceOptionsViewModel>());
             newWorkflow.RegisterProperty(typeof(RoutingLengthGaugeViewModel), typeof(RoutingLengthGaugeView),
@@ -791,12 +791,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // rather than the length formatter.
             newWorkflow.RegisterProperty(typeof(RoutingPreferredClearanceViewModel), typeof(RoutingPreferredClearanceView),
                 new PropVmFactoryReflection<RoutingPreferredClearanceViewModel>(new object[] { ratioConverter }));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingMiterAndArcSizeViewModel), typeof(RoutingMiterAndArcSizeView),
                 new PropVmFactoryReflection<RoutingMiterAndArcSizeViewModel>(new object[] { ratioConverter }));
+#endif
             newWorkflow.RegisterProperty(typeof(RoutingSubnetJumperLengthViewModel), typeof(RoutingSubnetJumperLengthView),
                 new PropVmFactoryReflection<RoutingSubnetJumperLengthViewModel>(new object[] { lengthFormatter }));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingHuggingStyleViewModel), typeof(RoutingHuggingStyleView),
                 new PropVmFactoryReflection<RoutingHuggingStyleViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(RoutingVertexActionViewModel), typeof(SimpleComboBoxWithShortcutPropertyView),
                 new PropVmFactoryReflection<RoutingVertexActionViewModel>());
             newWorkflow.RegisterProperty(typeof(RoutingSlidingOptionsViewModel), typeof(RoutingSlidingOptionsView),
@@ -809,13 +813,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     lengthFormatter
                 }));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ViaFencingStitchingParametersViewModel), typeof(ViaFencingStitchingParametersView),
                 new PropVmFactoryReflection<ViaFencingStitchingParametersViewModel>(new object[]
                 {
                     lengthFormatter
                 }));
+#endif
             // The via-fencing layer pairs reuse the drill pair view pattern and need the PCB
             // helper service, as DrillPairViewModel does.
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ViaFencingTemplateLayerPairsViewModel), typeof(ViaFencingDrillPairView),
                 new PropVmFactoryReflection<ViaFencingTemplateLayerPairsViewModel>(new object[]
                 {
@@ -826,6 +833,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     lengthFormatter
                 }));
+#endif
 
             // Common property mappings are added only after all the PCB-specific ones. They go
             // into the same storage instance.

@@ -1,37 +1,12 @@
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Analysis.Si.SimOPtimizer;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.InteractiveProcesses.InteractiveLengthTuning.DiffPair;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Management;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Management.Paste;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Presenter;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ModelMissingPreferenceViewModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.Tools.InteractiveLengthTuning.Viewmodels;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.Tools.Routing;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.Tools.Routing.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ViewModel.Document.BoardDesignEmbeddedBoardArrayDesigner.Properties.Source;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ViewModel.GRE;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ViewModel.Routing.InteractiveSliding;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ViewModel.Routing.MultiRouting;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ViewModel.Routing.TopLevelRouting;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.View.ViewModel.Simulation.IBIS;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Initialization;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.View;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Body3dModelTypes;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.BoardFabrication;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ComponentTextLink;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ListPreview;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Reuse;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Contracts;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.DataModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Helpers;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels.Base;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels.List;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow
 {
@@ -81,6 +56,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbBoard3D");
 
             // id -> PcbComponentDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbComponentDataObject).GUID,
                                                    "Component",
                                                    "Component",
@@ -89,8 +65,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbComponentDataObject),
                                                    nameof(PcbComponentViewModel),
                                                    "PcbComponent");
+#endif
 
             // id -> PcbComponentDataObject.PcbReuseBlockDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbComponentDataObject.PcbReuseBlockDataObjectType,
                                                    "DesignReuse",
                                                    "Design Reuse",
@@ -99,8 +77,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbComponentDataObject),
                                                    nameof(PcbComponentViewModel),
                                                    "PcbComponent");
+#endif
 
             // id -> PcbPadDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbPadDataObject).GUID,
                                                    "Pad",
                                                    "Pad",
@@ -109,8 +89,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbPadDataObject),
                                                    nameof(PcbPadViewModel),
                                                    "PcbPad");
+#endif
 
             // id -> PcbViaDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbViaDataObject).GUID,
                                                    "Via",
                                                    "Via",
@@ -119,8 +101,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbViaDataObject),
                                                    nameof(PcbViaViewModel),
                                                    "PcbVia");
+#endif
 
             // id -> PcbTrackDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbTrackDataObject).GUID,
                                                    "Track",
                                                    "Track",
@@ -129,8 +113,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrack");
+#endif
 
             // id -> PcbArcDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbArcDataObject).GUID,
                                                    "Arc",
                                                    "Arc",
@@ -139,8 +125,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbArcDataObject),
                                                    nameof(PcbArcViewModel),
                                                    "PcbArc");
+#endif
 
             // id -> PcbFillDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbFillDataObject).GUID,
                                                    "Fill",
                                                    "Fill",
@@ -149,8 +137,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbFillDataObject),
                                                    nameof(PcbFillViewModel),
                                                    "PcbFill");
+#endif
 
             // id -> PcbRegionDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRegionDataObject).GUID,
                                                    "Region",
                                                    "Region",
@@ -159,8 +149,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRegionDataObject),
                                                    nameof(PcbRegionViewModel),
                                                    "PcbRegion");
+#endif
 
             // id -> PcbTrackDataObject.PcbWirebondDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbTrackDataObject.PcbWirebondDataObjectType,
                                                    "Wirebond",
                                                    "Bond Wire",
@@ -169,8 +161,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrack");
+#endif
 
             // id -> PcbRectangleToolDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRectangleToolDataObject).GUID,
                                                    "Rectangle",
                                                    "Rectangle",
@@ -179,8 +173,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRectangleToolDataObject),
                                                    nameof(PcbRectangleToolViewModel),
                                                    "PcbRectangleTool");
+#endif
 
             // id -> PcbFillDataObject.PcbFillKeepOutDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbFillDataObject.PcbFillKeepOutDataObjectType,
                                                    "Keepout-Fill",
                                                    "Keepout - Fill",
@@ -189,8 +185,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbFillDataObject),
                                                    nameof(PcbFillViewModel),
                                                    "PcbFillKeepout");
+#endif
 
             // id -> PcbArcDataobject.PcbArcKeepOutDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbArcDataObject.PcbArcKeepOutDataObjectType,
                                                    "Keepout-Arc",
                                                    "Keepout - Arc",
@@ -199,8 +197,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbArcDataObject),
                                                    nameof(PcbArcViewModel),
                                                    "PcbArcKeepout");
+#endif
 
             // id -> PcbTrackDataObject.PcbTrackKeepOutDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbTrackDataObject.PcbTrackKeepOutDataObjectType,
                                                    "Keepout-Track",
                                                    "Keepout - Track",
@@ -209,6 +209,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrackKeepout");
+#endif
 
             // id -> PcbRoomDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbRoomDataObject).GUID,
@@ -221,6 +222,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbRoom");
             
             // id -> PcbRegionDataObject.DataObjectType.PcbRegionKeepOut
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbRegionDataObject.PcbRegionKeepOutDataObjectType,
                                                    "Keepout-Region",
                                                    "Keepout - Region",
@@ -229,8 +231,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRegionDataObject),
                                                    nameof(PcbRegionViewModel),
                                                    "PcbRegionKeepout");
+#endif
 
             // id -> PcbTextDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbTextDataObject).GUID,
                                                    "Text",
                                                    "Text",
@@ -239,8 +243,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTextDataObject),
                                                    nameof(PcbTextViewModel),
                                                    "PcbText");
+#endif
 
             // id -> PcbTextDataObject.PcbDesignatorObjectTypeId
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                    PcbTextDataObject.PcbDesignatorObjectTypeId,
                                                    "Designator",
@@ -250,8 +256,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTextDataObject),
                                                    nameof(PcbTextViewModel),
                                                    "PcbDesignator");
+#endif
 
             // id -> PcbTextDataObject.PcbCommentObjectTypeId
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbTextDataObject.PcbCommentObjectTypeId,
                                                         "Comment",
@@ -261,6 +269,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                         nameof(PcbTextDataObject),
                                                         nameof(PcbTextViewModel),
                                                         "PcbComment");
+#endif
 
             // id -> PcbNetDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbNetDataObject).GUID, 
@@ -273,6 +282,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbNet");
 
             // id -> PcbAccordionDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbAccordionDataObject).GUID, 
                                                    "Accordion", 
                                                    "Accordion",
@@ -281,8 +291,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbAccordionDataObject), 
                                                    nameof(PcbAccordionViewModel), 
                                                    "PcbAccordion");
+#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.PcbTromboneDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbAccordionDataObject.PcbTromboneDataObjectType,
                                                         "Trombone",
@@ -292,8 +304,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                         nameof(PcbAccordionDataObject),
                                                         nameof(PcbAccordionViewModel),
                                                         "PcbAccordion");
+#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.PcbSawtoothDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbAccordionDataObject.PcbSawtoothDataObjectType,
                                                         "Sawtooth",
@@ -303,8 +317,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                         nameof(PcbAccordionDataObject),
                                                         nameof(PcbAccordionViewModel),
                                                         "PcbAccordion");
+#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.AutoTuningDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbAccordionDataObject.AutoTuningDataObjectType, 
                                                    "AutoTuning", 
                                                    "Auto Tuning Process",
@@ -313,8 +329,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbAutoLengthTuning), 
                                                    nameof(PcbAutoLengthTuning), 
                                                    "PcbAccordion");
+#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.FaceFillingDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbAccordionDataObject.FaceFillingDataObjectType,
                                                         "FaceFilling",
@@ -324,6 +342,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                         nameof(PcbFaceFilling), 
                                                         nameof(PcbFaceFilling), 
                                                         "PcbAccordion");
+#endif
 
             // Which property lists are used for stitching and shielding is decided here, once,
             // while the data objects are registered. Both branches register the same ids, internal
@@ -381,6 +400,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             }
 
             // id -> PcbPolygonPourDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbPolygonPourDataObject).GUID,
                                                    "PolygonPour",
                                                    "Polygon Pour",
@@ -389,8 +409,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbPolygonPourDataObject), 
                                                    nameof(PcbPolygonPourViewModel), 
                                                    "PcbPolygonPour");
+#endif
 
             // id -> Pcb3DBodyDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(Pcb3DBodyDataObject).GUID,
                                                    "3DBody",
                                                    "3D Body",
@@ -399,8 +421,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(Pcb3DBodyDataObject),
                                                    nameof(Pcb3DBodyViewModel),
                                                    "Pcb3DBody");
+#endif
 
             // id -> PcbSplitPlaneDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbSplitPlaneDataObject).GUID, 
                                                    "SplitPlane", 
                                                    "Split Plane",
@@ -409,8 +433,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbSplitPlaneDataObject), 
                                                    nameof(PcbSplitPlaneViewModel), 
                                                    "PcbSplitPlane");
+#endif
             
             // id -> PcbReuseBlockDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                    PcbReuseBlockDataObject.PcbReuseBlockTypeId,
                                                    PcbReuseBlockDataObject.InternalName,
@@ -420,8 +446,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbReuseBlock), 
                                                    nameof(PcbReuseBlock), 
                                                    "PcbReuseBlock");
+#endif
 
             // id -> DrillTable
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDrillTableDataObject).GUID,
                                                    "DrillTable",
                                                    "Drill Table",
@@ -430,8 +458,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDrillTableDataObject),
                                                    nameof(PcbDrillTableViewModel),
                                                    "PcbDrillTable");
+#endif
 
             // id -> Layer Stack Table
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLayerStackTableDataObject).GUID,
                                                    "LayerStackTable",
                                                    "Layer Stack Table",
@@ -440,6 +470,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbLayerStackTableDataObject),
                                                    nameof(PcbLayerStackTableViewModel),
                                                    "PcbLayerStackTable");
+#endif
 
             // id -> PcbBendDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbBendDataObject).GUID, 
@@ -455,6 +486,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // property list builder. The view name here comes from nameof on a dimension type, not
             // on a view model type as in most entries above, so renaming that type also changes
             // the string that is registered.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbBaselineDimensionDataObject).GUID, 
                                                                    "BaselineDimension", 
                                                                    "Baseline Dimension",
@@ -463,9 +495,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbBaselineDimensionDataObject), 
                                                                    nameof(PcbBaselineDimension),
                                                                    "PcbBaselineDimension");
+#endif
 
             // Linear dimension entry. It follows the dimension pattern: layer header, its own
             // property list, and nameof on the dimension type for the view name.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLinearDimensionDataObject).GUID, 
                                                                    "LinearDimension", 
                                                                    "Linear Dimension",
@@ -474,9 +508,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbLinearDimensionDataObject), 
                                                                    nameof(PcbLinearDimension),
                                                                    "PcbLinearDimension");
+#endif
 
             // Linear diameter dimension entry, with the same layer header and naming pattern as
             // the other dimensions.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLinearDiameterDimensionDataObject).GUID, 
                                                                    "LinearDiameterDimension", 
                                                                    "Linear Diameter Dimension",
@@ -485,8 +521,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbLinearDiameterDimensionDataObject), 
                                                                    nameof(PcbLinearDiameterDimension),
                                                                    "PcbLinearDiameterDimension");
+#endif
 
             // Angular dimension entry, with the layer header and its own property list.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbAngularDimensionDataObject).GUID, 
                                                                    "AngularDimension", 
                                                                    "Angular Dimension",
@@ -495,8 +533,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbAngularDimensionDataObject), 
                                                                    nameof(PcbAngularDimension),
                                                                    "PcbAngularDimension");
+#endif
 
             // Center dimension entry, with the layer header and its own property list.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbCenterDimensionDataObject).GUID, 
                                                                    "CenterDimension", 
                                                                    "Center Dimension",
@@ -505,9 +545,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbCenterDimensionDataObject), 
                                                                    nameof(PcbCenterDimension),
                                                                    "PcbCenterDimension");
+#endif
 
             // Ordinate dimension entry. Its arguments follow the dimension pattern above: layer
             // header, its own property list, and nameof on the dimension type for the view name.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbOrdinateDimensionDataObject).GUID, 
                                                                    "OrdinateDimension", 
                                                                    "Ordinate Dimension",
@@ -516,9 +558,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbOrdinateDimensionDataObject), 
                                                                    nameof(PcbOrdinateDimension),
                                                                    "PcbCenterDimension");
+#endif
 
             // The view name here is a literal string rather than nameof, so renaming a type
             // elsewhere will not update it, and it must be kept in step by hand.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLeaderDimensionDataObject).GUID, 
                                                                    "LeaderDimension", 
                                                                    "Leader Dimension",
@@ -527,10 +571,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbLeaderDimensionDataObject), 
                                                                    "PcbLeaderDimension",
                                                                    "PcbOrdinateDimension");
+#endif
 
             // The internal name is "OriginalDimension" but the label shown to the user is just
             // "Dimension". Lookups by internal name and what users see do not match, so search by
             // the internal name when tracing this entry.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbOriginalDimensionDataObject).GUID, 
                                                                    "OriginalDimension", 
                                                                    "Dimension",
@@ -539,8 +585,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbOriginalDimensionDataObject), 
                                                                    nameof(PcbOriginalDimension),
                                                                    "PcbOriginalDimension");
+#endif
 
             // Radial dimension entry, with the layer header and its own property list.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRadialDimensionDataObject).GUID, 
                                                                    "RadialDimension", 
                                                                    "Radial Dimension",
@@ -549,8 +597,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbRadialDimensionDataObject), 
                                                                    nameof(PcbRadialDimension),
                                                                    "PcbRadialDimension");
+#endif
 
             // Radial diameter dimension entry, with the layer header and its own property list.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRadialDiameterDimensionDataObject).GUID, 
                                                                    "RadialDiameterDimension", 
                                                                    "Radial Diameter Dimension",
@@ -559,8 +609,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbRadialDiameterDimensionDataObject), 
                                                                    nameof(PcbRadialDiameterDimension),
                                                                    "PcbRadialDiameterDimension");
+#endif
 
             // id -> PcbLineRoutingDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLineRoutingInteractiveProcessDataObject).GUID, 
                                                    "LineRoutingInteractiveProcess",
                                                    "Track",
@@ -569,8 +621,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrack");
+#endif
 
             // id -> PcbLineRoutingInteractiveProcessDataObject.PcbLineRoutingInteractiveProcessKeepOutDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbLineRoutingInteractiveProcessDataObject.PcbLineRoutingInteractiveProcessKeepOutDataObjectType,
                                                    "Keepout-LineRoutingInteractiveProcess",
                                                    "Keepout - Track",
@@ -579,8 +633,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrackKeepout");
+#endif
 
             // id -> PcbBoardRegionsDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbBoardRegionDataObject).GUID,
                                                    "BoardRegion",
                                                    "Board Region",
@@ -589,8 +645,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbBoardRegionDataObject),
                                                    nameof(PcbBoardRegion),
                                                    "PcbBoardRegion");
+#endif
 
             // id -> PcbLengthTuningInteractiveProcessDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLengthTuningInteractiveProcessDataObject).GUID,
                                                                                    "LengthTuningAccordion",
                                                                                    "Accordion",
@@ -599,8 +657,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                    nameof(PcbAccordionDataObject),
                                                                                    nameof(PcbAccordionViewModel),
                                                                                    "PcbAccordion");
+#endif
 
             // id -> PcbLengthTuningInteractiveProcessDataObject.TromboneDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                                    PcbLengthTuningInteractiveProcessDataObject.TromboneDataObjectType, 
                                                                    "LengthTuningTrombone",
@@ -610,8 +670,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbAccordionDataObject),
                                                                    nameof(PcbAccordionViewModel),
                                                                    "PcbAccordion");
+#endif
 
             // id -> PcbLengthTuningInteractiveProcessDataObject.SawtoothDataObjectType
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbLengthTuningInteractiveProcessDataObject.SawtoothDataObjectType, 
                                                                                   "LengthTuningSawtooth",
                                                                                   "Sawtooth",
@@ -620,8 +682,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                   nameof(PcbAccordionDataObject),
                                                                                   nameof(PcbAccordionViewModel),
                                                                                   "PcbAccordion");
+#endif
 
             // id -> PcbDiffPairLengthTuningInteractiveProcessDataObject
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDiffPairLengthTuningInteractiveProcessDataObject).GUID, 
                                                                                   "DiffPairLengthTuning",
                                                                                   "Differential Pair Length Tuning",
@@ -630,10 +694,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                   nameof(PcbAccordionDataObject),
                                                                                   nameof(PcbAccordionViewModel),
                                                                                   "PcbAccordion");
+#endif
 
             // Interactive routing tools use the routing preview as their header editor. The entry
             // keyed by the quick routing id below reuses this property list and view, so any
             // change here shows up in both entries.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRoutingInteractiveProcessDataObject).GUID, 
                                                    "Routing", 
                                                    "Interactive Routing",
@@ -642,11 +708,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRoutingInteractiveProcessDataObject), 
                                                    nameof(PcbRoutingInteractiveProcessViewModel),
                                                    "PcbRoutingInteractiveProcess");
+#endif
 
             // The quick routing entry uses its own id but the same property list, header editor,
             // data name, view name and icon as the interactive routing entry above. Only the
             // internal name and label set it apart, so editing the routing property list changes
             // both entries.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbRoutingInteractiveProcessDataObject.PcbRoutingInteractiveProcessQuickDataObject,
                                                                             "QuickRouting",
                                                                             "Quick Interactive Routing",
@@ -655,10 +723,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                             nameof(PcbRoutingInteractiveProcessDataObject),
                                                                             nameof(PcbRoutingInteractiveProcessViewModel),
                                                                             "PcbRoutingInteractiveProcess");
+#endif
 
             // Differential pair routing has its own property list but the same routing preview
             // header as single-ended routing. The quick variant below shares everything with it
             // except the id and labels.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDiffPairRoutingInteractiveProcessDataObject).GUID,
                                                    "DiffPairRouting",
                                                    "Differential Pair Routing",
@@ -667,10 +737,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDiffPairRoutingInteractiveProcessDataObject), 
                                                    nameof(PcbDiffPairRoutingInteractiveProcessViewModel),
                                                    "PcbDiffPairRoutingInteractiveProcess");
+#endif
 
             // Same pattern as quick routing: a separate id and label for the quick differential
             // pair tool, with the property list and views of the differential pair routing entry.
             // Keep the two in step when either one changes.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbDiffPairRoutingInteractiveProcessDataObject.PcbDiffPairRoutingInteractiveProcessQuickDataObject,
                                                                             "QuickDiffPairRouting",
                                                    "Quick Differential Pair Routing",
@@ -679,9 +751,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDiffPairRoutingInteractiveProcessDataObject),
                                                    nameof(PcbDiffPairRoutingInteractiveProcessViewModel),
                                                    "PcbDiffPairRoutingInteractiveProcess");
+#endif
 
             // The icon key is the data object's class name as a literal string, not a short
             // "Pcb..." icon name like most entries. Renaming the class will not change it.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbMultiRouteInteractiveProcessDataObject).GUID, 
                                                    "MultiRouting", 
                                                    "Multi-Routing",
@@ -690,9 +764,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbMultiRouteInteractiveProcessDataObject), 
                                                    nameof(PcbMultiRouteInteractiveProcessViewModel),
                                                    "PcbMultiRouteInteractiveProcessDataObject");
+#endif
 
             // As with multi-routing, the icon key is the class name as a literal string, and there
             // is no header editor.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbSlidingInteractiveProcessDataObject).GUID, 
                                                    "InteractiveSliding", 
                                                    "Interactive Sliding",
@@ -701,9 +777,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbSlidingInteractiveProcessDataObject), 
                                                    nameof(PcbSlidingInteractiveProcessViewModel),
                                                    "PcbSlidingInteractiveProcessDataObject");
+#endif
 
             // Via dragging follows the same pattern: no header, and a literal icon key that
             // matches the class name.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbViaDraggingInteractiveProcessDataObject).GUID, 
                                                    "InteractiveViaDragging", 
                                                    "Interactive Via Dragging",
@@ -712,8 +790,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbViaDraggingInteractiveProcessDataObject), 
                                                    nameof(PcbViaDraggingInteractiveProcessViewModel),
                                                    "PcbViaDraggingInteractiveProcessDataObject");
+#endif
 
             // Design view entry, with no header editor and its own property list.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDesignViewDataObject).GUID, 
                                                    "DesignView", 
                                                    "Design View",
@@ -722,9 +802,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDesignViewDataObject), 
                                                    nameof(PcbDesignViewViewModel), 
                                                    "PcbDesignView");
+#endif
 
             // The header editor is the source document view model. This is the only entry here
             // that uses it, and it lets the source document be edited at the top of the panel.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbEmbeddedBoardArrayDataObject).GUID, 
                                                                                       "EmbeddedBoardArray", 
                                                                                       "Embedded Board Array",
@@ -733,9 +815,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                       nameof(PcbEmbeddedBoardArrayDataObject), 
                                                                                       nameof(PcbEmbeddedBoardArrayViewModel), 
                                                                                       "PcbEmbeddedBoardArray");
+#endif
 
             // Both the data name and the view name come from nameof on the same type, so the two
             // strings are always equal, and renaming that type changes both.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbOleObjectDataObject).GUID, 
                                                                    "OleObject",
                                                                    "OLE Object",
@@ -744,9 +828,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbOleObject),
                                                                    nameof(PcbOleObject), 
                                                                    "PcbOleObject");
+#endif
             
             // There is no header editor and no view name. The panel gets only the data name and
             // icon for this entry, and any code that expects a view name has to handle null here.
+#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbConnectionLineDataObject).GUID, 
                                                    "ConnectionLine",
                                                    "Connection Line",
@@ -755,6 +841,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbConnectionLine), 
                                                    null, 
                                                    "PcbConnectionLine");
+#endif
 
         }
     }

@@ -18,24 +18,32 @@ internal partial class Initializer
     {
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).Build();
         yield return new PropertyUsage.Builder(typeof(OleObjectPlaceHolderViewModel), GroupIdConstants.Properties).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(OleObjectEditDataViewModel), GroupIdConstants.Properties).Build();
     }
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbEmbeddedBoardArrayDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignViewSourceDocumentViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(BoardArrayColumnViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayRowViewModel), GroupIdConstants.Properties).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignViewMirrorViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(BoardArrayLinkViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayOptionsViewModel), GroupIdConstants.AdditionalOptions).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayArrangeViewModel), GroupIdConstants.Properties)
             .WithSubGroupId(SubGroupIdConstants.EmbeddedBoardArrayArrange).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayParametersViewModel), GroupIdConstants.EmbeddedBoardArrayParameters)
             .WithTabGroup(TabGroupIdConstants.EmbeddedBoardArrayParameters).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignViewLayersViewModel), GroupIdConstants.DesignViewLayers)
             .WithTabGroup(TabGroupIdConstants.EmbeddedBoardArrayLayers).Build();
+#endif
     }
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbComponentDataObject()
     {
@@ -59,9 +67,11 @@ internal partial class Initializer
             .Build();
         // Layer is limited to PCB and PCBLIB documents but, unlike location, stays visible while
         // placing and when editing defaults.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new string[] { "PCB", "PCBLIB" })
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(ComponentReuseBlockLinkViewModel), GroupIdConstants.Properties)
             .WithIsHiddenForDefaults()
             .Build();
@@ -124,9 +134,11 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(ComponentEnablePartSwappingViewModel), GroupIdConstants.ComponentSwappingOptions)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ComponentUniqueIdViewModel), GroupIdConstants.SchematicReferenceInformation)
             .WithIsHiddenForDefaults()
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(ComponentSourceDesignatorViewModel), GroupIdConstants.SchematicReferenceInformation)
             .WithIsHiddenForDefaults()
             .Build();
@@ -137,10 +149,12 @@ internal partial class Initializer
             .WithIsHiddenForDefaults()
             .Build();
         // Parameters get their own group and tab group and are hidden for defaults.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ComponentParametersViewModel), GroupIdConstants.ComponentParameters)
             .WithTabGroup(TabGroupIdConstants.ComponentParameters)
             .WithIsHiddenForDefaults()
             .Build();
+#endif
     }
     /// <summary>
     /// Reuse blocks use a separate list with one main-information section instead of the full
@@ -157,13 +171,16 @@ internal partial class Initializer
             .Build();
         // Net information and the net editor are limited to PCB and Pcb3DR documents, not PCBLIB,
         // and are hidden for defaults.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViewModels.NetInformation.NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
+#endif
         // The locked-state entry comes from the shared helper and is placed in the properties
         // group; vias call the same helper with the definition group.
-        yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
+        yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
@@ -172,6 +189,7 @@ internal partial class Initializer
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(ElectricalTypeViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties)
@@ -180,8 +198,10 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(JumperIdViewModel), GroupIdConstants.Properties)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.Properties)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.Properties)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
         // Pad location sits as a sub-group inside properties rather than in the location group
@@ -196,7 +216,9 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PadViaVisualizerViewModel), GroupIdConstants.PadStack)
             .WithIsHiddenForDefaults()
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.PadStack).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.PadStack)
             .WithSubGroupId(SubGroupIdConstants.Hole)
             .Build();
@@ -204,12 +226,14 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.FabricationTestPointViewModel), GroupIdConstants.Testpoint)
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.AssemblyTestPointViewModel), GroupIdConstants.Testpoint)
             .Build();
+#endif
     }
     /// <summary>
     /// Via sections largely mirror the pad list, but use the definition and via-stack groups in
@@ -221,21 +245,27 @@ internal partial class Initializer
     {
         yield return new PropertyUsage.Builder(typeof(ConnectionLinePropertiesViewModel), GroupIdConstants.Net)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViewModels.NetInformation.NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
-        yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Definition);
+#endif
+        yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Definition);
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Definition)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Definition)
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Definition)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.Definition)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.Definition)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
         // As for pads, via location is a sub-group hidden while placing and for defaults.
@@ -249,10 +279,13 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PadViaVisualizerViewModel), GroupIdConstants.ViaStack)
             .WithIsHiddenForDefaults()
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.ViaStack).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.ViaStack)
             .WithSubGroupId(SubGroupIdConstants.Hole)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViaTypesAndFeaturesViewModel), GroupIdConstants.ViaTypesAndFeatures)
@@ -261,5 +294,6 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.AssemblyTestPointViewModel), GroupIdConstants.Testpoint)
             .Build();
+#endif
     }
 }

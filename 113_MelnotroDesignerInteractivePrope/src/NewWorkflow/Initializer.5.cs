@@ -6,7 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Vi
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.OutlineVertices;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels;
 using DxpHelper = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Initialization.Helper;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow;
@@ -22,13 +21,17 @@ internal partial class Initializer
     {
         // Net information is limited to "PCB" and "Pcb3DR" and hidden for defaults, because a
         // library footprint or a default primitive has no net to report.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         // The locked-state section comes from the shared helper so every primitive kind builds it
         // the same way; it takes only the group id.
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
         // Shared group and the geometry entries below share the TrackGeometry sub-group, so they
         // render as one block within Properties.
@@ -40,7 +43,9 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TrackEndViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(TrackLengthViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
+#endif
     }
 
     /// <summary>
@@ -53,7 +58,9 @@ internal partial class Initializer
         // Location is hidden while placing because the object has no fixed position until
         // placement ends, and hidden for defaults because a default carries no coordinates.
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).Build();
         yield return new PropertyUsage.Builder(typeof(TrackStartViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(TrackEndViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
@@ -67,11 +74,15 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbWirebondDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).Build();
         yield return new PropertyUsage.Builder(typeof(TrackStartViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
@@ -87,25 +98,35 @@ internal partial class Initializer
 
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbArcDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).Build();
         // WithIsHiddenForDefaults is called twice; the second call repeats the same flag, so the
         // arc geometry section is hidden only when editing defaults and still shows while placing.
         yield return new PropertyUsage.Builder(typeof(ArcGeometryViewModel), GroupIdConstants.Properties).WithIsHiddenForDefaults().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion).Build();
+#endif
     }
 
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbKeepoutArcDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).Build();
         // The keepout arc also hides its geometry section only for defaults, matching the plain
         // arc; start, end and radius have no meaning for a default primitive.
@@ -119,16 +140,20 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbPolygonPourDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PolygonPourActionsViewModel), GroupIdConstants.PolygonPourActions).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(AreaViewModel), GroupIdConstants.Properties).WithIsHiddenForDefaults().Build();
         // For pours and regions, Location sits under Properties in its own Location sub-group
         // rather than in the top-level Location group used by tracks and arcs.
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PolygonPourPreviewViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.PolygonPourPreview).Build();
+#endif
         // Outline vertices are hidden for defaults only, so they stay visible while a pour is
         // placed.
         yield return new PropertyUsage.Builder(typeof(OutlineVerticesViewModel), GroupIdConstants.OutlineVertices).WithIsHiddenForDefaults().Build();
@@ -140,11 +165,16 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbSplitPlaneDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PolygonPourActionsViewModel), GroupIdConstants.PolygonPourActions).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(PolygonPourPreviewViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.PolygonPourPreview).Build();
+#endif
+#if !PCB_VIEWS_PENDING
+        yield break;
+#endif
     }
 
     /// <summary>
@@ -154,12 +184,16 @@ internal partial class Initializer
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbRegionDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(ConnectionLinePropertiesViewModel), GroupIdConstants.Net).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#endif
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(RegionKindViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(RegionCavityHeightViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
         yield return new PropertyUsage.Builder(typeof(RegionArcApproxViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
         // Area is hidden while placing, because the outline is still changing, and hidden for
@@ -169,7 +203,9 @@ internal partial class Initializer
         // Unlike the pour, a region's outline vertices are also hidden while placing.
         yield return new PropertyUsage.Builder(typeof(OutlineVerticesViewModel), GroupIdConstants.OutlineVertices).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
+#endif
     }
 
     /// <summary>
@@ -179,7 +215,9 @@ internal partial class Initializer
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbKeepoutRegionDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(RegionArcApproxViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(OutlineVerticesViewModel), GroupIdConstants.OutlineVertices).WithIsHiddenForDefaults().Build();

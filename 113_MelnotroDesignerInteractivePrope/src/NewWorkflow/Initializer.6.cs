@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Melnotro.Designer.InteractiveProperties.DataModel.PCB;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Initialization;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation;
@@ -19,10 +18,12 @@ internal partial class Initializer
     {
         // Restricted to the "PCB" and "Pcb3DR" document kinds. Hidden for defaults because net
         // information belongs to a placed fill, not to a template of default values.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
+#endif
 
         // Location is hidden both while placing and for defaults, since a position only exists
         // once the object is on the board. Most object kinds below repeat this same pair of flags.
@@ -33,20 +34,26 @@ internal partial class Initializer
 
         // The locked-state entry comes from a shared helper, so its flags are set there and not
         // here. It goes in the Properties group like the entries after it.
+#if PCB_VIEWS_PENDING
         yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
+#endif
 
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties)
             .Build();
 
         // Uses the same document-kind restriction as the net information entry above, so both
         // net-related editors appear together or not at all.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         // Area is a measured result of the fill's shape and has no meaning as a default, so it is
         // hidden for defaults.
@@ -70,8 +77,10 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -87,8 +96,10 @@ internal partial class Initializer
 
         // A keepout is placed on a restricted layer, which is why this editor is used rather than
         // the plain LayerViewModel.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(TrackLengthViewModel), GroupIdConstants.Properties)
             .WithIsHiddenForDefaults()
@@ -116,7 +127,9 @@ internal partial class Initializer
             .WithIsHiddenForDefaults()
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
+#endif
 
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties)
             .Build();
@@ -131,8 +144,10 @@ internal partial class Initializer
                 GroupIdConstants.Properties)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties)
             .Build();
@@ -147,8 +162,10 @@ internal partial class Initializer
     /// </summary>
     IEnumerable<PropertyUsage> GetPropertyDataItems_PcbRoomDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties)
             .WithIsHiddenWhenPlacing()
@@ -177,8 +194,10 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextTypeViewModel), GroupIdConstants.Properties)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(TextMirrorViewModel), GroupIdConstants.Properties)
             .Build();
@@ -241,8 +260,10 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextTypeViewModel), GroupIdConstants.Properties)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(TextMirrorViewModel), GroupIdConstants.Properties)
             .Build();
@@ -288,8 +309,10 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextTypeViewModel), GroupIdConstants.Properties)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(TextMirrorViewModel), GroupIdConstants.Properties)
             .Build();
@@ -325,15 +348,19 @@ internal partial class Initializer
     {
         // Only the "PCB" document kind is allowed here, which is narrower than the fill's net
         // editor, where "Pcb3DR" is also allowed.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.ShieldingParameters)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(ShieldingParametersViewModel), GroupIdConstants.ShieldingParameters)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaTemplate)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaTemplate)
             .Build();
@@ -343,19 +370,25 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(ShieldingTemplateViaNetViewModel), GroupIdConstants.Properties)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         // The hole and the pad/via stack go in separate groups here. The via fencing lists below
         // put both under ViaStack.
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.HoleInformation)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.SizeAndShape)
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -371,18 +404,24 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(ShieldingTemplateViaNetViewModel), GroupIdConstants.ViaDefinition)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViaFencingTemplateLayerPairsViewModel),
                 GroupIdConstants.ViaDefinition)
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaDefinition)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaDefinition)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.ViaStack)
             .Build();
+#endif
 
         // The hole is a subgroup inside ViaStack, so it shows as part of the stack editor above
         // it.
@@ -390,8 +429,10 @@ internal partial class Initializer
             .WithSubGroup(SubGroupIdConstants.HoleDataSubGroup)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -400,36 +441,50 @@ internal partial class Initializer
     /// </summary>
     IEnumerable<PropertyUsage> GetPropertyDataItems_PcbViaFencing_Stitching()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViaFencingStitchingParametersViewModel),
                 GroupIdConstants.StitchingParameters)
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.ViaDefinition)
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.ViaDefinition)
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaDefinition)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaDefinition)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.ViaStack)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.ViaStack)
             .WithSubGroup(SubGroupIdConstants.HoleDataSubGroup)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
+#endif
 
         // The same-net clearance rule is stitching-only and is the last entry yielded for this
         // object.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViaFencingStitchingRuleViewModel),
                 GroupIdConstants.ViaFencingSameNetClearance)
             .Build();
+#endif
     }
 }

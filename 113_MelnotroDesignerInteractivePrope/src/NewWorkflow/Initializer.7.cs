@@ -2,34 +2,15 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.In
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ReuseBlock;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Body3dModelTypes;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Initialization;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
 
 
-using Melnotro.UX;
 
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation;
 using System.Windows;
-using Melnotro.Ad25.PCB.Interfaces;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Data.PCBPrimitives;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Data.MultipleObjects;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Data.OutputData;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Data.RuleIssues;
 using System.ComponentModel;
-using Melnotro.Designer.InteractiveProperties.Commands;
-using Melnotro.Legacy.Interfaces.PCB.PCBParameters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Data.PCBParameters;
-using Melnotro.PCB.Common.Primitives.VariantManagement;
-using Melnotro.Designer.PCB.DataRepositories.Tabs;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Data;
-using Melnotro.Legacy.PCB.PCBValues.HiddenObjectSpecifying;
-using Melnotro.PcbGui.PCBGuiParameterCommR20.BoardPropertiesParameters;
-using Melnotro.Ad25.PCB.Interfaces.Enums;
-using Melnotro.PCB.Common.Primitives.CoordinateSystems;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Commands;
-using Melnotro.Ad25.PCB.Interfaces.Types;
 using System.ComponentModel.DataAnnotations;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow;
@@ -50,30 +31,40 @@ internal partial class Initializer
 
         // TemplateViewModel and LibraryViewModel share the ViaTemplate group, so both land in one
         // section.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaTemplate)
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaTemplate)
             .Build();
 
         // This is the only entry in this method with a document-kind list. It is limited to "PCB",
         // so the net editor is offered only for that document kind.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
         // The hole, size-and-shape and solder-mask entries each get a group of their own.
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.HoleInformation)
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.SizeAndShape)
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -92,24 +83,32 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbAccordionDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
             .Build();
+#endif
 
         yield return new PropertyUsage.Builder(typeof(DiffPairInformationViewModel), GroupIdConstants.DiffPairInformation)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
             .Build();
 
         // No document-kind list is set on the layer and preview entries.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionTargetViewModel2), GroupIdConstants.AccordionTarget)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.AccordionPreview)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -118,8 +117,13 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbAccordionAutoTuningDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.TuningGoal)
             .Build();
+#endif
+#if !PCB_VIEWS_PENDING
+        yield break;
+#endif
     }
 
     /// <summary>
@@ -127,8 +131,13 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbFaceFillingDataObject()
     {
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.AccordionPreview)
             .Build();
+#endif
+#if !PCB_VIEWS_PENDING
+        yield break;
+#endif
     }
 
     /// <summary>
@@ -141,16 +150,22 @@ internal partial class Initializer
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DiffPairInformationInteractiveViewModel), GroupIdConstants.DiffPairInformation)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionTargetViewModel2), GroupIdConstants.AccordionTarget)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.AccordionPreview)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -163,19 +178,25 @@ internal partial class Initializer
             .Build();
         // The locked-state entry comes from a shared helper rather than a builder. It is yielded
         // into Properties before the identifier.
+#if PCB_VIEWS_PENDING
         yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
+#endif
         yield return new PropertyUsage.Builder(typeof(Body3dIdentifierViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(BoardSideViewModel), GroupIdConstants.Properties)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
         // The model-type entry sits in its own subgroup inside Properties.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(Body3dModelTypesViewModel), GroupIdConstants.Properties)
             .WithSubGroupId(SubGroupIdConstants.Body3dModelTypes)
             .Build();
         yield return new PropertyUsage.Builder(typeof(Body3dSnapPointsViewModel), GroupIdConstants.SnapPoints)
             .Build();
+#endif
         // Colour and opacity share the Display group.
         yield return new PropertyUsage.Builder(typeof(Body3dColorInfoViewModel), GroupIdConstants.Display)
             .Build();
@@ -225,8 +246,10 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(DrillTablePrecisionViewModel), GroupIdConstants.Precision)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillTableColumnsViewModel), GroupIdConstants.Columns)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -240,16 +263,20 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location)
             .WithIsHiddenWhenPlacing()
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();   
+#endif
         yield return new PropertyUsage.Builder(typeof(TableAlignmentViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(UnitsViewModel), GroupIdConstants.Properties)
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerStackTableBoardMapViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(LayerStackTableBoardThicknessViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(TableLineWidthViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties)
@@ -257,8 +284,10 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties)
             .Build();
         // The columns entry is the only one outside Properties and Location.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerStackTableColumnsViewModel), GroupIdConstants.Columns)
             .Build();
+#endif
     }
 
     /// <summary>
@@ -337,8 +366,10 @@ internal partial class Initializer
             .WithSubGroup(SubGroupIdConstants.ArrowStyle)
             .Build();
         // Layer, text position and arrow position sit in Properties without a subgroup.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties)
@@ -354,17 +385,21 @@ internal partial class Initializer
             .WithSubGroupId(SubGroupIdConstants.TextHeight)
             .Build();
         // Units and precision share the Units group.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units)
         .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units)
             .Build();
+#endif
         // The format, prefix, suffix and sample entries make up the Value group, in that order.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value)
             .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value)
             .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value)
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value)
             .Build();
     }

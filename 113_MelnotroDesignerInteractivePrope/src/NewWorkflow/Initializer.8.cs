@@ -25,7 +25,9 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
@@ -34,12 +36,16 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -60,19 +66,25 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -93,19 +105,25 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionAngularStepViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -123,19 +141,25 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionAngularStepViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
+#endif
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -154,7 +178,9 @@ partial class Initializer
         // an extension line width. It is the only entry in its ExtensionLine subgroup.
         yield return new PropertyUsage.Builder(typeof(DimensionExtensionLineHeightViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
 
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         // Font height and font type have no TextHeight subgroup here, unlike the other dimension
         // kinds. Adding one changes how this list is grouped, not just how it is ordered.
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).Build();
@@ -162,9 +188,13 @@ partial class Initializer
 
         // The Value group here has no prefix or suffix. It adds start point and end point entries
         // that no other dimension kind lists. There is no Units group for this kind.
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionStartPointViewModel), GroupIdConstants.Value).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionEndPointViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -188,7 +218,9 @@ partial class Initializer
         // first. The leader lists no Units or Value groups, so precision, format and sample are
         // never produced for it.
         yield return new PropertyUsage.Builder(typeof(DimensionLeaderTextViewModel), GroupIdConstants.Properties).Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();

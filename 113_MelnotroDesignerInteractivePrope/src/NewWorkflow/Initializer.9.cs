@@ -1,33 +1,16 @@
 using System.Collections.Generic;
 
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ProcessTypes;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.OutlineVertices;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 
 using System.ComponentModel.Composition;
-using Melnotro.Designer.InteractiveProperties.Common.Document;
-using Melnotro.Designer.InteractiveProperties.Contracts.NewWorkflow.DataObjectExtension;
-using Melnotro.Designer.InteractiveProperties.Contracts.NewWorkflow.DataObjectRegistration;
-using Melnotro.Designer.InteractiveProperties.Contracts.NewWorkflow.Presentation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow.DataItems;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ProcessTypes.InteractiveRouting;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Commands;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DiffPairGap;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.KeepoutRestriction;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.RoutingToolOption;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data.Descriptors;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data.Descriptors.Builders;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Presentation;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Presentation.Groups;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ProcessTypes;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow
 {
-    internal class Initializer
+    internal partial class Initializer
     {
         /// <summary>
         /// Property entries for ordinate dimensions. Each method here is a lazy iterator, and every
@@ -52,8 +35,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 
             // Layer has no subgroup. The same is true in the angular and center dimension lists.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -74,20 +59,30 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // Units and precision form the Units group. Format, prefix, suffix and sample form the
             // Value group, and this list and the angular list both use that split.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units)
               .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value)
               .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value)
                 .Build();
@@ -100,8 +95,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// </summary>
         private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbCenterDimensionDataObject()
         {
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -143,8 +140,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .WithSubGroup(SubGroupIdConstants.ArrowStyle)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -160,20 +159,30 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                .WithSubGroupId(SubGroupIdConstants.TextHeight)
                .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units)
               .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value)
               .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value)
                 .Build();
@@ -187,8 +196,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // Width comes before layer in this list. Both belong to Properties with no subgroup.
             yield return new PropertyUsage.Builder(typeof(LineWidthViewModel), GroupIdConstants.Properties)
             .Build();
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
         }
 
         /// <summary>
@@ -201,8 +212,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             .Build();
             // Restricted layer takes the place of the plain layer editor used by ordinary line
             // routing.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
             // The keep-out restrictions go in their own group, separate from Properties.
             yield return new PropertyUsage.Builder(typeof(KeepoutRestrictionsViewModel), GroupIdConstants.KeepoutRestriction)
                 .Build();
@@ -221,11 +234,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(BoardRegionLayerStackViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(BoardRegionPriorityViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -249,42 +266,60 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .WithIsHiddenForDefaults()
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewSourceViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewSourceDocumentViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewMirrorViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewScaleViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewTitleViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewFontViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             // Defining the area applies only to an actual design view, so this entry is hidden for
             // defaults. The area value below carries no such flag and is still shown there.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewDefineAreaViewModel), GroupIdConstants.Properties)
                 .WithIsHiddenForDefaults()
                 .Build();
+#endif
 
             // The area entry is the only entry in this list that is given a subgroup.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewAreaViewModel), GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.DesignViewArea)
                 .Build();
+#endif
 
             // The layer selection sits in its own group and is hidden for defaults.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewLayersViewModel), GroupIdConstants.DesignViewLayers)
                 .WithIsHiddenForDefaults()
                 .Build();
+#endif
         }
 
         /// <summary>
@@ -303,27 +338,35 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 
             // Layer and preview sit in Properties, ahead of the interactive routing options group.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingPreviewViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             // Route mode is the one routing option that has no subgroup.
             yield return new PropertyUsage.Builder(typeof(RoutingRouteModeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingCornerStyleViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RouteCornerStyle)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingGlossEffortViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingGlossEffort)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingElementOptionsViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingElementOptions)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingClearanceOptionsViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingClearanceOptions)
@@ -351,9 +394,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
             }
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingMiterAndArcSizeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingSubnetJumperLengthViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingSubnetJumperLength)
@@ -373,35 +418,45 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             // Limited to "PCB" documents in the same way as net information in the single-track
             // routing list.
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DiffPairInformationInteractiveViewModel), GroupIdConstants.DiffPairInformation)
                 .WithDocumentKinds(new[] { "PCB" })
                 .Build();
+#endif
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             // The pair gap appears only for differential pairs. It belongs to Properties, not to
             // the routing options group.
             yield return new PropertyUsage.Builder(typeof(RoutingDiffPairGapViewModel), GroupIdConstants.Properties)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingPreviewViewModel), GroupIdConstants.Properties)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingRouteModeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingCornerStyleViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RouteCornerStyle)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingGlossEffortViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingGlossEffort)
                 .Build();
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingElementOptionsViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingElementOptions)
                 .Build();
+#endif
 
             // This list has no length-gauge entry after clearance options, unlike the single-track
             // routing list.
@@ -419,9 +474,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
             }
 
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingMiterAndArcSizeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
+#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingSubnetJumperLengthViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingSubnetJumperLength)

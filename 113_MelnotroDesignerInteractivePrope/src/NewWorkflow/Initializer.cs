@@ -50,13 +50,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         private readonly ScaleValueConverter scaleConverter = new ScaleValueConverter();
         private readonly RationValueConverter ratioConverter = new RationValueConverter();
         private readonly AngleConverter angleConverter = new AngleConverter();
+#if PCB_VIEWS_PENDING
         private readonly ShapeService shapeService = new ShapeService();
+#endif
 
         /// <summary>
         /// These three factories are not readonly and have no initializer, so they stay null until
         /// assigned after construction. Code that reads them must run after that assignment.
         /// </summary>
+#if PCB_VIEWS_PENDING
         private AdditionalNetInformationViewModelFactory additionalNetInformationViewModelFactory;
+#endif
         private PcbComponentDataLoaderFactory componentDataLoaderFactory;
         private PcbReuseBlockDataLoaderFactory reuseBlockDataLoaderFactory;
 

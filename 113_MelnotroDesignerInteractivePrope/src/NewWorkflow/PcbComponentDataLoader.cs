@@ -8,7 +8,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Edp.Classes.Vault;
 using Melnotro.Edp.Interfaces;
-using DXP.Core.Tools;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow;
 

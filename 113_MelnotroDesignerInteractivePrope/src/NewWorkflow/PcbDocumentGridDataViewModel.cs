@@ -9,6 +9,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Vi
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.BoardObjectsForSnapping;
 using PCBInterfaces;
 using RT_PCB;
+using GraphicalInterface;
 
 // ReSharper disable once CheckNamespace
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow;

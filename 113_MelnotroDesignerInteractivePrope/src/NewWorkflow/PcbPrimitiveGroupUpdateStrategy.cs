@@ -29,10 +29,10 @@ internal class PcbPrimitiveGroupUpdateStrategy(IAnalyticsService analyticsServic
 
     public bool IsUpdatingProperty(Guid propId) => updatingProperties.ContainsKey(propId);
 
-    public void ExecuteUpdate<TDataObject>(IReadOnlyList<TDataObject> dataObjects, Action<TDataObject> setter, Guid propertyId, string analyticsPropName, bool reportStartChanging = true)
+    public void ExecuteUpdate<TDataObject>(IReadOnlyList<TDataObject> dataObjects, Action<TDataObject> setter, Guid propertyId, string analyticsPropName = null, bool reportStartChanging = true, bool suspendModify = false)
         where TDataObject : IDataObject
     {
-        ExecuteUpdateCore(dataObjects, setter, propertyId, false, analyticsPropName, reportStartChanging);
+        ExecuteUpdateCore(dataObjects, setter, propertyId, suspendModify, analyticsPropName, reportStartChanging);
     }
 
     public void ExecuteUpdateWithSuspendModify<TDataObject>(IReadOnlyList<TDataObject> dataObjects, Action<TDataObject> setter, Guid propertyId, string analyticsPropName, bool reportStartChanging = true)
@@ -43,7 +43,8 @@ internal class PcbPrimitiveGroupUpdateStrategy(IAnalyticsService analyticsServic
 
     private void EnterUpdatePropertyScope(Guid propId)
     {
-        updatingProperties.TryAdd(propId, 0);
+        if (!updatingProperties.ContainsKey(propId))
+            updatingProperties[propId] = 0;
 
         updatingProperties[propId]++;
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Rt = Melnotro.Designer.InteractiveProperties.DataModel.Runtime;
+using Rt = Rt_Schematic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 {
@@ -59,7 +59,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         public override int ObjectId
         {
-            get { return (int)Rt.IModelObject_ObjectId.eSchDocument; }
+            get { return (int)Rt.TObjectId.eSchDocument; }
         }
 
         #endregion --- Domain ---

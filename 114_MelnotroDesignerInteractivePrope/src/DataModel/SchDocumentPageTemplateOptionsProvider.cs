@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Rt_Schematic;
 using SCHInterfaces;
-using RT_EDPInterface;
 using RT_Workspace;
 using Melnotro.Dxp.Classes;
 
@@ -75,7 +74,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             string fileName = this.Document?.GetState_TemplateFileName();
             if (!string.IsNullOrEmpty(fileName))
             {
-                return new SchDocumentPageFileTemplate(Melnotro.Common.Wpf.Utils.GetFileNameWithoutExtension(fileName), fileName);
+                return new SchDocumentPageFileTemplate(System.IO.Path.GetFileNameWithoutExtension(fileName), fileName);
             }
 
             return null;

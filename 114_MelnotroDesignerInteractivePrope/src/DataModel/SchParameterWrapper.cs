@@ -145,7 +145,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         public virtual bool ShowLibrarySynchronize => true;
 
-        public ISch_BasicContainer Container => ParentObject?.GetState_Container();
+        public virtual ISch_BasicContainer Container => ParentObject?.GetState_Container();
 
         public override int SelectionKey => ParentObject?.GetState_UniqueId()?.GetHashCode() ?? base.SelectionKey;
 

@@ -38,6 +38,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         public virtual SchParameterWrapperCollection Rules => ParametrizedGroup.Rules;
 
+        /// <summary>
+        /// Whether the rules were handed to the Constraint Manager, which then owns them; no part
+        /// of this program imports them, so an object is never locked by it.
+        /// </summary>
+        public virtual bool IsLocketByImportToConstraintManager => false;
+
         public void ReloadParameters() => ParametrizedGroup.ReloadParameters();
 
         public virtual SchParameterWrapper AddParameter(string name, string value) => ParametrizedGroup.AddParameter(name, value);

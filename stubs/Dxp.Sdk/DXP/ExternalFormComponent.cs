@@ -22,5 +22,9 @@ namespace DXP
         public IExternalForm ExternalForm { get; private set; }
 
         public void SetExternalForm(IExternalForm argExternalForm) => ExternalForm = argExternalForm;
+
+        public IExternalForm GetExternalForm() => ExternalForm;
+
+        public System.IntPtr Handle => Host?.Handle ?? System.IntPtr.Zero;
     }
 }

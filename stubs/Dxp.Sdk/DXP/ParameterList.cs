@@ -25,6 +25,18 @@ namespace DXP
 
         public void AddParameter(string name, bool value) => AddParameter(name, value.ToString());
 
+        public int Count => parameters.Count;
+
+        /// <summary>Sets each "Name=Value" of the text, replacing a parameter of the same name.</summary>
+        public void SetParameters(string text)
+        {
+            foreach (var parameter in new ParameterList(text).parameters)
+            {
+                parameters.RemoveAll(p => string.Equals(p.Key, parameter.Key, System.StringComparison.OrdinalIgnoreCase));
+                parameters.Add(parameter);
+            }
+        }
+
         public Parameter FindParameter(string name) => GetParameter(name);
 
         public Parameter GetParameter(string name)

@@ -1,4 +1,6 @@
 // Stand-in for the host SDK's IntegratedLibrary.GlobalVars: the integrated library server, a host stand-in object.
+using System.Linq;
+
 namespace IntegratedLibrary
 {
     public static class GlobalVars
@@ -9,5 +11,9 @@ namespace IntegratedLibrary
         // An integrated library is known by its file's extension.
         public static bool IsIntLibrary(string libraryName) =>
             string.Equals(System.IO.Path.GetExtension(libraryName ?? string.Empty), ".IntLib", System.StringComparison.OrdinalIgnoreCase);
+
+        // A database library is a .DbLib or .SVNDbLib file.
+        public static bool IsDbLibrary(string libraryName) =>
+            new[] { ".DbLib", ".SVNDbLib" }.Contains(System.IO.Path.GetExtension(libraryName ?? string.Empty), System.StringComparer.OrdinalIgnoreCase);
     }
 }

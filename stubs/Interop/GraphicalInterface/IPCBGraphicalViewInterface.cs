@@ -7,5 +7,6 @@ namespace GraphicalInterface
         GraphicalViewConfigurationInterface.IViewConfiguration SwitchBetween2D3D();
         GraphicalViewConfigurationInterface.IViewConfiguration GetState_ViewConfiguration();
         void SetState_ViewConfiguration(GraphicalViewConfigurationInterface.IViewConfiguration configuration);
+        void ZoomRedraw(bool a, bool b);
     }
 }

@@ -3,6 +3,8 @@ namespace GraphicalInterface
 {
     public enum TPCBViewMode
     {
-        ePCBViewMode_BoardPlanning
+        ePCBViewMode_BoardPlanning,
+        ePCB_Mode_3D,
+        ePCBVM_BoardPlanning
     }
 }

@@ -24,7 +24,12 @@ namespace PCB
         {
         }
 
-        public Basic.TV7_Layer Data => Layer;
+        public V7_Layer(TLayerConstant layer) : base(new Basic.TV7_Layer { ID = (uint)layer })
+        {
+        }
+
+        public static V7_Layer MultiLayer() => new V7_Layer(TV6_Layer.eMultiLayer);
+        public static TV6_Layer V7ToV6(Basic.TV7_Layer layer) => (TV6_Layer)layer.ID;
 
         private string Name => ID >= DielectricBase ? "Dielectric" : ((TV6_Layer)ID).ToString();
 
@@ -33,6 +38,8 @@ namespace PCB
         public bool InInternalPlanes() => Name.StartsWith("eV6_InternalPlane");
         public bool IsElectricalLayer() => !IsDielectricLayer() && (InInternalPlanes() || System.Text.RegularExpressions.Regex.IsMatch(Name, "^e(V6_)?(Top|Bottom|Mid)[Ll]ayer"));
         public bool IsSignalLayer() => IsElectricalLayer() && !InInternalPlanes();
+        public bool IsOnSignalLayers() => IsSignalLayer() || IsMultiLayer();
+        public bool IsAllLayerFamily() => IsMultiLayer();
         public bool IsOverlayLayer() => Name.EndsWith("Overlay");
         public bool IsSolderMaskLayer() => Name.EndsWith("Solder");
         public bool IsPasteMaskLayer() => Name.EndsWith("Paste");

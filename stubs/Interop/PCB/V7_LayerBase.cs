@@ -12,6 +12,8 @@ namespace PCB
 
         public uint ID => Layer.ID;
 
+        public Basic.TV7_Layer Data => Layer;
+
         public static implicit operator Basic.TV7_Layer(V7_LayerBase layer) => layer.Layer;
     }
 }

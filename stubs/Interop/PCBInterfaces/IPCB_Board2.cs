@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface PCBInterfaces.IPCB_Board2.
 namespace PCBInterfaces
 {
-    public interface IPCB_Board2 : RT_PCB.IPCB_Board
+    public interface IPCB_Board2 : RT_PCB.IPCB_Board, RT_PCB.IPCB_Primitive
     {
         RT_PCB.IPCB_PinPairsManager GetState_PinPairsManager();
         RT_PCB.TDesignatorDisplayMode GetState_DesignatorDisplayMode();
@@ -22,5 +22,21 @@ namespace PCBInterfaces
         void SelectedObjects_EndUpdate();
         void ViewManager_UpdateViews();
         IPCB_UIManager GetState_UIManager();
+        new string GetState_UniqueId();
+        new System.IntPtr I_ObjectAddress();
+        IPCB_CursorSnapOptions GetState_CursorSnapOptions();
+        RT_PCB.IPCB_Sheet GetState_PCBSheet();
+        void BeginModify();
+        void EndModify();
+        void CancelModify();
+        bool ChooseLocation(ref int x, ref int y, string prompt);
+        int GetProperty_OriginX();
+        int GetProperty_OriginY();
+        void SetState_DocumentHasChanged();
+        void ViewManager_InvalidateWindows();
+        void SetupRouteToolPathLayer(Basic.TV7_Layer layer);
+        RT_PCB.TPolygonNameTemplates GetState_PolygonNameTemplate();
+        void SetState_PolygonNameTemplate(RT_PCB.TPolygonNameTemplates value);
+        void SetState_DesignatorDisplayMode(RT_PCB.TDesignatorDisplayMode value);
     }
 }

@@ -45,5 +45,6 @@ namespace PCBInterfaces
         bool GetState_ObeyPolygonCutout();
         void SetState_ObeyPolygonCutout(bool value);
         void ResetPolygonState();
+        void UpdateAutoName();
     }
 }

@@ -5,5 +5,6 @@ namespace PCBInterfaces
     {
         bool RunEditSingleRuleWithDialog(System.IntPtr parentWindow, RT_PCB.IPCB_Rule rule, IPCB_Board2 board, object scope);
         bool EditSingleNet(System.IntPtr parentWindow, RT_PCB.IPCB_Net net, IPCB_Board2 board);
+        bool RunEditSingleRule(System.IntPtr parentWindow, RT_PCB.IPCB_Rule rule, IPCB_Board2 board, object graphicalView);
     }
 }

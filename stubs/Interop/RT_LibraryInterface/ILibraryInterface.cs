@@ -8,5 +8,6 @@ namespace RT_LibraryInterface
         bool FindComponentSymbol(RT_Library.TLibIdentifierKind libIdentifierKind, string libIdentifier, string designItemId, out string fullLibPath, out string libReference);
         string GetComponentPlacementParameters(RT_Library.TLibIdentifierKind libIdentifierKind, string libIdentifier, string designItemId);
         bool FindComponentAndModelLibraryPath(RT_Library.TLibIdentifierKind kind, string vaultGuid, string revisionGuid, string modelRevisionGuid, string entityName, string fileKind, out string foundIn, out string filePath);
+        string GetGenericComponentPlacementParameters(string vaultGuid, string symbolRevisionGuid, string footprintRevisionGuid, string templateGuid, string parameters);
     }
 }

@@ -4,6 +4,7 @@ namespace RT_PCB
     public interface IPCB_Board
     {
         string GetState_FileName();
+        void GetState_ZTopBottom(out int top, out int bottom);
         IPCB_MasterLayerStack GetState_MasterStack();
         IPCB_BoardIterator BoardIterator_Create();
         void BoardIterator_Destroy(ref IPCB_BoardIterator iterator);
@@ -41,5 +42,7 @@ namespace RT_PCB
         void LinkToTemplate(IPCB_Primitive primitive, IPCB_PadViaTemplate template);
         IPCB_PadViaLibrary FindLinkedBoardLibrary(IPCB_Primitive primitive);
         IPCB_DrillLayerPair GetState_LayerPairByPairEx(Basic.TV7_Layer lowLayer, Basic.TV7_Layer highLayer, TDrillLayerPairType pairType);
+        int GetState_DrillLayerPairsCount();
+        IPCB_DrillLayerPair GetState_LayerPair(int index);
     }
 }

@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_Board3D
     {
         bool Is3DRouted();
+        IPCB_SketchesGridManager GetState_SketchesGridManager();
     }
 }

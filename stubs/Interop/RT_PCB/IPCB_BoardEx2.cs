@@ -7,5 +7,6 @@ namespace RT_PCB
         IPCB_HealthCheckManager GetHealthCheckManager();
         bool GetState_SeparateComponentLayers();
         IPCB_LayerStack GetLayerStackForPrimitive(IPCB_Primitive primitive);
+        IPCB_LayerStackBase GetLayerStackAtPoint(int x, int y);
     }
 }

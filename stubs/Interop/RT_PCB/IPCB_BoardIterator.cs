@@ -6,5 +6,6 @@ namespace RT_PCB
         void AddFilter_IPCB_LayerSet(IPCB_LayerSet layerSet);
         void AddFilter_Method(TIterationMethod method);
         void AddFilter_LayerSet(IPCB_LayerSet layerSet);
+        void AddFilter_LayerSet(ref TV6_LayerSet layerSet);
     }
 }

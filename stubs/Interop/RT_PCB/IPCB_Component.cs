@@ -60,5 +60,8 @@ namespace RT_PCB
         bool IsConfigurableFootprint();
         void ShowLibraryInExplorer();
         string GetState_Description();
+        void ChangeAutopositionNameComment();
+        void ChangeCommentAutoposition(TTextAutoposition value);
+        void ChangeNameAutoposition(TTextAutoposition value);
     }
 }

@@ -17,5 +17,9 @@ namespace RT_PCB
         bool GetState_IsFlex();
         uint GetState_Color();
         void SetState_Color(uint value);
+        IPCB_LayerObject LayerObject(Basic.TV7_Layer layer);
+        IPCB_LayerObject Previous(TLayerClassID layerClass, IPCB_LayerObject current);
+        IPCB_LayerObjectIterator Iterator(TLayerClassID layerClass);
+        IPCB_LayerObjectIterator Iterator(TLayerClassID layerClass, IPCB_LayerObject low, IPCB_LayerObject high);
     }
 }

@@ -4,5 +4,6 @@ namespace RT_PCB
     public interface IPCB_LayerStackBase
     {
         IPCB_LayerObjectIterator Iterator();
+        string Id();
     }
 }

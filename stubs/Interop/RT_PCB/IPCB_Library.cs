@@ -9,5 +9,7 @@ namespace RT_PCB
         IPCB_LibComponent CreateNewComponent();
         string GetUniqueCompName(string name);
         void RefreshView();
+        int ComponentCount();
+        IPCB_LibComponent GetComponent(int index);
     }
 }

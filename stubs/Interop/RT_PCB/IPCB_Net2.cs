@@ -9,5 +9,6 @@ namespace RT_PCB
         IPCB_DifferentialPair GetPCBDifferentialPair();
         bool GetState_IsDisabledLength();
         long GetState_SignalLength();
+        long GetState_RoutedLength64();
     }
 }

@@ -5,5 +5,7 @@ namespace RT_PCB
     {
         int GetCount();
         IPCB_Parameter GetByIndex(int index);
+        void Add(IPCB_Parameter parameter);
+        void RemoveByIndex(int index);
     }
 }

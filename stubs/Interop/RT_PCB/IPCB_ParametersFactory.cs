@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         IPCB_PrimitiveParameters CreateParameters(IPCB_Primitive primitive);
         IPCB_PrimitiveParameters CreatePrimitiveParameters(IPCB_Primitive primitive, object variant);
+        IPCB_Parameter CreateParameter(string name, string value, bool isList);
     }
 }

@@ -12,5 +12,6 @@ namespace RT_PCB
         void SwitchAppurtenance(TParameterAppurtenance appurtenance);
         void RemoveByName(string name);
         void AddOrSetParameter(IPCB_Parameter parameter);
+        void ImportFromList(IPCB_ParameterList list);
     }
 }

@@ -22,5 +22,31 @@ namespace RT_PCB
         double GetState_MiterSize();
         void SetState_MiterSize(double value);
         bool GetState_ConflictModeEnabled(TAdvancedRouteMode mode);
+        bool GetState_AutoRemoveViaLoops();
+        void SetState_AutoRemoveViaLoops(bool value);
+        bool GetState_PreferredClearanceAdjustVias();
+        void SetState_PreferredClearanceAdjustVias(bool value);
+        bool GetState_PreferredClearanceApply();
+        void SetState_PreferredClearanceApply(bool value);
+        double GetState_PreferredClearanceRatio();
+        void SetState_PreferredClearanceRatio(double value);
+        bool GetState_AllowViaPushing();
+        RT_PCB.TAdvancedRouteMode GetState_ConflictMode();
+        bool GetState_DifferentialPairMode();
+        bool GetState_DifferentialPairModeForVias();
+        bool GetState_DisableTraceCenteringWhenDragging();
+        bool GetState_DragMergeParallel();
+        bool GetState_DragWithMiters();
+        RT_PCB.TGlossEffort GetState_NeighborGlossEffort();
+        RT_PCB.TVertexAction GetState_VertexAction();
+        void SetState_AllowViaPushing(bool value);
+        void SetState_ConflictMode(RT_PCB.TAdvancedRouteMode value);
+        void SetState_DifferentialPairMode(bool value);
+        void SetState_DifferentialPairModeForVias(bool value);
+        void SetState_DisableTraceCenteringWhenDragging(bool value);
+        void SetState_DragMergeParallel(bool value);
+        void SetState_DragWithMiters(bool value);
+        void SetState_NeighborGlossEffort(RT_PCB.TGlossEffort value);
+        void SetState_VertexAction(RT_PCB.TVertexAction value);
     }
 }

@@ -23,5 +23,7 @@ namespace RT_PCB
         void PostProcess_Clustered();
         IPCB_Component LoadCompFromLibrary(string footprintName, string libraryFilePath);
         IPCB_PadViaLibraryManager GetState_PadViaLibraryManager();
+        IPCB_LayerUtils LayerUtils();
+        object CreatePadViaPainter();
     }
 }

@@ -9,5 +9,6 @@ namespace RT_PCB
         void CancelEditing();
         void EditPrimitiveOnLayer(Basic.TV7_Layer layer);
         IPCB_Primitive GetState_OwnerPrimitive();
+        void ResetTransormToLastStateOnLayer(Basic.TV7_Layer layer);
     }
 }

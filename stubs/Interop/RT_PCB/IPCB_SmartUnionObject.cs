@@ -7,5 +7,8 @@ namespace RT_PCB
         TSmartUnionObjectType GetState_UnionType();
         int GetState_UnionIndex();
         string GetState_Name();
+        void Refresh();
+        void Invalidate();
+        bool GetState_InBoard();
     }
 }

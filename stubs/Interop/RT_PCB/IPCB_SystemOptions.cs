@@ -11,5 +11,6 @@ namespace RT_PCB
         bool GetState_ComponentLockPrimitives();
         TPolygonRepourMode GetState_PolygonRepour();
         void SetState_PolygonRepour(TPolygonRepourMode value);
+        double GetState_RotationStep();
     }
 }

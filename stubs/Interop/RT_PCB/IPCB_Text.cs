@@ -33,5 +33,48 @@ namespace RT_PCB
         void SetState_FontID(byte value);
         string GetState_FontName();
         void SetState_FontName(string value);
+        void SetState_FontID(int value);
+        string GetState_BarCodeFontName();
+        void SetState_BarCodeFontName(string value);
+        int GetState_BarCodeFullHeight();
+        void SetState_BarCodeFullHeight(int value);
+        int GetState_BarCodeFullWidth();
+        void SetState_BarCodeFullWidth(int value);
+        bool GetState_BarCodeInverted();
+        void SetState_BarCodeInverted(bool value);
+        TBarcodeKind GetState_BarCodeKind();
+        void SetState_BarCodeKind(TBarcodeKind value);
+        int GetState_BarCodeMinPixelSize();
+        void SetState_BarCodeMinPixelSize(int value);
+        int GetState_BarCodeMinWidth();
+        void SetState_BarCodeMinWidth(int value);
+        TBarcodeRenderMode GetState_BarCodeRenderMode();
+        void SetState_BarCodeRenderMode(TBarcodeRenderMode value);
+        bool GetState_BarCodeShowText();
+        void SetState_BarCodeShowText(bool value);
+        int GetState_BarCodeXMargin();
+        void SetState_BarCodeXMargin(int value);
+        int GetState_BarCodeYMargin();
+        void SetState_BarCodeYMargin(int value);
+        TTextBorderSpaceType GetState_BorderSpaceType();
+        void SetState_BorderSpaceType(TTextBorderSpaceType value);
+        bool GetState_Mirror();
+        bool GetState_Multiline();
+        void SetState_Multiline(bool value);
+        TTextAutoposition GetState_MultilineTextAutoPosition();
+        void SetState_MultilineTextAutoPosition(TTextAutoposition value);
+        bool Mirror { get; set; }
+        int MultilineTextHeight { get; set; }
+        int GetState_MultilineTextHeight();
+        void SetState_MultilineTextHeight(int value);
+        int GetState_MultilineTextWidth();
+        void SetState_MultilineTextWidth(int value);
+        int GetState_TTFTextHeight();
+        void SetState_TTFTextHeight(int value);
+        int GetState_TTFTextWidth();
+        void SetState_TTFTextWidth(int value);
+        bool IsComment();
+        bool IsDesignator();
+        void SetState_DisableSpecialStringConversion(bool value);
     }
 }

@@ -4,6 +4,8 @@ namespace RT_PCB
     public enum TDesignatorDisplayMode
     {
         eDesignatorDisplayName,
-        eDesignatorDisplaySourceDesignator
+        eDesignatorDisplaySourceDesignator,
+        ePhysicalDesignators,
+        eLogicalDesignators
     }
 }

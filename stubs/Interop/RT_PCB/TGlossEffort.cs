@@ -5,6 +5,7 @@ namespace RT_PCB
     {
         eGlossEffort_NoGloss,
         eGlossEffort_Weak,
-        eGlossEffort_Strong
+        eGlossEffort_Strong,
+        eGlossEffort_None
     }
 }

@@ -5,6 +5,10 @@ namespace RT_PCB
     {
         eHuggingDegrees,
         eHuggingRounded,
-        eHuggingMixed
+        eHuggingMixed,
+        HuggingStyle_45Degree,
+        HuggingStyle_Mixed,
+        HuggingStyle_Rounded,
+        Arc
     }
 }

@@ -5,6 +5,7 @@ namespace RT_PCB
     {
         eNoLayer = 0,
         eDrillGuideLayer = 55,
-        eDrillDrawingLayer = 73
+        eDrillDrawingLayer = 73,
+        MULTILAYER = 74
     }
 }

@@ -3,5 +3,6 @@ namespace RT_PerformanceAnalytics
 {
     public enum TPlacementSource
     {
+        ePlacementSource_PlacedFromComponentDropped
     }
 }

@@ -4,5 +4,6 @@ namespace RT_SchDataModel
     public interface IHarnessUtils
     {
         SCHInterfaces.IHarnessSaveLoadUtils SaveLoadUtils();
+        SCHInterfaces.IHarnessDataModelUtils DataModelUtils();
     }
 }

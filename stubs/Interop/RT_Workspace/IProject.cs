@@ -83,5 +83,7 @@ namespace RT_Workspace
         IAnnotationManager DM_GetAnnotationManager();
         IDocument DM_GetOriginalDocumentFromPath(string documentPath);
         void DM_ProjectStructureChanged();
+        void DM_AddParameter(string name, string value);
+        void DM_RemoveParameter(IParameter parameter);
     }
 }

@@ -4,6 +4,7 @@ namespace RT_Workspace
     public interface IWorkspace : RT_ClientServerInterface.IDXPWorkSpace
     {
         new IMessagesManager DM_MessagesManager();
+        IHarnessCoreAccess DM_GetHarnessCoreAccess();
         IProject DM_OpenProject(string projectPath, bool show);
         void DM_CloseProject(string projectPath);
         IDocument DM_GetDocumentFromPath(string documentPath);
@@ -19,5 +20,6 @@ namespace RT_Workspace
         bool DM_IsReferencedAsDeviceSheet(string documentPath);
         IProject DM_GetCurrentProject();
         int DM_NavigationZoomPrecision();
+        ITemplateManager DM_GetTemplateManager();
     }
 }

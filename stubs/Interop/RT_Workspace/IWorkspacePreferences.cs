@@ -9,5 +9,6 @@ namespace RT_Workspace
         string GetTemplatePath_Sch();
         string GetDefaultDocumentPath();
         IVariantOption GetVariantOption();
+        TTemplateSource GetTemplateSource();
     }
 }

@@ -9,6 +9,15 @@ namespace RT_Workspace
         eGraphical_Component,
         eComponentKind_Jumper,
         eComponentKind_Graphical = eGraphical_Component,
-        eComponentKind_Mechanical
+        eComponentKind_Mechanical,
+        eComponentKind_Component,
+        eComponentKind_NetTie_BOM,
+        eComponentKind_NetTie_NoBOM,
+        eComponentKind_Standard_Jumper,
+        eComponentKind_NetTieBOM,
+        eComponentKind_NetTieNoBOM,
+        eComponentKind_StandardNoBOM,
+        Standard = eComponentKind_Standard,
+        Standard_NoBOM = eComponentKind_Standard_NoBOM
     }
 }

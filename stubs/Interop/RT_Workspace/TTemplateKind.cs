@@ -10,6 +10,7 @@ namespace RT_Workspace
         TD_DraftsmanSheet,
         TD_DraftsmanDocument,
         TD_LayerStack,
-        TD_Footprint
+        TD_Footprint,
+        TK_Schematic
     }
 }

@@ -6,6 +6,9 @@ namespace RT_Workspace
         eTemplateSource_Local,
         eTemplateSource_Server,
         ServerProjects,
-        InstalledProjects
+        InstalledProjects,
+        FS_SourceLocal,
+        FS_SourceServer,
+        FS_SourceBoth
     }
 }

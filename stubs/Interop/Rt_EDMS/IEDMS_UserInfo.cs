@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface Rt_EDMS.IEDMS_UserInfo.
 namespace Rt_EDMS
 {
-    public interface IEDMS_UserInfo
+    public interface IEDMS_UserInfo : PCBMedia.UserInfo
     {
         string GetUserName();
         string GetDomain();

@@ -34,5 +34,6 @@ namespace Rt_EDMS
         object GetULBItemRevision(string itemRevisionGuid);
         IEDMS_FilesFileType GetFilesFileType(string fileTypeId, System.DateTimeOffset since);
         System.Threading.Tasks.Task<EDM_TaskResult<string>> DownloadAsync(string fileVersionUuid, string directory, object callback, bool ensureCached, bool overwrite);
+        IEDM_Context CreateAsyncContext();
     }
 }

@@ -3,6 +3,6 @@ namespace Rt_EDMS
 {
     public interface IEDM_AsyncCallback
     {
-        void Invoke(object result);
+        void HandleResult(IEDM_AsyncResult result);
     }
 }

@@ -3,5 +3,7 @@ namespace Rt_EDMS
 {
     public interface IEDM_AsyncFileResult : IEDM_AsyncResult
     {
+        new IEDM_FileResult GetResult();
+        IEDM_Context GetContext();
     }
 }

@@ -4,5 +4,7 @@ namespace Rt_EDMS
     public interface IEDM_Context
     {
         object GetParameterIntf(string name);
+        void SetParameter(string name, string value);
+        string GetParameter(string name, string defaultValue);
     }
 }

@@ -6,5 +6,6 @@ namespace Rt_EDMS
         IULB_ItemRevisionList GetItemRevisions();
         string VaultGUID();
         IEDM_Result GetOutput();
+        IULB_ItemRevision GetFirstItemRevision();
     }
 }

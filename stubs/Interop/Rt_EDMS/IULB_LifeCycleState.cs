@@ -4,5 +4,6 @@ namespace Rt_EDMS
     public interface IULB_LifeCycleState
     {
         string GetTextColor();
+        string GetHRID();
     }
 }

@@ -9,6 +9,7 @@ namespace Rt_EDMS
         IsRefreshSchema,
         IsResync,
         IsTwoWaySync,
-        IsUsePagination
+        IsUsePagination,
+        eDMFlag_GetRevisionForBranches
     }
 }

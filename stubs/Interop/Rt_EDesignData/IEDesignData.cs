@@ -6,5 +6,6 @@ namespace Rt_EDesignData
         bool GetDefaultVaultFolderInfo(Rt_EDMS.IEDMS_Vault vault, string contentTypeGuid, out string folderGuid, out string folderPath);
         IEDesignData_GUIActions GetGUIActions();
         void DeleteItems(bool askConfirmation, string vaultGuid, RT_CommonInterfaces.IStrings itemGuids, RT_CommonInterfaces.IStrings itemNames);
+        IEDesignData_ReleaseManager GetState_ReleaseManager();
     }
 }

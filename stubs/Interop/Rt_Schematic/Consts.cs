@@ -15,6 +15,7 @@ namespace Rt_Schematic
         // Display names of the host's enums: the member name without its "e" prefix.
         public static readonly IReadOnlyDictionary<TArrowKind, string> cArrowKindStrings = Names<TArrowKind>();
         public static readonly IReadOnlyDictionary<TBusTextStyle, string> cBusTextStyleStrings = Names<TBusTextStyle>();
+        public static readonly IReadOnlyDictionary<THarnessLengthUnit, string> cHarnessLengthUnits = Names<THarnessLengthUnit>();
         public static readonly IReadOnlyDictionary<TNoERCSymbol, string> cNoERCSymbolStrings = Names<TNoERCSymbol>();
         public static readonly IReadOnlyDictionary<TParameterType, string> cParameterTypeStrings = Names<TParameterType>();
         public static readonly IReadOnlyDictionary<TPinElectrical, string> ElectricalStrings = Names<TPinElectrical>();

@@ -3,5 +3,7 @@ namespace Rt_Schematic
 {
     public interface IComponentSubPartsInfo
     {
+        int GetState_SubPartsHandlesCount();
+        void RemoveSubPartHandle(string handle);
     }
 }

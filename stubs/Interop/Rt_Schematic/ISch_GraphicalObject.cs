@@ -12,6 +12,7 @@ namespace Rt_Schematic
         void SetState_Location(rt_basic.TLocation value);
         void SetState_AreaColor(uint value);
         Basic.TCoordRect BoundingRectangle();
+        Basic.TCoordRect BoundingRectangle_Full();
         void SetState_EnableDraw(bool value);
         bool GetState_Selection();
         void SetState_GraphicallyLocked(bool value);

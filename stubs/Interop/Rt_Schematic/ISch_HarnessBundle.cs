@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface Rt_Schematic.ISch_HarnessBundle.
 namespace Rt_Schematic
 {
-    public interface ISch_HarnessBundle : ISch_Wire
+    public interface ISch_HarnessBundle : ISch_Wire, ISch_ParametrizedGroup
     {
         long GetState_Length();
         void SetState_Length(long value);

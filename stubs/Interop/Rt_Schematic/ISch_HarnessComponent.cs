@@ -5,5 +5,6 @@ namespace Rt_Schematic
     {
         string GetState_WiringDiagramOriginUniqueId();
         RT_Workspace.IProject GetProject();
+        ISch_Parameter GetState_SchParameterByName(string name);
     }
 }

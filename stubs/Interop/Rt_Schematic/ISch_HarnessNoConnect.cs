@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface Rt_Schematic.ISch_HarnessNoConnect.
 namespace Rt_Schematic
 {
-    public interface ISch_HarnessNoConnect : ISch_NoERC
+    public interface ISch_HarnessNoConnect : ISch_NoERC, ISch_Label
     {
         TNoERCSymbol GetState_Style();
         void SetState_Style(TNoERCSymbol value);

@@ -3,5 +3,6 @@ namespace Rt_Schematic
 {
     public interface ISch_HarnessPin : ISch_Pin
     {
+        ISch_Parameter GetState_SchParameterByName(string name);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface Rt_Schematic.ISch_HarnessWire.
 namespace Rt_Schematic
 {
-    public interface ISch_HarnessWire : ISch_Wire
+    public interface ISch_HarnessWire : ISch_Wire, ISch_ParametrizedGroup
     {
         void Add_Parameter(string name, string value, out ISch_Parameter parameter);
         void Remove_Parameter(ISch_Parameter parameter);

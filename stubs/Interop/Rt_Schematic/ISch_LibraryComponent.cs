@@ -3,5 +3,8 @@ namespace Rt_Schematic
 {
     public interface ISch_LibraryComponent : ISch_Component
     {
+        void ShowInVaultExplorer();
+        RT_ComponentSearch.TReplaceComponentResult ChooseFromLibrary();
+        void ValidateLink();
     }
 }

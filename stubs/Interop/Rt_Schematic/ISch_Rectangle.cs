@@ -4,6 +4,7 @@ namespace Rt_Schematic
     public interface ISch_Rectangle : ISch_GraphicalObject
     {
         void SetState_Transparent(bool value);
+        ISch_BasicContainer GetState_SchBasicContainer();
         bool GetState_Transparent();
         rt_basic.TLocation GetState_Corner();
         void SetState_Corner(rt_basic.TLocation value);

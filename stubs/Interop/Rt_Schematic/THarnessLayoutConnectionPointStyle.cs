@@ -6,6 +6,9 @@ namespace Rt_Schematic
         hcpsLarge,
         eHLCP_1dot5X1mm,
         scCircle = hcpsLarge,
-        scRectangle = eHLCP_1dot5X1mm
+        scRectangle = eHLCP_1dot5X1mm,
+        eCircle = hcpsLarge,
+        eSquareConnectionPoint = eHLCP_1dot5X1mm,
+        eInsulator
     }
 }

@@ -12,6 +12,11 @@ namespace Rt_Schematic
         eCheckBox,
         eStar,
         eTriangle,
-        eX
+        eX,
+        eERC_ThinCross,
+        eERC_ThickCross,
+        eERC_SmallCross,
+        eERC_CheckBox,
+        eERC_Triangle
     }
 }

@@ -243,6 +243,12 @@ namespace Rt_Schematic
         eVertexX,
         eVertexY,
         eWidth,
-        eWordWrap
+        eWordWrap,
+        otStringText,
+        otTextDataURL,
+        eAttrNetLabelText,
+        eAttributeName,
+        eAttributeText,
+        MelnotroHarnessNoConnect
     }
 }

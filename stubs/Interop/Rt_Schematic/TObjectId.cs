@@ -362,6 +362,8 @@ namespace Rt_Schematic
         HarnessLogicalSignal = eHarnessLogicalSignal,
         HarnessEntry = eHarnessEntry,
         eBusLink = eBusObject,
-        eReuseSheetSymbol = 600
+        eReuseSheetSymbol = 600,
+        eModelIdentifier,
+        ePhysicalMapping
     }
 }

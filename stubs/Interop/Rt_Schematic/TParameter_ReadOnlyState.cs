@@ -28,6 +28,8 @@ namespace Rt_Schematic
         eReadOnly_ValueOnly = 1,
         eReadOnly_Partial = 2,
         eParameter_ReadOnly_Param = 1,
-        eParameter_ReadOnly_ParamAndValue = 3
+        eParameter_ReadOnly_ParamAndValue = 3,
+        eParameterReadOnlyState_All = 0,
+        eParameterReadOnlyState_AllReadable = 3
     }
 }

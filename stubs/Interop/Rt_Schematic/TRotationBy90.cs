@@ -59,6 +59,7 @@ namespace Rt_Schematic
         e0Deg = eRotate0,
         e90Deg = eRotate90,
         e180Deg = eRotate180,
-        e270Deg = eRotate270
+        e270Deg = eRotate270,
+        eRotateBy_0 = eRotate0
     }
 }

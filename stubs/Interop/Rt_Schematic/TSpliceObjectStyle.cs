@@ -6,6 +6,8 @@ namespace Rt_Schematic
         eSOS_1x1mm,
         eSpliceObjectSmall,
         EInLine = eSOS_1x1mm,
-        ECircle = eSpliceObjectSmall
+        ECircle = eSpliceObjectSmall,
+        eInline = eSOS_1x1mm,
+        eCircle = eSpliceObjectSmall
     }
 }

@@ -13,5 +13,11 @@ namespace SCHInterfaces
         bool ReleaseDocument(string parameters, ref string errorMsg);
         string GetDocumentName();
         ISCH_GraphicalViewInterface GetFirstGraphicalView();
+        void RefreshTemplatesList(bool argForceRefresh);
+        rt_basic.IInterfaceList GetLocalTemplates();
+        rt_basic.IInterfaceList GetServerTemplates();
+        void ClearTemplate(bool argSilent);
+        void SetTemplateFromFile(string argFileName, bool argRunSilent);
+        void SetTemplateFromVault(string argHRID);
     }
 }

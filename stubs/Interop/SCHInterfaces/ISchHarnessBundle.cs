@@ -3,5 +3,7 @@ namespace SCHInterfaces
 {
     public interface ISchHarnessBundle : IWire
     {
+        long GetState_Length();
+        ISchParameter GetState_Designator();
     }
 }

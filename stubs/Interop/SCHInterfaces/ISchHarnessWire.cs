@@ -3,5 +3,6 @@ namespace SCHInterfaces
 {
     public interface ISchHarnessWire : IWire
     {
+        ISchParameter GetState_Designator();
     }
 }

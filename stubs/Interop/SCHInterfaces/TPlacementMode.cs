@@ -6,6 +6,7 @@ namespace SCHInterfaces
         cPMMove,
         cPMOneTime,
         HarnessInterconnection,
-        ePM_MouseClick
+        ePM_MouseClick,
+        ePlacementMode_ReadyToPlace
     }
 }

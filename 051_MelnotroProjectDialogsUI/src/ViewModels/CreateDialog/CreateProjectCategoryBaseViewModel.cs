@@ -7,6 +7,7 @@ using Melnotro.Controls.Wpf;
 using Melnotro.ProjectDialogs.Interfaces;
 using Melnotro.ProjectDialogs.Interfaces.Dto;
 using Melnotro.ProjectDialogs.Interfaces.Enums;
+using TemplateLocation = Melnotro.ProjectDialogs.Interfaces.Enums.TemplateLocation;
 using Melnotro.ProjectDialogs.Interfaces.Mappers;
 using Melnotro.ProjectDialogs.UI.ViewModels.Common;
 using Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog.Projects;

@@ -2,6 +2,7 @@ using System;
 using Melnotro.Controls.Wpf;
 using Melnotro.ProjectDialogs.Interfaces.Dto;
 using Melnotro.ProjectDialogs.Interfaces.Enums;
+using TemplateLocation = Melnotro.ProjectDialogs.Interfaces.Enums.TemplateLocation;
 
 namespace Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog
 {

@@ -36,6 +36,18 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Harness
         public override TObjectId GetState_ObjectId()
             => TObjectId.eHarnessBundle;
 
+        public SCHInterfaces.ISchParameter GetState_Designator()
+            => GetState_ParameterByName( "Designator" );
+
+        public bool Add_Parameter( string name, string value, out ISch_Parameter parameter )
+        {
+            parameter = AddParameter( TParameterType.eParameterType_String, name, value ) as ISch_Parameter;
+            return parameter != null;
+        }
+
+        public void Remove_Parameter( ISch_Parameter parameter )
+            => RemoveParameter( parameter as SCHInterfaces.ISchParameter );
+
         protected override void CopyFieldsTo( SchBasicContainer container )
         {
             base.CopyFieldsTo( container );

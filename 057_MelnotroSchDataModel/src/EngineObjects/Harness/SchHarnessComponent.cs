@@ -38,6 +38,9 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Harness
         public override TObjectId GetState_ObjectId()
             => TObjectId.eHarnessComponent;
 
+        public ISch_Parameter GetState_SchParameterByName( string name )
+            => GetState_ParameterByName( name ) as ISch_Parameter;
+
         /// <summary>
         /// Repaint the component first, then the signals that end on it, so both are redrawn in the
         /// same pass.

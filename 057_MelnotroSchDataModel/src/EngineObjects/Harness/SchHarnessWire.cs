@@ -32,5 +32,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Harness
 
         public override TObjectId GetState_ObjectId()
             => TObjectId.eHarnessWire;
+
+        public ISchParameter GetState_Designator()
+            => GetState_ParameterByName( "Designator" );
     }
 }

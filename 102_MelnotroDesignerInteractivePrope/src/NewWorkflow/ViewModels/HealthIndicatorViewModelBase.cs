@@ -39,6 +39,13 @@ public abstract class HealthIndicatorViewModelBase : PropertyViewModelBase<IVaul
 
     public virtual string PropertyNameString => "Revision State";
 
+    public override string PropAutomationId => "HealthIndicator";
+
+    /// <summary>
+    /// Whether the row offers the update to the latest revision.
+    /// </summary>
+    public virtual bool ShowUpdate { get; set; }
+
     public override Guid[] DependentPropertiesIds => Array.Empty<Guid>();
 
     public IEnumerable<IVaultItemRevision> ItemRevisions => DataObjectsChecked.Where(dataObject => dataObject.IsAvailable);

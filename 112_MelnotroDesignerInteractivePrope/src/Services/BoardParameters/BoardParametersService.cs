@@ -281,7 +281,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Servic
         {
             boardParameters?.Clear();
 
-            IPCB_Board4 board = source?.GetBoard() as IPCB_Board4;
+            RT_PCB.IPCB_Board4 board = source?.GetBoard() as RT_PCB.IPCB_Board4;
 
             if (board == null || !board.BoardIsFullyLoaded())
             {

@@ -1,6 +1,6 @@
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 
-internal class AccordionModeViewModel : Controls.Wpf.NotifyPropertyChangedBase
+internal class AccordionModeViewModel : Melnotro.Controls.Wpf.NotifyPropertyChangedBase
 {
     public AccordionModeViewModel(RT_PCB.TAccordionMode mode, string name)
     {

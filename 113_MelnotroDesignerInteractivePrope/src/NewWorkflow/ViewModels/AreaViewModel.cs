@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Melnotro.Designer.InteractiveProperties.Common.Utilities.Diagnostics;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;

@@ -65,15 +65,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     // Imperial is reported while the data objects are invalid, so bindings never
                     // throw here.
-                    return UnitsType.imperial;
+                    return UnitsType.Imperial;
                 }
 
                 switch (FirstObjectUnchecked.DisplayUnit)
                 {
                     case TUnit.eImperial:
-                        return UnitsType.imperial;
+                        return UnitsType.Imperial;
                     case TUnit.eMetric:
-                        return UnitsType.metric;
+                        return UnitsType.Metric;
                     default:
                         // Any other unit value makes the getter throw.
                         throw new InvalidOperationException("unsupported TUnit");
@@ -89,10 +89,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     // notifications still run.
                     switch (value)
                     {
-                        case UnitsType.imperial:
+                        case UnitsType.Imperial:
                             FirstObjectUnchecked.DisplayUnit = TUnit.eImperial;
                             break;
-                        case UnitsType.metric:
+                        case UnitsType.Metric:
                             FirstObjectUnchecked.DisplayUnit = TUnit.eMetric;
                             break;
                     }

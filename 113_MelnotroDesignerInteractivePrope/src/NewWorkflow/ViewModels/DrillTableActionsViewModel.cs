@@ -4,10 +4,7 @@ using System.Windows.Input;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModels.Interface;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModels.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View.SearchHelpers.ViewModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {

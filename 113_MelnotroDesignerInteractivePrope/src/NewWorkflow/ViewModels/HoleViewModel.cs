@@ -106,8 +106,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     DataObjectsUnchecked,
                     p => p.HoleSize = valuesInt.Dequeue(),
                     PropertyId,
-                    nameof(PcbViaDataObject.HoleSize),
-                    suspendModify: true);
+                    nameof(PcbViaDataObject.HoleSize));
 
                 RaisePropertyChanged(nameof(HoleSize));
                 RaisePropertyChanged(nameof(IsHoleSizeDefined));
@@ -134,8 +133,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     DataObjectsUnchecked,
                     p => p.HolePositiveTolerance = valuesInt.Dequeue(),
                     PropertyId,
-                    nameof(PcbViaDataObject.HolePositiveTolerance),
-                    suspendModify: true);
+                    nameof(PcbViaDataObject.HolePositiveTolerance));
 
                 RaisePropertyChanged(nameof(HolePositiveTolerance));
                 RaisePropertyChanged(nameof(IsHolePositiveToleranceDefined));
@@ -162,8 +160,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     DataObjectsUnchecked,
                     p => p.HoleNegativeTolerance = valuesInt.Dequeue(),
                     PropertyId,
-                    nameof(PcbViaDataObject.HoleNegativeTolerance),
-                    suspendModify: true);
+                    nameof(PcbViaDataObject.HoleNegativeTolerance));
 
                 RaisePropertyChanged(nameof(HoleNegativeTolerance));
                 RaisePropertyChanged(nameof(IsHoleNegativeToleranceDefined));

@@ -7,7 +7,6 @@ using System.Linq;
 using DataModel.Contracts;
 using InteractiveProperties.Views.NewWorkflow;
 using InteractiveProperties.Views.NewWorkflow.ViewModel;
-using InteractiveProperties.Views.NewWorkflow.ViewModel.Designer;
 
 [SuppressMessage("Major Code Smell", "S101:Types should be named in PascalCase", Justification = "Too expensive to change")]
 internal class KeepoutRestrictionsViewModel : PropertyViewModelBase<IKeepoutDataObject>

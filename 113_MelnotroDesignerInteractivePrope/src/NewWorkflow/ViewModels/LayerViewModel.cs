@@ -1,8 +1,6 @@
 using Melnotro.Common;
-using Melnotro.Common.UI.NewRequest;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
@@ -11,7 +9,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using RT_PCB;
 using System.Windows;
-using Melnotro.Designer.InteractiveProperties.Views.Utility;
 using Basic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;

@@ -33,7 +33,7 @@ internal class PadFeaturesViewModel : PropertyViewModelBase<PcbPadDataObject>
         // The items are added before the Setup calls below because those calls look up the
         // selected option in this list. An empty list would leave the selection null.
         CounterHoleFeatureItems.Add(
-            new(PadFeatureType.NoFeature, this, Resources.None));
+            new(PadFeatureType.None, this, Resources.None));
         CounterHoleFeatureItems.Add(
             new(PadFeatureType.Countersink, this, Resources.Countersink));
         CounterHoleFeatureItems.Add(
@@ -198,7 +198,7 @@ internal class PadFeaturesViewModel : PropertyViewModelBase<PcbPadDataObject>
 
         switch (SelectedTopCounterHoleOption.Model)
         {
-            case PadFeatureType.NoFeature:
+            case PadFeatureType.None:
                 TopCounterHoleFeaturesViewModelBase = null;
                 break;
             case PadFeatureType.Countersink:
@@ -264,7 +264,7 @@ internal class PadFeaturesViewModel : PropertyViewModelBase<PcbPadDataObject>
 
         switch (SelectedBottomCounterHoleOption.Model)
         {
-            case PadFeatureType.NoFeature:
+            case PadFeatureType.None:
                 BottomCounterHoleFeaturesViewModelBase = null;
                 break;
             case PadFeatureType.Countersink:

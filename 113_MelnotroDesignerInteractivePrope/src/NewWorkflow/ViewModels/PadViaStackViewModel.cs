@@ -1,5 +1,5 @@
 using Melnotro.Common.Wpf;
-using Melnotro.Designer.InteractiveProperties.Providers.Common;
+using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;

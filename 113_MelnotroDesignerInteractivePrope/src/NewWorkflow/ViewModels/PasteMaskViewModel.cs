@@ -150,7 +150,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 				!GetFromFirstObjectChecked(f =>
 				{
 					TV7_Layer layer = default;
-					return PcbHelper.IsCustomMaskInEditMode(f.WrappedPcbObject, ref layer);
+					return PcbHelper.IsCustomMaskInEditMode(f.WrappedPcbObject, out layer);
 				});
 		}
 

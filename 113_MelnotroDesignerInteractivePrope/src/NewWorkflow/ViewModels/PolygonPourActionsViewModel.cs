@@ -5,7 +5,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using Melnotro.PCB.Dialogs;
 using RT_PCB;
 using System;
 using System.Collections.Generic;
@@ -136,7 +135,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 				(IPourableDataObject polygon) => PcbHelper.ShelfSelectedPolygons(),
 				PropertyId,
 				nameof(ShelvePolygonCommand),
-				isAvailable: true);
+				reportStartChanging: true);
 		}
 
 		private void AssignNetToObject()
@@ -153,7 +152,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 				(IPourableDataObject polygon) => polygon.Net = net,
 				PropertyId,
 				nameof(AssignNetToObjectCommand),
-				isAvailable: true);
+				reportStartChanging: true);
 		}
 
 		private void BringToFrontPolygon()
@@ -163,7 +162,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 				(IPourableDataObject polygon) => PcbHelper.BringSelectedPolygonsToFront(),
 				PropertyId,
 				nameof(BringToFrontPolygonCommand),
-				isAvailable: true);
+				reportStartChanging: true);
 		}
 
 		private void SendToBackPolygon()
@@ -173,7 +172,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 				(IPourableDataObject polygon) => PcbHelper.SendSelectedPolygonsToBack(),
 				PropertyId,
 				nameof(SendToBackPolygonCommand),
-				isAvailable: true);
+				reportStartChanging: true);
 		}
 
 		private void ModifyPolygon()
@@ -183,7 +182,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 				(IPourableDataObject polygon) => PcbHelper.ModifyPolygonBorder(),
 				PropertyId,
 				nameof(ModifyPolygonCommand),
-				isAvailable: true);
+				reportStartChanging: true);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Melnotro.Designer.InteractiveProperties.Contracts.Update;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;

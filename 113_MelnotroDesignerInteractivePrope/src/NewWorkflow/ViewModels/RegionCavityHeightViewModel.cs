@@ -1,5 +1,4 @@
 using System;
-using Melnotro.Designer.InteractiveProperties.Contracts.Update;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;

@@ -4,7 +4,7 @@ using System.Linq;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Common.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.ViewModels;
-using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.ViewModels.ReusableProperties;
+using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;

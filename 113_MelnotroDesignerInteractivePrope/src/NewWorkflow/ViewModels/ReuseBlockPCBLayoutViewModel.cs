@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.ViewModels.ReusableProperties;
+using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;

@@ -7,13 +7,10 @@ using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Controls;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Implementation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Template;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.Views.Services.Implementation;
-using Melnotro.Dxp.PCB.RT;
 using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melnotro.Designer.InteractiveProperties.Common.Core;
-using Melnotro.Designer.InteractiveProperties.Common.Interop;
-using Melnotro.Designer.InteractiveProperties.PCB.Base.Tools;
-using Melnotro.Designer.InteractiveProperties.PCB.DataModel.DataObject.Interactive.Sliding;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;

@@ -6,7 +6,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
     using Melnotro.Designer.InteractiveProperties.Contracts;
     using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
     using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-    using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Extensions;
     using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
     using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 

@@ -7,7 +7,6 @@ using Melnotro.Controls.Wpf;
 using Melnotro.Dxp.Classes;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Extensions;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetEditor;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;

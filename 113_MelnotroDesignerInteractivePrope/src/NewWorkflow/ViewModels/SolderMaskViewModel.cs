@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Common.Wpf;
+using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Extensions;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.MaskExpansion;

@@ -4,7 +4,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConve
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels;
 using System;
 using System.Collections.Generic;
 

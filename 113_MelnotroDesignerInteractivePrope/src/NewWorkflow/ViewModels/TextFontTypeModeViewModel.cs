@@ -1,19 +1,13 @@
 using Melnotro.Common;
 using Melnotro.Controls;
 using Melnotro.Controls.Wpf;
-using Melnotro.Designer.InteractiveProperties.Common.Dialogs;
-using Melnotro.Designer.InteractiveProperties.Common.Dialogs.ViewModels.Primitives;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services.Input;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.View.PrimitiveDialogs;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.ViewModels;
 using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;

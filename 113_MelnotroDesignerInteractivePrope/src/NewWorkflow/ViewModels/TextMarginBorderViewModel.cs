@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using System.Linq;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 

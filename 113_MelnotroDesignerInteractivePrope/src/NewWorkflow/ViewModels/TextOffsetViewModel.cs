@@ -5,7 +5,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConve
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels

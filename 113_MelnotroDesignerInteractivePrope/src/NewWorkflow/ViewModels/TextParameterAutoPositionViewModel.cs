@@ -6,6 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using PcbDataModel = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
     using PcbDataModel;
@@ -22,19 +24,18 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         public TextParameterAutoPositionViewModel(IReadOnlyList<PcbTextDataObject> dataObjects, PcbPropertiesSharedData propertiesSharedData) : base(dataObjects)
         {
             updateStrategy = propertiesSharedData.UpdateStrategy;
-            // Each justification is paired with the label for the opposite side (RightTop shows
-            // "top left"), so reordering or re-pairing these lines changes what the user sees for
-            // each value.
+            // Each justification is paired with its label, so reordering or re-pairing these lines
+            // changes what the user sees for each value.
             Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.Manual, Resources.Text_JustificationManual, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.RightTop, Resources.Text_JustificanTopLeft, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.RightCenter, Resources.Text_JustificanCenterLeft, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.RightBottom, Resources.Text_JustificanBottomLeft, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.CenterTop, Resources.Text_JustificanTopCenter, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.TopLeft, Resources.Text_JustificanTopLeft, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.CenterLeft, Resources.Text_JustificanCenterLeft, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.BottomLeft, Resources.Text_JustificanBottomLeft, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.TopCenter, Resources.Text_JustificanTopCenter, this));
             Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.CenterCenter, Resources.Text_JustificanCenterCenter, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.CenterBottom, Resources.Text_JustificanBottomCenter, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.LeftTop, Resources.Text_JustificanTopRight, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.LeftCenter, Resources.Text_JustificanCenterRight, this));
-            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.LeftBottom, Resources.Text_JustificanBottomRight, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.BottomCenter, Resources.Text_JustificanBottomCenter, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.TopRight, Resources.Text_JustificanTopRight, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.CenterRight, Resources.Text_JustificanCenterRight, this));
+            Items.Add(new TextParameterAutoPositionItemViewModel(Common.TextJustification.BottomRight, Resources.Text_JustificanBottomRight, this));
         }
 
         public override string PropAutomationId => "AutoPosition";

@@ -5,6 +5,8 @@ using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel.ReusableProperties;
 
+using PcbDataModel = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
     using PcbDataModel;

@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 
+using PcbDataModel = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
     using PcbDataModel.Contracts;

@@ -1,6 +1,5 @@
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.TextQrMode;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
@@ -9,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RT_PCB;
+
+using PcbDataModel = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {

@@ -1,19 +1,17 @@
 using Melnotro.Common.Wpf;
+using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
-using Melnotro.Designer.InteractiveProperties.Providers.Shared.Undo;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.Views.Shared;
 using RT_PCB;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
-using UpdateStrategies.Undo.Api;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {

@@ -5,7 +5,6 @@ using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Properties = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
@@ -72,7 +71,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 updateStrategy.ExecuteUpdate(DataObjectsUnchecked, text =>
                 {
                     text.Text = value;
-                }, Owner.PropertyId, nameof(Text), isValueChanging: true);
+                }, Owner.PropertyId, nameof(Text), reportStartChanging: true);
                 
                 RaisePropertyChanged(nameof(Text));
                 RaisePropertyChanged(nameof(TextIsDefined));
@@ -94,7 +93,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         public IEnumerable<string> GetSearchableStrings()
         {
-            yield return Properties.Text;
+            yield return Properties.Resources.Text;
             yield return Text;
         }
 

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Controls;
 using Melnotro.Controls.Wpf;
-using Melnotro.Designer.InteractiveProperties.Common.Dialogs.ViewModels.Primitives;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 
@@ -33,7 +31,7 @@ internal class TextStrokeTypeViewModel : ViewModelBase<IPcbTextDataObject>, ITex
         FontStyles = new ObservableCollectionEx<TextStrokeFontItemViewModel>();
         // The items take the font-type view model as owner, not this content view model.
         FontStyles.Add(new TextStrokeFontItemViewModel(StrokeFontStyle.Default, PCB.Views.Properties.Resources.Text_Default, owner));
-        FontStyles.Add(new TextStrokeFontItemViewModel(StrokeFontStyle.SanSerif, PCB.Views.Properties.Resources.Text_SansSerif, owner));
+        FontStyles.Add(new TextStrokeFontItemViewModel(StrokeFontStyle.SansSerif, PCB.Views.Properties.Resources.Text_SansSerif, owner));
         FontStyles.Add(new TextStrokeFontItemViewModel(StrokeFontStyle.Serif, PCB.Views.Properties.Resources.Text_Serif, owner));
 
         // Justification is shown only when every checked object is the extended type, because only

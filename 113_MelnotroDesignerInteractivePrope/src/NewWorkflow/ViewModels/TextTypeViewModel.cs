@@ -31,7 +31,7 @@ internal class TextTypeViewModel : PropertyViewModelBase<PcbTextDataObject>
     private TextParameterViewModel textParameterViewModel;
     private ITextTypeContentViewModel contentViewModel;
 
-    public Melnotro.Common.Wpf.ObservableCollectionEx<TextTypeModeViewModel> Modes { get; } = new Melnotro.Common.Wpf.ObservableCollectionEx<TextTypeModeViewModel>();
+    public Melnotro.Controls.Wpf.ObservableCollectionEx<TextTypeModeViewModel> Modes { get; } = new Melnotro.Controls.Wpf.ObservableCollectionEx<TextTypeModeViewModel>();
 
     public TextTypeViewModel(IReadOnlyList<PcbTextDataObject> dataObjects, PcbPropertiesSharedData propertiesSharedData)
         :base(dataObjects)
@@ -133,7 +133,7 @@ internal class TextTypeViewModel : PropertyViewModelBase<PcbTextDataObject>
             }
 
             text.SetSpecialStringForSelectedObject(FirstObjectUnchecked.Text,
-                                                   xPCBTypes.TPrimitiveAttribute.ePADOBJ_SpecialString,
+                                                   xPCBTypes.TPrimitiveAttribute.ePrimitiveAttribute_StringText,
                                                    documents);
         }, PropertyId, nameof(PcbTextDataObject.Text), true);
 
@@ -182,7 +182,7 @@ internal class TextFrameViewModel : ViewModelBase<PcbTextDataObject>, ITextTypeC
     private readonly IUpdateStrategy updateStrategy;
     private bool isOpenSpecialStrings;
 
-    public Melnotro.Common.Wpf.ObservableCollectionEx<string> SpecialStrings { get; } = new Melnotro.Common.Wpf.ObservableCollectionEx<string>();
+    public Melnotro.Controls.Wpf.ObservableCollectionEx<string> SpecialStrings { get; } = new Melnotro.Controls.Wpf.ObservableCollectionEx<string>();
 
     public TextFrameViewModel(IReadOnlyList<PcbTextDataObject> dataObjects, TextTypeViewModel owner, IUpdateStrategy updateStrategy)
         :base(dataObjects)
@@ -275,7 +275,7 @@ internal class TextFrameViewModel : ViewModelBase<PcbTextDataObject>, ITextTypeC
 internal class TextParameterViewModel : ViewModelBase<PcbTextDataObject>, ITextTypeContentViewModel
 {
     private readonly IUpdateStrategy updateStrategy;
-    public Melnotro.Common.Wpf.ObservableCollectionEx<string> SpecialStrings { get; } = new Melnotro.Common.Wpf.ObservableCollectionEx<string>();
+    public Melnotro.Controls.Wpf.ObservableCollectionEx<string> SpecialStrings { get; } = new Melnotro.Controls.Wpf.ObservableCollectionEx<string>();
 
     public TextParameterViewModel(IReadOnlyList<PcbTextDataObject> dataObjects, TextTypeViewModel owner, IUpdateStrategy updateStrategy)
         :base(dataObjects)

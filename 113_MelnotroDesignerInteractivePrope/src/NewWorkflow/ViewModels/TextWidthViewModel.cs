@@ -6,7 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Properties = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
@@ -63,7 +62,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         #region Implementation of ISimpleTextBoxPropertyViewModel
 
-        public string Name => Properties.Text_Width;
+        public string Name => Properties.Resources.Text_Width;
 
         public string ValueString
         {
@@ -115,7 +114,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             updateStrategy.ExecuteUpdate(DataObjectsUnchecked, p =>
             {
                 p.MultilineTextWidth = values.Dequeue();
-            }, PropertyId, nameof(PcbTextDataObject.MultilineTextWidth), isValueChanging: true);
+            }, PropertyId, nameof(PcbTextDataObject.MultilineTextWidth), reportStartChanging: true);
 
             OnPropertyChanged(nameof(ValueString));
             OnPropertyChanged(nameof(ValueIsDefined));

@@ -5,7 +5,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Properties = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
@@ -49,7 +48,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         #region Implementation of ISimpleDoubleTextBoxPropertyViewModel
 
-        public string Name => Properties.Track_End;
+        public string Name => Properties.Resources.Track_End;
 
         public string Value0
         {
@@ -116,7 +115,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             updateStrategy.ExecuteUpdate(DataObjectsUnchecked, p =>
             {
                 p.EndX = values.Dequeue();
-            }, PropertyId, nameof(PcbTrackDataObject.EndX), isValueChanging: true);
+            }, PropertyId, nameof(PcbTrackDataObject.EndX), reportStartChanging: true);
 
             // Only the X binding is refreshed; Y is not affected by this edit.
             OnPropertyChanged(nameof(Value0));
@@ -152,7 +151,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             updateStrategy.ExecuteUpdate(DataObjectsUnchecked, p =>
             {
                 p.EndY = values.Dequeue();
-            }, PropertyId, nameof(PcbTrackDataObject.EndY), isValueChanging: true);
+            }, PropertyId, nameof(PcbTrackDataObject.EndY), reportStartChanging: true);
 
             OnPropertyChanged(nameof(Value1));
             OnPropertyChanged(nameof(Value1IsDefined));

@@ -7,7 +7,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Properties = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
@@ -41,7 +40,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         #region Implementation of ISimpleTextBoxPropertyViewModel
 
-        public string Name => Properties.Track_Length;
+        public string Name => Properties.Resources.Track_Length;
 
         public string ValueString
         {
@@ -126,7 +125,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             updateStrategy.ExecuteUpdate(DataObjectsUnchecked, p =>
             {
                 p.Length = values.Dequeue();
-            }, PropertyId, nameof(IPcbTrackLengthDataObject.Length), isValueChanging: true);
+            }, PropertyId, nameof(IPcbTrackLengthDataObject.Length), reportStartChanging: true);
 
             OnPropertyChanged(nameof(ValueString));
             OnPropertyChanged(nameof(ValueIsDefined));

@@ -6,7 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using System;
 using System.Collections.Generic;
-using Resources = Melnotro.Designer.InteractiveProperties.Common.Resources.Common.Resources;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Resources = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources;
-using ResourcesC = Melnotro.Designer.InteractiveProperties.Common.Resources.Common.Resources;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 

@@ -3,7 +3,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Resources = Melnotro.Designer.InteractiveProperties.Common.Resources.Common.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,8 +9,6 @@ using Melnotro.Controls.Wpf;
 
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
-using Melnotro.Designer.InteractiveProperties.Contracts.PropertyMetadata;
-using Melnotro.Designer.InteractiveProperties.Contracts.Validation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;

@@ -10,7 +10,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Wirebonding;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
-using Melnotro.Designer.InteractiveProperties.Views.Extensions;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using RT_PCB;
 

@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Grid;
+using System.Windows.Controls;
 using System;
 using System.Windows;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.BoardGuideManager;

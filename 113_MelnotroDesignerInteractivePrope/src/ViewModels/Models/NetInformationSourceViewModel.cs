@@ -10,10 +10,8 @@ using Melnotro.Designer.InteractiveProperties.Common.Views.Controls;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NetInformation;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using DevExpress.Mvvm.Native;
-using UnitValue = Melnotro.Designer.InteractiveProperties.Common.UnitValue;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Models;
 

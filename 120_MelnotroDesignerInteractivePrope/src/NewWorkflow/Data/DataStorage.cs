@@ -48,6 +48,23 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
             dataObjects[dataObjectId] = propertyUsages.ToArray();
         }
 
+        /// <summary>
+        /// Registers a data object type whose panel also has a tab of its own, showing the given
+        /// property view model.
+        /// </summary>
+        public void RegisterDataObjectEx(Guid dataObjectId, string name, string displayName, IEnumerable<PropertyUsage> propertyUsages,
+            string dataObjectTypeName, string viewModelTypeName, string automationName,
+            (TabGroupData TabGroup, Type ViewModelType) AdditionalGroups = default)
+        {
+            var usages = propertyUsages.ToList();
+            if (AdditionalGroups.ViewModelType != null)
+            {
+                usages.Add(new PropertyUsage.Builder(AdditionalGroups.ViewModelType, default).WithTabGroup(AdditionalGroups.TabGroup).Build());
+            }
+
+            RegisterDataObject(dataObjectId, name, displayName, usages, null, dataObjectTypeName, viewModelTypeName, automationName);
+        }
+
         public void RegisterDataObjectNotCompletelyDefined(Guid dataObjectId, string name, string displayName, IEnumerable<PropertyUsage> propertyUsages)
         {
             RegisterDataObject(dataObjectId, name, displayName, propertyUsages, null, null, null, null);
@@ -97,6 +114,9 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
                 .Aggregate(UsedViewModelTypes(selection[0], documentKind), (acc, types) => acc.Intersect(types));
             foreach (var viewModelType in common)
             {
+                if (selection.Length > 1 && viewModelType.IsDefined(typeof(ForSingleSelectionOnlyAttribute), true))
+                    continue;
+
                 if (properties.TryGetValue(viewModelType, out var property))
                     result.Add(property.Factory.Create(selection, sharedData));
             }

@@ -3,6 +3,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
     public enum ExternalObjectSupportInfo
     {
         None,
-        Full
+        Full,
+        ReadOnly
     }
 }

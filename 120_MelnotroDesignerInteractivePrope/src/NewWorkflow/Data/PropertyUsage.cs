@@ -24,6 +24,15 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
 
         public Guid SubGroupId { get; private set; }
 
+        /// <summary>The sub-group's caption, when it was given with one.</summary>
+        public string SubGroupName { get; private set; }
+
+        /// <summary>Not shown in the defaults (primitive preferences) panel.</summary>
+        public bool IsHiddenForDefaults { get; private set; }
+
+        /// <summary>Not shown while the object is being placed.</summary>
+        public bool IsHiddenWhenPlacing { get; private set; }
+
         public IReadOnlyCollection<string> DocumentKinds { get; private set; }
 
         public bool IsUsedIn(string documentKind) => DocumentKinds == null || documentKind == null || DocumentKinds.Contains(documentKind);
@@ -43,6 +52,11 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
                 return this;
             }
 
+            public Builder WithDocumentKinds(params string[] documentKinds)
+            {
+                return WithDocumentKinds((IEnumerable<string>)documentKinds);
+            }
+
             public Builder WithTabGroup(TabGroupData tabGroup)
             {
                 usage.TabGroup = tabGroup;
@@ -52,6 +66,25 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data
             public Builder WithSubGroupId(Guid subGroupId)
             {
                 usage.SubGroupId = subGroupId;
+                return this;
+            }
+
+            public Builder WithSubGroup(SubGroupData subGroup)
+            {
+                usage.SubGroupId = subGroup.Id;
+                usage.SubGroupName = subGroup.Name;
+                return this;
+            }
+
+            public Builder WithIsHiddenForDefaults()
+            {
+                usage.IsHiddenForDefaults = true;
+                return this;
+            }
+
+            public Builder WithIsHiddenWhenPlacing()
+            {
+                usage.IsHiddenWhenPlacing = true;
                 return this;
             }
 

@@ -15,6 +15,12 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
 
         void ReleaseDataObjects();
 
+        /// <summary>Marks the row as about to release its selection.</summary>
+        void ScheduleReleaseDataObjects();
+
+        /// <summary>Tells the rows that depend on this one to read their values again.</summary>
+        void InvokeNotifyDependentProperties();
+
         /// <summary>
         /// Raised with the ids of the rows that must read their values again after this row wrote one.
         /// </summary>

@@ -58,6 +58,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
             {
                 ReleaseDataObjects();
                 Properties.Clear();
+                (sharedData as ISelectionAwarePropertiesSharedData)?.SetSelection(dataObjects);
                 foreach (var property in dataStorage.CreateProperties(dataObjects, sharedData, documentKind))
                 {
                     property.DependentPropertiesChanged += UpdateDependentProperties;
@@ -105,6 +106,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
             foreach (var property in Properties)
             {
                 property.DependentPropertiesChanged -= UpdateDependentProperties;
+                property.ScheduleReleaseDataObjects();
                 property.ReleaseDataObjects();
             }
         }

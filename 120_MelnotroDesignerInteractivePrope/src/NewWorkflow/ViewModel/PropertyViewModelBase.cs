@@ -12,14 +12,12 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow
     /// Base of a property row of the new workflow: it holds the selected data objects the row edits
     /// until they are released, and tells the panel which other rows its changes affect.
     /// </summary>
-    public abstract class PropertyViewModelBase<TDataObject> : NotifyPropertyChangedBase, IPropertyViewModelBase
+    public abstract class PropertyViewModelBase<TDataObject> : ViewModelBase<TDataObject>, IPropertyViewModelBase
         where TDataObject : class, IDataObject
     {
-        private IReadOnlyList<TDataObject> dataObjects;
-
         protected PropertyViewModelBase(IReadOnlyList<TDataObject> dataObjects)
+            : base(dataObjects)
         {
-            this.dataObjects = dataObjects ?? Array.Empty<TDataObject>();
         }
 
         /// <summary>
@@ -33,17 +31,71 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow
 
         public abstract Guid[] DependentPropertiesIds { get; }
 
-        public bool IsReadOnly => IsReadOnlyOverride();
+        /// <summary>
+        /// Read-only when the row is marked always read-only, else as the row decides.
+        /// </summary>
+        public bool IsReadOnly => GetType().IsDefined(typeof(ViewModel.ReusableProperties.IsAlwaysReadOnlyAttribute), true) || IsReadOnlyOverride();
+
+        public bool IsVisible => IsVisibleOverride();
 
         /// <summary>
-        /// The selection as given, released or not.
+        /// True when the panel shows the row at once instead of after the light rows.
         /// </summary>
-        protected IReadOnlyList<TDataObject> DataObjectsUnchecked => dataObjects;
+        public virtual bool IsInstantUiLoading => false;
 
         /// <summary>
-        /// The selection, empty once the row has released it.
+        /// Set once the panel is about to release the selection; work started before it stops.
         /// </summary>
-        protected IReadOnlyList<TDataObject> DataObjectsChecked => dataObjects;
+        public bool IsReleaseDataObjectsScheduled { get; private set; }
+
+        /// <summary>
+        /// The panel's search text; the row narrows what it shows by it.
+        /// </summary>
+        public string SearchText
+        {
+            get => searchText;
+            set
+            {
+                if (searchText == value)
+                {
+                    return;
+                }
+
+                searchText = value;
+                OnSearchTextChanged();
+                OnPropertyChanged(nameof(SearchText));
+            }
+        }
+
+        private string searchText;
+
+        public void ScheduleReleaseDataObjects()
+        {
+            IsReleaseDataObjectsScheduled = true;
+            OnReleaseDataObjectsScheduledOverride();
+        }
+
+        /// <summary>
+        /// Called once every row of the selection has been created.
+        /// </summary>
+        public virtual void OnAllPropertiesLoaded()
+        {
+        }
+
+        /// <summary>
+        /// An update that only goes from the data to the row; by default a full update.
+        /// </summary>
+        public virtual void DirectionalUpdate() => Update();
+
+        protected virtual void OnSearchTextChanged()
+        {
+        }
+
+        protected virtual void OnReleaseDataObjectsScheduledOverride()
+        {
+        }
+
+        protected virtual bool IsVisibleOverride() => true;
 
         public abstract void Update();
 
@@ -55,19 +107,6 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow
         protected abstract IEnumerable<string> GetSearchableStrings();
 
         protected virtual bool IsReadOnlyOverride() => false;
-
-        protected void ReleaseDataObjectsBase()
-        {
-            dataObjects = Array.Empty<TDataObject>();
-        }
-
-        /// <summary>
-        /// True when every selected object has the same value, so the row can show it.
-        /// </summary>
-        protected bool GetIsPropertyValueDefined<TValue>(Func<TDataObject, TValue> getValue)
-        {
-            return DataObjectsChecked.Select(getValue).Distinct().Count() <= 1;
-        }
 
         /// <summary>
         /// Runs the setter on every selected object, then announces the property.
@@ -82,7 +121,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow
             OnPropertyChanged(propertyName);
         }
 
-        protected void InvokeNotifyDependentProperties()
+        public void InvokeNotifyDependentProperties()
         {
             if (DependentPropertiesIds.Length > 0)
             {

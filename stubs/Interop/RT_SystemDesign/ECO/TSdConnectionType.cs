@@ -6,6 +6,12 @@ namespace RT_SystemDesign.ECO
         sdctLink,
         sdctOption,
         sdctHarness,
-        sdctCable
+        sdctCable,
+        eConnectionUnknown,
+        eConnectionDirect,
+        eConnectionOppositePair,
+        eConnectionSamePair,
+        eConnectionHarness,
+        eConnectionCable
     }
 }

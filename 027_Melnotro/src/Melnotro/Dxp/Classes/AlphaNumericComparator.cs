@@ -17,7 +17,7 @@ namespace Melnotro.Dxp.Classes
         }
 
         /// <summary>Text runs compare by the given comparison; a descending comparator reverses the order.</summary>
-        public AlphaNumericComparator(StringComparison textComparison, bool descending)
+        public AlphaNumericComparator(StringComparison textComparison, bool descending = false)
         {
             this.textComparison = textComparison;
             this.descending = descending;

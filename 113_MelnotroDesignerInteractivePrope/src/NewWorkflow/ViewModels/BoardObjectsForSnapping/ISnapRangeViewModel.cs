@@ -1,6 +1,4 @@
-using Melnotro.Common.Wpf.Controls;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Contracts.Common.FormattedValue;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.BoardObjectsForSnapping

@@ -5,7 +5,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 /// <summary>
 /// A component kind paired with its display name for a choice list.
 /// </summary>
-internal class LibFootprintComponentKindViewModel : Controls.Wpf.NotifyPropertyChangedBase
+internal class LibFootprintComponentKindViewModel : Melnotro.Controls.Wpf.NotifyPropertyChangedBase
 {
     public LibFootprintComponentKindViewModel(TComponentKind componentKind, string name)
     {

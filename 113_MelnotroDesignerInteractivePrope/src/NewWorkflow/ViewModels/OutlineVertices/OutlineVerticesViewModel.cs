@@ -11,11 +11,9 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.OutlineVertices;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.View.SettingsStorageHelpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel.Generic;
 using DevExpress.Export;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.UI;
@@ -424,12 +422,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             }
             catch (InvalidDataException ex)
             {
-                Controls.Wpf.MessageBox.ShowError(ex.Message, "Error");
+                Melnotro.Controls.Wpf.MessageBox.ShowError(ex.Message, "Error");
                 return;
             }
             catch (IOException ex)
             {
-                Controls.Wpf.MessageBox.ShowError(ex.Message, "Error");
+                Melnotro.Controls.Wpf.MessageBox.ShowError(ex.Message, "Error");
                 return;
             }
 
@@ -437,7 +435,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // the model stays unchanged.
             if (vertices == null || vertices.Count < 3)
             {
-                Controls.Wpf.MessageBox.ShowError(Resources.NotEnoughVerticesInCSV, "Error");
+                Melnotro.Controls.Wpf.MessageBox.ShowError(Resources.NotEnoughVerticesInCSV, "Error");
                 return;
             }
             

@@ -44,7 +44,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
           throw new Contracts.ValidationException(errorMessage);
         }
         updateStrategy.ExecuteUpdate(DataObjectsUnchecked,
-          primitive => primitive.PasteMaskExpansion = valuesInt.Dequeue(), Owner.PropertyId, "PasteMaskExpansion", undoable: true);
+          primitive => primitive.PasteMaskExpansion = valuesInt.Dequeue(), Owner.PropertyId, "PasteMaskExpansion", reportStartChanging: true);
         OnPropertyChanged(nameof(PasteMaskExpansionString));
         // The owner is notified so that properties depending on the expansion refresh too.
         Owner.InvokeNotifyDependentProperties();

@@ -4,7 +4,7 @@ using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using System.Collections.Generic;
 using System.Linq;
-using static RT_PCB;
+using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PasteMask
 {

@@ -2,18 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using Melnotro.Designer.InteractiveProperties.Common.Localization;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NumericInputs;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Undo;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.GridControl;
-using Melnotro.Designer.InteractiveProperties.Views.InteractionHelpers;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Converters;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Services;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PolygonPourPreview;

@@ -148,10 +148,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// </summary>
         public static IList<PolygonPourHatchingStyleViewModel> HatchingStyles = new List<PolygonPourHatchingStyleViewModel>
         {
-            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle._90degreeHatch, Resources.PolygonPour_HatchStyle90),
-            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle._45degreeHatch, Resources.PolygonPour_HatchStyle45),
-            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle.HorizontalHatch, Resources.PolygonPour_HatchStyleHorizontal),
-            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle.VerticalHatch, Resources.PolygonPour_HatchStyleVertical)
+            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle.HatchStyle90, Resources.PolygonPour_HatchStyle90),
+            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle.HatchStyle45, Resources.PolygonPour_HatchStyle45),
+            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle.HatchStyleHorizontal, Resources.PolygonPour_HatchStyleHorizontal),
+            new PolygonPourHatchingStyleViewModel(PolygonPourHatchingStyle.HatchStyleVertical, Resources.PolygonPour_HatchStyleVertical)
         };
 
         public PolygonPourHatchingStyleViewModel HatchingStyle

@@ -7,9 +7,6 @@ using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Global.ViewModels.DesignatorManager;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Global.ViewModels.NetClassesDesignatorManager;
-using Melnotro.Designer.InteractiveProperties.Views.Common.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PolygonPourPreview;

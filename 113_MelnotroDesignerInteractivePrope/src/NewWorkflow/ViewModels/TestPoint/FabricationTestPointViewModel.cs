@@ -1,6 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Routing;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Basic.Interfaces;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using System;
 using System.Collections.Generic;

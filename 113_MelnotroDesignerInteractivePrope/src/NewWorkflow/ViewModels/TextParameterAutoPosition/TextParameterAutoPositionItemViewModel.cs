@@ -1,5 +1,4 @@
 using Melnotro.Designer.InteractiveProperties.Common;
-using Melnotro.Designer.InteractiveProperties.Common.Extensions;
 using Melnotro.Controls.Wpf;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.TextParameterAutoPosition;

@@ -1,6 +1,7 @@
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Controls;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.AccordionTarget;
 using DevExpress.Xpf.Grid;
+using Melnotro.Controls.Wpf;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.AccordionTarget
 {

@@ -4,5 +4,7 @@ namespace DevExpress.Xpf.Grid
     public class GridCellData
     {
         public RowData RowData { get; set; }
+
+        public DataViewBase View { get; set; }
     }
 }

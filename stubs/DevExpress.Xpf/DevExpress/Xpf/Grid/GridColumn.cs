@@ -10,9 +10,13 @@ namespace DevExpress.Xpf.Grid
 
         public object Header { get; set; }
 
+        public object HeaderCaption => Header ?? FieldName;
+
         public bool ReadOnly { get; set; }
 
         public ColumnSortMode SortMode { get; set; }
+
+        public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
 
         public FixedStyle Fixed { get; set; }
 

@@ -11,6 +11,10 @@ namespace DevExpress.Xpf.Grid
     {
         public event EventHandler<GridCellValidationEventArgs> ValidateCell;
 
+        public event EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
+
+        public event EventHandler<RowAllowEventArgs> GroupRowCollapsing;
+
         /// <summary>Writes a header row of field names and then every row, as the one sheet of an .xlsx workbook.</summary>
         public void ExportToXlsx(string filePath)
         {
@@ -31,6 +35,38 @@ namespace DevExpress.Xpf.Grid
                     new XElement(ns + "worksheet", new XElement(ns + "sheetData", rows.Select(cells => new XElement(ns + "row",
                         cells.Select(value => new XElement(ns + "c", new XAttribute("t", "inlineStr"), new XElement(ns + "is", new XElement(ns + "t", value)))))))).Save(stream);
             }
+        }
+
+        /// <summary>Writes the CSV to the file at the path.</summary>
+        public void ExportToCsv(string filePath, DevExpress.XtraPrinting.CsvExportOptionsEx options)
+        {
+            using (var stream = File.Create(filePath))
+            {
+                ExportToCsv(stream, options);
+            }
+        }
+
+        /// <summary>Writes a header row and then every row as CSV, each cell through the options' CustomizeCell.</summary>
+        public void ExportToCsv(Stream stream, DevExpress.XtraPrinting.CsvExportOptionsEx options)
+        {
+            var grid = (GridControl)DataControl;
+            var writer = new StreamWriter(stream, options.Encoding);
+            string Field(object value)
+            {
+                var text = value?.ToString() ?? string.Empty;
+                return options.QuoteStringsWithSeparators && text.Contains(options.Separator) ? "\"" + text.Replace("\"", "\"\"") + "\"" : text;
+            }
+
+            writer.WriteLine(string.Join(options.Separator, grid.Columns.Select(column =>
+                Field(options.RaiseCustomizeCell(DevExpress.Export.SheetAreaType.Header, column.FieldName, column.Header ?? column.FieldName)))));
+            var rowCount = grid.ItemsSource?.Cast<object>().Count() ?? 0;
+            for (var row = 0; row < rowCount; row++)
+            {
+                writer.WriteLine(string.Join(options.Separator, grid.Columns.Select(column =>
+                    Field(options.RaiseCustomizeCell(DevExpress.Export.SheetAreaType.DataArea, column.FieldName, grid.GetCellValue(row, column.FieldName))))));
+            }
+
+            writer.Flush();
         }
 
         public event EventHandler<CellValueChangedEventArgs> CellValueChanged;

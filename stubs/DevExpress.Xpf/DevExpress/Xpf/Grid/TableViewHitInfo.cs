@@ -10,6 +10,8 @@ namespace DevExpress.Xpf.Grid
 
         public ColumnBase Column { get; }
 
+        public int RowHandle { get; set; } = DataControlBase.InvalidRowHandle;
+
         public TableViewHitTest HitTest => Column == null ? TableViewHitTest.None : TableViewHitTest.Column;
     }
 }

@@ -9,6 +9,18 @@ namespace Melnotro.Controls.Wpf
     public static class DependencyObjectHelper
     {
         /// <summary>
+        /// The first descendant of type T with the given name, or null.
+        /// </summary>
+        public static T FindChildByName<T>(this DependencyObject root, string name) where T : FrameworkElement
+        {
+            foreach (var child in FindVisualChildren<T>(root, element => element.Name == name, element => true))
+            {
+                return child;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// The descendants of type T that match, depth first; the search goes below an element only
         /// where descend allows it.
         /// </summary>

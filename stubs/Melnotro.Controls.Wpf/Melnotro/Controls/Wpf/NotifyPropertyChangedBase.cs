@@ -21,7 +21,7 @@ namespace Melnotro.Controls.Wpf
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        public void RaisePropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
+        public void RaisePropertyChanged([CallerMemberName] string propertyName = null) => OnPropertyChanged(propertyName);
 
         /// <summary>Raised before a property changes.</summary>
         public event PropertyChangingEventHandler PropertyChanging;
@@ -42,6 +42,8 @@ namespace Melnotro.Controls.Wpf
             OnPropertyChanged(propertyName);
             return true;
         }
+
+        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null) => Set(ref field, value, propertyName);
 
         /// <summary>Sets the field and, when it changed, announces each of the named properties.</summary>
         protected bool SetAndNotifyChangedProperties<T>(ref T field, T value, params string[] propertyNames)

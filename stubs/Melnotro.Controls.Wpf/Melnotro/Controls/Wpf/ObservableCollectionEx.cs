@@ -55,6 +55,20 @@ namespace Melnotro.Controls.Wpf
             }
         }
 
+        /// <summary>The item at the index, or false when the index is outside the collection.</summary>
+        public bool TryGetValue(int index, out T item)
+        {
+            var found = index >= 0 && index < Count;
+            item = found ? this[index] : default;
+            return found;
+        }
+
+        /// <summary>Orders the items by the key, raising one reset event.</summary>
+        public void Sort<TKey>(Func<T, TKey> keySelector)
+        {
+            ReplaceAllSuppressChangeEvents(System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(this, keySelector)));
+        }
+
         public void AddRange(System.Collections.Generic.IEnumerable<T> items)
         {
             foreach (var item in items)

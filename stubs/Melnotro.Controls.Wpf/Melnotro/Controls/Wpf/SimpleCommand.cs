@@ -5,8 +5,8 @@ namespace Melnotro.Controls.Wpf
 {
     public class SimpleCommand : RelayCommand<object>
     {
-        public SimpleCommand(Action execute, Func<bool> canExecute = null, bool requeryOnCommandManager = true)
-            : base(_ => execute(), canExecute == null ? (Func<object, bool>)null : _ => canExecute(), requeryOnCommandManager)
+        public SimpleCommand(Action action, Func<bool> canExecute = null, bool requeryOnCommandManager = true)
+            : base(_ => action(), canExecute == null ? (Func<object, bool>)null : _ => canExecute(), requeryOnCommandManager)
         {
         }
     }

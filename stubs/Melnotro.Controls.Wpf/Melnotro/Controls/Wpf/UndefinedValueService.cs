@@ -7,5 +7,9 @@ namespace Melnotro.Controls.Wpf
     {
         public static readonly DependencyProperty ValueDefinedProperty = DependencyProperty.RegisterAttached(
             "ValueDefined", typeof(bool), typeof(UndefinedValueService), new PropertyMetadata(true));
+
+        public static bool GetValueDefined(DependencyObject element) => (bool)element.GetValue(ValueDefinedProperty);
+
+        public static void SetValueDefined(DependencyObject element, bool value) => element.SetValue(ValueDefinedProperty, value);
     }
 }

@@ -16,7 +16,7 @@ namespace Melnotro.Edp.Interfaces.DataHelpers
         /// </summary>
         string GetClassNamesForPrimitive(RT_PCB.IPCB_Primitive primitive, RT_PCB.TClassMemberKind memberKind, RT_PCB.IPCB_Board board, bool addSuperClasses = false);
         string GetClassNameForNet(RT_PCB.IPCB_Net net, RT_PCB.IPCB_Board board);
-        Dictionary<RT_PCB.TClassMemberKind, List<string>> GetClassNamesForPrimitives(RT_PCB.IPCB_Board board, Dictionary<RT_PCB.TClassMemberKind, RT_PCB.IPCB_Primitive> primitives, bool addSuperClasses);
+        Dictionary<RT_PCB.TClassMemberKind, List<string>> GetClassNamesForPrimitives(RT_PCB.IPCB_Board board, Dictionary<RT_PCB.TClassMemberKind, RT_PCB.IPCB_Primitive> primitives, bool addSuperClasses = false);
         string GetClassNameForDiffPair(RT_PCB.IPCB_DifferentialPair diffPair, RT_PCB.IPCB_Board board);
         string GetClassNameForSignal(RT_PCB.IPCB_PinPair signal, RT_PCB.IPCB_Board board);
 

@@ -11,7 +11,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.StackItem;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 

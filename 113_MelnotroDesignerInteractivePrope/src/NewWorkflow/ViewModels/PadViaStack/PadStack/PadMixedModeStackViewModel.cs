@@ -7,7 +7,6 @@ using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels;
-using Melnotro.Designer.InteractiveProperties.Views.ViewModels.Commands.Common.Win;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PadViaStack.PadStack;

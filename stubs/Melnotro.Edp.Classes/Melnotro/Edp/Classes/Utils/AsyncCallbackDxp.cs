@@ -13,6 +13,6 @@ namespace Melnotro.Edp.Classes.Utils
             this.callback = callback;
         }
 
-        public void Invoke(object result) => callback(result);
+        public void HandleResult(IEDM_AsyncResult result) => callback(result);
     }
 }

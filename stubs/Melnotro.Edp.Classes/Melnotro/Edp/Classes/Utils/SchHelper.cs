@@ -1,5 +1,6 @@
 // Stand-in for the host's Melnotro.Edp.Classes.Utils.SchHelper: schematic object helpers of the host's class library.
 using System.Collections.Generic;
+using System.Text;
 using Melnotro.Edp.Interfaces.SchematicInterfaces;
 using Rt_Schematic;
 using RT_Workspace;
@@ -50,6 +51,22 @@ namespace Melnotro.Edp.Classes.Utils
             {
                 parametrizedGroup.SchIterator_Destroy(ref iterator);
             }
+        }
+
+        /// <summary>
+        /// The rule held by a rule parameter, as a parameter list; the rule's text is handed back
+        /// too. The stand-in keeps the rule text as it is stored, whatever the measurement system.
+        /// </summary>
+        public static DXP.ParameterList DecodeRuleParameters(ISch_Parameter parameter, System.Enum measurementSystem, out StringBuilder ruleParametersString)
+        {
+            ruleParametersString = new StringBuilder(parameter?.GetState_Text() ?? string.Empty);
+            return new DXP.ParameterList(ruleParametersString.ToString());
+        }
+
+        /// <summary>Stores the rule's parameter list back into its rule parameter.</summary>
+        public static void UpdateRule(DXP.ParameterList parameters, ISch_Parameter parameter)
+        {
+            parameter?.SetState_Text(parameters.ToString());
         }
     }
 }

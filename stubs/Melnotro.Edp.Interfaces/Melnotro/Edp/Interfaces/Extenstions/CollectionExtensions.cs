@@ -21,5 +21,34 @@ namespace Melnotro.Edp.Interfaces.Extenstions
             value = default;
             return false;
         }
+
+        public static void ForEach<T>(this IEnumerable<T> source, System.Action<T> action)
+        {
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
+
+        /// <summary>The first element with the greatest key; default for an empty source.</summary>
+        public static T MaxBy<T, TKey>(this IEnumerable<T> source, System.Func<T, TKey> keySelector)
+        {
+            var comparer = Comparer<TKey>.Default;
+            var found = false;
+            T best = default;
+            TKey bestKey = default;
+            foreach (var item in source)
+            {
+                var key = keySelector(item);
+                if (!found || comparer.Compare(key, bestKey) > 0)
+                {
+                    found = true;
+                    best = item;
+                    bestKey = key;
+                }
+            }
+
+            return best;
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Collections
         private readonly ISch_HarnessAssociatedPartsOwner associatedPartsOwner;
 
         public SchHarnessAssociatedPartsCollection(ISch_HarnessAssociatedPartsOwner associatedPartsOwner)
-            : base(null)
+            : base((IEnumerable<IDataObject>)null)
         {
             this.associatedPartsOwner = associatedPartsOwner;
         }

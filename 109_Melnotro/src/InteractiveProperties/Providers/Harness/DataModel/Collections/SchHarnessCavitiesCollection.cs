@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Common.Wpf;
+using Melnotro.Controls.Wpf;
 using Melnotro.Dxp.Classes;
 using Melnotro.Edp.Classes.Utils;
 using Melnotro.Edp.Interfaces.Extenstions;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using EDP;
 using InteractiveProperties.Providers.Harness.DataModel.Collections;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using InteractiveProperties.Providers.Harness.DataModel.Contracts;
 using InteractiveProperties.Providers.Harness.DataModel.Wrappers;
-using InteractiveProperties.Providers.SCH.DataModel;
 using Rt_Schematic;
 using SCHInterfaces;
 

@@ -1,5 +1,6 @@
 using EDP;
 using RT_Workspace;
+using RT_SchDataModel;
 using SCHInterfaces;
 
 namespace InteractiveProperties.Providers.Harness.DataModel.Helpers;

@@ -48,7 +48,7 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Helpers
         /// When one side is unchanged it is recomputed from the other so proportions hold. Example:
         /// 200x100 resized to 200x50 gives width 200/100*50 = 100, so 100x50.
         /// </summary>
-        public static (int newWidth, int newHeight) ApplyAspectRatio(int originalWidth, int originalHeight, int newWidth, int newHeight)
+        public static (int width, int height) ApplyAspectRatio(int originalWidth, int originalHeight, int newWidth, int newHeight)
         {
             var resultWidth = newWidth;
             var resultHeight = newHeight;

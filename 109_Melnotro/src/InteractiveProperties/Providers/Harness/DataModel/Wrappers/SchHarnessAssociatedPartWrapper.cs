@@ -7,13 +7,14 @@ using System.Windows.Media;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Enums;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Interfaces;
 using Melnotro.Edp.Classes.Vault;
 using Melnotro.Edp.Interfaces;
 using Melnotro.Edp.UI.Wrappers.SCH;
 using Rt_EDMS;
 using Rt_Schematic;
+using Melnotro.Edp.Classes.Utils;
+using ModelType = RT_Workspace.ModelType;
+using ObjectId = Rt_Schematic.TObjectId;
 
 namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
 {

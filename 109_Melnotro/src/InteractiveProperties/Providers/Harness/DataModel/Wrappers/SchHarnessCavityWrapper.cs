@@ -5,6 +5,7 @@ using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using InteractiveProperties.Providers.Harness.DataModel.Properties;
 using Rt_Schematic;
+using ObjectId = Rt_Schematic.TObjectId;
 
 namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
 {

@@ -16,6 +16,14 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
         }
         
         /// <summary>
+        /// The partial wire the parameter is shown on, where the parameter itself belongs to the
+        /// compound wire; null for a plain wire.
+        /// </summary>
+        public ISch_BasicContainer OverrideContainer { get; set; }
+
+        public override ISch_BasicContainer Container => OverrideContainer ?? base.Container;
+
+        /// <summary>
         /// The secondary and tertiary colour parameters never offer a visibility toggle.
         /// </summary>
         public override bool ShowVisible

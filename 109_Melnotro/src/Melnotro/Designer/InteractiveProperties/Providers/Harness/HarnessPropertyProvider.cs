@@ -3,20 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
 using InteractiveProperties.Providers.Harness.DataModel.Contracts;
 using InteractiveProperties.Providers.SCH.Contracts;
 using RT_ClientServerInterface;
-using Rt_Documents;
-using Rt_PanelsAPI;
-using Rt_Process;
 using Rt_Schematic;
-using SCHEnumerations;
 using SCHInterfaces;
-using SCH_Types_Enumerations;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness
 {

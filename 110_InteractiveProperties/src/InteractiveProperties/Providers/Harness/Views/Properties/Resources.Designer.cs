@@ -685,6 +685,15 @@ namespace InteractiveProperties.Providers.Harness.Views.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Splice.
+        /// </summary>
+        public static string SpliceText {
+            get {
+                return ResourceManager.GetString("SpliceText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Harness Wire Break.
         ///   Allows you to view translation of this string in the "Locales View" panel.
         /// </summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using InteractiveProperties.Providers.Harness.Views.Properties;
-using InteractiveProperties.Providers.SCH.DataModel.GraphicalNets.Wrappers;
-using InteractiveProperties.Providers.SCH.Views.Adapters;
 using Rt_Schematic;
 using SCHInterfaces;
 

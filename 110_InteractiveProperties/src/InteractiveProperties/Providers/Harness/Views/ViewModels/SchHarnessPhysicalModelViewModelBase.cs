@@ -136,7 +136,7 @@ namespace InteractiveProperties.Providers.Harness.Views.ViewModels
             }
         }
 
-        [ConverterType(nameof(SchLengthValueConverter))]
+        [ConverterType("SchLengthValueConverter")]
         [HiddenWhenPlacing]
         public SmartNumericValue<int> Width
         {
@@ -152,7 +152,7 @@ namespace InteractiveProperties.Providers.Harness.Views.ViewModels
             }
         }
 
-        [ConverterType(nameof(SchLengthValueConverter))]
+        [ConverterType("SchLengthValueConverter")]
         [HiddenWhenPlacing]
         public SmartNumericValue<int> Height
         {

@@ -23,6 +23,7 @@ using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using SCH;
 using InteractiveProperties.Sch.Views.NewWorkflow.Data;
 using IDataObject = Melnotro.Designer.InteractiveProperties.Contracts.IDataObject;
+using VaultSourceViewModel = InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels.VaultSourceViewModel;
 
 namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow;
 

@@ -241,7 +241,7 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels
 
         protected override SchParameterWrapperCollection GetItems()
         {
-            var parametersCollection = (SchParameterWrapperCollection)ParametrizedGroupViewModel.GetPropertyValue(nameof(ParameterizedViewModelBase.Parameters));
+            var parametersCollection = (SchParameterWrapperCollection)ParametrizedGroupViewModel.GetPropertyValue(nameof(SchParametrizedGroupViewModel.Parameters));
             if (parametersCollection == null)
             {
                 return null;

@@ -33,7 +33,7 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels
         }
 
         public override bool IsItemEditable => false;
-        protected override SchParameterWrapperCollection GetItems() => (SchParameterWrapperCollection)ParametrizedGroupViewModel.GetPropertyValue(nameof(ISchParametrizedGroupViewModel.Rules));
+        protected override SchParameterWrapperCollection GetItems() => (SchParameterWrapperCollection)ParametrizedGroupViewModel.GetPropertyValue(nameof(SchParametrizedGroupViewModel.Rules));
 
         /// <summary>
         /// The returned collection is the same instance on every call; it is cleared and refilled

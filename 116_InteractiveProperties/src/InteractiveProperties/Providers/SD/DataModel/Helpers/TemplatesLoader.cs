@@ -1,5 +1,4 @@
 using Melnotro.Dxp.Classes;
-using EDP = Melnotro.Edp.Classes.EDP;
 using Rt_EDMS;
 using RT_Workspace;
 using System;

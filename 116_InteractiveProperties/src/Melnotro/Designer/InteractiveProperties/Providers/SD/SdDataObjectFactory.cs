@@ -37,6 +37,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD
                 IConnectionDrawingObject connection => new SdConnectionDataObject(connection, dataObjectHelper),
                 IModuleEntryDrawingObject moduleEntry => new SdModuleEntryDataObject(moduleEntry, dataObjectHelper),
                 IConnectionEntryDrawingObject connectionEntry => new SdConnectionEntryDataObject(connectionEntry, dataObjectHelper),
+                IVirtualModuleDrawingObject virtualModule => new SdVirtualModuleDataObject(virtualModule, dataObjectHelper),
                 IModuleDrawingObject module => new SdModuleDataObject(module, dataObjectHelper),
                 IPlaceableComponentDrawingObject component => new SdPlaceableComponentDataObject(component, dataObjectHelper),
                 IDrawingDocument document => new SdDocumentDataObject(document, dataObjectHelper),

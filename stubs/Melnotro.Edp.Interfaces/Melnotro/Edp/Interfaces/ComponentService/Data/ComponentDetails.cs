@@ -8,5 +8,7 @@ namespace Melnotro.Edp.Interfaces.ComponentService.Data
         public IReadOnlyList<PreviewModel> Symbols { get; set; } = new PreviewModel[0];
         public IReadOnlyList<PreviewModel> Footprints { get; set; } = new PreviewModel[0];
         public IReadOnlyList<PreviewModel> Simulations { get; set; } = new PreviewModel[0];
+        public string Source { get; set; }
+        public bool IsManaged { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using InteractiveProperties.Providers.Harness.DataModel.Collections;
@@ -15,6 +16,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
     public abstract class SchHarnessAssociatedPartsOwnerDataObject : SchLabelDataObject, IAssociatedPartsOwnerDataObject
     {
         private readonly AssociatedPartsOwnerDataObject associatedPartsOwner;
+
+        protected SchHarnessAssociatedPartsOwnerDataObject()
+        {
+        }
+
+        protected SchHarnessAssociatedPartsOwnerDataObject(ISch_Label parentObject, IDataObjectHelper dataObjectHelper)
+            : base(parentObject, dataObjectHelper)
+        {
+            associatedPartsOwner = new AssociatedPartsOwnerDataObject(this, parentObject, propertyName => OnPropertyChanged(propertyName));
+        }
 
         public abstract override int ObjectId { get; }
         

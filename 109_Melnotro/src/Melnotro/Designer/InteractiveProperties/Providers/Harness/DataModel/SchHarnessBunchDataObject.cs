@@ -6,10 +6,8 @@ using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
-using Melnotro.Edp.Interfaces.Utils;
+using Melnotro.Edp.Classes.Utils;
 using InteractiveProperties.Providers.Harness.DataModel.Wrappers.HarnessBunchObjects;
-using MudaTypes;
-using Rt_Process;
 using Rt_Schematic;
 using SCHInterfaces;
 
@@ -60,7 +58,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         /// </summary>
         private bool IsSupportedParameter(ISch_Parameter parameter)
         {
-            return SchParameterHelper.GetParameterType(parameter) == ParameterType.String;
+            return SchParameterHelper.GetParameterType(parameter) == ParameterType.Parameter;
         }
 
         public void ReloadParameters()
@@ -285,7 +283,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             // The result is set inside the action; if the action never runs, false is returned.
             InvokeSourceChangeAction(schComponents, () =>
             {
-                var schComponentsList = new Melnotro.Edp.Classes.Utils.SafeInterfaceList(new List<object>(schComponents));
+                var schComponentsList = new RT_SafeInterfaceList.SafeInterfaceList(new List<object>(schComponents));
                 result = SchHelper.GetSchDataModelUtils().ChangeComponentsLibraryToLibrary(schComponentsList, libraryName, tableName, allowSelectNew);
             });
 
@@ -299,7 +297,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             var schComponents = components.Select(c => c.ParentObject).Cast<ISch_GraphicalObject>().ToList();
             InvokeSourceChangeAction(schComponents, () =>
             {
-                var schComponentsList = new Melnotro.Edp.Classes.Utils.SafeInterfaceList(new List<object>(schComponents));
+                var schComponentsList = new RT_SafeInterfaceList.SafeInterfaceList(new List<object>(schComponents));
                 result = SchHelper.GetSchDataModelUtils().ChangeComponentsLibraryToVault(schComponentsList, vaultGuid, allowSelectNew);
             });
 

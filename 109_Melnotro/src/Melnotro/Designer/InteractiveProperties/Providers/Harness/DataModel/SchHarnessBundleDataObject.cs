@@ -5,6 +5,7 @@ using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
+using Melnotro.Edp.Classes.Utils;
 using InteractiveProperties.Providers.Harness.DataModel.Helpers;
 using InteractiveProperties.Providers.Harness.DataModel.Wrappers.HarnessBunchObjects;
 using Rt_Schematic;
@@ -224,6 +225,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         public SchHarnessBundleDataObject(ISch_HarnessBundle parentObject, Melnotro.Designer.InteractiveProperties.Contracts.IDataObjectHelper DataObjectHelper)
             : base(parentObject, DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
         }
         protected ISch_HarnessBundle ParentObject
         {

@@ -8,7 +8,6 @@ using Rt_Schematic;
 using RT_Workspace;
 using SCHInterfaces;
 using RT_ComponentSearch;
-using DXP = ROOT.DXP;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 {
@@ -130,6 +129,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         public SchHarnessCableDataObject(ISch_HarnessCable parentObject, Melnotro.Designer.InteractiveProperties.Contracts.IDataObjectHelper DataObjectHelper)
             : base(parentObject, DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
         }
         protected ISch_HarnessCable ParentObject
         {

@@ -17,7 +17,6 @@ using EDP;
 using RT_Workspace;
 using Rt_Schematic;
 using SCHInterfaces;
-using SchViewNotifications;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 {

@@ -42,7 +42,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         public SchHarnessLayoutCoveringDataObject(ISch_HarnessLayoutCovering parentObject, IDataObjectHelper DataObjectHelper)
             : base(parentObject, DataObjectHelper)
         {
-
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
+            parametrizedGroupImplementation = new SchParametrizedGroupDataObjectImplementation(this, (ISch_ParametrizedGroup)ParentObject, IsSupportedParameter);
         }
 
         /// <summary>
@@ -238,7 +239,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 
         private bool IsSupportedParameter(ISch_Parameter parameter)
         {
-            return SchParameterHelper.GetParameterType(parameter) == ParameterType.STRING;
+            return SchParameterHelper.GetParameterType(parameter) == ParameterType.Parameter;
         }
 
         public void ReloadParameters()

@@ -1,5 +1,6 @@
 using Melnotro.Edp.Classes;
 using Melnotro.Edp.Classes.Vault;
+using Melnotro.Edp.Classes.Utils;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts;
@@ -87,13 +88,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 
         public SchParameterWrapperCollection Parameters => parametrizedGroupImplementation.Parameters;
 
+        public SchParameterWrapperCollection Rules => parametrizedGroupImplementation.Rules;
+
         /// <summary>
         /// Only parameters classified as Normal are accepted. Other parameter types are filtered
         /// out by whoever calls this.
         /// </summary>
         private bool IsSupportedParameter(ISch_Parameter parameter)
         {
-            return SchParameterHelper.GetParameterType(parameter) == ParameterType.Normal;
+            return SchParameterHelper.GetParameterType(parameter) == ParameterType.Parameter;
         }
 
         public void ReloadParameters()
@@ -370,7 +373,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             {
                 // The domain utility takes the components as a SafeInterfaceList built from a
                 // fresh list copy.
-                var c = new Melnotro.Edp.Classes.Utils.SafeInterfaceList(new List<object>(schComponents));
+                var c = new RT_SafeInterfaceList.SafeInterfaceList(new List<object>(schComponents));
                 result = SchHelper.GetSchDataModelUtils().ChangeComponentsLibraryToVault(c, vaultGuid, allowSelectNew);
             });
             return result;
@@ -386,7 +389,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             var schComponents = components.Select(c => c.ParentObject).Cast<ISch_GraphicalObject>().ToList();
             InvokeSourceChangeAction(schComponents, () =>
             {
-                var c = new Melnotro.Edp.Classes.Utils.SafeInterfaceList(new List<object>(schComponents));
+                var c = new RT_SafeInterfaceList.SafeInterfaceList(new List<object>(schComponents));
                 result = SchHelper.GetSchDataModelUtils().ChangeComponentsLibraryToLibrary(c, libraryName,tableName, allowSelectNew);
             });
             return result;
@@ -402,6 +405,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         public SchHarnessLayoutLabelDataObject(ISch_HarnessLayoutLabel parentObject, IDataObjectHelper DataObjectHelper)
             : base(parentObject,DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
+            parametrizedGroupImplementation = new SchParametrizedGroupDataObjectImplementation(this, (ISch_ParametrizedGroup)ParentObject, IsSupportedParameter);
         }
 
         /// <summary>

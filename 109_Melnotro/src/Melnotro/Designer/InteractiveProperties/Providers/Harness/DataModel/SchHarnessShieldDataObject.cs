@@ -1,24 +1,16 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Melnotro.Common.Wpf.ComponentParameters;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
-using Melnotro.Dxp.Structures;
 using Melnotro.Edp.Classes.Utils;
-using Melnotro.Edp.UI.Controls.Color;
-using InteractiveProperties.Common.Helpers;
-using InteractiveProperties.DataModel.DataObjects;
 using InteractiveProperties.Providers.Harness.DataModel.Helpers;
 using RT_ComponentSearch;
 using RT_SafeInterfaceList;
 using Rt_Schematic;
 using RT_Workspace;
-using RT_TextOutput;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
-using Melnotro.Designer.InteractiveProperties.Common.ColorSwatch;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 {
@@ -170,6 +162,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 
         public SchHarnessShieldDataObject(ISch_HarnessShield parentObject, IDataObjectHelper DataObjectHelper) : base((ISch_Rectangle)parentObject, DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Melnotro.Common.Wpf.ComponentParameters;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
@@ -6,10 +5,7 @@ using RT_ComponentSearch;
 using System.Diagnostics.CodeAnalysis;
 using RT_Workspace;
 using Rt_Schematic;
-using Melnotro.Designer.InteractiveProperties.Common.ColorSwatch;
-using Melnotro.Edp.UI.Controls.Color;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 {
@@ -44,6 +40,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 
         public SchHarnessSpliceDataObject(ISch_HarnessSplice parentObject, IDataObjectHelper DataObjectHelper) : base((ISch_Label)parentObject, DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
         }
 
         /// <summary>

@@ -1,16 +1,14 @@
-using Melnotro.Designer.InteractiveProperties.Common.Extensions;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Edp.Classes.Utils;
 using RT_ComponentSearch;
+using RT_SafeInterfaceList;
 using RT_Workspace;
 using Rt_Schematic;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Melnotro.Common.Wpf.ComponentParameters;
-using Melnotro.Designer.InteractiveProperties.Common.ColorSwatch;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 {
@@ -88,6 +86,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 
         public SchHarnessTwistDataObject(ISch_HarnessTwist parentObject, IDataObjectHelper DataObjectHelper) : base((ISch_Rectangle)parentObject, DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
         }
 
         /// <summary>

@@ -1,17 +1,11 @@
-using Melnotro.Designer.InteractiveProperties.Common.Extensions;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
-using Melnotro.Edp.Common.ExtensionMethods;
-using Melnotro.Edp.Common.Utilities;
 using InteractiveProperties.Providers.Harness.DataModel.Helpers;
 using InteractiveProperties.Providers.SCH.Contracts;
-using RT_TextOutput;
 using RT_Workspace;
 using Rt_Schematic;
 using System.Diagnostics.CodeAnalysis;
-using Melnotro.Common.Wpf.ComponentParameters;
-using Melnotro.Designer.InteractiveProperties.Common.ColorSwatch;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 {

@@ -226,6 +226,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         public SchHarnessWireDataObject(ISch_HarnessWire parentObject, IDataObjectHelper DataObjectHelper)
             : base((ISch_Wire)parentObject, DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
             OnCreating();
         }
 

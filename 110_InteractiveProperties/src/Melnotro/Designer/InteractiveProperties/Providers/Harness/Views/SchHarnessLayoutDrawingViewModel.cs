@@ -1,6 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Contracts.DataViews;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel;
 using InteractiveProperties.Providers.Harness.Views.Behaviors;

@@ -9,6 +9,7 @@ using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Common.Views.Vault;
 using Melnotro.Edp.Interfaces.DataHelpers;
 using Melnotro.Edp.Interfaces.VaultService;
+using IVaultSource = Melnotro.Edp.Interfaces.VaultService.IVaultSource;
 
 namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels;
 

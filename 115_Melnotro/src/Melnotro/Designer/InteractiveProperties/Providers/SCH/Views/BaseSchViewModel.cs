@@ -22,7 +22,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 return null;
             }
 
-            if (wrapperType == BaseWrapperType.HarnessType)
+            if (wrapperType == BaseWrapperType.SchHarnessType)
             {
                 return new SchHarnessTypeWrapper(externalObject);
             }

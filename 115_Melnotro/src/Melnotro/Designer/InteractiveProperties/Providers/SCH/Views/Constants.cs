@@ -6,11 +6,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
     {
         /// <summary>
         /// For each view model type, the properties that stay editable when the object is
-        /// read-only; keys are type names from nameof, so renaming a class keeps the key in step.
+        /// read-only; keys are the view model type names.
         /// </summary>
         public static Dictionary<string, List<string>> EditablePropertiesOfReadonlyObjects = new()
         {
-            { nameof(SchComponentViewModel), new List<string>()
+            { "SchComponentViewModel", new List<string>()
                 {
                     "Designator", "NavigateToObjectCommand", "DesignatorLocked", "DesignatorVisible"
                 }

@@ -260,7 +260,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             get
             {
                 var template = this.Template;
-                return template != null && template.SourceType == SchDocumentPageTemplateSourceType.Managed;
+                return template != null && template.SourceType == SchDocumentPageTemplateSourceType.Vault;
             }
         }
 

@@ -170,7 +170,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         /// The getter and setter go through the data objects; the flag blocks re-entry if a change
         /// notification writes X back while SetX is still running.
         /// </summary>
-        [ConverterType(nameof(SchLengthValueConverter)),
+        [ConverterType("SchLengthValueConverter"),
         HiddenWhenPlacing()]
         public SmartNumericValue<int> X
         {
@@ -196,7 +196,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         }
         private bool supressX;
 
-        [ConverterType(nameof(SchLengthValueConverter)),
+        [ConverterType("SchLengthValueConverter"),
         HiddenWhenPlacing()]
         public SmartNumericValue<int> Y
         {

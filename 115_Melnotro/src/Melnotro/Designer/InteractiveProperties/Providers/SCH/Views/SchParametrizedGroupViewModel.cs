@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Contracts.Editors;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;

@@ -14,7 +14,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
     /// </summary>
     public class SchSchematicBehavior : SchBaseBehavior
     {
-        private bool IsDocumentEditable => GetPropertyValue<bool>(nameof(SchSchematicViewModel.IsDocumentEditable));
+        private bool IsDocumentEditable => GetPropertyValue<bool>(nameof(SchDocumentViewModel.IsDocumentEditable));
 
         public SchSchematicBehavior(BaseViewModel viewModel)
             : base(viewModel)
@@ -25,13 +25,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         {
             UpdateVaultGroup();
             UpdateReadonlyDocumentFields();
-            UpdatePropertyVisible(nameof(SchSchematicViewModel.IsManagedTemplate));
+            UpdatePropertyVisible(nameof(SchDocumentViewModel.IsManagedTemplate));
         }
 
         public override void UpdateDependentProperties(string propertyName)
         {
             // Any property change re-checks the managed-template flag, whatever its name.
-            UpdatePropertyVisible(nameof(SchSchematicViewModel.IsManagedTemplate));
+            UpdatePropertyVisible(nameof(SchDocumentViewModel.IsManagedTemplate));
         }
 
         public override bool GetPropertyEnabled(string propertyName)
@@ -50,11 +50,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             var isVisible = true;
             switch (propertyName)
             {
-                case nameof(SchSchematicViewModel.IsVisibleVaultSection):
+                case nameof(SchDocumentViewModel.IsVisibleVaultSection):
                     isVisible = GetPropertyValue<bool>(propertyName);
                     break;
-                case nameof(SchSchematicViewModel.IsManagedTemplate):
-                    isVisible = GetPropertyValue<bool>(nameof(SchSchematicViewModel.IsManagedTemplate));
+                case nameof(SchDocumentViewModel.IsManagedTemplate):
+                    isVisible = GetPropertyValue<bool>(nameof(SchDocumentViewModel.IsManagedTemplate));
                     break;
             }
 
@@ -73,10 +73,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         {
             // The vault group is found by its display name, so renaming the group silently skips
             // this step.
-            var groupVault = ViewModel.Groups?.FirstOrDefault(g => string.Equals(g.GroupName, "Source"));
+            var groupVault = (ViewModel as IViewGroup)?.Groups?.FirstOrDefault(g => string.Equals(g.GroupName, "Source"));
             if (groupVault != null)
             {
-                var propName = nameof(SchSchematicViewModel.IsVisibleVaultSection);
+                var propName = nameof(SchDocumentViewModel.IsVisibleVaultSection);
                 var isVisible = true;
 
                 // When a search filter applies, the group stays visible only if the property also
@@ -107,21 +107,21 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         /// </summary>
         private static readonly HashSet<string> ReadOnlyDocumentReadOnlyFields = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase)
                                                                                  {
-                                                                                     nameof(SchSchematicViewModel.Template),
-                                                                                     nameof(SchSchematicViewModel.WorkspaceOrientation),
-                                                                                     nameof(SchSchematicViewModel.DocumentBorderStyle),                                                                        
-                                                                                     nameof(SchSchematicViewModel.SnapGridOn),
-                                                                                     nameof(SchSchematicViewModel.SnapGridSize),
-                                                                                     nameof(SchSchematicViewModel.VisibleGrid),
-                                                                                     nameof(SchSchematicViewModel.VisibleGridSize),
-                                                                                     nameof(SchSchematicViewModel.HotSpotGridOn),
-                                                                                     nameof(SchSchematicViewModel.HotSpotGridSize),
-                                                                                     nameof(SchSchematicViewModel.PageOptionsType),
-                                                                                     nameof(SchSchematicViewModel.SheetWidth),
-                                                                                     nameof(SchSchematicViewModel.SheetHeight),
-                                                                                     nameof(SchSchematicViewModel.SheetZonesHorizontalCount),
-                                                                                     nameof(SchSchematicViewModel.SheetZonesVerticalCount),
-                                                                                     nameof(SchSchematicViewModel.SheetMarginWidth)
+                                                                                     nameof(SchDocumentViewModel.Template),
+                                                                                     nameof(SchDocumentViewModel.WorkspaceOrientation),
+                                                                                     nameof(SchDocumentViewModel.DocumentBorderStyle),                                                                        
+                                                                                     nameof(SchDocumentViewModel.SnapGridOn),
+                                                                                     nameof(SchDocumentViewModel.SnapGridSize),
+                                                                                     nameof(SchDocumentViewModel.VisibleGrid),
+                                                                                     nameof(SchDocumentViewModel.VisibleGridSize),
+                                                                                     nameof(SchDocumentViewModel.HotSpotGridOn),
+                                                                                     nameof(SchDocumentViewModel.HotSpotGridSize),
+                                                                                     nameof(SchDocumentViewModel.PageOptionsType),
+                                                                                     nameof(SchDocumentViewModel.SheetWidth),
+                                                                                     nameof(SchDocumentViewModel.SheetHeight),
+                                                                                     nameof(SchDocumentViewModel.SheetZonesHorizontalCount),
+                                                                                     nameof(SchDocumentViewModel.SheetZonesVerticalCount),
+                                                                                     nameof(SchDocumentViewModel.SheetMarginWidth)
                                                                                  };
     }
 }

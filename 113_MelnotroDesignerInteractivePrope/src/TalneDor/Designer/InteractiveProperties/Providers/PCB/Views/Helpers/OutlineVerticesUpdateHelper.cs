@@ -19,7 +19,7 @@ using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 
-namespace TalneDor.Designer.InteractiveProperties.Providers.PCB.Views.Helpers
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Helpers
 {
     public class OutlineVerticesUpdateHelper
     {

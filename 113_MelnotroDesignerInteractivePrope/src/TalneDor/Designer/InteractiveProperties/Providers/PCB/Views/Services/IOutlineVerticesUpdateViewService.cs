@@ -3,7 +3,7 @@ using DevExpress.Xpf.Grid;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 
-namespace TalneDor.Designer.InteractiveProperties.Providers.PCB.Views.Services
+namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Services
 {
     /// <summary>
     /// Adds CSV export of a grid view to the vertex update service, using the given measurement

@@ -1,0 +1,7 @@
+// Stand-in for the host's interop interface RT_DragDrop.IDragDropLibraryComponent.
+namespace RT_DragDrop
+{
+    public interface IDragDropLibraryComponent : IDragDropObject
+    {
+    }
+}

@@ -1,7 +1,0 @@
-// Stand-in for the host's interop interface RT_PCB.IPCB_CursorSnapOptions.
-namespace RT_PCB
-{
-    public interface IPCB_CursorSnapOptions
-    {
-    }
-}

@@ -1,0 +1,8 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_InteractiveMultiRoutingProcess.
+namespace RT_PCB
+{
+    public interface IPCB_InteractiveMultiRoutingProcess : IPCB_CustomInteractiveRoutingProcess
+    {
+        IPCB_MaxMinWidthConstraint GetState_WidthRule();
+    }
+}

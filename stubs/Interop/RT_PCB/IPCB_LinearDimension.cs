@@ -1,0 +1,9 @@
+// Stand-in for the host's interop interface RT_PCB.IPCB_LinearDimension.
+namespace RT_PCB
+{
+    public interface IPCB_LinearDimension : IPCB_Dimension
+    {
+        double GetState_Angle();
+        void SetState_Angle(double value);
+    }
+}

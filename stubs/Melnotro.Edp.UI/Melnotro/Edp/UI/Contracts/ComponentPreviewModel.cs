@@ -1,0 +1,17 @@
+// Stand-in for the host's Melnotro.Edp.UI.Contracts.ComponentPreviewModel: a component's models as the preview loaded them.
+using Melnotro.Edp.Interfaces.ComponentService.Data;
+
+namespace Melnotro.Edp.UI.Contracts
+{
+    public class ComponentPreviewModel
+    {
+        public ComponentPreviewModel(ComponentDetails componentDetails, string errorMessage)
+        {
+            ComponentDetails = componentDetails;
+        }
+
+        public ComponentDetails ComponentDetails { get; }
+
+        public bool IsLoaded => ComponentDetails != null;
+    }
+}

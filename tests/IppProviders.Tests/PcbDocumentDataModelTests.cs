@@ -1,0 +1,154 @@
+using System;
+using System.Linq;
+using Interop;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using PCBInterfaces;
+using RT_PCB;
+using Xunit;
+
+namespace IppProviders.Tests
+{
+    public class PcbDocumentDataModelTests
+    {
+        private static IDataObjectHelper Helper => HostObject.Create<IDataObjectHelper>();
+
+        [Fact]
+        public void BoardSheetIsReadFromTheBoardAndAnEditRunsInsideOneModifyBracket()
+        {
+            var board = HostObject.Create<IPCB_Board2>(typeof(IPCB_Primitive2));
+            var sheet = HostObject.Create<IPCB_Sheet>();
+            sheet.SetState_SheetX(500);
+            HostObject.Answer(board, "GetState_PCBSheet", sheet);
+            var begun = 0;
+            var ended = 0;
+            HostObject.Answer(board, "BeginModify", a => { begun++; return null; });
+            HostObject.Answer(board, "EndModify", a => { ended++; Assert.Equal(700, sheet.GetState_SheetX()); return null; });
+
+            DXP.GlobalVars.Client = HostObject.Create<RT_ClientServerInterface.IClient>();
+            var document = new PcbBoardDataObject(board, Helper);
+            document.Initialize();
+            Assert.Equal(500, document.PcbSheet.SheetX);
+
+            document.PcbSheet.SheetX = 700;
+
+            Assert.Equal(700, sheet.GetState_SheetX());
+            Assert.Equal(1, begun);
+            Assert.Equal(1, ended);
+        }
+
+        [Fact]
+        public void SnappingEntityIsSwitchedOnAndOffInTheBoardsSnapOptions()
+        {
+            var board = HostObject.Create<IPCB_Board2>(typeof(IPCB_Primitive2));
+            var options = HostObject.Create<IPCB_CursorSnapOptions>();
+            options.SetState_SnappingEntitySet(new TSnappingEntitySet(new[] { TSnappingEntity.Grid }));
+            HostObject.Answer(board, "GetState_CursorSnapOptions", options);
+
+            var snapOptions = new PcbBoardDataObject(board, Helper).CursorSnapOptions;
+            snapOptions.SetSnappingEntityEnabled(TSnappingEntity.Guides, true);
+            snapOptions.SetSnappingEntityEnabled(TSnappingEntity.Guides, true);
+            Assert.Equal("Grid,Guides", string.Join(",", options.GetState_SnappingEntitySet().GetValues().OrderBy(e => e)));
+
+            snapOptions.SetSnappingEntityEnabled(TSnappingEntity.Grid, false);
+            Assert.Equal("Guides", string.Join(",", options.GetState_SnappingEntitySet().GetValues()));
+            Assert.False(snapOptions.GetSnappingEntityEnabled(TSnappingEntity.Grid));
+        }
+
+        [Fact]
+        public void TextWithALineBreakIsWrittenBackAndSwitchesMultilineOn()
+        {
+            var text = HostObject.Create<IPCB_Text3>(typeof(IPCB_Primitive2));
+            var dataObject = new PcbTextDataObject(text, Helper);
+
+            dataObject.Text = "one line";
+            Assert.Equal("one line", text.GetState_Text());
+            Assert.False(text.GetState_Multiline());
+
+            dataObject.Text = "first" + Environment.NewLine + "second";
+            Assert.Equal("first" + Environment.NewLine + "second", text.GetState_Text());
+            Assert.True(text.GetState_Multiline());
+        }
+
+        [Fact]
+        public void DimensionPrefixIsWrittenBackAndTheDimensionIsForcedToRedraw()
+        {
+            var dimension = HostObject.Create<IPCB_LinearDimension>(typeof(IPCB_Dimension2), typeof(IPCB_Primitive2));
+            dimension.SetState_TextPrefix("L=");
+            var forced = 0;
+            HostObject.Answer(dimension, "State_ForceChange", a => { forced++; return null; });
+
+            var dataObject = new PcbLinearDimensionDataObject(dimension, Helper);
+            Assert.Equal("L=", dataObject.TextPrefix);
+
+            dataObject.TextPrefix = "W=";
+            Assert.Equal("W=", dimension.GetState_TextPrefix());
+            Assert.Equal(1, forced);
+        }
+
+        [Fact]
+        public void DrillTablePrecisionIsOfferedAsAWrapperAndWrittenBack()
+        {
+            var drillTable = HostObject.Create<IPCB_DrillTableSU>(typeof(IPCB_Primitive2));
+            drillTable.SetState_ImperialPrec(3);
+
+            var dataObject = new PcbDrillTableDataObject(drillTable, Helper);
+            Assert.Equal(3, dataObject.ImperialPrec.WrappedObject);
+
+            dataObject.ImperialPrec = new PrecisionWrapper(4, "4");
+            Assert.Equal(4, drillTable.GetState_ImperialPrec());
+        }
+
+        [Fact]
+        public void BodyHeightIsReadFromTheComponentBodyAndWrittenBack()
+        {
+            var body = HostObject.Create<IPCB_ComponentBody>(typeof(IPCB_Primitive2));
+            body.SetOverallHeight(100);
+
+            var dataObject = new Pcb3DBodyDataObject(body, Helper);
+            Assert.Equal(100, dataObject.OverallHeight);
+
+            dataObject.OverallHeight = 250;
+            Assert.Equal(250, body.GetOverallHeight());
+        }
+
+        [Fact]
+        public void ARoutingProcessBecomesItsDataObjectAndATypedWidthMakesTheWidthModeUserDefined()
+        {
+            var process = HostObject.Create<IPCB_InteractiveRoutingProcess>(typeof(RT_InteractiveProcess.IInteractiveProcess));
+            HostObject.Answer(process, "GetState_ProcessId", 1);
+            var updates = 0;
+            HostObject.Answer(process, "EndUpdate", a => { updates++; return null; });
+            TRoutingWidthMode? mode = null;
+            HostObject.Answer(process, "SetState_RoutingWidthMode", a => { mode = (TRoutingWidthMode)a[0]; return null; });
+
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbRoutingInteractiveProcessDataObject(), new PcbLineRoutingInteractiveProcessDataObject() });
+            var factory = new Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbDataObjectFactory(pluginContainer, HostObject.Create<Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts.IPcbDataObjectHelper>());
+
+            var dataObject = Assert.IsType<PcbRoutingInteractiveProcessDataObject>(factory.CreateDataObjectFromExternalProcess(process));
+            dataObject.Width = 80;
+
+            Assert.Equal(80, process.GetState_Width());
+            Assert.Equal(TRoutingWidthMode.wmUserDefined, mode);
+            Assert.Equal(1, updates);
+        }
+
+        [Fact]
+        public void SelectedBendOfTheOutlineIsReadAndItsAngleWrittenBack()
+        {
+            var outline = HostObject.Create<IPCB_BoardOutline>(typeof(IPCB_Primitive2));
+            var bend = HostObject.Create<IPCB_BendingLine>();
+            bend.SetState_Angle(45);
+            HostObject.Answer(outline, "GetState_SelectedBendingLine", bend);
+
+            DXP.GlobalVars.Client = HostObject.Create<RT_ClientServerInterface.IClient>();
+            var dataObject = new PcbBendDataObject(outline, Helper);
+            dataObject.Initialize();
+            Assert.Equal(45, dataObject.BendAngle);
+
+            dataObject.BendAngle = 90;
+            Assert.Equal(90, bend.GetState_Angle());
+        }
+    }
+}
