@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autofac;
 using Basic;
 using Interop;
 using Melnotro.Sch.Base.Utils;
@@ -20,24 +19,9 @@ namespace Sch.Tests
 {
     public class HierarchyCreatorTests
     {
-        static HierarchyCreatorTests()
+        public HierarchyCreatorTests()
         {
-            // As the schematic core's data-model factory does before its first use.
-            DXP.GlobalVars.Client ??= HostObject.Create<IClient>();
-            var builder = new ContainerBuilder();
-            ModelContext.Init(builder);
-            // The painter measures text with WPF, which does not run here: each character is 1 unit wide.
-            var stringSizeCalculator = HostObject.Create<IStringSizeCalculator>();
-            HostObject.Answer(stringSizeCalculator, "GetStringBounds", args =>
-            {
-                var location = (TLocation)args[0];
-                return new TCoordRect { Left = location.X, Bottom = location.Y, Right = location.X + ((string)args[1]).Length * 100000, Top = location.Y + 100000 };
-            });
-            builder.RegisterInstance(stringSizeCalculator).As<IStringSizeCalculator>();
-            IoCProvider.SetContainer(builder.Build());
-            var helper = HostObject.Create<RT_SchDataModel.ISchDataModelHelper>();
-            HostObject.Answer(helper, "Document_CreateViewNotifier", HostObject.Create<IViewNotifier>());
-            SchDataModel.Instance.SetHelper(helper);
+            IoCProvider.SetContainer(SchDesign.Container);
         }
 
         private static SchSheet Sheet(string path, out IServerDocument serverDocument)

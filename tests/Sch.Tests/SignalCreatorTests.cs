@@ -1,5 +1,4 @@
 using System.Linq;
-using Autofac;
 using Basic;
 using Interop;
 using Melnotro.Sch.Base.Utils;
@@ -27,31 +26,9 @@ namespace Sch.Tests
 {
     public partial class SignalCreatorTests
     {
-        private static readonly IContainer Container;
-
-        static SignalCreatorTests()
-        {
-            // As the schematic core's data-model factory does before its first use.
-            DXP.GlobalVars.Client ??= HostObject.Create<IClient>();
-            var builder = new ContainerBuilder();
-            ModelContext.Init(builder);
-            var stringSizeCalculator = HostObject.Create<IStringSizeCalculator>();
-            HostObject.Answer(stringSizeCalculator, "GetStringBounds", args =>
-            {
-                var location = (TLocation)args[0];
-                return new TCoordRect { Left = location.X, Bottom = location.Y, Right = location.X + ((string)args[1]).Length * 100000, Top = location.Y + 100000 };
-            });
-            builder.RegisterInstance(stringSizeCalculator).As<IStringSizeCalculator>();
-            Container = builder.Build();
-            IoCProvider.SetContainer(Container);
-            var helper = HostObject.Create<RT_SchDataModel.ISchDataModelHelper>();
-            HostObject.Answer(helper, "Document_CreateViewNotifier", HostObject.Create<IViewNotifier>());
-            SchDataModel.Instance.SetHelper(helper);
-        }
-
         public SignalCreatorTests()
         {
-            IoCProvider.SetContainer(Container);
+            IoCProvider.SetContainer(SchDesign.Container);
         }
 
         private static T Create<T>(TObjectId objectId) where T : class => ObjectsFactory.Instance.CreateObjectById(objectId) as T;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autofac;
 using Basic;
 using Interop;
 using Melnotro.Sch.Base.Utils;
@@ -36,22 +35,6 @@ namespace Sch.Tests
     {
         private const string SchematicPath = "/tmp/Repair.SchDoc";
 
-        private static readonly IContainer Container;
-
-        static UniqueIdsRepairTests()
-        {
-            DXP.GlobalVars.Client ??= HostObject.Create<IClient>();
-            var builder = new ContainerBuilder();
-            ModelContext.Init(builder);
-            var stringSizeCalculator = HostObject.Create<IStringSizeCalculator>();
-            HostObject.Answer(stringSizeCalculator, "GetStringBounds", args =>
-            {
-                var location = (TLocation)args[0];
-                return new TCoordRect { Left = location.X, Bottom = location.Y, Right = location.X + ((string)args[1]).Length * 100000, Top = location.Y + 100000 };
-            });
-            builder.RegisterInstance(stringSizeCalculator).As<IStringSizeCalculator>();
-            Container = builder.Build();
-        }
 
         private static SchComponent Component(string uniqueId, string designator)
         {
@@ -68,7 +51,7 @@ namespace Sch.Tests
         private static PluginsResult Repair(IEnumerable<(string UniqueId, string Designator)> parts, UniqueIdMappingInfo[] mappings,
             Annotations annotations, ProjectVariant[] variants, IProject originalProject = null)
         {
-            IoCProvider.SetContainer(Container);
+            IoCProvider.SetContainer(SchDesign.Container);
             var sheet = SchSheet.Create(null);
             foreach (var (uniqueId, designator) in parts)
             {

@@ -12,18 +12,25 @@ namespace Melnotro.Sch.Compilation.Compiler.Processors
 	/// </summary>
 	public class NetLinksProcessor : IObjectsProcessor
 	{
-		private readonly SignalsCreator signalsCreator;
-		private readonly CompiledData compiledData;
+		protected readonly SignalsCreator signalsCreator;
+		protected readonly CompiledData compiledData;
+		private readonly ConnectionType linkType;
 
 		public NetLinksProcessor( SignalsCreator signalsCreator, CompiledData compiledData )
+			: this( signalsCreator, compiledData, ConnectionType.eNet )
+		{
+		}
+
+		protected NetLinksProcessor( SignalsCreator signalsCreator, CompiledData compiledData, ConnectionType linkType )
 		{
 			this.signalsCreator = signalsCreator;
 			this.compiledData = compiledData;
+			this.linkType = linkType;
 		}
 
 		public void Process( CompilationState compilationState )
 		{
-			foreach ( ConnectionLink netLink in compiledData.Project.GetConnectionLinksByType( ConnectionType.eNet ) )
+			foreach ( ConnectionLink netLink in compiledData.Project.GetConnectionLinksByType( linkType ) )
 			{
 				SchematicData schematic = signalsCreator.GetSchematic( netLink.GetSchematicId() );
 				if ( schematic.GetCompileMasksCollector().IsMasked( netLink, schematic.GetCoreObject ) )
@@ -42,10 +49,15 @@ namespace Melnotro.Sch.Compilation.Compiler.Processors
 						continue;
 					}
 					compilationState.AddVisitedConnectionLinks( signal );
-					compilationState.AddVisitedPins( signalsCreator.GetVisitedPins(), signal );
-					compiledData.AddSignal( signal );
+					Add( compilationState, signal );
 				}
 			}
+		}
+
+		protected virtual void Add( CompilationState compilationState, SignalInfo signal )
+		{
+			compilationState.AddVisitedPins( signalsCreator.GetVisitedPins(), signal );
+			compiledData.AddSignal( signal );
 		}
 	}
 }
