@@ -33,6 +33,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
                 var dataObject = pd.CreateDataObjectFromExternalObject(externalObject);
                 if (dataObject != null)
                 {
+                    (dataObject as BaseDataObject)?.Initialize();
                     return dataObject;
                 }
             }
@@ -48,6 +49,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel
                 var copyOfDataObject = propertyProvider.CreateDataObjectFromCopyOfExternalObject(externalObject);
                 if (copyOfDataObject != null)
                 {
+                    (copyOfDataObject as BaseDataObject)?.Initialize();
                     return copyOfDataObject;
                 }
             }

@@ -66,6 +66,27 @@ namespace IppProviders.Tests
         }
 
         [Fact]
+        public void EachSelectedKindReachesTheDataObjectOfItsHostIdAndABoardRegionItsOwn()
+        {
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbTextDataObject(), new PcbArcDataObject(), new PcbFillDataObject(), new PcbRegionDataObject(), new PcbBoardRegionDataObject() });
+            var factory = new PcbDataObjectFactory(pluginContainer, HostObject.Create<IPcbDataObjectHelper>());
+            object Primitive<T>(TObjectId id) where T : class
+            {
+                var primitive = HostObject.Create<T>();
+                HostObject.Answer(primitive, "GetState_ObjectID", id);
+                return primitive;
+            }
+
+            Assert.IsType<PcbTextDataObject>(factory.CreateDataObjectFromExternalObject(Primitive<IPCB_Text>(TObjectId.eTextObject)));
+            Assert.IsType<PcbArcDataObject>(factory.CreateDataObjectFromExternalObject(Primitive<IPCB_Arc>(TObjectId.eArcObject)));
+            Assert.IsType<PcbFillDataObject>(factory.CreateDataObjectFromExternalObject(Primitive<IPCB_Fill>(TObjectId.eFillObject)));
+            Assert.IsType<PcbRegionDataObject>(factory.CreateDataObjectFromExternalObject(Primitive<IPCB_Region2>(TObjectId.eRegionObject)));
+            Assert.IsType<PcbBoardRegionDataObject>(factory.CreateDataObjectFromExternalObject(Primitive<IPCB_BoardRegion>(TObjectId.eRegionObject)));
+            Assert.Null(factory.CreateDataObjectFromExternalObject(Primitive<IPCB_Pad>(TObjectId.ePadObject)));
+        }
+
+        [Fact]
         public void OutlineVerticesAreReadFromCsvAndAMalformedRowIsRejected()
         {
             var path = Path.GetTempFileName();

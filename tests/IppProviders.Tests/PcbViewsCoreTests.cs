@@ -1,4 +1,5 @@
 using System;
+using Autofac;
 using Interop;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
@@ -57,15 +58,20 @@ namespace IppProviders.Tests
 
             var pluginContainer = HostObject.Create<IDependencyContainer>();
             HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbTrackDataObject() });
-            var factory = new PcbDataObjectFactory(pluginContainer, HostObject.Create<IPcbDataObjectHelper>());
+            var pcbFactory = new PcbDataObjectFactory(pluginContainer, HostObject.Create<IPcbDataObjectHelper>());
+            var providerType = typeof(PcbDataObjectFactory).Assembly.GetType("Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbPropertyProvider");
+            var manager = HostObject.Create<IPropertyProviderManager>();
+            HostObject.Answer(manager, "Providers", new[] { (IPropertyProvider)Activator.CreateInstance(providerType, pcbFactory, HostObject.Create<IPcbViewProvider>(), null) });
+            // The panel's data-object factory, as the data model's configurator registers it, readies each data object it hands out.
+            var builder = new ContainerBuilder();
+            builder.RegisterInstance(manager).As<IPropertyProviderManager>();
+            Melnotro.Designer.InteractiveProperties.DataModel.DataModelDependencyContainerConfigurator.Configure(builder);
+            var factory = builder.Build().Resolve<IDataObjectFactory>();
             var hostTracks = new[] { HostObject.Create<IPCB_Track>(typeof(IPCB_Primitive2)), HostObject.Create<IPCB_Track>(typeof(IPCB_Primitive2)) };
             var tracks = Array.ConvertAll(hostTracks, t =>
             {
                 HostObject.Answer(t, "GetState_ObjectID", TObjectId.eTrackObject);
-                var track = (PcbTrackDataObject)factory.CreateDataObjectFromExternalObject(t);
-                // Nothing in the tree calls Initialize yet; it takes the PCB server module from the client.
-                track.Initialize();
-                return track;
+                return (PcbTrackDataObject)factory.CreateDataObjectFromExternalObject(t);
             });
 
             var strategy = new PcbPrimitiveGroupUpdateStrategy();
