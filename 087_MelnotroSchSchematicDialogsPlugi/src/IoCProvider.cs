@@ -13,6 +13,7 @@ namespace Melnotro.Sch.SchematicDialogs.Plugin
             // SingleInstance makes every resolve from this container share one view model, so
             // state persists between dialog runs.
             builder.RegisterType<AlternatePinFunctionsViewModel>().SingleInstance();
+            builder.RegisterType<Melnotro.Sch.SchematicDialogs.UI.ViewModels.SelectHarnessConnectors.SelectHarnessConnectorsViewModel>();
 
             return builder.Build();
         }

@@ -19,5 +19,10 @@ namespace Melnotro.Sch.SchematicDialogs.Plugin
         {
             return new AlternatePinFunctionsDialog(this.container);
         }
+
+        public ISelectHarnessConnectorsDialog CreateSelectHarnessConnectorsDialog()
+        {
+            return new SelectHarnessConnectorsDialog(this.container);
+        }
     }
 }

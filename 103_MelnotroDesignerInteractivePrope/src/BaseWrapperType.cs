@@ -14,6 +14,10 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         PcbDiffPairWithLength,
         PcbLayer,
         PcbDrillPair, // It is not possible to process PadHole1 and PadHole2 separately
-        SchHarnessType
+        SchHarnessType,
+        // Other names of the harness-type wrapper that the schematic view models ask for.
+        eSchHarnessType = SchHarnessType,
+        HarnessType = SchHarnessType,
+        Element = SchHarnessType
     } ;
 }

@@ -27,6 +27,8 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
 
         bool IsDialogMode { get; }
 
+        bool IsPlacing { get; }
+
         bool ShowTitle { get; set; }
 
         bool NeedsDisplayObjectCount { get; }

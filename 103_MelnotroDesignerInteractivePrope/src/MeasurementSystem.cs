@@ -7,6 +7,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
     {
         Metric,
         Imperial,
+        Millimeters = Metric, // The PCB snap ranges' name for the metric system
         Mils = Imperial, // The schematic converters' name for the imperial (mil) system
         Undefined, // No object to take the units from
         Default = Metric

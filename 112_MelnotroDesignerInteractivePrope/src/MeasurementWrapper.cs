@@ -7,7 +7,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
     /// Base of the PCB row wrappers whose values are lengths: the data object that lists them tells
     /// the measurement system the values are shown in. The wrapped value can be replaced.
     /// </summary>
-    public abstract class MeasurementWrapper : BaseWrapper<object>, IBaseWrapper
+    public abstract class MeasurementWrapper : BaseWrapper, IBaseWrapper
     {
         private object wrappedObject;
 

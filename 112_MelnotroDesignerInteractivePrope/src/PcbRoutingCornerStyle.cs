@@ -9,5 +9,7 @@ public enum PcbRoutingCornerStyle : byte
     CornerStyle45, 
     CornerStyleRouting90,
     CornerStyleRouting45,
-    CornerStyleAny
+    CornerStyleAny,
+
+    Arc45 = CornerStyleRouting45 // The new workflow's name: 45 degrees with rounded corners
 }

@@ -19,7 +19,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         public System.Collections.Generic.IEnumerable<PcbLayerWrapper> GetPossibleLayers()
         {
-            return GetLayerListInDisplayOrder(ShowPhysicalLayers: true, ShowInternalPlanes: false, ShowMechanicalLayers: true, ShowDrillLayers: true, ShowDielectricLayers: false, ApplyMechanicalLayerFilter: true, FilterForAllowedCoreLayers: false, ShowLayersWithNoObjects: false, ShowLayersNotUsedByPrims: false);
+            return GetLayerListInDisplayOrder(true, false, true, true, false, true, false, false, false);
         }
 
         #region OverridedFunctions

@@ -9,5 +9,7 @@ public enum SnapToObjectsMode
 
     AllLayers,
 
-    CurrentLayer
+    CurrentLayer,
+
+    SnapOff = Disable // The new workflow's name
 }

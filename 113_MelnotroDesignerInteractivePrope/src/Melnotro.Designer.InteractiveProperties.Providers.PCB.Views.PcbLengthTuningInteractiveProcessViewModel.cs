@@ -10,7 +10,6 @@ using Melnotro.Designer.InteractiveProperties.Common.Views;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.UI.Controls.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors;
@@ -279,7 +278,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             }
         }
 
-        [ConverterType(nameof(LengthConverter))]
+        [ConverterType("LengthConverter")]
         public SmartNumericValue<int> TargetLength
         {
             get => GetTargetLength();

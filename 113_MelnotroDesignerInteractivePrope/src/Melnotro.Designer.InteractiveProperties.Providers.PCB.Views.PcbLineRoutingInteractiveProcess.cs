@@ -51,8 +51,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             // The layer list comes from the first data object only; with no selection this returns
             // null, not an empty list.
-            return (DataObjectsInternal?.FirstOrDefault() as BasePcbDataObject)?.GetLayerListInDisplayOrder(showMechanical: true, showCopper: true, showTop: true, allowedOnly: true, showMultiLayer: true,
-                showBottom: false, showUntyped: false, showInternalPlanes: false, showChannels: false);
+            return (DataObjectsInternal?.FirstOrDefault() as BasePcbDataObject)?.GetLayerListInDisplayOrder(includeSignal: true, includeInternalPlanes: false, includeMechanical: true, includeMisc: true);
         }
 
         protected override object GetEmptySelectionForExternalListProperty(string propertyName)
@@ -121,7 +120,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             set => CurrentLayer = value;
         }
 
-        [ConverterType(nameof(LengthConverter))]
+        [ConverterType("LengthConverter")]
         public SmartNumericValue<int> LineWidth
         {
             get => GetLineWidth();

@@ -1509,7 +1509,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             }
             else
             {
-                IBaseWrapper retObject = WrapExternalObject(value, BaseWrapperType.eEmbedded_Layer);
+                IBaseWrapper retObject = WrapExternalObject(value, BaseWrapperType.PcbLayer);
                 return retObject;
             }
         }

@@ -283,7 +283,7 @@ public class PcbAccordionViewModel : BasePcbViewModel, IPcbNetHolder
             // Ignores writes while the data objects are being swapped. See OnDataObjectsChanging.
             if (suppressNotifications)
                 return;
-            if (value == LastSourceDiffPair as PcbNetWithLengthInterfaceWrapper)
+            if (value == LastSourceDiffPair as PcbDiffPairWithLengthInterfaceWrapper)
                 return;
 
             // The backing fields are cleared directly rather than through the public setters.

@@ -280,6 +280,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         public ICommand ImportFromCsvCommand => importFromCsvCommand ??= new RelayCommand(ImportFromCsv, _ => true, nameof(ImportFromCsvCommand), this);
 
+        /// <summary>Replaces the outline with the vertices of a CSV file the user picks, as one batch of changes.</summary>
+        private void ImportFromCsv(object obj)
+        {
+            CancelCumulativeChanges(this);
+            outlineVerticesUpdateViewService.ImportFromCsv(PolySegments, DataObjects.FirstOrDefault(), SubmitCumulativeChange);
+            ApplyCumulativeChanges(this);
+        }
+
         public ICommand AddCoverlayRegionsCommand => addCoverlayRegionsCommand ?? (addCoverlayRegionsCommand = new RelayCommand(AddCoverlayRegions, CanAddCoverlayRegions, nameof(AddCoverlayRegionsCommand), this));
 
         private void AddCoverlayRegions(object obj)

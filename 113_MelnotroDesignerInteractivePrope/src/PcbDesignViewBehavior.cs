@@ -21,7 +21,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             {
                 case "DocumentPath":
                     var value = this.GetPropertyValue<PcbDesignViewSource>("Source");
-                    return value == PcbDesignViewSource.ExternalDocument;
+                    return value == PcbDesignViewSource.SpecifyDocument;
                 default:
                     return true;
             }

@@ -81,7 +81,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             }
             // The graphical definition of a view port works on one item at a time and only if a view is attached to a pcd document (not to a child board file)
             return DataObjects?.Count() <= 1 &&
-                   (designView.Source == PcbDesignViewSource.PcbDocument || !designView.HasChildBoard &&
+                   (designView.Source == PcbDesignViewSource.ThisDocument || !designView.HasChildBoard &&
                     string.Equals(DocumentPath, designView.DocumentPath, StringComparison.OrdinalIgnoreCase));
                     
         }
@@ -208,7 +208,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         protected override void OnDataObjectsChanged()
         {
             base.OnDataObjectsChanged();
-            // While placing, a view with no child board file name is switched to the PcbDocument
+            // While placing, a view with no child board file name is switched to the ThisDocument
             // source.
             if (IsPlacing)
             {
@@ -217,7 +217,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 // Null and empty names are both treated as having no child board.
                 if (designView != null && string.IsNullOrEmpty(designView.GetChildBoardFileName()))
                 {
-                    designView.Source = PcbDesignViewSource.PcbDocument;
+                    designView.Source = PcbDesignViewSource.ThisDocument;
                 }
             }
         }
@@ -700,9 +700,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             if (DataObjectsInternal == null)
             {
-                // With no data objects the default shown is PcbDocument, the same source placement
+                // With no data objects the default shown is ThisDocument, the same source placement
                 // switches to.
-                return PcbDesignViewSource.PcbDocument;
+                return PcbDesignViewSource.ThisDocument;
             }
             return (PcbDesignViewSource)GetDataObjectPropertyValue(nameof(Source));
         }

@@ -10,7 +10,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Mod
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Edp.Classes;
 using Melnotro.Edp.Interfaces;
-using static RT_PCB;
+using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
@@ -142,7 +142,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 }
 
                 DataObjectsInternal = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(DataObjects));
             }
         }
         #endregion

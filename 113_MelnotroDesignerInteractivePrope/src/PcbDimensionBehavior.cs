@@ -18,7 +18,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         public override bool GetPropertyEnabled(string propertyName)
         {
             // The sample is display only and is disabled regardless of the base rule.
-            if (string.Equals(propertyName, nameof(PcbDimensionInteractiveProcessViewModel.Sample)))
+            if (string.Equals(propertyName, nameof(PcbDimensionViewModel.Sample)))
             {
                 return false;
             }
@@ -32,7 +32,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             bool isDimensionTextKindValueDefined = IsDimensionTextKindValueDefined();
             switch (propertyName)
             {
-                case nameof(PcbDimensionInteractiveProcessViewModel.FontSettings):
+                case nameof(PcbDimensionViewModel.FontSettings):
                     // During a search a non-matching field stays hidden; a matching one still
                     // follows the text kind rule below.
                     if (IsSearchableProperty(propertyName))
@@ -44,23 +44,23 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                     // General font settings need one defined text kind across the selection.
                     retVal = isDimensionTextKindValueDefined;
                     break;
-                case nameof(PcbDimensionInteractiveProcessViewModel.TrueTypeSettingsFont):
+                case nameof(PcbDimensionViewModel.TrueTypeSettingsFont):
                     if (IsSearchableProperty(propertyName))
                     {
                         retVal &= IsVisibleProperty(propertyName);
                         if (!retVal)
                             break;
                     }
-                    retVal = isDimensionTextKindValueDefined && GetDimensionTextKind() == PcbDimensionTextKind.eTextTrueType;
+                    retVal = isDimensionTextKindValueDefined && GetDimensionTextKind() == PcbDimensionTextKind.TrueType;
                     break;
-                case nameof(PcbDimensionInteractiveProcessViewModel.StrokeSettingsFont):
+                case nameof(PcbDimensionViewModel.StrokeSettingsFont):
                     if (IsSearchableProperty(propertyName))
                     {
                         retVal &= IsVisibleProperty(propertyName);
                         if (!retVal)
                             break;
                     }
-                    retVal = isDimensionTextKindValueDefined && GetDimensionTextKind() == PcbDimensionTextKind.eTextStroke;
+                    retVal = isDimensionTextKindValueDefined && GetDimensionTextKind() == PcbDimensionTextKind.Stroke;
                     break;
             }
 
@@ -90,9 +90,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             switch (propertyName)
             {
                 case "DimensionTextKind":
-                    UpdatePropertyVisible(nameof(PcbDimensionInteractiveProcessViewModel.FontSettings));
-                    UpdatePropertyVisible(nameof(PcbDimensionInteractiveProcessViewModel.TrueTypeSettingsFont));
-                    UpdatePropertyVisible(nameof(PcbDimensionInteractiveProcessViewModel.StrokeSettingsFont));
+                    UpdatePropertyVisible(nameof(PcbDimensionViewModel.FontSettings));
+                    UpdatePropertyVisible(nameof(PcbDimensionViewModel.TrueTypeSettingsFont));
+                    UpdatePropertyVisible(nameof(PcbDimensionViewModel.StrokeSettingsFont));
                     break;
             }
         }
@@ -103,7 +103,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         public override void SetInitialState()
         {
             UpdateDependentProperties("DimensionTextKind");
-            UpdatePropertyEnabled(nameof(PcbDimensionInteractiveProcessViewModel.Sample));
+            UpdatePropertyEnabled(nameof(PcbDimensionViewModel.Sample));
         }
     }
 }

@@ -13,7 +13,6 @@ using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Views.BehaviorsViewData;
 using Melnotro.Designer.InteractiveProperties.Views.ViewModels;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views

@@ -3,16 +3,13 @@ using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Common.Views;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
-using Melnotro.Designer.InteractiveProperties.Contracts.Enums;
 using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
-using Melnotro.Designer.InteractiveProperties.Contracts.PCB;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Collections;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Views.Contracts;
 
 using System;
 using System.Collections.Generic;
@@ -24,8 +21,6 @@ using Melnotro.Dxp.Interfaces;
 using Melnotro.Edp.Interfaces;
 using RT_PCB;
 using Melnotro.Designer.InteractiveProperties;
-using Melnotro.Designer.InteractiveProperties.DataModel.Enums;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Layout;
 using Melnotro.Designer.InteractiveProperties.Views.ViewModels;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views

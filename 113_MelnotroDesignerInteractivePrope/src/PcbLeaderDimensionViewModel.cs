@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors;
-using Melnotro.Designer.InteractiveProperties.Common.Views.Extensions;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
@@ -165,7 +164,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         private bool supressShape;
 
-        [EditorAvailable(xPCBTypes.TPrimitiveAttribute.eText)]
+        [EditorAvailable(xPCBTypes.TPrimitiveAttribute.ePrimitiveAttribute_StringText)]
         public string Text
         {
             get { return GetText(); }
@@ -229,10 +228,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         private PcbLeaderDimensionArrowStyle GetArrowStyle()
         {
-            // With no selection the panel shows AllInside rather than an empty field, because an
+            // With no selection the panel shows Arrow rather than an empty field, because an
             // enum cannot be null. The cast throws if the stored value is not of this enum type.
             if (DataObjectsInternal == null)
-                return PcbLeaderDimensionArrowStyle.AllInside;
+                return PcbLeaderDimensionArrowStyle.Arrow;
 
             return (PcbLeaderDimensionArrowStyle) GetDataObjectPropertyValue(nameof (ArrowStyle));
         }

@@ -475,7 +475,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
             shapeAndShapeWrapper2.NotifyPropertiesChanged();
             // Paste layers come in pairs. The partner layer from GetPairLayerId is also refreshed,
             // because its shown values can follow this edit.
-            if (layerSizeAndShapeWrapper.LayerKind == LayerKind.TopPaste || layerSizeAndShapeWrapper.LayerKind == LayerKind.BottomPaste)
+            if (layerSizeAndShapeWrapper.LayerKind == LayerKind.Paste)
             {
               uint pairLayerToUpdate = (uint) PcbPadDataObject.GetPairLayerId(tv7Layer.ID);
               (dataObject.LayerSizesAndShapes?.FirstOrDefault<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (l => ((IPcbLayerWrapper) l).LayerId == pairLayerToUpdate)) as PcbLayerSizeAndShapeWrapperBase)?.NotifyPropertiesChanged();
@@ -944,7 +944,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       object propertyValue = this.GetDataObjectPropertyValue("Layer");
       if (propertyValue == null)
         return this.GetEmptySelectionForExternalListProperty("Layer") as IBaseWrapper;
-      IBaseWrapper baseWrapper = this.WrapExternalObject(propertyValue);
+      IBaseWrapper baseWrapper = this.WrapExternalObject(propertyValue, BaseWrapperType.PcbLayer);
 
       return baseWrapper;
     }
@@ -1200,12 +1200,12 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       PcbPadDataObject padWithMaxLayersNumber = (PcbPadDataObject) null;
       // Starts at MultilayerPad so that the first pad found with that type ends the search at
       // once. That type counts as the most layers.
-      SimpleModePadType maxSimpleModePadType = SimpleModePadType.MultilayerPad;
+      SimpleModePadType maxSimpleModePadType = SimpleModePadType.ThPad;
       foreach (PcbPadDataObject dataObject in this.DataObjects)
       {
         SimpleModePadType simpleModePadType = dataObject.GetSimpleModePadType();
         // A multilayer pad wins outright, and later pads are not examined.
-        if (simpleModePadType == SimpleModePadType.MultilayerPad)
+        if (simpleModePadType == SimpleModePadType.ThPad)
         {
           padWithMaxLayersNumber = dataObject;
           break;
@@ -1213,14 +1213,14 @@ private bool supressBottomCounterHoleFeatureAngle = false;
         // The search stops improving once a pad with both the TopLayer and BottomLayer flags is
         // held. Until then a pad with both flags replaces the holder, and so does any pad while
         // the holder has neither flag.
-        if (!maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.TopLayer) || !maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.BottomLayer))
+        if (!maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.SmdTopLayer) || !maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.SmdBottomLayer))
         {
-          if (simpleModePadType.HasFlag((Enum) SimpleModePadType.TopLayer) && simpleModePadType.HasFlag((Enum) SimpleModePadType.BottomLayer))
+          if (simpleModePadType.HasFlag((Enum) SimpleModePadType.SmdTopLayer) && simpleModePadType.HasFlag((Enum) SimpleModePadType.SmdBottomLayer))
           {
             padWithMaxLayersNumber = dataObject;
             maxSimpleModePadType = simpleModePadType;
           }
-          if (!maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.TopLayer) && !maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.BottomLayer))
+          if (!maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.SmdTopLayer) && !maxSimpleModePadType.HasFlag((Enum) SimpleModePadType.SmdBottomLayer))
           {
             padWithMaxLayersNumber = dataObject;
             maxSimpleModePadType = simpleModePadType;
@@ -1381,7 +1381,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       }
     }
 
-    [EditorAvailable(TPrimitive.ePad)]
+    [EditorAvailable(TObjectId.ePadObject)]
     public string Name
     {
       get => this.GetName();

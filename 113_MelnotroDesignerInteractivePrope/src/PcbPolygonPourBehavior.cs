@@ -16,7 +16,7 @@ public class PcbPolygonPourBehavior(BaseViewModel viewModel) : BaseBehavior(view
     // With no FillMode property, every mode-dependent field stays enabled.
     return propertyName switch
     {
-      "TrackWidth" => GetPolygonPourFillMode() is null or PolygonPourFillMode.Hatched or PolygonPourFillMode.Outline,
+      "TrackWidth" => GetPolygonPourFillMode() is null or PolygonPourFillMode.Hatched or PolygonPourFillMode.None,
       "Grid" => GetPolygonPourFillMode() is null or PolygonPourFillMode.Hatched,
       "HatchingStyle" => GetPolygonPourFillMode() is null or PolygonPourFillMode.Hatched,
       _ => true
@@ -97,7 +97,7 @@ public class PcbPolygonPourBehavior(BaseViewModel viewModel) : BaseBehavior(view
 
         if (GetPolygonPourFillMode() is { } outlineFillMode)
         {
-          isVisible &= fillModePropertyDefined && outlineFillMode == PolygonPourFillMode.Outline;
+          isVisible &= fillModePropertyDefined && outlineFillMode == PolygonPourFillMode.None;
         }
         break;
     }

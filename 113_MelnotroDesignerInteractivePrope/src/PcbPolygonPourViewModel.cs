@@ -1,7 +1,4 @@
-using Melnotro.Common.Retser;
 using Melnotro.Controls.Wpf;
-using Melnotro.Designer.InteractiveProperties.Common.Helpers;
-using Melnotro.Designer.InteractiveProperties.Common.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Common.Views;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
@@ -24,10 +21,10 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DevExpress.Data.Extensions;
-using DevExpress.Xpf.Core.ConditionalAppearance;
 using DevExpress.Xpf.Grid;
 using WarmUpAttribute = Melnotro.Designer.InteractiveProperties.Contracts.ViewModels.WarmUpAttribute;
-using xPCBTypes = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.xPCBTypes;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters;
+using SquareMilsConverter = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters.SquareMilsValueConverter;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
@@ -473,6 +470,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         }
 
         public ICommand ImportFromCsvCommand => importFromCsvCommand ??= new RelayCommand(ImportFromCsv, _ => true, nameof(ImportFromCsvCommand), this);
+
+        /// <summary>Replaces the outline with the vertices of a CSV file the user picks, as one batch of changes.</summary>
+        private void ImportFromCsv(object obj)
+        {
+            CancelCumulativeChanges(this);
+            outlineVerticesUpdateViewService.ImportFromCsv(PolySegments, DataObjects.FirstOrDefault(), SubmitCumulativeChange);
+            ApplyCumulativeChanges(this);
+        }
 
         private void BeginBatchChanges()
         {
@@ -1805,8 +1810,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         /// </summary>
         private static readonly object[] PolygonPourPadSurroundModePossibleValues =
         {
-            PolygonPourPadSurroundMode.Square,
-            PolygonPourPadSurroundMode.Circular,
+            DataModel.PolygonPourPadSurroundMode.Octagons,
+            DataModel.PolygonPourPadSurroundMode.Arcs,
         };
 
         /// <summary>
@@ -1814,10 +1819,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         /// </summary>
         private static readonly object[] HatchingStylePossibleValues =
         {
-            PolygonPourHatchingStyle.FortyFiveDegrees,
-            PolygonPourHatchingStyle.NinetyDegrees,
-            PolygonPourHatchingStyle.Horizontal,
-            PolygonPourHatchingStyle.Vertical,
+            PolygonPourHatchingStyle.HatchStyle45,
+            PolygonPourHatchingStyle.HatchStyle90,
+            PolygonPourHatchingStyle.HatchStyleHorizontal,
+            PolygonPourHatchingStyle.HatchStyleVertical,
         };
 
         #endregion

@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.ComponentModel.Composition;
-using RT_PCB=Melnotro.RT.PCB;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
-using Melnotro.Designer.InteractiveProperties.Contracts.Providers.PCB;
+using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters;
 using IView=Melnotro.Designer.InteractiveProperties.Contracts.IView;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.DataModel.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ServiceInterfaces;namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views {/// <summary>
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views {/// <summary>
 /// Provides customised view model for the Rectangle Tool.
 /// </summary>
 [WarmUpAttribute]
@@ -549,7 +549,7 @@ public class PcbRectangleToolViewModel : PcbPrimitiveViewModel
 
         // The raw layer is wrapped so that it can be compared with the wrapped entries in the
         // possible-values list.
-        IBaseWrapper wrapperObject = WrapExternalObject(externalObject, BaseWrapperType.WrappedObject);
+        IBaseWrapper wrapperObject = WrapExternalObject(externalObject, BaseWrapperType.PcbLayer);
 
         return wrapperObject;
     }

@@ -444,6 +444,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 return importFromCsvCommand ?? (importFromCsvCommand = new RelayCommand(ImportFromCsv, obj => true, nameof(ImportFromCsvCommand), this));
             }
         }
+
+        /// <summary>Replaces the outline with the vertices of a CSV file the user picks, as one batch of changes.</summary>
+        private void ImportFromCsv(object obj)
+        {
+            CancelCumulativeChanges(this);
+            outlineVerticesUpdateViewService.ImportFromCsv(PolySegments, DataObjects.FirstOrDefault(), SubmitCumulativeChange);
+            ApplyCumulativeChanges(this);
+        }
         #endregion
 
         private void BeginBatchChanges()

@@ -85,7 +85,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
                 // The delay gives the panel time to show the message before the pour runs on this
                 // same thread.
-                await ReplaceNotificationCommand(NotificationMessageType.Info, "Repouring...", 200);
+                await ReplaceNotificationCommand(NotificationMessageType.Information, "Repouring...", 200);
 
                 var stopwatch = this.StartRecordTime();
                 try

@@ -776,7 +776,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             SetDataObjectPropertyValue(nameof(Layer), newValue?.WrappedObject);
             OnPropertyChanged(nameof(Layer));
         }
-        [EditorAvailable(xPCBTypes.TPrimitiveAttribute.eText)]
+        [EditorAvailable(xPCBTypes.TPrimitiveAttribute.ePrimitiveAttribute_StringText)]
         public string Text
         {
             get { return GetText(); }

@@ -1,3 +1,4 @@
+using PcbViaPadStackViewModel = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.PcbViaViewModel;
 using System.Linq;
 using System.Windows;
 using Melnotro.Designer.InteractiveProperties.Contracts;

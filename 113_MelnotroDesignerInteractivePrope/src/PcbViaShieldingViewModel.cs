@@ -9,6 +9,8 @@ using Melnotro.Designer.InteractiveProperties.Views;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
+    using Common = Melnotro.Designer.InteractiveProperties.Contracts.Common;
+
     /// <summary>
     /// View model for the via shielding property panel; each public property reads an accumulated
     /// value across the selected data objects and writes through a cumulative change.

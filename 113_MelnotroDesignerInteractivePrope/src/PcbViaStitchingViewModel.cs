@@ -13,6 +13,8 @@ using Melnotro.Designer.InteractiveProperties.Views;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
+    using Common = Melnotro.Designer.InteractiveProperties.Contracts.Common;
+
     /// <summary>
     /// View model for the via stitching property panel; unlike shielding it validates Grid against
     /// HoleSize before submitting either.

@@ -1,3 +1,4 @@
+using PcbViaPadStackViewModel = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.PcbViaTemplateBasedViewModel;
 using Melnotro.Designer.InteractiveProperties.Views;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views

@@ -4,15 +4,11 @@ using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Views.DialogForms;
-using Melnotro.Designer.InteractiveProperties.Views.Resources;
-using Melnotro.Designer.InteractiveProperties.Views.Settings;
 using Melnotro.Controls.Wpf;
 using DevExpress.Mvvm;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Immutable;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
@@ -277,7 +273,7 @@ public class PcbViaTemplateBasedViewModel : PcbNetPrimitiveViewModel
     /// </summary>
     private void OnUseSameExpansionsChanged()
     {
-        EndUpdate(submitCumulative: true);
+        EndUpdate(true);
     }
 
     public bool UseSameExpansions
@@ -540,7 +536,7 @@ public class PcbViaTemplateBasedViewModel : PcbNetPrimitiveViewModel
                                    () => IsLinkedToLibrary,
                                    "UnlinkFromTemplateCommand",
                                    this,
-                                   ignoreExceptions: false);
+                                   null);
         }
     }
 

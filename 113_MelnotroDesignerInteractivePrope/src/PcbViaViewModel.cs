@@ -246,9 +246,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                     // Tenting follows the feature side only for the mask feature, or for the
                     // plating feature when the combined structure type is eViaSingleSided. For any
                     // other feature, only the side or material is copied.
-                    if (viaObject != null && (feature.FeatureType == ViaStructureFeatureType.eViaMask
+                    if (viaObject != null && (feature.FeatureType == ViaStructureFeatureType.ViaStructureFeatureTypeTenting
                         ||
-                        (feature.FeatureType == ViaStructureFeatureType.eViaPlating &&
+                        (feature.FeatureType == ViaStructureFeatureType.ViaStructureFeatureTypeCapping &&
                          ViaStructureType == TViaStructureType.eViaSingleSided)))
                     {
                         // Writing IsTentingTop and IsTentingBottom on the data objects can come
@@ -260,15 +260,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                         {
                             switch (feature.FeatureSide)
                             {
-                                case ViaStructureFeatureSide.eTop:
+                                case ViaStructureFeatureSide.ViaStructureFeatureSideTop:
                                     viaObject.IsTentingTop = true;
                                     viaObject.IsTentingBottom = false;
                                     break;
-                                case ViaStructureFeatureSide.eBottom:
+                                case ViaStructureFeatureSide.ViaStructureFeatureSideBottom:
                                     viaObject.IsTentingTop = false;
                                     viaObject.IsTentingBottom = true;
                                     break;
-                                case ViaStructureFeatureSide.eBoth:
+                                case ViaStructureFeatureSide.ViaStructureFeatureSideBoth:
                                     viaObject.IsTentingTop = true;
                                     viaObject.IsTentingBottom = true;
                                     break;
@@ -355,7 +355,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                         // those writes are not turned back into feature edits here.
                         if (dataObject is PcbViaDataObject viaObject && !tentingSyncronization)
                         {
-                            var viaFeature = viaObject.GetFeatureByType(TViaStructureFeatureType.eViaMask);
+                            var viaFeature = viaObject.GetFeatureByType(TViaStructureFeatureType.ViaStructureFeatureTypeTenting);
 
                             if (viaFeature != null && viaFeature.CanEditFeature)
                             {
@@ -371,13 +371,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                                             viaObject.IsTentingTop = true;
                                             viaObject.IsTentingBottom = false;
 
-                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.eTop);
+                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.ViaStructureFeatureSideTop);
                                         }
                                         else
                                         {
                                             viaObject.IsTentingTop = false;
                                             viaObject.IsTentingBottom = true;
-                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.eBottom);
+                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.ViaStructureFeatureSideBottom);
                                         }
                                     }
                                     else
@@ -387,13 +387,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                                         {
                                             viaObject.IsTentingBottom = true;
                                             viaObject.IsTentingTop = false;
-                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.eBottom);
+                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.ViaStructureFeatureSideBottom);
                                         }
                                         else
                                         {
                                             viaObject.IsTentingBottom = false;
                                             viaObject.IsTentingTop = true;
-                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.eTop);
+                                            viaFeature.SetFeatureSide(ViaStructureFeatureSide.ViaStructureFeatureSideTop);
                                         }
                                     }
                                 }
@@ -480,14 +480,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
                         foreach (var viaObject in DataObjects)
                         {
-                            var viaFeature = viaObject.GetFeatureByType(TViaStructureFeatureType.eViaMask);
+                            var viaFeature = viaObject.GetFeatureByType(TViaStructureFeatureType.ViaStructureFeatureTypeTenting);
 
                             if (viaFeature == null || !viaFeature.CanEditFeature || viaObject == null)
                             {
                                 continue;
                             }
 
-                            if (viaFeature.FeatureSide == ViaStructureFeatureSide.eTop)
+                            if (viaFeature.FeatureSide == ViaStructureFeatureSide.ViaStructureFeatureSideTop)
                             {
                                 viaObject.IsTentingTop = true;
                                 viaObject.IsTentingBottom = false;
@@ -510,7 +510,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
                             foreach (var via in DataObjects)
                             {
-                                var viaFeature = via.GetFeatureByType(TViaStructureFeatureType.eViaMask);
+                                var viaFeature = via.GetFeatureByType(TViaStructureFeatureType.ViaStructureFeatureTypeTenting);
 
                                 if (viaFeature == null || !viaFeature.CanEditFeature)
                                 {
@@ -523,7 +523,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                                     via.IsTentingBottom = true;
                                 }
 
-                                viaFeature.FeatureSide = ViaStructureFeatureSide.eBoth;
+                                viaFeature.FeatureSide = ViaStructureFeatureSide.ViaStructureFeatureSideBoth;
                             }
 
                             break;
@@ -614,7 +614,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                                         dataObjectLayerRadius.Radius = layerRadiusWrapper.Radius;
                                     }
                                     break;
-                                case nameof(PcbLayerRadiusWrapper.ThermalReliefData):
+                                case "ThermalReliefData":
                                     dataObject.SetThermalReliefData(layer, layerRadiusWrapper.PcbThermalRelief.ThermalReliefData);
                                     if (isMultiSelectedLayerActive)
                                     {
@@ -729,9 +729,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         public bool IsPreviewShown { get; set; }
 
         public override string DefaultFocusedPropertyName => Mode == TPadMode.ePadMode_Simple
-            ? nameof(Diameter)
+            ? nameof(LayerDiameters)
             : nameof(HoleSize);
-        protected override Contracts.IBaseWrapper GetActiveSizeAndShape()
+        protected override InteractiveProperties.Contracts.IBaseWrapper GetActiveSizeAndShape()
         {
             var dataObject = LayerDiameters;
             return dataObject?.FirstOrDefault();

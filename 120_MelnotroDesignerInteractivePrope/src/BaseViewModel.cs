@@ -112,8 +112,23 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         [ViewGeneratorIgnore]
         public virtual string DefaultFocusedPropertyName => null;
 
-        /// <summary>The property the panel focuses now; the default one unless the state of the selection picks another.</summary>
-        public virtual string FocusedPropertyName => DefaultFocusedPropertyName;
+        /// <summary>The property the panel focuses now; the default one unless the state of the selection or a focused nested object picks another.</summary>
+        public virtual string FocusedPropertyName
+        {
+            get => focusedPropertyName ?? DefaultFocusedPropertyName;
+            set
+            {
+                focusedPropertyName = value;
+                OnPropertyChanged(nameof(FocusedPropertyName));
+            }
+        }
+
+        private string focusedPropertyName;
+
+        /// <summary>Focuses an object nested in the selection (an entry of a sheet symbol, a parameter); a view model with nested objects overrides it.</summary>
+        public virtual void FocusNestedObject(object nestedObject)
+        {
+        }
 
         /// <summary>The view model is enabled while its selection can be edited.</summary>
         protected virtual void CheckViewModelEnabled()
@@ -171,9 +186,17 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         [ViewGeneratorIgnore]
         public bool ShowTitle { get; set; } = true;
 
+        /// <summary>Shows the properties embedded in another object's panel, as its data objects say.</summary>
+        [ViewGeneratorIgnore]
+        public bool IsEmbeddedProperties => DataObjectsInternal?.OfType<BaseDataObject>().Any(o => o.IsEmbeddedProperties) ?? false;
+
         /// <summary>Shows the defaults of new primitives rather than placed ones.</summary>
         [ViewGeneratorIgnore]
         public bool IsPrimitiveDefaults { get; set; }
+
+        /// <summary>How the panel shows the selection; edits made outside the normal panel (placing, a dialog) are written as they come.</summary>
+        [ViewGeneratorIgnore]
+        public Melnotro.Designer.InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode DisplayMode { get; set; } = Melnotro.Designer.InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode.Normal;
 
         [ViewGeneratorIgnore]
         public List<IViewModelProperty> ViewModelProperties => GetPropertyList().ToList();
@@ -213,12 +236,16 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         /// The value of the named property that every data object shares; null when they differ
         /// or there are none.
         /// </summary>
-        protected object GetDataObjectPropertyValue(string propertyName)
+        protected virtual object GetDataObjectPropertyValue(string propertyName)
         {
             var values = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
                 .Select(o => o.GetType().GetProperty(propertyName)?.GetValue(o)).Distinct().Take(2).ToList();
             return values.Count == 1 ? values[0] : null;
         }
+
+        /// <summary>The named property's value on each data object, in their order; empty when there are none.</summary>
+        protected IEnumerable<object> GetDataObjectsPropertyValues(string propertyName) =>
+            (DataObjectsInternal ?? Enumerable.Empty<IDataObject>()).Select(o => o.GetType().GetProperty(propertyName)?.GetValue(o)).ToList();
 
         /// <summary>Writes the value to the named property of every data object, when the selection can be edited.</summary>
         protected virtual void SetDataObjectPropertyValue(string propertyName, object value) =>
@@ -234,8 +261,35 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
             foreach (var dataObject in DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
             {
-                dataObject.GetType().GetProperty(propertyName)?.SetValue(dataObject, value);
+                var propertyInfo = dataObject.GetType().GetProperty(propertyName);
+                propertyInfo?.SetValue(dataObject, ComputeValue(propertyName, value, propertyInfo, dataObject));
             }
+        }
+
+        /// <summary>
+        /// The value written to one data object: passed through the property's postprocess
+        /// converter, and a smart numeric value computed, a relative one (+10, *2) from the object's
+        /// own current value.
+        /// </summary>
+        protected object ComputeValue(string propertyName, object value, PropertyInfo propertyInfo, IDataObject dataObject)
+        {
+            var converter = GetPostprocessValueConverter(propertyName);
+            if (converter != null && propertyInfo != null)
+            {
+                value = converter.Convert(value, propertyInfo.GetValue(dataObject));
+            }
+
+            if (value is Melnotro.Designer.InteractiveProperties.Contracts.Common.ISmartNumericValue smartNumeric
+                && (propertyInfo == null || !propertyInfo.PropertyType.IsInstanceOfType(value)))
+            {
+                if (smartNumeric.IsCalculated && propertyInfo != null)
+                {
+                    smartNumeric.SetNumericParam(propertyInfo.GetValue(dataObject));
+                }
+                return smartNumeric.Compute();
+            }
+
+            return value;
         }
 
         /// <summary>The shared value of the calling property's namesake on the data objects; default when they differ.</summary>
@@ -342,6 +396,10 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             property.Enabled = GetPropertyEnabled(property.Name);
             return property;
         }
+
+        /// <summary>The named property of the data object's own type.</summary>
+        protected static PropertyInfo GetPropertyByName(object dataObject, string propertyName) =>
+            dataObject.GetType().GetProperty(propertyName);
 
         public IViewModelProperty GetPropertyByName(string propertyName)
         {
@@ -457,7 +515,15 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         /// <summary>Whether a multi-selection may show the property's values as one special string.</summary>
         public virtual bool CanShowSpecialStringForm(IViewModelProperty property)
         {
-            return false;
+            return property != null && CanShowSpecialStringFormForProperty(property.Name);
+        }
+
+        /// <summary>Whether the property of this name may show the special string form; none by default.</summary>
+        protected virtual bool CanShowSpecialStringFormForProperty(string propertyName) => false;
+
+        /// <summary>Opens the host's special string form for the property the parameter names; the host shows it, so nothing is done here.</summary>
+        protected virtual void ShowSpecialStringForm(object param)
+        {
         }
 
         /// <summary>Whether the values are read again once a special string form was shown.</summary>
@@ -505,6 +571,89 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
         #endregion
 
+        #region Cumulative changes
+
+        private RelayCommand cancelCumulativeChangesCommand;
+
+        /// <summary>Raised when a change of this view model is submitted to, applied from or cancelled in the change accumulation service.</summary>
+        public event EventHandler<CumulativeChangesEventArgs> CumulativeChangesEvent;
+
+        private static IChangeAccumulationService ChangeAccumulation => BaseViewModelDependenciesProvider.ChangeAccumulationService;
+
+        protected void OnCumulativeChanges(CumulativeChangesEventType eventType) =>
+            CumulativeChangesEvent?.Invoke(this, new CumulativeChangesEventArgs(eventType));
+
+        /// <summary>Holds the value until the accumulated changes are applied.</summary>
+        protected void SubmitCumulativeChange(string propertyName, object value)
+        {
+            ChangeAccumulation.SubmitChange(this, propertyName, value);
+            OnCumulativeChanges(CumulativeChangesEventType.Submitted);
+        }
+
+        protected void SubmitCumulativeChange(IAccumulableCommandDescriptor commandDescriptor)
+        {
+            ChangeAccumulation.SubmitChange(this, commandDescriptor);
+            OnCumulativeChanges(CumulativeChangesEventType.Submitted);
+        }
+
+        protected void CancelCumulativeChange(string propertyName)
+        {
+            ChangeAccumulation.CancelChange(this, propertyName);
+            OnCumulativeChanges(CumulativeChangesEventType.Updated);
+        }
+
+        /// <summary>The pending value of the property; without one, the value the data objects share.</summary>
+        protected object GetAccumulatedPropertyValue(string propertyName) =>
+            ChangeAccumulation.HasAccumulatedPropertyValue(this, propertyName)
+                ? ChangeAccumulation.GetAccumulatedPropertyValue(this, propertyName)
+                : GetDataObjectPropertyValue(propertyName);
+
+        protected bool HasAccumulatedChanges() => ChangeAccumulation.HasAccumulatedChanges(this);
+
+        /// <summary>Whether a value of the property waits to be applied.</summary>
+        protected bool HasAccumulatedProperty(string propertyName) => ChangeAccumulation.HasAccumulatedPropertyValue(this, propertyName);
+
+        protected void ApplyCumulativeChanges(IViewModel viewModel)
+        {
+            ChangeAccumulation.ApplyAccumulatedChanges(viewModel);
+            OnCumulativeChanges(CumulativeChangesEventType.Applied);
+        }
+
+        /// <summary>Drops the pending changes and reads the data objects' values again.</summary>
+        protected void CancelCumulativeChanges(IViewModel viewModel)
+        {
+            ChangeAccumulation.CancelAccumulatedChanges(viewModel);
+            Reload();
+            OnCumulativeChanges(CumulativeChangesEventType.Cancelled);
+        }
+
+        [ViewGeneratorIgnore]
+        public System.Windows.Input.ICommand CancelCumulativeChangesCommand =>
+            cancelCumulativeChangesCommand ??= new RelayCommand(p => CancelCumulativeChanges(this), p => true, nameof(CancelCumulativeChangesCommand), this);
+
+        /// <summary>Whether the value may be set; message tells why not.</summary>
+        protected virtual bool IsPropertyValueValid(string propertyName, object newValue, out string message)
+        {
+            message = null;
+            return true;
+        }
+
+        /// <summary>Throws with the message of IsPropertyValueValid when the value may not be set.</summary>
+        protected void ValidatePropertyValue(string propertyName, object newValue)
+        {
+            if (!IsPropertyValueValid(propertyName, newValue, out var message))
+            {
+                throw new ArgumentException(message, propertyName);
+            }
+        }
+
+        /// <summary>The settings of the dialog that shows this view model; none are read by default.</summary>
+        public virtual void SetSettings(Dictionary<string, string> settings)
+        {
+        }
+
+        #endregion
+
         #region Updates
 
         /// <summary>Hooks for view models whose commands stop while the data objects are swapped.</summary>
@@ -521,14 +670,13 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             updateCount++;
         }
 
-        public virtual void EndUpdate(bool reload = true)
+        public virtual void EndUpdate(bool updateViews = true)
         {
             if (updateCount > 0 && --updateCount == 0)
             {
-                if (reload)
+                if (updateViews)
                 {
-                    OnReset();
-                    OnReload();
+                    Reload();
                 }
 
                 OnEndUpdateCompleted(EventArgs.Empty);
@@ -540,9 +688,23 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         /// <summary>Reads every value again, as the end of an update does.</summary>
         public void Reload()
         {
-            OnReset();
-            OnReload();
+            IsLoading = true;
+            try
+            {
+                OnReset();
+                OnReload();
+            }
+            finally
+            {
+                IsLoading = false;
+            }
         }
+
+        /// <summary>True while the values are read again, so a change raised by the reading is told from an edit.</summary>
+        protected bool IsLoading { get; private set; }
+
+        [ViewGeneratorIgnore]
+        public bool IsReloading => IsLoading;
 
         /// <summary>Drops what the view model cached of its objects, before the values are read again.</summary>
         protected virtual void OnReset()
@@ -628,7 +790,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             }
         }
 
-        public void UpdateDependentProperties(string propertyName)
+        protected virtual void UpdateDependentProperties(string propertyName)
         {
             foreach (var behavior in behaviors)
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Input;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 
@@ -14,6 +15,20 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             Command = command;
         }
 
+        public PanelNotificationMessage(NotificationMessageType messageType, string message)
+            : this(messageType, message, null, null)
+        {
+        }
+
+        /// <summary>A notice with one button for each command, labelled with its key.</summary>
+        public PanelNotificationMessage(NotificationMessageType messageType, string message, IDictionary<string, ICommand> commands)
+            : this(messageType, message, null, null)
+        {
+            Commands = commands;
+        }
+
+        public IDictionary<string, ICommand> Commands { get; }
+
         public NotificationMessageType MessageType { get; }
 
         public string Message { get; }
@@ -21,5 +36,8 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         public string ActionText { get; }
 
         public ICommand Command { get; }
+
+        /// <summary>The keys that run the command, shown beside it.</summary>
+        public string HotKey { get; set; }
     }
 }

@@ -66,6 +66,25 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             inspectedWrappers[propertyName] = () => wrapper.WrapperPropertyChanged -= handler;
         }
 
+        /// <summary>The same for a property that shows a list of wrappers (a pad's layers, a via's diameters).</summary>
+        protected void WrapperInspect(string propertyName, IEnumerable<IBaseWrapper> wrappers)
+        {
+            RemoveWrapperInspect(propertyName);
+            if (wrappers == null)
+            {
+                return;
+            }
+
+            var releases = new List<Action>();
+            foreach (var wrapper in wrappers.Where(w => w != null))
+            {
+                EventHandler<WrapperPropertyChangedEventArgs> handler = (sender, e) => RaiseWrapperPropertyChange(propertyName, wrapper, e.PropertyName);
+                wrapper.WrapperPropertyChanged += handler;
+                releases.Add(() => wrapper.WrapperPropertyChanged -= handler);
+            }
+            inspectedWrappers[propertyName] = () => releases.ForEach(release => release());
+        }
+
         protected void RemoveWrapperInspect(string propertyName)
         {
             if (inspectedWrappers.TryGetValue(propertyName, out var release))

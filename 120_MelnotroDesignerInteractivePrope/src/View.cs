@@ -172,6 +172,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
 
             ViewModel = viewModel;
             ViewModel.EndUpdateCompleted += ViewModel_EndUpdateCompleted;
+            viewModel.SetGroups(rawView?.GroupDefinitions);
         }
 
         private void ViewModel_EndUpdateCompleted(object sender, EventArgs e)

@@ -23,6 +23,7 @@ namespace Host
             Client = (IClient)HostObject.Create(typeof(IClient), new[] { typeof(IProcessLauncher), Type.GetType("DXP.IClient, Interop.Dxp") }.Where(t => t != null).ToArray());
             HostObject.Answer(Client, "GetCount", args => modules.Count);
             HostObject.Answer(Client, "GetServerModule", args => modules[(int)args[0]]);
+            HostObject.Answer(Client, "GetServerModuleByName", args => modules.FirstOrDefault(m => string.Equals(m.ModuleName, (string)args[0], StringComparison.OrdinalIgnoreCase)));
             // IProcessLauncher.SendMessage(process, parameters, length, view) and IClient.SendMessage(process, ref parameters, view) both end with the view.
             HostObject.Answer(Client, "SendMessage", args => Send(args[0].ToString(), args[1]?.ToString(), (IServerDocumentView)args[args.Length - 1]));
             HostObject.Answer(Client, "GetLocalSnippetManager", SnippetManager);

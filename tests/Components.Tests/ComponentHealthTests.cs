@@ -19,7 +19,7 @@ namespace Components.Tests
     public class ComponentHealthTests
     {
         /// <summary>A library health service on this machine: a report of 250 components, pages of at most 100.</summary>
-        private static HttpListener Serve(List<string> requests)
+        internal static HttpListener Serve(List<string> requests)
         {
             var port = new Random().Next(20000, 40000);
             var listener = new HttpListener();

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace HarnessProperties.Tests
 {
-    public class HarnessPropertyProviderTests
+    public partial class HarnessPropertyProviderTests
     {
         /// <summary>The compound wire the harness utilities find for a partial wire; null for a plain wire.</summary>
         private static IHarnessCompoundWire compoundWire;

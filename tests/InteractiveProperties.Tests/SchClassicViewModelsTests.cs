@@ -16,10 +16,10 @@ namespace InteractiveProperties.Tests
     [Collection("SCH")]
     public class SchClassicViewModelsTests
     {
-        private static IDataObject DataObject<T>(TObjectId objectId, bool inSchematicBlock, out T hostObject) where T : class
+        internal static IDataObject DataObject<T>(TObjectId objectId, bool inSchematicBlock, out T hostObject, params System.Type[] also) where T : class
         {
             var provider = new SchPropertyProvider(SchParameterTests.Factory(), HostObject.Create<ISchViewProvider>(), null);
-            hostObject = HostObject.Create<T>(typeof(IGraphicalObject), typeof(IBasicContainer));
+            hostObject = HostObject.Create<T>(also.Concat(new[] { typeof(IGraphicalObject), typeof(IBasicContainer) }).ToArray());
             HostObject.Answer(hostObject, "GetState_ObjectId", objectId);
             HostObject.Answer(hostObject, "GetState_IsSchematicBlockObject", inSchematicBlock);
             HostObject.Answer(hostObject, "GetState_IsEditable", true);

@@ -14,7 +14,7 @@ namespace IppProviders.Tests
 {
     public class PcbViewsNwbTests
     {
-        private static T[] DataObjects<T>(T prototype, TObjectId objectId, params IPCB_Primitive[] hostObjects) where T : BasePcbDataObject
+        internal static T[] DataObjects<T>(T prototype, TObjectId objectId, params IPCB_Primitive[] hostObjects) where T : BasePcbDataObject
         {
             var server = HostObject.Create<RT_ClientServerInterface.IServerModule>(typeof(IPCB_ServerInterface));
             DXP.GlobalVars.Client = HostObject.Create<RT_ClientServerInterface.IClient>();

@@ -416,4 +416,5 @@ public enum TPrimitiveAttribute : short
     eAttributeComment,
     eDesignatorKind,
     ePrim_Room_Region,
+    ePolygon,
 }

@@ -15,6 +15,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
     public class SchHarnessConnector : SchRectangularEntryContainer, ISch_HarnessConnector, ISchHarnessConnector
     {
         private bool highlightBrace;
+        private TRotationBy90 orientation;
+        private TBusTextStyle textStyle;
 
         public new SchDataHarnessConnector DataObject => GetDataObject() as SchDataHarnessConnector;
 
@@ -34,6 +36,14 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             return Create(dataObject as SchDataHarnessConnector);
         }
+
+        public TRotationBy90 GetState_Orientation() => orientation;
+
+        public void SetState_Orientation(TRotationBy90 value) => orientation = value;
+
+        public TBusTextStyle GetState_TextStyle() => textStyle;
+
+        public void SetState_TextStyle(TBusTextStyle value) => textStyle = value;
 
         public override TObjectId GetState_ObjectId()
         {

@@ -213,6 +213,16 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         }
 
         /// <summary>
+        /// The engine's objects hold no physical-model images (those are the host's harness
+        /// objects), so none is added here.
+        /// </summary>
+        public bool AddImageParameter(string name, string value, out ISch_Parameter parameter)
+        {
+            parameter = null;
+            return false;
+        }
+
+        /// <summary>
         /// Places the visible auto-positioned parameters in a column beside the group's own
         /// graphics: the first at the top right corner, each next one a row lower. Hidden or
         /// user-placed parameters keep their place.

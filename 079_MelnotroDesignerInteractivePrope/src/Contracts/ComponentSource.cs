@@ -15,6 +15,7 @@ namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
         Integrated = Library,
         SchLib = Library,
         LocalLibrary = Library,
+        LibraryOrFootprint = Library,
         VaultLocalCopy = Vault
     }
 }

@@ -32,5 +32,13 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts.Extensions
             var keys = new HashSet<TKey>();
             return source.Where(item => keys.Add(keySelector(item)));
         }
+
+        /// <summary>The item at the index, where the list has one there.</summary>
+        public static bool TryGetValue<T>(this IList<T> source, int index, out T value)
+        {
+            var found = index >= 0 && index < source.Count;
+            value = found ? source[index] : default;
+            return found;
+        }
     }
 }

@@ -15,4 +15,8 @@ public enum ParameterGroup
     Fab,
     Project,
     Custom,
+
+    // The new workflow's names: user parameters are listed under Project
+    Unknown = Undefined,
+    UserDefined = Project,
 }

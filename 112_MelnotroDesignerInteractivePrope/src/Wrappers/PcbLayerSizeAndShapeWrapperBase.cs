@@ -76,6 +76,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappe
             NotifyAllPropertiesChanged();
         }
 
+        /// <summary>
+        /// Redraws the layer's outline after the pad was read again: the shape, sizes, corners,
+        /// offsets and donut that make it are read from the pad and shown anew.
+        /// </summary>
+        public void ForceUpdatePolySegments() => NotifyPropertiesChanged();
+
         protected abstract void UpdateState();
 
         protected override void NotifyAllPropertiesChanged()

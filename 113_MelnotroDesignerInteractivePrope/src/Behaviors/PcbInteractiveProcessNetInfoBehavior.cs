@@ -1,5 +1,6 @@
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors;
 
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Contracts;
 using Melnotro.Designer.InteractiveProperties.Views;
 
 /// <summary>
@@ -16,21 +17,21 @@ public class PcbInteractiveProcessNetInfoBehavior : BaseBehavior
     {
         switch (propertyName)
         {
-            case nameof(PcbInteractiveProcessNetInfoViewModel.DiffPairName):
+            case nameof(IRoutingNetInfoViewModel.DiffPairName):
                 // The availability test is shared with PcbNetPrimitiveBehavior, so both panels
                 // apply the same rule.
                 return PcbNetPrimitiveBehavior.IsNetInformationPropertyAvailable(
-                        base.ViewModel, nameof(PcbInteractiveProcessNetInfoViewModel.IsDiffPairNameAvailable));
+                        base.ViewModel, nameof(IRoutingNetInfoViewModel.IsDiffPairNameAvailable));
 
-            case nameof(PcbInteractiveProcessNetInfoViewModel.NetName):
+            case nameof(IRoutingNetInfoViewModel.NetName):
                 return PcbNetPrimitiveBehavior.IsNetInformationPropertyAvailable(
-                    base.ViewModel, nameof(PcbInteractiveProcessNetInfoViewModel.IsNetNameAvailable));
+                    base.ViewModel, nameof(IRoutingNetInfoViewModel.IsNetNameAvailable));
 
-            case nameof(PcbInteractiveProcessNetInfoViewModel.IsBaseNetInfoAvailable):
+            case nameof(IRoutingNetInfoViewModel.IsBaseNetInfoAvailable):
                 return PcbNetPrimitiveBehavior.IsNetInformationPropertyAvailable(
-                    base.ViewModel, nameof(PcbInteractiveProcessNetInfoViewModel.IsDiffPairNameAvailable)) ||
+                    base.ViewModel, nameof(IRoutingNetInfoViewModel.IsDiffPairNameAvailable)) ||
                 PcbNetPrimitiveBehavior.IsNetInformationPropertyAvailable(
-                    base.ViewModel, nameof(PcbInteractiveProcessNetInfoViewModel.IsNetNameAvailable));
+                    base.ViewModel, nameof(IRoutingNetInfoViewModel.IsNetNameAvailable));
         }
 
         return true;
@@ -41,22 +42,22 @@ public class PcbInteractiveProcessNetInfoBehavior : BaseBehavior
         // A change to each of these properties refreshes only that property's own visibility.
         switch (propertyName)
         {
-            case nameof(PcbInteractiveProcessNetInfoViewModel.DiffPairName):
-                UpdatePropertyVisible(nameof(PcbInteractiveProcessNetInfoViewModel.DiffPairName));
+            case nameof(IRoutingNetInfoViewModel.DiffPairName):
+                UpdatePropertyVisible(nameof(IRoutingNetInfoViewModel.DiffPairName));
                 break;
-            case nameof(PcbInteractiveProcessNetInfoViewModel.NetName):
-                UpdatePropertyVisible(nameof(PcbInteractiveProcessNetInfoViewModel.NetName));
+            case nameof(IRoutingNetInfoViewModel.NetName):
+                UpdatePropertyVisible(nameof(IRoutingNetInfoViewModel.NetName));
                 break;
-            case nameof(PcbInteractiveProcessNetInfoViewModel.IsBaseNetInfoAvailable):
-                UpdatePropertyVisible(nameof(PcbInteractiveProcessNetInfoViewModel.IsBaseNetInfoAvailable));
+            case nameof(IRoutingNetInfoViewModel.IsBaseNetInfoAvailable):
+                UpdatePropertyVisible(nameof(IRoutingNetInfoViewModel.IsBaseNetInfoAvailable));
                 break;
         }
     }
 
     public override void SetInitialState()
     {
-        UpdatePropertyVisible(nameof(PcbInteractiveProcessNetInfoViewModel.DiffPairName));
-        UpdatePropertyVisible(nameof(PcbInteractiveProcessNetInfoViewModel.NetName));
-        UpdatePropertyVisible(nameof(PcbInteractiveProcessNetInfoViewModel.IsBaseNetInfoAvailable));
+        UpdatePropertyVisible(nameof(IRoutingNetInfoViewModel.DiffPairName));
+        UpdatePropertyVisible(nameof(IRoutingNetInfoViewModel.NetName));
+        UpdatePropertyVisible(nameof(IRoutingNetInfoViewModel.IsBaseNetInfoAvailable));
     }
 }

@@ -22,10 +22,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors
                 case "ArrowSize" when this.ViewModel is PcbLeaderDimensionViewModel: 
                     // ArrowSize is shown only for the arrow style, and DotSize only for the dot
                     // style. Any other style hides both.
-                    return (PcbLeaderDimensionArrowStyle)this.ViewModel.GetPropertyByName("ArrowStyle").Value == PcbLeaderDimensionArrowStyle.LeaderDimensionArrowStyle_Arrow;
+                    return (PcbLeaderDimensionArrowStyle)this.ViewModel.GetPropertyByName("ArrowStyle").Value == PcbLeaderDimensionArrowStyle.Arrow;
 
                 case "DotSize" when this.ViewModel is PcbLeaderDimensionViewModel:
-                    return (PcbLeaderDimensionArrowStyle)this.ViewModel.GetPropertyByName("ArrowStyle").Value == PcbLeaderDimensionArrowStyle.LeaderDimensionArrowStyle_Dot;
+                    return (PcbLeaderDimensionArrowStyle)this.ViewModel.GetPropertyByName("ArrowStyle").Value == PcbLeaderDimensionArrowStyle.Dot;
             }
 
             return true;

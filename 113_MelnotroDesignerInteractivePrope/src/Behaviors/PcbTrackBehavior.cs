@@ -6,6 +6,8 @@ using RT_PCB;
 using System.Linq;
 using static Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.PcbTrackDataObject;
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using TrackPropertiesViewModel = Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.PcbTrackViewModel;
+using PcbTrackDataObjectProperties = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.PcbTrackDataObject;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors
 {

@@ -33,25 +33,21 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
             // The editors in the interactive-routing group are told apart by sub-group id; those
             // without one share the group's default slot.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingCornerStyleViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RouteCornerStyle)
                 .Build();
-#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingGlossEffortViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingGlossEffort)
                 .Build();
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingElementOptionsViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingElementOptions)
                 .Build();
-#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRulesViewModel),
                     GroupIdConstants.Rules)
@@ -78,12 +74,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     typeof(RoutingGlossEffortViewModel),
                     GroupIdConstants.Properties)
                 .Build();
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingHuggingStyleViewModel),
                     GroupIdConstants.Properties)
                 .Build();
-#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRouteModeViewModel),
                     GroupIdConstants.Properties)
@@ -107,13 +101,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingPadEntryStability)
                 .Build();
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingMiterAndArcSizeViewModel),
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
-#endif
         }
 
         /// <summary>
@@ -126,12 +118,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     typeof(RoutingGlossEffortViewModel),
                     GroupIdConstants.Properties)
                 .Build();
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingHuggingStyleViewModel),
                     GroupIdConstants.Properties)
                 .Build();
-#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRouteModeViewModel),
                     GroupIdConstants.Properties)
@@ -146,13 +136,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingPadEntryStability)
                 .Build();
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(RoutingMiterAndArcSizeViewModel),
                     GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
-#endif
         }
     }
 }

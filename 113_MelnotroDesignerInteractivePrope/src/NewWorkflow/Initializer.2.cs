@@ -14,9 +14,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Vi
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation.Sections;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.OutlineVertices;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ReuseBlock;
-#if PCB_VIEWS_PENDING
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.TestPoint;
-#endif
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.ArcGeometry;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Views.AccordionPreview;
@@ -57,13 +55,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             reuseBlockDataLoaderFactory = new PcbReuseBlockDataLoaderFactory(vaultItemService, colorService);
             // The net-information factory is handed to NetInformationViewModel below. It must
             // therefore exist before that registration runs.
-#if PCB_VIEWS_PENDING
             additionalNetInformationViewModelFactory = new AdditionalNetInformationViewModelFactory(settingsService,
                 delayFormatter, 
                 lengthFormatter, 
                 currentFormatter,
                 resistanceFormatter);
-#endif
 
             var newWorkflow = DataStorage.Instance;
 
@@ -113,10 +109,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // This takes the factory built at the top of the method rather than separate
             // formatters. Moving this line above that assignment would pass null.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(NetInformationViewModel), typeof(NetInformationView),
                 new PropVmFactoryReflection<NetInformationViewModel>(new object[] {additionalNetInformationViewModelFactory}));
-#endif
 
             // Each mapping pairs a view model type with the view that shows it. The object array
             // holds the extra dependencies handed to the factory for that view model, so keep its
@@ -134,9 +128,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<LayerViewModel>());
             newWorkflow.RegisterProperty(typeof(RestrictedLayerViewModel), typeof(LayerView),
                 new PropVmFactoryReflection<RestrictedLayerViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(NetEditorViewModel), typeof(NetEditorView),
                 new PropVmFactoryReflection<NetEditorViewModel>(new object[] { navigationPcbService }));
-#endif
             newWorkflow.RegisterProperty(typeof(PropagationDelayViewModel), typeof(SimpleTextBoxPropertyView),
                 new PropVmFactoryReflection<PropagationDelayViewModel>(new object[] {delayFormatter}));
             newWorkflow.RegisterProperty(typeof(PinPackageLengthViewModel), typeof(SimpleTextBoxPropertyView),
@@ -175,12 +169,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(PadFeaturesViewModel), typeof(PadFeaturesView),
                 new PropVmFactoryReflection<PadFeaturesViewModel>(new object[] { lengthFormatter, angleDegreeConverter}));
             // Fabrication and assembly test points share TestPointView.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(FabricationTestPointViewModel), typeof(TestPointView),
                 new PropVmFactoryReflection<FabricationTestPointViewModel>());
             newWorkflow.RegisterProperty(typeof(AssemblyTestPointViewModel), typeof(TestPointView),
                 new PropVmFactoryReflection<AssemblyTestPointViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(RectangleSizeViewModel), typeof(RectangleSizeView),
                 new PropVmFactoryReflection<RectangleSizeViewModel>(new object[] { lengthFormatter }));
             newWorkflow.RegisterProperty(typeof(RectangleChamferFilletSizeViewModel), typeof(SimpleTextBoxPropertyView),
@@ -442,13 +434,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     vaultHelperService
                 }));
 
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(PolygonPourActionsViewModel), typeof(PolygonPourActionsView),
                 new PropVmFactoryReflection<PolygonPourActionsViewModel>());
-#endif
             // The pour preview uses a square-mils formatter here, not the areaFormatter used
             // elsewhere for areas.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(PolygonPourPreviewViewModel),
                 typeof(PolygonPourPreviewView),
                 new PropVmFactoryReflection<PolygonPourPreviewViewModel>(new object[]
@@ -458,7 +447,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     squareMilsFormatter,
                     analyticsService
                 }));
-#endif
 
             newWorkflow.RegisterProperty(typeof(TableAlignmentViewModel),
                 typeof(SimpleComboBoxPropertyView),
@@ -540,7 +528,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 typeof(SimpleTextBoxWithFontsAvailabilityCheckView), new PropVmFactoryReflection<DimensionTextGapViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(DimensionArrowStyleViewModel),
                 typeof(DimensionArrowStyleView), new PropVmFactoryReflection<DimensionArrowStyleViewModel>(new object[] {lengthFormatter}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DimensionUnitsViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<DimensionUnitsViewModel>());
             newWorkflow.RegisterProperty(typeof(DimensionPrecisionViewModel),
@@ -548,27 +535,22 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(DimensionTextFormatViewModel),
                 typeof(SimpleComboBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionTextFormatViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(DimensionArrowLineWidthViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<DimensionArrowLineWidthViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(DimensionExtensionLineHeightViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<DimensionExtensionLineHeightViewModel>(new object[] {lengthFormatter}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DimensionStartPointViewModel),
                 typeof(SimpleDoubleTextBoxPropertyView), new PropVmFactoryReflection<DimensionStartPointViewModel>(new object[] {lengthFormatter}));
-#endif
             newWorkflow.RegisterProperty(typeof(DimensionEndPointViewModel),
                 typeof(SimpleDoubleTextBoxPropertyView), new PropVmFactoryReflection<DimensionEndPointViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(DimensionSampleViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<DimensionSampleViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DimensionPrefixViewModel),
                 typeof(SimpleTextBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionPrefixViewModel>());
             newWorkflow.RegisterProperty(typeof(DimensionSuffixViewModel),
                 typeof(SimpleTextBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionSuffixViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(DimensionTextPositionViewModel),
                 typeof(SimpleComboBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<DimensionTextPositionViewModel>());
@@ -595,14 +577,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(BoardSnappingToViewModel),
                 typeof(BoardSnappingToView),
                 new PropVmFactoryReflection<BoardSnappingToViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardSnapOnLayersViewModel),
                 typeof(BoardSnapOnLayersView),
                 new PropVmFactoryReflection<BoardSnapOnLayersViewModel>());
             newWorkflow.RegisterProperty(typeof(BoardObjectsForSnappingViewModel),
                 typeof(BoardObjectsForSnappingView),
                 new PropVmFactoryReflection<BoardObjectsForSnappingViewModel>(new object[] { lengthFormatter }));
-#endif
             // The board size needs three dependencies: the length and area formatters and the
             // double percentage converter.
             newWorkflow.RegisterProperty(typeof(BoardSizeViewModel),
@@ -612,19 +592,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     areaFormatter,
                     doublePercentageConvertor
                 }));
-#if PCB_VIEWS_PENDING
-            newWorkflow.RegisterProperty(typeof(BoardInfoViewModel), typeof(BoardInfoView),
-                new PropVmFactoryReflection<BoardInfoViewModel>(new object[] {analyticsService, pcbHelperService}));
             newWorkflow.RegisterProperty(typeof(BoardGridManagerViewModel),
                 typeof(BoardGridManagerView), new PropVmFactoryReflection<BoardGridManagerViewModel>(new object[] {analyticsService, settingsService}));
             newWorkflow.RegisterProperty(typeof(BoardGuideManagerViewModel),
                 typeof(BoardGuideManagerView), new PropVmFactoryReflection<BoardGuideManagerViewModel>(new object[] {lengthFormatter, analyticsService, settingsService}));
+#if PCB_VIEWS_PENDING
+            newWorkflow.RegisterProperty(typeof(BoardInfoViewModel), typeof(BoardInfoView),
+                new PropVmFactoryReflection<BoardInfoViewModel>(new object[] {analyticsService, pcbHelperService}));
 #endif
             // Board units are shown with the common document-units view.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardUnitsViewModel), typeof(Common.Views.NewWorkflow.Views.DocumentUnitsView),
                 new PropVmFactoryReflection<BoardUnitsViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(BoardPolygonNamingSchemeViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<BoardPolygonNamingSchemeViewModel>());
             newWorkflow.RegisterProperty(typeof(BoardDesignatorDisplayViewModel),
@@ -638,7 +616,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(BoardSheetLockViewModel),
                 typeof(SimpleCheckBoxPropertyView),
                 new PropVmFactoryReflection<BoardSheetLockViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardParametersViewModel),
                 typeof(BoardParametersView),
                 new PropVmFactoryReflection<BoardParametersViewModel>(new object[] { settingsService }));
@@ -648,7 +625,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(BoardHealthCheckIssuesViewModel),
                 typeof(BoardHealthCheckIssuesView),
                 new PropVmFactoryReflection<BoardHealthCheckIssuesViewModel>(new object[] { settingsService }));
-#endif
             newWorkflow.RegisterProperty(typeof(NetInformationInteractiveViewModel),
                 typeof(NetInformationInteractiveView),
                 new PropVmFactoryReflection<NetInformationInteractiveViewModel>(new object[] { delayFormatter, lengthFormatter }));
@@ -666,11 +642,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<DesignViewSourceDocumentViewModel>());
             newWorkflow.RegisterProperty(typeof(DesignViewDefineAreaViewModel), typeof(SimpleButtonPropertyView),
                 new PropVmFactoryReflection<DesignViewDefineAreaViewModel>());
+#endif
             newWorkflow.RegisterProperty(typeof(DesignViewMirrorViewModel), typeof(SimpleCheckBoxPropertyView),
                 new PropVmFactoryReflection<DesignViewMirrorViewModel>());
-#endif
             // The design-view scale is the only mapping here that uses the scale converter.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignViewScaleViewModel), typeof(SimpleTextBoxPropertyView),
                 new PropVmFactoryReflection<DesignViewScaleViewModel>(new object[] { scaleConverter}));
             newWorkflow.RegisterProperty(typeof(DesignViewTitleViewModel), typeof(SimpleTextBoxPropertyView),
@@ -679,6 +654,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<DesignViewFontViewModel>());
             newWorkflow.RegisterProperty(typeof(DesignViewAreaViewModel), typeof(DesignViewAreaView),
                 new PropVmFactoryReflection<DesignViewAreaViewModel>(new object[] {lengthFormatter}));
+#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignViewLayersViewModel), typeof(DesignViewLayersView),
                 new PropVmFactoryReflection<DesignViewLayersViewModel>(new object[] { settingsService}));
 #endif
@@ -702,19 +678,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<BoardRegionPriorityViewModel>());
             newWorkflow.RegisterProperty(typeof(BoardRegionLocked3DViewModel), typeof(SimpleCheckBoxPropertyView),
                 new PropVmFactoryReflection<BoardRegionLocked3DViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardRegionLayerStackViewModel), typeof(BoardRegionLayerStackView),
                 new PropVmFactoryReflection<BoardRegionLayerStackViewModel>());
-#endif
             // The 3D alignment grid uses the angle-degree converter, as the pad features do above.
             newWorkflow.RegisterProperty(typeof(Board3dAlignmentGridViewModel),
                 typeof(Board3dAlignmentGridView),
                 new PropVmFactoryReflection<Board3dAlignmentGridViewModel>(new object[] { lengthFormatter, angleDegreeConverter}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RouteToolPathLayerViewModel),
                 typeof(LayerView),
                 new PropVmFactoryReflection<RouteToolPathLayerViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(LibraryFootprintPropertiesViewModel),
                 typeof(LibraryFootprintPropertiesView), new PropVmFactoryReflection<LibraryFootprintPropertiesViewModel>(new object[]
                 {
@@ -771,16 +743,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
             newWorkflow.RegisterProperty(typeof(RoutingRouteModeViewModel), typeof(SimpleComboBoxWithShortcutPropertyView),
                 new PropVmFactoryReflection<RoutingRouteModeViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingCornerStyleViewModel), typeof(RoutingCornerStyleView),
                 new PropVmFactoryReflection<RoutingCornerStyleViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(RoutingGlossEffortViewModel), typeof(RoutingGlossEffortView),
                 new PropVmFactoryReflection<RoutingGlossEffortViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingElementOptionsViewModel), typeof(RoutingElementOptionsView),
                 new PropVmFactoryReflection<RoutingElementOptionsViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(RoutingClearanceOptionsViewModel), typeof(RoutingClearanceOptionsView),
                 new PropVmFactoryReflection<RoutingClearanceOptionsViewModel>());
             newWorkflow.RegisterProperty(typeof(RoutingLengthGaugeViewModel), typeof(RoutingLengthGaugeView),
@@ -791,16 +759,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // rather than the length formatter.
             newWorkflow.RegisterProperty(typeof(RoutingPreferredClearanceViewModel), typeof(RoutingPreferredClearanceView),
                 new PropVmFactoryReflection<RoutingPreferredClearanceViewModel>(new object[] { ratioConverter }));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingMiterAndArcSizeViewModel), typeof(RoutingMiterAndArcSizeView),
                 new PropVmFactoryReflection<RoutingMiterAndArcSizeViewModel>(new object[] { ratioConverter }));
-#endif
             newWorkflow.RegisterProperty(typeof(RoutingSubnetJumperLengthViewModel), typeof(RoutingSubnetJumperLengthView),
                 new PropVmFactoryReflection<RoutingSubnetJumperLengthViewModel>(new object[] { lengthFormatter }));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingHuggingStyleViewModel), typeof(RoutingHuggingStyleView),
                 new PropVmFactoryReflection<RoutingHuggingStyleViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(RoutingVertexActionViewModel), typeof(SimpleComboBoxWithShortcutPropertyView),
                 new PropVmFactoryReflection<RoutingVertexActionViewModel>());
             newWorkflow.RegisterProperty(typeof(RoutingSlidingOptionsViewModel), typeof(RoutingSlidingOptionsView),

@@ -104,7 +104,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // id -> PcbTrackDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbTrackDataObject).GUID,
                                                    "Track",
                                                    "Track",
@@ -113,10 +112,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrack");
-#endif
 
             // id -> PcbArcDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbArcDataObject).GUID,
                                                    "Arc",
                                                    "Arc",
@@ -125,7 +122,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbArcDataObject),
                                                    nameof(PcbArcViewModel),
                                                    "PcbArc");
-#endif
 
             // id -> PcbFillDataObject
 #if PCB_VIEWS_PENDING
@@ -152,7 +148,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // id -> PcbTrackDataObject.PcbWirebondDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbTrackDataObject.PcbWirebondDataObjectType,
                                                    "Wirebond",
                                                    "Bond Wire",
@@ -161,10 +156,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrack");
-#endif
 
             // id -> PcbRectangleToolDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRectangleToolDataObject).GUID,
                                                    "Rectangle",
                                                    "Rectangle",
@@ -173,7 +166,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRectangleToolDataObject),
                                                    nameof(PcbRectangleToolViewModel),
                                                    "PcbRectangleTool");
-#endif
 
             // id -> PcbFillDataObject.PcbFillKeepOutDataObjectType
 #if PCB_VIEWS_PENDING
@@ -188,7 +180,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // id -> PcbArcDataobject.PcbArcKeepOutDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbArcDataObject.PcbArcKeepOutDataObjectType,
                                                    "Keepout-Arc",
                                                    "Keepout - Arc",
@@ -197,10 +188,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbArcDataObject),
                                                    nameof(PcbArcViewModel),
                                                    "PcbArcKeepout");
-#endif
 
             // id -> PcbTrackDataObject.PcbTrackKeepOutDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbTrackDataObject.PcbTrackKeepOutDataObjectType,
                                                    "Keepout-Track",
                                                    "Keepout - Track",
@@ -209,7 +198,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrackKeepout");
-#endif
 
             // id -> PcbRoomDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbRoomDataObject).GUID,
@@ -449,7 +437,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // id -> DrillTable
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDrillTableDataObject).GUID,
                                                    "DrillTable",
                                                    "Drill Table",
@@ -458,7 +445,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDrillTableDataObject),
                                                    nameof(PcbDrillTableViewModel),
                                                    "PcbDrillTable");
-#endif
 
             // id -> Layer Stack Table
 #if PCB_VIEWS_PENDING
@@ -648,7 +634,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // id -> PcbLengthTuningInteractiveProcessDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLengthTuningInteractiveProcessDataObject).GUID,
                                                                                    "LengthTuningAccordion",
                                                                                    "Accordion",
@@ -657,10 +642,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                    nameof(PcbAccordionDataObject),
                                                                                    nameof(PcbAccordionViewModel),
                                                                                    "PcbAccordion");
-#endif
 
             // id -> PcbLengthTuningInteractiveProcessDataObject.TromboneDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                                    PcbLengthTuningInteractiveProcessDataObject.TromboneDataObjectType, 
                                                                    "LengthTuningTrombone",
@@ -670,10 +653,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbAccordionDataObject),
                                                                    nameof(PcbAccordionViewModel),
                                                                    "PcbAccordion");
-#endif
 
             // id -> PcbLengthTuningInteractiveProcessDataObject.SawtoothDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbLengthTuningInteractiveProcessDataObject.SawtoothDataObjectType, 
                                                                                   "LengthTuningSawtooth",
                                                                                   "Sawtooth",
@@ -682,10 +663,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                   nameof(PcbAccordionDataObject),
                                                                                   nameof(PcbAccordionViewModel),
                                                                                   "PcbAccordion");
-#endif
 
             // id -> PcbDiffPairLengthTuningInteractiveProcessDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDiffPairLengthTuningInteractiveProcessDataObject).GUID, 
                                                                                   "DiffPairLengthTuning",
                                                                                   "Differential Pair Length Tuning",
@@ -694,7 +673,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                   nameof(PcbAccordionDataObject),
                                                                                   nameof(PcbAccordionViewModel),
                                                                                   "PcbAccordion");
-#endif
 
             // Interactive routing tools use the routing preview as their header editor. The entry
             // keyed by the quick routing id below reuses this property list and view, so any
@@ -793,7 +771,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // Design view entry, with no header editor and its own property list.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDesignViewDataObject).GUID, 
                                                    "DesignView", 
                                                    "Design View",
@@ -802,7 +779,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDesignViewDataObject), 
                                                    nameof(PcbDesignViewViewModel), 
                                                    "PcbDesignView");
-#endif
 
             // The header editor is the source document view model. This is the only entry here
             // that uses it, and it lets the source document be edited at the top of the panel.

@@ -31,9 +31,7 @@ internal partial class Initializer
 #endif
         yield return new PropertyUsage.Builder(typeof(BoardArrayColumnViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayRowViewModel), GroupIdConstants.Properties).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignViewMirrorViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(BoardArrayLinkViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayOptionsViewModel), GroupIdConstants.AdditionalOptions).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayArrangeViewModel), GroupIdConstants.Properties)
@@ -171,12 +169,10 @@ internal partial class Initializer
             .Build();
         // Net information and the net editor are limited to PCB and Pcb3DR documents, not PCBLIB,
         // and are hidden for defaults.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViewModels.NetInformation.NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
-#endif
         // The locked-state entry comes from the shared helper and is placed in the properties
         // group; vias call the same helper with the definition group.
         yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
@@ -185,11 +181,11 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
+#endif
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(ElectricalTypeViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties)
@@ -226,12 +222,12 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion)
             .Build();
-#if PCB_VIEWS_PENDING
-        yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
-            .Build();
         yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.FabricationTestPointViewModel), GroupIdConstants.Testpoint)
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.AssemblyTestPointViewModel), GroupIdConstants.Testpoint)
+            .Build();
+#if PCB_VIEWS_PENDING
+        yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
 #endif
     }
@@ -245,18 +241,16 @@ internal partial class Initializer
     {
         yield return new PropertyUsage.Builder(typeof(ConnectionLinePropertiesViewModel), GroupIdConstants.Net)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViewModels.NetInformation.NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
-#endif
         yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Definition);
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Definition)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Definition)
             .Build();
 #endif
@@ -285,14 +279,14 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.ViaStack)
             .WithSubGroupId(SubGroupIdConstants.Hole)
             .Build();
+        yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.FabricationTestPointViewModel), GroupIdConstants.Testpoint)
+            .Build();
+        yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.AssemblyTestPointViewModel), GroupIdConstants.Testpoint)
+            .Build();
 #if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViaTypesAndFeaturesViewModel), GroupIdConstants.ViaTypesAndFeatures)
-            .Build();
-        yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.FabricationTestPointViewModel), GroupIdConstants.Testpoint)
-            .Build();
-        yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.AssemblyTestPointViewModel), GroupIdConstants.Testpoint)
             .Build();
 #endif
     }

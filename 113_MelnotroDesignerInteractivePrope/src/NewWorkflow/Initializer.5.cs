@@ -21,15 +21,13 @@ internal partial class Initializer
     {
         // Net information is limited to "PCB" and "Pcb3DR" and hidden for defaults, because a
         // library footprint or a default primitive has no net to report.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         // The locked-state section comes from the shared helper so every primitive kind builds it
         // the same way; it takes only the group id.
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
 #endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
@@ -74,13 +72,11 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbWirebondDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
 #endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
@@ -98,15 +94,11 @@ internal partial class Initializer
 
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbArcDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
 #if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
@@ -140,10 +132,10 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbPolygonPourDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PolygonPourActionsViewModel), GroupIdConstants.PolygonPourActions).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties).Build();
 #endif
@@ -151,9 +143,7 @@ internal partial class Initializer
         // For pours and regions, Location sits under Properties in its own Location sub-group
         // rather than in the top-level Location group used by tracks and arcs.
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PolygonPourPreviewViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.PolygonPourPreview).Build();
-#endif
         // Outline vertices are hidden for defaults only, so they stay visible while a pour is
         // placed.
         yield return new PropertyUsage.Builder(typeof(OutlineVerticesViewModel), GroupIdConstants.OutlineVertices).WithIsHiddenForDefaults().Build();
@@ -165,13 +155,13 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbSplitPlaneDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PolygonPourActionsViewModel), GroupIdConstants.PolygonPourActions).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-        yield return new PropertyUsage.Builder(typeof(PolygonPourPreviewViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.PolygonPourPreview).Build();
 #endif
+        yield return new PropertyUsage.Builder(typeof(PolygonPourPreviewViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.PolygonPourPreview).Build();
 #if !PCB_VIEWS_PENDING
         yield break;
 #endif
@@ -184,13 +174,11 @@ internal partial class Initializer
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbRegionDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(ConnectionLinePropertiesViewModel), GroupIdConstants.Net).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#endif
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
+#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(RegionKindViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
 #endif

@@ -18,12 +18,10 @@ internal partial class Initializer
     {
         // Restricted to the "PCB" and "Pcb3DR" document kinds. Hidden for defaults because net
         // information belongs to a placed fill, not to a template of default values.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
-#endif
 
         // Location is hidden both while placing and for defaults, since a position only exists
         // once the object is on the board. Most object kinds below repeat this same pair of flags.
@@ -43,12 +41,10 @@ internal partial class Initializer
 
         // Uses the same document-kind restriction as the net information entry above, so both
         // net-related editors appear together or not at all.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
-#endif
 
 #if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
@@ -348,11 +344,9 @@ internal partial class Initializer
     {
         // Only the "PCB" document kind is allowed here, which is narrower than the fill's net
         // editor, where "Pcb3DR" is also allowed.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.ShieldingParameters)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(ShieldingParametersViewModel), GroupIdConstants.ShieldingParameters)
             .Build();
@@ -447,10 +441,8 @@ internal partial class Initializer
             .Build();
 #endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.ViaDefinition)
             .Build();
-#endif
 
 #if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.ViaDefinition)

@@ -41,11 +41,9 @@ internal partial class Initializer
 
         // This is the only entry in this method with a document-kind list. It is limited to "PCB",
         // so the net editor is offered only for that document kind.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
-#endif
 
 #if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Properties)
@@ -83,11 +81,9 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbAccordionDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(DiffPairInformationViewModel), GroupIdConstants.DiffPairInformation)
             .WithDocumentKinds(new[] { "PCB", "Pcb3DR" })
@@ -385,21 +381,17 @@ internal partial class Initializer
             .WithSubGroupId(SubGroupIdConstants.TextHeight)
             .Build();
         // Units and precision share the Units group.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units)
         .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units)
             .Build();
-#endif
         // The format, prefix, suffix and sample entries make up the Value group, in that order.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value)
             .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value)
             .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value)
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value)
             .Build();
     }

@@ -36,16 +36,12 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -75,16 +71,12 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -114,16 +106,12 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -150,16 +138,12 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units).Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
     }
 
@@ -188,13 +172,9 @@ partial class Initializer
 
         // The Value group here has no prefix or suffix. It adds start point and end point entries
         // that no other dimension kind lists. There is no Units group for this kind.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DimensionStartPointViewModel), GroupIdConstants.Value).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionEndPointViewModel), GroupIdConstants.Value).Build();
     }
 

@@ -59,30 +59,20 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // Units and precision form the Units group. Format, prefix, suffix and sample form the
             // Value group, and this list and the angular list both use that split.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units)
                 .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units)
               .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value)
               .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value)
                 .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value)
                 .Build();
@@ -159,30 +149,20 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                .WithSubGroupId(SubGroupIdConstants.TextHeight)
                .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionUnitsViewModel), GroupIdConstants.Units)
                 .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrecisionViewModel), GroupIdConstants.Units)
               .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionTextFormatViewModel), GroupIdConstants.Value)
               .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionPrefixViewModel), GroupIdConstants.Value)
                 .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DimensionSuffixViewModel), GroupIdConstants.Value)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionSampleViewModel), GroupIdConstants.Value)
                 .Build();
@@ -239,10 +219,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 #endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(BoardRegionLayerStackViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(BoardRegionPriorityViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -276,28 +254,20 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 #endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewMirrorViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewScaleViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewTitleViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewFontViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             // Defining the area applies only to an actual design view, so this entry is hidden for
             // defaults. The area value below carries no such flag and is still shown there.
@@ -308,11 +278,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // The area entry is the only entry in this list that is given a subgroup.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewAreaViewModel), GroupIdConstants.Properties)
                 .WithSubGroupId(SubGroupIdConstants.DesignViewArea)
                 .Build();
-#endif
 
             // The layer selection sits in its own group and is hidden for defaults.
 #if PCB_VIEWS_PENDING
@@ -352,21 +320,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             yield return new PropertyUsage.Builder(typeof(RoutingRouteModeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingCornerStyleViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RouteCornerStyle)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingGlossEffortViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingGlossEffort)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingElementOptionsViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingElementOptions)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingClearanceOptionsViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingClearanceOptions)
@@ -394,11 +358,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
             }
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingMiterAndArcSizeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingSubnetJumperLengthViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingSubnetJumperLength)
@@ -442,21 +404,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             yield return new PropertyUsage.Builder(typeof(RoutingRouteModeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingCornerStyleViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RouteCornerStyle)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingGlossEffortViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingGlossEffort)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingElementOptionsViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingElementOptions)
                 .Build();
-#endif
 
             // This list has no length-gauge entry after clearance options, unlike the single-track
             // routing list.
@@ -474,11 +432,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
             }
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingMiterAndArcSizeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingMiterAndArcSize)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingSubnetJumperLengthViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .WithSubGroupId(SubGroupIdConstants.RoutingSubnetJumperLength)

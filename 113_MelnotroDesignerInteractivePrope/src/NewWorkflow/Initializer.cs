@@ -58,9 +58,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// These three factories are not readonly and have no initializer, so they stay null until
         /// assigned after construction. Code that reads them must run after that assignment.
         /// </summary>
-#if PCB_VIEWS_PENDING
         private AdditionalNetInformationViewModelFactory additionalNetInformationViewModelFactory;
-#endif
         private PcbComponentDataLoaderFactory componentDataLoaderFactory;
         private PcbReuseBlockDataLoaderFactory reuseBlockDataLoaderFactory;
 

@@ -6,6 +6,7 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.BoardHealthCheck;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.Data;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow
@@ -87,8 +88,28 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             {
                 documentBoard = board;
                 PcbDocumentGridDataViewModel = new PcbDocumentGridDataViewModel(document, LengthFormatter);
+                healthCheckViewModel?.Dispose();
+                healthCheckViewModel = null;
+                healthCheckDocument = document;
             }
         }
+
+        private HealthCheckViewModel healthCheckViewModel;
+        private PcbBaseDocumentDataObject healthCheckDocument;
+
+        /// <summary>
+        /// The selected board's health check, shared by its categories and issues rows; made when
+        /// first asked for, null until a board is selected. A fix runs its primitive work as one
+        /// group update of the board document.
+        /// </summary>
+        public HealthCheckViewModel HealthCheckViewModel =>
+            healthCheckViewModel ??= healthCheckDocument?.CurrentBoard == null ? null :
+                new HealthCheckViewModel(healthCheckDocument.CurrentBoard, primitivesProcessing =>
+                {
+                    healthCheckDocument.BeginGroupUpdate();
+                    primitivesProcessing.Invoke();
+                    healthCheckDocument.EndGroupUpdate();
+                }, AnalyticsService);
 
         private object documentBoard;
 

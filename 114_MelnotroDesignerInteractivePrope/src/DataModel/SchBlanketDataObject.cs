@@ -15,5 +15,28 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             : base(parentObject, DataObjectHelper) { }
 
         public override int ObjectId => (int)TObjectId.eBlanket;
+
+        protected new ISch_Blanket ParentObject => base.ParentObject as ISch_Blanket;
+
+        public TLineStyle LineStyle
+        {
+            get => ParentObject.GetState_LineStyle();
+            set
+            {
+                CallDomainSetter(val => ParentObject.SetState_LineStyle(val), value);
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>A collapsed blanket is drawn folded and its directives are not applied.</summary>
+        public bool Collapsed
+        {
+            get => ParentObject.GetState_Collapsed();
+            set
+            {
+                CallDomainSetter(val => ParentObject.SetState_Collapsed(val), value);
+                OnPropertyChanged();
+            }
+        }
     }
 }

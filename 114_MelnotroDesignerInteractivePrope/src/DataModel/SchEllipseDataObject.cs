@@ -60,5 +60,35 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             get => AreaColor;
             set => AreaColor = value;
         }
+
+        public int Radius
+        {
+            get => ParentObject.GetState_Radius();
+            set
+            {
+                CallDomainSetter(val => ParentObject.SetState_Radius(val), value);
+                OnPropertyChanged();
+            }
+        }
+
+        public int SecondaryRadius
+        {
+            get => ParentObject.GetState_SecondaryRadius();
+            set
+            {
+                CallDomainSetter(val => ParentObject.SetState_SecondaryRadius(val), value);
+                OnPropertyChanged();
+            }
+        }
+
+        public bool Transparent
+        {
+            get => ParentObject.GetState_Transparent();
+            set
+            {
+                CallDomainSetter(val => ParentObject.SetState_Transparent(val), value);
+                OnPropertyChanged();
+            }
+        }
     }
 }

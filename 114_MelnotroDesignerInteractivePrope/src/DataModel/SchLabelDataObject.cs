@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Rt_Schematic;
@@ -30,6 +31,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
                 OnPropertyChanged();
             }
         }
+
+        /// <summary>What the text can show in place of a value: "=" and a parameter name of the sheet.</summary>
+        public IEnumerable<string> SpecialStrings => SchParameterHelper.GetSpecialStrings(Document);
 
         /// <summary>The address a hyperlink opens; labels without one have none.</summary>
         public string Url => (ParentObject as ISch_Hyperlink)?.GetState_Url();

@@ -14,6 +14,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
     /// </summary>
     public class SchParameterWrapperCollection: SchViewModelWrapperGroupEditCollection<ISchParameter>
     {
+        /// <summary>The name a net rule parameter is added under.</summary>
+        public const string Rule = "Rule";
+
         public SchParameterWrapperCollection(IEnumerable<IDataObject> dataObjects) : base(dataObjects)
         {
         }

@@ -27,6 +27,27 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         /// <summary>A rectangle always draws its border; the shapes that may hide it say so themselves.</summary>
         public virtual bool IsLineVisible { get; set; } = true;
 
+        /// <summary>The width and height run from the location to the opposite corner.</summary>
+        public int Width
+        {
+            get => ParentObject.GetState_Corner().X - ParentObject.GetState_Location().X;
+            set
+            {
+                CallDomainSetter(val => ParentObject.SetState_Corner(new rt_basic.TLocation { X = ParentObject.GetState_Location().X + val, Y = ParentObject.GetState_Corner().Y }), value);
+                OnPropertyChanged();
+            }
+        }
+
+        public int Height
+        {
+            get => ParentObject.GetState_Corner().Y - ParentObject.GetState_Location().Y;
+            set
+            {
+                CallDomainSetter(val => ParentObject.SetState_Corner(new rt_basic.TLocation { X = ParentObject.GetState_Corner().X, Y = ParentObject.GetState_Location().Y + val }), value);
+                OnPropertyChanged();
+            }
+        }
+
         public bool ShowLineWidth => true;
 
         public TSize LineWidth

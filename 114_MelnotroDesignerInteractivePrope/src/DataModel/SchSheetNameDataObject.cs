@@ -29,6 +29,19 @@ public class SchSheetNameDataObject : SchComplexTextDataObject, INavigableDataOb
         }
     }
 
+    /// <summary>A sheet name always belongs to a sheet symbol.</summary>
+    public string ParentName => "Sheet Symbol";
+
+    public bool ShowText
+    {
+        get => ParentObject?.GetState_IsHidden() == false;
+        set
+        {
+            CallDomainSetter(val => ParentObject.SetState_IsHidden(!val), value);
+            OnPropertyChanged();
+        }
+    }
+
     public ISchDocument CurrentDocument
     {
         get { return Document as ISchDocument; }

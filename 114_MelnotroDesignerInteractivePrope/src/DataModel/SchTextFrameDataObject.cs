@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Rt_Schematic;
 
@@ -64,17 +65,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             set => Set(val => ParentObject.SetState_TextMargin(val), value);
         }
 
-        public int Width
-        {
-            get => ParentObject.GetState_Corner().X - ParentObject.GetState_Location().X;
-            set => Set(val => ParentObject.SetState_Corner(new rt_basic.TLocation { X = ParentObject.GetState_Location().X + val, Y = ParentObject.GetState_Corner().Y }), value);
-        }
-
-        public int Height
-        {
-            get => ParentObject.GetState_Corner().Y - ParentObject.GetState_Location().Y;
-            set => Set(val => ParentObject.SetState_Corner(new rt_basic.TLocation { X = ParentObject.GetState_Corner().X, Y = ParentObject.GetState_Location().Y + val }), value);
-        }
+        public IEnumerable<string> SpecialStrings => SchParameterHelper.GetSpecialStrings(Document);
 
         public string FontPropertyName => "Font";
 

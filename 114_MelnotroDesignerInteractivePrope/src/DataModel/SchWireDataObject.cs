@@ -1,6 +1,7 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Wrappers.ConstraintParameter;
 using Rt_Schematic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
@@ -88,5 +89,27 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         public bool EditRule(SchParameterWrapper parameter) => NetRelatedDataObject.EditRule(parameter);
 
         public void RemoveWrapper(SchParameterWrapper wrapper) => NetRelatedDataObject.RemoveWrapper(wrapper);
+
+        /// <summary>
+        /// Whether the net's rules were handed to the Constraint Manager, which then owns them; no part
+        /// of this program imports them, so a wire is never locked by it.
+        /// </summary>
+        public bool IsLocketByImportToConstraintManager => false;
+
+        /// <summary>
+        /// The net's Constraint Manager rules. They are read through the constraint data object
+        /// (SchConstraintsRelatedDataObject), which is not built, so the list stays empty and can't be edited.
+        /// </summary>
+        public ConstraintParameterWrapperCollection ConstraintNetProperties => constraintNetProperties ??= new ConstraintParameterWrapperCollection(new[] { this });
+
+        private ConstraintParameterWrapperCollection constraintNetProperties;
+
+        /// <summary>
+        /// Adding a rule needs the constraint data object as well; with the list not editable nothing
+        /// calls this, and no rule is made.
+        /// </summary>
+        public ConstraintRuleWrapper AddOrUpdateConstraintRule(ConstraintRuleWrapper constraintRuleWrapper) => null;
+
+        public bool IsConstraintClassNameValid(string className) => NetRelatedDataObject.IsConstraintClassNameValid(className);
     }
 }

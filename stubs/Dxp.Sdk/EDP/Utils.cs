@@ -27,6 +27,9 @@ namespace EDP
 
         public static bool IsConnectedToWorkspace() => GetDXPServerManager()?.IsConnectedToWorkspace() ?? false;
 
+        /// <summary>True when the host has the part search server ("PartSearch") loaded.</summary>
+        public static bool InitializePartSearchServer() => DXP.GlobalVars.Client?.GetServerModuleByName("PartSearch") != null;
+
         /// <summary>True when the workspace server cannot be reached.</summary>
         public static bool CheckServerConnection() => !IsConnectedToWorkspace();
 

@@ -26,6 +26,9 @@ namespace Basic
 
         public int Height() => Top - Bottom;
 
+        /// <summary>The same rectangle moved by dx and dy.</summary>
+        public TCoordRect Translate(int dx, int dy) => new TCoordRect { Left = Left + dx, Bottom = Bottom + dy, Right = Right + dx, Top = Top + dy };
+
         /// <summary>The middle of the rectangle, halves rounded toward Left and Bottom.</summary>
         public rt_basic.TLocation GetCenter() => new rt_basic.TLocation { X = Left + (Right - Left) / 2, Y = Bottom + (Top - Bottom) / 2 };
     }

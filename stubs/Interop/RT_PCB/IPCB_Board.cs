@@ -16,6 +16,8 @@ namespace RT_PCB
         IPCB_LayerStack GetState_LayerStack();
         IPCB_LayerStack_V7 GetState_LayerStack_V7();
         IPCB_LayerObjectIterator LayerIterator();
+        IPCB_LayerIterator LayerObjectIterator(Basic.TV6_LayerIteratorDefs layers);
+        PCB_LayerObject LayerObject(int layerId);
         string LayerName(Basic.TV7_Layer layer);
         int GetState_XOrigin();
         int GetState_YOrigin();

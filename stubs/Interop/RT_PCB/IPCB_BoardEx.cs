@@ -6,5 +6,6 @@ namespace RT_PCB
         IPCB_ExpressionManager GetExpressionManager();
         bool GetState_SingleLayerMode();
         IPCB_ViaManager GetState_ViaManager();
+        uint GetState_StateId();
     }
 }

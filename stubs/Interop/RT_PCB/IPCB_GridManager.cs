@@ -21,6 +21,6 @@ namespace RT_PCB
         bool DeleteGuide(IPCB_RealPlacementGuide guide);
         void NextStateID();
         void ResolveGridPriorities();
-        bool RunGridEditor(PCBInterfaces.IPCB_Board2 board, IPCB_PlacementGrid grid);
+        bool RunGridEditor(RT_PCB.IPCB_Board board, IPCB_PlacementGrid grid);
     }
 }

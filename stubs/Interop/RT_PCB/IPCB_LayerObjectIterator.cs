@@ -5,5 +5,6 @@ namespace RT_PCB
     {
         void SetBeforeFirst();
         void AddFilter_ElectricalLayers();
+        bool MelnotroSuccessNextLayer(TLayerPartition[] partitions, ref int layerId);
     }
 }

@@ -6,5 +6,9 @@ namespace RT_PCB
         bool Contains(Basic.TV7_Layer layer);
         void Include(Basic.TV7_Layer layer);
         void Exclude(Basic.TV7_Layer layer);
+        void ExcludeAllLayers();
+        void ExcludeSignalLayers();
+        void ExcludeInternalPlaneLayers();
+        void ExcludeMechanicalLayers();
     }
 }

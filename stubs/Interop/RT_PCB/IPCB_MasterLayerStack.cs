@@ -6,5 +6,6 @@ namespace RT_PCB
         IPCB_LayerStack GetState_Substacks(int index);
         int SubstackCount();
         int Count(TLayerClassID layerClass);
+        int StateID();
     }
 }

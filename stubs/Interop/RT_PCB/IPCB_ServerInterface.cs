@@ -25,5 +25,6 @@ namespace RT_PCB
         IPCB_PadViaLibraryManager GetState_PadViaLibraryManager();
         IPCB_LayerUtils LayerUtils();
         object CreatePadViaPainter();
+        IPCB_CapabilitiesFactory GetCapabilitiesFactory();
     }
 }

@@ -3,6 +3,8 @@ namespace RT_PCB
 {
     public enum PcbLayerId : uint
     {
+        TopLayer = Basic.TV7_Layer.eTopLayer,
+        BottomLayer = Basic.TV7_Layer.eBottomLayer,
         MultiLayer = Basic.TV7_Layer.eMultiLayer
     }
 }

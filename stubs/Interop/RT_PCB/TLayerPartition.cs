@@ -32,6 +32,7 @@ namespace RT_PCB
         eBottomPadMaster,
         eDielectricLayer,
         eTopCoverlayLayer,
-        eBottomCoverlayLayer
+        eBottomCoverlayLayer,
+        ePartition_PCB_Copper
     }
 }

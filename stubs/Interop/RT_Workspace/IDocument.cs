@@ -49,5 +49,6 @@ namespace RT_Workspace
         int DM_CurrentInstanceNumber();
         IDocumentAnnotationOptions DM_AnnotationOptions();
         bool DM_SmartLoad();
+        IReferenceObjectManager DM_GetReferenceObjectManager();
     }
 }

@@ -5,5 +5,9 @@ namespace RT_Workspace
     {
         string GetJsonByReferenceObject(IReferenceObject referenceObject);
         void JumpToObject(string json);
+        int GetAvailableObjectTypesCount();
+        TWorkspaceObjectId GetAvailableObjectType(int index);
+        int GetReferenceObjectsCount(TWorkspaceObjectId referenceObjectTypeId);
+        IReferenceObject GetReferenceObject(TWorkspaceObjectId referenceObjectTypeId, int index);
     }
 }

@@ -5,5 +5,7 @@ namespace Rt_Schematic
     {
         TLineStyle GetState_LineStyle();
         bool GetState_Collapsed();
+        void SetState_LineStyle(TLineStyle value);
+        void SetState_Collapsed(bool value);
     }
 }

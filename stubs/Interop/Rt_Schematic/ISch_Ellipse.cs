@@ -11,5 +11,8 @@ namespace Rt_Schematic
         int GetState_Radius();
         void SetState_LineWidth(TSize value);
         void SetState_IsSolid(bool value);
+        void SetState_Radius(int value);
+        void SetState_SecondaryRadius(int value);
+        void SetState_Transparent(bool value);
     }
 }

@@ -13,5 +13,7 @@ namespace Rt_Schematic
         void SetState_TextColor(uint value);
         void SetState_Name(string value);
         void SetState_HarnessType(string value);
+        void SetState_DistanceFromTop(int value);
+        void SetState_TextStyle(TBusTextStyle value);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's interop interface Rt_Schematic.ISch_HarnessLayoutConnectionPoint.
 namespace Rt_Schematic
 {
-    public interface ISch_HarnessLayoutConnectionPoint : ISch_GraphicalObject
+    public interface ISch_HarnessLayoutConnectionPoint : ISch_Label
     {
         ISch_BasicContainer GetState_SchBasicContainer();
         int GetState_ConnectorsCount();

@@ -6,5 +6,7 @@ namespace Rt_Schematic
         string GetState_UniqueId();
         int GetState_PinsCount();
         string GetState_PinId(int index);
+        void AddPin(string pinId);
+        void RemovePin(string pinId);
     }
 }

@@ -6,5 +6,7 @@ namespace Rt_Schematic
         TRotationBy90 GetState_Orientation();
         TParameterSetStyle GetState_Style();
         string GetState_Name();
+        void SetState_Name(string value);
+        void SetState_Orientation(TRotationBy90 value);
     }
 }

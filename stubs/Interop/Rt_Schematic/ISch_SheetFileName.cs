@@ -4,5 +4,6 @@ namespace Rt_Schematic
     public interface ISch_SheetFileName : ISch_ComplexText
     {
         void SetState_IsHidden(bool value);
+        ISch_BasicContainer GetState_SchBasicContainer();
     }
 }

@@ -4,5 +4,6 @@ namespace Rt_Schematic
     public interface ISch_SheetName : ISch_ComplexText
     {
         ISch_BasicContainer GetState_SchBasicContainer();
+        void SetState_IsHidden(bool value);
     }
 }

@@ -21,6 +21,7 @@ namespace Rt_Schematic
         eHorizCentreAlign = eHA_Center,
         eHorizontalAlignment_Center = eHA_Center,
         eHorizontalAlignment_Left = eHA_Left,
-        eHorizontalAlignment_Right = eHA_Right
+        eHorizontalAlignment_Right = eHA_Right,
+        eAlign_Left = eHA_Left
     }
 }

@@ -17,6 +17,7 @@ namespace Rt_Schematic
         eERC_ThickCross,
         eERC_SmallCross,
         eERC_CheckBox,
-        eERC_Triangle
+        eERC_Triangle,
+        eSymbolArrowsCircle
     }
 }

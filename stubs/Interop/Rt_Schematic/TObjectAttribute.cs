@@ -249,6 +249,18 @@ namespace Rt_Schematic
         eAttrNetLabelText,
         eAttributeName,
         eAttributeText,
-        MelnotroHarnessNoConnect
+        MelnotroHarnessNoConnect,
+        eParameterSet,
+        eProbe,
+        eSchSheetFileName,
+        eHarnessEntryName,
+        eFlag1,
+        eObjectPowerPort,
+        eNetLabel,
+        eSheetSymbolFileName,
+        eSheetSymbolDesignator,
+        eComboList_Designator,
+        eComboList_Comment,
+        eComboList_Text
     }
 }

@@ -42,6 +42,7 @@ namespace Rt_Schematic
         ePort_NoneVertical = PAS_NoneVertical,
         ePort_Top = PAS_Top,
         ePort_Bottom = PAS_Buttom,
-        ePort_TopBottom = PAS_TopButtom
+        ePort_TopBottom = PAS_TopButtom,
+        eArrowNone = PAS_None
     }
 }

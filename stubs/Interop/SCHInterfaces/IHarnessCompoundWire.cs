@@ -14,5 +14,13 @@ namespace SCHInterfaces
         void SynchronizeColorBorder(uint color);
         RT_ComponentSearch.TReplaceComponentResult ChooseFromLibrary(Rt_Schematic.ISch_LibraryComponent libraryComponent);
         void ApplyFromLibrary(RT_ComponentSearch.TReplaceComponentResult result);
+        Rt_Schematic.ISch_Parameter GetParameter(int index);
+        int GetPartialWireCount();
+        IHarnessPartialWire GetPartialWire(int index);
+        string GetDesignator();
+        /// <summary>Gives every partial wire the parameters, comment and colours of the base wire.</summary>
+        void SynchronizeWires(IHarnessPartialWire baseWire);
+        /// <summary>True while the partial wires differ from the base wire.</summary>
+        bool GetNeedsSynchronization();
     }
 }

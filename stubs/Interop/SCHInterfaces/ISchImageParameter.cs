@@ -23,5 +23,9 @@ namespace SCHInterfaces
         void SetState_KeepAspectRatio(bool value);
         string GetState_AssociatedPartUniqueId();
         void SetState_AssociatedPartUniqueId(string value);
+        void SetState_IsMainModel(bool value);
+        void SetState_LibraryPath(string value);
+        void SetState_ModelName(string value);
+        void SetState_IsModelManaged(bool value);
     }
 }

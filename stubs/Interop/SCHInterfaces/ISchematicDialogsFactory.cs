@@ -4,5 +4,6 @@ namespace SCHInterfaces
     public interface ISchematicDialogsFactory
     {
         IAlternatePinFunctionsDialog CreateAlternatePinFunctionsDialog();
+        ISelectHarnessConnectorsDialog CreateSelectHarnessConnectorsDialog();
     }
 }

@@ -5,5 +5,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Enums.
 public enum CheckStatus
 {
     Done,
-    Error
+    Error,
+    Failed = Error // The new workflow's name
 }

@@ -26,5 +26,11 @@ public enum WarningLevelForSorting
     HasNotIssues = 0,
     Low = 1,
     Medium = 2,
-    High = 3
+    High = 3,
+
+    // The new workflow's names
+    Empty = HasNotIssues,
+    Info = Low,
+    Warning = Medium,
+    Error = High
 }

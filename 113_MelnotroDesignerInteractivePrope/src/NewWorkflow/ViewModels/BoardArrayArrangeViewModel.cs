@@ -61,7 +61,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     // This throws the project's Contracts.ValidationException, not the
                     // DataAnnotations one that the 3D grid panel uses.
-                    throw new Contracts.ValidationException(errorMessage);
+                    throw new InteractiveProperties.Contracts.ValidationException(errorMessage);
                 }
 
                 updateStrategy.ExecuteUpdate(DataObjectsUnchecked,
@@ -93,7 +93,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                         out int intValue,
                         out string errorMessage))
                 {
-                    throw new Contracts.ValidationException(errorMessage);
+                    throw new InteractiveProperties.Contracts.ValidationException(errorMessage);
                 }
 
                 updateStrategy.ExecuteUpdate(
@@ -123,7 +123,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                         out int intValue,
                         out string errorMessage))
                 {
-                    throw new Contracts.ValidationException(errorMessage);
+                    throw new InteractiveProperties.Contracts.ValidationException(errorMessage);
                 }
 
                 updateStrategy.ExecuteUpdate(DataObjectsUnchecked,
@@ -152,7 +152,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                         out int intValue,
                         out string errorMessage))
                 {
-                    throw new Contracts.ValidationException(errorMessage);
+                    throw new InteractiveProperties.Contracts.ValidationException(errorMessage);
                 }
 
                 updateStrategy.ExecuteUpdate(

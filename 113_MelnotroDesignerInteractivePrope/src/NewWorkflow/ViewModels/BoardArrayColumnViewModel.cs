@@ -61,7 +61,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     // Text that fails to parse, or falls outside the int range, is rejected before
                     // any object changes.
-                    throw new Contracts.ValidationException(Properties.Resources.InputValueIsInvalidError);
+                    throw new InteractiveProperties.Contracts.ValidationException(Properties.Resources.InputValueIsInvalidError);
                 }
 
                 updateStrategy.ExecuteUpdate(

@@ -140,7 +140,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             // Only the first region's stacks are offered; the other selected regions are assumed
             // to share them.
-            var items = FirstObjectUnchecked.LayerStacks.Select(stack => new BoardRegionLayerStackItemViewModel(stack.WrappedObject));
+            var items = FirstObjectUnchecked.LayerStacks.Select(stack => new BoardRegionLayerStackItemViewModel(stack.WrappedObject as RT_PCB.IPCB_LayerStack));
             // Replaces all items while suppressing per-item change events; callers raise their own
             // notifications.
             this.LayerStacks.ReplaceAllSuppressChangeEvents(items);

@@ -74,7 +74,7 @@ internal class ComponentReuseBlockLinkViewModel : PropertyViewModelBase<PcbCompo
             return false;
         }
 
-        return propertiesSharedData.DisplayMode == Contracts.DataObjects.PropertiesPanelDisplayMode.Component;
+        return propertiesSharedData.DisplayMode == InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode.Component;
     }
 
     private void OnNavigateToObject()

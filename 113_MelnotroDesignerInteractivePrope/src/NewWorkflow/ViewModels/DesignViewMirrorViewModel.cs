@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melnotro.Designer.InteractiveProperties.Filtering.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {

@@ -111,7 +111,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 selectedLayer = value;
                 // The lambda reads the field rather than the value, so it writes whichever layer
                 // is selected when the update runs.
-                updateStrategy.ExecuteUpdate(DataObjectsUnchecked, p => p.RouteToolPathLayer = selectedLayer.Model, PropertyId, nameof(RouteToolPathLayer), true);
+                updateStrategy.ExecuteUpdate(DataObjectsUnchecked, p => p.RouteToolPathLayer = selectedLayer.Model, PropertyId, nameof(PcbBaseDocumentDataObject.RouteToolPathLayer), true);
 
                 OnPropertyChanged(nameof(SelectedLayer));
                 InvokeNotifyDependentProperties();

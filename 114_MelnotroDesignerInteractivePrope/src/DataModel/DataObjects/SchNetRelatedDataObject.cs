@@ -71,6 +71,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataOb
 
         public string NetName => netProperties?.GetGlobalName() ?? string.Empty;
 
+        /// <summary>Whether a Constraint Manager class may take the name; false without a net.</summary>
+        public bool IsConstraintClassNameValid(string className) => netProperties?.IsConstraintObjectNameValid(className) ?? false;
+
         public string GetDifferentialPairName() => netProperties?.GetDifferentialPairName() ?? string.Empty;
 
         public bool HighSpeed

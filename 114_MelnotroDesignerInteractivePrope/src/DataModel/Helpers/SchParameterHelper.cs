@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Rt_Schematic;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
@@ -32,6 +34,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
                 return ParameterType.Link;
             return ParameterType.Parameter;
         }
+
+        /// <summary>
+        /// The special strings a text on the document can hold: "=" and the name of each of the
+        /// document's own parameters, which the text then shows as that parameter's value.
+        /// </summary>
+        public static IEnumerable<string> GetSpecialStrings(ISch_Document document) =>
+            Melnotro.Edp.Classes.Utils.SchHelper.GetAllParameters(document, true).Select(parameter => "=" + parameter.GetState_Name()).Distinct().ToList();
 
         /// <summary>The component that owns a parameter, such as a designator; null for a parameter on its own.</summary>
         public static ISch_Component GetParentComponent(ISch_Parameter parameter)

@@ -41,7 +41,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             GetDataObjectsValuesUnchecked(p => p.PasteMaskExpansion),
             out var valuesInt, out var errorMessage))
         {
-          throw new Contracts.ValidationException(errorMessage);
+          throw new InteractiveProperties.Contracts.ValidationException(errorMessage);
         }
         updateStrategy.ExecuteUpdate(DataObjectsUnchecked,
           primitive => primitive.PasteMaskExpansion = valuesInt.Dequeue(), Owner.PropertyId, "PasteMaskExpansion", reportStartChanging: true);

@@ -77,8 +77,8 @@ internal class AssemblyTestPointViewModel : PropertyViewModelBase<PcbStackObject
     /// </summary>
     public bool IsEnabledTop =>
         DataObjectsChecked.All(stackObj => stackObj.Layer.ID
-            is Layer.TopLayer
-            or Layer.MultiLayer);
+            is (uint)RT_PCB.PcbLayerId.TopLayer
+            or (uint)RT_PCB.PcbLayerId.MultiLayer);
     #endregion
 
     #region Bottom
@@ -101,7 +101,7 @@ internal class AssemblyTestPointViewModel : PropertyViewModelBase<PcbStackObject
     /// </summary>
     public bool IsEnabledBottom =>
         DataObjectsChecked.All(stackObj => stackObj.Layer.ID
-            is Layer.BottomLayer
-            or Layer.MultiLayer);
+            is (uint)RT_PCB.PcbLayerId.BottomLayer
+            or (uint)RT_PCB.PcbLayerId.MultiLayer);
     #endregion
 }

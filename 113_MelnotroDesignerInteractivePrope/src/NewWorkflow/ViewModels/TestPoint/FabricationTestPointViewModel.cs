@@ -72,7 +72,7 @@ internal class FabricationTestPointViewModel : PropertyViewModelBase<PcbStackObj
     /// </summary>
     public bool IsEnabledTop =>
                 DataObjectsChecked.All(stackObj => stackObj.Layer.ID is
-                    Layer.TopLayer or Layer.MultiLayer);
+                    (uint)RT_PCB.PcbLayerId.TopLayer or (uint)RT_PCB.PcbLayerId.MultiLayer);
     #endregion
 
     #region Bottom
@@ -95,7 +95,7 @@ internal class FabricationTestPointViewModel : PropertyViewModelBase<PcbStackObj
     /// </summary>
     public bool IsEnabledBottom =>
         DataObjectsChecked.All(stackObj => stackObj.Layer.ID
-            is Layer.BottomLayer
-            or Layer.MultiLayer);
+            is (uint)RT_PCB.PcbLayerId.BottomLayer
+            or (uint)RT_PCB.PcbLayerId.MultiLayer);
     #endregion
 }

@@ -35,5 +35,9 @@ namespace DevExpress.Xpf.Grid
         public virtual void UnselectAll()
         {
         }
+
+        /// <summary>The view of the grid an element belongs to: a view is its own, a grid gives its view; anything else has none here.</summary>
+        public static DataViewBase GetActiveView(System.Windows.DependencyObject element) =>
+            element as DataViewBase ?? (element as DataControlBase)?.View;
     }
 }

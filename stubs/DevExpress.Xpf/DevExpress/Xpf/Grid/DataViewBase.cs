@@ -25,6 +25,11 @@ namespace DevExpress.Xpf.Grid
         {
         }
 
+        /// <summary>Drops the focused row's pending edit; cells here are edited in place, so there is none pending.</summary>
+        public void CancelRowEdit()
+        {
+        }
+
         /// <summary>Commits the active editor's value; cells here are edited in place, so there is none pending.</summary>
         public void PostEditor()
         {

@@ -19,5 +19,8 @@ namespace Melnotro.Edp.Interfaces
             var description = field == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
             return description?.Description ?? value.ToString();
         }
+
+        /// <summary>The name of the icon an object kind is shown with: here the value's name.</summary>
+        public static string IconName(this Enum value) => value.ToString();
     }
 }

@@ -127,8 +127,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// Navigation is offered only in multi-net or net-and-signal display modes.
         /// </summary>
         private bool GetCanNavigate() =>
-            propertiesSharedData.DisplayMode == Contracts.DataObjects.PropertiesPanelDisplayMode.MultiNet ||
-            propertiesSharedData.DisplayMode == Contracts.DataObjects.PropertiesPanelDisplayMode.NetAndSignal;
+            propertiesSharedData.DisplayMode == InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode.MultiNet ||
+            propertiesSharedData.DisplayMode == InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode.NetAndSignal;
 
         private void NavigateToNet()
         {

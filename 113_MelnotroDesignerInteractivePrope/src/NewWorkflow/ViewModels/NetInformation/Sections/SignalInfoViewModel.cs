@@ -131,7 +131,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// Unlike the net section, signal navigation is offered only in multi-net mode.
         /// </summary>
         public bool GetCanNavigate() =>
-            propertiesSharedData.DisplayMode == Contracts.DataObjects.PropertiesPanelDisplayMode.MultiNet;
+            propertiesSharedData.DisplayMode == InteractiveProperties.Contracts.DataObjects.PropertiesPanelDisplayMode.MultiNet;
 
         private void NavigateToSignal()
         {

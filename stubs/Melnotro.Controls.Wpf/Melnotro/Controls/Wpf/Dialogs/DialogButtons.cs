@@ -9,6 +9,7 @@ namespace Melnotro.Controls.Wpf.Dialogs
         OK = 1,
         Ok = OK,
         Cancel = 2,
-        Yes = 4
+        Yes = 4,
+        No = 8
     }
 }

@@ -6,6 +6,8 @@ namespace Melnotro.Controls.Wpf.Dialogs
         None,
         OK,
         Ok = OK,
-        Cancel
+        Cancel,
+        Yes,
+        No
     }
 }

@@ -13,5 +13,12 @@ namespace Melnotro.Controls.Wpf.Dialogs
         public static void HideLoadingProgressDialog()
         {
         }
+
+        /// <summary>No window: the dialog's title goes to the error stream and it is answered with its default button.</summary>
+        public static DialogResult ShowDialogOkCancel(string title, DialogButtons defaultButton, object viewModel)
+        {
+            Console.Error.WriteLine(title);
+            return defaultButton.HasFlag(DialogButtons.OK) ? DialogResult.OK : DialogResult.Cancel;
+        }
     }
 }

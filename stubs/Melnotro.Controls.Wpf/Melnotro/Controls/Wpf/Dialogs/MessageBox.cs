@@ -11,5 +11,19 @@ namespace Melnotro.Controls.Wpf.Dialogs
             Console.Error.WriteLine(caption + ": " + message);
             return defaultButton.HasFlag(DialogButtons.OK) ? DialogResult.OK : DialogResult.Cancel;
         }
+
+        /// <summary>A question is answered with its default button (None where it has none).</summary>
+        public static DialogResult Show(string header, string message, MessageBoxImage image, DialogButtons buttons, DialogButtons defaultButton)
+        {
+            Console.Error.WriteLine(header + ": " + message);
+            return defaultButton switch
+            {
+                DialogButtons.OK => DialogResult.OK,
+                DialogButtons.Cancel => DialogResult.Cancel,
+                DialogButtons.Yes => DialogResult.Yes,
+                DialogButtons.No => DialogResult.No,
+                _ => DialogResult.None
+            };
+        }
     }
 }

@@ -7,5 +7,8 @@ namespace Melnotro.Edp.Classes.Utils
 
         /// <summary>One more reference on a COM object's wrapper, as the interface T.</summary>
         public static T AddRcwRef<T>(this object comObject) => ComObjectReleaser.AddRcwRef((T)comObject);
+
+        /// <summary>The same COM object as the interface T.</summary>
+        public static T QueryInterface<T>(this object comObject) => (T)comObject;
     }
 }

@@ -43,9 +43,16 @@ namespace Melnotro.Edp.Classes.Utils
             return unknown.ToInt64();
         }
 
+        private readonly System.Collections.Generic.List<object> tracked = new System.Collections.Generic.List<object>();
+
+        /// <summary>Adds an object to release when the block ends.</summary>
+        public void Track(object comObject) => tracked.Add(comObject);
+
         public void Dispose()
         {
             foreach (var comObject in comObjects ?? new object[0])
+                ReleaseComObject(comObject);
+            foreach (var comObject in tracked)
                 ReleaseComObject(comObject);
         }
     }

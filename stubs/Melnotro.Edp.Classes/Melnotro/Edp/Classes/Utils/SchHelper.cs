@@ -15,6 +15,19 @@ namespace Melnotro.Edp.Classes.Utils
             return DXP.GlobalVars.Client?.GetServerModuleByName("SCH") as ISchDataModelUtils;
         }
 
+        /// <summary>The schematic server's dialogs (part 087 plays them for the host), where the SCH server offers them.</summary>
+        public static SCHInterfaces.ISchematicDialogsFactory GetSchematicDialogsFactory()
+        {
+            return DXP.GlobalVars.Client?.GetServerModuleByName("SCH") as SCHInterfaces.ISchematicDialogsFactory;
+        }
+
+        /// <summary>The objects of the project a text can refer to, from its flattened document; null without one.</summary>
+        public static Melnotro.Edp.Interfaces.SchematicInterfaces.ReferenceObjects.IReferenceObjectManager GetRefObjectManager(IProject project)
+        {
+            var manager = project?.DM_DocumentFlattened()?.DM_GetReferenceObjectManager();
+            return manager == null ? null : new ReferenceObjectManager(manager);
+        }
+
         /// <summary>The project of the workspace that holds the object's sheet.</summary>
         public static IProject GetProject(SCHInterfaces.IBasicContainer container)
         {
@@ -61,6 +74,20 @@ namespace Melnotro.Edp.Classes.Utils
         {
             ruleParametersString = new StringBuilder(parameter?.GetState_Text() ?? string.Empty);
             return new DXP.ParameterList(ruleParametersString.ToString());
+        }
+
+        /// <summary>
+        /// The one-line text of a label's position: "(X, Y) rotation", "Auto" when the host places it,
+        /// empty when the selection's values differ. The stand-in shows the coordinates in internal units.
+        /// </summary>
+        public static string PositionDisplayText(int x, int y, System.Enum rotation, bool autoposition, bool isDefined, System.Enum measurementSystem)
+        {
+            if (!isDefined)
+            {
+                return string.Empty;
+            }
+
+            return autoposition ? "Auto" : $"({x}, {y}) {rotation}";
         }
 
         /// <summary>Stores the rule's parameter list back into its rule parameter.</summary>

@@ -10,5 +10,6 @@ namespace Melnotro.Edp.PartSearch.Interfaces
         string PutAcquisitionRequest(Melnotro.Edp.SupplyChain.Contracts.Dto.ManufacturerPart part);
         Task<FoundPartsIntro> GetPredictedPartSearchResultCountAsync(string searchString);
         Task<List<PartSearchDialogModel>> GetPartsWithOptionsAsync(SelectPartOptions options);
+        SupplyChain.ISupplyChainWpfViewModel CreateSupplyChainWpfViewModel(SupplyChain.SupplyChainWpfViewModelType type);
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
+using Melnotro.Edp.Interfaces.VaultService;
 
 namespace InteractiveProperties.Providers.SCH.Views.TemplateSelectors
 {

@@ -1,4 +1,5 @@
 using Melnotro.Controls.Wpf.Dialogs;
+using Melnotro.Designer.InteractiveProperties.DataModel.Implementation.Helpers;
 using Rt_Schematic;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,14 +14,17 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels
         {
             set;
         }
+    }
 
+    public static class CompoundWireSynchronizerExtensions
+    {
         /// <summary>
         /// Gathers each partial wire's parameters and colours, asks the user to pick the base wire,
         /// and then syncs all partial wires to it.
         /// </summary>
-        void SynchronizeWires()
+        public static void SynchronizeWires(this ICompoundWireSynchronizer synchronizer)
         {
-            var compoundWire = CompoundWire;
+            var compoundWire = synchronizer.CompoundWire;
 
             Dictionary<string, string> compoundParameters = new(System.StringComparer.OrdinalIgnoreCase);
 
@@ -158,19 +162,19 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels
                 list.Add(new HarnessPartialWireInfo(partialWire, comment, partId, hasPartId, hasDifferingValues, ConvertToColor(primaryColor).Value, ConvertToColor(secondryColor), ConvertToColor(tertiaryColor), ConvertToColor(borderColor), parameters));
             }
 
-            var viewModel = new ChooseBaseWireDialogViewModel(CompoundWire.GetDesignator(), list);
+            var viewModel = new ChooseBaseWireDialogViewModel(compoundWire.GetDesignator(), list);
 
             var result = DialogService.ShowDialogOkCancel("Confirm Wire Parameters", DialogButtons.OK, viewModel);
             if (result == DialogResult.OK)
             {
                 if (viewModel.SelectedWire?.Owner is SCHInterfaces.IHarnessPartialWire basePartialWire)
                 {
-                    CompoundWire.SynchronizeWires(basePartialWire);
+                    compoundWire.SynchronizeWires(basePartialWire);
                 }
             }
 
             // Reset whether the dialog was confirmed or cancelled.
-            NeedsSynchronization = null;
+            synchronizer.NeedsSynchronization = null;
         }
     }
 }

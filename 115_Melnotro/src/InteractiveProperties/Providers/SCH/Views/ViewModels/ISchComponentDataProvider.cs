@@ -1,4 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Common;
+using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 
 namespace InteractiveProperties.Providers.SCH.Views.ViewModels

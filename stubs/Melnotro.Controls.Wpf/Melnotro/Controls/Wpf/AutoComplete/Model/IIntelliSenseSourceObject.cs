@@ -3,5 +3,9 @@ namespace Melnotro.Controls.Wpf.AutoComplete.Model
 {
     public interface IIntelliSenseSourceObject
     {
+        string Text { get; }
+
+        /// <summary>The stored form of the entry that a text holds in its place.</summary>
+        string ParsePattern { get; }
     }
 }

@@ -14,13 +14,12 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers.HarnessConn
     /// Connector choice and pin selection for one connection point; pin edits stay local until
     /// flushed to connectorData.
     /// </summary>
-    public class SchHarnessConnectionPointConnectorData
+    public partial class SchHarnessConnectionPointConnectorData
     {
         private readonly IWrapperGroupEditDataObject<SchHarnessConnectionPointConnectorWrapper> ownerConnectionPoint;
         private readonly ISch_Document document;
         /// <summary>
-        /// Nothing here adds entries, so SetConnector(string) throws KeyNotFoundException for any
-        /// id unless this map is filled.
+        /// Filled by AvailableConnectors; SetConnector(string) takes the connector from it.
         /// </summary>
         private readonly Dictionary<string, ISch_BasicContainer> connectors = new();
         /// <summary>

@@ -49,7 +49,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         /// </summary>
         private bool IsSupportedParameter(ISch_Parameter parameter)
         {
-            return SchParameterHelper.GetParameterType(parameter) == ParameterType.CommonParameter;
+            return SchParameterHelper.GetParameterType(parameter) == ParameterType.Parameter;
         }
 
         public void ReloadParameters()
@@ -97,7 +97,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         {
             if (harnessConnectionPointConnectors == null)
             {
-                harnessConnectionPointConnectors = new SchHarnessConnectionPointConnectorWrapperCollection(this);
+                harnessConnectionPointConnectors = new SchHarnessConnectionPointConnectorWrapperCollection(new[] { this });
 
                 if (Document == null)
                 {
@@ -255,7 +255,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
                 var connectorToDelete = (SchHarnessConnectionPointConnectorData)connectionPointConnector.WrappedObject;
                 // The connector data is disposed through the releaser once RemoveConnector
                 // returns, so the wrapper's COM object must not be used after this point.
-                using (new Utils.ComObjectReleaser(connectorToDelete))
+                using (new ComObjectReleaser(connectorToDelete))
                 {
                     ParentObject.RemoveConnector(connectorToDelete.ConnectorId);
                 }
@@ -365,6 +365,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         public SchHarnessLayoutConnectionPointDataObject(ISch_HarnessLayoutConnectionPoint parentObject, IDataObjectHelper DataObjectHelper)
             : base(parentObject, DataObjectHelper)
         {
+            designatorAndCommentImplementation = new DesignatorAndCommentDataObjectImplementation(this, parentObject as ISch_HarnessDesignatorAndCommentOwner, OnPropertyChanged);
+            parametrizedGroupImplementation = new SchParametrizedGroupDataObjectImplementation(this, (ISch_ParametrizedGroup)ParentObject, IsSupportedParameter);
         }
 
         /// <summary>

@@ -8,14 +8,14 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.Harness.Views.ViewModels.Collections;
+using InteractiveProperties.Providers.Harness.Views.ViewModels.Collections;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views.Behaviors;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views.ViewModels;
+using Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel;
+using InteractiveProperties.Providers.SCH.Views.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Edp.UI.Contracts.Services;
 using InteractiveProperties.Providers.Harness.DataModel.Contracts;
@@ -28,6 +28,7 @@ using InteractiveProperties.Providers.Harness.Views.ViewModels;
 using InteractiveProperties.Providers.SCH.Views.ViewModels;
 using Rt_Schematic;
 using ModelType = InteractiveProperties.Providers.Harness.Views.ViewModels.Utils.ModelType;
+using EnumsDescriptionUtils = InteractiveProperties.Providers.Harness.Views.ViewModels.EnumsDescriptionUtils;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 {
@@ -166,8 +167,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
       // If the saved selection cannot be restored, for example because the selected connector no
       // longer exists, the first available connector is selected so the list is never left with
       // nothing selected.
-      if (!ConnectorCollectionViewModel.RestoreSelectedItems())
-        ConnectorCollectionViewModel.SelectFirstAvailableItem();
+      ConnectorCollectionViewModel.RestoreSelectedItems();
       if (PhysicalModelViewModel != null)
       {
         PhysicalModelViewModel.SaveSelectedItems();

@@ -1,6 +1,7 @@
 using Melnotro.ComponentHealth.Common;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Common;
+using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Dxp.Classes;
 using Melnotro.Edp.UI.Controls.ComponentHealth;
 using System.Linq;
@@ -56,7 +57,7 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels.Collections
 
             var componentItemGuid = dataProvider.GetFirstComponentItemGuid();
             var vaultGuid = dataProvider.GetFirstComponentVaultGuid();
-            var componentIssues = await ComponentHealthService.GetComponentIssues(componentItemGuid, vaultGuid);
+            var componentIssues = await ComponentHealthService.GetComponentIssues(componentItemGuid);
             // A null result is treated like no issues, clearing any list left from an earlier
             // part.
             if (componentIssues != null)

@@ -31,5 +31,24 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
 
             DisposeItems();
         }
+
+        /// <summary>
+        /// Selects again the items saved before a reload (the first item when none of them is
+        /// left); true when the list then has a selection.
+        /// </summary>
+        public new bool RestoreSelectedItems()
+        {
+            base.RestoreSelectedItems();
+            return IsItems && Items.SelectedItems.Count > 0;
+        }
+
+        /// <summary>Selects the first item when nothing is selected and the list has items.</summary>
+        public void SelectFirstAvailableItem()
+        {
+            if (IsItems && Items.SelectedItems.Count == 0 && Items.FirstOrDefault() is TItem first)
+            {
+                Items.SelectedItems.Add(first);
+            }
+        }
     }
 }

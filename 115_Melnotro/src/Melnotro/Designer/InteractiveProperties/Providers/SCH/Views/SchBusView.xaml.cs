@@ -6,7 +6,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Views.Controls.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views

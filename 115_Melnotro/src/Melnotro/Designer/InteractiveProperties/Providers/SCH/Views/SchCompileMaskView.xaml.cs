@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Views.Controls.Views;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using System.ComponentModel;
 

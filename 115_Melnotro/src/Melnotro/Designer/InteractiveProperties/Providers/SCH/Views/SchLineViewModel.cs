@@ -8,8 +8,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Common;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Rt_Schematic;

@@ -16,10 +16,8 @@ using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
-using InteractiveProperties.Providers.SCH.DataModel.Enums;
 using InteractiveProperties.Providers.SCH.Views.Properties;
 using InteractiveProperties.Providers.SCH.Views.ViewModels;
-using InteractiveProperties.Providers.SCH.Views.ViewModels.Behaviors;
 using InteractiveProperties.Providers.SCH.Views.ViewModels.Collections;
 using Rt_Schematic;
 
@@ -311,7 +309,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             }
         }
 
-        public IEnumerable<INetParametersSource> GetNetParametersSources()
+        public IEnumerable<Contract.INetParametersSource> GetNetParametersSources()
         {
             return DataObjects;
         }
@@ -456,7 +454,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             }
         }
 
-        [InteractiveProperties.Contracts.EditorAvailable(SchTextEditor.SchTextEditorId)]
+        [EditorAvailable(SchTextEditor.SchTextEditorId)]
         [DisplayName(@"Net")]
         public string Text
         {

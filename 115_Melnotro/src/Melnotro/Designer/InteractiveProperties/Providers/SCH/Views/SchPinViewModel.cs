@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
-using InteractiveProperties.Providers.SCH.Contracts.Interfaces.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
-using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels.Commands;
-using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels.Filtering;
 using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
@@ -60,7 +57,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         {
             return new List<Type>
             {
-                typeof(Common.Views.UniqueIdBehavior),
+                typeof(UniqueIdBehavior),
                 typeof(Views.SchLocationBehavior),
                 typeof(Views.SchPinBehavior)
             };
@@ -887,7 +884,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             return (System.Boolean)GetDataObjectPropertyValue("ShowDesignator");
         }
         [DisplayName("Electrical Type")]
-        public RT_Workspace.TPinElectrical Electrical
+        public Rt_Schematic.TPinElectrical Electrical
         {
             get
             {
@@ -910,16 +907,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             }
         }
         private bool supressElectrical;
-        private void SetElectrical(RT_Workspace.TPinElectrical newValue)
+        private void SetElectrical(Rt_Schematic.TPinElectrical newValue)
         {
             SetDataObjectPropertyValue("Electrical", newValue);
             OnPropertyChanged("Electrical");
         }
-        private RT_Workspace.TPinElectrical GetElectrical()
+        private Rt_Schematic.TPinElectrical GetElectrical()
         {
             if (DataObjectsInternal == null)
-                return default(RT_Workspace.TPinElectrical);
-            return (RT_Workspace.TPinElectrical)GetDataObjectPropertyValue("Electrical");
+                return default(Rt_Schematic.TPinElectrical);
+            return (Rt_Schematic.TPinElectrical)GetDataObjectPropertyValue("Electrical");
         }
         [EditorAvailable(TObject.otPinDescription)]
         public string Description

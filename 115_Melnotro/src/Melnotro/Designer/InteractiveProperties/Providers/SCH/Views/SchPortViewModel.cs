@@ -14,8 +14,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views.HarnessType;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views.Net;
 using InteractiveProperties.Providers.SCH.Views.Properties;
 using InteractiveProperties.Providers.SCH.Views.ViewModels.Collections;
 using Melnotro.Designer.InteractiveProperties.Views;
@@ -432,7 +430,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         /// <summary>
         /// The selected port data objects act as the net parameter sources.
         /// </summary>
-        public IEnumerable<INetParametersSource> GetNetParametersSources()
+        public IEnumerable<Contract.INetParametersSource> GetNetParametersSources()
         {
             return DataObjects;
         }

@@ -277,7 +277,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             base.ImmediateCleanupWrappers();
         }
 
-        public IEnumerable<INetParametersSource> GetNetParametersSources()
+        public IEnumerable<Contract.INetParametersSource> GetNetParametersSources()
         {
             // The data objects themselves act as net-parameter sources, one for each selected
             // power port.

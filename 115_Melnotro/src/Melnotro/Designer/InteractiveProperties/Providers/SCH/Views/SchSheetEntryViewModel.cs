@@ -8,13 +8,11 @@ using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Common.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using InteractiveProperties.Providers.SCH.Views.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views.Behaviors;
 using InteractiveProperties.Providers.SCH.Views.ViewModels.Collections;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
@@ -374,7 +372,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         /// The selected data objects themselves act as the net parameter sources, one per selected
         /// entry.
         /// </summary>
-        public IEnumerable<INetParametersSource> GetNetParametersSources()
+        public IEnumerable<Contract.INetParametersSource> GetNetParametersSources()
         {
             return DataObjects;
         }

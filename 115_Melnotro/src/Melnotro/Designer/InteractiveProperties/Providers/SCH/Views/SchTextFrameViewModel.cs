@@ -83,7 +83,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             IProject project = DXP.GlobalVars.Client.GetDXPWorkspace().DM_FocusedProject() as IProject;
             if (project == null) return items;
 
-            IReferenceObjectManager manager = SchHelper.GetRefObjectManager(project);
+            var manager = SchHelper.GetRefObjectManager(project);
             if (manager == null) return items;
 
             foreach (var type in manager.AvailableObjectTypes)

@@ -1,6 +1,14 @@
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views;
 using InteractiveProperties.Providers.SCH.Views.Behaviors;
+using InteractiveProperties.Providers.SCH.Views.ViewModels.Collections;
+using Melnotro.Designer.InteractiveProperties.Contracts.Common;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Wrappers.ConstraintParameter;
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+using System.Windows.Input;
+using static InteractiveProperties.Providers.SCH.Views.Properties.Resources;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views;
 

@@ -1,4 +1,8 @@
 using Melnotro.Designer.InteractiveProperties.Views;
+using InteractiveProperties.Providers.SCH.Views.ViewModels;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
+using System.Windows.Controls;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views;
 

@@ -225,7 +225,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Helpers
                         // records the position the vertex held at removal.
                         vertex.OriginalIndex = vertex.Index;
                         vertex.UnsubscribeEvents();
-                        submitAction?.Invoke(new RemovePcbPolygonPourSegmentAccumulableCommandDescriptor(Guid.NewGuid().ToString(), vertex));
+                        submitAction?.Invoke(new RemovePcbPolygonSegmentAccumulableCommandDescriptor(Guid.NewGuid().ToString(), vertex));
                     }
 
                     foreach (var row in rows)
@@ -241,7 +241,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Helpers
                             if (vertex != null)
                             {
                                 polySegments.Add(vertex);
-                                submitAction?.Invoke(new AddPcbPolygonPourSegmentAccumulableCommandDescriptor(key, vertex));
+                                submitAction?.Invoke(new AddPcbPolygonSegmentAccumulableCommandDescriptor(key, vertex));
                             }
                         }
                     }

@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Input;
+using Interop;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.Views;
+using RT_PropertiesDataModel;
+using Rt_Schematic;
+using SCHInterfaces;
+using Xunit;
+
+namespace InteractiveProperties.Tests
+{
+    /// <summary>The pin and net view models of 115 (and the net data of 114 they stand on).</summary>
+    [Collection("SCH")]
+    public class SchNetViewModelsTests
+    {
+        /// <summary>A pin whose alternate functions are kept in the list, one-based as the host counts them.</summary>
+        private static SchPinViewModel PinViewModel(List<string> functions)
+        {
+            var dataObject = SchClassicViewModelsTests.DataObject<ISch_Pin>((TObjectId)37, false, out var pin, typeof(ISchPin));
+            HostObject.Answer(pin, "GetDefinedFunctionsCount", functions.Count);
+            HostObject.Answer(pin, "GetDefinedFunction", a => functions[(int)a[0] - 1]);
+            HostObject.Answer(pin, "ClearDefinedFunctions", a => { functions.Clear(); return null; });
+            HostObject.Answer(pin, "AddDefinedFunction", a => { functions.Add((string)a[0]); HostObject.Answer(pin, "GetDefinedFunctionsCount", functions.Count); return null; });
+            var viewModel = new SchPinViewModel(null, null, null);
+            ((IViewModel)viewModel).DataObjects = new[] { dataObject };
+            return viewModel;
+        }
+
+        [Fact]
+        public void AFunctionAddedToAPinReachesTheHostPinAndTheTextIsCleared()
+        {
+            var functions = new List<string> { "GPIO" };
+            var viewModel = PinViewModel(functions);
+
+            viewModel.NewFunction = "SPI_CLK";
+            viewModel.AddFunctionCommand.Execute(null);
+            Assert.Equal(new[] { "GPIO", "SPI_CLK" }, functions);
+            Assert.Equal(string.Empty, viewModel.NewFunction);
+
+            viewModel.RemoveFunctionCommand.Execute("GPIO");
+            Assert.Equal(new[] { "SPI_CLK" }, functions);
+        }
+
+        [Fact]
+        public void APinKeepsOneCopyOfAFunctionAndTakesNoBlankOne()
+        {
+            var functions = new List<string> { "GPIO" };
+            var viewModel = PinViewModel(functions);
+
+            viewModel.NewFunction = "GPIO";
+            viewModel.AddFunctionCommand.Execute(null);
+            viewModel.NewFunction = "  ";
+            Assert.False(viewModel.AddFunctionCommand.CanExecute(null));
+            viewModel.AddFunctionCommand.Execute(null);
+            viewModel.RemoveFunctionCommand.Execute("UART_TX");
+            Assert.Equal(new[] { "GPIO" }, functions);
+        }
+
+        [Fact]
+        public void APinsOwnerPartCanBeChosenOnlyInAMultiPartComponent()
+        {
+            foreach (var multiPart in new[] { false, true })
+            {
+                var dataObject = SchClassicViewModelsTests.DataObject<ISch_Pin>((TObjectId)37, false, out var pin, typeof(ISchPin));
+                var component = HostObject.Create<ISch_Component>();
+                HostObject.Answer(component, "IsMultiPartComponent", multiPart);
+                HostObject.Answer(pin, "OwnerSchComponent", component);
+                var viewModel = new SchPinViewModel(null, null, null);
+                ((IViewModel)viewModel).DataObjects = new[] { dataObject };
+
+                Assert.Equal(multiPart, new SchPinBehavior(viewModel).GetPropertyEnabled(nameof(SchPinViewModel.OwnerPartId)));
+            }
+        }
+
+        [Fact]
+        public void APowerPortShowsTheNetItNamesAndMarkingItHighSpeedAddsARuleToTheNet()
+        {
+            var added = new List<string>();
+            var parameterSet = HostObject.Create<ISch_ParameterSet>();
+            HostObject.Answer(parameterSet, "Add_Parameter", a => { added.Add(a[0] + ":" + a[1]); a[2] = HostObject.Create<ISch_Parameter>(); return true; });
+            var net = HostObject.Create<INetProperties>();
+            HostObject.Answer(net, "GetGlobalName", "GND");
+            HostObject.Answer(net, "GetParameterSet", parameterSet);
+            var dataObject = (SchPowerPortDataObject)SchClassicViewModelsTests.DataObject<ISch_PowerObject>(TObjectId.ePowerObject, false, out var port);
+            var sheet = HostObject.Create<ISch_Document>();
+            HostObject.Answer(sheet, "GetState_DocumentName", "Supply.SchDoc");
+            HostObject.Answer(port, "GetState_OwnerSchDocument", sheet);
+            HostObject.Answer(port, "GetState_Handle", "P7");
+            var project = HostObject.Create<RT_Workspace.IProject>();
+            var document = HostObject.Create<RT_Workspace.IDocument>();
+            HostObject.Answer(document, "DM_Project", project);
+            HostObject.Answer(document, "DM_GetNetProperties", a => (string)a[0] == "P7" ? net : null);
+            var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
+            HostObject.Answer(workspace, "DM_FreeDocumentsProject", project);
+            HostObject.Answer(workspace, "DM_GetDocumentFromPath", a => (string)a[0] == "Supply.SchDoc" ? document : null);
+            HostObject.Answer(SchHost.Client, "GetDXPWorkspace", workspace);
+
+            Assert.Equal("GND", dataObject.NetName);
+            Assert.False(dataObject.IsReadOnly);
+            dataObject.HighSpeed = true;
+            Assert.Equal(new[] { "Rule:RULEKIND=SignalStimulus" }, added);
+        }
+        [Fact]
+        public void AHarnessEntrysTypeAndNameGoBackToTheHostEntry()
+        {
+            var dataObject = SchClassicViewModelsTests.DataObject<ISch_HarnessEntry>(TObjectId.eHarnessEntry, false, out var entry);
+            var viewModel = new SchHarnessEntryViewModel();
+            ((IViewModel)viewModel).DataObjects = new[] { dataObject };
+
+            viewModel.HarnessType = new SchHarnessTypeWrapper((object)"Cable");
+            Assert.Equal("Cable", entry.GetState_HarnessType());
+            viewModel.HarnessType = null;
+            Assert.Null(entry.GetState_HarnessType());
+            viewModel.Name = "PWR";
+            Assert.Equal("PWR", entry.GetState_Name());
+        }
+        [Fact]
+        public void AHarnessConnectorListsItsEntriesAndHidingItsNameSetsTheHostsHideFlag()
+        {
+            var entries = new[] { HostObject.Create<ISch_HarnessEntry>(typeof(IGraphicalObject)), HostObject.Create<ISch_HarnessEntry>(typeof(IGraphicalObject)) };
+            entries[0].SetState_Name("PWR");
+            entries[1].SetState_Name("GND");
+            var dataObject = SchClassicViewModelsTests.DataObject<ISch_HarnessConnector>(TObjectId.eHarnessConnector, false, out var connector);
+            HostObject.Answer(connector, "SchIterator_Create", a =>
+            {
+                var queue = new Queue<ISch_HarnessEntry>(entries);
+                var iterator = HostObject.Create<ISch_Iterator>();
+                HostObject.Answer(iterator, "FirstSchObject", b => queue.Count > 0 ? queue.Dequeue() : null);
+                HostObject.Answer(iterator, "NextSchObject", b => queue.Count > 0 ? queue.Dequeue() : null);
+                return iterator;
+            });
+            var viewModel = new SchHarnessConnectorViewModel(null);
+            ((IViewModel)viewModel).DataObjects = new[] { dataObject };
+
+            Assert.Equal(new[] { "PWR", "GND" }, viewModel.Entries.Cast<Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.ISchHarnessEntry>().Select(e => e.Entry));
+            viewModel.ShowName = false;
+            Assert.True(connector.GetState_HideHarnessConnectorType());
+        }
+    }
+}
