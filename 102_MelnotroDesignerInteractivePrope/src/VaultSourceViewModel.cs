@@ -9,7 +9,7 @@ using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Common.Views.Vault;
 using Melnotro.Edp.Interfaces.DataHelpers;
-using VaultInfo = Melnotro.Edp.Interfaces.VaultService.VaultInfo;
+using VaultInfo = Melnotro.Designer.InteractiveProperties.Common.Contracts.VaultInfo;
 
 namespace Melnotro.Designer.InteractiveProperties.Common
 {

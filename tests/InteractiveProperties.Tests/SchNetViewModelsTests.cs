@@ -85,18 +85,7 @@ namespace InteractiveProperties.Tests
             HostObject.Answer(net, "GetGlobalName", "GND");
             HostObject.Answer(net, "GetParameterSet", parameterSet);
             var dataObject = (SchPowerPortDataObject)SchClassicViewModelsTests.DataObject<ISch_PowerObject>(TObjectId.ePowerObject, false, out var port);
-            var sheet = HostObject.Create<ISch_Document>();
-            HostObject.Answer(sheet, "GetState_DocumentName", "Supply.SchDoc");
-            HostObject.Answer(port, "GetState_OwnerSchDocument", sheet);
-            HostObject.Answer(port, "GetState_Handle", "P7");
-            var project = HostObject.Create<RT_Workspace.IProject>();
-            var document = HostObject.Create<RT_Workspace.IDocument>();
-            HostObject.Answer(document, "DM_Project", project);
-            HostObject.Answer(document, "DM_GetNetProperties", a => (string)a[0] == "P7" ? net : null);
-            var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
-            HostObject.Answer(workspace, "DM_FreeDocumentsProject", project);
-            HostObject.Answer(workspace, "DM_GetDocumentFromPath", a => (string)a[0] == "Supply.SchDoc" ? document : null);
-            HostObject.Answer(SchHost.Client, "GetDXPWorkspace", workspace);
+            SchPrimitiveDataObjectsTests.PutOnNet(port, "Supply.SchDoc", "P7", net);
 
             Assert.Equal("GND", dataObject.NetName);
             Assert.False(dataObject.IsReadOnly);

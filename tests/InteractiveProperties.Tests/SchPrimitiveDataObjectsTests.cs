@@ -19,22 +19,28 @@ namespace InteractiveProperties.Tests
         /// <summary>A wire on a sheet of the free documents project, whose net the document describes.</summary>
         private static ISch_Wire WireOnNet(INetProperties net)
         {
-            var sheet = HostObject.Create<ISch_Document>();
-            HostObject.Answer(sheet, "GetState_DocumentName", "Power.SchDoc");
             var wire = HostObject.Create<ISch_Wire>(typeof(IGraphicalObject));
             HostObject.Answer(wire, "GetState_ObjectId", TObjectId.eWire);
-            HostObject.Answer(wire, "GetState_OwnerSchDocument", sheet);
-            HostObject.Answer(wire, "GetState_Handle", "W1");
+            PutOnNet(wire, "Power.SchDoc", "W1", net);
+            return wire;
+        }
+
+        /// <summary>Puts an object, by its handle, on a sheet of the free documents project whose document describes the net.</summary>
+        internal static void PutOnNet(object schObject, string sheetName, string handle, INetProperties net)
+        {
+            var sheet = HostObject.Create<ISch_Document>();
+            HostObject.Answer(sheet, "GetState_DocumentName", sheetName);
+            HostObject.Answer(schObject, "GetState_OwnerSchDocument", sheet);
+            HostObject.Answer(schObject, "GetState_Handle", handle);
 
             var project = HostObject.Create<RT_Workspace.IProject>();
             var document = HostObject.Create<RT_Workspace.IDocument>();
             HostObject.Answer(document, "DM_Project", project);
-            HostObject.Answer(document, "DM_GetNetProperties", a => (string)a[0] == "W1" ? net : null);
+            HostObject.Answer(document, "DM_GetNetProperties", a => (string)a[0] == handle ? net : null);
             var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
             HostObject.Answer(workspace, "DM_FreeDocumentsProject", project);
-            HostObject.Answer(workspace, "DM_GetDocumentFromPath", a => (string)a[0] == "Power.SchDoc" ? document : null);
+            HostObject.Answer(workspace, "DM_GetDocumentFromPath", a => (string)a[0] == sheetName ? document : null);
             HostObject.Answer(SchHost.Client, "GetDXPWorkspace", workspace);
-            return wire;
         }
 
         [Fact]

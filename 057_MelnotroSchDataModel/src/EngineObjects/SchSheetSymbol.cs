@@ -20,6 +20,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
     {
         private SchSheetName sheetName;
         private SchSheetFileName sheetFileName;
+        private TBusTextStyle busTextStyle;
 
         public new SchDataSheetSymbol DataObject => GetDataObject() as SchDataSheetSymbol;
 
@@ -209,6 +210,10 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             DataObject.SetShowHiddenFields(value);
         }
+
+        public TBusTextStyle GetState_BusTextStyle() => busTextStyle;
+
+        public void SetState_BusTextStyle(TBusTextStyle value) => busTextStyle = value;
 
         public TSheetSymbolType GetState_SymbolType()
         {

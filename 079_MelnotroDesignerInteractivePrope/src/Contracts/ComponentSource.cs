@@ -12,10 +12,12 @@ namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
         File,
         Placeless,
         Library,
+        Unknown,
         Integrated = Library,
         SchLib = Library,
         LocalLibrary = Library,
         LibraryOrFootprint = Library,
-        VaultLocalCopy = Vault
+        VaultLocalCopy = Vault,
+        UsingVaultReference = Vault
     }
 }

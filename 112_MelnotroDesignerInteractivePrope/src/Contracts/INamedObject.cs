@@ -8,4 +8,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contra
 public interface INamedObject : IDataObject
 {
     public string Name { get; set; }
+
+    object GetObjectDocument();
+
+    void SetSpecialStringForSelectedObject(string value, object attribute, object[] documents);
 }

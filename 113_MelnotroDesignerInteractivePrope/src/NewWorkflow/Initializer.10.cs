@@ -13,11 +13,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// </summary>
         private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbMultiRouteInteractiveProcessDataObject()
         {
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(LayerViewModel),
                     GroupIdConstants.Properties)
                 .Build();
+#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(TemplateViewModel),
                     GroupIdConstants.Properties)

@@ -116,19 +116,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // holds the extra dependencies handed to the factory for that view model, so keep its
             // contents and order in step with what the view model takes whenever either side
             // changes.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignatorViewModel), typeof(SimpleTextBoxWithBtnPropertyView),
                 new PropVmFactoryReflection<DesignatorViewModel>());
-#endif
             // LayerViewModel and RestrictedLayerViewModel share one view, and
             // RouteToolPathLayerViewModel uses it too further down. A change to LayerView affects
             // all three.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(LayerViewModel), typeof(LayerView),
                 new PropVmFactoryReflection<LayerViewModel>());
             newWorkflow.RegisterProperty(typeof(RestrictedLayerViewModel), typeof(LayerView),
                 new PropVmFactoryReflection<RestrictedLayerViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(NetEditorViewModel), typeof(NetEditorView),
                 new PropVmFactoryReflection<NetEditorViewModel>(new object[] { navigationPcbService }));
             newWorkflow.RegisterProperty(typeof(PropagationDelayViewModel), typeof(SimpleTextBoxPropertyView),
@@ -226,10 +222,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<TrackEndViewModel>(new object[] { lengthFormatter }));
             newWorkflow.RegisterProperty(typeof(TrackLengthViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<TrackLengthViewModel>(new object[] {lengthFormatter}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RegionKindViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<RegionKindViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(RegionArcApproxViewModel),
                 typeof(RegionArcApproxView), new PropVmFactoryReflection<RegionArcApproxViewModel>(new object[] {lengthFormatter}));
             // The area is shown read-only in a text block and formatted by the area formatter, not

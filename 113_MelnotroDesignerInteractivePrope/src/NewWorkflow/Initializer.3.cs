@@ -80,7 +80,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // id -> PcbPadDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbPadDataObject).GUID,
                                                    "Pad",
                                                    "Pad",
@@ -89,7 +88,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbPadDataObject),
                                                    nameof(PcbPadViewModel),
                                                    "PcbPad");
-#endif
 
             // id -> PcbViaDataObject
 #if PCB_VIEWS_PENDING
@@ -124,7 +122,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbArc");
 
             // id -> PcbFillDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbFillDataObject).GUID,
                                                    "Fill",
                                                    "Fill",
@@ -133,10 +130,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbFillDataObject),
                                                    nameof(PcbFillViewModel),
                                                    "PcbFill");
-#endif
 
             // id -> PcbRegionDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRegionDataObject).GUID,
                                                    "Region",
                                                    "Region",
@@ -145,7 +140,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRegionDataObject),
                                                    nameof(PcbRegionViewModel),
                                                    "PcbRegion");
-#endif
 
             // id -> PcbTrackDataObject.PcbWirebondDataObjectType
             propertyDataStorage.RegisterDataObject(PcbTrackDataObject.PcbWirebondDataObjectType,
@@ -168,7 +162,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbRectangleTool");
 
             // id -> PcbFillDataObject.PcbFillKeepOutDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbFillDataObject.PcbFillKeepOutDataObjectType,
                                                    "Keepout-Fill",
                                                    "Keepout - Fill",
@@ -177,7 +170,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbFillDataObject),
                                                    nameof(PcbFillViewModel),
                                                    "PcbFillKeepout");
-#endif
 
             // id -> PcbArcDataobject.PcbArcKeepOutDataObjectType
             propertyDataStorage.RegisterDataObject(PcbArcDataObject.PcbArcKeepOutDataObjectType,
@@ -210,7 +202,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbRoom");
             
             // id -> PcbRegionDataObject.DataObjectType.PcbRegionKeepOut
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbRegionDataObject.PcbRegionKeepOutDataObjectType,
                                                    "Keepout-Region",
                                                    "Keepout - Region",
@@ -219,7 +210,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRegionDataObject),
                                                    nameof(PcbRegionViewModel),
                                                    "PcbRegionKeepout");
-#endif
 
             // id -> PcbTextDataObject
 #if PCB_VIEWS_PENDING
@@ -270,7 +260,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbNet");
 
             // id -> PcbAccordionDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbAccordionDataObject).GUID, 
                                                    "Accordion", 
                                                    "Accordion",
@@ -279,10 +268,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbAccordionDataObject), 
                                                    nameof(PcbAccordionViewModel), 
                                                    "PcbAccordion");
-#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.PcbTromboneDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbAccordionDataObject.PcbTromboneDataObjectType,
                                                         "Trombone",
@@ -292,10 +279,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                         nameof(PcbAccordionDataObject),
                                                         nameof(PcbAccordionViewModel),
                                                         "PcbAccordion");
-#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.PcbSawtoothDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbAccordionDataObject.PcbSawtoothDataObjectType,
                                                         "Sawtooth",
@@ -305,32 +290,27 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                         nameof(PcbAccordionDataObject),
                                                         nameof(PcbAccordionViewModel),
                                                         "PcbAccordion");
-#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.AutoTuningDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbAccordionDataObject.AutoTuningDataObjectType, 
                                                    "AutoTuning", 
                                                    "Auto Tuning Process",
                                                    this.GetPropertyDataItems_PcbAccordionAutoTuningDataObject(),
                                                    null,
-                                                   nameof(PcbAutoLengthTuning), 
-                                                   nameof(PcbAutoLengthTuning), 
+                                                   "PcbAutoLengthTuning", 
+                                                   "PcbAutoLengthTuning", 
                                                    "PcbAccordion");
-#endif
 
             // id -> PcbAccordionDataObject.DataObjectType.FaceFillingDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbAccordionDataObject.FaceFillingDataObjectType,
                                                         "FaceFilling",
                                                         "Face Filling",
                                                         this.GetPropertyDataItems_PcbFaceFillingDataObject(),
                                                         null,
-                                                        nameof(PcbFaceFilling), 
-                                                        nameof(PcbFaceFilling), 
+                                                        "PcbFaceFilling", 
+                                                        "PcbFaceFilling", 
                                                         "PcbAccordion");
-#endif
 
             // Which property lists are used for stitching and shielding is decided here, once,
             // while the data objects are registered. Both branches register the same ids, internal
@@ -388,7 +368,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             }
 
             // id -> PcbPolygonPourDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbPolygonPourDataObject).GUID,
                                                    "PolygonPour",
                                                    "Polygon Pour",
@@ -397,7 +376,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbPolygonPourDataObject), 
                                                    nameof(PcbPolygonPourViewModel), 
                                                    "PcbPolygonPour");
-#endif
 
             // id -> Pcb3DBodyDataObject
 #if PCB_VIEWS_PENDING
@@ -412,7 +390,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 #endif
 
             // id -> PcbSplitPlaneDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbSplitPlaneDataObject).GUID, 
                                                    "SplitPlane", 
                                                    "Split Plane",
@@ -421,20 +398,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbSplitPlaneDataObject), 
                                                    nameof(PcbSplitPlaneViewModel), 
                                                    "PcbSplitPlane");
-#endif
             
             // id -> PcbReuseBlockDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                    PcbReuseBlockDataObject.PcbReuseBlockTypeId,
                                                    PcbReuseBlockDataObject.InternalName,
                                                    PcbReuseBlockDataObject.DisplayName,
                                                    this.GetPropertyDataItems_ReuseBlockDataObject(),
                                                    typeof(ReuseBlockNameViewModel),
-                                                   nameof(PcbReuseBlock), 
-                                                   nameof(PcbReuseBlock), 
+                                                   "PcbReuseBlock", 
+                                                   "PcbReuseBlock", 
                                                    "PcbReuseBlock");
-#endif
 
             // id -> DrillTable
             propertyDataStorage.RegisterDataObject(typeof(PcbDrillTableDataObject).GUID,
@@ -447,7 +421,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbDrillTable");
 
             // id -> Layer Stack Table
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLayerStackTableDataObject).GUID,
                                                    "LayerStackTable",
                                                    "Layer Stack Table",
@@ -456,7 +429,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbLayerStackTableDataObject),
                                                    nameof(PcbLayerStackTableViewModel),
                                                    "PcbLayerStackTable");
-#endif
 
             // id -> PcbBendDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbBendDataObject).GUID, 
@@ -472,83 +444,70 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // property list builder. The view name here comes from nameof on a dimension type, not
             // on a view model type as in most entries above, so renaming that type also changes
             // the string that is registered.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbBaselineDimensionDataObject).GUID, 
                                                                    "BaselineDimension", 
                                                                    "Baseline Dimension",
                                                                    GetPropertyDataItems_PcbBaselineDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbBaselineDimensionDataObject), 
-                                                                   nameof(PcbBaselineDimension),
+                                                                   "PcbBaselineDimension",
                                                                    "PcbBaselineDimension");
-#endif
 
             // Linear dimension entry. It follows the dimension pattern: layer header, its own
             // property list, and nameof on the dimension type for the view name.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLinearDimensionDataObject).GUID, 
                                                                    "LinearDimension", 
                                                                    "Linear Dimension",
                                                                    GetPropertyDataItems_PcbLinearDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbLinearDimensionDataObject), 
-                                                                   nameof(PcbLinearDimension),
+                                                                   "PcbLinearDimension",
                                                                    "PcbLinearDimension");
-#endif
 
             // Linear diameter dimension entry, with the same layer header and naming pattern as
             // the other dimensions.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLinearDiameterDimensionDataObject).GUID, 
                                                                    "LinearDiameterDimension", 
                                                                    "Linear Diameter Dimension",
                                                                    GetPropertyDataItems_PcbLinearDiameterDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbLinearDiameterDimensionDataObject), 
-                                                                   nameof(PcbLinearDiameterDimension),
+                                                                   "PcbLinearDiameterDimension",
                                                                    "PcbLinearDiameterDimension");
-#endif
 
             // Angular dimension entry, with the layer header and its own property list.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbAngularDimensionDataObject).GUID, 
                                                                    "AngularDimension", 
                                                                    "Angular Dimension",
                                                                    GetPropertyDataItems_PcbAngularDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbAngularDimensionDataObject), 
-                                                                   nameof(PcbAngularDimension),
+                                                                   "PcbAngularDimension",
                                                                    "PcbAngularDimension");
-#endif
 
             // Center dimension entry, with the layer header and its own property list.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbCenterDimensionDataObject).GUID, 
                                                                    "CenterDimension", 
                                                                    "Center Dimension",
                                                                    GetPropertyDataItems_PcbCenterDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbCenterDimensionDataObject), 
-                                                                   nameof(PcbCenterDimension),
+                                                                   "PcbCenterDimension",
                                                                    "PcbCenterDimension");
-#endif
 
             // Ordinate dimension entry. Its arguments follow the dimension pattern above: layer
             // header, its own property list, and nameof on the dimension type for the view name.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbOrdinateDimensionDataObject).GUID, 
                                                                    "OrdinateDimension", 
                                                                    "Ordinate Dimension",
                                                                    GetPropertyDataItems_PcbOrdinateDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbOrdinateDimensionDataObject), 
-                                                                   nameof(PcbOrdinateDimension),
+                                                                   "PcbOrdinateDimension",
                                                                    "PcbCenterDimension");
-#endif
 
             // The view name here is a literal string rather than nameof, so renaming a type
             // elsewhere will not update it, and it must be kept in step by hand.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLeaderDimensionDataObject).GUID, 
                                                                    "LeaderDimension", 
                                                                    "Leader Dimension",
@@ -557,48 +516,40 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                    nameof(PcbLeaderDimensionDataObject), 
                                                                    "PcbLeaderDimension",
                                                                    "PcbOrdinateDimension");
-#endif
 
             // The internal name is "OriginalDimension" but the label shown to the user is just
             // "Dimension". Lookups by internal name and what users see do not match, so search by
             // the internal name when tracing this entry.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbOriginalDimensionDataObject).GUID, 
                                                                    "OriginalDimension", 
                                                                    "Dimension",
                                                                    GetPropertyDataItems_PcbOriginalDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbOriginalDimensionDataObject), 
-                                                                   nameof(PcbOriginalDimension),
+                                                                   "PcbOriginalDimension",
                                                                    "PcbOriginalDimension");
-#endif
 
             // Radial dimension entry, with the layer header and its own property list.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRadialDimensionDataObject).GUID, 
                                                                    "RadialDimension", 
                                                                    "Radial Dimension",
                                                                    GetPropertyDataItems_PcbRadialDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbRadialDimensionDataObject), 
-                                                                   nameof(PcbRadialDimension),
+                                                                   "PcbRadialDimension",
                                                                    "PcbRadialDimension");
-#endif
 
             // Radial diameter dimension entry, with the layer header and its own property list.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRadialDiameterDimensionDataObject).GUID, 
                                                                    "RadialDiameterDimension", 
                                                                    "Radial Diameter Dimension",
                                                                    GetPropertyDataItems_PcbRadialDiameterDimensionDataObject(),
                                                                    typeof(LayerViewModel),
                                                                    nameof(PcbRadialDiameterDimensionDataObject), 
-                                                                   nameof(PcbRadialDiameterDimension),
+                                                                   "PcbRadialDiameterDimension",
                                                                    "PcbRadialDiameterDimension");
-#endif
 
             // id -> PcbLineRoutingDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbLineRoutingInteractiveProcessDataObject).GUID, 
                                                    "LineRoutingInteractiveProcess",
                                                    "Track",
@@ -607,10 +558,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrack");
-#endif
 
             // id -> PcbLineRoutingInteractiveProcessDataObject.PcbLineRoutingInteractiveProcessKeepOutDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbLineRoutingInteractiveProcessDataObject.PcbLineRoutingInteractiveProcessKeepOutDataObjectType,
                                                    "Keepout-LineRoutingInteractiveProcess",
                                                    "Keepout - Track",
@@ -619,19 +568,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTrackDataObject),
                                                    nameof(PcbTrackViewModel),
                                                    "PcbTrackKeepout");
-#endif
 
             // id -> PcbBoardRegionsDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbBoardRegionDataObject).GUID,
                                                    "BoardRegion",
                                                    "Board Region",
                                                    this.GetPropertyDataItems_PcbBoardRegionDataObject(),
                                                    typeof(DesignatorViewModel),
                                                    nameof(PcbBoardRegionDataObject),
-                                                   nameof(PcbBoardRegion),
+                                                   "PcbBoardRegion",
                                                    "PcbBoardRegion");
-#endif
 
             // id -> PcbLengthTuningInteractiveProcessDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbLengthTuningInteractiveProcessDataObject).GUID,
@@ -795,29 +741,25 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // Both the data name and the view name come from nameof on the same type, so the two
             // strings are always equal, and renaming that type changes both.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbOleObjectDataObject).GUID, 
                                                                    "OleObject",
                                                                    "OLE Object",
                                                                    this.GetPropertyDataItems_PcbOleObjectDataObject(), 
                                                                    typeof(LayerViewModel),
-                                                                   nameof(PcbOleObject),
-                                                                   nameof(PcbOleObject), 
+                                                                   "PcbOleObject",
+                                                                   "PcbOleObject", 
                                                                    "PcbOleObject");
-#endif
             
             // There is no header editor and no view name. The panel gets only the data name and
             // icon for this entry, and any code that expects a view name has to handle null here.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbConnectionLineDataObject).GUID, 
                                                    "ConnectionLine",
                                                    "Connection Line",
                                                    this.GetPropertyDataItems_PcbConnectionLineDataObject(), 
                                                    null,
-                                                   nameof(PcbConnectionLine), 
+                                                   "PcbConnectionLine", 
                                                    null, 
                                                    "PcbConnectionLine");
-#endif
 
         }
     }

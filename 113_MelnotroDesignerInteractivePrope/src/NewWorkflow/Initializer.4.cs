@@ -18,9 +18,7 @@ internal partial class Initializer
     {
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).Build();
         yield return new PropertyUsage.Builder(typeof(OleObjectPlaceHolderViewModel), GroupIdConstants.Properties).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(OleObjectEditDataViewModel), GroupIdConstants.Properties).Build();
     }
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbEmbeddedBoardArrayDataObject()
@@ -65,11 +63,9 @@ internal partial class Initializer
             .Build();
         // Layer is limited to PCB and PCBLIB documents but, unlike location, stays visible while
         // placing and when editing defaults.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new string[] { "PCB", "PCBLIB" })
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(ComponentReuseBlockLinkViewModel), GroupIdConstants.Properties)
             .WithIsHiddenForDefaults()
             .Build();
@@ -176,12 +172,10 @@ internal partial class Initializer
         // The locked-state entry comes from the shared helper and is placed in the properties
         // group; vias call the same helper with the definition group.
         yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties)
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()

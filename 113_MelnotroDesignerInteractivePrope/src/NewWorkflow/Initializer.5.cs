@@ -27,9 +27,7 @@ internal partial class Initializer
         // the same way; it takes only the group id.
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
         // Shared group and the geometry entries below share the TrackGeometry sub-group, so they
         // render as one block within Properties.
@@ -56,9 +54,7 @@ internal partial class Initializer
         // Location is hidden while placing because the object has no fixed position until
         // placement ends, and hidden for defaults because a default carries no coordinates.
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).Build();
         yield return new PropertyUsage.Builder(typeof(TrackStartViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(TrackEndViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
@@ -76,9 +72,7 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).Build();
         yield return new PropertyUsage.Builder(typeof(TrackStartViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
@@ -100,9 +94,7 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).Build();
         // WithIsHiddenForDefaults is called twice; the second call repeats the same flag, so the
         // arc geometry section is hidden only when editing defaults and still shows while placing.
@@ -116,9 +108,7 @@ internal partial class Initializer
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbKeepoutArcDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(TrackWidthViewModel), GroupIdConstants.Properties).Build();
         // The keepout arc also hides its geometry section only for defaults, matching the plain
         // arc; start, end and radius have no meaning for a default primitive.
@@ -135,10 +125,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PolygonPourActionsViewModel), GroupIdConstants.PolygonPourActions).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(AreaViewModel), GroupIdConstants.Properties).WithIsHiddenForDefaults().Build();
         // For pours and regions, Location sits under Properties in its own Location sub-group
         // rather than in the top-level Location group used by tracks and arcs.
@@ -158,9 +146,7 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PolygonPourActionsViewModel), GroupIdConstants.PolygonPourActions).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetInformationViewModel), GroupIdConstants.NetInformation).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(PolygonPourPreviewViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.PolygonPourPreview).Build();
 #if !PCB_VIEWS_PENDING
         yield break;
@@ -178,10 +164,8 @@ internal partial class Initializer
         yield return DxpHelper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(RegionKindViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(RegionCavityHeightViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
         yield return new PropertyUsage.Builder(typeof(RegionArcApproxViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
         // Area is hidden while placing, because the outline is still changing, and hidden for
@@ -203,9 +187,7 @@ internal partial class Initializer
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbKeepoutRegionDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(RegionArcApproxViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.Location).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(OutlineVerticesViewModel), GroupIdConstants.OutlineVertices).WithIsHiddenForDefaults().Build();

@@ -32,9 +32,7 @@ internal partial class Initializer
 
         // The locked-state entry comes from a shared helper, so its flags are set there and not
         // here. It goes in the Properties group like the entries after it.
-#if PCB_VIEWS_PENDING
-        yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
-#endif
+        yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
 
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties)
             .Build();
@@ -46,10 +44,8 @@ internal partial class Initializer
             .WithIsHiddenForDefaults()
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         // Area is a measured result of the fill's shape and has no meaning as a default, so it is
         // hidden for defaults.
@@ -92,10 +88,8 @@ internal partial class Initializer
 
         // A keepout is placed on a restricted layer, which is why this editor is used rather than
         // the plain LayerViewModel.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(TrackLengthViewModel), GroupIdConstants.Properties)
             .WithIsHiddenForDefaults()
@@ -123,9 +117,7 @@ internal partial class Initializer
             .WithIsHiddenForDefaults()
             .Build();
 
-#if PCB_VIEWS_PENDING
-        yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
-#endif
+        yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
 
         yield return new PropertyUsage.Builder(typeof(SharedGroupViewModel), GroupIdConstants.Properties)
             .Build();
@@ -140,10 +132,8 @@ internal partial class Initializer
                 GroupIdConstants.Properties)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Properties)
             .Build();
@@ -158,10 +148,8 @@ internal partial class Initializer
     /// </summary>
     IEnumerable<PropertyUsage> GetPropertyDataItems_PcbRoomDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties)
             .WithIsHiddenWhenPlacing()
@@ -190,10 +178,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextTypeViewModel), GroupIdConstants.Properties)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(TextMirrorViewModel), GroupIdConstants.Properties)
             .Build();
@@ -256,10 +242,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextTypeViewModel), GroupIdConstants.Properties)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(TextMirrorViewModel), GroupIdConstants.Properties)
             .Build();
@@ -305,10 +289,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextTypeViewModel), GroupIdConstants.Properties)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(TextMirrorViewModel), GroupIdConstants.Properties)
             .Build();

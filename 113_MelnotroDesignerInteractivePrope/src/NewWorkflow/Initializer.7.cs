@@ -90,10 +90,8 @@ internal partial class Initializer
             .Build();
 
         // No document-kind list is set on the layer and preview entries.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
 #if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionTargetViewModel2), GroupIdConstants.AccordionTarget)
@@ -174,17 +172,13 @@ internal partial class Initializer
             .Build();
         // The locked-state entry comes from a shared helper rather than a builder. It is yielded
         // into Properties before the identifier.
-#if PCB_VIEWS_PENDING
-        yield return Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
-#endif
+        yield return Initialization.Helper.CreatePrimitiveLockedInfoPropertyData(GroupIdConstants.Properties);
         yield return new PropertyUsage.Builder(typeof(Body3dIdentifierViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(BoardSideViewModel), GroupIdConstants.Properties)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
         // The model-type entry sits in its own subgroup inside Properties.
 #if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(Body3dModelTypesViewModel), GroupIdConstants.Properties)
@@ -259,10 +253,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location)
             .WithIsHiddenWhenPlacing()
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();   
-#endif
         yield return new PropertyUsage.Builder(typeof(TableAlignmentViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(UnitsViewModel), GroupIdConstants.Properties)
@@ -362,10 +354,8 @@ internal partial class Initializer
             .WithSubGroup(SubGroupIdConstants.ArrowStyle)
             .Build();
         // Layer, text position and arrow position sit in Properties without a subgroup.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties)

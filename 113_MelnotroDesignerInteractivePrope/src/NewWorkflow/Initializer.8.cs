@@ -25,9 +25,7 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
@@ -62,9 +60,7 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
@@ -97,9 +93,7 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionAngularStepViewModel), GroupIdConstants.Properties).Build();
@@ -129,9 +123,7 @@ partial class Initializer
         yield return new PropertyUsage.Builder(typeof(DimensionTextGapViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowStyleViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ArrowStyle).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionArrowPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DimensionAngularStepViewModel), GroupIdConstants.Properties).Build();
@@ -162,9 +154,7 @@ partial class Initializer
         // an extension line width. It is the only entry in its ExtensionLine subgroup.
         yield return new PropertyUsage.Builder(typeof(DimensionExtensionLineHeightViewModel), GroupIdConstants.Style).WithSubGroup(SubGroupIdConstants.ExtensionLine).Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         // Font height and font type have no TextHeight subgroup here, unlike the other dimension
         // kinds. Adding one changes how this list is grouped, not just how it is ordered.
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).Build();
@@ -198,9 +188,7 @@ partial class Initializer
         // first. The leader lists no Units or Value groups, so precision, format and sample are
         // never produced for it.
         yield return new PropertyUsage.Builder(typeof(DimensionLeaderTextViewModel), GroupIdConstants.Properties).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TextHeight).Build();

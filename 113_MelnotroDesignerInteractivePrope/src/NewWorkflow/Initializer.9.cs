@@ -35,10 +35,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 
             // Layer has no subgroup. The same is true in the angular and center dimension lists.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -85,10 +83,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// </summary>
         private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbCenterDimensionDataObject()
         {
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -130,10 +126,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .WithSubGroup(SubGroupIdConstants.ArrowStyle)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(DimensionTextPositionViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -176,10 +170,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // Width comes before layer in this list. Both belong to Properties with no subgroup.
             yield return new PropertyUsage.Builder(typeof(LineWidthViewModel), GroupIdConstants.Properties)
             .Build();
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
         }
 
         /// <summary>
@@ -192,10 +184,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             .Build();
             // Restricted layer takes the place of the plain layer editor used by ordinary line
             // routing.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RestrictedLayerViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
             // The keep-out restrictions go in their own group, separate from Properties.
             yield return new PropertyUsage.Builder(typeof(KeepoutRestrictionsViewModel), GroupIdConstants.KeepoutRestriction)
                 .Build();
@@ -214,10 +204,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignatorViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(BoardRegionLayerStackViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -306,10 +294,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 
             // Layer and preview sit in Properties, ahead of the interactive routing options group.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
 #if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingPreviewViewModel), GroupIdConstants.Properties)
@@ -386,10 +372,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 #endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             // The pair gap appears only for differential pairs. It belongs to Properties, not to
             // the routing options group.

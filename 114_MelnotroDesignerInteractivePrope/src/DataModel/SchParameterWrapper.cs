@@ -75,8 +75,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         public virtual string Value
         {
             get => ParentObject?.GetState_Text() ?? string.Empty;
-            set => Edit(p => p.SetState_Text(value), nameof(Value));
+            set
+            {
+                Edit(p => p.SetState_Text(value), nameof(Value));
+                ValueChanged?.Invoke(this, EventArgs.Empty);
+            }
         }
+
+        /// <summary>Raised after Value is set.</summary>
+        public event EventHandler ValueChanged;
 
         public bool IsDefinedValue => true;
 

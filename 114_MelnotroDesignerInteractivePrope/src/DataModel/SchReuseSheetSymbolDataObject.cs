@@ -33,9 +33,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         private ISch_Parameter DesignatorParameter => ParentObject.GetState_SchDesignator();
 
-        private ISch_SheetFileName FileNameText => ParentObject.GetState_SchSheetFileName();
-
-        public string Designator
+        public override string Designator
         {
             get => DesignatorParameter.GetState_Text();
             set
@@ -46,7 +44,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         }
 
         /// <summary>The panel shows visibility while the host stores hidden, so the value is inverted both ways.</summary>
-        public bool DesignatorVisible
+        public override bool DesignatorVisible
         {
             get => !DesignatorParameter.GetState_IsHidden();
             set
@@ -70,26 +68,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
                         ? TParameter_ReadOnlyState.LocalLock
                         : TParameter_ReadOnlyState.Unlocked);
                 });
-                OnPropertyChanged();
-            }
-        }
-
-        public string FileName
-        {
-            get => FileNameText.GetState_Text();
-            set
-            {
-                WrapAndCallDomainSetter(FileNameText, val => FileNameText.SetState_Text((string)val), value);
-                OnPropertyChanged();
-            }
-        }
-
-        public bool FileNameVisible
-        {
-            get => !FileNameText.GetState_IsHidden();
-            set
-            {
-                WrapAndCallDomainSetter(FileNameText, val => FileNameText.SetState_IsHidden(!(bool)val), value);
                 OnPropertyChanged();
             }
         }
@@ -123,11 +101,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         public bool VaultSourceReadOnly => true;
 
-        public string VaultGUID => ParentObject.GetState_BlockVaultGUID();
+        public override string VaultGUID => ParentObject.GetState_BlockVaultGUID();
 
-        public string ItemGUID => ParentObject.GetState_BlockItemGUID();
+        public override string ItemGUID => ParentObject.GetState_BlockItemGUID();
 
-        public string RevisionGUID => ParentObject.GetState_BlockItemRevisionGUID();
+        public override string RevisionGUID => ParentObject.GetState_BlockItemRevisionGUID();
 
         public string SchSnippetRevisionGUID => ParentObject.GetState_SchSnippetItemRevisionGUID();
 

@@ -4,6 +4,7 @@ namespace RT_Workspace
     public interface IProject : RT_ClientServerInterface.IDXPProject, IDMObject
     {
         string DM_ProjectFileName();
+        IProject DM_ParentProject();
         void DM_DeviceSheetRemoved(string deviceSheetFilePath);
         IDocument DM_GetScrapDocument(string documentPath);
         string DM_ProjectFullPath();

@@ -18,7 +18,5 @@ namespace Rt_Schematic
         string GetState_SchSnippetItemGUID();
         string GetState_PcbSnippetItemRevisionGUID();
         string GetState_PcbSnippetItemGUID();
-        TBusTextStyle GetState_BusTextStyle();
-        void SetState_BusTextStyle(TBusTextStyle value);
     }
 }

@@ -13,5 +13,12 @@ namespace Rt_Schematic
         void SetState_LineWidth(TSize value);
         void SetState_IsSolid(bool value);
         void RemoveSchObject(ISch_BasicContainer container);
+        void AddSchObject(ISch_BasicContainer container);
+        void SetState_ShowHiddenFields(bool value);
+        string GetState_VaultGUID();
+        string GetState_ItemGUID();
+        string GetState_RevisionGUID();
+        TBusTextStyle GetState_BusTextStyle();
+        void SetState_BusTextStyle(TBusTextStyle value);
     }
 }

@@ -8,6 +8,9 @@ namespace Rt_Schematic
         eManagedSheet,
         ESheetDC = eDeviceSheet,
         eSheetSymbol_Device = eDeviceSheet,
-        ESheetAC = eManagedSheet + 1
+        ESheetAC = eManagedSheet + 1,
+        ssSheet = eStandard,
+        ssManagedSheet = eManagedSheet,
+        ssFile = ESheetAC + 1
     }
 }

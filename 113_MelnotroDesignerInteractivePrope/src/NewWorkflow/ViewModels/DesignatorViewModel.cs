@@ -1,7 +1,6 @@
 using System.Windows.Input;
 
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using Melnotro.UAL;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
@@ -72,8 +71,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                         p.Name = value;
                     },
                     PropertyId,
-                    "Name",
-                    addHistory: true);
+                    "Name");
 
                 OnPropertyChanged(nameof(ValueString));
                 OnPropertyChanged(nameof(ValueIsDefined));
@@ -111,7 +109,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // Uses the current value shown, taken from the first object, as the starting string
             // for the designator smart-edit.
             FirstObjectUnchecked.SetSpecialStringForSelectedObject(
-                ValueString, xPCBTypes.TPrimitiveAttribute.eDesignator, documents);
+                ValueString, xPCBTypes.TPrimitiveAttribute.eDesignatorKind, documents);
 
             // The edit may change names on any selected object, so the value and its defined state
             // are re-read.

@@ -10,6 +10,7 @@ using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using RT_PCB;
 using System.Windows;
 using Basic;
+using IDataObject = Melnotro.Designer.InteractiveProperties.Contracts.IDataObject;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 
@@ -24,13 +25,17 @@ internal class LayerViewModel : PropertyViewModelBase<ILayerLocatedDataObject>, 
     /// their content depends on the layer.
     /// </summary>
     private static readonly Guid[] DependentPropertyIds = [
+#if PCB_VIEWS_PENDING
         typeof(PadViaStackViewModel).GUID,
+#endif
         typeof(PadViaVisualizerViewModel).GUID,
         typeof(PadFeaturesViewModel).GUID,
         typeof(PasteMaskViewModel).GUID,
+#if PCB_VIEWS_PENDING
         typeof(SolderMaskViewModel).GUID,
         typeof(RoutingPreviewViewModel).GUID,
         typeof(MultiRoutingPreviewViewModel).GUID
+#endif
     ];
 
     public ObservableCollectionEx<LayerItemViewModel> Layers { get; } = new();

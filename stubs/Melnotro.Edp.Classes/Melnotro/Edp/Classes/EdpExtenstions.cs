@@ -21,6 +21,13 @@ namespace Melnotro.Edp.Classes
             return null;
         }
 
+        /// <summary>The open project that holds the sheet object (or the sheet itself), or null.</summary>
+        public static IProject GetProject(this Rt_Schematic.ISch_BasicContainer container)
+        {
+            var path = (container as Rt_Schematic.ISch_Document ?? container?.GetState_OwnerSchDocument())?.GetState_DocumentName();
+            return string.IsNullOrEmpty(path) ? null : EDP.GlobalVars.EDPWorkspace?.DM_GetDocumentFromPath(path)?.DM_Project();
+        }
+
         /// <summary>
         /// Path, name and safe name (letters and digits only) of each physical copy of the
         /// project's logical document with this unique id.

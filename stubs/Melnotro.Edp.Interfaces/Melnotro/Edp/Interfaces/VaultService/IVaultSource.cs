@@ -3,8 +3,6 @@ namespace Melnotro.Edp.Interfaces.VaultService
 {
     public interface IVaultSource
     {
-        IComponentSource SelectedSource { get; set; }
-
         void BeginUpdate();
 
         void EndUpdate();

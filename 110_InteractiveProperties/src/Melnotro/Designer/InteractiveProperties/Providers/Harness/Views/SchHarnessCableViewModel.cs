@@ -17,7 +17,6 @@ using InteractiveProperties.Providers.Harness.Views.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
-using Melnotro.Designer.InteractiveProperties.DataModel.Models;
 using Melnotro.Designer.InteractiveProperties.Views;
 using InteractiveProperties.Providers.SCH.Views.ViewModels;
 using InteractiveProperties.Providers.SCH.Views.ViewModels.Collections;
@@ -25,6 +24,7 @@ using Melnotro.Edp.Interfaces.DataHelpers;
 using Melnotro.Controls.Wpf;
 using RT_Workspace;
 using Rt_Schematic;
+using EnumsDescriptionUtils = InteractiveProperties.Providers.Harness.Views.ViewModels.EnumsDescriptionUtils;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 {

@@ -507,7 +507,7 @@ public class SchHarnessLayoutLabelViewModel
     public void EndUpdate()
     {
         // This overload always records statistics for the update batch.
-        EndUpdate(recordStats: true);
+        EndUpdate(true);
     }
 
     public IComponentSource SelectedSource

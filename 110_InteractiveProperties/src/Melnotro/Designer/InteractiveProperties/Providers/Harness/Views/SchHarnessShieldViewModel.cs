@@ -10,13 +10,10 @@ using InteractiveProperties.Providers.Harness.Views.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
 using InteractiveProperties.Providers.SCH.Views.Behaviors;
-using InteractiveProperties.Providers.SCH.Views.ValueConverters;
 using InteractiveProperties.Providers.SCH.Views.ViewModels;
 using InteractiveProperties.Providers.SCH.Views.ViewModels.Collections;
-using InteractiveProperties.Providers.SCH.Views.ViewModels.Detailed;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Edp.Interfaces.DataHelpers;
-using Melnotro.Edp.Schematic.Procedural;
 using RT_Workspace;
 using Rt_Schematic;
 using System;
@@ -31,6 +28,7 @@ using System.Windows.Input;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.ValueConverters;
 using InteractiveProperties.Providers.Harness.Views.Behaviors;
 using InteractiveProperties.Providers.Harness.Views.Properties;
+using EnumsDescriptionUtils = InteractiveProperties.Providers.Harness.Views.ViewModels.EnumsDescriptionUtils;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 {

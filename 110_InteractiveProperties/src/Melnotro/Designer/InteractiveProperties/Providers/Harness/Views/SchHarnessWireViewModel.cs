@@ -35,6 +35,8 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Melnotro.Edp.Classes;
 using MessageBox = Melnotro.Controls.Wpf.MessageBox;
+using ISchParameter = Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.ISchParameter;
+using EnumsDescriptionUtils = InteractiveProperties.Providers.Harness.Views.ViewModels.EnumsDescriptionUtils;
 using Melnotro.Edp.Interfaces;
 using RT_Workspace;
 using Melnotro.Common;

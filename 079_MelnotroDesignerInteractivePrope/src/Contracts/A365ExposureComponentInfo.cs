@@ -1,11 +1,15 @@
-// Stand-in for the host's Melnotro.Edp.Interfaces.VaultService.A365ExposureComponentInfo: the entry shown when no vault is installed.
-namespace Melnotro.Edp.Interfaces.VaultService
+namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
 {
+    /// <summary>
+    /// The entry shown in place of the vaults when no vault is installed.
+    /// </summary>
     public class A365ExposureComponentInfo : IComponentSource
     {
         public string Name => "Always view as A365 exposed item";
 
         public string GroupName => "Vaults";
+
+        public ComponentSource SourceType => ComponentSource.Vault;
 
         public override bool Equals(object obj) => obj is A365ExposureComponentInfo;
 

@@ -1,6 +1,8 @@
-// Stand-in for the host's Melnotro.Edp.Interfaces.VaultService.UnknownInfo: a source that is no installed vault, named by its library.
-namespace Melnotro.Edp.Interfaces.VaultService
+namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
 {
+    /// <summary>
+    /// A source that is no installed vault nor known library, named by its library; it is shown only.
+    /// </summary>
     public class UnknownInfo : IComponentSource
     {
         public UnknownInfo(string name)
@@ -11,6 +13,8 @@ namespace Melnotro.Edp.Interfaces.VaultService
         public string Name { get; }
 
         public string GroupName => "Other";
+
+        public ComponentSource SourceType => ComponentSource.Library;
 
         public override bool Equals(object obj) => obj is UnknownInfo other && other.Name == Name;
 
