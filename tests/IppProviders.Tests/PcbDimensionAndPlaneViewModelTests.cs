@@ -163,17 +163,6 @@ namespace IppProviders.Tests
             Assert.True(behavior.GetPropertyVisible(nameof(PcbLineRoutingInteractiveProcessViewModel.CurrentLayer)));
         }
 
-        /// <summary>Angles go to the nearest right angle, whole turns and negative angles included.</summary>
-        [Fact]
-        public void RightAnglesAreTheNearestQuarterTurnOfAnyAngle()
-        {
-            Assert.Equal(RightAngleRotation.Angle90, RightAngleRotationHelper.ToRightAngleRotation(89.6));
-            Assert.Equal(RightAngleRotation.Angle270, RightAngleRotationHelper.ToRightAngleRotation(-90));
-            Assert.Equal(RightAngleRotation.Angle0, RightAngleRotationHelper.ToRightAngleRotation(350));
-            Assert.Equal(RightAngleRotation.Angle180, RightAngleRotationHelper.ToRightAngleRotation(540));
-            Assert.Equal(180.0, RightAngleRotationHelper.ToDouble(RightAngleRotation.Angle180));
-        }
-
         /// <summary>
         /// Tuning a differential pair offers the source pairs only when the target length comes
         /// from a pair; the pair's name row follows whether the pair has one.

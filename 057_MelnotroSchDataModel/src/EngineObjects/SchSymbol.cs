@@ -86,6 +86,26 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             return DataObject.GetOrientation();
         }
 
+        public void SetState_Orientation(TRotationBy90 value)
+        {
+            DataObject.SetOrientation(value);
+        }
+
+        public void SetState_Symbol(TIeeeSymbol value)
+        {
+            DataObject.SetSymbol(value);
+        }
+
+        public void SetState_ScaleFactor(int value)
+        {
+            DataObject.SetScaleFactor(value);
+        }
+
+        public void SetState_LineWidth(TSize value)
+        {
+            DataObject.SetLineWidth(value);
+        }
+
         public bool GetState_IsMirrored()
         {
             return DataObject.GetIsMirrored();

@@ -1,14 +1,6 @@
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Contracts.Supporting;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataObjects;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Interfaces;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.SymbolDataObject;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Utilities;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Utilities.Helpers;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Context;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contract;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.EntityBuilders;
 using Rt_Schematic;
 using SCHInterfaces;
 

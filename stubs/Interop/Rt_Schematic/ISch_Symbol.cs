@@ -7,5 +7,10 @@ namespace Rt_Schematic
         TIeeeSymbol GetState_Symbol();
         int GetState_ScaleFactor();
         TSize GetState_LineWidth();
+        ISch_BasicContainer GetState_SchBasicContainer();
+        void SetState_Orientation(TRotationBy90 value);
+        void SetState_Symbol(TIeeeSymbol value);
+        void SetState_ScaleFactor(int value);
+        void SetState_LineWidth(TSize value);
     }
 }

@@ -1,15 +1,12 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Melnotro.Dxp.Interfaces.Contracts.Sch.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.SCH.Contracts.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
-using static Rt_Schematic;
+using Rt_Schematic;
 using System.ComponentModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
