@@ -18,6 +18,8 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         // Other names of the harness-type wrapper that the schematic view models ask for.
         eSchHarnessType = SchHarnessType,
         HarnessType = SchHarnessType,
-        Element = SchHarnessType
+        Element = SchHarnessType,
+        // The routing panel's name for the layer it routes on.
+        Swimlane = PcbLayer
     } ;
 }

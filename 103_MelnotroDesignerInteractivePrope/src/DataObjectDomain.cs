@@ -14,6 +14,7 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         Pcb,
         SystemDesign,
         Sch = Schematic, // The schematic factory's name for the schematic domain
-        CommonTuning = Pcb // The PCB data objects' name for the PCB domain, which the PCB factory keeps
+        CommonTuning = Pcb, // The PCB data objects' name for the PCB domain, which the PCB factory keeps
+        DigitalHarness = Schematic // The constraint data objects' name for the schematic domain
     }
 }

@@ -13,6 +13,12 @@ namespace Melnotro.Designer.InteractiveProperties.Contracts
         Success,
 
         /// <summary>The same notice under the name the polygon pour's repour gives it.</summary>
-        Done = Success
+        Done = Success,
+
+        /// <summary>The same notice under the name the new workflow's repour gives it.</summary>
+        Info = Information,
+
+        /// <summary>A notice of a form, under the name the new workflow's via fencing gives it.</summary>
+        None = Form
     }
 }

@@ -186,7 +186,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// This does not switch to the current variant first, unlike GetParameters.
         /// </summary>
         public IEnumerable<IPCB_Parameter> EnumerateParameters(
-            TParameterAppurtenance appurtenance)
+            TParameterAppurtenance appurtenance = TParameterAppurtenance.NONE)
         {
             var primitiveParameters = PcbHelper
                 .GetPrimitiveParameters(ParentObject);
@@ -245,6 +245,51 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             var parameterName = parameter?.GetName();
             return !string.Equals(parameterName, "Simulation PortMap") &&
                    !string.Equals(parameterName, "Simulation ModelText");
+        }
+
+        /// <summary>
+        /// Adds a user parameter with the first free "Parameter N" name and an empty value, through
+        /// the exported list imported back whole; null when the component has no parameters.
+        /// </summary>
+        public IPCB_Parameter AddParameter()
+        {
+            IPCB_Parameter parameter = null;
+            InvokeDomainMethod(() =>
+            {
+                var primitiveParameters = PcbHelper.GetPrimitiveParameters(ParentObject);
+                if (primitiveParameters == null)
+                {
+                    return;
+                }
+                primitiveParameters.SwitchToDefaultVariant();
+                primitiveParameters.SwitchAppurtenance(TParameterAppurtenance.NONE);
+                var paramList = primitiveParameters.ExportToList();
+                using (new ComObjectReleaser(paramList))
+                {
+                    parameter = global::PCB.GlobalVars.PCBServer.GetParametersFactory().CreateParameter(GenerateParamName(paramList), string.Empty, false);
+                    paramList.Add(parameter);
+                    primitiveParameters.ImportFromList(paramList);
+                }
+            });
+            return parameter;
+        }
+
+        /// <summary>
+        /// Removes the user parameter of that name.
+        /// </summary>
+        public void RemoveParameter(string name)
+        {
+            InvokeDomainMethod(() =>
+            {
+                var primitiveParameters = PcbHelper.GetPrimitiveParameters(ParentObject);
+                if (primitiveParameters == null)
+                {
+                    return;
+                }
+                primitiveParameters.SwitchToDefaultVariant();
+                primitiveParameters.SwitchAppurtenance(TParameterAppurtenance.NONE);
+                primitiveParameters.RemoveByName(name);
+            });
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 {
-    public class PcbPadDataObject : PcbStackObjectDataObject, IPcbLayerSizeAndShapeDataObject, IPcbThermalReliefDataObject, IPcbPrimitiveWithRotation, INamedObject
+    public class PcbPadDataObject : PcbStackObjectDataObject, IPcbLayerSizeAndShapeDataObject, IPcbThermalReliefDataObject, IPcbPrimitiveWithRotation, INamedObject, IBaseStackDataObject
     {
         public const string LayerSizeAndShapesPropertyName = "LayerSizesAndShapes";
         /// <summary>

@@ -11,5 +11,11 @@ public enum PcbRoutingCornerStyle : byte
     CornerStyleRouting45,
     CornerStyleAny,
 
-    Arc45 = CornerStyleRouting45 // The new workflow's name: 45 degrees with rounded corners
+    Arc45 = CornerStyleRouting45, // The new workflow's name: 45 degrees with rounded corners
+    // The classic routing panels' names: 45 degrees, 45 degrees with rounded corners, and any
+    // angle (which the multi-route and quick diff-pair routers don't offer)
+    rcs45Degree = CornerStyle45,
+    Rounded45 = CornerStyleRouting45,
+    Dynamic = CornerStyleAny,
+    AllRoundedSizes = CornerStyleAny
 }

@@ -27,7 +27,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
     /// <summary>
     /// Via on a PCB 
     /// </summary>
-    public class PcbViaDataObject : PcbStackObjectDataObject, IViaBasedDataObject
+    public class PcbViaDataObject : PcbStackObjectDataObject, IViaBasedDataObject, IDrillPairDataObject, IViaStackDataObject
     {
         /// <summary>
         /// Diameter rows are cached per pad mode and built on first read of LayerDiameters. Later
@@ -478,6 +478,32 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             var features = GetViaFeatures();
             // Null when the via has no feature of that type.
             return features.ContainsKey(featureType) ? features[featureType] : null;
+        }
+
+        /// <summary>
+        /// Tents the top side; the via structure's tenting feature follows it, so the features are
+        /// announced too.
+        /// </summary>
+        public void SetIsTentingTopChanged(bool value)
+        {
+            IsTentingTop = value;
+            OnPropertyChanged(nameof(ViaFeatures));
+        }
+
+        public void SetIsTentingBottomChanged(bool value)
+        {
+            IsTentingBottom = value;
+            OnPropertyChanged(nameof(ViaFeatures));
+        }
+
+        /// <summary>
+        /// The tenting of both sides and the features follow the solder mask mode.
+        /// </summary>
+        public void OnSelectedSolderMaskChanged(TMaskExpansionMode mode)
+        {
+            OnPropertyChanged(nameof(IsTentingTop));
+            OnPropertyChanged(nameof(IsTentingBottom));
+            OnPropertyChanged(nameof(ViaFeatures));
         }
 
         #endregion

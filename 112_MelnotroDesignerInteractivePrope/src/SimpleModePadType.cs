@@ -13,4 +13,10 @@ public enum SimpleModePadType
     SmdPad = 0x01,
     SmdTopLayer = 0x02,
     SmdBottomLayer = 0x04,
+
+    // The names the pad stack editor gives the same values.
+    None = ThPad,
+    RegularPad = SmdPad,
+    Top = SmdTopLayer,
+    Bottom = SmdBottomLayer,
 }

@@ -13,20 +13,10 @@ using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.DataModel;
 using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.DataModel.Dialog;
-using Melnotro.Designer.InteractiveProperties.DataModel.Dialog.IntegrationLibraryPlugin;
-using Melnotro.Designer.InteractiveProperties.DataModel.Dialog.IntegrationLibraryPlugin.CopyItems;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Designer.InteractiveProperties.Views.Commands.TextSubstitution;
-using RT_Streams = Melnotro.RT.Streams;
-using RT_XP = Melnotro.RT.XavierParser;
-using xDXPConstants = Melnotro.x.DXPCore.Constants;
-using xPCBTypes = Melnotro.x.Pcb.Types;
-using xDXPEnums = Melnotro.x.DXPCore.Enums;
-using RT_DXP = Melnotro.RT.DXPCore;
-using RT_PCB = Melnotro.RT.Pcb;
-using RT_Workspace = Melnotro.RT.Workspace;
-using DXP = DXP.__Script;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
+using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
@@ -118,7 +108,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         /// Layer wrappers are not typed values. The getter wraps the raw layer object and the
         /// setter unwraps it, so a null wrapper stores a null layer.
         /// </summary>
-        [PropertyGroup(PropertyGroup.Generic)]
+        [PropertyGroup((int)PcbPropertyGroup.BasicProperties)]
         public IBaseWrapper Layer
         {
             get

@@ -19,7 +19,6 @@ using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Contracts.FontsSubstitution;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
@@ -29,16 +28,8 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConve
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Collections;
 using Melnotro.Designer.InteractiveProperties.Views;
+using Melnotro.Designer.InteractiveProperties.Views.ViewModels;
 using Melnotro.Edp.Interfaces.DataHelpers;
-using DXP = DXP.__Script;
-using RT_DXP = Melnotro.RT.DXPCore;
-using RT_PCB = Melnotro.RT.Pcb;
-using RT_Streams = Melnotro.RT.Streams;
-using RT_Workspace = Melnotro.RT.Workspace;
-using RT_XP = Melnotro.RT.XavierParser;
-using xDXPConstants = Melnotro.x.DXPCore.Constants;
-using xDXPEnums = Melnotro.x.DXPCore.Enums;
-using xPCBTypes = Melnotro.x.Pcb.Types;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 {
@@ -474,7 +465,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         private void ReloadParameters()
         {
             parameters = null;
-            Parameters.NotifyPropertiesChanged();
+            Parameters?.NotifyPropertiesChanged();
         }
 
         #region Vault actions

@@ -5,12 +5,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
-using Melnotro.Common.Wpf.Settings;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.Contracts.ViewModels;
-using Melnotro.Designer.InteractiveProperties.DataModel.Common;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
@@ -22,7 +20,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels.Mod
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Edp.Classes.Utils;
 using DevExpress.Xpf.Editors;
-using RT_PCB = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
@@ -197,7 +194,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             using var comObjectReleaser =
                 new ComObjectReleaser(DataObjects.FirstOrDefault()?.GetViaTemplates().FirstOrDefault(x => x.TemplateId == newValue.TemplateId));
 
-            base.SetViaTemplate(comObjectReleaser.TComObject);
+            base.SetViaTemplate((PcbPadViaTemplateInterfaceWrapper)comObjectReleaser.Object);
         }
 
         private ICommand navigateToNetInformationCommand;

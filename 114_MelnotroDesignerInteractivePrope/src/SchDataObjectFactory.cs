@@ -24,6 +24,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH
 
         private readonly Dictionary<int, Type> processRegisteredTypes = new Dictionary<int, Type>();
 
+        /// <summary>
+        /// A second data object of an id already registered: another version of the kind, over
+        /// another interface of the primitive (109's splice over a label, beside its harness splice).
+        /// </summary>
+        private readonly Dictionary<int, Type> otherVersionTypes = new Dictionary<int, Type>();
+
         protected static ISch_ServerInterface SchIntf { get => schIntf; private set => schIntf = value; }
 
         private static ISch_ServerInterface schIntf;
@@ -39,14 +45,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH
         {
             this.dataObjectHelper = dataObjectHelper;
             // Data objects outside the Sch domain are skipped, but processes are registered
-            // whatever their domain. A repeated ObjectId in either map makes Add throw.
+            // whatever their domain. A data object's ObjectId may come twice (two versions of
+            // the kind); a third, or a repeated process id, makes Add throw.
             var registeredTypes = dependencyContainer.ResolveAll<IDataObject>();
             foreach (var dataObject in registeredTypes)
             {
                 switch (dataObject.GetExternalObjectType())
                 {
                     case ExternalObjectType.DataObject when dataObject.GetDomain() == DataObjectDomain.Sch:
-                        dataObjectRegisteredTypes.Add(dataObject.ObjectId, dataObject.GetType());
+                        (dataObjectRegisteredTypes.ContainsKey(dataObject.ObjectId) ? otherVersionTypes : dataObjectRegisteredTypes).Add(dataObject.ObjectId, dataObject.GetType());
                         break;
                     case ExternalObjectType.Process:
                         processRegisteredTypes.Add(dataObject.ObjectId, dataObject.GetType());
@@ -201,6 +208,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH
             // An unregistered key returns true, and callers then return null.
             if (this.dataObjectRegisteredTypes.TryGetValue(objectId, out var objectType))
             {
+                // Of two versions of a kind, the one whose constructor takes this primitive.
+                if (this.otherVersionTypes.TryGetValue(objectId, out var otherType)
+                    && !objectType.GetConstructors().Any(c => c.GetParameters().Length == 2 && c.GetParameters()[0].ParameterType.IsInstanceOfType(schPrim)))
+                {
+                    objectType = otherType;
+                }
+
                 result = Activator.CreateInstance(objectType, schPrim, dataObjectHelper) as BaseDataObject;
             }
             else

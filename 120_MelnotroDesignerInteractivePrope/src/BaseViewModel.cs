@@ -215,6 +215,13 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         [ViewGeneratorIgnore]
         public HashSet<string> UpdatedPropertiesVisible { get; } = new HashSet<string>();
 
+        /// <summary>Lets the behaviours work out every property's enabled and visible state again.</summary>
+        protected void ClearUpdatedProperties()
+        {
+            UpdatedPropertiesEnabled.Clear();
+            UpdatedPropertiesVisible.Clear();
+        }
+
         protected IAnalyticsService AnalyticsService => BaseViewModelDependenciesProvider.AnalyticsService;
 
         [ViewGeneratorIgnore]
@@ -239,6 +246,14 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         protected virtual object GetDataObjectPropertyValue(string propertyName)
         {
             var values = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
+                .Select(o => o.GetType().GetProperty(propertyName)?.GetValue(o)).Distinct().Take(2).ToList();
+            return values.Count == 1 ? values[0] : null;
+        }
+
+        /// <summary>The same, read from the data objects that the filter takes only.</summary>
+        protected object GetDataObjectPropertyValue(string propertyName, Func<IDataObject, bool> filter)
+        {
+            var values = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>()).Where(filter)
                 .Select(o => o.GetType().GetProperty(propertyName)?.GetValue(o)).Distinct().Take(2).ToList();
             return values.Count == 1 ? values[0] : null;
         }

@@ -1,4 +1,6 @@
 using Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel;
+using Interop;
+using Melnotro.Designer.InteractiveProperties.Contracts;
 using Rt_Schematic;
 using Xunit;
 
@@ -14,6 +16,29 @@ namespace HarnessProperties.Tests
 
             Assert.IsType<SchHarnessBundleDataObject>(provider.CreateDataObjectFromExternalObject(Primitive<ISch_HarnessBundle>((int)TObjectId.eHarnessBundle)));
             Assert.IsType<SchHarnessPinDataObject>(provider.CreateDataObjectFromExternalObject(Primitive<ISch_HarnessPin>((int)TObjectId.eHarnessPin)));
+        }
+
+        /// <summary>
+        /// Two versions of the splice share object id 83: a splice that is a label with a splice
+        /// style, as 057's is, gets the splice data object, a harness splice the harness one; the
+        /// splice's panel writes its style back.
+        /// </summary>
+        [Fact]
+        public void ASpliceReachesTheDataObjectOfItsVersionAndItsStyleEditGoesBack()
+        {
+            var provider = Provider();
+            var splice = Primitive<ISch_Splice>(83);
+            HostObject.Answer(splice, "GetState_IsEditable", true);
+            var harnessSplice = HostObject.Create<ISch_HarnessSplice>(typeof(ISch_Label));
+            HostObject.Answer(harnessSplice, "GetState_ObjectId", (TObjectId)83);
+
+            var dataObject = Assert.IsType<SchSpliceDataObject>(provider.CreateDataObjectFromExternalObject(splice));
+            var viewModel = new Melnotro.Designer.InteractiveProperties.Providers.Harness.Views.SchSpliceViewModel();
+            ((IViewModel)viewModel).DataObjects = new IDataObject[] { dataObject };
+            viewModel.Style = TSpliceObjectStyle.eCircle;
+
+            Assert.Equal(TSpliceObjectStyle.eCircle, splice.GetState_Style());
+            Assert.IsType<SchHarnessSpliceDataObject>(provider.CreateDataObjectFromExternalObject(harnessSplice));
         }
     }
 }

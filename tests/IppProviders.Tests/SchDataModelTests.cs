@@ -24,7 +24,7 @@ namespace IppProviders.Tests
         /// holds a Windows Forms element host, which Mono cannot load, so it is left out here and
         /// the provider is checked through its registration.
         /// </summary>
-        private static IContainer LoadSchPlugin()
+        internal static IContainer LoadSchPlugin()
         {
             var hostContainer = HostObject.Create<IDependencyContainer>();
             HostObject.Answer(hostContainer, "Resolve", HostObject.Create<IEdpDataObjectHelper>());
@@ -115,17 +115,35 @@ namespace IppProviders.Tests
             Assert.Throws<System.FormatException>(() => converter.ConvertBack("", metric));
         }
 
-        [Fact]
-        public void JunctionEditGoesBackToThePrimitiveInsideOneRobotModification()
+        private static readonly List<ushort> RobotMessages = new List<ushort>();
+        private static readonly RT_ClientServerInterface.IClient SchClient = CreateSchClient();
+
+        private static RT_ClientServerInterface.IClient CreateSchClient()
         {
-            var messages = new List<ushort>();
             var robot = HostObject.Create<ISch_RobotManager>();
-            HostObject.Answer(robot, "SendMessage", a => { messages.Add((ushort)a[2]); return null; });
+            HostObject.Answer(robot, "SendMessage", a => { RobotMessages.Add((ushort)a[2]); return null; });
             var sch = HostObject.Create<RT_ClientServerInterface.IServerModule>(typeof(ISch_ServerInterface));
             HostObject.Answer(sch, "GetState_RobotManager", robot);
             var client = HostObject.Create<RT_ClientServerInterface.IClient>();
             HostObject.Answer(client, "GetServerModuleByName", a => (string)a[0] == "SCH" ? sch : null);
-            DXP.GlobalVars.Client = client;
+            return client;
+        }
+
+        /// <summary>
+        /// The host with its SCH server, whose robot manager's messages are returned. 114's data
+        /// objects keep the server they find first, so the tests share this one.
+        /// </summary>
+        internal static List<ushort> UseSchServer()
+        {
+            DXP.GlobalVars.Client = SchClient;
+            RobotMessages.Clear();
+            return RobotMessages;
+        }
+
+        [Fact]
+        public void JunctionEditGoesBackToThePrimitiveInsideOneRobotModification()
+        {
+            var messages = UseSchServer();
 
             var junction = HostObject.Create<ISch_Junction>(typeof(IGraphicalObject));
             HostObject.Answer(junction, "GetState_ObjectId", (TObjectId)16);

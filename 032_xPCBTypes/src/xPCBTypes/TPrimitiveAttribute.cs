@@ -417,4 +417,7 @@ public enum TPrimitiveAttribute : short
     eDesignatorKind,
     ePrim_Room_Region,
     ePolygon,
+    // Other names of the designator and comment attributes (the component's text editors).
+    eDesignator = eDesignatorKind,
+    eComment = eAttributeComment,
 }

@@ -1105,6 +1105,9 @@ namespace Melnotro.Sch.Compilation.Adapters
             return this.GetOrCreateNetProperties(objectDetails, this.CreateNetProperties);
         }
 
+        // This version keeps no constraints (see NetPropertiesAdapter): a directive has no properties here.
+        public RT_PropertiesDataModel.IDirectiveProperties DM_GetDirectiveProperties(string objectHandle) => null;
+
         public INet DM_GetNet(string objectHandle)
         {
             var objectDetails = this.GetCompiledData().GetObjectsOccurrencesCollector().GetObjectDetails(objectHandle);

@@ -267,6 +267,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             return GetState_DisplayMode();
         }
 
+        public int GetState_DisplayModeCount()
+        {
+            return DataObject.GetDisplayModeCount();
+        }
+
         /// <summary>
         /// Modes run from 0 to the mode count less one; other values are ignored.
         /// </summary>

@@ -18,6 +18,8 @@ namespace Melnotro.Designer.InteractiveProperties.Common.Contracts
         LocalLibrary = Library,
         LibraryOrFootprint = Library,
         VaultLocalCopy = Vault,
-        UsingVaultReference = Vault
+        UsingVaultReference = Vault,
+        Schematic = Local,
+        None = Unknown
     }
 }

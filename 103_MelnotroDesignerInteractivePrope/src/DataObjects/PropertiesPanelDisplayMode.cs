@@ -47,5 +47,6 @@ public enum PropertiesPanelDisplayMode
     Standalone,
     CompoundWire,
     SinglePropertyChange,
-    ReadOnly
+    ReadOnly,
+    FilteredProperties
 }

@@ -1527,5 +1527,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Proper
                 return ResourceManager.GetString("Capping", resourceCulture);
             }
         }
+        
+        public static string Invalid_Input {
+            get {
+                return ResourceManager.GetString("Invalid_Input", resourceCulture);
+            }
+        }
     }
 }

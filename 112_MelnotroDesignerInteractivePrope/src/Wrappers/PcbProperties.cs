@@ -13,7 +13,22 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappe
         InvertedMicro,
 
         Skip,
-        InvertedSkip
+        InvertedSkip,
+
+        // Names the routing preview gives the same kinds: no via (the start and stop of a stack),
+        // through, blind or buried, micro and skip vias.
+        Through = None,
+        Thru = None,
+        BlindOrBuried = Via,
+        MicroVia = Micro,
+        InvertedMicroVia = InvertedMicro,
+        SkipVia = Skip,
+        InvertedSkipVia = InvertedSkip,
+
+        // and the via combination converter's names.
+        Blind = Via,
+        ImMicroVia = InvertedMicro,
+        ImSkipVia = InvertedSkip
     }
 
     /// <summary>

@@ -225,6 +225,16 @@ public class PcbViaRoutingDataInfoWrapper(object containedObject) : BaseExtrerna
         return layerObjectList;
     }
 
+    // The routing preview walks the via's layers as the host's layer objects of its layer stack.
+    public IPCB_LayerStack LayerStack => ViaRoutingData?.GetState_LayerStack();
+
+    public IEnumerable<IPCB_LayerObject> GetElectricalLayers() =>
+        LayerStack is { } layerStack ? GetElectricalLayers(layerStack) : new List<IPCB_LayerObject>();
+
+    public IPCB_LayerObject NextLayer(IPCB_LayerObject layer) => LayerStack?.Next(ElectricalLayerClass, layer);
+
+    public IPCB_LayerObject PreviousLayer(IPCB_LayerObject layer) => LayerStack?.Previous(ElectricalLayerClass, layer);
+
     public void NotifyPropertiesChanged()
     {
         // ViaType is raised here, but the layer-derived properties are not.

@@ -1,11 +1,8 @@
-using Melnotro.Designer.InteractiveProperties.DataModel.Extensions;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helpers;
 using Melnotro.Designer.InteractiveProperties.Views;
 
-using BasicHeadless;
 
-using RT_Common_Ex;
 using RT_PCB;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors

@@ -19,11 +19,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors
         {
             switch (propertyName)
             {
-                case nameof(PcbSlidingInteractiveProcessViewModelProperties.KeepCoupled):
+                case nameof(PcbSlidingInteractiveProcessViewModel.KeepCoupled):
                     // A view model that does not implement ISlidingViewModel hides KeepCoupled.
                     return ViewModel is ISlidingViewModel { IsDiffPair: true };
 
-                case nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging):
+                case nameof(PcbSlidingInteractiveProcessViewModel.DisableTraceCenteringWhenDragging):
                     // This reads no view model state, so it changes only when this property is
                     // explicitly refreshed, as SetInitialState does.
                     return PcbHelper.IsTraceCenteringAvailable();
@@ -35,7 +35,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors
         public override void SetInitialState()
         {
             UpdateDependentProperties(nameof(ISlidingViewModel.IsDiffPair));
-            UpdateDependentProperties(nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging));
+            UpdateDependentProperties(nameof(PcbSlidingInteractiveProcessViewModel.DisableTraceCenteringWhenDragging));
         }
 
         public override void UpdateDependentProperties(string propertyName)
@@ -44,12 +44,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors
 
             {
                 case nameof(ISlidingViewModel.IsDiffPair):
-                    UpdatePropertyVisible(nameof(PcbSlidingInteractiveProcessViewModelProperties.KeepCoupled));
+                    UpdatePropertyVisible(nameof(PcbSlidingInteractiveProcessViewModel.KeepCoupled));
                     break;
 
                 // Refreshes its own visibility so the helper is queried again.
-                case nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging):
-                    UpdatePropertyVisible(nameof(PcbSlidingInteractiveProcessViewModelProperties.DisableTraceCenteringWhenDragging));
+                case nameof(PcbSlidingInteractiveProcessViewModel.DisableTraceCenteringWhenDragging):
+                    UpdatePropertyVisible(nameof(PcbSlidingInteractiveProcessViewModel.DisableTraceCenteringWhenDragging));
                     break;
             }
         }

@@ -6,7 +6,6 @@ using System.Linq;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Controls;
-using Melnotro.PCB.Dialogs;
 using System.Windows;
 using System.Windows.Data;
 using PcbLayerWrapper = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.PcbLayerWrapper;

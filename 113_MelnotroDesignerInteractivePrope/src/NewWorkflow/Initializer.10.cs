@@ -17,7 +17,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     typeof(LayerViewModel),
                     GroupIdConstants.Properties)
                 .Build();
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(
                     typeof(TemplateViewModel),
                     GroupIdConstants.Properties)
@@ -26,7 +25,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     typeof(MultiRoutingPreviewViewModel),
                     GroupIdConstants.Properties)
                 .Build();
-#endif
             yield return new PropertyUsage.Builder(
                     typeof(RoutingRouteModeViewModel),
                     GroupIdConstants.InteractiveRoutingOptions)

@@ -133,10 +133,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<PinPackageLengthViewModel>(new object[] { lengthFormatter }));
             newWorkflow.RegisterProperty(typeof(ElectricalTypeViewModel), typeof(SimpleComboBoxPropertyView),
                 new PropVmFactoryReflection<ElectricalTypeViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(TemplateViewModel),
                 typeof(SimpleComboBoxPropertyView), new PropVmFactoryReflection<TemplateViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(LibraryViewModel),
                 typeof(LibraryView), new PropVmFactoryReflection<LibraryViewModel>());
             newWorkflow.RegisterProperty(typeof(JumperIdViewModel),
@@ -153,13 +151,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<PadViaVisualizerViewModel>(new object[] {settingsService, analyticsService}));
             // This has four dependencies in a fixed order: formatter, shape service, then the
             // double and byte percentage converters.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(PadViaStackViewModel), typeof(PadViaStackView),
                 new PropVmFactoryReflection<PadViaStackViewModel>(new object[]
                 {
                     lengthFormatter, shapeService, doublePercentageConvertor, bytePercentageConvertor
                 }));
-#endif
             newWorkflow.RegisterProperty(typeof(HoleViewModel), typeof(HoleView),
                 new PropVmFactoryReflection<HoleViewModel>(new object[] {lengthFormatter}));
             newWorkflow.RegisterProperty(typeof(PadFeaturesViewModel), typeof(PadFeaturesView),
@@ -184,19 +180,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     lengthFormatter, doublePercentageConvertor
                 }));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(SolderMaskViewModel), typeof(ViaSolderMaskView),
                 new PropVmFactoryReflection<SolderMaskViewModel>(new object[] { lengthFormatter }));
-#endif
             newWorkflow.RegisterProperty(typeof(PrimitiveLockedInfoViewModel),
                 typeof(PrimitiveLockedInfoView),
                 new PropVmFactoryReflection<PrimitiveLockedInfoViewModel>(new object[] {navigationPcbService}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DrillPairViewModel),
                 typeof(DrillPairView), new PropVmFactoryReflection<DrillPairViewModel>(new object[] {pcbHelperService}));
             newWorkflow.RegisterProperty(typeof(ViaTypesAndFeaturesViewModel), typeof(ViaTypesAndFeaturesView),
                 new PropVmFactoryReflection<ViaTypesAndFeaturesViewModel>());
-#endif
 
             // The view type is written with its namespace so that the name resolves to the PCB
             // arc-geometry view rather than to a type of the same name in another imported
@@ -291,10 +283,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 typeof(TextParameterAutoPositionView),
                 new PropVmFactoryReflection<TextParameterAutoPositionViewModel>());
 
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ComponentParametersViewModel),
                 typeof(ComponentParametersView), new PropVmFactoryReflection<ComponentParametersViewModel>());
-#endif
             // Designator and comment links share ComponentTextLinkView, and both need the
             // navigation service.
             newWorkflow.RegisterProperty(typeof(DesignatorLinkViewModel),
@@ -369,7 +359,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // Unlike the net models, the accordion target takes the length formatter first and the
             // delay formatter second.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(AccordionTargetViewModel2),
                 typeof(AccordionTargetView2), new PropVmFactoryReflection<AccordionTargetViewModel2>(new object[] {lengthFormatter, delayFormatter}));
             newWorkflow.RegisterProperty(typeof(AccordionPreviewViewModel),
@@ -381,7 +370,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     doublePercentageConvertor,
                     analyticsService
                 }));
-#endif
 
             newWorkflow.RegisterProperty(typeof(StitchingParametersViewModel),
                 typeof(StitchingParametersView), new PropVmFactoryReflection<StitchingParametersViewModel>(new object[]
@@ -457,7 +445,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(DrillTableDualUnitsViewModel),
                 typeof(DrillTableDualUnitsView),
                 new PropVmFactoryReflection<DrillTableDualUnitsViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(LayerStackTableBoardThicknessViewModel),
                 typeof(SimpleCheckBoxWithFontsAvailabilityCheckView),
                 new PropVmFactoryReflection<LayerStackTableBoardThicknessViewModel>());
@@ -467,10 +454,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(LayerStackTableColumnsViewModel),
                 typeof(LayerStackTableColumnsView),
                 new PropVmFactoryReflection<LayerStackTableColumnsViewModel>(new object[] { settingsService, lengthFormatter }));
-#endif
             // The drill-table columns and symbols both depend on the view representation service.
             // For the columns it is the first argument.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DrillTableColumnsViewModel),
                 typeof(DrillTableColumnsView),
                 new PropVmFactoryReflection<DrillTableColumnsViewModel>(new object[]
@@ -479,7 +464,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     settingsService,
                     lengthFormatter
                 }));
-#endif
             newWorkflow.RegisterProperty(typeof(DrillTableSymbolsViewModel),
                 typeof(DrillTableSymbolsView),
                 new PropVmFactoryReflection<DrillTableSymbolsViewModel>(new object[]
@@ -564,10 +548,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             newWorkflow.RegisterProperty(typeof(LineWidthViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<LineWidthViewModel>(new object[] {lengthFormatter}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ComponentUniqueIdViewModel),
                 typeof(SimpleTextBoxPropertyView), new PropVmFactoryReflection<ComponentUniqueIdViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(BoardSnappingToViewModel),
                 typeof(BoardSnappingToView),
                 new PropVmFactoryReflection<BoardSnappingToViewModel>());
@@ -590,10 +572,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 typeof(BoardGridManagerView), new PropVmFactoryReflection<BoardGridManagerViewModel>(new object[] {analyticsService, settingsService}));
             newWorkflow.RegisterProperty(typeof(BoardGuideManagerViewModel),
                 typeof(BoardGuideManagerView), new PropVmFactoryReflection<BoardGuideManagerViewModel>(new object[] {lengthFormatter, analyticsService, settingsService}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(BoardInfoViewModel), typeof(BoardInfoView),
                 new PropVmFactoryReflection<BoardInfoViewModel>(new object[] {analyticsService, pcbHelperService}));
-#endif
             // Board units are shown with the common document-units view.
             newWorkflow.RegisterProperty(typeof(BoardUnitsViewModel), typeof(Common.Views.NewWorkflow.Views.DocumentUnitsView),
                 new PropVmFactoryReflection<BoardUnitsViewModel>());
@@ -622,13 +602,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(NetInformationInteractiveViewModel),
                 typeof(NetInformationInteractiveView),
                 new PropVmFactoryReflection<NetInformationInteractiveViewModel>(new object[] { delayFormatter, lengthFormatter }));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DiffPairInformationInteractiveViewModel),
                 typeof(DiffPairInformationInteractiveView),
                 new PropVmFactoryReflection<DiffPairInformationInteractiveViewModel>(new object[] { delayFormatter, lengthFormatter }));
-#endif
 
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignViewSourceViewModel), typeof(SimpleComboButtonPropertyView),
                 new PropVmFactoryReflection<DesignViewSourceViewModel>());
             newWorkflow.RegisterProperty(typeof(DesignViewSourceDocumentViewModel),
@@ -636,7 +613,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<DesignViewSourceDocumentViewModel>());
             newWorkflow.RegisterProperty(typeof(DesignViewDefineAreaViewModel), typeof(SimpleButtonPropertyView),
                 new PropVmFactoryReflection<DesignViewDefineAreaViewModel>());
-#endif
             newWorkflow.RegisterProperty(typeof(DesignViewMirrorViewModel), typeof(SimpleCheckBoxPropertyView),
                 new PropVmFactoryReflection<DesignViewMirrorViewModel>());
             // The design-view scale is the only mapping here that uses the scale converter.
@@ -648,10 +624,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<DesignViewFontViewModel>());
             newWorkflow.RegisterProperty(typeof(DesignViewAreaViewModel), typeof(DesignViewAreaView),
                 new PropVmFactoryReflection<DesignViewAreaViewModel>(new object[] {lengthFormatter}));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(DesignViewLayersViewModel), typeof(DesignViewLayersView),
                 new PropVmFactoryReflection<DesignViewLayersViewModel>(new object[] { settingsService}));
-#endif
 
             newWorkflow.RegisterProperty(typeof(BoardArrayColumnViewModel), typeof(SimpleTextBoxPropertyView),
                 new PropVmFactoryReflection<BoardArrayColumnViewModel>());
@@ -700,13 +674,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             newWorkflow.RegisterProperty(typeof(Body3dColorInfoViewModel),
                 typeof(Body3dColorInfoView),
                 new PropVmFactoryReflection<Body3dColorInfoViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(Body3dSnapPointsViewModel),
                 typeof(Body3dSnapPointsView),
                 new PropVmFactoryReflection<Body3dSnapPointsViewModel>(new object[] { settingsService, lengthFormatter }));
-#endif
 
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(Body3dModelTypesViewModel),
                 typeof(Body3dModelTypesView),
                 new PropVmFactoryReflection<Body3dModelTypesViewModel>(new object[]
@@ -716,7 +687,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     colorService,
                     vaultHelperService
                 }));
-#endif
             newWorkflow.RegisterProperty(typeof(OleObjectEditDataViewModel), typeof(OleObjectEditDataView),
                 new PropVmFactoryReflection<OleObjectEditDataViewModel>());
             newWorkflow.RegisterProperty(typeof(OleObjectPlaceHolderViewModel), typeof(OleObjectPlaceHolderView),
@@ -729,12 +699,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 new PropVmFactoryReflection<RoutingDiffPairGapViewModel>());
             newWorkflow.RegisterProperty(typeof(RoutingRulesViewModel), typeof(RoutingRulesView),
                 new PropVmFactoryReflection<RoutingRulesViewModel>());
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(RoutingPreviewViewModel), typeof(RoutingPreviewView),
                 new PropVmFactoryReflection<RoutingPreviewViewModel>(new object[] { settingsService, lengthFormatter, analyticsService }));
             newWorkflow.RegisterProperty(typeof(MultiRoutingPreviewViewModel), typeof(MultiRoutingPreviewView),
                 new PropVmFactoryReflection<MultiRoutingPreviewViewModel>(new object[] {lengthFormatter}));
-#endif
             newWorkflow.RegisterProperty(typeof(RoutingRouteModeViewModel), typeof(SimpleComboBoxWithShortcutPropertyView),
                 new PropVmFactoryReflection<RoutingRouteModeViewModel>());
             newWorkflow.RegisterProperty(typeof(RoutingCornerStyleViewModel), typeof(RoutingCornerStyleView),
@@ -771,13 +739,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     lengthFormatter
                 }));
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ViaFencingStitchingParametersViewModel), typeof(ViaFencingStitchingParametersView),
                 new PropVmFactoryReflection<ViaFencingStitchingParametersViewModel>(new object[]
                 {
                     lengthFormatter
                 }));
-#endif
             // The via-fencing layer pairs reuse the drill pair view pattern and need the PCB
             // helper service, as DrillPairViewModel does.
 #if PCB_VIEWS_PENDING
@@ -786,12 +752,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 {
                     pcbHelperService
                 }));
+#endif
             newWorkflow.RegisterProperty(typeof(ViaFencingStitchingRuleViewModel), typeof(ViaFencingStitchingRuleView),
                 new PropVmFactoryReflection<ViaFencingStitchingRuleViewModel>(new object[]
                 {
                     lengthFormatter
                 }));
-#endif
 
             // Common property mappings are added only after all the PCB-specific ones. They go
             // into the same storage instance.

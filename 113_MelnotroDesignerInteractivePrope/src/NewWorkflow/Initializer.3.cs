@@ -56,7 +56,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbBoard3D");
 
             // id -> PcbComponentDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbComponentDataObject).GUID,
                                                    "Component",
                                                    "Component",
@@ -65,10 +64,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbComponentDataObject),
                                                    nameof(PcbComponentViewModel),
                                                    "PcbComponent");
-#endif
 
             // id -> PcbComponentDataObject.PcbReuseBlockDataObjectType
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbComponentDataObject.PcbReuseBlockDataObjectType,
                                                    "DesignReuse",
                                                    "Design Reuse",
@@ -77,7 +74,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbComponentDataObject),
                                                    nameof(PcbComponentViewModel),
                                                    "PcbComponent");
-#endif
 
             // id -> PcbPadDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbPadDataObject).GUID,
@@ -90,7 +86,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbPad");
 
             // id -> PcbViaDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbViaDataObject).GUID,
                                                    "Via",
                                                    "Via",
@@ -99,7 +94,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbViaDataObject),
                                                    nameof(PcbViaViewModel),
                                                    "PcbVia");
-#endif
 
             // id -> PcbTrackDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbTrackDataObject).GUID,
@@ -212,7 +206,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbRegionKeepout");
 
             // id -> PcbTextDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbTextDataObject).GUID,
                                                    "Text",
                                                    "Text",
@@ -221,10 +214,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTextDataObject),
                                                    nameof(PcbTextViewModel),
                                                    "PcbText");
-#endif
 
             // id -> PcbTextDataObject.PcbDesignatorObjectTypeId
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                    PcbTextDataObject.PcbDesignatorObjectTypeId,
                                                    "Designator",
@@ -234,10 +225,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbTextDataObject),
                                                    nameof(PcbTextViewModel),
                                                    "PcbDesignator");
-#endif
 
             // id -> PcbTextDataObject.PcbCommentObjectTypeId
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(
                                                         PcbTextDataObject.PcbCommentObjectTypeId,
                                                         "Comment",
@@ -247,7 +236,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                         nameof(PcbTextDataObject),
                                                         nameof(PcbTextViewModel),
                                                         "PcbComment");
-#endif
 
             // id -> PcbNetDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbNetDataObject).GUID, 
@@ -378,7 +366,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    "PcbPolygonPour");
 
             // id -> Pcb3DBodyDataObject
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(Pcb3DBodyDataObject).GUID,
                                                    "3DBody",
                                                    "3D Body",
@@ -387,7 +374,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(Pcb3DBodyDataObject),
                                                    nameof(Pcb3DBodyViewModel),
                                                    "Pcb3DBody");
-#endif
 
             // id -> PcbSplitPlaneDataObject
             propertyDataStorage.RegisterDataObject(typeof(PcbSplitPlaneDataObject).GUID, 
@@ -623,7 +609,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             // Interactive routing tools use the routing preview as their header editor. The entry
             // keyed by the quick routing id below reuses this property list and view, so any
             // change here shows up in both entries.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbRoutingInteractiveProcessDataObject).GUID, 
                                                    "Routing", 
                                                    "Interactive Routing",
@@ -632,13 +617,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbRoutingInteractiveProcessDataObject), 
                                                    nameof(PcbRoutingInteractiveProcessViewModel),
                                                    "PcbRoutingInteractiveProcess");
-#endif
 
             // The quick routing entry uses its own id but the same property list, header editor,
             // data name, view name and icon as the interactive routing entry above. Only the
             // internal name and label set it apart, so editing the routing property list changes
             // both entries.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbRoutingInteractiveProcessDataObject.PcbRoutingInteractiveProcessQuickDataObject,
                                                                             "QuickRouting",
                                                                             "Quick Interactive Routing",
@@ -647,12 +630,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                             nameof(PcbRoutingInteractiveProcessDataObject),
                                                                             nameof(PcbRoutingInteractiveProcessViewModel),
                                                                             "PcbRoutingInteractiveProcess");
-#endif
 
             // Differential pair routing has its own property list but the same routing preview
             // header as single-ended routing. The quick variant below shares everything with it
             // except the id and labels.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbDiffPairRoutingInteractiveProcessDataObject).GUID,
                                                    "DiffPairRouting",
                                                    "Differential Pair Routing",
@@ -661,12 +642,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDiffPairRoutingInteractiveProcessDataObject), 
                                                    nameof(PcbDiffPairRoutingInteractiveProcessViewModel),
                                                    "PcbDiffPairRoutingInteractiveProcess");
-#endif
 
             // Same pattern as quick routing: a separate id and label for the quick differential
             // pair tool, with the property list and views of the differential pair routing entry.
             // Keep the two in step when either one changes.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(PcbDiffPairRoutingInteractiveProcessDataObject.PcbDiffPairRoutingInteractiveProcessQuickDataObject,
                                                                             "QuickDiffPairRouting",
                                                    "Quick Differential Pair Routing",
@@ -675,11 +654,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbDiffPairRoutingInteractiveProcessDataObject),
                                                    nameof(PcbDiffPairRoutingInteractiveProcessViewModel),
                                                    "PcbDiffPairRoutingInteractiveProcess");
-#endif
 
             // The icon key is the data object's class name as a literal string, not a short
             // "Pcb..." icon name like most entries. Renaming the class will not change it.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbMultiRouteInteractiveProcessDataObject).GUID, 
                                                    "MultiRouting", 
                                                    "Multi-Routing",
@@ -688,11 +665,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbMultiRouteInteractiveProcessDataObject), 
                                                    nameof(PcbMultiRouteInteractiveProcessViewModel),
                                                    "PcbMultiRouteInteractiveProcessDataObject");
-#endif
 
             // As with multi-routing, the icon key is the class name as a literal string, and there
             // is no header editor.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbSlidingInteractiveProcessDataObject).GUID, 
                                                    "InteractiveSliding", 
                                                    "Interactive Sliding",
@@ -701,20 +676,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                    nameof(PcbSlidingInteractiveProcessDataObject), 
                                                    nameof(PcbSlidingInteractiveProcessViewModel),
                                                    "PcbSlidingInteractiveProcessDataObject");
-#endif
 
             // Via dragging follows the same pattern: no header, and a literal icon key that
-            // matches the class name.
-#if PCB_VIEWS_PENDING
+            // matches the class name. No part has its classic view model: its name is a string.
             propertyDataStorage.RegisterDataObject(typeof(PcbViaDraggingInteractiveProcessDataObject).GUID, 
                                                    "InteractiveViaDragging", 
                                                    "Interactive Via Dragging",
                                                    this.GetPropertyDataItems_PcbViaDraggingInteractiveProcessDataObject(),
                                                    null,
                                                    nameof(PcbViaDraggingInteractiveProcessDataObject), 
-                                                   nameof(PcbViaDraggingInteractiveProcessViewModel),
+                                                   "PcbViaDraggingInteractiveProcessViewModel",
                                                    "PcbViaDraggingInteractiveProcessDataObject");
-#endif
 
             // Design view entry, with no header editor and its own property list.
             propertyDataStorage.RegisterDataObject(typeof(PcbDesignViewDataObject).GUID, 
@@ -728,7 +700,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // The header editor is the source document view model. This is the only entry here
             // that uses it, and it lets the source document be edited at the top of the panel.
-#if PCB_VIEWS_PENDING
             propertyDataStorage.RegisterDataObject(typeof(PcbEmbeddedBoardArrayDataObject).GUID, 
                                                                                       "EmbeddedBoardArray", 
                                                                                       "Embedded Board Array",
@@ -737,7 +708,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                                                                                       nameof(PcbEmbeddedBoardArrayDataObject), 
                                                                                       nameof(PcbEmbeddedBoardArrayViewModel), 
                                                                                       "PcbEmbeddedBoardArray");
-#endif
 
             // Both the data name and the view name come from nameof on the same type, so the two
             // strings are always equal, and renaming that type changes both.

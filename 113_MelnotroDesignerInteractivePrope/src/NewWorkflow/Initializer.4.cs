@@ -24,9 +24,7 @@ internal partial class Initializer
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbEmbeddedBoardArrayDataObject()
     {
         yield return new PropertyUsage.Builder(typeof(LocationViewModel), GroupIdConstants.Location).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignViewSourceDocumentViewModel), GroupIdConstants.Properties).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(BoardArrayColumnViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayRowViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(DesignViewMirrorViewModel), GroupIdConstants.Properties).Build();
@@ -36,10 +34,8 @@ internal partial class Initializer
             .WithSubGroupId(SubGroupIdConstants.EmbeddedBoardArrayArrange).Build();
         yield return new PropertyUsage.Builder(typeof(BoardArrayParametersViewModel), GroupIdConstants.EmbeddedBoardArrayParameters)
             .WithTabGroup(TabGroupIdConstants.EmbeddedBoardArrayParameters).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DesignViewLayersViewModel), GroupIdConstants.DesignViewLayers)
             .WithTabGroup(TabGroupIdConstants.EmbeddedBoardArrayLayers).Build();
-#endif
     }
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbComponentDataObject()
     {
@@ -128,11 +124,9 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(ComponentEnablePartSwappingViewModel), GroupIdConstants.ComponentSwappingOptions)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ComponentUniqueIdViewModel), GroupIdConstants.SchematicReferenceInformation)
             .WithIsHiddenForDefaults()
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(ComponentSourceDesignatorViewModel), GroupIdConstants.SchematicReferenceInformation)
             .WithIsHiddenForDefaults()
             .Build();
@@ -143,12 +137,10 @@ internal partial class Initializer
             .WithIsHiddenForDefaults()
             .Build();
         // Parameters get their own group and tab group and are hidden for defaults.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ComponentParametersViewModel), GroupIdConstants.ComponentParameters)
             .WithTabGroup(TabGroupIdConstants.ComponentParameters)
             .WithIsHiddenForDefaults()
             .Build();
-#endif
     }
     /// <summary>
     /// Reuse blocks use a separate list with one main-information section instead of the full
@@ -188,10 +180,8 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(JumperIdViewModel), GroupIdConstants.Properties)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.Properties)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.Properties)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
         // Pad location sits as a sub-group inside properties rather than in the location group
@@ -206,9 +196,7 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PadViaVisualizerViewModel), GroupIdConstants.PadStack)
             .WithIsHiddenForDefaults()
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.PadStack).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.PadStack)
             .WithSubGroupId(SubGroupIdConstants.Hole)
             .Build();
@@ -220,10 +208,8 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.AssemblyTestPointViewModel), GroupIdConstants.Testpoint)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
-#endif
     }
     /// <summary>
     /// Via sections largely mirror the pad list, but use the definition and via-stack groups in
@@ -244,16 +230,12 @@ internal partial class Initializer
             .WithDocumentKinds(new string[] { "PCB", "Pcb3DR" })
             .WithIsHiddenForDefaults()
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Definition)
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(PropagationDelayViewModel), GroupIdConstants.Definition)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.Definition)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.Definition)
             .WithSubGroupId(SubGroupIdConstants.Template).Build();
         // As for pads, via location is a sub-group hidden while placing and for defaults.
@@ -267,9 +249,7 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PadViaVisualizerViewModel), GroupIdConstants.ViaStack)
             .WithIsHiddenForDefaults()
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.ViaStack).Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.ViaStack)
             .WithSubGroupId(SubGroupIdConstants.Hole)
             .Build();
@@ -277,11 +257,9 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViewModels.TestPoint.AssemblyTestPointViewModel), GroupIdConstants.Testpoint)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
         yield return new PropertyUsage.Builder(typeof(ViaTypesAndFeaturesViewModel), GroupIdConstants.ViaTypesAndFeatures)
             .Build();
-#endif
     }
 }

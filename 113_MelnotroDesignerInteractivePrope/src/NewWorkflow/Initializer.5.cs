@@ -39,9 +39,7 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TrackEndViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(TrackLengthViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.TrackGeometry).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
-#endif
     }
 
     /// <summary>
@@ -100,9 +98,7 @@ internal partial class Initializer
         // arc geometry section is hidden only when editing defaults and still shows while placing.
         yield return new PropertyUsage.Builder(typeof(ArcGeometryViewModel), GroupIdConstants.Properties).WithIsHiddenForDefaults().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion).Build();
-#endif
     }
 
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbKeepoutArcDataObject()
@@ -148,9 +144,6 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.Properties).WithDocumentKinds(new[] { "PCB", "Pcb3DR" }).WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties).Build();
         yield return new PropertyUsage.Builder(typeof(PolygonPourPreviewViewModel), GroupIdConstants.Properties).WithSubGroupId(SubGroupIdConstants.PolygonPourPreview).Build();
-#if !PCB_VIEWS_PENDING
-        yield break;
-#endif
     }
 
     /// <summary>
@@ -175,9 +168,7 @@ internal partial class Initializer
         // Unlike the pour, a region's outline vertices are also hidden while placing.
         yield return new PropertyUsage.Builder(typeof(OutlineVerticesViewModel), GroupIdConstants.OutlineVertices).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).WithIsHiddenWhenPlacing().WithIsHiddenForDefaults().Build();
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion).WithDocumentKinds(new[] { "PCB", "PCBLIB" }).Build();
-#endif
     }
 
     /// <summary>

@@ -69,10 +69,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(PasteMaskViewModel), GroupIdConstants.PasteMaskExpansion)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
-#endif
     }
 
     /// <summary>
@@ -333,10 +331,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(ShieldingParametersViewModel), GroupIdConstants.ShieldingParameters)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaTemplate)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaTemplate)
             .Build();
@@ -346,25 +342,19 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(ShieldingTemplateViaNetViewModel), GroupIdConstants.Properties)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         // The hole and the pad/via stack go in separate groups here. The via fencing lists below
         // put both under ViaStack.
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.HoleInformation)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.SizeAndShape)
             .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
-#endif
     }
 
     /// <summary>
@@ -386,18 +376,14 @@ internal partial class Initializer
             .Build();
 #endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaDefinition)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaDefinition)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.ViaStack)
             .Build();
-#endif
 
         // The hole is a subgroup inside ViaStack, so it shows as part of the stack editor above
         // it.
@@ -405,10 +391,8 @@ internal partial class Initializer
             .WithSubGroup(SubGroupIdConstants.HoleDataSubGroup)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
-#endif
     }
 
     /// <summary>
@@ -417,48 +401,36 @@ internal partial class Initializer
     /// </summary>
     IEnumerable<PropertyUsage> GetPropertyDataItems_PcbViaFencing_Stitching()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViaFencingStitchingParametersViewModel),
                 GroupIdConstants.StitchingParameters)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(NetEditorViewModel), GroupIdConstants.ViaDefinition)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.ViaDefinition)
             .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaDefinition)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaDefinition)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.ViaStack)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.ViaStack)
             .WithSubGroup(SubGroupIdConstants.HoleDataSubGroup)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
-#endif
 
         // The same-net clearance rule is stitching-only and is the last entry yielded for this
         // object.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViaFencingStitchingRuleViewModel),
                 GroupIdConstants.ViaFencingSameNetClearance)
             .Build();
-#endif
     }
 }

@@ -31,10 +31,8 @@ internal partial class Initializer
 
         // TemplateViewModel and LibraryViewModel share the ViaTemplate group, so both land in one
         // section.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaTemplate)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(LibraryViewModel), GroupIdConstants.ViaTemplate)
             .Build();
@@ -45,24 +43,18 @@ internal partial class Initializer
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillPairViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
 
         // The hole, size-and-shape and solder-mask entries each get a group of their own.
         yield return new PropertyUsage.Builder(typeof(HoleViewModel), GroupIdConstants.HoleInformation)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(PadViaStackViewModel), GroupIdConstants.SizeAndShape)
             .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(SolderMaskViewModel), GroupIdConstants.SolderMaskExpansion)
             .Build();
-#endif
     }
 
     /// <summary>
@@ -93,16 +85,12 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionTargetViewModel2), GroupIdConstants.AccordionTarget)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.AccordionPreview)
             .Build();
-#endif
     }
 
     /// <summary>
@@ -111,13 +99,8 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbAccordionAutoTuningDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.TuningGoal)
             .Build();
-#endif
-#if !PCB_VIEWS_PENDING
-        yield break;
-#endif
     }
 
     /// <summary>
@@ -125,13 +108,8 @@ internal partial class Initializer
     /// </summary>
     private IEnumerable<PropertyUsage> GetPropertyDataItems_PcbFaceFillingDataObject()
     {
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.AccordionPreview)
             .Build();
-#endif
-#if !PCB_VIEWS_PENDING
-        yield break;
-#endif
     }
 
     /// <summary>
@@ -144,22 +122,16 @@ internal partial class Initializer
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DiffPairInformationInteractiveViewModel), GroupIdConstants.DiffPairInformation)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionTargetViewModel2), GroupIdConstants.AccordionTarget)
             .WithDocumentKinds(new[] { "PCB" })
             .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(AccordionPreviewViewModel), GroupIdConstants.AccordionPreview)
             .Build();
-#endif
     }
 
     /// <summary>
@@ -180,13 +152,11 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
             .Build();
         // The model-type entry sits in its own subgroup inside Properties.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(Body3dModelTypesViewModel), GroupIdConstants.Properties)
             .WithSubGroupId(SubGroupIdConstants.Body3dModelTypes)
             .Build();
         yield return new PropertyUsage.Builder(typeof(Body3dSnapPointsViewModel), GroupIdConstants.SnapPoints)
             .Build();
-#endif
         // Colour and opacity share the Display group.
         yield return new PropertyUsage.Builder(typeof(Body3dColorInfoViewModel), GroupIdConstants.Display)
             .Build();
@@ -236,10 +206,8 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(DrillTablePrecisionViewModel), GroupIdConstants.Precision)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(DrillTableColumnsViewModel), GroupIdConstants.Columns)
             .Build();
-#endif
     }
 
     /// <summary>
@@ -259,12 +227,10 @@ internal partial class Initializer
             .Build();
         yield return new PropertyUsage.Builder(typeof(UnitsViewModel), GroupIdConstants.Properties)
             .Build();
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerStackTableBoardMapViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(LayerStackTableBoardThicknessViewModel), GroupIdConstants.Properties)
             .Build();
-#endif
         yield return new PropertyUsage.Builder(typeof(TableLineWidthViewModel), GroupIdConstants.Properties)
             .Build();
         yield return new PropertyUsage.Builder(typeof(TextFontHeightViewModel), GroupIdConstants.Properties)
@@ -272,10 +238,8 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(TextFontTypeViewModel), GroupIdConstants.Properties)
             .Build();
         // The columns entry is the only one outside Properties and Location.
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(LayerStackTableColumnsViewModel), GroupIdConstants.Columns)
             .Build();
-#endif
     }
 
     /// <summary>

@@ -232,15 +232,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .WithIsHiddenForDefaults()
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewSourceViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewSourceDocumentViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(DesignViewMirrorViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -259,11 +255,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             // Defining the area applies only to an actual design view, so this entry is hidden for
             // defaults. The area value below carries no such flag and is still shown there.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewDefineAreaViewModel), GroupIdConstants.Properties)
                 .WithIsHiddenForDefaults()
                 .Build();
-#endif
 
             // The area entry is the only entry in this list that is given a subgroup.
             yield return new PropertyUsage.Builder(typeof(DesignViewAreaViewModel), GroupIdConstants.Properties)
@@ -271,11 +265,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 .Build();
 
             // The layer selection sits in its own group and is hidden for defaults.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DesignViewLayersViewModel), GroupIdConstants.DesignViewLayers)
                 .WithIsHiddenForDefaults()
                 .Build();
-#endif
         }
 
         /// <summary>
@@ -297,10 +289,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingPreviewViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             // Route mode is the one routing option that has no subgroup.
             yield return new PropertyUsage.Builder(typeof(RoutingRouteModeViewModel), GroupIdConstants.InteractiveRoutingOptions)
@@ -366,11 +356,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             // Limited to "PCB" documents in the same way as net information in the single-track
             // routing list.
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(DiffPairInformationInteractiveViewModel), GroupIdConstants.DiffPairInformation)
                 .WithDocumentKinds(new[] { "PCB" })
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(LayerViewModel), GroupIdConstants.Properties)
                 .Build();
@@ -380,10 +368,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             yield return new PropertyUsage.Builder(typeof(RoutingDiffPairGapViewModel), GroupIdConstants.Properties)
                 .Build();
 
-#if PCB_VIEWS_PENDING
             yield return new PropertyUsage.Builder(typeof(RoutingPreviewViewModel), GroupIdConstants.Properties)
                 .Build();
-#endif
 
             yield return new PropertyUsage.Builder(typeof(RoutingRouteModeViewModel), GroupIdConstants.InteractiveRoutingOptions)
                 .Build();

@@ -50,9 +50,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         private readonly ScaleValueConverter scaleConverter = new ScaleValueConverter();
         private readonly RationValueConverter ratioConverter = new RationValueConverter();
         private readonly AngleConverter angleConverter = new AngleConverter();
-#if PCB_VIEWS_PENDING
         private readonly ShapeService shapeService = new ShapeService();
-#endif
 
         /// <summary>
         /// These three factories are not readonly and have no initializer, so they stay null until

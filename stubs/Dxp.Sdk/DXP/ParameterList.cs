@@ -37,6 +37,8 @@ namespace DXP
             }
         }
 
+        public void RemoveParameter(string name) => parameters.RemoveAll(p => string.Equals(p.Key, name, System.StringComparison.OrdinalIgnoreCase));
+
         public Parameter FindParameter(string name) => GetParameter(name);
 
         public Parameter GetParameter(string name)

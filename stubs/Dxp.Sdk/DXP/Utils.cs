@@ -121,6 +121,11 @@ namespace DXP
             Console.Error.WriteLine($"Information: {caption} {message}".Replace("  ", " "));
         }
 
+        /// <summary>The host opens its Messages panel; the stand-in host shows no panels.</summary>
+        public static void ShowMessagePanel()
+        {
+        }
+
         public static void ShowMessage(string message)
         {
             Console.Error.WriteLine(message);

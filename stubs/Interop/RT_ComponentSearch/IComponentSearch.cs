@@ -6,5 +6,6 @@ namespace RT_ComponentSearch
         bool TrySelectComponentToReplace(ManagedComponentIdentifier component, out TComponentSearchResult result);
         bool TrySelectLibraryComponentToReplace(LibraryComponentIdentifier component, out TComponentSearchResult result);
         bool TrySelectGenericComponentToReplace(TGenericComponentSearchInfo searchInfo, out TComponentSearchResult result);
+        void UpdateGenericComponentsCache();
     }
 }

@@ -13,5 +13,6 @@ namespace RT_PCB
         string GetState_Name();
         Basic.TV7_Layer GetState_LowLayerV7();
         Basic.TV7_Layer GetState_HighLayerV7();
+        IPCB_Board GetState_Board();
     }
 }

@@ -9,7 +9,7 @@ namespace RT_PCB
         int GetState_HoleSize();
         void SetState_HoleSize(object value);
         IPCB_LayerStack GetState_LayerStack();
-        object GetState_Template();
+        IPCB_PadViaTemplate GetState_Template();
         void SetState_Template(IPCB_PadViaTemplate value);
         string GetState_Title();
         int GetState_ViaSize();

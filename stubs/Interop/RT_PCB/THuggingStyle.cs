@@ -9,6 +9,7 @@ namespace RT_PCB
         HuggingStyle_45Degree,
         HuggingStyle_Mixed,
         HuggingStyle_Rounded,
-        Arc
+        Arc,
+        eHugArcsOnly = Arc
     }
 }

@@ -7,6 +7,7 @@ namespace RT_PCB
         NONE,
         eAppurtenance_Footprint,
         eAppurtenance_Library,
-        eParameterAppurtenance_Footprint
+        // The footprint's own parameters: the ones 112's component data object lists after its own.
+        eParameterAppurtenance_Footprint = KIND2
     }
 }

@@ -7,6 +7,21 @@ namespace RT_PCB
         eRoutingWidthMode_Minimum,
         eRoutingWidthMode_UseRuleWidth,
         eRoutingWidthMode_UseRuleMax,
-        eRoutingWidthMode_UserDefined
+        eRoutingWidthMode_UserDefined,
+
+        // Other names the routing panels give the same modes: the rule's minimum, preferred and
+        // maximum width, and a width typed in.
+        rwmMin = eRoutingWidthMode_Minimum,
+        rwmPreferred = eRoutingWidthMode_UseRuleWidth,
+        rwmMax = eRoutingWidthMode_UseRuleMax,
+        rwmUserDefined = eRoutingWidthMode_UserDefined,
+        emRoutingWidthModeMin = eRoutingWidthMode_Minimum,
+        emRoutingWidthModePreferred = eRoutingWidthMode_UseRuleWidth,
+        emRoutingWidthModeMax = eRoutingWidthMode_UseRuleMax,
+        emRoutingWidthModeManual = eRoutingWidthMode_UserDefined,
+        eWMMinimum = eRoutingWidthMode_Minimum,
+        eWMPreferred = eRoutingWidthMode_UseRuleWidth,
+        eWMMaximum = eRoutingWidthMode_UseRuleMax,
+        eWMManual = eRoutingWidthMode_UserDefined
     }
 }

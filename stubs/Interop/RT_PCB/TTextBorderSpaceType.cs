@@ -6,6 +6,8 @@ namespace RT_PCB
         eTextBorder_Margin,
         eTextBorder_Offset,
         Manual,
-        Margin
+        Margin,
+        // The classic text panel's name of the mode in which the offset from the inverted rectangle is edited.
+        Automatically = eTextBorder_Offset
     }
 }

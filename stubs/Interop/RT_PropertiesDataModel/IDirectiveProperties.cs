@@ -20,5 +20,6 @@ namespace RT_PropertiesDataModel
         bool SetConstraintObjectName(object schConstraintObject, string newName);
         bool IsConstraintObjectNameValid(string name);
         string GetDataScope();
+        object GetParameterSet();
     }
 }

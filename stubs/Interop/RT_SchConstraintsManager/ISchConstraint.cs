@@ -5,5 +5,8 @@ namespace RT_SchConstraintsManager
     {
         string GetName();
         string GetDescription();
+        string GetUniqueId();
+        int GetKind();
+        string GetAttributes();
     }
 }

@@ -44,6 +44,7 @@ namespace RT_Workspace
         INet DM_HarnessNets(int index);
         INet DM_GetNet(string schHandle);
         RT_PropertiesDataModel.INetProperties DM_GetNetProperties(string objectHandle);
+        RT_PropertiesDataModel.IDirectiveProperties DM_GetDirectiveProperties(string objectHandle);
         IReuseBlocks DM_ReuseBlocks();
         bool DM_IsDDMObject();
         int DM_CurrentInstanceNumber();

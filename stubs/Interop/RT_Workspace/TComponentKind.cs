@@ -18,6 +18,13 @@ namespace RT_Workspace
         eComponentKind_NetTieNoBOM,
         eComponentKind_StandardNoBOM,
         Standard = eComponentKind_Standard,
-        Standard_NoBOM = eComponentKind_Standard_NoBOM
+        Standard_NoBOM = eComponentKind_Standard_NoBOM,
+        eKindStandard = eComponentKind_Standard,
+        eKindStandardNoBOM = eComponentKind_Standard_NoBOM,
+        eKindMechanical = eComponentKind_Mechanical,
+        eKindGraphic = eComponentKind_Graphical,
+        eKindNetTie = eComponentKind_NetTie_BOM,
+        eKindNetTieNoBOM = eComponentKind_NetTie_NoBOM,
+        eKindJumper = eComponentKind_Jumper
     }
 }

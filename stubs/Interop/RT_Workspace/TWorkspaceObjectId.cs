@@ -58,6 +58,7 @@ namespace RT_Workspace
         eWorkspaceObjectProject,
         eProject_Integrated,
         cTWorkspaceObject_Document,
-        PORTOBJECT
+        PORTOBJECT,
+        eHarnessDiagramDocument
     }
 }

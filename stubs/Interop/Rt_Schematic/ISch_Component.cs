@@ -65,5 +65,12 @@ namespace Rt_Schematic
         RT_ComponentSearch.TChooseComponentResult ChooseFromVault();
         void SetState_GenericComponentTemplateGuid(string value);
         void ApplyChosenComponent(RT_ComponentSearch.TComponentSearchResult componentSearchResult);
+        void SetState_IsMirrored(bool value);
+        void SetState_OverideColors(bool value);
+        void SetState_PinColor(uint value);
+        void SetState_PartIdLocked(bool value);
+        void SetState_PinsMoveable(bool value);
+        void RemoveSchObject(ISch_BasicContainer schObject);
+        int GetState_DisplayModeCount();
     }
 }

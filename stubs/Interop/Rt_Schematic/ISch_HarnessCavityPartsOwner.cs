@@ -6,5 +6,7 @@ namespace Rt_Schematic
         int GetCount(THarnessCavityPartType cavityType);
         ISch_HarnessComponent GetItem(THarnessCavityPartType cavityType, int index);
         bool AddItem(THarnessCavityPartType cavityType, ISch_HarnessComponent cavity);
+        ISch_HarnessComponent GetFirst(THarnessCavityPartType cavityType);
+        void Remove(THarnessCavityPartType cavityType, int index);
     }
 }

@@ -6,5 +6,7 @@ namespace Rt_Schematic
         void ShowInVaultExplorer();
         RT_ComponentSearch.TReplaceComponentResult ChooseFromLibrary();
         void ValidateLink();
+        void ShowLibraryInExplorer();
+        void EditPins(ISch_Pin[] pins);
     }
 }

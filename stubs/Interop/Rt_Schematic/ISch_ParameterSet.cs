@@ -8,5 +8,6 @@ namespace Rt_Schematic
         string GetState_Name();
         void SetState_Name(string value);
         void SetState_Orientation(TRotationBy90 value);
+        void SetState_Style(TParameterSetStyle value);
     }
 }

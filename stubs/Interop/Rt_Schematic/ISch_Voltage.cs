@@ -7,5 +7,6 @@ namespace Rt_Schematic
         bool GetState_IsVoltageComponent();
         string GetState_SignalName();
         void SetState_SignalType(string value);
+        void SetState_SignalName(string value);
     }
 }

@@ -261,6 +261,11 @@ namespace Rt_Schematic
         eSheetSymbolDesignator,
         eComboList_Designator,
         eComboList_Comment,
-        eComboList_Text
+        eComboList_Text,
+        // Other names of the same kinds, as 115's generic component view models give them.
+        TObjectDesignator = eDesignator,
+        TObjectDesignItemDescription = eDescription,
+        TObjectComment = eComboList_Comment,
+        eComment = eComboList_Comment
     }
 }

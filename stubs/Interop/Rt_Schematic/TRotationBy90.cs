@@ -38,6 +38,7 @@ namespace Rt_Schematic
         eR180 = eRotate180,
         eR270 = eRotate270,
         eRotation0 = eRotate0,
+        rDegrees0 = eRotate0,
         eRotation90 = eRotate90,
         eRotation180 = eRotate180,
         eRotation270 = eRotate270,

@@ -4,6 +4,8 @@ namespace Rt_SystemDesign
     public enum EntryType
     {
         Male,
-        Female
+        Female,
+        FemaleEntry = Female,
+        etRegular = Male
     }
 }

@@ -7,6 +7,9 @@ namespace Rt_SystemDesign
         eWire,
         Connector,
         CrimpFerrule,
-        WireTermination
+        WireTermination,
+        Jumper,
+        Wire = eWire,
+        ttWire = eWire
     }
 }

@@ -27,5 +27,6 @@ namespace SCHInterfaces
         void SetState_LibraryPath(string value);
         void SetState_ModelName(string value);
         void SetState_IsModelManaged(bool value);
+        void SetState_IsHidden(bool value);
     }
 }

@@ -18,7 +18,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Harness
     /// <summary>
     /// Splice drawn as a label; its style sets the size of its bounding box.
     /// </summary>
-    public class SchSpliceObject : SchLabel, ISchSplice
+    public class SchSpliceObject : SchLabel, ISchSplice, ISch_Splice
     {
         public SchDataSplice DataObject =>
             GetDataObject() as SchDataSplice;

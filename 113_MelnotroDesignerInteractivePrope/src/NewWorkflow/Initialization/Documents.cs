@@ -19,19 +19,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 		{
 			yield return new PropertyUsage.Builder(typeof (SelectionFilterPropertyViewModel), GroupIdConstants.SelectionFilter).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardSnappingToViewModel), GroupIdConstants.SnapOptions).Build();
-#if PCB_VIEWS_PENDING
 			yield return new PropertyUsage.Builder(typeof (BoardSnapOnLayersViewModel), GroupIdConstants.SnapOptions).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardObjectsForSnappingViewModel), GroupIdConstants.SnapOptions).Build();
-#endif
 			yield return new PropertyUsage.Builder(typeof (BoardSizeViewModel), GroupIdConstants.BoardInformation).Build();
 			// BoardInfoViewModel is listed here with a sub-group. The 3D list adds it to the same
 			// group without one.
-#if PCB_VIEWS_PENDING
 			yield return new PropertyUsage.Builder(typeof (BoardInfoViewModel), GroupIdConstants.BoardInformation).WithSubGroupId(SubGroupIdConstants.BoardInformation).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardGridManagerViewModel), GroupIdConstants.GridManager).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardGuideManagerViewModel), GroupIdConstants.GuideManager).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardUnitsViewModel), GroupIdConstants.Other).Build();
-#endif
 			yield return new PropertyUsage.Builder(typeof (BoardPolygonNamingSchemeViewModel), GroupIdConstants.Other).WithSubGroupId(SubGroupIdConstants.Naming).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardDesignatorDisplayViewModel), GroupIdConstants.Other).WithSubGroupId(SubGroupIdConstants.Naming).Build();
 			// The four sheet entries call WithSubGroup, while the naming entries above call
@@ -42,11 +38,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 			yield return new PropertyUsage.Builder(typeof (BoardSheetLockViewModel), GroupIdConstants.Other).WithSubGroup(SubGroupIdConstants.SheetSettings).Build();
 			// The health-check pair below shares one tab group but uses two groups, HealthCheck
 			// and HealthIssues.
-#if PCB_VIEWS_PENDING
 			yield return new PropertyUsage.Builder(typeof (BoardParametersViewModel), GroupIdConstants.BoardParameters).WithTabGroup(TabGroupIdConstants.BoardParameters).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardHealthCheckCategoriesViewModel), GroupIdConstants.HealthCheck).WithTabGroup(TabGroupIdConstants.HealthCheck).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardHealthCheckIssuesViewModel), GroupIdConstants.HealthIssues).WithTabGroup(TabGroupIdConstants.HealthCheck).Build();
-#endif
 		}
 
 		/// <summary>
@@ -57,14 +51,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 		{
 			yield return new PropertyUsage.Builder(typeof (SelectionFilterPropertyViewModel), GroupIdConstants.SelectionFilter).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardSnappingToViewModel), GroupIdConstants.SnapOptions).Build();
-#if PCB_VIEWS_PENDING
 			yield return new PropertyUsage.Builder(typeof (BoardSnapOnLayersViewModel), GroupIdConstants.SnapOptions).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardObjectsForSnappingViewModel), GroupIdConstants.SnapOptions).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardGridManagerViewModel), GroupIdConstants.GridManager).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardGuideManagerViewModel), GroupIdConstants.GuideManager).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardUnitsViewModel), GroupIdConstants.Other).Build();
 			yield return new PropertyUsage.Builder(typeof (RouteToolPathLayerViewModel), GroupIdConstants.Other).WithSubGroupId(SubGroupIdConstants.RouteToolPathLayer).Build();
-#endif
 			// The footprint editors are added only when PcbHelper.IsSupportFootprintParameters is
 			// true. That check runs during enumeration, not when this method is called, so each
 			// enumeration can give a different list.
@@ -84,16 +76,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 		public static IEnumerable<PropertyUsage> GetPropertyDataItems_PcbBoard3DDataObject()
 		{
 			yield return new PropertyUsage.Builder(typeof (SelectionFilterPropertyViewModel), GroupIdConstants.SelectionFilter).Build();
-#if PCB_VIEWS_PENDING
 			yield return new PropertyUsage.Builder(typeof (BoardInfoViewModel), GroupIdConstants.BoardInformation).Build();
-#endif
 			yield return new PropertyUsage.Builder(typeof (Board3dAlignmentGridViewModel), GroupIdConstants.AlignmentGrid).Build();
-#if PCB_VIEWS_PENDING
 			yield return new PropertyUsage.Builder(typeof (BoardUnitsViewModel), GroupIdConstants.Other).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardParametersViewModel), GroupIdConstants.BoardParameters).WithTabGroup(TabGroupIdConstants.BoardParameters).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardHealthCheckCategoriesViewModel), GroupIdConstants.HealthCheck).WithTabGroup(TabGroupIdConstants.HealthCheck).Build();
 			yield return new PropertyUsage.Builder(typeof (BoardHealthCheckIssuesViewModel), GroupIdConstants.HealthIssues).WithTabGroup(TabGroupIdConstants.HealthCheck).Build();
-#endif
 		}
 	}
 }

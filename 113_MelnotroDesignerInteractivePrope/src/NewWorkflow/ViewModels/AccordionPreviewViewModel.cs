@@ -8,7 +8,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.Vi
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using RT_Common;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 
@@ -103,7 +102,7 @@ internal class AccordionPreviewViewModel : PropertyViewModelBase<IAccordionDataO
             // value did not change.
             Set(ref isPreviewShown, value, nameof(IsPreviewShown));
             // First() throws if there are no checked data objects.
-            _ = settingsService.WriteSection(DataObjectsChecked.First().GetType().Name, ShowAccordionPreviewKey, isPreviewShown.ToString().ToLowerInvariant());
+            settingsService.WriteSection(DataObjectsChecked.First().GetType().Name, ShowAccordionPreviewKey, isPreviewShown.ToString().ToLowerInvariant());
             analyticsService.ReportPropertyValueChangedNewWorkflow(propertiesSharedData.CurrentScope, isPreviewShown ? "Preview.Show" : "Preview.Hide");
             UpdatePreviewsVisibility();
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.DataModel.DataModel.Contracts.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow;
@@ -173,10 +172,10 @@ internal class BoardInfoViewModel : PropertyViewModelBase<IPcbBoardPrimitiveCoun
 
         // The router's return value is discarded, so a panel that fails to open gives no feedback
         // here.
-        _ = DXP.Utils.MessageRouterPostCommandToModule(
-            sModuleName: "Client:CustomizeResources",
-            sParameters: ref Parameters,
-            currentView: DXP.GlobalVars.Client.GetCurrentView()
+        DXP.Utils.MessageRouterPostCommandToModule(
+            "Client:CustomizeResources",
+            ref Parameters,
+            DXP.GlobalVars.Client.GetCurrentView()
         );
     }
 
@@ -223,10 +222,10 @@ internal class BoardInfoViewModel : PropertyViewModelBase<IPcbBoardPrimitiveCoun
         // passed.
         string parameters = "";
 
-        _ = DXP.Utils.MessageRouterPostCommandToModule(
-            sModuleName: CommandRunPolygonsManager,
-            sParameters: ref parameters,
-            currentView: DXP.GlobalVars.Client.GetCurrentView()
+        DXP.Utils.MessageRouterPostCommandToModule(
+            CommandRunPolygonsManager,
+            ref parameters,
+            DXP.GlobalVars.Client.GetCurrentView()
         );
     }
 
@@ -244,10 +243,10 @@ internal class BoardInfoViewModel : PropertyViewModelBase<IPcbBoardPrimitiveCoun
         const string CommandReportBoardSpecs = "PCB:ReportBoardSpecs";
         string parameters = "";
 
-        _ = DXP.Utils.MessageRouterPostCommandToModule(
-            sModuleName: CommandReportBoardSpecs,
-            sParameters: ref parameters,
-            currentView: DXP.GlobalVars.Client.GetCurrentView()
+        DXP.Utils.MessageRouterPostCommandToModule(
+            CommandReportBoardSpecs,
+            ref parameters,
+            DXP.GlobalVars.Client.GetCurrentView()
         );
     }
 }

@@ -3,7 +3,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Melnotro.UAL;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
@@ -67,7 +66,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     component => component.UniqueId = value,
                     PropertyId,
                     "UniqueId",
-                    addHistory: true);
+                    suspendModify: false);
 
                 OnPropertyChanged(nameof(ValueString));
                 OnPropertyChanged(nameof(ValueIsDefined));

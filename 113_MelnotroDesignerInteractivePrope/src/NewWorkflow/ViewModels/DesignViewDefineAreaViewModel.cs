@@ -36,7 +36,7 @@ internal class DesignViewDefineAreaViewModel : PropertyViewModelBase<PcbDesignVi
     {
         // Read-only for a multiple selection, and whenever any selected view's source is other
         // than Original, so graphical definition only ever runs for a single original view.
-        return IsMultiselect || DataObjectsChecked.Any(designView => designView.Source != PcbDesignViewDataObject.ViewSource.Original);
+        return IsMultiselect || DataObjectsChecked.Any(designView => designView.Source != PcbDesignViewSource.ThisDocument);
     }
 
     public override string PropAutomationId => "DesignViewDefineArea";

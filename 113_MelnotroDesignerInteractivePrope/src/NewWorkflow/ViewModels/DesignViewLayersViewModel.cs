@@ -5,12 +5,9 @@ using System.Linq;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.DataModel;
-using Melnotro.Designer.InteractiveProperties.Filtering.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.View;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DesignViewLayers;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Helpers.Search;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View.SettingsStorageHelpers;
@@ -132,14 +129,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             // Sends the full set of currently visible layers, not just the toggled one, so the
             // data object always gets the complete selection.
-            updateStarStrategy.ExecuteUpdate(DataObjectsUnchecked, layersObject => { FirstObjectUnchecked.SetVisibleLayers(layers.Where(layer => layer.IsVisible).Select(layer => layer.Layer)); }, PropertyId, string.Empty, alsoUpdateStarred: true);
+            updateStarStrategy.ExecuteUpdate(DataObjectsUnchecked, layersObject => { FirstObjectUnchecked.SetVisibleLayers(layers.Where(layer => layer.IsVisible).Select(layer => layer.Layer)); }, PropertyId, string.Empty, true);
             OnPropertyChanged(nameof(AllLayersVisible));
         }
 
         private void SetVisibilityForAllLayers(bool isVisible)
         {
             // Hiding passes null rather than an empty sequence, and showing passes every layer.
-            updateStarStrategy.ExecuteUpdate(DataObjectsUnchecked, layersObject => { FirstObjectUnchecked.SetVisibleLayers(isVisible ? layers.Select(layer => layer.Layer) : null); }, PropertyId, string.Empty, alsoUpdateStarred: true);
+            updateStarStrategy.ExecuteUpdate(DataObjectsUnchecked, layersObject => { FirstObjectUnchecked.SetVisibleLayers(isVisible ? layers.Select(layer => layer.Layer) : null); }, PropertyId, string.Empty, true);
             foreach (var layer in layers)
             {
                 // Layer view models are updated after the data object, so the UI reflects a write

@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection.Metadata;
 using System.Windows.Input;
 using Melnotro.Controls.Wpf;
-using Melnotro.Designer.InteractiveProperties.Filtering.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModels;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels
 {
@@ -76,7 +73,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             // Read-only whenever any selected design view takes its source from something other
             // than a document.
-            return DataObjectsChecked.Any(designView => designView is PcbDesignViewDataObject pcbDesignView && pcbDesignView.Source != PcbDesignViewSource.Document);
+            return DataObjectsChecked.Any(designView => designView is PcbDesignViewDataObject pcbDesignView && pcbDesignView.Source != PcbDesignViewSource.SpecifyDocument);
         }
 
         public ICommand ActionCommand { get; }

@@ -9,9 +9,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DrillPair;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModels.Interface;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModels.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View.SearchHelpers.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Edp.Interfaces.DataHelpers;
 

@@ -10,9 +10,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConve
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DrillTableColumns;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModels.Interface;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.PropertyViewModels.ViewModel;
-using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View.SearchHelpers.ViewModel;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View.SettingsStorageHelpers;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using PCBInterfaces;

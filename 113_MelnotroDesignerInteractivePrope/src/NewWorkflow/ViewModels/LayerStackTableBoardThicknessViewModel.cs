@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DataModel;
 using InteractiveProperties.Views.NewWorkflow;
 using InteractiveProperties.Views.NewWorkflow.ViewModel;
-using InteractiveProperties.Views.NewWorkflow.ViewModel.Designer;
 using Properties;
 
 /// <summary>

@@ -11,8 +11,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConve
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.LayerStackTableColumns;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.View.SettingsStorageHelpers;
-using InteractiveProperties.Providers.PCB.DataModel;
-using PCBInterfaces = Melnotro.Designer.InteractiveProperties.Contracts.PCB.Interfaces;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
 
@@ -111,7 +109,7 @@ internal class LayerStackTableColumnsViewModel : PropertyViewModelBase<PcbLayerS
         yield return Properties.Resources.Add;
     }
 
-    public override string PropAutomationId => nameof(PcbProperties.LayerStackTableColumns);
+    public override string PropAutomationId => "LayerStackTableColumns";
 
     /// <summary>
     /// Both lists are released because SetupColumns replaces each of them with separate instances.

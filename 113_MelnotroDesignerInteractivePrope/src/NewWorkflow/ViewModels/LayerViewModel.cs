@@ -25,17 +25,13 @@ internal class LayerViewModel : PropertyViewModelBase<ILayerLocatedDataObject>, 
     /// their content depends on the layer.
     /// </summary>
     private static readonly Guid[] DependentPropertyIds = [
-#if PCB_VIEWS_PENDING
         typeof(PadViaStackViewModel).GUID,
-#endif
         typeof(PadViaVisualizerViewModel).GUID,
         typeof(PadFeaturesViewModel).GUID,
         typeof(PasteMaskViewModel).GUID,
-#if PCB_VIEWS_PENDING
         typeof(SolderMaskViewModel).GUID,
         typeof(RoutingPreviewViewModel).GUID,
         typeof(MultiRoutingPreviewViewModel).GUID
-#endif
     ];
 
     public ObservableCollectionEx<LayerItemViewModel> Layers { get; } = new();

@@ -61,10 +61,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 // MicroVia type gives MicroViaStart at height 44.
                 SimpleViaType previousViaType = SimpleViaType.Through;
                 IPCB_LayerObject previousLayer = null;
-                ViaRoutingDataInfoViewModel? tempViaRoutingDataModel = null;
+                PcbViaRoutingDataInfoWrapper? tempViaRoutingDataModel = null;
                 for (var i = 0; i < stackCount; i++)
                 {
-                    var viaRoutingDataInfo = new ViaRoutingDataInfoViewModel(viaStack.GetState_ViaDataInfo(i));
+                    var viaRoutingDataInfo = new PcbViaRoutingDataInfoWrapper(viaStack.GetState_ViaDataInfo(i));
 
                     tempViaRoutingDataModel = viaRoutingDataInfo;
                     var viaType = viaRoutingDataInfo.ViaType;

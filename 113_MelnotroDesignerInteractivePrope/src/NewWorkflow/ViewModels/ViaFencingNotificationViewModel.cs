@@ -121,5 +121,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         }
 
         public event EventHandler Disappear;
+
+        // As a panel notice it has no single action: its button is the one of Commands.
+        string IPanelNotificationMessage.ActionText => null;
+
+        ICommand IPanelNotificationMessage.Command => null;
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
+using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
@@ -82,7 +83,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             var rawObject = FirstObjectUnchecked is BasePcbDataObject bf ? bf.GetTrueSourceObject() : FirstObjectUnchecked.GetSourceObject();
             // Objects that are not IPCB_ViaStitchingSU2 are passed as null.
-            IsRuleAssigned = PcbHelper.GetStitchingApplicableRule(rawObject as IPCB_ViaStitchingSU2, ref rule);
+            IsRuleAssigned = PcbHelper.GetStitchingApplicableRule(rawObject as IPCB_ViaStitchingSU2, out rule);
 
             RaisePropertyChanged(nameof(RuleName));
         }
@@ -98,7 +99,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 var measurementSystem = GetFromFirstObjectChecked(
                     stitching => stitching.MeasurementSystem);
                 var value = GetFromFirstObjectChecked(stitching => stitching.DefaultViaPadClearance);
-                return (string)lengthFormatter.Convert(value, typeof(string), measurementSystem, null);
+                return (string)lengthFormatter.Convert(value, measurementSystem);
             }
             set
             {
@@ -141,7 +142,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 var measurementSystem = GetFromFirstObjectChecked(
                     stitching => stitching.MeasurementSystem);
                 var value = GetFromFirstObjectChecked(stitching => stitching.Pullback);
-                return (string)lengthFormatter.Convert(value, typeof(string), measurementSystem, null);
+                return (string)lengthFormatter.Convert(value, measurementSystem);
             }
             set
             {

@@ -26,7 +26,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataOb
         /// Null when no directive properties were found or they expose no schematic parameter set,
         /// which also turns off editing.
         /// </summary>
-        public override ISch_ParameterSet OwnerParameterSet => this.directiveProperties.GetParameterSet() as ISch_ParameterSet;
+        public override ISch_ParameterSet OwnerParameterSet => this.directiveProperties?.GetParameterSet() as ISch_ParameterSet;
         public SchDirectiveRelatedDataObject()
         {
 

@@ -27,7 +27,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel
         /// <summary>
         /// The selection, empty once the row has released it.
         /// </summary>
-        protected IReadOnlyList<TDataObject> DataObjectsChecked => dataObjects;
+        public IReadOnlyList<TDataObject> DataObjectsChecked => dataObjects;
 
         /// <summary>
         /// False once the selection is released (or when it was empty).

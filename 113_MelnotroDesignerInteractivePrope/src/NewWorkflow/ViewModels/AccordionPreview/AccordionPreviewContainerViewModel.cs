@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Input;
-using Melnotro.Common.Annotations;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Contracts;
-using Melnotro.Designer.InteractiveProperties.Contracts.PCB;
 using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Infrastructure;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using JetBrains.Annotations;
@@ -166,7 +163,7 @@ internal abstract class AccordionPreviewContainerViewModel : ViewModelBase<IAcco
     private void SetMiterRadiusRatio(double value)
     {
         // Typed values are capped to 0..50, e.g. 63 becomes 50 and -4 becomes 0.
-        value = Math.Clamp(value, 0, 50);
+        value = Clamp(value, 0, 50);
         UpdateWithStrategy(accordion => accordion.MiterRadiusRatio = value, nameof(IAccordionDataObject.MiterRadiusRatio));
         // Notifications follow the update so the text and the defined flag are reread from the
         // changed objects.
@@ -178,10 +175,15 @@ internal abstract class AccordionPreviewContainerViewModel : ViewModelBase<IAcco
     {
         // Each dequeued value is clamped separately, so stepping past a limit stops at 0 or 50 for
         // that object only.
-        UpdateWithStrategy(accordion => accordion.MiterRadiusRatio = Math.Clamp(values.Dequeue(), 0, 50), nameof(IAccordionDataObject.MiterRadiusRatio));
+        UpdateWithStrategy(accordion => accordion.MiterRadiusRatio = Clamp(values.Dequeue(), 0, 50), nameof(IAccordionDataObject.MiterRadiusRatio));
         RaisePropertyChanged(nameof(MiterRadiusRatioString));
         RaisePropertyChanged(nameof(IsDefinedMiterRadiusRatio));
     }
+
+    // Math.Clamp, which net48 lacks.
+    protected static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+
+    protected static double Clamp(double value, double min, double max) => value < min ? min : value > max ? max : value;
 
     public string MiterIncrementString => (string)doublePercentageConvertor.Convert(GetFromFirstObjectChecked(first => first.MiterIncrement), doubleConvertorPercentageSettings);
 

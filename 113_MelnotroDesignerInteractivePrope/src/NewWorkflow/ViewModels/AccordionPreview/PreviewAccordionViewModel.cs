@@ -116,7 +116,7 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
     /// </summary>
     private void SetAmplitude(Queue<int> values)
     {
-        UpdateWithStrategy(accordion => accordion.Amplitude = Math.Clamp(values.Dequeue(),0,int.MaxValue), "Amplitude");
+        UpdateWithStrategy(accordion => accordion.Amplitude = Clamp(values.Dequeue(),0,int.MaxValue), "Amplitude");
         RaisePropertyChanged(nameof(AmplitudeString));
         RaisePropertyChanged(nameof(IsDefinedAmplitude));
     }
@@ -162,7 +162,7 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
 
     private void SetMinAmplitude(Queue<int> values)
     {
-        UpdateWithStrategy(accordion => accordion.MinAmplitude = Math.Clamp(values.Dequeue(),0,int.MaxValue), "MinAmplitude");
+        UpdateWithStrategy(accordion => accordion.MinAmplitude = Clamp(values.Dequeue(),0,int.MaxValue), "MinAmplitude");
         RaisePropertyChanged(nameof(MinAmplitudeString));
         RaisePropertyChanged(nameof(IsDefinedMinAmplitude));
     }
@@ -187,7 +187,7 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
     /// </summary>
     private void SetGap(Queue<int> values)
     {
-        UpdateWithStrategy(accordion => accordion.Gap = Math.Clamp(values.Dequeue(),0,int.MaxValue), "Gap");
+        UpdateWithStrategy(accordion => accordion.Gap = Clamp(values.Dequeue(),0,int.MaxValue), "Gap");
         RaisePropertyChanged(nameof(GapString));
         RaisePropertyChanged(nameof(IsDefinedGap));
         RaisePropertyChanged(nameof(RadiusString));
@@ -230,7 +230,7 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
     private void OnIncreaseRadius() => SetRadius(GetDataObjectsValuesUnchecked(a => a.Radius + a.RadiusIncrement));
     private void SetRadius(Queue<int> values)
     {
-        UpdateWithStrategy(accordion => accordion.Radius = Math.Clamp(values.Dequeue(),0,int.MaxValue), "Radius");
+        UpdateWithStrategy(accordion => accordion.Radius = Clamp(values.Dequeue(),0,int.MaxValue), "Radius");
         RaisePropertyChanged(nameof(RadiusString));
         RaisePropertyChanged(nameof(IsDefinedRadius));
         RaisePropertyChanged(nameof(GapString));

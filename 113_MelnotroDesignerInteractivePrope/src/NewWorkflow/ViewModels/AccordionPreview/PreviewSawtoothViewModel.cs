@@ -197,7 +197,7 @@ internal class PreviewSawtoothViewModel : AccordionPreviewContainerViewModel
     {
         // The clamp keeps the height at zero or above, for typed values and for steps. For
         // example, a height of 3 stepped down by an increment of 5 gives -2, which is stored as 0.
-        UpdateWithStrategy(accordion => accordion.ToothActualHeight = Math.Clamp(values.Dequeue(),
+        UpdateWithStrategy(accordion => accordion.ToothActualHeight = Clamp(values.Dequeue(),
                                                                                  0,
                                                                                  int.MaxValue),
                            nameof(IAccordionDataObject.ToothActualHeight));

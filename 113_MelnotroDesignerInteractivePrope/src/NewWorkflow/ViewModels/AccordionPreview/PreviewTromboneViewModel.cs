@@ -139,7 +139,7 @@ internal class PreviewTromboneViewModel : AccordionPreviewContainerViewModel
         // Values are taken from the queue in the same order the strategy visits the objects, so
         // the queue must hold exactly one entry per object; a decrease below zero is clamped, e.g.
         // gap 2 minus step 5 stores 0.
-        UpdateWithStrategy(accordion => { accordion.Gap = Math.Clamp(values.Dequeue(), 0, int.MaxValue); }, nameof(IAccordionDataObject.Gap));
+        UpdateWithStrategy(accordion => { accordion.Gap = Clamp(values.Dequeue(), 0, int.MaxValue); }, nameof(IAccordionDataObject.Gap));
         RaisePropertyChanged(nameof(GapString));
         RaisePropertyChanged(nameof(IsDefinedGap));
 
@@ -207,7 +207,7 @@ internal class PreviewTromboneViewModel : AccordionPreviewContainerViewModel
     {
         // Clamped at zero just like gap, so a decrease step larger than the current radius stores
         // 0 rather than a negative length.
-        UpdateWithStrategy(accordion => { accordion.Radius = Math.Clamp(values.Dequeue(), 0, int.MaxValue); }, nameof(IAccordionDataObject.Radius));
+        UpdateWithStrategy(accordion => { accordion.Radius = Clamp(values.Dequeue(), 0, int.MaxValue); }, nameof(IAccordionDataObject.Radius));
         RaisePropertyChanged(nameof(RadiusString));
         RaisePropertyChanged(nameof(IsDefinedRadius));
 
@@ -336,7 +336,7 @@ internal class PreviewTromboneViewModel : AccordionPreviewContainerViewModel
     private void SetOutputTracesCount(int value)
     {
         // Counts below zero become 0, so decreasing from 0 keeps 0.
-        value = Math.Clamp(value, 0, int.MaxValue);
+        value = Clamp(value, 0, int.MaxValue);
 
         // No property name is passed here, unlike the other setters.
         UpdateWithStrategy(accordion => { ((PcbAccordionDataObject)accordion).OutputTracesCount = value; }, null);

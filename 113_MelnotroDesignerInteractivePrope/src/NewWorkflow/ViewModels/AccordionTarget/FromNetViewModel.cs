@@ -95,7 +95,7 @@ internal class FromNetViewModel : ViewModelBase<IAccordionDataObject>, ITargetMo
                         {
                             accordion.LastSourceNet = net.PcbNet;
                         }
-                    }, ownerPropertyId, nameof(Target.LastSourceNet));
+                    }, ownerPropertyId, nameof(IAccordionDataObject.LastSourceNet));
                     break;
                 }
                 default:
@@ -109,7 +109,7 @@ internal class FromNetViewModel : ViewModelBase<IAccordionDataObject>, ITargetMo
                         {
                             accordion.LastSourceDiffPair = diffPair.PcbDiffPair;
                         }
-                    }, ownerPropertyId, nameof(Target.LastSourceDiffPair));
+                    }, ownerPropertyId, nameof(IAccordionDataObject.LastSourceDiffPair));
                     break;
                 }
             }

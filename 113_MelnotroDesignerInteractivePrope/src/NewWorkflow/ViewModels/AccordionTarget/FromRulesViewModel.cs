@@ -101,7 +101,7 @@ internal class FromRulesViewModel : ViewModelBase<IAccordionDataObject>, ITarget
                 {
                     accordion.UseTargetSource = matchedLengthsRule.UseTargetSource;
                     accordion.ActualMatchedLengthRule = matchedLengthsRule.Rule;
-                }, Owner.PropertyId, nameof(Target.ActualMatchedLengthRule));
+                }, Owner.PropertyId, nameof(IAccordionDataObject.ActualMatchedLengthRule));
             }
 
             SelectionChanged?.Invoke(this, EventArgs.Empty);
@@ -304,7 +304,7 @@ internal class FromRulesViewModel : ViewModelBase<IAccordionDataObject>, ITarget
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(Rule, UseTargetSource);
+            return ((Rule != null ? Rule.GetHashCode() : 0) * 397) ^ UseTargetSource.GetHashCode();
         }
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Immutable;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -12,20 +11,13 @@ using Melnotro.Designer.InteractiveProperties.Contracts.Common;
 using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services.Helper3d;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services.Helper3d.DataModel;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services.Helper3d.DataModel.ModelContainer;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Services.ModelFactory;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.View.Body3dModelTypes;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ComponentKind;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.ComponentParameters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Edp.Interfaces.DataHelpers;
-using RT_Common;
 using RT_PCB;
-using RT_Utility;
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.Body3dModelTypes
 {
     /// <summary>

@@ -93,7 +93,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             // Angles are shown as plain numbers through the double converter, with no
             // measurement-system conversion, unlike the length fields.
-            get => GetFromFirstObjectChecked(f => (string)doubleConverter.Convert(f.RotationX));
+            get => GetFromFirstObjectChecked(f => (string)doubleConverter.Convert(f.RotationX, null));
             set
             {
                 var values = GetDoubleNumericValue(value, GetDataObjectsValuesUnchecked(b => b.RotationX));
@@ -132,7 +132,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         public string RotationYString
         {
-            get => GetFromFirstObjectChecked(f => (string)doubleConverter.Convert(f.RotationY));
+            get => GetFromFirstObjectChecked(f => (string)doubleConverter.Convert(f.RotationY, null));
             set
             {
                 var values = GetDoubleNumericValue(value, GetDataObjectsValuesUnchecked(b => b.RotationY));
@@ -166,7 +166,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         public string RotationZString
         {
-            get => GetFromFirstObjectChecked(f => (string)doubleConverter.Convert(f.RotationZ));
+            get => GetFromFirstObjectChecked(f => (string)doubleConverter.Convert(f.RotationZ, null));
             set
             {
                 var values = GetDoubleNumericValue(value, GetDataObjectsValuesUnchecked(b => b.RotationZ));

@@ -2,7 +2,6 @@ using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts.Common;
-using Melnotro.Designer.InteractiveProperties.Contracts.Computer;
 using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWorkflow;
@@ -11,9 +10,9 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Edp.Interfaces.DataHelpers;
 using Melnotro.PCB;
+using RT_PCB;
 using System.Collections.Generic;
 using System.Linq;
-using RT_PCB = Melnotro.PCB.RT_PCB;
 using System;
 using System.Windows.Input;
 using System.Threading;
@@ -432,12 +431,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// </summary>
         public void BeginUpdate()
         {
-            GroupUpdateHelper.BeginUpdate(DataObjectsUnchecked);
+            GroupUpdateHelper.BeginUpdate(DataObjectsUnchecked, false);
         }
 
         public void EndUpdate()
         {
-            GroupUpdateHelper.EndUpdate(DataObjectsUnchecked);
+            GroupUpdateHelper.EndUpdate(DataObjectsUnchecked, false);
         }
 
         /// <summary>

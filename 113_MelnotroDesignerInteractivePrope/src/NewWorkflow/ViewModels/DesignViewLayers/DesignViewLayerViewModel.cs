@@ -2,7 +2,6 @@ using System;
 using Melnotro.Controls.Wpf;
 using Melnotro.Edp.Classes;
 using Basic;
-using IShape = Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.IShape;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DesignViewLayers;
 
@@ -24,7 +23,7 @@ internal class DesignViewLayerViewModel : NotifyPropertyChangedBase
         // Assigning IsVisible also raises VisibilityChangedByUi, but no handler can be attached
         // yet while the constructor runs.
         this.IsVisible = data.Item3;
-        this.Color = Extensions.LayerColor(data.Item1);
+        this.Color = (uint)Extensions.LayerColor(data.Item1);
         var layer = new global::PCB.V7_Layer(this.Layer);
         // The checks run in order and the first match wins, so a layer that passes several tests
         // lands in the earliest category.

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Autofac;
-using DataHelper = Melnotro.Edp.Classes.DataHelpers.PcbLayerHelper;
+using DataHelper = PCB.PcbLayerHelper;
 
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DrillPair;

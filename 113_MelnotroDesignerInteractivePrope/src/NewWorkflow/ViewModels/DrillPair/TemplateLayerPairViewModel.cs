@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using Melnotro.Controls.Wpf;
 using Autofac;
-using DataHelper = Melnotro.Edp.Classes.DataHelpers.PcbLayerHelper;
+using DataHelper = PCB.PcbLayerHelper;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DrillPair;
 

@@ -46,7 +46,7 @@ internal class DrillTableColumnViewModel : ViewModelBase<PcbDrillTableDataObject
             // The task is created once and then reused. Until it completes successfully, the
             // getter returns an empty caption instead of waiting.
             this.cachedName ??= this.GetNameAsync();
-            if (!this.cachedName.IsCompletedSuccessfully)
+            if (this.cachedName.Status != TaskStatus.RanToCompletion)
             {
                 return string.Empty;
             }
@@ -79,7 +79,7 @@ internal class DrillTableColumnViewModel : ViewModelBase<PcbDrillTableDataObject
         get
         {
             this.cachedSortOrder ??= this.GetSortOrderAsync();
-            if (!this.cachedSortOrder.IsCompletedSuccessfully)
+            if (this.cachedSortOrder.Status != TaskStatus.RanToCompletion)
             {
                 return PcbDrillTableColumnSortOrder.None;
             }
@@ -163,7 +163,7 @@ internal class DrillTableColumnViewModel : ViewModelBase<PcbDrillTableDataObject
         get
         {
             this.cachedWidth ??= this.GetWidthAsync();
-            if (!this.cachedWidth.IsCompletedSuccessfully)
+            if (this.cachedWidth.Status != TaskStatus.RanToCompletion)
             {
                 // "Auto" is shown until the width has been read, which is the same text used for a
                 // zero width.
@@ -203,7 +203,7 @@ internal class DrillTableColumnViewModel : ViewModelBase<PcbDrillTableDataObject
         get
         {
             this.cachedTextAlignment ??= this.GetTextAlignmentAsync();
-            if (!this.cachedTextAlignment.IsCompletedSuccessfully)
+            if (this.cachedTextAlignment.Status != TaskStatus.RanToCompletion)
             {
                 return default(RT_PCB.TTextAlignment);
             }

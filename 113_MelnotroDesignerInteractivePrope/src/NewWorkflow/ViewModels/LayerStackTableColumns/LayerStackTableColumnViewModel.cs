@@ -60,7 +60,7 @@ internal class LayerStackTableColumnViewModel : ViewModelBase<PcbLayerStackTable
             // The task is created on first read only; until it completes successfully the getter
             // returns an empty name.
             cachedName ??= GetNameAsync();
-            return cachedName.IsCompletedSuccessfully
+            return cachedName.Status == TaskStatus.RanToCompletion
                 ? cachedName.Result
                 : string.Empty;
         }
@@ -89,7 +89,7 @@ internal class LayerStackTableColumnViewModel : ViewModelBase<PcbLayerStackTable
         get
         {
             cachedWidth ??= GetWidthAsync();
-            return cachedWidth.IsCompletedSuccessfully
+            return cachedWidth.Status == TaskStatus.RanToCompletion
                 ? cachedWidth.Result
                 : "Auto";
         }
@@ -134,7 +134,7 @@ internal class LayerStackTableColumnViewModel : ViewModelBase<PcbLayerStackTable
         get
         {
             cachedTextAlignment ??= GetTextAlignmentAsync();
-            return cachedTextAlignment.IsCompletedSuccessfully
+            return cachedTextAlignment.Status == TaskStatus.RanToCompletion
                 ? cachedTextAlignment.Result
                 : default(TTextAlignment);
         }
@@ -185,7 +185,7 @@ internal class LayerStackTableColumnViewModel : ViewModelBase<PcbLayerStackTable
         get
         {
             cachedCanHide ??= GetCanHideAsync();
-            return cachedCanHide.IsCompletedSuccessfully && cachedCanHide.Result;
+            return cachedCanHide.Status == TaskStatus.RanToCompletion && cachedCanHide.Result;
         }
     }
 
@@ -194,7 +194,7 @@ internal class LayerStackTableColumnViewModel : ViewModelBase<PcbLayerStackTable
         get
         {
             cachedCanShow ??= GetCanShowAsync();
-            return cachedCanShow.IsCompletedSuccessfully && cachedCanShow.Result;
+            return cachedCanShow.Status == TaskStatus.RanToCompletion && cachedCanShow.Result;
         }
     }
 
@@ -224,7 +224,7 @@ internal class LayerStackTableColumnViewModel : ViewModelBase<PcbLayerStackTable
         get
         {
             cachedIsVisible ??= GetIsVisibleAsync();
-            return cachedIsVisible.IsCompletedSuccessfully && cachedIsVisible.Result;
+            return cachedIsVisible.Status == TaskStatus.RanToCompletion && cachedIsVisible.Result;
         }
         set
         {

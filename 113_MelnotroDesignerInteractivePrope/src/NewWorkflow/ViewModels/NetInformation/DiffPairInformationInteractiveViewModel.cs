@@ -97,7 +97,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         private void NavigateToDiffPair() =>
             PcbHelper.NavigateToDiffPair(FirstObjectUnchecked.CurrentBoard, DiffPairInfo.DiffPairClassName, DiffPairInfo.DiffPairName,
-                tunedNet: false);
+                false);
         #endregion
 
         #region DiffPairInfoViewModel
@@ -154,22 +154,22 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 // Each row holds the positive net in the main value and the negative net in the
                 // extra value, tagged (P) and (N), e.g. "12.5 mm (P)" and "12.3 mm (N)".
                 AdditionalParameters.Add(new NetInformationParameterViewModel(
-                    caption: Resources.NetInfoEditor_Lenght,
-                    categoryName: "Length",
-                    clipboardOwnerName: DiffPairInfo.DiffPairName,
-                    parameterValue: lengthFormatter.FormatValue(positiveLength, measurementSystem) + " (P)",
-                    additionalValue: lengthFormatter.FormatValue(negativeLength, measurementSystem) + " (N)",
-                    owner: this,
-                    navigateCommand: NavigateToDiffPairCommand));
+                    Resources.NetInfoEditor_Lenght,
+                    "Length",
+                    DiffPairInfo.DiffPairName,
+                    lengthFormatter.FormatValue(positiveLength, measurementSystem) + " (P)",
+                    lengthFormatter.FormatValue(negativeLength, measurementSystem) + " (N)",
+                    this,
+                    NavigateToDiffPairCommand));
 
                 AdditionalParameters.Add(new NetInformationParameterViewModel(
-                    caption: Resources.NetInfoEditor_Delay,
-                    categoryName: "Delay",
-                    clipboardOwnerName: DiffPairInfo.DiffPairName,
-                    parameterValue: delayFormatter.FormatValue(positiveDelay, measurementSystem) + " (P)",
-                    additionalValue: delayFormatter.FormatValue(negativeDelay, measurementSystem) + " (N)",
-                    owner: this,
-                    navigateCommand: NavigateToDiffPairCommand));
+                    Resources.NetInfoEditor_Delay,
+                    "Delay",
+                    DiffPairInfo.DiffPairName,
+                    delayFormatter.FormatValue(positiveDelay, measurementSystem) + " (P)",
+                    delayFormatter.FormatValue(negativeDelay, measurementSystem) + " (N)",
+                    this,
+                    NavigateToDiffPairCommand));
             }
         }
         #endregion

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Threading;
 
-using Melnotro.Edp.UI.Controls;
 
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Controls;
 

@@ -1,6 +1,8 @@
-// Stand-in for DevExpress's DevExpress.Mvvm.Native collection helpers (the ForEach extension).
+// Stand-in for DevExpress's DevExpress.Mvvm.Native collection helpers (the ForEach and ToReadOnlyCollection extensions).
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace DevExpress.Mvvm.Native
 {
@@ -11,5 +13,7 @@ namespace DevExpress.Mvvm.Native
             foreach (var item in items)
                 action(item);
         }
+
+        public static ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> items) => new ReadOnlyCollection<T>(items.ToList());
     }
 }

@@ -10,6 +10,8 @@ namespace Melnotro.Edp.Classes
 
         public static T[] GetExcept<T>(params T[] except) => Enumerate<T>().Except(except).ToArray();
 
+        public static object[] GetAsObjects<T>() => Enumerate<T>().Distinct().Cast<object>().ToArray();
+
         public static object[] GetAsObjectsExcept<T>(params T[] except) => GetExcept(except).Cast<object>().ToArray();
     }
 }

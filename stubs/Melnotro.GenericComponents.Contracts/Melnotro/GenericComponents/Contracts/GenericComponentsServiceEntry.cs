@@ -6,6 +6,12 @@ namespace Melnotro.GenericComponents.Contracts
 {
     public class GenericComponentsServiceEntry
     {
+        /// <summary>
+        /// The order the service shows a filter's values in: typed values by their number with the
+        /// SI prefix applied ("4.7k" before "10k"), before untyped values, which go by text.
+        /// </summary>
+        public static IComparer<IGenericTypedFilterValue> GenericTypedFiltersComparer { get; } = new TypedFilterValueComparer();
+
         /// <summary>Null until a service is connected.</summary>
         public static GenericComponentsServiceEntry Instance { get; set; }
 

@@ -14,7 +14,7 @@ using Melnotro.Designer.InteractiveProperties.Views;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Edp.Classes;
-using Melnotro.Edp.UI;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Converters;
 using Basic;
 using DevExpress.Mvvm.Native;
 

@@ -7,7 +7,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Edp.Classes;
-using Melnotro.Edp.UI;
+using Basic;
 
 // ReSharper disable once CheckNamespace
 namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.PadViaStack.PadStack
@@ -117,7 +117,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                         p.XPadOffsetAllLayers = valuesInt.Dequeue();
                         p.UpdatePadStructureOnMaskLayers();
                     }, Owner.PropertyId,
-                    PcbLibraryPadProperties.LayerSizesAndShapes);
+                    PadPropertyNames.LayerSizesAndShapes);
 
                 OnPropertyChanged(nameof(CopperOffsetXString));
                 OnPropertyChanged(nameof(IsCopperOffsetXDefined));
@@ -159,7 +159,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                         p.YPadOffsetAllLayers = valuesInt.Dequeue();
                         p.UpdatePadStructureOnMaskLayers(); 
                     }, Owner.PropertyId,
-                    PcbLibraryPadProperties.LayerSizesAndShapes);
+                    PadPropertyNames.LayerSizesAndShapes);
 
                 OnPropertyChanged(nameof(CopperOffsetYString));
                 OnPropertyChanged(nameof(IsCopperOffsetYDefined));

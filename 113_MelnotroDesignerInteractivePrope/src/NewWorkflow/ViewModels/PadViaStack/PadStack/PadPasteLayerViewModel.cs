@@ -93,7 +93,7 @@ internal class PadPasteLayerViewModel(
 		}
 
 		UpdateStrategy.ExecuteUpdateWithSuspendModify(DataObjectsUnchecked,
-			p => p.SetMaskExpansion(LayerMatcher.GetLayerForPad(p), valuesInt.Dequeue()), Owner.PropertyId, nameof(Owner.LayerSizesAndShapes));
+			p => p.SetMaskExpansion(LayerMatcher.GetLayerForPad(p), valuesInt.Dequeue()), Owner.PropertyId, "LayerSizesAndShapes");
 
 		OnPropertyChanged(nameof(MaskExpansionString));
 		OnPropertyChanged(nameof(IsDefinedMaskExpansion));
@@ -147,7 +147,7 @@ internal class PadPasteLayerViewModel(
 					out Queue<int> lengthResults, out _))
 			{
 				UpdateStrategy.ExecuteUpdateWithSuspendModify(DataObjectsUnchecked,
-					p => p.SetMaskExpansion(LayerMatcher.GetLayerForPad(p), lengthResults.Dequeue()), Owner.PropertyId, nameof(Owner.LayerSizesAndShapes));
+					p => p.SetMaskExpansion(LayerMatcher.GetLayerForPad(p), lengthResults.Dequeue()), Owner.PropertyId, "LayerSizesAndShapes");
 			}
 			else
 			{
@@ -157,7 +157,7 @@ internal class PadPasteLayerViewModel(
 				}
 
 				UpdateStrategy.ExecuteUpdateWithSuspendModify(DataObjectsUnchecked,
-					p => p.SetPasteMaskExpansionPercent(LayerMatcher.GetLayerForPad(p), percentageResult), Owner.PropertyId, nameof(Owner.LayerSizesAndShapes));
+					p => p.SetPasteMaskExpansionPercent(LayerMatcher.GetLayerForPad(p), percentageResult), Owner.PropertyId, "LayerSizesAndShapes");
 			}
 			// Writing either value can change which one is used and what the size columns show, so
 			// all dependent views are refreshed.
@@ -293,7 +293,7 @@ internal class PadPasteLayerViewModel(
 		set
 		{
 			UpdateStrategy.ExecuteUpdateWithSuspendModify(DataObjectsUnchecked,
-				p => p.SetEnablePasteLayer(LayerMatcher.GetLayerForPad(p), value), Owner.PropertyId, nameof(Owner.LayerSizesAndShapes));
+				p => p.SetEnablePasteLayer(LayerMatcher.GetLayerForPad(p), value), Owner.PropertyId, "LayerSizesAndShapes");
 
 			OnPropertyChanged(nameof(IsEnabled));
 			OnPropertyChanged(nameof(IsDefinedEnabled));
@@ -331,7 +331,7 @@ internal class PadPasteLayerViewModel(
 		// One parsed percentage is applied to every pad, unlike length input, which is converted
 		// per pad.
 		UpdateStrategy.ExecuteUpdateWithSuspendModify(DataObjectsUnchecked, 
-			p => p.SetPasteMaskExpansionPercent(LayerMatcher.GetLayerForPad(p), valueDouble), Owner.PropertyId, nameof(Owner.LayerSizesAndShapes));
+			p => p.SetPasteMaskExpansionPercent(LayerMatcher.GetLayerForPad(p), valueDouble), Owner.PropertyId, "LayerSizesAndShapes");
 		
 		OnPropertyChanged(nameof(PasteMaskExpansionPercentString));
 		OnPropertyChanged(nameof(IsDefinedPasteMaskExpansionPercent));

@@ -20,7 +20,12 @@ namespace Melnotro.Edp.Classes.DataHelpers
         public IPCB_PadViaTemplate GetPadViaTemplateForPrimitive(IPCB_Primitive primitive, IPCB_Board board) => null;
         public IEnumerable<IPCB_Net> GetNetList(IPCB_Board board) => Enumerable.Empty<IPCB_Net>();
         public void RunDrillPairsDialog(IPCB_Board board) { }
-        public IEnumerable<IPCB_DrillLayerPair> GetDrillPairs(IPCB_Board board) => Enumerable.Empty<IPCB_DrillLayerPair>();
+        public IEnumerable<IPCB_DrillLayerPair> GetDrillPairs(IPCB_Board board)
+        {
+            var count = board?.GetState_DrillLayerPairsCount() ?? 0;
+            for (var i = 0; i < count; i++)
+                yield return board.GetState_LayerPair(i);
+        }
         public void IterateSignalLayersIncludeHidden(IPCB_Board board, Action<IPCB_LayerObject> action)
         {
             foreach (var layer in GetSignalLayers(board))

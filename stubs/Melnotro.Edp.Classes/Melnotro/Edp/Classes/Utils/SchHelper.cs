@@ -1,5 +1,6 @@
 // Stand-in for the host's Melnotro.Edp.Classes.Utils.SchHelper: schematic object helpers of the host's class library.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Melnotro.Edp.Interfaces.SchematicInterfaces;
 using Rt_Schematic;
@@ -9,6 +10,18 @@ namespace Melnotro.Edp.Classes.Utils
 {
     public static class SchHelper
     {
+        private const string DesignReuseFeature = "System.DesignReuse2.0";
+
+        /// <summary>The host's option that lets a component's parameter and link lists show a short list first; the stand-in always offers it.</summary>
+        public static bool CanShowMoreOrLessParameters() => true;
+
+        /// <summary>Reuse blocks are on where the host's internal option of the design reuse feature is set.</summary>
+        public static bool IsReuseBlock()
+        {
+            var options = DXP.GlobalVars.Client?.GetInternalOptions();
+            return options != null && options.OptionExists(DesignReuseFeature) && options.ReadBoolean(DesignReuseFeature);
+        }
+
         /// <summary>The schematic server's data-model queries, where the SCH server offers them.</summary>
         public static ISchDataModelUtils GetSchDataModelUtils()
         {
@@ -88,6 +101,70 @@ namespace Melnotro.Edp.Classes.Utils
             }
 
             return autoposition ? "Auto" : $"({x}, {y}) {rotation}";
+        }
+
+        /// <summary>
+        /// The rule kinds of the Constraint Manager by the names a rule's text gives them
+        /// ("RuleKind=Clearance", "RULEKIND=SignalStimulus"): the host's kind names without "eRule_".
+        /// </summary>
+        public static readonly Dictionary<string, RT_PCB.TRuleKind> StringToRuleKinds =
+            System.Enum.GetValues(typeof(RT_PCB.TRuleKind)).Cast<RT_PCB.TRuleKind>()
+                .ToDictionary(kind => kind.ToString().Substring("eRule_".Length), System.StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The parameters of a decoded rule that the Constraint Manager takes apart from the rule's own text.</summary>
+        public static readonly List<string> ConstraintManagerNonRequiredParametersNames = new List<string> { "UniqueId", "Name", "RuleKind", "Scope" };
+
+        /// <summary>
+        /// A new rule's parameters: its id, name and scope. The host's rule editor, where the user
+        /// chooses the kind, doesn't run here, so the rule has no kind yet.
+        /// </summary>
+        public static DXP.ParameterList DecodeRuleParameters(string uniqueId, string name, string scope, System.Enum measurementSystem, out StringBuilder errors)
+        {
+            errors = new StringBuilder();
+            var parameters = new DXP.ParameterList();
+            parameters.AddParameter("UniqueId", uniqueId);
+            parameters.AddParameter("Name", name);
+            parameters.AddParameter("Scope", scope);
+            return parameters;
+        }
+
+        /// <summary>
+        /// A Constraint Manager rule's parameters: its id, name, kind and scope, then its own text.
+        /// The stand-in keeps the values as they are stored, whatever the measurement system.
+        /// </summary>
+        public static DXP.ParameterList DecodeRuleParameters(RT_SchConstraintsManager.ISchConstraint constraint, System.Enum measurementSystem, out StringBuilder errors)
+        {
+            var parameters = DecodeRuleParameters(constraint?.GetUniqueId(), constraint?.GetName(), constraint?.GetDescription(), measurementSystem, out errors);
+            if (constraint != null)
+            {
+                parameters.AddParameter("RuleKind", ((RT_PCB.TRuleKind)constraint.GetKind()).ToString().Replace("eRule_", string.Empty));
+                parameters.SetParameters(constraint.GetAttributes());
+            }
+
+            return parameters;
+        }
+
+        /// <summary>The rule's id and scope, under which the Constraint Manager keeps and applies it.</summary>
+        public static void UpdateRuleString(DXP.ParameterList parameters, out string uniqueId, out string scope)
+        {
+            uniqueId = parameters.FindParameter("UniqueId")?.Value ?? string.Empty;
+            scope = parameters.FindParameter("Scope")?.Value ?? string.Empty;
+        }
+
+        /// <summary>The workspace's document of the object's sheet; null for an object on no saved sheet.</summary>
+        public static IDocument GetServerDocument(ISch_BasicContainer container)
+        {
+            var path = container?.GetState_OwnerSchDocument()?.GetState_DocumentName();
+            return string.IsNullOrEmpty(path) ? null : EDP.GlobalVars.EDPWorkspace?.DM_GetDocumentFromPath(path);
+        }
+
+        public static IProject GetDocumentProject(IDocument document) => document?.DM_Project();
+
+        /// <summary>The document belongs to the workspace's free documents, which have no project of their own.</summary>
+        public static bool IsFreeDocumentsProject(IDocument document)
+        {
+            var project = document?.DM_Project();
+            return project != null && project == EDP.GlobalVars.EDPWorkspace?.DM_FreeDocumentsProject();
         }
 
         /// <summary>Stores the rule's parameter list back into its rule parameter.</summary>

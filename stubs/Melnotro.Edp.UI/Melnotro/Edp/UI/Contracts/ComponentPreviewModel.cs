@@ -8,10 +8,16 @@ namespace Melnotro.Edp.UI.Contracts
         public ComponentPreviewModel(ComponentDetails componentDetails, string errorMessage)
         {
             ComponentDetails = componentDetails;
+            ErrorMessage = errorMessage;
         }
 
         public ComponentDetails ComponentDetails { get; }
 
         public bool IsLoaded => ComponentDetails != null;
+
+        /// <summary>Why the component's models could not be loaded; null when nothing failed.</summary>
+        public string ErrorMessage { get; }
+
+        public bool IsSuccess => string.IsNullOrEmpty(ErrorMessage);
     }
 }

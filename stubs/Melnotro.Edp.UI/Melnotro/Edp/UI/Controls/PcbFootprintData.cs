@@ -9,5 +9,6 @@ namespace Melnotro.Edp.UI.Controls
         public PreviewInfo PcbPreviewModel { get; set; }
         public bool IsLoaded { get; set; }
         public bool IsManaged { get; set; }
+        public string ErrorMessage { get; set; }
     }
 }

@@ -9,6 +9,11 @@ namespace Melnotro.GenericComponents.Contracts.Filters
 
         int UsageCount { get; }
 
+        bool HasTypedValue { get; }
+
+        /// <summary>The value in its typed form ("10k", "100nF"); meaningful only where HasTypedValue.</summary>
+        string TypedValue { get; }
+
         Task<string> GetFootPrintGuid();
     }
 }

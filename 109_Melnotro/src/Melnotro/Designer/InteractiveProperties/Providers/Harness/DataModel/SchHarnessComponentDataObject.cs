@@ -319,7 +319,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         {
             IDictionary<string, ISch_HarnessCavityPartsOwner> cavitiesOwnersByPinGuid = GetCavitiesOwnersByIndex(indexes);
             List<ISch_HarnessCavityPartsOwner> cavitiesOwners = cavitiesOwnersByPinGuid?.Values
-                .Where(HarnessCavityPartTypeHelper.IsSingleCavityType(cavityType) ? owner => (owner.GetCount(cavityType) == 0 || owner.GetFirst(cavityType) == null) : owner => true).ToList();
+                .Where(HarnessCavityPartTypeHelper.IsSingleCavityType(cavityType) ? owner => (owner.GetCount(cavityType) == 0 || owner.GetFirst(cavityType) == null) : (Func<ISch_HarnessCavityPartsOwner, bool>)(owner => true)).ToList();
 
             if (cavitiesOwners == null || !cavitiesOwners.Any())
             {
@@ -369,7 +369,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
                 return;
             }
 
-            ISch_Parameter param = parametrizedGroup.GetState_SchParameterByName(paramName);
+            ISch_Parameter param = GetParameterByName(parametrizedGroup, paramName);
 
             // A missing length is created only on a locator and only with a value, and it is
             // hidden from the user.
@@ -397,9 +397,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             }
         }
 
+        /// <summary>A cavity owner is a harness component or pin, each of which finds its parameters by name.</summary>
+        private static ISch_Parameter GetParameterByName(ISch_ParametrizedGroup parametrizedGroup, string paramName) =>
+            (parametrizedGroup as ISch_HarnessComponent)?.GetState_SchParameterByName(paramName) ?? (parametrizedGroup as ISch_HarnessPin)?.GetState_SchParameterByName(paramName);
+
         private static string RemoveParameterAndReturnValue(ISch_ParametrizedGroup parametrizedGroup, string paramName)
         {
-            ISch_Parameter param = parametrizedGroup?.GetState_SchParameterByName(paramName);
+            ISch_Parameter param = GetParameterByName(parametrizedGroup, paramName);
 
             if (param == null)
             {
@@ -649,7 +653,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             var parentComponent = FindParentComponent(parentDocument);
 
             var filepath = parentDocument.DM_FullPath();
-            GlobalVars.Client.BroadcastNotification(new CrossProbeNotification(
+            DXP.GlobalVars.Client.BroadcastNotification(new CrossProbeNotification(
                 180, parentComponent, filepath));
         }
 

@@ -24,7 +24,7 @@ using InteractiveProperties.Providers.SCH.Views.Extensions;
 using InteractiveProperties.Providers.SCH.Views.ViewModels;
 using InteractiveProperties.Providers.SCH.Views.ViewModels.Collections;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Edp.Classes.GenericComponents;
+using IDataObject = Melnotro.Designer.InteractiveProperties.Contracts.IDataObject;
 using Melnotro.Edp.Interfaces;
 using Melnotro.Edp.Interfaces.DataHelpers;
 using Melnotro.Edp.UI.Contracts;
@@ -432,7 +432,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         /// </summary>
         private void DataObjectPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(IsCurrent) && IsPlacing)
+            if (e.PropertyName == nameof(ISchFootprint.IsCurrent) && IsPlacing)
             {
                 Reload();
             }

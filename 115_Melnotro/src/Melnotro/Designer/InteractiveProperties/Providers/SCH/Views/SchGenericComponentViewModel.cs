@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using Melnotro.Contracts.Changes;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Common.Views;
 using Melnotro.Designer.InteractiveProperties.Contracts;
@@ -17,7 +16,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Views;
-using Melnotro.Edp.Classes.ComponentService.Data;
 using Melnotro.Edp.Interfaces;
 using Melnotro.Edp.PartSearch.Interfaces;
 using Melnotro.Edp.UI;
@@ -26,7 +24,6 @@ using Melnotro.Edp.UI.Contracts.Services;
 using Melnotro.Edp.UI.Controls;
 using Melnotro.Edp.UI.Wrappers.SCH;
 using Melnotro.GenericComponents.Contracts;
-using Melnotro.GenericComponents.DataModel;
 using InteractiveProperties.Providers.SCH.Views.Extensions;
 using InteractiveProperties.Providers.SCH.Views.Properties;
 using Rt_Schematic;
@@ -282,7 +279,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         /// </summary>
         private void DataObjectPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(SchGenericComponentDataObject.IsCurrent) && IsPlacing)
+            if (e.PropertyName == nameof(ISchFootprint.IsCurrent) && IsPlacing)
             {
                 Reload();
             }

@@ -1,4 +1,5 @@
 using Melnotro.Designer.InteractiveProperties.Views;
+using SchSimulationGenericViewModel = Melnotro.Designer.InteractiveProperties.Providers.SCH.Views.SchSimulationGenericComponentViewModel;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
 {

@@ -49,8 +49,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                                                       IViewRepresentationService viewRepresentationService,
                                                       ISettingsService settingsService,
                                                       IAnalyticsService analyticsService)
-            : base(canHidePlainTextColumn: true,
-                   canHideNetListTextColumn: false,
+            : base(true,
+                   false,
                    navigationSchService,
                    settingsService,
                    analyticsService)

@@ -13,7 +13,6 @@ using Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel;
 using InteractiveProperties.Providers.SD.DataModel.Wrappers;
 using Melnotro.Designer.InteractiveProperties.Views;
 using System.ComponentModel;
-using Melnotro.Designer.InteractiveProperties.Contracts.Wrappers;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
 {

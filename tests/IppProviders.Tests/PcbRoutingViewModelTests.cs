@@ -1,0 +1,39 @@
+using Interop;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors;
+using RT_PCB;
+using Xunit;
+
+namespace IppProviders.Tests
+{
+    public class PcbRoutingViewModelTests
+    {
+        /// <summary>
+        /// The routing panel's "rounded 45" corner (the classic panel's name for 112's rounded 45
+        /// degrees) reaches the host's routing process as a 45 degree corner with rounding, and
+        /// shows the minimum arc size.
+        /// </summary>
+        [Fact]
+        public void ARounded45CornerChosenInTheRoutingPanelReachesTheRoutingProcess()
+        {
+            var process = HostObject.Create<IPCB_InteractiveRoutingProcess>(typeof(RT_InteractiveProcess.IInteractiveProcess));
+            HostObject.Answer(process, "GetState_ProcessId", 1);
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbRoutingInteractiveProcessDataObject() });
+            var factory = new Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbDataObjectFactory(pluginContainer, HostObject.Create<Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts.IPcbDataObjectHelper>());
+            var dataObject = Assert.IsType<PcbRoutingInteractiveProcessDataObject>(factory.CreateDataObjectFromExternalProcess(process));
+
+            var viewModel = new PcbRoutingInteractiveProcessViewModel();
+            viewModel.DataObjects = new[] { dataObject };
+            viewModel.Initialize();
+            viewModel.PcbRoutingCornerStyle = PcbRoutingCornerStyle.Rounded45;
+
+            Assert.Equal(TRoutingCornerStyle.CornerStyle45, process.GetState_RoutingCornerStyle());
+            Assert.True(process.GetState_CornerRounding());
+            Assert.Equal(PcbRoutingCornerStyle.CornerStyleRouting45, viewModel.PcbRoutingCornerStyle);
+            Assert.True(new PcbRoutingInteractiveProcessViewModelBehavior(viewModel).GetPropertyVisible(nameof(viewModel.MinimumArcSize)));
+        }
+    }
+}
