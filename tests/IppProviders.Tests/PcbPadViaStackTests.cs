@@ -3,6 +3,7 @@ using System.Linq;
 using Interop;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
@@ -32,6 +33,28 @@ namespace IppProviders.Tests
                 HostObject.Answer(via, "GetState_V7Layer", new Basic.TV7_Layer { ID = Basic.TV7_Layer.eMultiLayer });
                 return (IPCB_Primitive)via;
             }).ToArray());
+
+        // A board with the drill pairs 1-4, 1-2 and 3-4, in that order.
+        private static IPCB_Board2 BoardWithPairs(out IPCB_DrillLayerPair[] pairs)
+        {
+            var board = HostObject.Create<IPCB_Board2>();
+            var stack = HostObject.Create<IPCB_LayerStack>();
+            HostObject.Answer(stack, "LayerNumberInStack", a => (int)((Basic.TV7_Layer)a[0]).ID);
+            HostObject.Answer(board, "GetState_LayerStack", stack);
+            pairs = new[] { ("1-4", 1u, 4u), ("1-2", 1u, 2u), ("3-4", 3u, 4u) }.Select(p =>
+            {
+                var pair = HostObject.Create<IPCB_DrillLayerPair>();
+                HostObject.Answer(pair, "GetState_Name", p.Item1);
+                HostObject.Answer(pair, "GetState_Board", board);
+                HostObject.Answer(pair, "GetState_LowLayerV7", new Basic.TV7_Layer { ID = p.Item2 });
+                HostObject.Answer(pair, "GetState_HighLayerV7", new Basic.TV7_Layer { ID = p.Item3 });
+                return pair;
+            }).ToArray();
+            var all = pairs;
+            HostObject.Answer(board, "GetState_DrillLayerPairsCount", pairs.Length);
+            HostObject.Answer(board, "GetState_LayerPair", a => all[(int)a[0]]);
+            return board;
+        }
 
         [Fact]
         public void AChosenCopperShapeReachesThePadAndReadsBackAsTheSameChoice()
@@ -70,21 +93,7 @@ namespace IppProviders.Tests
         [Fact]
         public void DrillPairRowListsTheBoardsPairsAndMovesEverySelectedViaToTheChosenOne()
         {
-            var board = HostObject.Create<IPCB_Board2>();
-            var stack = HostObject.Create<IPCB_LayerStack>();
-            HostObject.Answer(stack, "LayerNumberInStack", a => (int)((Basic.TV7_Layer)a[0]).ID);
-            HostObject.Answer(board, "GetState_LayerStack", stack);
-            var pairs = new[] { ("1-4", 1u, 4u), ("1-2", 1u, 2u), ("3-4", 3u, 4u) }.Select(p =>
-            {
-                var pair = HostObject.Create<IPCB_DrillLayerPair>();
-                HostObject.Answer(pair, "GetState_Name", p.Item1);
-                HostObject.Answer(pair, "GetState_Board", board);
-                HostObject.Answer(pair, "GetState_LowLayerV7", new Basic.TV7_Layer { ID = p.Item2 });
-                HostObject.Answer(pair, "GetState_HighLayerV7", new Basic.TV7_Layer { ID = p.Item3 });
-                return pair;
-            }).ToArray();
-            HostObject.Answer(board, "GetState_DrillLayerPairsCount", pairs.Length);
-            HostObject.Answer(board, "GetState_LayerPair", a => pairs[(int)a[0]]);
+            var board = BoardWithPairs(out var pairs);
             HostObject.Answer(board, "GetState_LayerPairByPairEx", pairs[0]);
             var vias = Vias(2);
             var written = new List<(uint, uint)>();
@@ -106,6 +115,48 @@ namespace IppProviders.Tests
             row.SelectedItem = row.Items[2];
             Assert.Equal(new[] { (3u, 4u), (3u, 4u) }, written.ToArray());
             Assert.Same(pairs[2], ((DrillPairItemViewModel)row.SelectedItem).Model);
+        }
+
+        [Fact]
+        public void ViaFencingLayerPairsRowListsTheBoardsPairsAndGivesEveryShieldingTheCheckedOnes()
+        {
+            var board = BoardWithPairs(out var pairs);
+            var held = new List<List<IPCB_DrillLayerPair>>();
+            // The factory calls the constructor that takes the shielding; Mono's binder doesn't see a
+            // stand-in host object as both a primitive and a shielding, so it is called here.
+            PcbViewsNwbTests.DataObjects(new PcbViaShieldingDataObject(), TObjectId.eNoObject);
+            var shieldings = new[] { "3-4", "1-2" }.Select(name =>
+            {
+                var host = HostObject.Create<IPCB_ViaShieldingSU2>(typeof(IPCB_Primitive2));
+                HostObject.Answer(host, "GetState_Board", board);
+                // The host's options keep the pairs whose layers were added, as the board has them.
+                var list = pairs.Where(p => p.GetState_Name() == name).ToList();
+                held.Add(list);
+                var options = HostObject.Create<IPCB_ViaShieldingOptions2>();
+                HostObject.Answer(options, "AddNewTemplateLayerPair", a => { list.Add(pairs.Single(p => p.GetState_LowLayerV7().ID == ((Basic.TV7_Layer)a[0]).ID && p.GetState_HighLayerV7().ID == ((Basic.TV7_Layer)a[1]).ID)); return null; });
+                HostObject.Answer(options, "GetState_TemplateLayerPairByIndex", a => list[(int)a[0]]);
+                HostObject.Answer(options, "ClearTemplateLayerPairs", a => { list.Clear(); return null; });
+                HostObject.Answer(options, "GetState_TemplateLayerPairsCount", a => list.Count);
+                HostObject.Answer(host, "GetState_Options", options);
+                var shielding = new PcbViaShieldingDataObject(host, HostObject.Create<IPcbDataObjectHelper>());
+                shielding.Initialize();
+                return shielding;
+            }).ToArray();
+
+            var row = new ViaFencingTemplateLayerPairsViewModel(shieldings, new PcbHelperService(), SharedData());
+
+            // The first shielding's pairs are checked; the second holds others.
+            Assert.Equal(new[] { "1-2", "1-4", "3-4" }, row.Items.Select(i => i.Name).ToArray());
+            Assert.Equal(new[] { false, false, true }, row.Items.Select(i => i.IsSelected).ToArray());
+            Assert.False(row.SelectedItemsAreDefined);
+
+            row.Items[0].IsSelected = true;
+            Assert.All(held, list => Assert.Equal(new[] { "1-2", "3-4" }, list.Select(p => p.GetState_Name()).ToArray()));
+            Assert.Equal("1-2, 3-4", row.SelectedItemsText);
+            Assert.True(row.SelectedItemsAreDefined);
+
+            row.Items[2].IsSelected = false;
+            Assert.All(held, list => Assert.Same(pairs[1], Assert.Single(list)));
         }
 
         [Fact]

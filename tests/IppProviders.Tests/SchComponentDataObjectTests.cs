@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Autofac;
 using Interop;
 using InteractiveProperties.Providers.SCH.Contracts;
@@ -7,6 +8,8 @@ using Melnotro.Designer.InteractiveProperties.Common;
 using Melnotro.Designer.InteractiveProperties.Common.Contracts;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Wrappers.DynamicParameter;
+using Rt_EDMS;
 using Rt_Schematic;
 using SCHInterfaces;
 using Xunit;
@@ -101,6 +104,38 @@ namespace IppProviders.Tests
 
             dataObject.RemoveLink(dataObject.Links.First());
             Assert.Equal(new[] { "ComponentLink2Description", "ComponentLink2URL" }, parameters.Select(p => p.GetState_Name()));
+        }
+
+        [Fact]
+        public async Task AVaultComponentShowsItsItemsParametersOnceLoadedAndReadsThemAgainOnlyAfterARefresh()
+        {
+            var dataObject = Component(out var component);
+            HostObject.Answer(component, "GetState_VaultGUID", "{DYN-V}");
+            HostObject.Answer(component, "GetState_ItemGUID", "{DYN-I}");
+            var values = new Dictionary<string, string> { ["Lifecycle"] = "Active", ["Stock"] = "120" };
+            var item = HostObject.Create<IULB_Item>();
+            HostObject.Answer(item, "GetParameterCount", values.Count);
+            HostObject.Answer(item, "GetParameterName", a => values.Keys.ElementAt((int)a[0]));
+            HostObject.Answer(item, "GetParameterByName", a => values[(string)a[0]]);
+            var vault = HostObject.Create<IEDMS_Vault>();
+            HostObject.Answer(vault, "ItemByGUID", a => (string)a[0] == "{DYN-I}" ? item : null);
+            var vaults = HostObject.Create<IEDMS_VaultManager>();
+            HostObject.Answer(vaults, "GetInstalledVaultByGUID", a => (string)a[0] == "{DYN-V}" ? vault : null);
+            HostObject.Answer(DXP.GlobalVars.Client, "GetVaultManager", vaults);
+            string Shown() => string.Join(", ", dataObject.DynamicParameters.Select(p => p.Name + "=" + p.Value));
+
+            Assert.Empty(dataObject.DynamicParameters);
+            Assert.True(await dataObject.LoadDynamicParametersAsync(new Dictionary<(string, string), TaskCompletionSource<IReadOnlyCollection<IDynamicParameter>>>()));
+            Assert.Equal("Lifecycle=Active, Stock=120", Shown());
+
+            // The vault's value changes, but without a refresh a second load reads nothing.
+            values["Stock"] = "80";
+            Assert.False(await dataObject.LoadDynamicParametersAsync(new Dictionary<(string, string), TaskCompletionSource<IReadOnlyCollection<IDynamicParameter>>>()));
+            Assert.Equal("Lifecycle=Active, Stock=120", Shown());
+
+            dataObject.SetNeedsDynamicParametersRefresh();
+            Assert.True(await dataObject.LoadDynamicParametersAsync(new Dictionary<(string, string), TaskCompletionSource<IReadOnlyCollection<IDynamicParameter>>>()));
+            Assert.Equal("Lifecycle=Active, Stock=80", Shown());
         }
     }
 }

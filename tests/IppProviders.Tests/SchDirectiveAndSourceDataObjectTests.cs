@@ -72,7 +72,7 @@ namespace IppProviders.Tests
         [Fact]
         public void AGenericComponentsParameterEditGoesToTheHostParameter()
         {
-            var component = HostObject.Create<ISch_Component>(typeof(ISchComponent));
+            var component = HostObject.Create<ISch_Component>();
             HostObject.Answer(component, "GetState_ObjectId", TObjectId.eSchComponent);
             HostObject.Answer(component, "IsGenericComponent", true);
             var parameters = HoldParameters(component, new[] { "Component Type=Resistor", "Value=10k" });

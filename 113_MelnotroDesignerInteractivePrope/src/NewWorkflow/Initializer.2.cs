@@ -746,13 +746,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 }));
             // The via-fencing layer pairs reuse the drill pair view pattern and need the PCB
             // helper service, as DrillPairViewModel does.
-#if PCB_VIEWS_PENDING
             newWorkflow.RegisterProperty(typeof(ViaFencingTemplateLayerPairsViewModel), typeof(ViaFencingDrillPairView),
                 new PropVmFactoryReflection<ViaFencingTemplateLayerPairsViewModel>(new object[]
                 {
                     pcbHelperService
                 }));
-#endif
             newWorkflow.RegisterProperty(typeof(ViaFencingStitchingRuleViewModel), typeof(ViaFencingStitchingRuleView),
                 new PropVmFactoryReflection<ViaFencingStitchingRuleViewModel>(new object[]
                 {

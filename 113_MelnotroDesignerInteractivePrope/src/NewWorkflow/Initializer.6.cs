@@ -370,11 +370,9 @@ internal partial class Initializer
         yield return new PropertyUsage.Builder(typeof(ShieldingTemplateViaNetViewModel), GroupIdConstants.ViaDefinition)
             .Build();
 
-#if PCB_VIEWS_PENDING
         yield return new PropertyUsage.Builder(typeof(ViaFencingTemplateLayerPairsViewModel),
                 GroupIdConstants.ViaDefinition)
             .Build();
-#endif
 
         yield return new PropertyUsage.Builder(typeof(TemplateViewModel), GroupIdConstants.ViaDefinition)
             .Build();

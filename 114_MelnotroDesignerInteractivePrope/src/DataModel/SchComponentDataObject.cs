@@ -943,21 +943,19 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         #region Dynamic parameters
 
-        /// <summary>
-        /// The vault item's own parameters are read by DynamicParametersCollection, whose loading
-        /// half is in no part: the component has none.
-        /// </summary>
-        public IReadOnlyCollection<IDynamicParameter> DynamicParameters { get; } = new IDynamicParameter[0];
+        private DynamicParametersCollection dynamicParameters;
 
-        /// <summary>With no dynamic parameters there is nothing to refresh.</summary>
-        public void SetNeedsDynamicParametersRefresh()
-        {
-        }
+        /// <summary>The vault item's own parameters, read by DynamicParametersCollection; made on first use.</summary>
+        private DynamicParametersCollection DynamicParameterList => dynamicParameters ??= new DynamicParametersCollection(this);
+
+        public IReadOnlyCollection<IDynamicParameter> DynamicParameters => DynamicParameterList;
+
+        public void SetNeedsDynamicParametersRefresh() => DynamicParameterList.SetNeedsDynamicParametersRefresh();
 
         public System.Threading.Tasks.Task<bool> LoadDynamicParametersAsync(
             Dictionary<(string, string), System.Threading.Tasks.TaskCompletionSource<IReadOnlyCollection<IDynamicParameter>>> cache)
         {
-            return System.Threading.Tasks.Task.FromResult(false);
+            return DynamicParameterList.LoadDynamicParametersAsync(cache);
         }
 
         #endregion

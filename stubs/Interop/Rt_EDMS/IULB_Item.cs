@@ -5,5 +5,9 @@ namespace Rt_EDMS
     {
         bool GetCanUpdate();
         bool GetIsActive();
+        // The parameters the item holds itself, apart from its revisions' (114's dynamic parameters).
+        int GetParameterCount();
+        string GetParameterName(int index);
+        string GetParameterByName(string name);
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Melnotro.Designer.InteractiveProperties.Contracts.EditorData.Clauses.Common;
-using Melnotro.Designer.InteractiveProperties.DataModel.Tree;
 using Rt_EDMS;
 
 namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Wrappers.DynamicParameter
