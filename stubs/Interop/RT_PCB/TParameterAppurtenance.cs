@@ -5,9 +5,9 @@ namespace RT_PCB
     {
         KIND2,
         NONE,
-        eAppurtenance_Footprint,
-        eAppurtenance_Library,
+        eAppurtenance_Library = 3,
         // The footprint's own parameters: the ones 112's component data object lists after its own.
+        eAppurtenance_Footprint = KIND2,
         eParameterAppurtenance_Footprint = KIND2
     }
 }

@@ -3,14 +3,14 @@ namespace RT_PCB
 {
     public enum TRoutingWidthMode
     {
-        wmUserDefined,
+        eRoutingWidthMode_UserDefined,
         eRoutingWidthMode_Minimum,
         eRoutingWidthMode_UseRuleWidth,
         eRoutingWidthMode_UseRuleMax,
-        eRoutingWidthMode_UserDefined,
 
         // Other names the routing panels give the same modes: the rule's minimum, preferred and
         // maximum width, and a width typed in.
+        wmUserDefined = eRoutingWidthMode_UserDefined,
         rwmMin = eRoutingWidthMode_Minimum,
         rwmPreferred = eRoutingWidthMode_UseRuleWidth,
         rwmMax = eRoutingWidthMode_UseRuleMax,
