@@ -243,12 +243,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         /// The value of the named property that every data object shares; null when they differ
         /// or there are none.
         /// </summary>
-        protected virtual object GetDataObjectPropertyValue(string propertyName)
-        {
-            var values = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
-                .Select(o => o.GetType().GetProperty(propertyName)?.GetValue(o)).Distinct().Take(2).ToList();
-            return values.Count == 1 ? values[0] : null;
-        }
+        protected virtual object GetDataObjectPropertyValue(string propertyName) => GetDataObjectPropertyValue(propertyName, o => true);
 
         /// <summary>The same, read from the data objects that the filter takes only.</summary>
         protected object GetDataObjectPropertyValue(string propertyName, Func<IDataObject, bool> filter)

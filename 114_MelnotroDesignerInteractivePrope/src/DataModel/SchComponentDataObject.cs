@@ -11,6 +11,7 @@ using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Wrappers.DynamicParameter;
 using Melnotro.Edp.Classes;
+using Melnotro.Edp.Interfaces.Extensions;
 using RT_SafeInterfaceList;
 using RT_Workspace;
 using Rt_Schematic;
@@ -69,13 +70,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         public string Designator
         {
             get => DesignatorParameter?.GetState_Text();
-            set => EditText(DesignatorParameter, p => p.SetState_Text(value), nameof(Designator));
+            set => Edit(DesignatorParameter, p => p.SetState_Text(value), nameof(Designator));
         }
 
         public bool DesignatorVisible
         {
             get => DesignatorParameter?.GetState_IsHidden() == false;
-            set => EditText(DesignatorParameter, p => p.SetState_IsHidden(!value), nameof(DesignatorVisible));
+            set => Edit(DesignatorParameter, p => p.SetState_IsHidden(!value), nameof(DesignatorVisible));
         }
 
         public bool ShowDesignatorLocked => true;
@@ -98,50 +99,50 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         public bool DesignatorAllowLibrarySynchronize
         {
             get => DesignatorParameter?.GetState_AllowLibrarySynchronize() ?? false;
-            set => EditText(DesignatorParameter, p => p.SetState_AllowLibrarySynchronize(value), nameof(DesignatorAllowLibrarySynchronize));
+            set => Edit(DesignatorParameter, p => p.SetState_AllowLibrarySynchronize(value), nameof(DesignatorAllowLibrarySynchronize));
         }
 
         public TextJustification DesignatorJustification
         {
             get => DesignatorParameter == null ? TextJustification.BottomLeft : TextJustificationHelper.FromSchTextJustification(DesignatorParameter.GetState_Justification());
-            set => EditText(DesignatorParameter, p => p.SetState_Justification(TextJustificationHelper.ToSchTextJustification(value)), nameof(DesignatorJustification));
+            set => Edit(DesignatorParameter, p => p.SetState_Justification(TextJustificationHelper.ToSchTextJustification(value)), nameof(DesignatorJustification));
         }
 
         public int DesignatorX
         {
             get => DesignatorParameter?.GetState_Location().X ?? 0;
-            set => EditText(DesignatorParameter, p => p.SetState_Location(new rt_basic.TLocation { X = value, Y = p.GetState_Location().Y }), nameof(DesignatorX));
+            set => Edit(DesignatorParameter, p => p.SetState_Location(new rt_basic.TLocation { X = value, Y = p.GetState_Location().Y }), nameof(DesignatorX));
         }
 
         public int DesignatorY
         {
             get => DesignatorParameter?.GetState_Location().Y ?? 0;
-            set => EditText(DesignatorParameter, p => p.SetState_Location(new rt_basic.TLocation { X = p.GetState_Location().X, Y = value }), nameof(DesignatorY));
+            set => Edit(DesignatorParameter, p => p.SetState_Location(new rt_basic.TLocation { X = p.GetState_Location().X, Y = value }), nameof(DesignatorY));
         }
 
         public TRotationBy90 DesignatorRotation
         {
             get => DesignatorParameter?.GetState_Orientation() ?? default;
-            set => EditText(DesignatorParameter, p => p.SetState_Orientation(value), nameof(DesignatorRotation));
+            set => Edit(DesignatorParameter, p => p.SetState_Orientation(value), nameof(DesignatorRotation));
         }
 
         public bool DesignatorAutoposition
         {
             get => DesignatorParameter?.GetState_Autoposition() ?? false;
-            set => EditText(DesignatorParameter, p => p.SetState_Autoposition(value), nameof(DesignatorAutoposition));
+            set => Edit(DesignatorParameter, p => p.SetState_Autoposition(value), nameof(DesignatorAutoposition));
         }
 
         public SchFontWrapper DesignatorFont => designatorFont ??= DesignatorParameter == null ? null : SchFontWrapper.GetFont(DesignatorParameter.GetState_FontId, DesignatorParameter.GetState_Color);
 
-        public void SetDesignatorFontId(int fontId) => EditText(DesignatorParameter, p => p.SetState_FontId(fontId), null);
+        public void SetDesignatorFontId(int fontId) => Edit(DesignatorParameter, p => p.SetState_FontId(fontId), null);
 
-        public void SetDesignatorColor(uint color) => EditText(DesignatorParameter, p => p.SetState_Color(color), null);
+        public void SetDesignatorColor(uint color) => Edit(DesignatorParameter, p => p.SetState_Color(color), null);
 
         /// <summary>In fileless mode the library's current component takes the comment as its library reference.</summary>
         public string Comment
         {
             get => CommentParameter?.GetState_Text();
-            set => EditText(CommentParameter, p =>
+            set => Edit(CommentParameter, p =>
             {
                 p.SetState_Text(value);
                 if (IsFilelessMode)
@@ -154,60 +155,60 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         public bool CommentVisible
         {
             get => CommentParameter?.GetState_IsHidden() == false;
-            set => EditText(CommentParameter, p => p.SetState_IsHidden(!value), nameof(CommentVisible));
+            set => Edit(CommentParameter, p => p.SetState_IsHidden(!value), nameof(CommentVisible));
         }
 
         public bool CommentLocked
         {
             get => CommentParameter?.GetState_ReadOnlyState() == TParameter_ReadOnlyState.eParameter_ReadOnly_ParamAndValue;
-            set => EditText(CommentParameter, p => p.SetState_ReadOnlyState(value ? TParameter_ReadOnlyState.eParameter_ReadOnly_ParamAndValue : TParameter_ReadOnlyState.eParameter_ReadOnly_Param), nameof(CommentLocked));
+            set => Edit(CommentParameter, p => p.SetState_ReadOnlyState(value ? TParameter_ReadOnlyState.eParameter_ReadOnly_ParamAndValue : TParameter_ReadOnlyState.eParameter_ReadOnly_Param), nameof(CommentLocked));
         }
 
         public bool CommentAllowLibrarySynchronize
         {
             get => CommentParameter?.GetState_AllowLibrarySynchronize() ?? false;
-            set => EditText(CommentParameter, p => p.SetState_AllowLibrarySynchronize(value), nameof(CommentAllowLibrarySynchronize));
+            set => Edit(CommentParameter, p => p.SetState_AllowLibrarySynchronize(value), nameof(CommentAllowLibrarySynchronize));
         }
 
         public int CommentX
         {
             get => CommentParameter?.GetState_Location().X ?? 0;
-            set => EditText(CommentParameter, p => p.SetState_Location(new rt_basic.TLocation { X = value, Y = p.GetState_Location().Y }), nameof(CommentX));
+            set => Edit(CommentParameter, p => p.SetState_Location(new rt_basic.TLocation { X = value, Y = p.GetState_Location().Y }), nameof(CommentX));
         }
 
         public int CommentY
         {
             get => CommentParameter?.GetState_Location().Y ?? 0;
-            set => EditText(CommentParameter, p => p.SetState_Location(new rt_basic.TLocation { X = p.GetState_Location().X, Y = value }), nameof(CommentY));
+            set => Edit(CommentParameter, p => p.SetState_Location(new rt_basic.TLocation { X = p.GetState_Location().X, Y = value }), nameof(CommentY));
         }
 
         public TRotationBy90 CommentRotation
         {
             get => CommentParameter?.GetState_Orientation() ?? default;
-            set => EditText(CommentParameter, p => p.SetState_Orientation(value), nameof(CommentRotation));
+            set => Edit(CommentParameter, p => p.SetState_Orientation(value), nameof(CommentRotation));
         }
 
         public bool CommentAutoposition
         {
             get => CommentParameter?.GetState_Autoposition() ?? false;
-            set => EditText(CommentParameter, p => p.SetState_Autoposition(value), nameof(CommentAutoposition));
+            set => Edit(CommentParameter, p => p.SetState_Autoposition(value), nameof(CommentAutoposition));
         }
 
         public SchFontWrapper CommentFont => commentFont ??= CommentParameter == null ? null : SchFontWrapper.GetFont(CommentParameter.GetState_FontId, CommentParameter.GetState_Color);
 
-        public void SetCommentFontId(int fontId) => EditText(CommentParameter, p => p.SetState_FontId(fontId), null);
+        public void SetCommentFontId(int fontId) => Edit(CommentParameter, p => p.SetState_FontId(fontId), null);
 
-        public void SetCommentColor(uint color) => EditText(CommentParameter, p => p.SetState_Color(color), null);
+        public void SetCommentColor(uint color) => Edit(CommentParameter, p => p.SetState_Color(color), null);
 
-        /// <summary>A designator or comment edit goes to that parameter in the component's transaction; without the parameter it does nothing.</summary>
-        private void EditText(ISch_Parameter parameter, Action<ISch_Parameter> setter, string propertyName)
+        /// <summary>An edit of the component, or of its designator or comment, goes to it in the component's transaction; without it, it does nothing.</summary>
+        private void Edit<T>(T target, Action<T> setter, string propertyName) where T : class
         {
-            if (parameter == null)
+            if (target == null)
             {
                 return;
             }
 
-            InvokeDomainMethod(() => setter(parameter));
+            InvokeDomainMethod(() => setter(target));
             if (propertyName != null)
             {
                 OnPropertyChanged(propertyName);
@@ -330,20 +331,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             set => Edit(c => c.SetState_ShowHiddenPins(value), nameof(ShowHiddenPins));
         }
 
-        private void Edit(Action<ISch_Component> setter, string propertyName)
-        {
-            var component = ParentObject;
-            if (component == null)
-            {
-                return;
-            }
-
-            InvokeDomainMethod(() => setter(component));
-            if (propertyName != null)
-            {
-                OnPropertyChanged(propertyName);
-            }
-        }
+        private void Edit(Action<ISch_Component> setter, string propertyName) => Edit(ParentObject, setter, propertyName);
 
         #endregion
 
@@ -529,10 +517,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
                 var filterSet = new TObjectSet(pinKind);
                 iterator.AddFilter_ObjectSet(ref filterSet);
                 iterator.SetState_IterationDepth(TIterationDepth.eIterateFirstLevel);
-                for (var pin = iterator.FirstSchObject(); pin != null; pin = iterator.NextSchObject())
-                {
-                    result.Add(new SchPinWrapper(pin, this));
-                }
+                result.AddRange(iterator.GetSchObjects<object>().Select(pin => new SchPinWrapper(pin, this)));
             }
             finally
             {
@@ -779,10 +764,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
                 var filterSet = new TObjectSet(TObjectId.eImplementation);
                 iterator.AddFilter_ObjectSet(ref filterSet);
                 iterator.SetState_IterationDepth(TIterationDepth.eIterateFirstLevel);
-                for (var implementation = iterator.FirstSchObject() as ISch_Implementation; implementation != null; implementation = iterator.NextSchObject() as ISch_Implementation)
-                {
-                    result.Add(implementation);
-                }
+                result.AddRange(iterator.GetSchObjects<ISch_Implementation>());
             }
             finally
             {

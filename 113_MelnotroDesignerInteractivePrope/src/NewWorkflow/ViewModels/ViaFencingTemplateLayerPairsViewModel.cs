@@ -5,7 +5,6 @@ using System.Linq;
 using Melnotro.Controls.Wpf;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.DrillPair;
-using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using Melnotro.Edp.Interfaces.DataHelpers;
@@ -61,8 +60,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             return propertiesSharedData.IsLockPrimitiveByReuseBlock;
         }
-
-        public string Name => Resources.ViaFencing_SelectViaTypes;
 
         public IList<TemplateLayerPairViewModel> Items => observableItems;
 
