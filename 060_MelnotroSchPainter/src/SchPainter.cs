@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using Melnotro.Sch.Base.Utils;
 using Melnotro.GeometryMaker;
 using rt_basic;
 using Rt_Schematic;
@@ -24,9 +26,14 @@ namespace Melnotro.Sch.Painter
             Context.Settings.IsMetaFile = isMetafile;
         }
 
+        /// <summary>
+        /// The drawers read the document the object lies on (a document is its own) from the draw
+        /// properties.
+        /// </summary>
         public void Export_ToScreen_Show(IGraphicalObject graphicalObject, TDrawQuality drawQuality, bool allowHandles, bool allowGuideLines, bool ignoreEnableDraw)
         {
             Context.DrawGroup = Context.Graphics.CreateOrFindGroup(null, SchematicConstants.DocumentMainGroup);
+            Context.DrawProperties.OwnerDocument = graphicalObject as ISchDocument ?? graphicalObject.GetOwnerDocumentExt();
             DrawGraphObjectBase.Export_ToScreen_Show(Context, DrawObjectInfo.GetObjectInfo(Context, graphicalObject), allowHandles, allowGuideLines, ignoreEnableDraw);
         }
 
@@ -64,10 +71,17 @@ namespace Melnotro.Sch.Painter
         /// <summary>
         /// Draws the object over the virtual rectangle and writes it as an SVG file. The drawing is
         /// rendered through GDI and embedded as one PNG image: no vector SVG back-end is in the tree.
+        /// A document draws only the kinds SchematicConstants.SpatialObjects names; as the host
+        /// does, each other object placed on it (of a component, its current part's) is drawn one
+        /// by one after it.
         /// </summary>
         public void Export_ToSvg(IGraphicalObject graphicalObject, string fileName)
         {
             Export_ToScreen_Show(graphicalObject, TDrawQuality.eDefaultDraw, false, false, false);
+            var placedObjects = new TObjectSet(Enum.GetValues(typeof(TObjectId)).Cast<TObjectId>().Except(SchematicConstants.SpatialObjects));
+            DrawGraphObjectBase.IterateContainer(graphicalObject as ISch_BasicContainer,
+                x => DrawGraphObjectBase.Export_ToScreen_Show(Context, DrawObjectInfo.GetObjectInfo(Context, x as IGraphicalObject), false, false),
+                placedObjects, TIterationDepth.eProcessAllLevels, true);
             var area = Context.Settings.VirtualRect;
             int width = Math.Max(1, (int)Math.Round((area.Right - area.Left) * Context.Settings.ZoomFactor));
             int height = Math.Max(1, (int)Math.Round((area.Top - area.Bottom) * Context.Settings.ZoomFactor));

@@ -240,17 +240,16 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         public virtual IEnumerable<IPanelNotificationMessage> NotificationMessages => Enumerable.Empty<IPanelNotificationMessage>();
 
         /// <summary>
-        /// The value of the named property that every data object shares; null when they differ
-        /// or there are none.
+        /// The value of the named property on the first data object, which the panel shows; null
+        /// when there are none. Whether every object agrees is GetPropertyValueDefined's answer.
         /// </summary>
         protected virtual object GetDataObjectPropertyValue(string propertyName) => GetDataObjectPropertyValue(propertyName, o => true);
 
         /// <summary>The same, read from the data objects that the filter takes only.</summary>
         protected object GetDataObjectPropertyValue(string propertyName, Func<IDataObject, bool> filter)
         {
-            var values = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>()).Where(filter)
-                .Select(o => o.GetType().GetProperty(propertyName)?.GetValue(o)).Distinct().Take(2).ToList();
-            return values.Count == 1 ? values[0] : null;
+            var dataObject = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>()).FirstOrDefault(filter);
+            return dataObject?.GetType().GetProperty(propertyName)?.GetValue(dataObject);
         }
 
         /// <summary>The named property's value on each data object, in their order; empty when there are none.</summary>
@@ -302,7 +301,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             return value;
         }
 
-        /// <summary>The shared value of the calling property's namesake on the data objects; default when they differ.</summary>
+        /// <summary>The value of the calling property's namesake on the first data object; default when there is none.</summary>
         protected T GetDataObjectPropertyValue<T>([CallerMemberName] string propertyName = null) =>
             GetDataObjectPropertyValue(propertyName) is T value ? value : default;
 
@@ -447,10 +446,22 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             OnPropertyChanged(propertyName);
         }
 
-        /// <summary>A value is defined when every selected object gives the same one.</summary>
+        /// <summary>
+        /// A value is defined when every selected object that has the property gives the same one,
+        /// as the property's defined-value comparer (if any) tells; one object's value always is.
+        /// </summary>
         public virtual bool GetPropertyValueDefined(IViewModelProperty prop)
         {
-            return prop != null;
+            if (prop == null || !MultiSelectionMode)
+            {
+                return prop != null;
+            }
+
+            var values = (DataObjectsInternal ?? Enumerable.Empty<IDataObject>())
+                .Select(o => (Object: o, Property: o.GetType().GetProperty(prop.DataObjectPropertyName)))
+                .Where(o => o.Property != null).Select(o => o.Property.GetValue(o.Object)).ToList();
+            var comparer = GetDefinedValueComparer(prop.Name);
+            return values.All(v => comparer?.DefinedEquals(values[0], v) ?? Equals(values[0], v));
         }
 
         /// <summary>As BaseBehavior tells it: the named property is listed and its value is defined for the selection.</summary>

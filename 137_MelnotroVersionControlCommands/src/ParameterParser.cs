@@ -23,7 +23,7 @@ namespace Melnotro.VersionControl.Commands
         /// not the selected file.
         /// </summary>
         private static readonly TVcsCommand[] styleCommands = new[] { TVcsCommand.cmdOpen, TVcsCommand.cmdHistory };
-        private static readonly Regex UrlQueryParametersParser = new Regex(@"(?<=\?)(?<key>[^&\n]+)=(?<value>[^&\n]+)");
+        private static readonly Regex UrlQueryParametersParser = new Regex(@"(?<=[?&])(?<key>[^&\n]+)=(?<value>[^&\n]+)");
 
         /// <summary>
         /// Parameter strings look like "ObjectKind=Document|DocumentPath=C:\a.PcbDoc|Action=Open".

@@ -72,13 +72,16 @@ namespace Host
 
         public IEnumerable<ServerModule> Modules => modules;
 
-        /// <summary>Loads a plug-in assembly and calls its PluginFactory with the client, as the host does.</summary>
+        /// <summary>
+        /// Loads a plug-in assembly and calls its PluginFactory with the client, as the host does; a version-control
+        /// provider's assembly has a ProviderFactory_Plugin instead, which gives the provider.
+        /// </summary>
         public object Load(string assemblyPath)
         {
             Assembly assembly = Assembly.LoadFrom(assemblyPath);
-            Type factoryType = assembly.GetType("CSharpPlugin.PluginFactory", true);
+            Type factoryType = assembly.GetType("CSharpPlugin.PluginFactory") ?? assembly.GetType("CSharpProviderFactory_Plugin.ProviderFactory_Plugin", true);
             object factory = Activator.CreateInstance(factoryType);
-            object module = factoryType.GetMethod("InvokePluginFactory").Invoke(factory, new object[] { Client });
+            object module = (factoryType.GetMethod("InvokePluginFactory") ?? factoryType.GetMethod("InvokeProviderFactory")).Invoke(factory, new object[] { Client });
             if (module is ServerModule serverModule)
                 modules.Add(serverModule);
             return module;

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using CSharpPlugin;
 using System.Threading.Tasks;
 using Host;
 using Interop;
@@ -83,7 +86,13 @@ namespace Components.Tests
         [Fact]
         public void TypingInTheSearchBoxSearchesTheSelectedSourceForLatestRevisions()
         {
-            var viewModel = Create(ServerWithParts());
+            var host = new PluginHost();
+            HostObject.Answer(DXP.GlobalVars.Client.GetAFSManager(), "GetIsWorkspacesLoaded", true);
+            SearchSourcesProvider.Instance.Sources.Clear();
+            SearchSourcesProvider.Instance.Sources.Add(ServerWithParts());
+            // The view model of the panel the host creates through the plug-in's module; the panel's view opens the first source when it is made.
+            var viewModel = ((ComponentSearchServerModule)host.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Melnotro.Edp.ComponentSearch.View.dll"))).ViewModel;
+            viewModel.UpdateContexts();
 
             viewModel.SearchBoxViewModel.SearchText = "res";
 

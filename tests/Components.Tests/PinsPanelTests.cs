@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
+using CSharpPlugin;
+using Host;
 using Interop;
 using Melnotro.PinsPanel.Model;
 using Melnotro.PinsPanel.ViewModels;
@@ -82,7 +86,9 @@ namespace Components.Tests
             HostObject.Answer(component, "GetItemHRID", "CMP-1");
             HostObject.Answer(component, "GetModelChoices", args => args.Length == 1 ? new[] { sch } : new[] { sch, pcb });
 
-            var table = new PinsTableViewModel { Model = new ComponentPinMappingModel(component) };
+            // The table of the panel the host creates through the plug-in's module.
+            var table = ((PinsPanelServerModule)new PluginHost().Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "098_MelnotroPinsPanel.dll"))).ViewModel;
+            table.Model = new ComponentPinMappingModel(component);
             Assert.Equal(new[] { "2", "10" }, table.Items.Select(row => row.PinDesignator));
             var column = Assert.Single(table.Columns.OfType<PadsColumn>());
             Assert.Equal("[SOT23]", column.ValueDataSource);

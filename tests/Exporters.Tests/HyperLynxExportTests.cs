@@ -1,5 +1,7 @@
+using System;
 using System.Dynamic;
 using System.IO;
+using CSharpPlugin;
 using Host;
 using HyperLynxConnector;
 using Interop;
@@ -12,9 +14,10 @@ namespace Exporters.Tests
     {
         private static readonly DirectoryInfo Folder = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "HyperLynxExportTests"));
 
+        private readonly PluginHost host = new PluginHost();
+
         public HyperLynxExportTests()
         {
-            var host = new PluginHost();
             var board = HostObject.Create<IPCB_Board>();
             HostObject.Answer(board, "GetState_FileName", Path.Combine(Path.GetTempPath(), "Main.PcbDoc"));
             var server = HostObject.Create<IPCB_ServerInterface>();
@@ -36,7 +39,10 @@ namespace Exporters.Tests
         [Fact]
         public void RefFileGivesValuesInTheTypesUnitAndIbisModels()
         {
-            var viewModel = new HyperLynxConnectorViewModel();
+            // The view model of the panel the host creates through the plug-in's module.
+            var module = (HyperLynxConnectorServerModule)host.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "099_HyperLynxConnector.dll"));
+            Assert.Equal("HyperLynxConnector", module.ModuleName);
+            var viewModel = module.ViewModel;
             viewModel.ComponentsRows.Add(Component("C1", "C", "10 nF", "", ""));
             viewModel.ComponentsRows.Add(Component("R2", "R", "4.7K", "", ""));
             viewModel.ComponentsRows.Add(Component("U1", "IC", "", "ad8000", "AD8000"));

@@ -9,6 +9,7 @@ using RT_ClientServerInterface;
 using RT_PCB;
 using SDKImporter.KiCad;
 using Xunit;
+using Sch = Rt_Schematic;
 
 namespace Importers.Tests
 {
@@ -26,6 +27,7 @@ namespace Importers.Tests
         public void Dispose()
         {
             DXP.GlobalVars.Client = null;
+            SCH.GlobalVars.SchServer = null;
             Directory.Delete(dir, true);
         }
 
@@ -315,6 +317,245 @@ ENDDEF
             var track = added.OfType<IPCB_Track>().Single();
             Assert.Equal(157480, track.GetState_Y1());
             Assert.Equal(".Designator", added.OfType<IPCB_Text>().First().GetState_Text());
+        }
+
+        // The schematic server's objects, each with its kind and what is added to it; documents by file name.
+        private readonly List<(Sch.TObjectId Kind, object Made)> schObjects = new List<(Sch.TObjectId, object)>();
+        private readonly Dictionary<object, List<object>> added = new Dictionary<object, List<object>>();
+        private readonly Dictionary<string, Sch.ISch_Document> schDocuments = new Dictionary<string, Sch.ISch_Document>();
+        private readonly List<object> partsAdded = new List<object>();
+
+        private static readonly Type[] SchKinds = { typeof(Sch.ISch_Component), typeof(Sch.ISch_Pin), typeof(Sch.ISch_Rectangle), typeof(Sch.ISch_Wire),
+            typeof(Sch.ISch_NetLabel), typeof(Sch.ISch_Port), typeof(Sch.ISch_PowerObject), typeof(Sch.ISch_Junction), typeof(Sch.ISch_SheetSymbol), typeof(Sch.ISch_SheetEntry) };
+
+        private object SchObject(Sch.TObjectId kind)
+        {
+            object made = HostObject.Create(typeof(Sch.ISch_Document), SchKinds);
+            var children = added[made] = new List<object>();
+            var vertices = new Dictionary<int, rt_basic.TLocation>();
+            HostObject.Answer(made, "AddSchObject", a => { children.Add(a[0]); return null; });
+            HostObject.Answer(made, "AddPart", a => { partsAdded.Add(made); return null; });
+            HostObject.Answer(made, "SetState_Vertex", a => vertices[(int)a[0]] = (rt_basic.TLocation)a[1]);
+            HostObject.Answer(made, "GetState_Vertex", a => vertices[(int)a[0]]);
+            schObjects.Add((kind, made));
+            return made;
+        }
+
+        private List<T> Added<T>(object container, Sch.TObjectId kind) => added[container].Where(o => schObjects.Contains((kind, o))).Cast<T>().ToList();
+
+        /// <summary>Loads the files and imports them with the pins' own types; the server loads a component from a library it made.</summary>
+        private void ImportSch(params string[] files)
+        {
+            var server = HostObject.Create<Sch.ISch_ServerInterface>();
+            HostObject.Answer(server, "SchObjectFactory", args => SchObject((Sch.TObjectId)args[0]));
+            HostObject.Answer(server, "GetSchDocumentByPath", args => schDocuments[Path.GetFileName((string)args[0])] = (Sch.ISch_Document)SchObject(Sch.TObjectId.eSheet));
+            HostObject.Answer(server, "LoadComponent", args =>
+            {
+                if (!schDocuments.TryGetValue(Path.GetFileName((string)args[1]), out var library)
+                    || !Added<Sch.ISch_Component>(library, Sch.TObjectId.eSchComponent).Any(c => c.GetState_DesignItemId() == (string)args[2])) return null;
+                var component = (Sch.ISch_Component)SchObject(Sch.TObjectId.eSchComponent);
+                component.SetState_DesignItemId((string)args[2]);
+                return component;
+            });
+            SCH.GlobalVars.SchServer = server;
+            var document = HostObject.Create<IServerDocument>();
+            HostObject.Answer(document, "DoFileSave", true);
+            HostObject.Answer(DXP.GlobalVars.Client, "OpenNewDocument", document);
+
+            var controller = Load(files);
+            ((ProjectManager)controller.ProjectManager).Options.ForcePassivePinTypes = false;
+            controller.ImportLoaded(Path.Combine(dir, "out"), null, null);
+        }
+
+        private static rt_basic.TLocation Mils(int x, int y) => new rt_basic.TLocation { X = x * 10000, Y = y * 10000 };
+
+        [Fact]
+        public void SymbolLibraryV5IsImportedIntoAHostLibrary()
+        {
+            ImportSch(Write("parts.lib", @"EESchema-LIBRARY Version 2.4
+DEF LM358 U 0 20 Y Y 2 F N
+F0 ""U"" 0 200 50 H V L CNN
+F1 ""LM358"" 0 -200 50 H V L CNN
+DRAW
+P 4 1 1 10 -200 200 200 0 -200 -200 -200 200 f
+P 4 2 1 10 -200 200 200 0 -200 -200 -200 200 f
+X V- 4 -100 -300 150 U 50 50 0 1 W
+X + 3 -300 100 100 R 50 50 1 1 I
+X - 2 -300 -100 100 R 50 50 1 1 I
+X ~ 1 300 0 100 L 50 50 1 1 O
+X + 5 -300 100 100 R 50 50 2 1 I
+X - 6 -300 -100 100 R 50 50 2 1 I
+X ~ 7 300 0 100 L 50 50 2 1 O
+ENDDRAW
+ENDDEF
+DEF C C 0 10 N Y 1 F N
+F0 ""C"" 25 100 50 H V L CNN
+F1 ""C"" 25 -100 50 H V L CNN
+DRAW
+P 2 0 1 20 -80 -30 80 -30 N
+P 2 0 1 20 -80 30 80 30 N
+X ~ 1 0 150 110 D 50 50 1 1 P
+X ~ 2 0 -150 110 U 50 50 1 1 P
+ENDDRAW
+ENDDEF
+"));
+
+            var components = Added<Sch.ISch_Component>(schDocuments["parts.SchLib"], Sch.TObjectId.eSchComponent);
+            Assert.Equal(new[] { "LM358", "C" }, components.Select(c => c.GetState_DesignItemId()));
+            var lm358 = components[0];
+            Assert.Equal("U?", lm358.GetState_SchDesignator().GetState_Text());
+            Assert.Equal("LM358", lm358.GetState_SchComment().GetState_Text());
+            Assert.Single(partsAdded, lm358);
+            var pins = Added<Sch.ISch_Pin>(lm358, Sch.TObjectId.eSchPin);
+            Assert.Equal(7, pins.Count);
+            var plus = pins.Single(p => p.GetState_Designator() == "3");
+            Assert.Equal("+", plus.GetState_Name());
+            Assert.Equal(Sch.TPinElectrical.eElectricInput, plus.GetState_Electrical());
+            Assert.Equal(1000000, plus.GetState_PinLength());
+            // Connected at (-300, 100), pointing right at the body: the host's pin starts at the body and points left.
+            Assert.Equal(Mils(-200, 100), plus.GetState_Location());
+            Assert.Equal(Sch.TRotationBy90.eRotate180, plus.GetState_Orientation());
+            Assert.Equal(new[] { 0, 1, 1, 1, 2, 2, 2 }, pins.Select(p => p.GetState_OwnerPartId()));
+            Assert.Equal(Sch.TPinElectrical.eElectricPower, pins[0].GetState_Electrical());
+            Assert.Equal("", pins.Single(p => p.GetState_Designator() == "7").GetState_Name());
+            var bodies = Added<Sch.ISch_Polygon>(lm358, Sch.TObjectId.eSchPolygon);
+            Assert.Equal(new[] { 1, 2 }, bodies.Select(b => b.GetState_OwnerPartId()));
+            Assert.True(bodies[0].GetState_IsSolid());
+            Assert.Equal(Mils(200, 0), bodies[0].GetState_Vertex(2));
+
+            var capacitor = components[1];
+            Assert.Empty(partsAdded.Where(p => p.Equals(capacitor)));
+            Assert.All(Added<Sch.ISch_Pin>(capacitor, Sch.TObjectId.eSchPin), p => Assert.False(p.GetState_ShowDesignator()));
+            Assert.Equal(2, Added<Sch.ISch_Polygon>(capacitor, Sch.TObjectId.eSchPolyline).Count);
+        }
+
+        [Fact]
+        public void SchematicV5WithoutItsSymbolCacheIsImportedIntoAHostSheet()
+        {
+            ImportSch(Write("old.sch", @"EESchema Schematic File Version 4
+EELAYER 30 0
+EELAYER END
+$Descr A4 11693 8268
+encoding utf-8
+Sheet 1 1
+Title """"
+Date """"
+Rev """"
+Comp """"
+$EndDescr
+$Comp
+L Device:C C9
+U 1 1 5F00AA01
+P 4000 3000
+F 0 ""C9"" H 4115 3046 50  0000 L CNN
+F 1 ""22p"" H 4115 2955 50  0000 L CNN
+	1    4000 3000
+	1    0    0    -1
+$EndComp
+Wire Wire Line
+	4000 2850 4000 2600
+Wire Wire Line
+	4000 3150 4000 3400
+Text Label 4000 2600 0    50   ~ 0
+VIN
+$EndSCHEMATC
+"));
+
+            Assert.Equal(new[] { "old.SchDoc" }, schDocuments.Keys);
+            var sheet = schDocuments["old.SchDoc"];
+            Assert.Equal(82680000, sheet.GetState_CustomY());
+            // Without the cache the component holds its designator and value but no graphics.
+            var c9 = Added<Sch.ISch_Component>(sheet, Sch.TObjectId.eSchComponent).Single();
+            Assert.Equal("Device:C", c9.GetState_DesignItemId());
+            Assert.Equal("C9", c9.GetState_SchDesignator().GetState_Text());
+            Assert.Equal("22p", c9.GetState_SchComment().GetState_Text());
+            Assert.Equal(Mils(4000, 8268 - 3000), c9.GetState_Location());
+            var wires = Added<Sch.ISch_Wire>(sheet, Sch.TObjectId.eSchWire);
+            Assert.Equal(2, wires.Count);
+            Assert.Equal(Mils(4000, 8268 - 2600), wires[0].GetState_Vertex(2));
+            Assert.Equal("VIN", Added<Sch.ISch_NetLabel>(sheet, Sch.TObjectId.eSchNetLabel).Single().GetState_Text());
+        }
+
+        [Fact]
+        public void SchematicV6IsImportedIntoALibraryOfItsSymbolsAndItsSheets()
+        {
+            Write("sub.kicad_sch", @"(kicad_sch (version 20211123) (paper ""A5"")
+  (hierarchical_label ""IN"" (shape input) (at 10 10 0) (effects (font (size 1.27 1.27)))))");
+            ImportSch(Write("top.kicad_sch", @"(kicad_sch (version 20211123) (generator eeschema)
+  (paper ""A4"")
+  (lib_symbols
+    (symbol ""Device:C"" (pin_numbers hide) (in_bom yes) (on_board yes)
+      (property ""Reference"" ""C"" (id 0) (at 0.635 2.54 0))
+      (property ""Value"" ""C"" (id 1) (at 0.635 -2.54 0))
+      (symbol ""C_0_1"" (polyline (pts (xy -2.032 -0.762) (xy 2.032 -0.762)) (stroke (width 0.508)) (fill (type none))))
+      (symbol ""C_1_1""
+        (pin passive line (at 0 3.81 270) (length 2.794) (name ""~"") (number ""1""))
+        (pin passive line (at 0 -3.81 90) (length 2.794) (name ""~"") (number ""2""))))
+    (symbol ""power:GND"" (power) (in_bom yes) (on_board yes)
+      (property ""Reference"" ""#PWR"" (id 0) (at 0 -6.35 0))
+      (property ""Value"" ""GND"" (id 1) (at 0 -3.81 0))
+      (symbol ""GND_1_1"" (pin power_in line (at 0 0 270) (length 0) (name ""GND"") (number ""1"")))))
+  (junction (at 100.33 50.8) (diameter 0) (color 0 0 0 0))
+  (wire (pts (xy 100.33 49.53) (xy 100.33 50.8)) (stroke (width 0) (type default)) (uuid w1))
+  (wire (pts (xy 100.33 50.8) (xy 120.65 50.8)) (stroke (width 0) (type default)) (uuid w2))
+  (label ""VOUT"" (at 110 50.8 0) (effects (font (size 1.27 1.27)) (justify left bottom)) (uuid l1))
+  (symbol (lib_id ""Device:C"") (at 100.33 45.72 0) (unit 1) (uuid c4)
+    (property ""Reference"" ""C4"" (id 0) (at 0 0 0)) (property ""Value"" ""100n"" (id 1) (at 0 0 0)))
+  (symbol (lib_id ""Device:C"") (at 120.65 54.61 90) (unit 1) (uuid c5)
+    (property ""Reference"" ""C5"" (id 0) (at 0 0 0)) (property ""Value"" ""1u"" (id 1) (at 0 0 0)))
+  (symbol (lib_id ""power:GND"") (at 100.33 60.96 0) (unit 1) (uuid g1)
+    (property ""Reference"" ""#PWR01"" (id 0) (at 0 0 0)) (property ""Value"" ""GND"" (id 1) (at 0 0 0)))
+  (sheet (at 130 40) (size 20 10) (uuid s1)
+    (property ""Sheet name"" ""Sub"" (id 0) (at 130 39 0))
+    (property ""Sheet file"" ""sub.kicad_sch"" (id 1) (at 130 51 0))
+    (pin ""IN"" input (at 130 45 180) (effects (font (size 1.27 1.27)))))
+)"));
+
+            var library = Added<Sch.ISch_Component>(schDocuments["top.SchLib"], Sch.TObjectId.eSchComponent);
+            Assert.Equal(new[] { "Device:C", "power:GND" }, library.Select(c => c.GetState_DesignItemId()));
+            Assert.Equal(2, Added<Sch.ISch_Pin>(library[0], Sch.TObjectId.eSchPin).Count);
+
+            var top = schDocuments["top.SchDoc"];
+            var capacitors = Added<Sch.ISch_Component>(top, Sch.TObjectId.eSchComponent);
+            Assert.Equal(new[] { "C4", "C5" }, capacitors.Select(c => c.GetState_SchDesignator().GetState_Text()));
+            Assert.Equal(new[] { "100n", "1u" }, capacitors.Select(c => c.GetState_SchComment().GetState_Text()));
+            Assert.All(capacitors, c => Assert.Equal("Device:C", c.GetState_DesignItemId()));
+            Assert.Equal(Mils(3950, 8268 - 1800), capacitors[0].GetState_Location());
+            Assert.Equal(Sch.TRotationBy90.eRotate90, capacitors[1].GetState_Orientation());
+            var ground = Added<Sch.ISch_PowerObject>(top, Sch.TObjectId.eSchPowerObject).Single();
+            Assert.Equal("GND", ground.GetState_Text());
+            Assert.Equal(Sch.TPowerObjectStyle.GndPower, ground.GetState_Style());
+            Assert.Equal(2, Added<Sch.ISch_Wire>(top, Sch.TObjectId.eSchWire).Count);
+            Assert.Single(Added<Sch.ISch_Junction>(top, Sch.TObjectId.eSchJunction));
+            Assert.Equal("VOUT", Added<Sch.ISch_NetLabel>(top, Sch.TObjectId.eSchNetLabel).Single().GetState_Text());
+
+            var sheetSymbol = Added<Sch.ISch_SheetSymbol>(top, Sch.TObjectId.eSchSheetSymbol).Single();
+            Assert.Equal("sub.SchDoc", sheetSymbol.GetState_SchSheetFileName().GetState_Text());
+            var entry = Added<Sch.ISch_SheetEntry>(sheetSymbol, Sch.TObjectId.eSchSheetEntry).Single();
+            Assert.Equal("IN", entry.GetState_Name());
+            Assert.Equal(Sch.TPortIO.P_Input, entry.GetState_IOType());
+            Assert.Equal((1772 - 1575) * 10000, entry.GetState_DistanceFromTop());
+            var port = Added<Sch.ISch_Port>(schDocuments["sub.SchDoc"], Sch.TObjectId.eSchPort).Single();
+            Assert.Equal("IN", port.GetState_Name());
+            Assert.Equal(Sch.TPortIO.P_Input, port.GetState_IOType());
+        }
+
+        [Fact]
+        public void AFileThatIsMissingIsRefusedWithAMessage()
+        {
+            var error = Console.Error;
+            var message = new StringWriter();
+            Console.SetError(message);
+            try
+            {
+                var controller = Load(Path.Combine(dir, "gone.kicad_sch"));
+                Assert.Empty(ProjectOf(controller).Documents);
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            Assert.Contains("gone.kicad_sch", message.ToString());
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Interop;
 using Melnotro.Designer.InteractiveProperties.Contracts;
@@ -26,6 +27,29 @@ namespace InteractiveProperties.Tests
             viewModel.Height = 20;
             Assert.Equal(400, host.GetState_Corner().X);
             Assert.Equal(70, host.GetState_Corner().Y);
+        }
+
+        /// <summary>A mixed selection shows the first line's width as not defined; a chosen width reaches every line.</summary>
+        [Fact]
+        public void LinesOfTwoWidthsShowTheFirstAsNotDefinedAndAnEditReachesEveryLine()
+        {
+            var hosts = new List<ISch_Line>();
+            var viewModel = new SchLineViewModel();
+            ((IViewModel)viewModel).DataObjects = new[] { TSize.eSmall, TSize.eMedium, TSize.eMedium }.Select(size =>
+            {
+                var dataObject = SchClassicViewModelsTests.DataObject<ISch_Line>(TObjectId.eLine, false, out var host);
+                host.SetState_LineWidth(size);
+                hosts.Add(host);
+                return dataObject;
+            }).ToList();
+            var lineWidth = viewModel.GetPropertyByName(nameof(viewModel.LineWidth));
+
+            Assert.Equal(TSize.eSmall, viewModel.LineWidth);
+            Assert.False(viewModel.GetPropertyValueDefined(lineWidth));
+
+            viewModel.LineWidth = TSize.eLarge;
+            Assert.All(hosts, host => Assert.Equal(TSize.eLarge, host.GetState_LineWidth()));
+            Assert.True(viewModel.GetPropertyValueDefined(lineWidth));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using Autofac;
@@ -54,6 +55,42 @@ namespace InteractiveProperties.Tests
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The build installs the providers beside 119, as the host does: the catalog that 119's
+        /// loader makes over its own output folder, with the file name PropertyProviderManager
+        /// gives for the harness, system-design and variant manager kinds, loads the kind's data
+        /// model and views, which export its configurators. Mono can't list every type of these
+        /// WPF-typed assemblies, so the loader's part scan is not run here: the exports are read
+        /// from the types that load.
+        /// </summary>
+        [Theory]
+        [InlineData("Harness", 2)]
+        [InlineData("SD", 1)]
+        [InlineData("VM", 2)]
+        public void TheLoadersCatalogOver119sOwnFolderLoadsTheProvidersOfAKind(string provider, int configurators)
+        {
+            var folder = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "InteractiveProperties.Tests"), "119_MelnotroDesignerInteractivePrope");
+            var catalog = new DirectoryCatalog(folder, "InteractiveProperties.Providers." + provider + ".*.dll");
+
+            var prefix = "InteractiveProperties.Providers." + provider + ".";
+            Assert.Equal(new[] { prefix + "DataModel.dll", prefix + "Views.dll" }, catalog.LoadedFiles.Select(Path.GetFileName).OrderBy(name => name));
+            var exported = catalog.LoadedFiles.Select(System.Reflection.Assembly.LoadFrom).SelectMany(LoadableTypes)
+                .Where(type => type.GetCustomAttributes(typeof(ExportAttribute), false).Cast<ExportAttribute>().Any(export => export.ContractType == typeof(IPluginDependencyContainerConfigurator)));
+            Assert.Equal(configurators, exported.Count());
+        }
+
+        private static Type[] LoadableTypes(System.Reflection.Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(type => type != null).ToArray();
             }
         }
 

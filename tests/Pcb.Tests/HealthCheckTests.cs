@@ -5,6 +5,7 @@ using DXP;
 using Host;
 using Interop;
 using Melnotro.HealthChecker;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.DataObjects.Documents.HealthCheckDataObjects;
 using Melnotro.HealthChecker.Records;
 using PCBInterfaces;
 using RT_AnalyticsMonitorInterface;
@@ -106,8 +107,10 @@ namespace Pcb.Tests
             Assert.Same(region, zeroArea.GetPrimitive());
             Assert.Contains("done eHC_ZeroAreaShapes", observer.Events);
 
-            duplicate.Fix();
-            duplicate.Fix();
+            // Fixed as the panel's board health check fixes an issue: through its data object.
+            var issue = new HealthCheckIssueDataObject(duplicate, 0, null, null);
+            Assert.True(issue.Fix());
+            Assert.True(issue.Fix());
             Assert.Equal(new[] { "PCB:Reannotate(Method=AX-AY)" }, host.Sent);
         }
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Melnotro.Performance;
-using Melnotro.Performance.Communication;
 using Melnotro.Performance.DxpSdk;
 using Melnotro.Performance.Monitor;
 using Xunit;
@@ -37,13 +36,14 @@ namespace Performance.Tests
             public void Dispose() => DumpCallstacksEvent = null;
         }
 
-        private static (Watcher, RecordingCapturer, DxpPerformanceMonitorClient) Watch(Process process, bool warmUp = true)
+        private static (Watcher, RecordingCapturer, RT_PerformanceMonitor.IPerformanceMonitorClient) Watch(Process process, bool warmUp = true)
         {
             var sessionId = Guid.NewGuid().ToString("N");
             var capturer = new RecordingCapturer();
             var watcher = new Watcher(process, sessionId, capturer);
             watcher.StartWatching();
-            var client = new DxpPerformanceMonitorClient(new PerformanceMonitorClient(sessionId), null);
+            // The client as the host gets it from 045's entry, for the session it started the monitor with.
+            var client = new Factory().CreatePerformanceMonitorClient(sessionId, null);
             // Events sent before the pipe is up are dropped by design: wait until the watcher hears one.
             var started = Stopwatch.StartNew();
             while (warmUp && Volatile.Read(ref capturer.NormalRateRequests) == 0 && started.ElapsedMilliseconds < 10000)

@@ -89,8 +89,8 @@ namespace ProjectDialogs.Tests
         public void UrlQueryNamesTheProjectToAdd()
         {
             ParameterParser parser = Parser();
-            IDictionary<string, string> query = parser.ParseUrlParameters("dxp://VersionControl:AddProject_URL?ProjectGUID=ab%2Dcd");
-            Assert.Equal("ab-cd", query["ProjectGUID"]);
+            IDictionary<string, string> query = parser.ParseUrlParameters("dxp://VersionControl:AddProject_URL?ProjectGUID=ab%2Dcd&Mode=PCBCopper&SilentMode=true");
+            Assert.Equal(new Dictionary<string, string> { { "ProjectGUID", "ab-cd" }, { "Mode", "PCBCopper" }, { "SilentMode", "true" } }, query);
 
             // The project is found by its managed GUID without regard to case; one under VCS is not added twice.
             Assert.Null(parser.GetVcsAddProjectCommandData("ProjectGUID=" + query["ProjectGUID"]));

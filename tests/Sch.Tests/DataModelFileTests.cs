@@ -1,11 +1,15 @@
 using System.IO;
+using System.Linq;
 using Autofac;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel;
 using Melnotro.Sch.DataModel.FileFormats;
 using Melnotro.Sch.DataModel.ImportExport.Types;
+using Melnotro.Sch.DataModel.EngineObjects;
+using Melnotro.Sch.DataModel.EngineObjects.Iterator;
 using Melnotro.Sch.DataModel.Objects;
 using Melnotro.Sch.DataModel.Serialization;
+using Melnotro.Sch.DataModel.Utils;
 using rt_basic;
 using RT_SchDataModel;
 using Rt_Schematic;
@@ -34,6 +38,12 @@ namespace Sch.Tests
 
             Assert.True(SchDataModel.Instance.ExportObject(sheet, path, TSerializerType.eBinary, TFileFormatVersion.eV5, null, out string error), error);
 
+            // The binary form is a compound file with one stream for each section.
+            using (var storage = OpenMcdf.RootStorage.OpenRead(path))
+            {
+                Assert.Equal(new[] { "Additional", "FileHeader", "Storage" }, storage.EnumerateEntries().Select(entry => entry.Name).OrderBy(name => name));
+                Assert.True(storage.OpenStream("FileHeader").Length > 0);
+            }
             FileFormatBase format = SchDataModel.Instance.GetFileFormat(TFileFormatVersion.eFileFormatCurrent);
             var loadedSheet = new SchDataSheet(null, TObjectId.eSheet);
             var loadedWire = new SchDataWire(null, TObjectId.eWire);
@@ -67,6 +77,68 @@ namespace Sch.Tests
             Assert.Equal(-1, loadedWire.GetOwnerIndexForSave());
             Assert.Equal(2, loadedWire.GetVertices().Count());
             Assert.Equal(90, loadedWire.GetVertices().GetLocation(2).X);
+        }
+
+        /// <summary>The sheet's components with their comment and pins, its ports, net labels and wires, one a line.</summary>
+        private static string Describe(SchSheet sheet) => string.Join("\n",
+            new SchIterator(sheet, TLookupDepth.eSingleLevel, new TObjectSet(TObjectId.eComponent, TObjectId.ePort, TObjectId.eNetLabel, TObjectId.eWire)).Select(item => item switch
+            {
+                SchComponent component => $"{component.GetState_Designator().GetState_Text()} {component.GetState_LibReference()} {component.GetState_Comment().GetState_Text()}" +
+                    string.Concat(new SchIterator(component, TLookupDepth.eSingleLevel, TObjectId.ePin).Cast<SchPin>().Select(pin =>
+                        $" [{pin.GetState_Designator()} {pin.GetState_Name()} {pin.GetState_PinLength()} {pin.GetState_Orientation()} {pin.GetState_Electrical()} {pin.GetState_Location().X},{pin.GetState_Location().Y}]")),
+                SchPort port => $"port {port.GetState_Name()} {port.GetState_IOType()} {port.GetState_Width()} font {port.GetState_FontId()}",
+                SchWire wire => $"wire {wire.GetState_Vertex(1).X},{wire.GetState_Vertex(1).Y} {wire.GetState_Vertex(2).X},{wire.GetState_Vertex(2).Y}",
+                _ => $"label {item.GetState_Text()}",
+            }));
+
+        [Theory]
+        [InlineData(TSerializerType.eBinary)]
+        [InlineData(TSerializerType.eASCII1)]
+        public void SheetSavedInEitherV5FormKeepsItsDesignatorsLibraryReferencesPinsAndPort(TSerializerType form)
+        {
+            IoCProvider.SetContainer(SchDesign.Container);
+            var sheet = SchDesign.TwoResistorSheet();
+            string path = TempFile("resistors-" + form + ".SchDoc");
+
+            Assert.True(SaveLoadUtilsBase.SaveSheetFile(sheet, path, form, TFileFormatVersion.eFileFormatVersion_Melnotro5, false));
+            var loaded = SchDesign.Create<SchSheet>(TObjectId.eSheet);
+            Assert.True(SaveLoadUtilsBase.LoadSheetFile(loaded, path, form, TFileFormatVersion.eFileFormatVersion_Melnotro5, false));
+
+            Assert.Contains("R1 RES 1k [1 A1 1000000 ", Describe(sheet));
+            Assert.Contains("port OUT " + TPortIO.ePortOutput + " 3000000", Describe(sheet));
+            Assert.Equal(Describe(sheet), Describe(loaded));
+        }
+
+        [Fact]
+        public void SvgExportOfASheetDrawsItsWiresAndComponentsPins()
+        {
+            IoCProvider.SetContainer(SchDesign.Container);
+            var sheet = SchDesign.TwoResistorSheet();
+            sheet.SetState_AreaColor(0xFFFFFF);
+            var wire = new SchIterator(sheet, TLookupDepth.eSingleLevel, TObjectId.eWire).Cast<SchWire>().First();
+            wire.SetState_Color(0xFF0000);
+            // The data model's painter; the host's preferences and wire manager stand in.
+            var painter = (Melnotro.Sch.Painter.SchPainter)PainterFactory.Instance.GetPainter();
+            painter.Context.Preferences = Interop.HostObject.Create<SCHInterfaces.IPreferences>();
+            painter.Context.WireManager = Interop.HostObject.Create<SCHInterfaces.IWirerManager>();
+            painter.Context.Settings.Optimized = true; // no text: fonts need WPF
+            string path = TempFile("resistors.svg");
+
+            // 250 by 200 pixels over (-500, -500)-(2000, 1500) mils: 10 mils a pixel.
+            painter.SetVirtualRectOnRect(new TRect { Right = 250, Bottom = 200 }, -5000000, 15000000, 20000000, -5000000);
+            painter.Export_ToSvg(sheet, path);
+
+            string svg = File.ReadAllText(path);
+            string png = svg.Substring(svg.IndexOf("base64,") + 7).Split('"')[0];
+            using (var bitmap = new System.Drawing.Bitmap(new MemoryStream(System.Convert.FromBase64String(png))))
+            {
+                int wireColor = System.Drawing.Color.Blue.ToArgb();
+                // The wire from R1-1 to R2-1 runs at y 0 from x 100 to 1100 mils: row 150, columns 60 to 160.
+                Assert.All(new[] { 65, 80, 120, 155 }, x => Assert.Equal(wireColor, bitmap.GetPixel(x, 150).ToArgb()));
+                Assert.NotEqual(wireColor, bitmap.GetPixel(100, 120).ToArgb());
+                // R1's free pin 2 runs at y 1000 from x 0 to 100 mils.
+                Assert.NotEqual(bitmap.GetPixel(55, 70).ToArgb(), bitmap.GetPixel(55, 50).ToArgb());
+            }
         }
 
         [Fact]

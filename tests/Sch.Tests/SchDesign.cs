@@ -1,3 +1,4 @@
+using System.Linq;
 using Autofac;
 using Basic;
 using Interop;
@@ -6,6 +7,7 @@ using Melnotro.Sch.DataModel;
 using Melnotro.Sch.DataModel.EngineObjects;
 using Melnotro.Sch.DataModel.EngineObjects.BaseObjects;
 using Melnotro.Sch.DataModel.EngineObjects.Interfaces;
+using Melnotro.Sch.DataModel.EngineObjects.Iterator;
 using Melnotro.Sch.Interfaces.Objects;
 using rt_basic;
 using RT_ClientServerInterface;
@@ -61,6 +63,7 @@ namespace Sch.Tests
             {
                 var pin = Create<SchPin>(TObjectId.ePin);
                 pin.SetState_Designator(pinDesignator);
+                pin.SetState_Name("A" + pinDesignator);
                 pin.SetState_Location(At(x, y));
                 pin.SetState_PinLength(100);
                 pin.SetState_Orientation(TRotationBy90.eRotate0);
@@ -69,6 +72,40 @@ namespace Sch.Tests
             }
 
             return component;
+        }
+
+        /// <summary>
+        /// R1 (comment 1k) and R2, library reference RES, with pins 1 and 2 each (length 100 mil,
+        /// pointing right); R1-1 is wired to R2-1 and labelled MID, R2-2 is wired to the output port
+        /// OUT; R1-2 hangs free. Coordinates in mils, 10000 units each.
+        /// </summary>
+        public static SchSheet TwoResistorSheet()
+        {
+            const int mil = 10000;
+            var sheet = Create<SchSheet>(TObjectId.eSheet);
+            var r1 = Component("R1", ("1", 0, 0), ("2", 0, 1000 * mil));
+            var r2 = Component("R2", ("1", 1000 * mil, 0), ("2", 1000 * mil, 1000 * mil));
+            r1.SetState_LibReference("RES");
+            r2.SetState_LibReference("RES");
+            r1.GetState_Comment().SetState_Text("1k");
+            foreach (var pin in new SchIterator(r1, RT_SchDataModel.TLookupDepth.eSingleLevel, TObjectId.ePin).Concat(new SchIterator(r2, RT_SchDataModel.TLookupDepth.eSingleLevel, TObjectId.ePin)))
+            {
+                ((SchPin)pin).SetState_PinLength(100 * mil);
+            }
+            var label = Create<SchNetLabel>(TObjectId.eNetLabel);
+            label.SetState_Text("MID");
+            label.SetState_Location(At(500 * mil, 0));
+            var port = Create<SchPort>(TObjectId.ePort);
+            port.SetState_Name("OUT");
+            port.SetState_IOType(TPortIO.ePortOutput);
+            port.SetState_Width(300 * mil);
+            port.SetState_Location(At(1500 * mil, 1000 * mil));
+            foreach (var schObject in new ISch_BasicContainer[] { r1, r2, Wire(At(100 * mil, 0), At(1100 * mil, 0)), Wire(At(1100 * mil, 1000 * mil), At(1500 * mil, 1000 * mil)), label, port })
+            {
+                sheet.AddSchObject(schObject);
+            }
+
+            return sheet;
         }
 
         public static SchWire Wire(TLocation from, TLocation to)

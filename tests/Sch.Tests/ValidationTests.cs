@@ -51,13 +51,22 @@ namespace Sch.Tests
         /// </summary>
         private static List<ISchViolation> Check(params ISch_BasicContainer[] objects)
         {
-            var project = new ProjectData(new IdGenerator(), HostObject.Create<IProjectContainer>(), "/Design/Erc.PrjPcb");
             var sheet = Create<SchSheet>(TObjectId.eSheet);
             foreach (var schObject in objects)
             {
                 sheet.AddSchObject(schObject);
             }
 
+            return Check(Compile(sheet));
+        }
+
+        private static List<ISchViolation> Check(Melnotro.Sch.Compilation.Model.CompiledData compiledData) =>
+            new ProjectValidatorProvider().GetCheckEngine().RunLimitAndOrderByRelevance(compiledData, ProjectValidator.DefaultCheckTypes,
+                compiledData.ProjectOptions.ErrorReporting, compiledData.ProjectOptions.ERCConnectionMatrix, 1000).ToList();
+
+        private static Melnotro.Sch.Compilation.Model.CompiledData Compile(SchSheet sheet)
+        {
+            var project = new ProjectData(new IdGenerator(), HostObject.Create<IProjectContainer>(), "/Design/Erc.PrjPcb");
             var dataSheet = (ISchDataSheet)((IDataObjectOwner)sheet).GetDataObject();
             project.AddSchematicIfNotExists(SchematicBuilder.Build("/Design/Erc.SchDoc", dataSheet, project.IdGenerator, SchematicDataState.Complete).GetSchematicData());
 
@@ -67,11 +76,8 @@ namespace Sch.Tests
             var structure = new ProjectStructureBuilder(project.Schematics, options).Build();
             var annotations = new Annotations(new AnnotationDataContainer());
             var hierarchies = HierarchyBuilder.Build(project, structure, options, annotations);
-            var compiledData = ProjectCompiler.CreateCompiledData(project, structure, hierarchies, options, new List<ProjectVariant>(), annotations,
+            return ProjectCompiler.CreateCompiledData(project, structure, hierarchies, options, new List<ProjectVariant>(), annotations,
                 default, HostObject.Create<IOriginalProjectProvider>(), CompilationSettings.CreateDefault());
-
-            var engine = new ProjectValidatorProvider().GetCheckEngine();
-            return engine.RunLimitAndOrderByRelevance(compiledData, ProjectValidator.DefaultCheckTypes, options.ErrorReporting, options.ERCConnectionMatrix, 1000).ToList();
         }
 
         [Fact]
@@ -91,6 +97,21 @@ namespace Sch.Tests
             Assert.Equal("/Design/Erc.SchDoc", unconnected.DocumentPath());
             Assert.StartsWith("Unconnected Pin R1-2 at ", unconnected.Description());
             Assert.DoesNotContain(violations, v => v.ErrorKind != TErrorKind.eErrDuplicateComponentDesignator && v.ErrorKind != TErrorKind.UnconnectedLine);
+        }
+
+        [Fact]
+        public void AnUnconnectedPinReachesTheHostsMessagesAtItsConnectionMatrixLevel()
+        {
+            var compiledData = Compile(TwoResistorSheet());
+            var project = new Melnotro.Sch.Compilation.Adapters.ProjectAdapter(compiledData);
+            var messages = new List<string>();
+            var messagesManager = HostObject.Create<IMessagesManager>();
+            HostObject.Answer(messagesManager, "AddMessage", args => { messages.Add(args[0] + " " + args[1]); return null; });
+
+            new ViolationManagerConsumer().Consume(Check(compiledData), project.ViolationManager, true);
+            project.ViolationManager.PopulateMessagesManager(messagesManager, false);
+
+            Assert.StartsWith("[Warning] Unconnected Pin R1-2 at ", Assert.Single(messages));
         }
 
         private static NoErc Marker(string connectionPairs, params TErrorKind[] errorKinds) =>

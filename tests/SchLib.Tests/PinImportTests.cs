@@ -11,16 +11,17 @@ namespace SchLib.Tests
         [Fact]
         public void ClipboardLinesBecomePinsWithTheirNamesAndTypes()
         {
-            var import = new PinImportWizardViewModel("1\tVCC\tpower\r\n\r\n2\tOUT\topen collector\n\tIN\tsomething\n");
+            var import = new PinImportWizardViewModel("1\tVCC\tpower\r\n\r\n2\tOUT\topen collector\n\tIN\tsomething\n4\tA\tinput\n5\tY\tOutput\n");
             var wizard = new SymbolWizardViewModel(false);
 
             wizard.ImportPins(import.Lines);
 
-            Assert.Equal(new[] { "1", "2", "3" }, wizard.Pins.Select(p => p.Designator).ToArray());
-            Assert.Equal(new[] { "VCC", "OUT", "IN" }, wizard.Pins.Select(p => p.Name).ToArray());
-            Assert.Equal(new[] { TPinElectrical.eElectricPower, TPinElectrical.eElectricOpenCollector, TPinElectrical.eElectricPassive },
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, wizard.Pins.Select(p => p.Designator).ToArray());
+            Assert.Equal(new[] { "VCC", "OUT", "IN", "A", "Y" }, wizard.Pins.Select(p => p.Name).ToArray());
+            Assert.Equal(new[] { TPinElectrical.eElectricPower, TPinElectrical.eElectricOpenCollector, TPinElectrical.eElectricPassive, TPinElectrical.eElectricInput, TPinElectrical.eElectricOutput },
                 wizard.Pins.Select(p => p.ElectricalType).ToArray());
-            Assert.Equal(3, wizard.PinCount);
+            Assert.Equal(5, wizard.PinCount);
+            Assert.Equal(8, wizard.ElectricalTypes.Count());
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GalroZo.Source_Code;
@@ -101,19 +102,36 @@ namespace SelsaRix.Tests
         }
 
         [Fact]
-        public void GenPartNumberLineAddsTheCatalogsNextPartNumberToIt()
+        public void GenPartNumberLineWritesEachNewComponentsNumberIntoItsParametersAndKeepsAnExistingOne()
         {
-            var catalog = _api.ImportPartCatalog(new JObject { ["name"] = "Boards", ["sourceProduct"] = "Melnotro", ["sourceId"] = "boards-1" }.ToString()).Single();
+            string kept = "KEPT-" + Guid.NewGuid().ToString("N");
+            var catalog = _api.ImportPartCatalog(new JObject { ["name"] = "Boards", ["sourceProduct"] = "Melnotro", ["sourceId"] = "boards-1",
+                ["items"] = new JArray(new JObject { ["name"] = "IND-10U", ["partNumber"] = kept }) }.ToString()).Single();
             var store = new ConfigurationStore<ConfigurationModelMelnotro>();
             var configuration = store.GetConfiguration();
             configuration.SelsaRixCatalog = new NameValuePair<string>(catalog.Name, catalog.Id);
             store.SaveConfiguration(configuration);
+            var numbered = Part("IND-10U", "10u");
+            HostObject.Answer(numbered, "DM_ParameterCount", 1);
+            HostObject.Answer(numbered, "DM_Parameters", Parameter("Part Number", kept));
+            var parts = new[] { Part("RES-4K7", "4k7"), Part("CAP-1U", "1u"), numbered };
+            HostObject.Answer(_document, "DM_ComponentCount", parts.Length);
+            HostObject.Answer(_document, "DM_Components", args => parts[(int)args[0]]);
+            HostObject.Answer(_project, "DM_CurrentProjectVariant", null);
+            var parameters = parts.Select(p => new List<ISch_BasicContainer>()).ToArray();
+            var symbols = parts.Select((p, i) => Symbol(p.DM_LibraryReference(), parameters[i])).ToArray();
+            var schematic = HostObject.Create<ISch_Sheet>();
+            HostObject.Answer(schematic, "SchIterator_Create", args => Iterator(symbols));
+            SCH.GlobalVars.SchServer = HostObject.Create<ISch_ServerInterface>();
+            HostObject.Answer(SCH.GlobalVars.SchServer, "GetSchDocumentByPath", schematic);
 
             _host.Run("GalroZo:GenPartNumber");
 
-            Assert.Equal(catalog.Id, _api.GetCatalogListByPartNumber("Boards-00001").Single().Id);
-            Assert.Contains(UIHelper.Messages, m => m.StartsWith("Part number Boards-00001 successfully added to catalog"));
-            Assert.Equal("Boards-00002", _api.GetNextPartNumber(catalog.Id).PartNumber);
+            // The kept part's number is looked up first, so it takes Boards-00003 from the catalog unused.
+            Assert.Equal(new[] { "Boards-00001", "Boards-00002" },
+                parameters.Take(2).Select(list => list.Cast<ISch_Parameter>().Single(p => p.GetState_Name() == "Part Number").GetState_Text()));
+            Assert.Empty(parameters[2]);
+            Assert.Equal(catalog.Id, _api.GetCatalogListByPartNumber("Boards-00002").Single().Id);
         }
 
         // The CreateBOM line stops under Mono at its WPF confirmation (BomExportMessage); what it runs
@@ -189,11 +207,19 @@ namespace SelsaRix.Tests
             return iterator;
         }
 
-        private static ISch_Component Symbol(string libraryReference)
+        // A placed symbol; the parameters added to it are kept in the given list.
+        private static ISch_Component Symbol(string libraryReference, List<ISch_BasicContainer> parameters = null)
         {
+            parameters = parameters ?? new List<ISch_BasicContainer>();
             var symbol = HostObject.Create<ISch_Component>();
             HostObject.Answer(symbol, "GetState_LibReference", libraryReference);
-            HostObject.Answer(symbol, "SchIterator_Create", args => Iterator());
+            HostObject.Answer(symbol, "SchIterator_Create", args => Iterator(parameters.ToArray()));
+            HostObject.Answer(symbol, "AddSchParameter", args =>
+            {
+                var parameter = HostObject.Create<ISch_Parameter>();
+                parameters.Add(parameter);
+                return parameter;
+            });
             return symbol;
         }
 

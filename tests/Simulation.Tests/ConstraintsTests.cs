@@ -28,6 +28,8 @@ namespace Simulation.Tests
         private class Scope : BaseScopeData, IScopeData
         {
             public string Name { get; set; }
+            public string Identity => Name;
+            public ScopeType Type => ScopeType.None;
             public override string ToString() => Name;
         }
 

@@ -27,7 +27,7 @@ namespace Simulation.Tests
 {
     public class DesignConstraintModelTests
     {
-        private class Rule : IRuleData
+        internal class Rule : IRuleData
         {
             public string Identity { get; set; }
             public RuleType RuleType { get; set; }
@@ -36,7 +36,7 @@ namespace Simulation.Tests
             public uint InternalPriority { get; set; }
         }
 
-        private static IConstraintData Constraint(params IRuleData[] rules)
+        internal static IConstraintData Constraint(params IRuleData[] rules)
         {
             var constraint = HostObject.Create<IConstraintData>();
             HostObject.Answer(constraint, "Rules", rules);
@@ -44,7 +44,7 @@ namespace Simulation.Tests
         }
 
         /// <summary>The host's editing service: one transaction, whose commit actions run when the outermost step ends.</summary>
-        private static IEditingService Editing()
+        internal static IEditingService Editing()
         {
             var editing = HostObject.Create<IEditingService>();
             var depth = 0;
@@ -82,7 +82,7 @@ namespace Simulation.Tests
             return editing;
         }
 
-        private static DesignConstraintModel Model(IConstraintData source, IDialogsProvider dialogs, IAnalyticsService analytics) =>
+        internal static DesignConstraintModel Model(IConstraintData source, IDialogsProvider dialogs, IAnalyticsService analytics) =>
             new DesignConstraintModel(new ConstraintsType(false), null, source, Editing(), HostObject.Create<IComparisonService>(),
                 HostObject.Create<IValidationService>(), HostObject.Create<IViolationService>(),
                 HostObject.Create<INavigationService>(), dialogs, analytics);

@@ -19,14 +19,15 @@ using Xunit;
 
 namespace Simulation.Tests
 {
-    public class PdnaConfigurationTests
+    public partial class PdnaConfigurationTests
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "pdna-" + Guid.NewGuid().ToString("N"));
 
         /// <summary>
         /// A board of three nets: U1 feeds VIN, R1 joins VIN to VOUT, U2 draws from VOUT; all return on GND.
+        /// With vias, VIN has two and VOUT and GND one each, 10 mil drills.
         /// </summary>
-        private IPCB_Board Board(string fileName)
+        private IPCB_Board Board(string fileName, bool vias = false)
         {
             var primitives = new List<IPCB_Primitive>();
             var nets = new Dictionary<string, IPCB_Net>();
@@ -57,6 +58,16 @@ namespace Simulation.Tests
                 }
                 HostObject.Answer(component, "GroupIterator_Create", args => Iterator<IPCB_GroupIterator>(pads));
                 primitives.Add(component);
+            }
+
+            foreach (string net in vias ? new[] { "VIN", "VIN", "VOUT", "GND" } : new string[0])
+            {
+                var via = HostObject.Create<IPCB_Via>();
+                Answer(via, TObjectId.eViaObject, "via-" + primitives.Count);
+                HostObject.Answer(via, "GetState_Net", nets[net]);
+                HostObject.Answer(via, "GetState_XLocation", 10000 * primitives.Count);
+                HostObject.Answer(via, "GetState_HoleSize", 100000);
+                primitives.Add(via);
             }
 
             var board = HostObject.Create<IPCB_Board>();

@@ -2,21 +2,27 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Autofac;
 using DXP;
 using Host;
 using Infrastructure.Messaging.Implementation;
 using Interop;
+using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.VM.DataModel;
 using Melnotro.VariantManager.Contracts.DataModel.Enums;
 using Melnotro.VariantManager.Contracts.DataModel.Objects;
 using Melnotro.VariantManager.Contracts.Integration;
 using Melnotro.VariantManager.DataModel;
 using Melnotro.VariantManager.DataModel.Objects;
+using Melnotro.VariantManager.DxpIntegration;
 using Melnotro.VariantManager.IppIntegration;
 using Melnotro.VariantManager.Repositories;
 using Melnotro.VariantManager.Services;
 using Melnotro.VariantManager.UI.ViewModels;
 using Melnotro.VariantManager.UI.ViewModels.Common;
 using Melnotro.VariantManager.UI.ViewModels.Variants;
+using RT_ClientServerInterface;
 using RT_Workspace;
 using Xunit;
 using IComponent = RT_Workspace.IComponent;
@@ -159,14 +165,18 @@ namespace VariantManager.Tests
             var proxy = new CommandProxyManager();
             new MainViewModel(Enumerable.Empty<IContentViewModel>(), proxy, repository, document, new Messenger());
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-            var currentDirectory = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = folder;
-            // Presses Save in the dialog, which offers the default name in the current folder.
+            // Types the file's full path into (Mono's) save dialog, which opens in the folder it last used, and presses Save.
             var timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += (sender, args) =>
             {
+                const System.Reflection.BindingFlags field = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
                 foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
                 {
+                    var dialog = form.GetType().GetField("owner", field)?.GetValue(form) as System.Windows.Forms.FileDialog;
+                    if (typeof(System.Windows.Forms.FileDialog).GetField("fileNameComboBox", field)?.GetValue(dialog) is System.Windows.Forms.ComboBox name)
+                    {
+                        name.Text = Path.Combine(folder, "Variants.txt");
+                    }
                     (form.AcceptButton as System.Windows.Forms.Button)?.PerformClick();
                 }
             };
@@ -178,7 +188,6 @@ namespace VariantManager.Tests
             finally
             {
                 timer.Stop();
-                Environment.CurrentDirectory = currentDirectory;
             }
 
             Assert.Equal("Component name\tDesignator\tLite\n\n10k\tR1\tLite\n10k\tR2\t\n", File.ReadAllText(Path.Combine(folder, "Variants.txt")));
@@ -222,6 +231,55 @@ namespace VariantManager.Tests
         }
 
         [Fact]
+        public void VariantsAddedAndDeletedInTheVariantsViewReachTheProjectOnSave()
+        {
+            var project = new StandInProject();
+            project.AddVariant("Lite");
+            project.AddVariant("Variant");
+            var (repository, document) = Import(project.Project);
+            var messenger = new Messenger();
+            var modified = new List<bool>();
+            messenger.Register<Melnotro.VariantManager.UI.Messages.DocumentModifiedMessage>(this, message => modified.Add(message.Modified));
+            var decorated = new VariantManagerRepositoryModificationDecorator(repository, messenger);
+            var view = new VariantsViewModel(document, decorated, null, new IPPIntegrationService(messenger), messenger);
+            var proxy = new CommandProxyManager();
+            new MainViewModel(new IContentViewModel[] { view }, proxy, decorated, document, messenger);
+            view.LoadData().Wait();
+
+            view.AddVariantCommand.Execute(null);
+            view.DeleteVariantCommand.Execute(view.Variants.First(variant => variant.Name == "Lite"));
+            Assert.Equal(new[] { "Variant", "Variant1" }, view.Variants.Select(variant => variant.Name));
+            Assert.Equal(new[] { "Variant", "Variant1" }, view.Items.OfType<VariantComponentViewModel>().First().Items.Select(variant => variant.Name));
+            Assert.Equal(new[] { true, true }, modified);
+
+            proxy.ExecuteCommand(Melnotro.VariantManager.Contracts.Helpers.Consts.CommandProxyManagerCommands.SaveCommand, null);
+            Assert.Equal(new[] { "Variant", "Variant1" }, Import(project.Project).document.Variants.Select(variant => variant.Name));
+        }
+
+        /// <summary>
+        /// The properties panel's provider for the variant manager, as 118's configurator registers
+        /// it in the plug-in container that 119's loader builds.
+        /// </summary>
+        private static IPropertyProvider VariantManagerPropertyProvider()
+        {
+            var hostContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(hostContainer, "Resolve", HostObject.Create<IDataObjectHelper>());
+            HostObject.Answer(hostContainer, "ResolveAll", new IDataObject[0]);
+            var builder = new ContainerBuilder();
+            new InteractiveProperties.Providers.VM.DataModel.PluginDependencyContainerConfigurator().Configure(hostContainer, builder);
+            IContainer container = null;
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", a => container.Resolve<IEnumerable<IDataObject>>().ToArray());
+            builder.RegisterInstance(pluginContainer).As<IDependencyContainer>();
+            container = builder.Build();
+            return container.Resolve<IPropertyProvider>();
+        }
+
+        /// <summary>
+        /// A variant cell selected in the document reaches the panel: the provider reads the
+        /// document's selection and makes its data object, whose parameter edit reaches the variant.
+        /// </summary>
+        [Fact]
         public void ParameterEditedInThePropertiesPanelMakesTheFittedCellAnAlternateFittedCopy()
         {
             var project = new StandInProject();
@@ -233,12 +291,18 @@ namespace VariantManager.Tests
             view.LoadData().Wait();
             var r1 = view.Items.OfType<VariantComponentViewModel>().Single(row => row.Designator == "R1");
             var lite = view.Variants.Single();
+            var serverDocument = new VariantManagerServerDocument(HostObject.Create<IServerModule>(), "VariantManager", "Board.PrjPcb");
+            // Set as the document's Initialize sets it; its editor view needs WPF.
+            typeof(VariantManagerServerDocument).GetProperty("IntegrationService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(serverDocument, integration);
+            var provider = VariantManagerPropertyProvider();
+            Assert.Contains(serverDocument.GetKind(), provider.GetNativeDocumentKinds());
 
             view.Notify(r1, lite, new VariantPartViewModel(VariantPart.Fitted, messenger));
-            var entity = (IVariantsEntity)Assert.Single(integration.GetSelectedEntities());
-            var value = entity.GetComponentParameter(0);
-            Assert.Equal("Value", value.GetState_Name());
-            value.SetState_Value("22k");
+            var selected = Assert.Single(provider.ReadSelectionFromDocumentExplicit(serverDocument));
+            var dataObject = Assert.IsType<VariantsDataObject>(provider.CreateDataObjectFromExternalObject(selected.Obj));
+            var value = Assert.Single(dataObject.ComponentParameters);
+            Assert.Equal("Value", value.Name);
+            value.Value = "22k";
 
             var part = r1.GetSourceObject().VariantToPartMapping[lite.GetSourceObject()];
             Assert.NotSame(VariantPart.Fitted, part);

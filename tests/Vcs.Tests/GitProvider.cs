@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using CSharpProviderFactory_Plugin;
 using DXP;
 using Host;
 using Interop;
@@ -7,13 +8,10 @@ using Melnotro.Vcs.Common.Classes;
 using Melnotro.Vcs.Git;
 using Melnotro.Vcs.Git.Contracts.Interfaces.Services;
 using Melnotro.Vcs.Git.Implementation;
-using Melnotro.Vcs.Git.Implementation.LibGit2;
-using Melnotro.Vcs.Git.Services;
-using Melnotro.Vcs.Git.UI;
 
 namespace Vcs.Tests
 {
-    /// <summary>The Git provider joined as the program joins it, in a temporary folder, with a signed-in host user.</summary>
+    /// <summary>The Git provider as the host makes it, through its factory, in a temporary folder, with a signed-in host user.</summary>
     public sealed class GitProvider : IDisposable
     {
         public GitProvider()
@@ -25,22 +23,16 @@ namespace Vcs.Tests
 
             Folder = Path.Combine(Path.GetTempPath(), "git-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
-            var ui = new UIFactory();
-            var fileNamesFactory = new GitVcsFileNamesFactory();
-            var fileSystem = new FileSystemService();
-            var identity = new UserIdentityService();
-            IGitService NewService() => new LibGitService(null, new CredentialsProvider(Credentials), ui, Credentials, identity, fileSystem, fileNamesFactory);
-            Preferences = new GitPreferences(new GitDesignVaultFactory(ui, NewService, fileNamesFactory, null, Credentials, null, identity));
-            Service = NewService();
-            NewProject = () => new GitVcsProject(Preferences, NewService(), fileSystem, fileNamesFactory, ui, Credentials, identity);
+            var factory = new ProviderFactory_Plugin();
+            NewProject = () => (GitVcsProject)factory.InvokeProviderFactory((IClient)GlobalVars.Client);
             Project = NewProject();
+            Preferences = factory.Preferences;
+            Service = factory.NewGitService();
         }
 
         public Func<GitVcsProject> NewProject { get; }
 
         public string Folder { get; }
-
-        public CredentialsService Credentials { get; } = new CredentialsService();
 
         public GitPreferences Preferences { get; }
 

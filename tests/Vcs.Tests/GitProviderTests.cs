@@ -185,7 +185,7 @@ namespace Vcs.Tests
                 on.SetRepositoryType(TRepositoryType.GITEA);
                 git.Preferences.SaveToIni();
 
-                var loaded = new GitPreferences(new GitDesignVaultFactory(null, () => git.Service, null, null, git.Credentials, null, null));
+                var loaded = new GitPreferences(new GitDesignVaultFactory(null, () => git.Service, null, null, new Melnotro.Vcs.Git.Services.CredentialsService(), null, null));
                 Assert.Equal(2, ((Melnotro.Vcs.Git.Contracts.Interfaces.IGitPreferences)loaded).DesignVaultCount());
                 var found = loaded.GetDesignVaultByAddress("HTTPS://example.com/team/board.git");
                 Assert.Equal("https://example.com/Team", found.GetRepositoryAddress());

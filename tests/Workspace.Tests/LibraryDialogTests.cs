@@ -66,6 +66,23 @@ namespace Workspace.Tests
         }
 
         [Fact]
+        public void WorkspacesNotReadyAtTheFirstTryAreListedAfterARetry()
+        {
+            var team = HostObject.Create<IEDMS_UserWorkspaceInfo>();
+            HostObject.Answer(team, "GetName", "Team");
+            HostObject.Answer(afs, "GetWorkspaces", List(team));
+            HostObject.Answer(afs, "GetOnPremServers", List());
+            int tries = 0;
+            HostObject.Answer(afs, "GetIsWorkspacesLoaded", args => Interlocked.Increment(ref tries) > 2);
+
+            var login = Task.Run(() => new LibraryDialogViewModel()).Result.ServerLoginViewModel;
+
+            Assert.True(SpinWait.SpinUntil(() => login.AvailableWorkSpaces.Count == 1, 5000));
+            Assert.Equal("Team", login.FirstServer.WorkspaceName);
+            Assert.Equal(3, tries);
+        }
+
+        [Fact]
         public void OnlyOnSiteServersListedSelectsTheServerLibraryAndSavesIt()
         {
             var plant = HostObject.Create<IEDMS_Vault>();

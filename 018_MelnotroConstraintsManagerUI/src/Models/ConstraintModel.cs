@@ -12,9 +12,18 @@ using Melnotro.Controls.Wpf;
 namespace Melnotro.ConstraintsManager.UI.Models
 {
     /// <summary>
+    /// A row of any constraints grid, as the grids' cell templates tell its kind.
+    /// </summary>
+    public abstract class ConstraintModel : NotifyPropertyChangedBase
+    {
+        /// <summary>True for a grid's own row that is no constraint of the document, such as the row that adds one.</summary>
+        public virtual bool IsCustomModel => false;
+    }
+
+    /// <summary>
     /// A row of a constraints grid: one constraint of the document and its rules, one rule a rule type.
     /// </summary>
-    public abstract class ConstraintModel<T> : NotifyPropertyChangedBase, IComparable where T : ConstraintModel<T>
+    public abstract class ConstraintModel<T> : ConstraintModel, IComparable where T : ConstraintModel<T>
     {
         private readonly List<BaseRule> rules = new List<BaseRule>();
         private string name;
@@ -85,8 +94,6 @@ namespace Melnotro.ConstraintsManager.UI.Models
             get => name;
             set => Set(ref name, value);
         }
-
-        public virtual bool IsCustomModel => false;
 
         public virtual int VisualOrder => 0;
 

@@ -1,5 +1,6 @@
 using System.Windows.Media;
 using DXP;
+using Melnotro.Controls.Wpf.Helpers;
 using Color = System.Windows.Media.Color;
 
 namespace Melnotro.ConstraintsManager.UI.Utils
@@ -11,6 +12,15 @@ namespace Melnotro.ConstraintsManager.UI.Utils
         /// Built once on first use and cached, so later theme changes are not picked up.
         /// </summary>
         public static Brush ConstraintSetForeground => constraintSetForeground ?? (constraintSetForeground = GetBrushForeground());
+
+        /// <summary>The theme's brushes and colours of cell text, by the key each has in the theme.</summary>
+        public static Brush TextBrush => ResourceHelper.GetSolidBrushByKey(nameof(TextBrush));
+
+        public static Brush ErrorBrush => ResourceHelper.GetSolidBrushByKey(nameof(ErrorBrush));
+
+        public static Brush WarningBrush => ResourceHelper.GetSolidBrushByKey(nameof(WarningBrush));
+
+        public static Color TextDisabledColor => ResourceHelper.GetResourceByKey<Color>(nameof(TextDisabledColor));
 
         private static Brush GetBrushForeground()
         {

@@ -7,7 +7,7 @@ namespace Melnotro.HealthChecker.Records
     /// A component whose designator another component already has; fixing it reannotates the
     /// board once for all such records of the run.
     /// </summary>
-    public class DuplicatedComponentDesignatorsRecord : HealthCheckPrimitiveRecord
+    public class DuplicatedComponentDesignatorsRecord : HealthCheckPrimitiveRecord, IPCB_HealthCheckRecordFixer
     {
         private readonly DuplicatedComponentDesignatorsCheck.DynamicContext context;
 
@@ -17,9 +17,14 @@ namespace Melnotro.HealthChecker.Records
             context = argContext;
         }
 
-        public void Fix()
+        /// <summary>Fixed once the re-annotate process is sent; a record with no context has nothing to send.</summary>
+        public bool Fix()
         {
             context?.Fix();
+            return context != null;
         }
+
+        /// <summary>The host's re-annotate process records its own undo.</summary>
+        public bool IsUndoRedoHandledByImpl() => true;
     }
 }

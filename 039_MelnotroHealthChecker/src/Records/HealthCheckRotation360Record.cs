@@ -6,7 +6,7 @@ namespace Melnotro.HealthChecker.Records
     /// <summary>
     /// A component rotated by a full turn; fixing it optimizes the rotations once for the run.
     /// </summary>
-    public class HealthCheckRotation360Record : HealthCheckPrimitiveRecord
+    public class HealthCheckRotation360Record : HealthCheckPrimitiveRecord, IPCB_HealthCheckRecordFixer
     {
         private readonly CommonFixer fixer;
 
@@ -16,9 +16,14 @@ namespace Melnotro.HealthChecker.Records
             fixer = argFixer;
         }
 
-        public void Fix()
+        /// <summary>Fixed once the rotation optimizer process is sent; a record with no fixer has nothing to send.</summary>
+        public bool Fix()
         {
             fixer?.Fix();
+            return fixer != null;
         }
+
+        /// <summary>The host's rotation optimizer process records its own undo.</summary>
+        public bool IsUndoRedoHandledByImpl() => true;
     }
 }

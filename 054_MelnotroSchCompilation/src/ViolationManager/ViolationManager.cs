@@ -139,11 +139,11 @@ namespace Melnotro.Sch.Compilation.ViolationManager
                 string.Equals(PathHelper.GetFileName(violation.DocumentPath() ?? string.Empty), fileName, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>Kinds that the connection matrix rates take the level of an unconnected item; the others their own.</summary>
+        /// <summary>Kinds that the connection matrix rates keep the level the checker gave them from their two connection codes; the others take their own.</summary>
         private TErrorLevel GetErrorLevel(ISchViolation violation)
         {
             return Consts.cErrorKindSetUseConnectionMatrix.Contains(violation.ErrorKind)
-                ? GetErrorLevelByConnectionCode(TConnectionCode.eConnectionNone, TConnectionCode.eConnectionNone)
+                ? violation.ErrorLevel
                 : GetErrorLevelByErrorKind(violation.ErrorKind);
         }
 

@@ -630,8 +630,9 @@ namespace Melnotro.Sch.DataModel.FileFormats
         private bool? pinFunctionFeatureEnabled;
 
         /// <summary>
-        /// Every kind without an entry of its own: components, pins, labels, polygons and wires,
-        /// lines, and the graphical-object fields of anything else.
+        /// Every kind without an entry of its own: components, pins, ports, sheet and harness
+        /// entries, sheet symbols and harness connectors, labels (net labels, power ports,
+        /// parameters), polygons and wires, lines, and the graphical-object fields of anything else.
         /// </summary>
         protected override void ExportObject(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
         {
@@ -642,6 +643,15 @@ namespace Melnotro.Sch.DataModel.FileFormats
                     break;
                 case Interfaces.Objects.ISchDataPin pin:
                     this.ExportPin(argSerializer, pin);
+                    break;
+                case Objects.SchDataPort port:
+                    this.ExportPort(argSerializer, port);
+                    break;
+                case Interfaces.Objects.ISchDataBasicEntry _:
+                    this.ExportEntry(argSerializer, argObject);
+                    break;
+                case Interfaces.Objects.ISchDataRectangularEntryContainer _:
+                    this.ExportEntryContainer(argSerializer, argObject);
                     break;
                 case Interfaces.Objects.ISchDataLabel label:
                     this.ExportLabel(argSerializer, label);
@@ -667,6 +677,15 @@ namespace Melnotro.Sch.DataModel.FileFormats
                     break;
                 case Interfaces.Objects.ISchDataPin pin:
                     this.ImportPin(argSerializer, pin);
+                    break;
+                case Objects.SchDataPort port:
+                    this.ImportPort(argSerializer, port);
+                    break;
+                case Interfaces.Objects.ISchDataBasicEntry _:
+                    this.ImportEntry(argSerializer, argObject);
+                    break;
+                case Interfaces.Objects.ISchDataRectangularEntryContainer _:
+                    this.ImportEntryContainer(argSerializer, argObject);
                     break;
                 case Interfaces.Objects.ISchDataLabel label:
                     this.ImportLabel(argSerializer, label);
@@ -735,32 +754,367 @@ namespace Melnotro.Sch.DataModel.FileFormats
         }
 
         /// <summary>
-        /// A component is placed by its location; its pins, designator and comment are objects of
-        /// their own that name it as owner.
+        /// A component is placed by its location; its pins are objects of their own that name it
+        /// as owner, and so are its designator and comment, which become its fields again when they
+        /// are read. The aliases are stored as AliasCount, then Alias0, Alias1..., a named display
+        /// mode as DisplayModeName and its number. An old "library.DBLIB/table" library name is
+        /// split into the library and the table when no table is stored.
         /// </summary>
         private void ExportComponent(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
         {
             this.ExportGraphicalObject(argSerializer, argObject);
             argSerializer.Export_Coord(argObject.GetLocation().X, "Location.X");
             argSerializer.Export_Coord(argObject.GetLocation().Y, "Location.Y");
+            Objects.SchDataComponent component = argObject as Objects.SchDataComponent;
+            if (component == null)
+                return;
+            argSerializer.Export_Color(component.GetColor(), "Color");
+            argSerializer.Export_Color(component.GetAreaColor(), "AreaColor");
+            argSerializer.Export_DynamicString(component.GetLibReference(), "LibReference");
+            argSerializer.Export_DynamicString(component.GetComponentDescription(), "ComponentDescription");
+            argSerializer.Export_LongInt(component.GetPartCount(), "PartCount");
+            argSerializer.Export_LongInt(component.GetCurrentPartID(), "CurrentPartId");
+            argSerializer.Export_Byte(component.GetDisplayModeCount(), "DisplayModeCount");
+            argSerializer.Export_Byte(component.GetDisplayMode(), "DisplayMode");
+            for (int mode = 0; mode < component.GetDisplayModeCount(); mode++)
+            {
+                string modeName = component.GetCustomDisplayModeName((byte)mode);
+                if (modeName != null)
+                    argSerializer.Export_DynamicString(modeName, "DisplayModeName" + mode);
+            }
+            argSerializer.Export_RotationBy90(component.GetOrientation(), "Orientation");
+            argSerializer.Export_Boolean(component.GetIsMirrored(), "IsMirrored");
+            argSerializer.Export_Boolean(component.GetShowHiddenPins(), "ShowHiddenPins");
+            argSerializer.Export_Boolean(component.GetShowHiddenFields(), "ShowHiddenFields");
+            argSerializer.Export_Boolean(component.GetDisplayFieldNames(), "DisplayFieldNames");
+            argSerializer.Export_Boolean(component.GetDesignatorLocked(), "DesignatorLocked");
+            argSerializer.Export_Boolean(component.GetPartIdLocked(), "PartIDLocked");
+            argSerializer.Export_Boolean(component.GetPinsMoveable(), "PinsMoveable");
+            argSerializer.Export_Boolean(component.GetOverideColors(), "OverideColors");
+            argSerializer.Export_Color(component.GetPinColor(), "PinColor");
+            argSerializer.Export_LongInt((int)component.GetComponentKind(), "ComponentKind");
+            argSerializer.Export_DynamicString(component.GetDesignItemId(), "DesignItemId");
+            argSerializer.Export_DynamicString(component.GetSourceLibraryName(), "SourceLibraryName");
+            argSerializer.Export_DynamicString(component.GetLibraryPath(), "LibraryPath");
+            argSerializer.Export_DynamicString(component.GetDatabaseTableName(), "DatabaseTableName");
+            argSerializer.Export_Boolean(component.GetUseLibraryName(), "UseLibraryName");
+            argSerializer.Export_Boolean(component.GetUseDBTableName(), "UseDBTableName");
+            argSerializer.Export_DynamicString(component.GetVaultGUID(), "VaultGUID");
+            argSerializer.Export_DynamicString(component.GetItemGUID(), "ItemGUID");
+            argSerializer.Export_DynamicString(component.GetRevisionGUID(), "RevisionGUID");
+            argSerializer.Export_DynamicString(component.GetSymbolVaultGUID(), "SymbolVaultGUID");
+            argSerializer.Export_DynamicString(component.GetSymbolItemGUID(), "SymbolItemGUID");
+            argSerializer.Export_DynamicString(component.GetSymbolRevisionGUID(), "SymbolRevisionGUID");
+            argSerializer.Export_DynamicString(component.GetSymbolReference(), "SymbolReference");
+            argSerializer.Export_DynamicString(component.GetGenericComponentTemplateGuid(), "GenericComponentTemplateGuid");
+            argSerializer.Export_DynamicString(component.GetSheetPartFileName(), "SheetPartFileName");
+            argSerializer.Export_DynamicString(component.GetTargetFileName(), "TargetFileName");
+            RT_SchDataModel.ISchDataAliasList aliases = component.GetAliasList();
+            argSerializer.Export_LongInt(aliases.GetCount(), "AliasCount");
+            for (int i = 0; i < aliases.GetCount(); i++)
+                argSerializer.Export_DynamicString(aliases.GetValue(i), "Alias" + i);
+            argSerializer.Export_DynamicString(component.GetUniqueId(), "UniqueID");
         }
 
         private void ImportComponent(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
         {
             this.ImportGraphicalObject(argSerializer, argObject);
             this.ImportLocation(argSerializer, argObject);
+            Objects.SchDataComponent component = argObject as Objects.SchDataComponent;
+            if (component == null)
+                return;
+            component.SetColor(ReadColor(argSerializer, "Color", component.GetColor()));
+            component.SetAreaColor(ReadColor(argSerializer, "AreaColor", component.GetAreaColor()));
+            component.SetLibReference(ReadString(argSerializer, "LibReference", component.GetLibReference()));
+            component.SetComponentDescription(ReadString(argSerializer, "ComponentDescription", component.GetComponentDescription()));
+            component.SetPartCount(ReadLongInt(argSerializer, "PartCount", component.GetPartCount()));
+            component.SetCurrentPartID(ReadLongInt(argSerializer, "CurrentPartId", component.GetCurrentPartID()));
+            byte DisplayModeCount = component.GetDisplayModeCount();
+            argSerializer.Import_Byte(ref DisplayModeCount, "DisplayModeCount");
+            component.SetDisplayModeCount(DisplayModeCount);
+            byte DisplayMode = component.GetDisplayMode();
+            argSerializer.Import_Byte(ref DisplayMode, "DisplayMode");
+            component.SetDisplayMode(DisplayMode);
+            for (int mode = 0; mode < DisplayModeCount; mode++)
+            {
+                string modeName = null;
+                if (argSerializer.Import_DynamicString(ref modeName, "DisplayModeName" + mode))
+                    component.SetCustomDisplayModeName((byte)mode, modeName);
+            }
+            component.SetOrientation(ReadRotation(argSerializer, "Orientation", component.GetOrientation()));
+            component.SetIsMirrored(ReadBoolean(argSerializer, "IsMirrored", component.GetIsMirrored()));
+            component.SetShowHiddenPins(ReadBoolean(argSerializer, "ShowHiddenPins", component.GetShowHiddenPins()));
+            component.SetShowHiddenFields(ReadBoolean(argSerializer, "ShowHiddenFields", component.GetShowHiddenFields()));
+            component.SetDisplayFieldNames(ReadBoolean(argSerializer, "DisplayFieldNames", component.GetDisplayFieldNames()));
+            component.SetDesignatorLocked(ReadBoolean(argSerializer, "DesignatorLocked", component.GetDesignatorLocked()));
+            component.SetPartIdLocked(ReadBoolean(argSerializer, "PartIDLocked", component.GetPartIdLocked()));
+            component.SetPinsMoveable(ReadBoolean(argSerializer, "PinsMoveable", component.GetPinsMoveable()));
+            component.SetOverideColors(ReadBoolean(argSerializer, "OverideColors", component.GetOverideColors()));
+            component.SetPinColor(ReadColor(argSerializer, "PinColor", component.GetPinColor()));
+            component.SetComponentKind((RT_Workspace.TComponentKind)ReadLongInt(argSerializer, "ComponentKind", (int)component.GetComponentKind()));
+            component.SetDesignItemId(ReadString(argSerializer, "DesignItemId", component.GetDesignItemId()));
+            component.SetSourceLibraryName(ReadString(argSerializer, "SourceLibraryName", component.GetSourceLibraryName()));
+            component.SetLibraryPath(ReadString(argSerializer, "LibraryPath", component.GetLibraryPath()));
+            component.SetDatabaseTableName(ReadString(argSerializer, "DatabaseTableName", component.GetDatabaseTableName()));
+            if (component.GetDatabaseTableName().Length == 0 && this.TryParseOldDBLibraryName(component.GetSourceLibraryName(), out string databaseLibraryName, out string databaseTableName))
+            {
+                component.SetSourceLibraryName(databaseLibraryName);
+                component.SetDatabaseTableName(databaseTableName);
+            }
+            component.SetUseLibraryName(ReadBoolean(argSerializer, "UseLibraryName", component.GetUseLibraryName()));
+            component.SetUseDBTableName(ReadBoolean(argSerializer, "UseDBTableName", component.GetUseDBTableName()));
+            component.SetVaultGUID(ReadString(argSerializer, "VaultGUID", component.GetVaultGUID()));
+            component.SetItemGUID(ReadString(argSerializer, "ItemGUID", component.GetItemGUID()));
+            component.SetRevisionGUID(ReadString(argSerializer, "RevisionGUID", component.GetRevisionGUID()));
+            component.SetSymbolVaultGUID(ReadString(argSerializer, "SymbolVaultGUID", component.GetSymbolVaultGUID()));
+            component.SetSymbolItemGUID(ReadString(argSerializer, "SymbolItemGUID", component.GetSymbolItemGUID()));
+            component.SetSymbolRevisionGUID(ReadString(argSerializer, "SymbolRevisionGUID", component.GetSymbolRevisionGUID()));
+            component.SetSymbolReference(ReadString(argSerializer, "SymbolReference", component.GetSymbolReference()));
+            component.SetGenericComponentTemplateGuid(ReadString(argSerializer, "GenericComponentTemplateGuid", component.GetGenericComponentTemplateGuid()));
+            component.SetSheetPartFileName(ReadString(argSerializer, "SheetPartFileName", component.GetSheetPartFileName()));
+            component.SetTargetFileName(ReadString(argSerializer, "TargetFileName", component.GetTargetFileName()));
+            int AliasCount = ReadLongInt(argSerializer, "AliasCount", 0);
+            for (int i = 0; i < AliasCount; i++)
+                component.GetAliasList().Add(ReadString(argSerializer, "Alias" + i, string.Empty));
+            component.UpdateUniqueId(ReadString(argSerializer, "UniqueID", component.GetUniqueId()));
         }
 
+        /// <summary>
+        /// The keys are the pin's field names; the swap ids and the propagation delay take the names
+        /// the library's pin data gives them. The alternate functions are written only while
+        /// custom names for multifunctional pins are on.
+        /// </summary>
         private void ExportPin(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
         {
-            this.ExportComponent(argSerializer, argObject);
+            this.ExportGraphicalObject(argSerializer, argObject);
+            argSerializer.Export_Coord(argObject.GetLocation().X, "Location.X");
+            argSerializer.Export_Coord(argObject.GetLocation().Y, "Location.Y");
+            Objects.SchDataPin pin = argObject as Objects.SchDataPin;
+            if (pin == null)
+                return;
+            argSerializer.Export_Color(pin.GetColor(), "Color");
+            argSerializer.Export_DynamicString(pin.GetName(), "Name");
+            argSerializer.Export_DynamicString(pin.GetDesignator(), "Designator");
+            argSerializer.Export_DynamicString(pin.GetDescription(), "Description");
+            argSerializer.Export_DynamicString(pin.GetDefaultValue(), "DefaultValue");
+            argSerializer.Export_DynamicString(pin.GetHiddenNetName(), "HiddenNetName");
+            argSerializer.Export_RotationBy90(pin.GetOrientation(), "Orientation");
+            argSerializer.Export_Coord(pin.GetPinLength(), "PinLength");
+            argSerializer.Export_Coord(pin.GetPinPackageLength(), "PinPackageLength");
+            argSerializer.Export_LongInt((int)pin.GetElectrical(), "Electrical");
+            argSerializer.Export_LongInt((int)pin.GetFormalType(), "FormalType");
+            argSerializer.Export_Boolean(pin.GetIsHidden(), "IsHidden");
+            argSerializer.Export_Boolean(pin.GetShowName(), "ShowName");
+            argSerializer.Export_Boolean(pin.GetShowDesignator(), "ShowDesignator");
+            argSerializer.Export_LongInt((int)pin.GetSymbolInner(), "SymbolInner");
+            argSerializer.Export_LongInt((int)pin.GetSymbolOuter(), "SymbolOuter");
+            argSerializer.Export_LongInt((int)pin.GetSymbolInnerEdge(), "SymbolInnerEdge");
+            argSerializer.Export_LongInt((int)pin.GetSymbolOuterEdge(), "SymbolOuterEdge");
+            argSerializer.Export_Size(pin.GetSymbolLineWidth(), "SymbolLineWidth");
+            argSerializer.Export_DynamicString(pin.GetSwapIdPin(), "SwapId");
+            argSerializer.Export_DynamicString(pin.GetSwapIdPartAndPartPin(), "SwapIDPart");
+            argSerializer.Export_DynamicString(pin.GetSwapIdPair(), "PairSwapID");
+            argSerializer.Export_LongInt((int)pin.GetNamePositionMode(), "NamePositionMode");
+            argSerializer.Export_LongInt((int)pin.GetNameCustomRotationAnchor(), "NamePosition.RotationAnchor");
+            argSerializer.Export_RotationBy90(pin.GetNameCustomRotationRelative(), "NamePosition.RotationRelative");
+            argSerializer.Export_Coord(pin.GetNameCustomPositionMargin(), "NamePosition.Margin");
+            argSerializer.Export_Coord(pin.GetNameCustomPositionVerticalMargin(), "NamePosition.VerticalMargin");
+            argSerializer.Export_LongInt((int)pin.GetNameFontMode(), "NameFontMode");
+            argSerializer.Export_FontID(pin.GetNameCustomFontID(), "NameFont.FontID");
+            argSerializer.Export_Color(pin.GetNameCustomColor(), "NameFont.Color");
+            argSerializer.Export_LongInt((int)pin.GetDesignatorPositionMode(), "DesignatorPositionMode");
+            argSerializer.Export_LongInt((int)pin.GetDesignatorCustomRotationAnchor(), "DesignatorPosition.RotationAnchor");
+            argSerializer.Export_RotationBy90(pin.GetDesignatorCustomRotationRelative(), "DesignatorPosition.RotationRelative");
+            argSerializer.Export_Coord(pin.GetDesignatorCustomPositionMargin(), "DesignatorPosition.Margin");
+            argSerializer.Export_Coord(pin.GetDesignatorCustomPositionVerticalMargin(), "DesignatorPosition.VerticalMargin");
+            argSerializer.Export_LongInt((int)pin.GetDesignatorFontMode(), "DesignatorFontMode");
+            argSerializer.Export_FontID(pin.GetDesignatorCustomFontID(), "DesignatorFont.FontID");
+            argSerializer.Export_Color(pin.GetDesignatorCustomColor(), "DesignatorFont.Color");
+            argSerializer.Export_DynamicString(Serialization.Types.StrUtils.DelayToString(pin.GetPropagationDelay()), "PinPropagationDelay");
+            argSerializer.Export_Boolean(pin.GetHidePinNameAsFunction(), "HidePinNameAsFunction");
+            if (this.IsCustomNamesForMultifunctionalPinsEnabled())
+            {
+                this.ExportAlternatePinFunctions(pin.GetSelectedFunctions(), argSerializer, "PinSelectedFunctionsCount", "PinSelectedFunction");
+                this.ExportAlternatePinFunctions(pin.GetDefinedFunctions(), argSerializer, "PinDefinedFunctionsCount", "PinDefinedFunction");
+            }
+            argSerializer.Export_DynamicString(pin.GetUniqueId(), "UniqueID");
         }
 
         private void ImportPin(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataGraphicalObject argObject)
         {
-            this.ImportComponent(argSerializer, argObject);
+            this.ImportGraphicalObject(argSerializer, argObject);
+            this.ImportLocation(argSerializer, argObject);
+            Objects.SchDataPin pin = argObject as Objects.SchDataPin;
+            if (pin == null)
+                return;
+            pin.SetColor(ReadColor(argSerializer, "Color", pin.GetColor()));
+            pin.SetName(ReadString(argSerializer, "Name", pin.GetName()));
+            pin.SetDesignator(ReadString(argSerializer, "Designator", pin.GetDesignator()));
+            pin.SetDescription(ReadString(argSerializer, "Description", pin.GetDescription()));
+            pin.SetDefaultValue(ReadString(argSerializer, "DefaultValue", pin.GetDefaultValue()));
+            pin.SetHiddenNetName(ReadString(argSerializer, "HiddenNetName", pin.GetHiddenNetName()));
+            pin.SetOrientation(ReadRotation(argSerializer, "Orientation", pin.GetOrientation()));
+            pin.SetPinLength(ReadCoord(argSerializer, "PinLength", pin.GetPinLength()));
+            pin.SetPinPackageLength(ReadCoord(argSerializer, "PinPackageLength", pin.GetPinPackageLength()));
+            pin.SetElectrical((Rt_Schematic.TPinElectrical)ReadLongInt(argSerializer, "Electrical", (int)pin.GetElectrical()));
+            pin.SetFormalType((Rt_Schematic.TStdLogicState)ReadLongInt(argSerializer, "FormalType", (int)pin.GetFormalType()));
+            pin.SetIsHidden(ReadBoolean(argSerializer, "IsHidden", pin.GetIsHidden()));
+            pin.SetShowName(ReadBoolean(argSerializer, "ShowName", pin.GetShowName()));
+            pin.SetShowDesignator(ReadBoolean(argSerializer, "ShowDesignator", pin.GetShowDesignator()));
+            pin.SetSymbolInner((Rt_Schematic.TIeeeSymbol)ReadLongInt(argSerializer, "SymbolInner", (int)pin.GetSymbolInner()));
+            pin.SetSymbolOuter((Rt_Schematic.TIeeeSymbol)ReadLongInt(argSerializer, "SymbolOuter", (int)pin.GetSymbolOuter()));
+            pin.SetSymbolInnerEdge((Rt_Schematic.TIeeeSymbol)ReadLongInt(argSerializer, "SymbolInnerEdge", (int)pin.GetSymbolInnerEdge()));
+            pin.SetSymbolOuterEdge((Rt_Schematic.TIeeeSymbol)ReadLongInt(argSerializer, "SymbolOuterEdge", (int)pin.GetSymbolOuterEdge()));
+            Rt_Schematic.TSize SymbolLineWidth = pin.GetSymbolLineWidth();
+            argSerializer.Import_Size(ref SymbolLineWidth, "SymbolLineWidth");
+            pin.SetSymbolLineWidth(SymbolLineWidth);
+            pin.SetSwapIdPin(ReadString(argSerializer, "SwapId", pin.GetSwapIdPin()));
+            pin.SetSwapIdPartAndPartPin(ReadString(argSerializer, "SwapIDPart", pin.GetSwapIdPartAndPartPin()));
+            pin.SetSwapIdPair(ReadString(argSerializer, "PairSwapID", pin.GetSwapIdPair()));
+            pin.SetNamePositionMode((Rt_Schematic.TPinItemMode)ReadLongInt(argSerializer, "NamePositionMode", (int)pin.GetNamePositionMode()));
+            pin.SetNameCustomRotationAnchor((Rt_Schematic.TPinTextRotationAnchor)ReadLongInt(argSerializer, "NamePosition.RotationAnchor", (int)pin.GetNameCustomRotationAnchor()));
+            pin.SetNameCustomRotationRelative(ReadRotation(argSerializer, "NamePosition.RotationRelative", pin.GetNameCustomRotationRelative()));
+            pin.SetNameCustomPositionMargin(ReadCoord(argSerializer, "NamePosition.Margin", pin.GetNameCustomPositionMargin()));
+            pin.SetNameCustomPositionVerticalMargin(ReadCoord(argSerializer, "NamePosition.VerticalMargin", pin.GetNameCustomPositionVerticalMargin()));
+            pin.SetNameFontMode((Rt_Schematic.TPinItemMode)ReadLongInt(argSerializer, "NameFontMode", (int)pin.GetNameFontMode()));
+            pin.SetNameCustomFontID(ReadFontID(argSerializer, "NameFont.FontID", pin.GetNameCustomFontID()));
+            pin.SetNameCustomColor(ReadColor(argSerializer, "NameFont.Color", pin.GetNameCustomColor()));
+            pin.SetDesignatorPositionMode((Rt_Schematic.TPinItemMode)ReadLongInt(argSerializer, "DesignatorPositionMode", (int)pin.GetDesignatorPositionMode()));
+            pin.SetDesignatorCustomRotationAnchor((Rt_Schematic.TPinTextRotationAnchor)ReadLongInt(argSerializer, "DesignatorPosition.RotationAnchor", (int)pin.GetDesignatorCustomRotationAnchor()));
+            pin.SetDesignatorCustomRotationRelative(ReadRotation(argSerializer, "DesignatorPosition.RotationRelative", pin.GetDesignatorCustomRotationRelative()));
+            pin.SetDesignatorCustomPositionMargin(ReadCoord(argSerializer, "DesignatorPosition.Margin", pin.GetDesignatorCustomPositionMargin()));
+            pin.SetDesignatorCustomPositionVerticalMargin(ReadCoord(argSerializer, "DesignatorPosition.VerticalMargin", pin.GetDesignatorCustomPositionVerticalMargin()));
+            pin.SetDesignatorFontMode((Rt_Schematic.TPinItemMode)ReadLongInt(argSerializer, "DesignatorFontMode", (int)pin.GetDesignatorFontMode()));
+            pin.SetDesignatorCustomFontID(ReadFontID(argSerializer, "DesignatorFont.FontID", pin.GetDesignatorCustomFontID()));
+            pin.SetDesignatorCustomColor(ReadColor(argSerializer, "DesignatorFont.Color", pin.GetDesignatorCustomColor()));
+            if (double.TryParse(ReadString(argSerializer, "PinPropagationDelay", string.Empty), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double PropagationDelay))
+                pin.SetPropagationDelay(PropagationDelay);
+            pin.SetHidePinNameAsFunction(ReadBoolean(argSerializer, "HidePinNameAsFunction", pin.GetHidePinNameAsFunction()));
+            this.ImportAlternatePinFunctions(pin.GetSelectedFunctions(), argSerializer, "PinSelectedFunctionsCount", "PinSelectedFunction");
+            this.ImportAlternatePinFunctions(pin.GetDefinedFunctions(), argSerializer, "PinDefinedFunctionsCount", "PinDefinedFunction");
+            pin.UpdateUniqueId(ReadString(argSerializer, "UniqueID", pin.GetUniqueId()));
         }
 
+        /// <summary>
+        /// The keys are those a port is set from by parameters. A global port also stores its
+        /// default cross-reference flag.
+        /// </summary>
+        private void ExportPort(RT_SchDataModel.ISchDataSerializer argSerializer, Objects.SchDataPort port)
+        {
+            this.ExportGraphicalObject(argSerializer, port);
+            argSerializer.Export_Coord(port.GetLocation().X, "Location.X");
+            argSerializer.Export_Coord(port.GetLocation().Y, "Location.Y");
+            argSerializer.Export_Color(port.GetColor(), "Color");
+            argSerializer.Export_Color(port.GetAreaColor(), "AreaColor");
+            argSerializer.Export_DynamicString(port.GetName(), "Name");
+            argSerializer.Export_DynamicString(port.GetHarnessType(), "HarnessType");
+            argSerializer.Export_LongInt((int)port.GetStyle(), "Style");
+            argSerializer.Export_LongInt((int)port.GetIOType(), "IOType");
+            argSerializer.Export_LongInt((int)port.GetAlignment(), "Alignment");
+            argSerializer.Export_Coord(port.GetWidth(), "Width");
+            argSerializer.Export_Coord(port.GetHeight(), "Height");
+            argSerializer.Export_Color(port.GetTextColor(), "TextColor");
+            argSerializer.Export_FontID(port.GetFontID(), "FontID");
+            argSerializer.Export_Size(port.GetBorderWidth(), "BorderWidth");
+            argSerializer.Export_Boolean(port.GetAutoSize(), "AutoSize");
+            argSerializer.Export_DynamicString(port.GetUniqueId(), "UniqueID");
+            this.ExportDefaultCrossSheetHidden(port, argSerializer);
+        }
+
+        private void ImportPort(RT_SchDataModel.ISchDataSerializer argSerializer, Objects.SchDataPort port)
+        {
+            this.ImportGraphicalObject(argSerializer, port);
+            this.ImportLocation(argSerializer, port);
+            port.SetColor(ReadColor(argSerializer, "Color", port.GetColor()));
+            port.SetAreaColor(ReadColor(argSerializer, "AreaColor", port.GetAreaColor()));
+            port.SetName(ReadString(argSerializer, "Name", port.GetName()));
+            port.SetHarnessType(ReadString(argSerializer, "HarnessType", port.GetHarnessType()));
+            port.SetStyle((Rt_Schematic.TPortArrowStyle)ReadLongInt(argSerializer, "Style", (int)port.GetStyle()));
+            port.SetIOType((Rt_Schematic.TPortIO)ReadLongInt(argSerializer, "IOType", (int)port.GetIOType()));
+            port.SetAlignment((Rt_Schematic.THorizontalAlign)ReadLongInt(argSerializer, "Alignment", (int)port.GetAlignment()));
+            port.SetWidth(ReadCoord(argSerializer, "Width", port.GetWidth()));
+            port.SetHeight(ReadCoord(argSerializer, "Height", port.GetHeight()));
+            port.SetTextColor(ReadColor(argSerializer, "TextColor", port.GetTextColor()));
+            port.SetFontID(ReadFontID(argSerializer, "FontID", port.GetFontID()));
+            Rt_Schematic.TSize BorderWidth = port.GetBorderWidth();
+            argSerializer.Import_Size(ref BorderWidth, "BorderWidth");
+            port.SetBorderWidth(BorderWidth);
+            port.SetAutoSize(ReadBoolean(argSerializer, "AutoSize", port.GetAutoSize()));
+            port.UpdateUniqueId(ReadString(argSerializer, "UniqueID", port.GetUniqueId()));
+            this.ImportDefaultCrossSheetHidden(port, argSerializer);
+        }
+
+        /// <summary>
+        /// Sheet and harness entries: the entry fields, then a sheet entry's arrow, IO type and
+        /// style, then a global entry's default cross-reference flag.
+        /// </summary>
+        private void ExportEntry(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ExportBasicEntryObject(argSerializer, argObject);
+            if (argObject is Objects.SchDataSheetEntry sheetEntry)
+            {
+                argSerializer.Export_LongInt((int)sheetEntry.GetArrowKind(), "ArrowKind");
+                argSerializer.Export_LongInt((int)sheetEntry.GetIOType(), "IOType");
+                argSerializer.Export_LongInt((int)sheetEntry.GetStyle(), "Style");
+            }
+            this.ExportDefaultCrossSheetHidden(argObject, argSerializer);
+        }
+
+        private void ImportEntry(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ImportBasicEntryObject(argSerializer, argObject);
+            if (argObject is Objects.SchDataSheetEntry sheetEntry)
+            {
+                sheetEntry.SetArrowKind((Rt_Schematic.TArrowKind)ReadLongInt(argSerializer, "ArrowKind", (int)sheetEntry.GetArrowKind()));
+                sheetEntry.SetIOType((Rt_Schematic.TPortIO)ReadLongInt(argSerializer, "IOType", (int)sheetEntry.GetIOType()));
+                sheetEntry.SetStyle((Rt_Schematic.TPortArrowStyle)ReadLongInt(argSerializer, "Style", (int)sheetEntry.GetStyle()));
+            }
+            this.ImportDefaultCrossSheetHidden(argObject, argSerializer);
+        }
+
+        /// <summary>
+        /// Sheet symbols and harness connectors: the rectangle, then a sheet symbol's own fields. Its
+        /// name and file name are objects of their own that name it as owner.
+        /// </summary>
+        private void ExportEntryContainer(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ExportRectangularEntryContainer(argSerializer, argObject);
+            if (argObject is Objects.SchDataSheetSymbol sheetSymbol)
+            {
+                argSerializer.Export_LongInt((int)sheetSymbol.GetSymbolType(), "SymbolType");
+                argSerializer.Export_Boolean(sheetSymbol.GetIsSolid(), "IsSolid");
+                argSerializer.Export_Boolean(sheetSymbol.GetShowHiddenFields(), "ShowHiddenFields");
+                argSerializer.Export_DynamicString(sheetSymbol.GetDesignItemId(), "DesignItemId");
+                argSerializer.Export_DynamicString(sheetSymbol.GetSourceLibraryName(), "SourceLibraryName");
+                argSerializer.Export_DynamicString(sheetSymbol.GetVaultGUID(), "VaultGUID");
+                argSerializer.Export_DynamicString(sheetSymbol.GetItemGUID(), "ItemGUID");
+                argSerializer.Export_DynamicString(sheetSymbol.GetRevisionGUID(), "RevisionGUID");
+            }
+            argSerializer.Export_DynamicString(argObject.GetUniqueId(), "UniqueID");
+        }
+
+        private void ImportEntryContainer(RT_SchDataModel.ISchDataSerializer argSerializer, RT_SchDataModel.ISchDataObject argObject)
+        {
+            this.ImportRectangularEntryContainer(argSerializer, argObject);
+            if (argObject is Objects.SchDataSheetSymbol sheetSymbol)
+            {
+                sheetSymbol.SetSymbolType((Rt_Schematic.TSheetSymbolType)ReadLongInt(argSerializer, "SymbolType", (int)sheetSymbol.GetSymbolType()));
+                sheetSymbol.SetIsSolid(ReadBoolean(argSerializer, "IsSolid", sheetSymbol.GetIsSolid()));
+                sheetSymbol.SetShowHiddenFields(ReadBoolean(argSerializer, "ShowHiddenFields", sheetSymbol.GetShowHiddenFields()));
+                sheetSymbol.SetDesignItemId(ReadString(argSerializer, "DesignItemId", sheetSymbol.GetDesignItemId()));
+                sheetSymbol.SetSourceLibraryName(ReadString(argSerializer, "SourceLibraryName", sheetSymbol.GetSourceLibraryName()));
+                sheetSymbol.SetVaultGUID(ReadString(argSerializer, "VaultGUID", sheetSymbol.GetVaultGUID()));
+                sheetSymbol.SetItemGUID(ReadString(argSerializer, "ItemGUID", sheetSymbol.GetItemGUID()));
+                sheetSymbol.SetRevisionGUID(ReadString(argSerializer, "RevisionGUID", sheetSymbol.GetRevisionGUID()));
+            }
+            (argObject as Objects.SchDataObject)?.UpdateUniqueId(ReadString(argSerializer, "UniqueID", argObject.GetUniqueId()));
+        }
+
+        /// <summary>
+        /// Labels and what is built on them: a complex text adds its visibility and anchors, a
+        /// parameter (a designator or comment too) its name, kind and synchronisation, a power port
+        /// its style, and a global one its default cross-reference flag.
+        /// </summary>
         private void ExportLabel(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataLabel argObject)
         {
             this.ExportGraphicalObject(argSerializer, argObject);
@@ -774,6 +1128,36 @@ namespace Melnotro.Sch.DataModel.FileFormats
             argSerializer.Export_RotationBy90(label.GetOrientation(), "Orientation");
             argSerializer.Export_LongInt((int)label.GetJustification(), "Justification");
             argSerializer.Export_DynamicString(label.GetText(), "Text");
+            argSerializer.Export_Boolean(label.GetIsMirrored(), "IsMirrored");
+            argSerializer.Export_DynamicString(label.GetUrl(), "Url");
+            argSerializer.Export_Color(label.GetAreaColor(), "AreaColor");
+            if (label is Objects.SchDataComplexText complexText)
+            {
+                argSerializer.Export_Boolean(complexText.GetIsHidden(), "IsHidden");
+                argSerializer.Export_Boolean(complexText.GetAutoposition(), "Autoposition");
+                argSerializer.Export_LongInt((int)complexText.GetTextHorzAnchor(), "TextHorzAnchor");
+                argSerializer.Export_LongInt((int)complexText.GetTextVertAnchor(), "TextVertAnchor");
+            }
+            if (label is Objects.SchDataParameter parameter)
+            {
+                argSerializer.Export_DynamicString(parameter.GetName(), "Name");
+                argSerializer.Export_LongInt((int)parameter.GetParamType(), "ParamType");
+                argSerializer.Export_Boolean(parameter.GetShowName(), "ShowName");
+                argSerializer.Export_LongInt((int)parameter.GetReadOnlyState(), "ReadOnlyState");
+                argSerializer.Export_Boolean(parameter.GetAllowLibrarySynchronize(), "AllowLibrarySynchronize");
+                argSerializer.Export_Boolean(parameter.GetAllowDatabaseSynchronize(), "AllowDatabaseSynchronize");
+                argSerializer.Export_DynamicString(parameter.GetDescription(), "Description");
+                argSerializer.Export_Boolean(parameter.GetIsConfigurable(), "IsConfigurable");
+                argSerializer.Export_Boolean(parameter.GetIsRule(), "IsRule");
+            }
+            if (label is Objects.SchDataPower power)
+            {
+                argSerializer.Export_LongInt((int)power.GetStyle(), "Style");
+                argSerializer.Export_Boolean(power.GetShowNetName(), "ShowNetName");
+                argSerializer.Export_Boolean(power.GetIsCrossSheetConnector(), "IsCrossSheetConnector");
+            }
+            argSerializer.Export_DynamicString(label.GetUniqueId(), "UniqueID");
+            this.ExportDefaultCrossSheetHidden(label, argSerializer);
         }
 
         private void ImportLabel(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataLabel argObject)
@@ -798,6 +1182,36 @@ namespace Melnotro.Sch.DataModel.FileFormats
             string Text = string.Empty;
             argSerializer.Import_DynamicString(ref Text, "Text");
             label.SetText(Text);
+            label.SetIsMirrored(ReadBoolean(argSerializer, "IsMirrored", label.GetIsMirrored()));
+            label.SetUrl(ReadString(argSerializer, "Url", label.GetUrl()));
+            label.SetAreaColor(ReadColor(argSerializer, "AreaColor", label.GetAreaColor()));
+            if (label is Objects.SchDataComplexText complexText)
+            {
+                complexText.SetIsHidden(ReadBoolean(argSerializer, "IsHidden", complexText.GetIsHidden()));
+                complexText.SetAutoposition(ReadBoolean(argSerializer, "Autoposition", complexText.GetAutoposition()));
+                complexText.SetTextHorzAnchor((Rt_Schematic.TTextHorzAnchor)ReadLongInt(argSerializer, "TextHorzAnchor", (int)complexText.GetTextHorzAnchor()));
+                complexText.SetTextVertAnchor((Rt_Schematic.TTextVertAnchor)ReadLongInt(argSerializer, "TextVertAnchor", (int)complexText.GetTextVertAnchor()));
+            }
+            if (label is Objects.SchDataParameter parameter)
+            {
+                parameter.SetName(ReadString(argSerializer, "Name", parameter.GetName()));
+                parameter.SetParamType((Rt_Schematic.TParameterType)ReadLongInt(argSerializer, "ParamType", (int)parameter.GetParamType()));
+                parameter.SetShowName(ReadBoolean(argSerializer, "ShowName", parameter.GetShowName()));
+                parameter.SetReadOnlyState((Rt_Schematic.TParameter_ReadOnlyState)ReadLongInt(argSerializer, "ReadOnlyState", (int)parameter.GetReadOnlyState()));
+                parameter.SetAllowLibrarySynchronize(ReadBoolean(argSerializer, "AllowLibrarySynchronize", parameter.GetAllowLibrarySynchronize()));
+                parameter.SetAllowDatabaseSynchronize(ReadBoolean(argSerializer, "AllowDatabaseSynchronize", parameter.GetAllowDatabaseSynchronize()));
+                parameter.SetDescription(ReadString(argSerializer, "Description", parameter.GetDescription()));
+                parameter.SetIsConfigurable(ReadBoolean(argSerializer, "IsConfigurable", parameter.GetIsConfigurable()));
+                parameter.SetIsRule(ReadBoolean(argSerializer, "IsRule", parameter.GetIsRule()));
+            }
+            if (label is Objects.SchDataPower power)
+            {
+                power.SetStyle((Rt_Schematic.TPowerObjectStyle)ReadLongInt(argSerializer, "Style", (int)power.GetStyle()));
+                power.SetShowNetName(ReadBoolean(argSerializer, "ShowNetName", power.GetShowNetName()));
+                power.SetIsCrossSheetConnector(ReadBoolean(argSerializer, "IsCrossSheetConnector", power.GetIsCrossSheetConnector()));
+            }
+            label.UpdateUniqueId(ReadString(argSerializer, "UniqueID", label.GetUniqueId()));
+            this.ImportDefaultCrossSheetHidden(label, argSerializer);
         }
 
         private void ExportWire(RT_SchDataModel.ISchDataSerializer argSerializer, Interfaces.Objects.ISchDataWire argObject)
@@ -892,6 +1306,48 @@ namespace Melnotro.Sch.DataModel.FileFormats
             argSerializer.Import_Coord(ref Location.X, "Location.X");
             argSerializer.Import_Coord(ref Location.Y, "Location.Y");
             (argObject as Objects.SchDataGraphicalObject)?.SetLocation(Location);
+        }
+
+        private static string ReadString(RT_SchDataModel.ISchDataSerializer argSerializer, string argName, string argValue)
+        {
+            argSerializer.Import_DynamicString(ref argValue, argName);
+            return argValue;
+        }
+
+        private static bool ReadBoolean(RT_SchDataModel.ISchDataSerializer argSerializer, string argName, bool argValue)
+        {
+            argSerializer.Import_Boolean(ref argValue, argName);
+            return argValue;
+        }
+
+        private static int ReadLongInt(RT_SchDataModel.ISchDataSerializer argSerializer, string argName, int argValue)
+        {
+            argSerializer.Import_LongInt(ref argValue, argName);
+            return argValue;
+        }
+
+        private static int ReadCoord(RT_SchDataModel.ISchDataSerializer argSerializer, string argName, int argValue)
+        {
+            argSerializer.Import_Coord(ref argValue, argName);
+            return argValue;
+        }
+
+        private static uint ReadColor(RT_SchDataModel.ISchDataSerializer argSerializer, string argName, uint argValue)
+        {
+            argSerializer.Import_Color(ref argValue, argName);
+            return argValue;
+        }
+
+        private static int ReadFontID(RT_SchDataModel.ISchDataSerializer argSerializer, string argName, int argValue)
+        {
+            argSerializer.Import_FontID(ref argValue, argName);
+            return argValue;
+        }
+
+        private static Rt_Schematic.TRotationBy90 ReadRotation(RT_SchDataModel.ISchDataSerializer argSerializer, string argName, Rt_Schematic.TRotationBy90 argValue)
+        {
+            argSerializer.Import_RotationBy90(ref argValue, argName);
+            return argValue;
         }
     }
 }

@@ -14,7 +14,9 @@ namespace Melnotro.Sch.DataModel.ImportExport
     {
         /// <summary>
         /// Walks the document depth first, each container before what it holds, so an owner's slot
-        /// is always lower than its children's. Every object goes to the base list.
+        /// is always lower than its children's. Every object goes to the base list; a container's
+        /// field objects (a component's designator and comment, a sheet symbol's name and file
+        /// name) follow it, naming it as owner, ahead of its children.
         /// </summary>
         public static void FillBaseAndAdditionalWarehouses(
             ISchDataDocument document,
@@ -38,9 +40,16 @@ namespace Melnotro.Sch.DataModel.ImportExport
                 child.SetOwnerIndexForSave(ownerIndex);
                 child.SetOwnerIndexForSaveAdditionalList(false);
                 baseWarehouse.Add(child);
+                int childIndex = baseWarehouse.Count() - 1;
+                foreach (ISchDataObject fieldObject in (child as SchDataObject)?.GetFieldObjects() ?? new ISchDataObject[0])
+                {
+                    fieldObject.SetOwnerIndexForSave(childIndex);
+                    fieldObject.SetOwnerIndexForSaveAdditionalList(false);
+                    baseWarehouse.Add(fieldObject);
+                }
                 if (child is SchDataContainer childContainer)
                 {
-                    AddChildren(childContainer, baseWarehouse.Count() - 1, baseWarehouse);
+                    AddChildren(childContainer, childIndex, baseWarehouse);
                 }
             }
         }

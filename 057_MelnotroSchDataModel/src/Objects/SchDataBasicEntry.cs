@@ -43,6 +43,12 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetTextFontID(int value) => textFontId = value;
 
+		public override void MarkFontEntryInFontTable()
+		{
+			FontManager.SchDataFontManager.Instance.SetSaveFlag(textFontId);
+			base.MarkFontEntryInFontTable();
+		}
+
 		public TBusTextStyle GetTextStyle() => textStyle;
 
 		public void SetTextStyle(TBusTextStyle value) => textStyle = value;

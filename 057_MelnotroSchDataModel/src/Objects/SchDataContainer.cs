@@ -32,6 +32,22 @@ namespace Melnotro.Sch.DataModel.Objects
 		public ISchDataObject GetAt(int index) => children[index];
 
 		/// <summary>
+		/// The fonts of its children and field objects are saved with it.
+		/// </summary>
+		public override void MarkFontEntryInFontTable()
+		{
+			foreach (ISchDataObject child in children)
+			{
+				(child as SchDataObject)?.MarkFontEntryInFontTable();
+			}
+			foreach (ISchDataObject fieldObject in GetFieldObjects())
+			{
+				(fieldObject as SchDataObject)?.MarkFontEntryInFontTable();
+			}
+			base.MarkFontEntryInFontTable();
+		}
+
+		/// <summary>
 		/// A copy holds copies of the children, in order.
 		/// </summary>
 		public override ISchDataObject Replicate()

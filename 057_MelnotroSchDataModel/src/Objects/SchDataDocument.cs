@@ -118,6 +118,12 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public int GetSystemFont() => systemFont;
 
+		public override void MarkFontEntryInFontTable()
+		{
+			FontManager.SchDataFontManager.Instance.SetSaveFlag(systemFont);
+			base.MarkFontEntryInFontTable();
+		}
+
 		/// <summary>
 		/// Objects of the document are named by their handle; a handle that was the object's old
 		/// unique id follows it to the new one.

@@ -56,6 +56,12 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetUrl(string value) => url = value ?? string.Empty;
 
+		public override void MarkFontEntryInFontTable()
+		{
+			FontManager.SchDataFontManager.Instance.SetSaveFlag(fontId);
+			base.MarkFontEntryInFontTable();
+		}
+
 		/// <summary>
 		/// The orientation the text is drawn in: the stored one when strings are shown as rotated,
 		/// else never upside down, so 180 degrees draws as 0 and 270 as 90.

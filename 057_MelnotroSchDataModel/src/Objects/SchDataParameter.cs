@@ -13,6 +13,22 @@ namespace Melnotro.Sch.DataModel.Objects
 		{
 		}
 
+		/// <summary>
+		/// A component's comment is stored as a parameter named Comment that names the component as
+		/// owner: read back, it is the component's comment again, not one of its children.
+		/// </summary>
+		public override void UpdateOwner(ISchDataObjectList argList)
+		{
+			if (GetOwnerContainer() == null && GetObjectID() == TObjectId.eParameter && string.Equals(name, "Comment", System.StringComparison.OrdinalIgnoreCase) &&
+				GetOwnerFromList(argList) is SchDataComponent component)
+			{
+				component.SetSchComment(this);
+				component.SetOwnerContainerForFieldObjects();
+				return;
+			}
+			base.UpdateOwner(argList);
+		}
+
 		public TParameterType GetParamType() => paramType;
 
 		public void SetParamType(TParameterType argValue) => paramType = argValue;

@@ -163,6 +163,13 @@ namespace Melnotro.Sch.DataModel.Objects
 
 		public void SetDesignatorCustomColor(uint value) => designatorCustomColor = value;
 
+		public override void MarkFontEntryInFontTable()
+		{
+			FontManager.SchDataFontManager.Instance.SetSaveFlag(nameCustomFontId);
+			FontManager.SchDataFontManager.Instance.SetSaveFlag(designatorCustomFontId);
+			base.MarkFontEntryInFontTable();
+		}
+
 		public double GetPropagationDelay() => propagationDelay;
 
 		public void SetPropagationDelay(double value) => propagationDelay = value;

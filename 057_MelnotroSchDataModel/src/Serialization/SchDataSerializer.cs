@@ -129,7 +129,8 @@ namespace Melnotro.Sch.DataModel.Serialization
                 return;
             }
             finalized = true;
-            using (FileStream file = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+            // Read as well as write: a compound file reads back what it has laid out.
+            using (FileStream file = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite))
             {
                 Save(file);
             }

@@ -1,13 +1,17 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
+using OpenMcdf;
 using RT_SchDataModel;
 
 namespace Melnotro.Sch.DataModel.Serialization
 {
     /// <summary>
-    /// The binary v5 serializer: the same keyed records as the text form, each stream stored as its
-    /// section and name, then each record as a length-prefixed "|KEY=VALUE" string.
+    /// The binary v5 serializer: the same keyed records as the text form, in a compound file
+    /// (structured storage) with one stream per section: a stream of no section lies in the root
+    /// storage, any other in a storage named for its section. A stream holds its records one after
+    /// the other, each a length-prefixed "|KEY=VALUE" string.
     /// </summary>
     public class SchDataSerializerParam : SchDataSerializer
     {
@@ -23,17 +27,27 @@ namespace Melnotro.Sch.DataModel.Serialization
 
         protected override void Save(System.IO.Stream file)
         {
-            using (BinaryWriter writer = new BinaryWriter(file, Encoding.UTF8))
+            using (RootStorage root = RootStorage.Create(file, Version.V3, StorageModeFlags.LeaveOpen))
             {
-                writer.Write(streams.Count);
                 foreach (Stream stream in streams)
                 {
-                    writer.Write(stream.Section);
-                    writer.Write(stream.Name);
-                    writer.Write(stream.Records.Count);
-                    foreach (List<KeyValuePair<string, string>> record in stream.Records)
+                    Storage storage = root;
+                    if (stream.Section.Length > 0 && !root.TryOpenStorage(stream.Section, out storage))
                     {
-                        writer.Write(RecordToString(record));
+                        storage = root.CreateStorage(stream.Section);
+                    }
+                    // A stream started twice goes on after what it already holds.
+                    if (!storage.TryOpenStream(stream.Name, out CfbStream data))
+                    {
+                        data = storage.CreateStream(stream.Name);
+                    }
+                    data.Seek(0, SeekOrigin.End);
+                    using (BinaryWriter writer = new BinaryWriter(data, Encoding.UTF8))
+                    {
+                        foreach (List<KeyValuePair<string, string>> record in stream.Records)
+                        {
+                            writer.Write(RecordToString(record));
+                        }
                     }
                 }
             }
@@ -41,16 +55,25 @@ namespace Melnotro.Sch.DataModel.Serialization
 
         protected override void Load(System.IO.Stream file)
         {
-            using (BinaryReader reader = new BinaryReader(file, Encoding.UTF8))
+            using (RootStorage root = RootStorage.Open(file, StorageModeFlags.LeaveOpen))
             {
-                int streamCount = reader.ReadInt32();
-                for (int i = 0; i < streamCount; i++)
+                LoadStorage(root, string.Empty);
+            }
+        }
+
+        private void LoadStorage(Storage storage, string section)
+        {
+            foreach (EntryInfo entry in storage.EnumerateEntries().ToList())
+            {
+                if (entry.Type == EntryType.Storage)
                 {
-                    string section = reader.ReadString();
-                    string name = reader.ReadString();
-                    AddRecordLine("|STREAM=" + name + "|SECTION=" + section);
-                    int recordCount = reader.ReadInt32();
-                    for (int j = 0; j < recordCount; j++)
+                    LoadStorage(storage.OpenStorage(entry.Name), entry.Name);
+                    continue;
+                }
+                AddRecordLine("|STREAM=" + entry.Name + "|SECTION=" + section);
+                using (BinaryReader reader = new BinaryReader(storage.OpenStream(entry.Name), Encoding.UTF8))
+                {
+                    while (reader.BaseStream.Position < reader.BaseStream.Length)
                     {
                         AddRecordLine(reader.ReadString());
                     }

@@ -21,11 +21,26 @@ namespace Melnotro.SimData.DocumentViews.ViewModels
 
 		public ObservableCollectionEx<ExpressionMeasurement> Measurements { get; } = new ObservableCollectionEx<ExpressionMeasurement>();
 
+		/// <summary>
+		/// A row for each of the chart's expressions that has measurements, holding their values.
+		/// </summary>
 		public void UpdateMeasurementsList(IChart chart, bool isQueryFromCallback)
 		{
 			Chart = chart;
-			if (chart == null)
+			using (Measurements.DeclareSuppressChangeEventsBlock())
+			{
 				Measurements.Clear();
+				for (var i = 0; i < (chart?.GetProperty_ExpressionCount() ?? 0); i++)
+				{
+					var info = chart.GetProperty_Measurements(i);
+					var expression = chart.GetProperty_Expression(i);
+					var measurement = new ExpressionMeasurement { Name = string.IsNullOrEmpty(expression.Name) ? expression.ExpressionY : expression.Name };
+					for (var j = 0; j < (info?.GetMeasurementCount() ?? 0); j++)
+						measurement.Values.Add(new ExpressionMeasurement.ValueInfo { Name = info.GetMeasurementName(j), Value = info.GetMeasurementValue(j) });
+					if (measurement.Values.Count > 0)
+						Measurements.Add(measurement);
+				}
+			}
 			OnPropertyChanged(nameof(Chart));
 		}
 

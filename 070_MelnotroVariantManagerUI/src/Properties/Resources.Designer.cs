@@ -70,6 +70,8 @@ namespace Melnotro.VariantManager.UI.Properties
 
         public static string System_UnknownDocumentKindException => ResourceManager.GetString("System_UnknownDocumentKindException", Culture);
 
+        public static string VariantView_Variant_Add_DefaultName => ResourceManager.GetString("VariantView_Variant_Add_DefaultName", Culture);
+
         public static string VariantView_VariantParameters_DefaultName => ResourceManager.GetString("VariantView_VariantParameters_DefaultName", Culture);
 
         public static string Variant_OriginVariantName => ResourceManager.GetString("Variant_OriginVariantName", Culture);

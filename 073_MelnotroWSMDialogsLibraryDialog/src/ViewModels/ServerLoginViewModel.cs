@@ -212,7 +212,7 @@ namespace Melnotro.WSM.Dialogs.LibraryDialog.ViewModels
             // Ten attempts, 100 ms apart, give roughly one second of waiting in total.
             const int maxAttempts = 10;
             const int retryDelayMs = 100;
-            Policy.Handle<WorkspaceNotReadyException>().WaitAndRetry(maxAttempts, _ => TimeSpan.FromMilliseconds(retryDelayMs)).Execute(async () =>
+            Policy.Handle<WorkspaceNotReadyException>().WaitAndRetryAsync(maxAttempts, _ => TimeSpan.FromMilliseconds(retryDelayMs)).ExecuteAsync(async () =>
             {
                 var workspacesLoaded = await Task.Run(() => ServerHelper.AfsManager.GetIsWorkspacesLoaded()); 
                 if (!workspacesLoaded)

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace PDNA.DataModel
 {
     public enum DeviceType
@@ -17,13 +19,24 @@ namespace PDNA.DataModel
     /// </summary>
     public abstract class CompPinModel
     {
+        [Browsable(false)]
         public abstract DeviceType DeviceType { get; }
+
+        /// <summary>
+        /// A copy to edit: the values are its own, the terminals and networks are shared.
+        /// </summary>
+        public CompPinModel Clone()
+        {
+            return (CompPinModel)MemberwiseClone();
+        }
     }
 
     public abstract class PowerGroundCompPinModel : CompPinModel
     {
+        [Browsable(false)]
         public TerminalModel PowerTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel GroundTerminal { get; set; }
     }
 
@@ -82,8 +95,10 @@ namespace PDNA.DataModel
 
         public double MaxCurrentCriteria { get; set; }
 
+        [Browsable(false)]
         public TerminalModel InTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel OutTerminal { get; set; }
     }
 }

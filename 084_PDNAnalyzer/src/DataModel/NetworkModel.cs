@@ -38,5 +38,10 @@ namespace PDNA.DataModel
         {
             powerNets.Clear();
         }
+
+        public void ClearGroundNets()
+        {
+            groundNets.Clear();
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace PDNA.DataModel
 {
     /// <summary>
@@ -5,8 +7,10 @@ namespace PDNA.DataModel
     /// </summary>
     public abstract class VoltageRegulatorModel : CompPinModel
     {
+        [Browsable(false)]
         public NetworkModel InNetwork { get; set; }
 
+        [Browsable(false)]
         public NetworkModel OutNetwork { get; set; }
 
         public double VoltageParameter { get; set; }
@@ -28,10 +32,13 @@ namespace PDNA.DataModel
 
         public double MaxPowerDissipationCriteria { get; set; }
 
+        [Browsable(false)]
         public TerminalModel InTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel OutTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel RefTerminal { get; set; }
     }
 
@@ -43,12 +50,16 @@ namespace PDNA.DataModel
 
         public double FixedCurrentParameter { get; set; }
 
+        [Browsable(false)]
         public TerminalModel InPlusTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel InMinusTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel OutPlusTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel OutMinusTerminal { get; set; }
     }
 
@@ -61,8 +72,10 @@ namespace PDNA.DataModel
     {
         public override DeviceType DeviceType => DeviceType.SwitchedModeSense;
 
+        [Browsable(false)]
         public TerminalModel SensePlusTerminal { get; set; }
 
+        [Browsable(false)]
         public TerminalModel SenseMinusTerminal { get; set; }
     }
 }

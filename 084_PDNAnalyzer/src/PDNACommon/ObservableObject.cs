@@ -34,5 +34,13 @@ namespace PDNA.Common
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        /// <summary>
+        /// Announces that every property may have changed.
+        /// </summary>
+        protected void CallAllPropertiesChanged()
+        {
+            OnPropertyChanged(string.Empty);
+        }
     }
 }

@@ -1,10 +1,13 @@
 using System.Drawing;
+using System.IO;
+using System.IO.Compression;
 
 namespace PDNAnalyzer.Properties
 {
     /// <summary>
     /// The images of the analyzer's tiles and buttons. Their artwork is not in the tree, so each is a
-    /// plain tile of the size the views lay out.
+    /// plain tile of the size the views lay out. The HTML report's template archive holds the template shipped
+    /// with the analyzer (HtmlReport/report.html).
     /// </summary>
     internal static class Resources
     {
@@ -23,6 +26,23 @@ namespace PDNAnalyzer.Properties
         internal static Bitmap Current_Rez_disabled => Tile(100, 100, Color.LightGray);
         internal static Bitmap Buttery_Success_with_results => Tile(100, 100, Color.LightGreen);
         internal static Bitmap Error_simulation_with_description_opt1 => Tile(100, 100, Color.Orange);
+
+        internal static byte[] HtmlReport
+        {
+            get
+            {
+                using (var stream = new MemoryStream())
+                {
+                    using (var archive = new ZipArchive(stream, ZipArchiveMode.Create))
+                    using (Stream template = typeof(Resources).Assembly.GetManifestResourceStream("PDNAnalyzer.Properties.HtmlReport.report.html"))
+                    using (Stream entry = archive.CreateEntry("HtmlReport/report.html").Open())
+                    {
+                        template.CopyTo(entry);
+                    }
+                    return stream.ToArray();
+                }
+            }
+        }
 
         private static Bitmap Tile(int width, int height, Color color)
         {

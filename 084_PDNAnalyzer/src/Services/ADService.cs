@@ -55,5 +55,15 @@ namespace PDNA.Services
         {
             return DXP.GlobalVars.PCBServer?.GetCurrentPCBBoard();
         }
+
+        /// <summary>
+        /// Selects the object on the board, alone.
+        /// </summary>
+        public void HighlightPrimitive(IPCB_Primitive primitive)
+        {
+            IPCB_Board board = primitive.GetState_Board();
+            board.AddObjectToHighlightObjectList(primitive);
+            board.SetState_Navigate_HighlightObjectList(new THighlightMethodSet(THighlightMethod.eHighlightMethod_Select), true);
+        }
     }
 }

@@ -18,5 +18,7 @@ namespace PDNA.Services
         IProject GetProjectByDocumentName(string documentName);
 
         IPCB_Board GetCurrentBoard();
+
+        void HighlightPrimitive(IPCB_Primitive primitive);
     }
 }

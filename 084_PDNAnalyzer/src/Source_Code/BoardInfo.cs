@@ -5,7 +5,7 @@ using RT_PCB;
 namespace PDNAnalyzer
 {
     /// <summary>
-    /// The nets and components of a board, with each component's pads as pins, read once when a
+    /// The nets, components (with each component's pads as pins) and copper layers of a board, read once when a
     /// simulator is made for the board.
     /// </summary>
     public class BoardInfo
@@ -41,11 +41,20 @@ namespace PDNAnalyzer
 
                 Components.Add(component);
             }
+
+            IPCB_LayerStack layerStack = board.GetState_LayerStack();
+            for (IPCB_LayerObject layer = layerStack?.First(TLayerClassID.eLayerClass_Physical); layer != null;
+                layer = layerStack.Next(TLayerClassID.eLayerClass_Physical, layer))
+            {
+                Layers.Add(new LayerObject { DisplayedName = layer.GetState_LayerName(), Info = new LayerInfo { LayerName = layer.GetState_LayerName() }, LayerObj = layer });
+            }
         }
 
         public List<NetObject> Nets { get; } = new List<NetObject>();
 
         public List<ComponentObject> Components { get; } = new List<ComponentObject>();
+
+        public List<LayerObject> Layers { get; } = new List<LayerObject>();
 
         private static IEnumerable<T> Iterate<T>(IPCB_AbstractIterator iterator, TObjectId objectId) where T : class
         {

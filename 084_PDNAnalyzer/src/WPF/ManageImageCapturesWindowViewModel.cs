@@ -7,7 +7,7 @@ using Melnotro.Controls.Wpf;
 using PDNA.Common;
 using PDNA.DataModel;
 using PDNAnalyzer.Source_Code;
-using PDNAnalyzer.Source_Code.Report.ImagesHelper;
+using static PDNAnalyzer.Source_Code.Report.ImagesHelper;
 using PDNAnalyzer.WPF.ViewModel;
 
 namespace PDNAnalyzer.WPF
@@ -135,7 +135,7 @@ namespace PDNAnalyzer.WPF
             HashSet<object> networksSet = new HashSet<object>();
             foreach (var storedImage in simulator.Report.ImagesHelper.StoredImages)
             {
-                if (storedImage.Managing == ManagingType.UnableToManage ||
+                if (storedImage.Managing == ManagingType.NoManaged ||
                     storedImage.AssotiatedObject == null ||
                     networksSet.Contains(storedImage.AssotiatedObject))
                 {

@@ -54,7 +54,10 @@ namespace SchLibGenerationTool.ViewModel
 
         public IEnumerable<PinLayoutStyles> LayoutStyles => (PinLayoutStyles[])Enum.GetValues(typeof(PinLayoutStyles));
 
-        public IEnumerable<TPinElectrical> ElectricalTypes => (TPinElectrical[])Enum.GetValues(typeof(TPinElectrical));
+        /// <summary>
+        /// Each type once, though the enum may give one value several names.
+        /// </summary>
+        public IEnumerable<TPinElectrical> ElectricalTypes => ((TPinElectrical[])Enum.GetValues(typeof(TPinElectrical))).Distinct();
 
         public PinLayoutStyles LayoutStyle
         {
@@ -267,13 +270,14 @@ namespace SchLibGenerationTool.ViewModel
         private static TPinElectrical ParseElectricalType(string value)
         {
             var key = (value ?? string.Empty).Replace(" ", string.Empty);
-            foreach (TPinElectrical type in Enum.GetValues(typeof(TPinElectrical)))
+            // Matched on every name of the enum: a value with several names gives only one of them
+            // from ToString().
+            foreach (var name in Enum.GetNames(typeof(TPinElectrical)))
             {
-                var name = type.ToString();
                 if (key.Length > 0 && (string.Equals(key, name, StringComparison.OrdinalIgnoreCase)
                     || string.Equals(key, name.Replace("eElectric", string.Empty), StringComparison.OrdinalIgnoreCase)))
                 {
-                    return type;
+                    return (TPinElectrical)Enum.Parse(typeof(TPinElectrical), name);
                 }
             }
 

@@ -21,5 +21,12 @@ namespace Melnotro.WebAppHost75.Forms
         {
             return SceneCaption;
         }
+
+        /// <summary>The host draws the header from its caption: it has no window of its own to give or to focus.</summary>
+        public System.IntPtr GetHandle() => System.IntPtr.Zero;
+
+        public void SetFocus()
+        {
+        }
     }
 }

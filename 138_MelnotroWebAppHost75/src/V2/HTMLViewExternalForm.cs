@@ -39,5 +39,9 @@ namespace Melnotro.WebAppHost.V2
         {
             return Browser.Address;
         }
+
+        public System.IntPtr GetHandle() => Browser.Handle;
+
+        public void SetFocus() => Browser.Focus();
     }
 }

@@ -11,8 +11,9 @@ namespace DXP
         tvcss_Conflicted,
         tvcss_Ignored,
         tvcss_AuthInvalid,
-        modified,
-        outofdate,
-        conflict
+        // The names the Subversion provider reads for the same states.
+        modified = tvcss_Modified,
+        outofdate = tvcss_NeedUpdate,
+        conflict = tvcss_Conflicted
     }
 }

@@ -9,5 +9,6 @@ namespace PCB
         public static TV6_Layer GetState_Layer(IPCB_Primitive primitive) => primitive.GetState_Layer();
         public static TObjectId GetState_ObjectID(IPCB_Primitive primitive) => primitive.GetState_ObjectID();
         public static TViewableObjectID GetState_ViewableObjectID(IPCB_Primitive primitive) => primitive.GetState_ViewableObjectID();
+        public static CoordRect BoundingRectangle(IPCB_Primitive primitive) => CoordRect.From(primitive.BoundingRectangle());
     }
 }

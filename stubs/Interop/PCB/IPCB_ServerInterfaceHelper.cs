@@ -8,5 +8,6 @@ namespace PCB
         public static IPCB_Board GetCurrentPCBBoard(IPCB_ServerInterface server) => server?.GetCurrentPCBBoard();
         public static IPCB_Library GetPCBLibraryByPath(IPCB_ServerInterface server, string path) => server?.GetPCBLibraryByPath(path);
         public static IPCB_Board LoadPCBBoardByPath(IPCB_ServerInterface server, string path) => server?.LoadPCBBoardByPath(path);
+        public static IPCB_Board GetPCBBoardByPath(IPCB_ServerInterface server, string path) => server?.GetPCBBoardByPath(path);
     }
 }

@@ -11,5 +11,8 @@ namespace PCB
         /// <summary>The copper signal layers: top, mid and bottom.</summary>
         public static readonly HashSet<TV6_Layer> V6SignalLayersSet =
             new HashSet<TV6_Layer>(Enum.GetValues(typeof(TV6_Layer)).Cast<TV6_Layer>().Where(l => new V7_Layer(l).IsSignalLayer()));
+
+        /// <summary>Every layer.</summary>
+        public static readonly HashSet<TV6_Layer> V6AllLayersSet = new HashSet<TV6_Layer>(Enum.GetValues(typeof(TV6_Layer)).Cast<TV6_Layer>());
     }
 }

@@ -7,6 +7,8 @@ namespace PCBInterfaces
         RT_PCB.TDesignatorDisplayMode GetState_DesignatorDisplayMode();
         object GetState_GraphicalView();
         GraphicalInterface.IGraphicalView GetState_MainGraphicalView();
+        Basic.TCoordRect GetState_ViewportRect();
+        uint GetState_LayerColor(RT_PCB.TV6_Layer layer);
         void Update_PCBGraphicalView(bool refresh, bool redraw);
         bool GetState_IsLibrary();
         RT_PCB.IPCB_SmartUnionObject UnionManager_GetSmartUnionByIndex(int index);

@@ -3,5 +3,8 @@ namespace RT_ClientServerInterface
 {
     public interface IExternalForm
     {
+        System.IntPtr GetHandle();
+
+        void SetFocus();
     }
 }

@@ -13,6 +13,10 @@ namespace RT_IPP
 
         public Form Form { get; }
 
+        public System.IntPtr GetHandle() => Form.Handle;
+
+        public void SetFocus() => Form.Focus();
+
         /// <summary>The host's window that held the form is gone: the form goes with it.</summary>
         public virtual void ParentWindowDestroyed()
         {

@@ -46,5 +46,11 @@ namespace RT_PCB
         IPCB_DrillLayerPair GetState_LayerPairByPairEx(Basic.TV7_Layer lowLayer, Basic.TV7_Layer highLayer, TDrillLayerPairType pairType);
         int GetState_DrillLayerPairsCount();
         IPCB_DrillLayerPair GetState_LayerPair(int index);
+        void GraphicalView_ZoomOnRect(int x1, int y1, int x2, int y2);
+        void GraphicalView_ZoomRedraw();
+        void AddMesh(string meshJson);
+        void ClearMeshes();
+        IPCB_SpatialIterator SpatialIterator_Create();
+        void SpatialIterator_Destroy(ref IPCB_SpatialIterator iterator);
     }
 }

@@ -8,5 +8,6 @@ namespace RT_PCB
         void SetState_LayerName(string name);
         string GetState_LayerName();
         string GetState_LayerDisplayName(TLayerNameDisplayMode mode);
+        Basic.TV7_Layer Internal_V7_LayerID();
     }
 }

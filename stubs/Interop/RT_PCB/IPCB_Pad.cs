@@ -3,6 +3,7 @@ namespace RT_PCB
 {
     public interface IPCB_Pad : IPCB_Primitive, IPCB_StackObject
     {
+        string GetState_PinDescriptorString();
         string GetState_Name();
         double GetState_Rotation();
         int GetState_PasteMaskExpansion();

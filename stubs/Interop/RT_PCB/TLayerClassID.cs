@@ -9,6 +9,8 @@ namespace RT_PCB
         eLayerClass_InternalPlane,
         eLayerClass_Electrical,
         eLayerClassPlaneSplit,
-        eLayerClassSignal
+        eLayerClassSignal,
+        eLayerClass_Physical,
+        ePCBLayerClass_Physical = eLayerClass_Physical
     }
 }

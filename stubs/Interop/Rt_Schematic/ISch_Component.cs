@@ -72,5 +72,6 @@ namespace Rt_Schematic
         void SetState_PinsMoveable(bool value);
         void RemoveSchObject(ISch_BasicContainer schObject);
         int GetState_DisplayModeCount();
+        void AddPart();
     }
 }

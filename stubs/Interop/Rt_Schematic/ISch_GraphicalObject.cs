@@ -17,5 +17,7 @@ namespace Rt_Schematic
         bool GetState_Selection();
         void SetState_GraphicallyLocked(bool value);
         void SetState_UniqueId(string value);
+        int GetState_OwnerPartId();
+        void SetState_OwnerPartId(int value);
     }
 }

@@ -11,5 +11,7 @@ namespace Rt_Schematic
         void SetState_LineWidth(TSize value);
         void SetState_IsSolid(bool value);
         void SetState_Transparent(bool value);
+        void SetState_VerticesCount(int value);
+        void SetState_Vertex(int index, rt_basic.TLocation value);
     }
 }

@@ -6,5 +6,6 @@ namespace Rt_Schematic
         string GetState_Handle();
         TPowerObjectStyle GetState_Style();
         bool GetState_ShowNetName();
+        void SetState_Style(TPowerObjectStyle value);
     }
 }

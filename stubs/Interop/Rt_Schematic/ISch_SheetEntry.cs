@@ -20,5 +20,6 @@ namespace Rt_Schematic
         void SetState_IOType(TPortIO value);
         string GetState_CrossRef();
         void SetState_CrossRef(string value);
+        void SetState_Side(TLeftRightSide value);
     }
 }

@@ -10,5 +10,8 @@ namespace SDFInterfaces
         string GetProperty_RelatedChartId();
         IChartCollection GetProperty_Parent();
         void SetProperty_Visible(bool value);
+        int GetProperty_ExpressionCount();
+        TExpressionData GetProperty_Expression(int index);
+        IMeasurementInfo GetProperty_Measurements(int index);
     }
 }

@@ -6,6 +6,7 @@ namespace SDFInterfaces
         int GetMeasurementCount();
         string GetMeasurementName(int index);
         string GetMeasurementType(int index);
+        string GetMeasurementValue(int index);
         int GetParameterCount(int index);
         string GetParameterName(int index, int parameterIndex);
         string GetParameterValue(int index, int parameterIndex);

@@ -43,6 +43,9 @@ namespace Melnotro.ConstraintsManager.UI.Models.Advanced
 
         public bool IsDefault => Data.IsDefault;
 
+        /// <summary>The expression refers to the other scope's object, so it can't be a rule's first scope.</summary>
+        public bool IsContextDependent => Data.IsContextDependent;
+
         /// <summary>
         /// True while the name or the expression differs from the scope data.
         /// </summary>

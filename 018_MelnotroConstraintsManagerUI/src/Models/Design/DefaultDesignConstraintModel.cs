@@ -18,6 +18,8 @@ namespace Melnotro.ConstraintsManager.UI.Models.Design
             : base(constraintsType, sourceScopeGroup, source, editingService, comparisonService, validationService,
                 violationService, navigationService, dialogsProvider, analyticsService)
         {
+            foreach (var rule in Rules)
+                rule.IsDefault = true;
         }
 
         public override bool IsDefault => true;

@@ -69,6 +69,9 @@ namespace Melnotro.ConstraintsManager.UI.Models.Design
 
         public virtual bool IsDefault => false;
 
+        /// <summary>Design rows are not nested: each row is a top-level row of its grid.</summary>
+        public virtual bool IsRoot => true;
+
         public virtual bool IsReadOnly => false;
 
         /// <summary>

@@ -6,5 +6,8 @@ namespace Melnotro.ConstraintsManager.UI.Models.Presenters
     public interface IDisplayValue
     {
         BaseRule Rule { get; }
+
+        /// <summary>True when the rule gives the cell no value.</summary>
+        bool IsEmpty { get; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Melnotro.ConstraintsManager.Abstractions;
 using Melnotro.ConstraintsManager.Abstractions.DataModel;
 using Melnotro.ConstraintsManager.UI.Models.Events;
@@ -57,6 +58,19 @@ namespace Melnotro.ConstraintsManager.UI.Models.Rules
         public bool AutoCreateRuleDataOnEditing { get; set; }
 
         public RuleType GetRuleType() => ruleType;
+
+        /// <summary>The rule type's name, which the grids' templates are keyed by.</summary>
+        public string Name => ruleType.ToString();
+
+        /// <summary>True for a rule of the document's default constraint, which applies where no other does.</summary>
+        public bool IsDefault { get; set; }
+
+        public bool HasValidationErrors => HasConclusion(ConclusionKind.Error);
+
+        public bool HasValidationWarnings => HasConclusion(ConclusionKind.Warning);
+
+        private bool HasConclusion(ConclusionKind kind) =>
+            ruleDataModels.Any(model => model.ValidationResults?.Any(conclusion => conclusion.Kind == kind) == true);
 
         public void AddRuleData(IRuleData ruleData, bool setAsCurrent)
         {

@@ -9,7 +9,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Melnotro.Common.Wpf.Behaviors;
 using Melnotro.Controls.Wpf;
 using Melnotro.Controls.Wpf.Dialogs;
 using Melnotro.ConstraintsManager.Infrastructure.ViewModels;
@@ -23,12 +22,12 @@ using Melnotro.ConstraintsManager.UI.Views.Controls;
 using Melnotro.ConstraintsManager.UI.Views.Controls.ExpressionQueryFrame;
 using Melnotro.ConstraintsManager.UI.Views.Controls.Grids;
 using Melnotro.ConstraintsManager.UI.Views.Controls.HighlightExpressionBoxes;
+using DevExpress.Mvvm.UI;
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.DragDrop;
 using DevExpress.Xpf.Grid.Native;
-using DevExpress.Xpf.Grid.TreeList.DragDrop;
 
 namespace Melnotro.ConstraintsManager.UI.Views.Advanced
 {
@@ -361,8 +360,8 @@ namespace Melnotro.ConstraintsManager.UI.Views.Advanced
             else if (direction == ConversionDirection.Denied)
             {
                 Melnotro.Controls.Wpf.Dialogs.MessageBox.Show(
-                    Resources.AdvancedEditor_RuleMigration_Title,
-                    Resources.AdvancedEditor_RuleMigration_Message,
+                    Properties.Resources.AdvancedEditor_RuleMigration_Title,
+                    Properties.Resources.AdvancedEditor_RuleMigration_Message,
                     DialogButtons.OK,
                     MessageBoxImage.Hand,
                     DialogButtons.OK);

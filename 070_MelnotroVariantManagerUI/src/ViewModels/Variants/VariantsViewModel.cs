@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Melnotro.Controls.Wpf;
 using Melnotro.VariantManager.Contracts.DataModel;
 using Melnotro.VariantManager.Contracts.Integration;
@@ -9,6 +12,7 @@ using Melnotro.VariantManager.UI.Controls.Grids;
 using Melnotro.VariantManager.UI.Infrastructure.ViewModels;
 using Melnotro.VariantManager.UI.Messages;
 using Melnotro.VariantManager.UI.Models.Enums;
+using Melnotro.VariantManager.UI.Properties;
 using Melnotro.VariantManager.UI.ViewModels.Common;
 using Infrastructure.Messaging.Interfaces;
 
@@ -25,6 +29,8 @@ namespace Melnotro.VariantManager.UI.ViewModels.Variants
         private readonly IVariantManagerRepository repository;
         private readonly IUIService uiService;
         private readonly IIntegrationService integrationService;
+        private ICommand addVariantCommand;
+        private ICommand deleteVariantCommand;
 
         public VariantsViewModel(IVariantManagerDocument document, IVariantManagerRepository repository, IUIService uiService,
             IIntegrationService integrationService, IMessenger messenger)
@@ -47,6 +53,13 @@ namespace Melnotro.VariantManager.UI.ViewModels.Variants
         public ObservableCollectionEx<VariantViewModel> Variants { get; } = new ObservableCollectionEx<VariantViewModel>();
 
         public MappedValueCollection VariantsValues { get; } = new MappedValueCollection();
+
+        public ICommand AddVariantCommand => addVariantCommand ?? (addVariantCommand = new SimpleCommand(AddVariant));
+
+        /// <summary>
+        /// The view hands the variant's column as the parameter.
+        /// </summary>
+        public ICommand DeleteVariantCommand => deleteVariantCommand ?? (deleteVariantCommand = new RelayCommand<VariantViewModel>(DeleteVariant, variant => variant != null));
 
         public async Task LoadData()
         {
@@ -93,6 +106,51 @@ namespace Melnotro.VariantManager.UI.ViewModels.Variants
                     (component as VariantComponentViewModel)?.GetSourceObject(), (variant as VariantViewModel)?.GetSourceObject(),
                     (part as VariantPartViewModel)?.GetSourceObject());
             integrationService.Notify(this, NotificationType.SelectionChanged, adapter);
+        }
+
+        /// <summary>
+        /// Adds a variant, named as the groups view names a new option ("Variant", else "Variant1",
+        /// "Variant2"..., ignoring case), as a column of every component row.
+        /// </summary>
+        private void AddVariant()
+        {
+            var names = new HashSet<string>(Variants.Select(variant => variant.Name), StringComparer.OrdinalIgnoreCase);
+            var name = Resources.VariantView_Variant_Add_DefaultName;
+            for (var postfix = 1; names.Contains(name); postfix++)
+            {
+                name = $"{Resources.VariantView_Variant_Add_DefaultName}{postfix}";
+            }
+
+            var model = repository.AddVariant(document, name);
+            if (model != null)
+            {
+                var variant = new VariantViewModel(model, Messenger);
+                Variants.Add(variant);
+                foreach (var row in Items.OfType<VariantComponentViewModel>())
+                {
+                    row.AddVariant(variant);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The column and its cells go only when the repository deletes the variant.
+        /// </summary>
+        private void DeleteVariant(VariantViewModel variant)
+        {
+            if (repository.DeleteVariant(document, variant.GetSourceObject()))
+            {
+                Variants.Remove(variant);
+                foreach (var row in Items)
+                {
+                    row.DeleteVariant(variant);
+                }
+
+                foreach (var cell in VariantsValues.Where(cell => cell.ColumnBinding == variant).ToList())
+                {
+                    VariantsValues.Remove(cell);
+                }
+            }
         }
 
         private void OnComponentVariationChanged(ComponentVariationChanged message)

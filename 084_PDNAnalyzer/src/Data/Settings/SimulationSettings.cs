@@ -12,8 +12,12 @@ namespace PDNAnalyzer.Data.Settings
         [DataMember]
         public ConductorsSettings Conductors { get; set; } = new ConductorsSettings();
 
+        [DataMember]
+        public VisualisationSettings Visualisation { get; set; } = new VisualisationSettings();
+
         /// <summary>
-        /// A copy of these settings for the given simulator, so two simulators never share them.
+        /// A copy of these settings for the given simulator, so two simulators never share them. Settings
+        /// saved before the display settings existed get the default ones.
         /// </summary>
         public SimulationSettings Clone(SimulatorManager simulator)
         {
@@ -22,7 +26,10 @@ namespace PDNAnalyzer.Data.Settings
             {
                 serializer.WriteObject(stream, this);
                 stream.Position = 0;
-                return (SimulationSettings)serializer.ReadObject(stream);
+                var copy = (SimulationSettings)serializer.ReadObject(stream);
+                copy.Visualisation = copy.Visualisation ?? new VisualisationSettings();
+                copy.Visualisation.Simulator = simulator;
+                return copy;
             }
         }
     }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using PDNAnalyzer.Data;
+using PDNAnalyzer.Data.Settings;
+using PDNAnalyzer.Implementation.Editors;
 using PDNAnalyzer.Implementation.View;
 using PDNAnalyzer.Interfaces.View;
 using PDNAnalyzer.Source_Code;
@@ -12,6 +15,12 @@ using PDNAnalyzer.Common;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
+using PDNA.Common;
+using PDNA.DataModel.ResultDataModel;
+using PDNA.Services;
+using PDNAnalyzer.Serialization;
+using PDNAnalyzer.Source_Code.Server;
+using RT_ClientServerInterface;
 
 namespace PDNAnalyzer.Implementation.Controllers
 {
@@ -27,12 +36,22 @@ namespace PDNAnalyzer.Implementation.Controllers
         private MainView mainView;
         private SimulatorManager simulator;
         private Dictionary<ILoadModelView, CompPinModel> viewToLoadMap = new Dictionary<ILoadModelView, CompPinModel>();
+        private Dictionary<IComponentView, PassiveModel> viewToPassiveMap = new Dictionary<IComponentView, PassiveModel>();
+
+        /// <summary>
+        /// The panel edits the simulator's first network: a source on its source power net, loads on its load
+        /// power net (the last power net of the path from the source), and its ground net.
+        /// </summary>
+        private NetObject sourceNet;
+        private NetObject loadNet;
+        private NetObject groundNet;
 
         public SimulatorController(MainView mainView, SimulatorManager simulator)
         {
             mainView.SimulatorController = this;
             this.mainView = mainView;
             this.simulator = simulator;
+            Commands.Simulator = simulator;
 
             // Removing before adding keeps this instance's progress handler attached once.
             simulator.SimulationProgressChanged -= this.Simulator_SimulationProgressChanged;
@@ -72,34 +91,385 @@ namespace PDNAnalyzer.Implementation.Controllers
         }
 
 
+        private NetworkModel Network => simulator.Networks.FirstOrDefault();
+
+        private BatterySourceModel Source => Network?.PinModels.OfType<BatterySourceModel>().FirstOrDefault();
+
+        private IEnumerable<PowerGroundLoadCompPinModel> Loads =>
+            Network?.PinModels.OfType<PowerGroundLoadCompPinModel>() ?? Enumerable.Empty<PowerGroundLoadCompPinModel>();
+
+        /// <summary>
+        /// Shows the simulator's setup: the nets, the source and the loads (a view each), the conductivity and via
+        /// wall thickness, the template name, and whether it can be simulated; results, where there are any.
+        /// </summary>
         public void Reload()
         {
+            NetworkModel network = Network;
+            sourceNet = Source?.PowerTerminal?.Net ?? network?.PowerNets.FirstOrDefault();
+            loadNet = Loads.FirstOrDefault()?.PowerTerminal?.Net
+                ?? (network != null && network.PowerNets.Count() > 1 ? network.PowerNets.Last() : network?.PowerNets.Contains(loadNet) == true ? loadNet : null);
+            groundNet = network?.GroundNets.FirstOrDefault();
 
+            mainView.Reset();
+            viewToLoadMap.Clear();
+            viewToPassiveMap.Clear();
+            UpdateNetView(mainView.SourcePowerNetView, sourceNet, "Source power net");
+            UpdateNetView(mainView.LoadPowerNetView, loadNet, "Load power net");
+            UpdateNetView(mainView.GroundNetView, groundNet, "Ground net");
+
+            ISourceModelView sourceView = mainView.SourceView();
+            BatterySourceModel source = Source;
+            sourceView.Tag = source;
+            sourceView.CurrentStatus = source != null ? ControlStatus.Defined : sourceNet != null && groundNet != null ? ControlStatus.Undefined : ControlStatus.Disabled;
+            if (source != null)
+            {
+                sourceView.PowerPinDesc = PinsText(source.PowerTerminal);
+                sourceView.GroundPinDesc = PinsText(source.GroundTerminal);
+                sourceView.VoltageText = StringUtils.DoubleToEngineerString(source.VoltageParameter, 4) + "V";
+                sourceView.ResistanceText = StringUtils.DoubleToEngineerString(source.ResistanceParameter, 4) + "Ohm";
+                sourceView.MaxCurrentText = StringUtils.DoubleToEngineerString(source.MaxCurrentCriteria, 4) + "A";
+                sourceView.MaxPwrPinCurrentText = StringUtils.DoubleToEngineerString(source.MaxPowerPinsCurrentCriteria, 4) + "A";
+                sourceView.MaxGndPinCurrentText = StringUtils.DoubleToEngineerString(source.MaxGndPinsCurrentCriteria, 4) + "A";
+            }
+
+            ILoadModelView loadView = mainView.LoadView();
+            loadView.Tag = null;
+            loadView.CurrentStatus = loadNet != null && groundNet != null ? ControlStatus.Undefined : ControlStatus.Disabled;
+            foreach (PowerGroundLoadCompPinModel load in Loads)
+            {
+                ILoadModelView view = viewToLoadMap.Count == 0 ? loadView : mainView.AddLoadView();
+                viewToLoadMap[view] = load;
+                view.Tag = load;
+                view.CurrentStatus = ControlStatus.Defined;
+                view.IsPassive = load is ResisterLoadModel;
+                view.PowerPinDesc = PinsText(load.PowerTerminal);
+                view.GroundPinDesc = PinsText(load.GroundTerminal);
+                view.ResistanceText = load is ResisterLoadModel resistor ? StringUtils.DoubleToEngineerString(resistor.ResistanceParameter, 4) + "Ohm" : "";
+                view.CurrentText = load is CurrentLoadModel current ? StringUtils.DoubleToEngineerString(current.LoadCurrentParameter, 4) + "A" : "";
+                view.MinVoltageText = StringUtils.DoubleToEngineerString(load.MinVoltageCriteria, 4) + "V";
+            }
+
+            foreach (PassiveModel passive in network?.PinModels.OfType<PassiveModel>() ?? Enumerable.Empty<PassiveModel>())
+            {
+                IComponentView view = mainView.AddComponentView();
+                if (view != null)
+                {
+                    viewToPassiveMap[view] = passive;
+                }
+            }
+
+            mainView.UpdateConductivity(ConductivityText());
+            UpdateViaWallThicknessView();
+            UpdateTemplateConfig();
+            mainView.AdjustSubviewsLocation();
+            string status = ValidateSetup();
+            NotifyViewUpdated(status == null, status ?? SimulationConstants.SimulateReadyMessage);
+            if (simulator.SimulateResult.NetworkResults.Count > 0)
+            {
+                UpdateResultInMainView();
+            }
+        }
+
+        private static void UpdateNetView(INetNameView view, NetObject net, string explain)
+        {
+            view.NetName = net != null ? net.Name : "<" + explain + ">";
+            view.ExplainText = explain;
+            view.CurrentStatus = net != null ? ControlStatus.Defined : ControlStatus.Undefined;
+        }
+
+        private static string PinsText(TerminalModel terminal)
+        {
+            return terminal?.Component == null ? "" : terminal.Component.Designator + "." + string.Join(",", terminal.Pins.Select(x => x.Designator));
+        }
+
+        /// <summary>
+        /// The first reason the setup can't be simulated, or null: every network needs a ground net and a source
+        /// (a battery, or a regulator feeding it), and some network a load that draws current.
+        /// </summary>
+        private string ValidateSetup()
+        {
+            if (Network == null || !Network.PowerNets.Any())
+            {
+                return SimulationConstants.SimulatePowerMissingMessage;
+            }
+            List<PowerGroundLoadCompPinModel> loads = simulator.Networks.SelectMany(x => x.PinModels).OfType<PowerGroundLoadCompPinModel>().ToList();
+            if (loads.Count == 0 && loadNet == null)
+            {
+                return SimulationConstants.SimulateLoadPowerMissingMessage;
+            }
+            foreach (NetworkModel network in simulator.Networks)
+            {
+                if (!network.GroundNets.Any())
+                {
+                    return SimulationConstants.SimulateGroundMissingMessage;
+                }
+                if (!network.PinModels.OfType<BatterySourceModel>().Any() && !simulator.VoltageRegulators.Any(x => x.OutNetwork == network))
+                {
+                    return SimulationConstants.SimulateSourceMissingMessage;
+                }
+            }
+            if (loads.Count == 0)
+            {
+                return SimulationConstants.SimulateLoadMissingMessage;
+            }
+            if (loads.All(x => x is CurrentLoadModel && ((CurrentLoadModel)x).LoadCurrentParameter == 0))
+            {
+                return SimulationConstants.LoadZeroAmpErrorMessage;
+            }
+            return null;
+        }
+
+        private string ConductivityText()
+        {
+            LayerConductivity first = simulator.Settings.Conductors.ConductivitySettings.FirstOrDefault();
+            double conductivity = first != null ? first.Conductivity : SimulationConstants.BasePcbCopperConductivity;
+            return "Conductivity: " + StringUtils.DoubleToEngineerString(conductivity, 3) + " S/m";
+        }
+
+        /// <summary>
+        /// A change of the setup: marked unsaved, results dropped, the view shown again.
+        /// </summary>
+        private void SetupChanged()
+        {
+            simulator.TemplateModified = true;
+            ClearResultIfNecessary();
+            Reload();
+        }
+
+        private NetworkModel EnsureNetwork()
+        {
+            if (Network == null)
+            {
+                simulator.Networks.Add(new NetworkModel());
+            }
+            return Network;
+        }
+
+        /// <summary>
+        /// The power nets run along the path from the source net to the load net, with the passives found on it;
+        /// with no path between them, they are the two nets.
+        /// </summary>
+        private void UpdatePowerNets()
+        {
+            NetworkModel network = EnsureNetwork();
+            network.ClearPowerNets();
+            foreach (PassiveModel passive in network.PinModels.OfType<PassiveModel>().ToList())
+            {
+                network.PinModels.Remove(passive);
+            }
+            if (sourceNet == null || loadNet == null || sourceNet == loadNet)
+            {
+                foreach (NetObject net in new[] { sourceNet ?? loadNet }.Where(x => x != null))
+                {
+                    network.AddPowerNet(net);
+                }
+            }
+            else
+            {
+                var pathFinder = new NetPathFinder(simulator.Nets.Where(x => !network.GroundNets.Contains(x)), simulator.Components);
+                List<NetObject> path = pathFinder.GetConnectPath(sourceNet, loadNet).ToList();
+                foreach (NetObject net in path.Count > 0 ? path : new List<NetObject> { sourceNet, loadNet })
+                {
+                    network.AddPowerNet(net);
+                }
+                foreach (PassiveModel passive in pathFinder.RetreivePassivesInfo(sourceNet, loadNet).Values.SelectMany(x => x))
+                {
+                    network.PinModels.Add(passive);
+                }
+            }
+            network.Name = (sourceNet ?? loadNet)?.Name;
+        }
+
+        /// <summary>
+        /// The model edited on a component with pins on the power and ground nets, its terminals on those pins;
+        /// null when cancelled or no component is chosen.
+        /// </summary>
+        private PowerGroundCompPinModel EditPinModel(PowerGroundCompPinModel model, NetObject powerNet, string caption)
+        {
+            var components = simulator.Components.Where(x => x.Pins.Any(p => p.Net == powerNet.Name) && x.Pins.Any(p => p.Net == groundNet.Name));
+            using (var editor = new ModelEditor())
+            {
+                editor.Init(model, components, model.PowerTerminal?.Component);
+                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, caption) != DialogResult.OK || editor.PickedComponent == null)
+                {
+                    return null;
+                }
+                var edited = (PowerGroundCompPinModel)editor.Model;
+                edited.PowerTerminal = TerminalModelUtils.CreateTerminalModel(powerNet, editor.PickedComponent, null);
+                edited.GroundTerminal = TerminalModelUtils.CreateTerminalModel(groundNet, editor.PickedComponent, null);
+                return edited;
+            }
+        }
+
+        /// <summary>
+        /// Puts the edited model in the place of the one it was copied from, or at the end.
+        /// </summary>
+        private void ReplacePinModel(CompPinModel old, CompPinModel edited)
+        {
+            IList<CompPinModel> models = EnsureNetwork().PinModels;
+            int index = old != null ? models.IndexOf(old) : -1;
+            if (index >= 0)
+            {
+                models[index] = edited;
+            }
+            else
+            {
+                models.Add(edited);
+            }
         }
 
 
+        /// <summary>
+        /// A source on another net than the one picked goes with the old net.
+        /// </summary>
         public void HandleSelectSrcPowerNet(INetNameView netNameView)
         {
+            NetObject net = EditorDialog.PickNet(simulator, sourceNet, false);
+            if (net == null)
+            {
+                return;
+            }
+            sourceNet = net;
+            BatterySourceModel source = Source;
+            if (source != null && source.PowerTerminal?.Net != net)
+            {
+                Network.PinModels.Remove(source);
+            }
+            UpdatePowerNets();
+            SetupChanged();
         }
 
+        /// <summary>
+        /// Loads on another net than the one picked go with the old net.
+        /// </summary>
         public void HandleSelectLoadPowerNet(INetNameView netNameView)
         {
+            NetObject net = EditorDialog.PickNet(simulator, loadNet, false);
+            if (net == null)
+            {
+                return;
+            }
+            loadNet = net;
+            foreach (PowerGroundLoadCompPinModel load in Loads.Where(x => x.PowerTerminal?.Net != net).ToList())
+            {
+                Network.PinModels.Remove(load);
+            }
+            UpdatePowerNets();
+            SetupChanged();
         }
 
+        /// <summary>
+        /// The source and loads return on the ground net; with another one they go.
+        /// </summary>
         public void HandleSelectGroundNet(INetNameView netNameView)
         {
+            NetObject net = EditorDialog.PickNet(simulator, groundNet, true);
+            if (net == null)
+            {
+                return;
+            }
+            NetworkModel network = EnsureNetwork();
+            if (net != groundNet)
+            {
+                foreach (PowerGroundCompPinModel model in network.PinModels.OfType<PowerGroundCompPinModel>().Where(x => !(x is PassiveModel)).ToList())
+                {
+                    network.PinModels.Remove(model);
+                }
+            }
+            network.ClearGroundNets();
+            network.AddGroundNet(net);
+            groundNet = net;
+            UpdatePowerNets();
+            SetupChanged();
         }
 
+        /// <summary>
+        /// Edits whether the passive shown by the view takes part and its resistance.
+        /// </summary>
         public void HandleEditPassives(IComponentView componentView)
         {
+            PassiveModel passive;
+            if (componentView == null || !viewToPassiveMap.TryGetValue(componentView, out passive))
+            {
+                return;
+            }
+            using (var editor = new ModelEditor())
+            {
+                editor.Init(passive, null, null);
+                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, "Edit Passive") != DialogResult.OK)
+                {
+                    return;
+                }
+                ReplacePinModel(passive, (PassiveModel)editor.Model);
+            }
+            SetupChanged();
         }
 
+        /// <summary>
+        /// The setup picked in the file dialog (the last, where several are) becomes the panel's.
+        /// </summary>
         public void HandleLoadConfig()
         {
+            SimulatorManager loaded = LoadSaveUtils.LoadSimulatorManagerFromFile().LastOrDefault();
+            if (loaded != null)
+            {
+                UseLoadedSimulator(loaded);
+            }
         }
 
+        /// <summary>
+        /// Loads a setup of the recent list: a .pdna file, or a .pidc_config template applied to the board.
+        /// </summary>
         internal void HandleLoadConfig(string path)
         {
+            SimulatorManager loaded;
+            try
+            {
+                loaded = Path.GetExtension(path) == ".pidc_config"
+                    ? new ConfigSerializationService().LoadFromFile(path, simulator.Board)
+                    : new PDNASerializtionService().LoadSimulatorFromFile(path);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return;
+            }
+            if (loaded != null)
+            {
+                loaded.Name = Path.GetFileNameWithoutExtension(path);
+                loaded.CurrentTemplateFile = path;
+                UseLoadedSimulator(loaded);
+            }
+        }
+
+        /// <summary>
+        /// The loaded simulator is remembered in the project's recent list and handed to the panel, which shows
+        /// it for its board through a new controller.
+        /// </summary>
+        private void UseLoadedSimulator(SimulatorManager loaded)
+        {
+            RememberTemplate(loaded);
+            IServerDocument document = PDNAServiceProvider.ADService.GetDocumentByPath(loaded.Board?.GetState_FileName() ?? loaded.BoardFileName);
+            (mainView.FindForm() as IMainUI)?.SetState_FromServerDocument(document, loaded);
+        }
+
+        /// <summary>
+        /// Puts the simulator's template file last (newest) in its project's recent list, which keeps the newest
+        /// OptionsConstants.MaxRecentConfigCount.
+        /// </summary>
+        private static void RememberTemplate(SimulatorManager simulator)
+        {
+            if (simulator.Project == null || string.IsNullOrEmpty(simulator.CurrentTemplateFile))
+            {
+                return;
+            }
+            List<string> recent = PDNAnalyzerServerModule.PDNServerOptions.GetProjectOption(simulator.Project.DM_ProjectFullPath()).RecentConfigList;
+            recent.RemoveAll(x => string.Equals(x, simulator.CurrentTemplateFile, StringComparison.OrdinalIgnoreCase));
+            recent.Add(simulator.CurrentTemplateFile);
+            if (recent.Count > OptionsConstants.MaxRecentConfigCount)
+            {
+                recent.RemoveRange(0, recent.Count - OptionsConstants.MaxRecentConfigCount);
+            }
         }
 
         public void HandleSaveConfig()
@@ -112,15 +482,48 @@ namespace PDNAnalyzer.Implementation.Controllers
             // Save As can change the current template file, so the shown name and the recent list
             // are refreshed afterwards.
             LoadSaveUtils.SaveSimulatorManagerToFile(simulator, true);
+            RememberTemplate(simulator);
             UpdateTemplateConfig();
         }
 
+        /// <summary>
+        /// Results of a setup that has since changed are dropped, and their views hidden.
+        /// </summary>
         private void ClearResultIfNecessary()
         {
+            if (simulator.SimulateResult.NetworkResults.Count == 0)
+            {
+                return;
+            }
+            simulator.ClearResult();
+            mainView.SourceView().MakeResultViewVisible(false);
+            foreach (ILoadModelView view in viewToLoadMap.Keys)
+            {
+                view.MakeResultViewVisible(false);
+            }
         }
 
+        /// <summary>
+        /// A setup that can't be simulated says why; otherwise the simulator runs, and a failure is shown.
+        /// </summary>
         public void HandleSimulate()
         {
+            string status = ValidateSetup();
+            if (status != null)
+            {
+                NotifyViewUpdated(false, status);
+                return;
+            }
+            try
+            {
+                simulator.Simulate();
+            }
+            catch (Exception ex)
+            {
+                simulator.IsRunningSimulation = false;
+                NotifyViewUpdated(true, SimulationConstants.RunFailedMessage);
+                MessageBox.Show(ex.Message, SimulationConstants.ErrorDialogTitle);
+            }
         }
 
         /// <summary>
@@ -194,8 +597,35 @@ namespace PDNAnalyzer.Implementation.Controllers
                                     }));
         }
 
+        /// <summary>
+        /// The source's currents and each load's voltage beside their views, marked by whether they pass.
+        /// </summary>
         private void UpdateResultInMainView()
         {
+            List<CompPinResult> results = simulator.SimulateResult.NetworkResults.SelectMany(x => x.CompPinModelResults).ToList();
+            ISourceModelView sourceView = mainView.SourceView();
+            SourceResult source = results.OfType<SourceResult>().FirstOrDefault(x => x.PinModel == sourceView.Tag);
+            if (source != null)
+            {
+                sourceView.ResultCurrentText = StringUtils.DoubleToEngineerString(source.ActualOutputCurrent, 4) + "A";
+                sourceView.ResultPwrPinCurrentText = StringUtils.DoubleToEngineerString(source.ActualMaxPinCurrent, 4) + "A";
+                sourceView.ResultGndPinCurrentText = StringUtils.DoubleToEngineerString(source.PinDetailResults.Where(x => x.Terminal == "Out-")
+                    .Select(x => x.PinResult.Current).DefaultIfEmpty().Max(), 4) + "A";
+                sourceView.IsPassCriteria = source.IsPassCritieria();
+                sourceView.MakeResultViewVisible(true);
+            }
+            foreach (KeyValuePair<ILoadModelView, CompPinModel> pair in viewToLoadMap)
+            {
+                LoadResult load = results.OfType<LoadResult>().FirstOrDefault(x => x.PinModel == pair.Value);
+                if (load != null)
+                {
+                    pair.Key.ResultVoltageText = StringUtils.DoubleToEngineerString(load.ActualVoltage, 4) + "V";
+                    pair.Key.IsPassCriteria = load.IsPassCritieria();
+                    pair.Key.MakeResultViewVisible(true);
+                }
+            }
+            bool passed = simulator.SimulateResult.NetworkResults.All(x => x.IsPassCritieria());
+            NotifyViewUpdated(true, passed ? SimulationConstants.NoViolationMessage : SimulationConstants.FoundViolationMessage);
         }
 
         #region event handler
@@ -213,16 +643,64 @@ namespace PDNAnalyzer.Implementation.Controllers
 
         #region Models Parameter Adj
 
+        /// <summary>
+        /// Edits the view's source, or places one on the source power net.
+        /// </summary>
         public void HandleEditSource(ISourceModelView sourceView)
         {
+            if (sourceNet == null || groundNet == null)
+            {
+                NotifyViewUpdated(false, sourceNet == null ? SimulationConstants.SimulatePowerMissingMessage : SimulationConstants.SimulateGroundMissingMessage);
+                return;
+            }
+            var source = sourceView.Tag as BatterySourceModel;
+            PowerGroundCompPinModel edited = EditPinModel(source ?? new BatterySourceModel(), sourceNet, "Edit Source");
+            if (edited == null)
+            {
+                return;
+            }
+            ReplacePinModel(source, edited);
+            SetupChanged();
         }
 
+        /// <summary>
+        /// Edits the view's load, or places a current load on the load power net.
+        /// </summary>
         public void HandleEditLoad(ILoadModelView loadView)
         {
+            if (loadNet == null || groundNet == null)
+            {
+                NotifyViewUpdated(false, loadNet == null ? SimulationConstants.SimulateLoadPowerMissingMessage : SimulationConstants.SimulateGroundMissingMessage);
+                return;
+            }
+            CompPinModel load;
+            viewToLoadMap.TryGetValue(loadView, out load);
+            PowerGroundCompPinModel edited = EditPinModel((PowerGroundCompPinModel)load ?? new CurrentLoadModel(), loadNet, "Edit Load");
+            if (edited == null)
+            {
+                return;
+            }
+            ReplacePinModel(load, edited);
+            SetupChanged();
         }
 
+        /// <summary>
+        /// Places another load on the load power net.
+        /// </summary>
         public void HandleAddLoad()
         {
+            if (loadNet == null || groundNet == null)
+            {
+                NotifyViewUpdated(false, loadNet == null ? SimulationConstants.SimulateLoadPowerMissingMessage : SimulationConstants.SimulateGroundMissingMessage);
+                return;
+            }
+            PowerGroundCompPinModel added = EditPinModel(new CurrentLoadModel(), loadNet, "Add Load");
+            if (added == null)
+            {
+                return;
+            }
+            ReplacePinModel(null, added);
+            SetupChanged();
         }
         #endregion
 
@@ -253,26 +731,75 @@ namespace PDNAnalyzer.Implementation.Controllers
 
         internal void HandleDeleteSourceView(ISourceModelView sourceModelView)
         {
+            var source = sourceModelView.Tag as CompPinModel;
+            if (source != null && Network.PinModels.Remove(source))
+            {
+                SetupChanged();
+            }
         }
 
         internal void HandleDeleteLoadView(ILoadModelView loadModelView)
         {
+            CompPinModel load;
+            if (viewToLoadMap.TryGetValue(loadModelView, out load) && Network.PinModels.Remove(load))
+            {
+                SetupChanged();
+            }
         }
 
+        /// <summary>
+        /// Back to an empty setup with the default settings, on no template file.
+        /// </summary>
         internal void HandleResetAll()
         {
+            simulator.Networks.Clear();
+            simulator.VoltageRegulators.Clear();
+            simulator.Settings = new SimulationSettings().Clone(simulator);
+            simulator.CurrentTemplateFile = null;
+            sourceNet = loadNet = groundNet = null;
+            ClearResultIfNecessary();
+            simulator.TemplateModified = false;
+            Reload();
         }
 
+        /// <summary>
+        /// Edits the conductivity of the layers.
+        /// </summary>
         internal void HandleEditConductivity()
         {
+            if (EditConductors("Conductivity"))
+            {
+                mainView.UpdateConductivity(ConductivityText());
+            }
         }
 
         internal void HandleEditViaWallThickness()
         {
+            if (EditConductors("Via"))
+            {
+                UpdateViaWallThicknessView();
+            }
+        }
+
+        private bool EditConductors(string category)
+        {
+            using (var editor = new ModelEditor())
+            {
+                editor.Init(simulator.Settings.Conductors, null, null, category);
+                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, "Edit " + category) != DialogResult.OK)
+                {
+                    return false;
+                }
+                simulator.Settings.Conductors = (ConductorsSettings)editor.Model;
+            }
+            simulator.TemplateModified = true;
+            ClearResultIfNecessary();
+            return true;
         }
 
         private void UpdateViaWallThicknessView()
         {
+            mainView.UpdateViaWallThicknessView("Via wall thickness: " + simulator.Settings.Conductors.ViaWallThickness.ToString(System.Globalization.CultureInfo.InvariantCulture) + " mil");
         }
     }
 

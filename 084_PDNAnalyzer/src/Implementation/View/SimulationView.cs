@@ -8,7 +8,8 @@ namespace PDNAnalyzer.Implementation.View
 {
     /// <summary>
     /// The middle of the main view: the source and its power net, the loads and their power net and
-    /// the ground net, laid out left to right. Views added for further loads and nets follow them.
+    /// the ground net, laid out left to right. Views added for further loads and nets follow them. Clicks on the
+    /// views, their delete buttons and the add-load button go to the controller.
     /// </summary>
     public class SimulationView : UserControl
     {
@@ -18,12 +19,26 @@ namespace PDNAnalyzer.Implementation.View
         private readonly NetNameViewControl groundNetView = new NetNameViewControl();
         private readonly SourceViewControl sourceView = new SourceViewControl();
         private readonly LoadViewControl loadView = new LoadViewControl();
+        private readonly Button addLoadButton = new Button { Text = "Add Load", AutoSize = true };
         private readonly List<Control> addedViews = new List<Control>();
 
         public SimulationView()
         {
-            Controls.AddRange(new Control[] { sourceView, sourcePowerNetView, loadPowerNetView, loadView, groundNetView });
+            Controls.AddRange(new Control[] { sourceView, sourcePowerNetView, loadPowerNetView, loadView, groundNetView, addLoadButton });
+            sourcePowerNetView.MouseClick += (sender, e) => simulatorController?.HandleSelectSrcPowerNet(sourcePowerNetView);
+            loadPowerNetView.MouseClick += (sender, e) => simulatorController?.HandleSelectLoadPowerNet(loadPowerNetView);
+            groundNetView.MouseClick += (sender, e) => simulatorController?.HandleSelectGroundNet(groundNetView);
+            sourceView.MouseClick += (sender, e) => simulatorController?.HandleEditSource(sourceView);
+            sourceView.OnDelete += (sender, e) => simulatorController?.HandleDeleteSourceView(sourceView);
+            WireLoadView(loadView);
+            addLoadButton.Click += (sender, e) => simulatorController?.HandleAddLoad();
             AdjustSubviewsLocation();
+        }
+
+        private void WireLoadView(LoadViewControl view)
+        {
+            view.MouseClick += (sender, e) => simulatorController?.HandleEditLoad(view);
+            view.OnDelete += (sender, e) => simulatorController?.HandleDeleteLoadView(view);
         }
 
         internal void SetController(SimulatorController controller)
@@ -41,7 +56,12 @@ namespace PDNAnalyzer.Implementation.View
 
         public ILoadModelView LoadView() => loadView;
 
-        public ILoadModelView AddLoadView() => Add(new LoadViewControl());
+        public ILoadModelView AddLoadView()
+        {
+            var view = new LoadViewControl();
+            WireLoadView(view);
+            return Add(view);
+        }
 
         public INetNameView AddNetView() => Add(new NetNameViewControl());
 

@@ -1,3 +1,5 @@
+using PDNAnalyzer.Common;
+
 namespace PDNAnalyzer.Interfaces.View
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace PDNAnalyzer.Interfaces.View
     /// </summary>
     public interface INetNameView
     {
+        string NetName { get; set; }
+
+        string ExplainText { get; set; }
+
+        ControlStatus CurrentStatus { get; set; }
     }
 }

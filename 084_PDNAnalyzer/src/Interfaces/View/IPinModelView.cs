@@ -1,3 +1,5 @@
+using PDNAnalyzer.Common;
+
 namespace PDNAnalyzer.Interfaces.View
 {
     /// <summary>
@@ -6,5 +8,15 @@ namespace PDNAnalyzer.Interfaces.View
     public interface IPinModelView
     {
         object Tag { get; set; }
+
+        ControlStatus CurrentStatus { get; set; }
+
+        string PowerPinDesc { get; set; }
+
+        string GroundPinDesc { get; set; }
+
+        bool IsPassCriteria { get; set; }
+
+        void MakeResultViewVisible(bool visible);
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using PCB = Melnotro.PCB;
 
 using PDNAnalyzer.Data;
 using PDNAnalyzer.Data.Common;
@@ -11,9 +10,10 @@ using PDNA.DataModel;
 using PDNA.Services;
 
 using PDNAnalyzer.Source_Code.Report.Utils;
-using PDNAnalyzer.Source_Code.WorstCasesHighlighting.Helper;
+using static PDNAnalyzer.Source_Code.WorstCasesHighlighting.Helper;
 using PDNAnalyzer.SimulationEngine;
 using DXP;
+using RT_ClientServerInterface;
 
 namespace PDNAnalyzer.Source_Code.Report
 {
@@ -85,7 +85,7 @@ namespace PDNAnalyzer.Source_Code.Report
             Bitmap screenshot = new Bitmap(w, h);
 
             // Layers without a board layer object are drawn in the multi-layer colour.
-            PCB.TV6_Layer layerV6 = layer.LayerObj == null ? PCB.TV6_Layer.eMultiLayer : PCB.IPCB_LayerObjectHelper.V6_LayerID(layer.LayerObj);
+            TV6_Layer layerV6 = layer.LayerObj == null ? TV6_Layer.eMultiLayer : PCB.IPCB_LayerObjectHelper.V6_LayerID(layer.LayerObj);
 
             Graphics graphicsFromBitmap = Graphics.FromImage(screenshot);
             // The fill reaches one pixel past each edge so no border row or column stays
@@ -107,7 +107,7 @@ namespace PDNAnalyzer.Source_Code.Report
         /// The packed value holds red in the low byte and blue in bits 16–23; e.g. 0x0000FF gives
         /// pure red. Alpha is always opaque.
         /// </summary>
-        private Color GetLayerColor(PCB.TV6_Layer layerV6)
+        private Color GetLayerColor(TV6_Layer layerV6)
         {
             uint colorRGB = PCB.IPCB_BoardHelper.GetState_LayerColor(simulator.Board, layerV6);
             byte R = (byte)(colorRGB & 0xFF);
@@ -160,10 +160,10 @@ namespace PDNAnalyzer.Source_Code.Report
         /// Only the physical layer matching iv6 stays displayed and becomes current; all other
         /// physical layers are hidden.
         /// </summary>
-        private void ShowOneLayer(PCB.IPCB_Board board, PCB.TV6_Layer iv6)
+        private void ShowOneLayer(IPCB_Board board, TV6_Layer iv6)
         {
-            PCB.IPCB_LayerStack layerStack = PCB.IPCB_BoardHelper.GetState_LayerStack(board);
-            PCB.IPCB_LayerObject layerObj = layerStack.First(PCB.TLayerClassID.eLayerClass_Physical);
+            IPCB_LayerStack layerStack = PCB.IPCB_BoardHelper.GetState_LayerStack(board);
+            IPCB_LayerObject layerObj = layerStack.First(TLayerClassID.eLayerClass_Physical);
             while (layerObj != null)
             {
                 bool displayedFlag = PCB.IPCB_LayerObjectHelper.V6_LayerID(layerObj) == iv6;
@@ -173,7 +173,7 @@ namespace PDNAnalyzer.Source_Code.Report
                     board.SetState_CurrentLayerV7(layerObj.Internal_V7_LayerID());
                 }
 
-                layerObj = layerStack.Next(PCB.TLayerClassID.eLayerClass_Physical, layerObj);
+                layerObj = layerStack.Next(TLayerClassID.eLayerClass_Physical, layerObj);
             }
         }
 
@@ -181,7 +181,7 @@ namespace PDNAnalyzer.Source_Code.Report
         /// Returns null unless the document's view is a PCB; the bitmap takes the view's current
         /// window size.
         /// </summary>
-        public Bitmap MakeScreenshot(PCB.IPCB_Board board)
+        public Bitmap MakeScreenshot(IPCB_Board board)
         {
             string boardFilePath = simulator.Board.GetState_FileName();
             IServerDocumentView serverDocView = PDNAServiceProvider.ADService.GetDocumentByPath(boardFilePath).GetSnippetView();
@@ -204,7 +204,7 @@ namespace PDNAnalyzer.Source_Code.Report
                 global::System.IntPtr hdc = graphicsFromBitmap.GetHdc();
                 // The HDC value is reinterpreted bit for bit as unsigned for the render call.
                 System.UIntPtr ptr = new System.UIntPtr((ulong)global::System.BitConverter.ToUInt64(global::System.BitConverter.GetBytes(hdc.ToInt64()), 0));
-                board = PCB.IPCB_ServerInterfaceHelper.GetPCBBoardByPath(PCB.GlobalVars.PCBServer, serverDocView.GetOwnerDocument().GetFileName());
+                board = PCB.IPCB_ServerInterfaceHelper.GetPCBBoardByPath(DXP.GlobalVars.PCBServer, serverDocView.GetOwnerDocument().GetFileName());
                 PCB.IPCB_BoardHelper.GetState_MainGraphicalView(board).RenderToDC((object)(UIntPtrHelper.ToObject(ptr)), width, height, screenshotRect, screenshotRect);
                 // While the HDC is held, the Graphics object cannot draw, so it is released only
                 // after rendering.

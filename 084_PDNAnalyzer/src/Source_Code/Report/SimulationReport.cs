@@ -12,7 +12,6 @@ using PDNA.Common;
 
 using DXP;
 
-using PCB = Melnotro.PCB;
 
 using PDNAnalyzer.Data;
 using PDNAnalyzer.Data.Common;
@@ -22,11 +21,10 @@ using PDNAnalyzer.Source_Code.Report.Parts;
 using PDNAnalyzer.Source_Code.Report.Utils;
 using PDNAnalyzer.WPF;
 using PDNAnalyzer.WPF.ViewModel.ResultTables;
-using PDNAnalyzer.Source_Code.WorstCasesHighlighting.Helper;
+using static PDNAnalyzer.Source_Code.WorstCasesHighlighting.Helper;
 using PDNAnalyzer.SimulationEngine;
 
 using PDNA.DataModel;
-using PDNAnalyzer.Services;
 using PDNA.Services;
 using PDNAnalyzer.WPF.ViewModel;
 
@@ -55,7 +53,11 @@ namespace PDNAnalyzer.Source_Code.Report
         public ImagesHelper ImagesHelper { get; private set; }
         public ScreenshotsHelper ScreenshotsHelper { get; private set; }
 
-        public WPF.PdnaMainUI MainUI { get; set; }
+        /// <summary>
+        /// Kept as an object, so a report loads where WPF is not there; it is set where the main window is shown.
+        /// </summary>
+        private object mainUI;
+        public WPF.PdnaMainUI MainUI { get { return (WPF.PdnaMainUI)mainUI; } set { mainUI = value; } }
         public MainViewModel MainUIViewModel { get; set; }
 
         /// <summary>

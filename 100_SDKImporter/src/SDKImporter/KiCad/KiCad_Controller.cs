@@ -321,6 +321,11 @@ namespace SDKImporter.KiCad
                 if (FindDocument(project, fileName) == null)
                 {
                     var document = CreateDocument(project, fileName);
+                    if (document == null)
+                    {
+                        DXP.Utils.ShowWarning(string.Format("Can't import '{0}': the file doesn't exist.", fileName), Get_Name());
+                        continue;
+                    }
                     document.DstFileName = GetDocumentUniqueName(project, document);
                     project.AddDocument(document);
 

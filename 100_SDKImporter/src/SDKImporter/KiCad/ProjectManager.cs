@@ -1,8 +1,10 @@
 using System.IO;
 using KiCadLib.PCB;
+using KiCadLib.SCH;
 using PCB;
 using SDKImporter.Common;
 using SDKImporter.KiCad.PCB;
+using SDKImporter.KiCad.SCH;
 using SDKImporter.Utils;
 
 namespace SDKImporter.KiCad
@@ -41,6 +43,14 @@ namespace SDKImporter.KiCad
                     if (library != null)
                     {
                         new PCBLibraryImporter(Project, library, Options).Run(importStatus);
+                    }
+                    else if (document is SchDocument schematic)
+                    {
+                        new SchematicImporter(Project, schematic, Options).Run(importStatus);
+                    }
+                    else if (document is SchLibDocument symbols)
+                    {
+                        new SchLibraryImporter(Project, symbols, Options).Run(importStatus);
                     }
                     else
                     {

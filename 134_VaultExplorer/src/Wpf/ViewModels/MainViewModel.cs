@@ -19,5 +19,7 @@ namespace VaultExplorer.Wpf.ViewModels
 
         public event EventHandler HandleCreated;
 
+        public void OnHandleCreated() => HandleCreated?.Invoke(this, EventArgs.Empty);
+
     }
 }

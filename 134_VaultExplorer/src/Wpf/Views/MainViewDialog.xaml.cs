@@ -78,6 +78,7 @@ namespace VaultExplorer.Wpf.Views
             // The vault list is refreshed only once the view model reports its handle as created,
             // not when the window opens.
             viewModel.HandleCreated += OnMainUserControlLoaded;
+            viewModel.OnHandleCreated();
         }
 
         /// <summary>

@@ -11,5 +11,10 @@ namespace CefSharp.WinForms
         public string Address { get; private set; }
 
         public void Load(string url) => Address = url;
+
+        /// <summary>The browser's window; the stand-in renders nothing, so it has none.</summary>
+        public System.IntPtr Handle => System.IntPtr.Zero;
+
+        public bool Focus() => false;
     }
 }

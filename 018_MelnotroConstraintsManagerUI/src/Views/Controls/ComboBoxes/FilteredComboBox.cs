@@ -11,6 +11,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
   using System.Windows.Input;
   using Melnotro.Controls.Wpf;
   using ComboBox = Melnotro.Controls.Wpf.ComboBox;
+  using ComboBoxItem = System.Windows.Controls.ComboBoxItem;
   using Selector = System.Windows.Controls.Primitives.Selector;
   using TextBox = Melnotro.Controls.Wpf.TextBox;
 

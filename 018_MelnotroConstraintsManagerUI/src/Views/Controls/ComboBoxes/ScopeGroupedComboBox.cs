@@ -11,6 +11,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Melnotro.ConstraintsManager.Abstractions.DataModel;
 using Melnotro.Controls.Wpf;
+using ComboBox = Melnotro.Controls.Wpf.ComboBox;
+using ComboBoxItem = System.Windows.Controls.ComboBoxItem;
 using Key = System.Windows.Input.Key;
 using TextBox =  Melnotro.Controls.Wpf.TextBox;
 

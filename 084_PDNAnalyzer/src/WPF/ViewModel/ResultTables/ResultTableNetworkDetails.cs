@@ -426,6 +426,34 @@ namespace PDNAnalyzer.WPF.ViewModel.ResultTables
     public class ResultTableNetworkDetailsListOfViolations : ResultTable
     {
         /// <summary>
+        /// The network's devices that miss their limits, then its vias over their current density, then the
+        /// copper over its layer's current density, numbered from 1.
+        /// </summary>
+        public ResultTableNetworkDetailsListOfViolations(SimulatorManager simulator, NetworkModel network, string tableId) : base(simulator, tableId)
+        {
+            Header = new Line("#", "Description", "ID", "Ref Des");
+            int counter = 0;
+            foreach (CompPinResult cpresult in simulator.SimulateResult.GetNetworkResult(network).CompPinModelResults.Where(x => !x.IsPassCritieria()))
+            {
+                AddViolationLineForCompPinResult(simulator, ++counter, cpresult, cpresult.ModelType + " out of its limits");
+            }
+            foreach (ViaResult viaResult in simulator.SimulateResult.FindViaResultsForNetwork(network)
+                .Where(x => x.MaxCurrentDensityCriteria != 0 && x.MaxCurrentDensity > x.MaxCurrentDensityCriteria))
+            {
+                AddViolationLineForCsvViaResultItem(simulator, ++counter, viaResult, "Via current density over its limit");
+            }
+            foreach (JsonResultChild child in simulator.SimulateResult.JsonResult.GetAllChildrenByNetwork(network, true, false))
+            {
+                double limit = child.IsInternalLayer(simulator) ? simulator.Settings.Conductors.InternalLayersMaxCurrentDensity
+                    : simulator.Settings.Conductors.SurfaceLayersMaxCurrentDensity;
+                if (limit != 0 && child.CurrentDensityBounds.Max > limit)
+                {
+                    AddViolationLineForJsonResultChild(simulator, ++counter, child, child.Vertices[0][0], child.Vertices[0][1], "Current density over its layer's limit");
+                }
+            }
+        }
+
+        /// <summary>
         /// Each violation row has four columns: counter, description, an identifier, and a
         /// reference designator. The simulator argument is not read here.
         /// </summary>

@@ -17,7 +17,7 @@ namespace PDNAnalyzer.WPF.ViewModel.ResultTables
             : base(simulator, tableId)
         {
             // Drill sizes are shown in micrometres on metric boards and in mils otherwise.
-            string units = simulator.GetBoardUnit() == TUnit.eMetric ? SpecialKeySignatures[SpecialKeys.Micro] + "m" : "mil";
+            string units = simulator.GetBoardUnit() == RT_PCB.TUnit.eMetric ? SpecialKeySignatures[SpecialKeys.Micro] + "m" : "mil";
 
             Header = new Line("Net", "Location", "Drill Diameter (" + units + ")",
                                       "Max Current (A)", "Actual Current (A)", "Margin (%)",

@@ -5,7 +5,7 @@ using PDNA.Common;
 using PDNA.DataModel;
 using PDNAnalyzer.Common;
 using PDNAnalyzer.Source_Code;
-using PDNAnalyzer.Source_Code.Report.HyperlinksHelper;
+using PDNAnalyzer.Source_Code.Report;
 using PDNA.DataModel.ResultDataModel;
 
 namespace PDNAnalyzer.WPF.ViewModel.ResultTables

@@ -6,7 +6,7 @@ using PDNA.DataModel;
 using PDNAnalyzer.Common;
 using PDNAnalyzer.Source_Code;
 using PDNA.DataModel.ResultDataModel;
-using PDNAnalyzer.Source_Code.Report.HyperlinksHelper;
+using PDNAnalyzer.Source_Code.Report;
 
 namespace PDNAnalyzer.WPF.ViewModel.ResultTables
 {

@@ -1,5 +1,5 @@
 using PDNAnalyzer.Source_Code;
-using PDNAnalyzer.Source_Code.Report.HyperlinksHelper;
+using PDNAnalyzer.Source_Code.Report;
 using PDNA.Common;
 
 namespace PDNAnalyzer.WPF.ViewModel.ResultTables

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using PDNAnalyzer.WPF.ElementControl.ResultTableComponent;
 using Melnotro.Controls.Wpf;
-using Component = PDNA.DataModel.Component;
 using TabItem = System.Windows.Controls.TabItem;
 using Point = System.Windows.Point;
 using ScrollViewer = Melnotro.Controls.Wpf.ScrollViewer;

@@ -1,7 +1,7 @@
 using EDP;
 using PDNA.Common;
 using PDNAnalyzer.Source_Code;
-using PDNAnalyzer.Source_Code.Report.HyperlinksHelper;
+using PDNAnalyzer.Source_Code.Report;
 
 namespace PDNAnalyzer.WPF.ViewModel.ResultTables
 {

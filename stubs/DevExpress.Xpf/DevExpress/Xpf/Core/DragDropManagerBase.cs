@@ -1,9 +1,9 @@
-// Stand-in for DevExpress.Xpf.Core.DragDropManagerBase: the base of drag-and-drop managers.
+// Stand-in for DevExpress.Xpf.Core.DragDropManagerBase: the base of drag-and-drop managers, behaviours of the element they drag from.
 using System.Windows;
 
 namespace DevExpress.Xpf.Core
 {
-    public abstract class DragDropManagerBase : DependencyObject
+    public abstract class DragDropManagerBase : DevExpress.Mvvm.UI.Interactivity.Behavior<FrameworkElement>
     {
     }
 }

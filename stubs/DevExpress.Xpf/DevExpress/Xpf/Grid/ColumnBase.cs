@@ -3,5 +3,8 @@ namespace DevExpress.Xpf.Grid
 {
     public class ColumnBase : BaseColumn
     {
+        public string FieldName { get; set; }
+
+        public bool ReadOnly { get; set; }
     }
 }

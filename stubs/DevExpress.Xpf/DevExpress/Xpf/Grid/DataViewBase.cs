@@ -25,6 +25,17 @@ namespace DevExpress.Xpf.Grid
         {
         }
 
+        public void ShowEditor(bool selectAll) => ShowEditor();
+
+        /// <summary>Validates and commits the active editor's value; cells here are edited in place, so there is none pending.</summary>
+        public void ValidateEditor()
+        {
+        }
+
+        public void CommitEditing()
+        {
+        }
+
         /// <summary>Drops the focused row's pending edit; cells here are edited in place, so there is none pending.</summary>
         public void CancelRowEdit()
         {

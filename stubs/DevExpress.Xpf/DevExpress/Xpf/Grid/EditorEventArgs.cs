@@ -5,5 +5,6 @@ namespace DevExpress.Xpf.Grid
 {
     public class EditorEventArgs : RoutedEventArgs
     {
+        public ColumnBase Column { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for DevExpress.Xpf.Grid.GridCellData: the data of a grid cell, handed to cell template selectors.
 namespace DevExpress.Xpf.Grid
 {
-    public class GridCellData
+    public class GridCellData : GridColumnData
     {
         public RowData RowData { get; set; }
 

@@ -4,15 +4,19 @@ using DevExpress.XtraEditors.DXErrorProvider;
 
 namespace DevExpress.Xpf.Grid
 {
-    public class GridCellValidationEventArgs : RoutedEventArgs
+    public class GridCellValidationEventArgs : DevExpress.Xpf.Editors.ValidationEventArgs
     {
         public object CellValue { get; set; }
 
         public object Value { get; set; }
 
+        public object Row { get; set; }
+
+        public ColumnBase Column { get; set; }
+
         public bool IsValid { get; set; } = true;
 
-        public object ErrorContent { get; private set; }
+        public object ErrorContent { get; set; }
 
         public ErrorType ErrorType { get; private set; }
 

@@ -6,13 +6,14 @@ namespace DevExpress.Xpf.Grid
 {
     public class GridColumn : ColumnBase
     {
-        public string FieldName { get; set; }
-
         public object Header { get; set; }
 
         public object HeaderCaption => Header ?? FieldName;
 
-        public bool ReadOnly { get; set; }
+        public int GroupIndex { get; set; } = -1;
+
+        /// <summary>The band that holds the column.</summary>
+        public GridControlBand ParentBand { get; set; }
 
         public ColumnSortMode SortMode { get; set; }
 

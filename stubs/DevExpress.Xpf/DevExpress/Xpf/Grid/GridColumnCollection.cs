@@ -10,6 +10,15 @@ namespace DevExpress.Xpf.Grid
 
         public GridColumn GetColumnByFieldName(string fieldName) => this[fieldName];
 
+        /// <summary>Columns are changed together between BeginUpdate and EndUpdate; the stand-in lays none out.</summary>
+        public void BeginUpdate()
+        {
+        }
+
+        public void EndUpdate()
+        {
+        }
+
         protected override void InsertItem(int index, GridColumn item)
         {
             base.InsertItem(index, item);

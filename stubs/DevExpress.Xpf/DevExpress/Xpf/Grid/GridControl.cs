@@ -82,6 +82,35 @@ namespace DevExpress.Xpf.Grid
 
         public object GetRow(int rowHandle) => ItemsSource?.Cast<object>().ElementAtOrDefault(rowHandle);
 
+        /// <summary>A data row's handle; the stand-in has no group rows.</summary>
+        public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < VisibleRowCount;
+
+        public void SelectItem(int rowHandle)
+        {
+            if (IsValidRowHandle(rowHandle))
+                SelectedItems.Add(GetRow(rowHandle));
+        }
+
+        /// <summary>The focused cell's value: the current column's field of the current row.</summary>
+        public object GetFocusedValue() => CurrentColumn == null ? null : GetFieldValue(CurrentItem, CurrentColumn.FieldName);
+
+        public void ClearGrouping()
+        {
+            foreach (var column in Columns)
+                column.GroupIndex = -1;
+        }
+
+        public void GroupBy(GridColumn column) => column.GroupIndex = Columns.Max(c => c.GroupIndex) + 1;
+
+        /// <summary>Group rows are drawn expanded; the stand-in draws none.</summary>
+        public void ExpandGroupRow(int rowHandle)
+        {
+        }
+
+        public void ExpandAllGroups()
+        {
+        }
+
         public void SetCellValue(int rowHandle, GridColumn column, object value) => SetCellValue(rowHandle, column.FieldName, value);
 
         public void BeginDataUpdate()

@@ -11,6 +11,8 @@ namespace DevExpress.Xpf.Grid
     {
         public event EventHandler<GridCellValidationEventArgs> ValidateCell;
 
+        public event EventHandler<GridMenuEventArgs> ShowGridMenu;
+
         public event EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
 
         public event EventHandler<RowAllowEventArgs> GroupRowCollapsing;

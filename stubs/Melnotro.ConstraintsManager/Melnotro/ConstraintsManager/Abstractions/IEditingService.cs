@@ -23,5 +23,14 @@ namespace Melnotro.ConstraintsManager.Abstractions
         void ExecuteWeakAction<T>(T obj, Action<T> action, Action<T> undoAction);
 
         IDocumentContext DocumentContext { get; }
+
+        /// <summary>Takes back the last transaction; Redo makes it again.</summary>
+        void Undo();
+
+        void Redo();
+
+        bool CanUndo { get; }
+
+        bool CanRedo { get; }
     }
 }

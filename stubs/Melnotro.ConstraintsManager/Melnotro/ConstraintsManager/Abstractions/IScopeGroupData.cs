@@ -9,6 +9,12 @@ namespace Melnotro.ConstraintsManager.Abstractions
 
         ScopeGroupType GroupType { get; }
 
+        /// <summary>The document's default scope group, whose rules apply to everything.</summary>
+        bool IsDefault { get; }
+
+        /// <summary>True for a class of objects, false for a single object.</summary>
+        bool IsClass { get; }
+
         /// <summary>The from and to scopes of an advanced rule.</summary>
         IScopeData ScopeDataFrom { get; set; }
 

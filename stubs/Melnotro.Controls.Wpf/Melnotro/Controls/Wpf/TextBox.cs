@@ -1,5 +1,6 @@
 // Stand-in for the host WPF control library's Melnotro.Controls.Wpf.TextBox: the plain WPF TextBox with the library's corner radii.
 using System.Windows;
+using System.Windows.Input;
 
 namespace Melnotro.Controls.Wpf
 {
@@ -21,6 +22,16 @@ namespace Melnotro.Controls.Wpf
         {
             get { return (CornerRadius)GetValue(CornerRadiusFocusedBorderProperty); }
             set { SetValue(CornerRadiusFocusedBorderProperty, value); }
+        }
+
+        /// <summary>Raised when Escape drops the edit.</summary>
+        public event RoutedEventHandler CancelEdit;
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.Key == Key.Escape)
+                CancelEdit?.Invoke(this, new RoutedEventArgs());
+            base.OnKeyDown(e);
         }
     }
 }

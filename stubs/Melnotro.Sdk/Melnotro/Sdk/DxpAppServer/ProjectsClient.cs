@@ -1,5 +1,9 @@
-// Stand-in for the host SDK's projects service client Melnotro.Sdk.DxpAppServer.ProjectsClient: the service here holds no project, so it answers empty.
+// Stand-in for the host SDK's projects service client Melnotro.Sdk.DxpAppServer.ProjectsClient: the workspace's projects are the records the service
+// address (a folder or a server) holds in "projects.xml" (an XML array of Project); the other calls answer empty.
 using System;
+using System.IO;
+using System.Net;
+using System.Xml.Serialization;
 
 namespace Melnotro.Sdk.DxpAppServer
 {
@@ -26,7 +30,25 @@ namespace Melnotro.Sdk.DxpAppServer
             return new ProjectsProxy.ProjectExt[0];
         }
 
-        public virtual Projects.Project[] GetProjects() => new Projects.Project[0];
+        public virtual Projects.Project[] GetProjects()
+        {
+            if (string.IsNullOrEmpty(Url))
+                return new Projects.Project[0];
+            try
+            {
+                var request = WebRequest.Create(new Uri(new Uri(Url.TrimEnd('/') + "/"), "projects.xml"));
+                if (SessionID != null)
+                    request.Headers["SessionID"] = SessionID;
+                using (var response = request.GetResponse())
+                using (var stream = response.GetResponseStream())
+                    return (Projects.Project[])new XmlSerializer(typeof(Projects.Project[])).Deserialize(stream);
+            }
+            catch (Exception e) when (e is WebException || e is IOException || e is UriFormatException)
+            {
+                // A service that holds no project list holds no project.
+                return new Projects.Project[0];
+            }
+        }
 
         public virtual System.Threading.Tasks.Task<ProjectShareData> GetAclAsync(string projectGuid)
             => System.Threading.Tasks.Task.FromResult(new ProjectShareData());

@@ -1,6 +1,8 @@
 // Stand-in for the host SDK's projects service client Melnotro.Sdk.DxpAppServer.ProjectsClientSM: it downloads a project's
-// zipped files from the service address (a project's access entries are held as they are added and deleted; the other calls answer empty: no project is held), which here is a folder (file://) or a server holding
-// "<project GUID>/<revision>.zip" and "releases/<release revision GUID>.zip"; an empty session is refused with "Access denied!".
+// zipped files from the service address (a project's access entries are held as they are added and deleted; a new project's name is refused when
+// it is empty or a project of the workspace (ProjectsClient.GetProjects) has it as its HRID, and the first free "<name>_<n>" is suggested; the other
+// calls answer empty), which here is a folder (file://) or a server holding "<project GUID>/<revision>.zip" and "releases/<release revision GUID>.zip";
+// an empty session is refused with "Access denied!".
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -36,7 +38,14 @@ namespace Melnotro.Sdk.DxpAppServer
         }
 
         public Task<ProjectsProxy.AddProjectValidationResponse> AddProjectValidationAsync(ProjectsProxy.ProjectValidationParameter[] parameters)
-            => Task.FromResult(new ProjectsProxy.AddProjectValidationResponse { Body = { AddProjectValidationResult = true } });
+        {
+            var name = parameters.FirstOrDefault(parameter => parameter.Name == Common.Constants.ProjectsConstants.Hrid);
+            var taken = new HashSet<string>(GetProjects().Select(project => project.HRID).Where(hrid => hrid != null), StringComparer.OrdinalIgnoreCase);
+            var valid = !string.IsNullOrWhiteSpace(name?.Value) && !taken.Contains(name.Value);
+            if (!valid && !string.IsNullOrWhiteSpace(name?.Value))
+                name.SuggestedValue = Enumerable.Range(1, taken.Count + 1).Select(n => $"{name.Value}_{n}").First(suggestion => !taken.Contains(suggestion));
+            return Task.FromResult(new ProjectsProxy.AddProjectValidationResponse { Body = { AddProjectValidationResult = valid, outParameters = parameters } });
+        }
 
         public Task AddSharingAsync(Projects.ACLObject acl)
         {

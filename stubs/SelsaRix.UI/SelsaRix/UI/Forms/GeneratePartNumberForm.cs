@@ -1,6 +1,6 @@
 // Stand-in for the SelsaRix UI library's SelsaRix.UI.Forms.GeneratePartNumberForm: no screen here, so
 // it picks the default catalog, else the first one the account has, and the first storage offered
-// unless the settings name one of them, for the given item alone.
+// unless the settings name one of them, for an assembly its first-level items, else the given item alone.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -25,6 +25,7 @@ namespace SelsaRix.UI.Forms
             }
             if (!storages.Contains(configuration.PartNumberStorage))
                 configuration.PartNumberStorage = storages.FirstOrDefault();
+            GetPNForAssyStructure = isAssembly;
             SelectedCatalogId = catalog.Id;
             SelectedCatalogName = catalog.Name;
         }
@@ -35,7 +36,7 @@ namespace SelsaRix.UI.Forms
 
         public string SelectedCatalogName { get; }
 
-        public bool GetPNForAssyStructure => false;
+        public bool GetPNForAssyStructure { get; }
 
         public bool RecurseIntoAssyStructure => false;
 

@@ -22,6 +22,7 @@ namespace InteractiveProperties.Providers.VM.DataModel
             // One factory per container, so the type maps built in its constructor are filled
             // once.
             builder.RegisterType<VmDataObjectFactory>().As<IVmDataObjectFactory>().SingleInstance();
+            builder.RegisterType<VmPropertyProvider>().As<IPropertyProvider>().SingleInstance();
             // Every data object type in this assembly is registered as IDataObject, which is what
             // the factory later resolves and sorts by id.
             builder.RegisterAssemblyTypes(ThisAssembly)

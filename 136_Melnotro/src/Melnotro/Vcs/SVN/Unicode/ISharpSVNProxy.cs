@@ -45,6 +45,13 @@ namespace Melnotro.Vcs.SVN.Unicode
     /// <summary>One revision of a repository log.</summary>
     public class LogItem
     {
+        public long Revision { get; set; }
+
+        public string Author { get; set; }
+
+        public string Message { get; set; }
+
+        public DateTime Time { get; set; }
     }
 
     public enum AddedFileReturn

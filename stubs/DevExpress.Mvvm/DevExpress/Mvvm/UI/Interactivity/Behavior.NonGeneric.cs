@@ -6,5 +6,9 @@ namespace DevExpress.Mvvm.UI.Interactivity
     public abstract class Behavior : DependencyObject
     {
         public abstract void Attach(DependencyObject dependencyObject);
+
+        public virtual void Detach()
+        {
+        }
     }
 }

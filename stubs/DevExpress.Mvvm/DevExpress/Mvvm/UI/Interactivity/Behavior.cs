@@ -13,7 +13,7 @@ namespace DevExpress.Mvvm.UI.Interactivity
             OnAttached();
         }
 
-        public void Detach()
+        public override void Detach()
         {
             OnDetaching();
             AssociatedObject = null;

@@ -11,6 +11,12 @@ namespace DevExpress.Xpf.Grid.DragDrop
 
         public event EventHandler<GridDropEventArgs> Drop;
 
+        public event EventHandler<GridStartDragEventArgs> StartDrag;
+
+        public event EventHandler<GridDragOverEventArgs> DragOver;
+
+        public event EventHandler<GridDroppedEventArgs> Dropped;
+
         public TableDropMarkerControl MarkerControl { get; set; }
 
         public bool IsDropMarkerVisible { get; set; } = true;

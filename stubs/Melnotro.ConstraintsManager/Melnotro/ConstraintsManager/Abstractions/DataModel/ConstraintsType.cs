@@ -3,10 +3,13 @@ namespace Melnotro.ConstraintsManager.Abstractions.DataModel
 {
     public class ConstraintsType
     {
-        public ConstraintsType(bool isClass)
+        public ConstraintsType(bool isClass, ConstraintsGroup constraintsGroup = null)
         {
             IsClass = isClass;
+            ConstraintsGroup = constraintsGroup ?? new ConstraintsGroup(ScopeGroupType.Component);
         }
+
+        public ConstraintsGroup ConstraintsGroup { get; }
 
         /// <summary>True for a class of objects, false for a single object.</summary>
         public bool IsClass { get; }

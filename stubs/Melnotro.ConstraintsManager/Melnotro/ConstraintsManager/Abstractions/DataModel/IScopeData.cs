@@ -4,5 +4,10 @@ namespace Melnotro.ConstraintsManager.Abstractions.DataModel
     public interface IScopeData
     {
         string Name { get; }
+
+        /// <summary>The scope's key among the document's scopes.</summary>
+        string Identity { get; }
+
+        ScopeType Type { get; }
     }
 }

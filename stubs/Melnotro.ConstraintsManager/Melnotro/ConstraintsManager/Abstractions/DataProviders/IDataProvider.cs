@@ -5,5 +5,8 @@ namespace Melnotro.ConstraintsManager.Abstractions.DataProviders
     {
         /// <summary>True once the document's constraints have been saved.</summary>
         bool HasSavedData { get; }
+
+        /// <summary>The board the document's rules belong to (an RT_PCB.IPCB_Board).</summary>
+        object DataSource { get; }
     }
 }

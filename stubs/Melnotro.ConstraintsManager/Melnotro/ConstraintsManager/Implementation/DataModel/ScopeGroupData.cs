@@ -10,6 +10,10 @@ namespace Melnotro.ConstraintsManager.Implementation.DataModel
 
         public ScopeGroupType GroupType { get; set; }
 
+        public bool IsDefault { get; set; }
+
+        public bool IsClass { get; set; }
+
         public IScopeData ScopeDataFrom { get; set; }
 
         public IScopeData ScopeDataTo { get; set; }

@@ -16,6 +16,10 @@ namespace Melnotro.ConstraintsManager.Implementation.Scopes
 
         public string Name { get; set; }
 
+        public string Identity => Name;
+
+        public ScopeType Type => ScopeType.None;
+
         public string Expression { get; set; }
 
         public bool IsCustom { get; }
@@ -26,5 +30,8 @@ namespace Melnotro.ConstraintsManager.Implementation.Scopes
 
         /// <summary>A named expression is referred to by its name, not by its text.</summary>
         public bool IsNamedExpression { get; set; }
+
+        /// <summary>The expression refers to the object of the other scope, so it can only be a rule's second scope.</summary>
+        public bool IsContextDependent { get; set; }
     }
 }

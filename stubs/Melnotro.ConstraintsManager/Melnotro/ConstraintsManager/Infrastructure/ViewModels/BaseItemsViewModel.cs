@@ -8,7 +8,7 @@ using Melnotro.Controls.Wpf;
 
 namespace Melnotro.ConstraintsManager.Infrastructure.ViewModels
 {
-    public abstract class BaseItemsViewModel<T> : INotifyPropertyChanged
+    public abstract class BaseItemsViewModel<T> : INotifyPropertyChanged, IItemsViewModel<T>
     {
         private T currentItem;
 

@@ -11,5 +11,11 @@ namespace Melnotro.Controls.Wpf.Helpers
         {
             return Application.Current?.TryFindResource(key) as SolidColorBrush ?? new SolidColorBrush(Colors.Black);
         }
+
+        /// <summary>The application's resource under the key, or the type's default when the theme has none.</summary>
+        public static T GetResourceByKey<T>(string key)
+        {
+            return Application.Current?.TryFindResource(key) is T value ? value : default(T);
+        }
     }
 }

@@ -1,0 +1,26 @@
+using Infrastructure.Messaging.Interfaces;
+
+namespace Melnotro.ConstraintsManager.UI.Messages
+{
+    /// <summary>
+    /// A grid column's menu asked to search by that column: its field, header and band header.
+    /// </summary>
+    public class SearchByColumnMessage : IMessage
+    {
+        public SearchByColumnMessage(object sender, string fieldName, string header, string bandHeader)
+        {
+            Sender = sender;
+            FieldName = fieldName;
+            Header = header;
+            BandHeader = bandHeader;
+        }
+
+        public object Sender { get; }
+
+        public string FieldName { get; }
+
+        public string Header { get; }
+
+        public string BandHeader { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the analyzer engine's PDNA.DataModel.ResultDataModel.ResistorLoadResult.
+namespace PDNA.DataModel.ResultDataModel
+{
+    public class ResistorLoadResult : LoadResult
+    {
+    }
+}
