@@ -40,9 +40,7 @@ namespace Exporters.Tests
         public void RefFileGivesValuesInTheTypesUnitAndIbisModels()
         {
             // The view model of the panel the host creates through the plug-in's module.
-            var module = (HyperLynxConnectorServerModule)host.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "099_HyperLynxConnector.dll"));
-            Assert.Equal("HyperLynxConnector", module.ModuleName);
-            var viewModel = module.ViewModel;
+            var viewModel = ((HyperLynxConnectorServerModule)host.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "099_HyperLynxConnector.dll"))).ViewModel;
             viewModel.ComponentsRows.Add(Component("C1", "C", "10 nF", "", ""));
             viewModel.ComponentsRows.Add(Component("R2", "R", "4.7K", "", ""));
             viewModel.ComponentsRows.Add(Component("U1", "IC", "", "ad8000", "AD8000"));

@@ -127,7 +127,7 @@ namespace SelsaRix.Tests
 
             _host.Run("GalroZo:GenPartNumber");
 
-            // The kept part's number is looked up first, so it takes Boards-00003 from the catalog unused.
+            // The kept part draws Boards-00003, then is found in the catalog by its own number and skipped: the draw stays unused.
             Assert.Equal(new[] { "Boards-00001", "Boards-00002" },
                 parameters.Take(2).Select(list => list.Cast<ISch_Parameter>().Single(p => p.GetState_Name() == "Part Number").GetState_Text()));
             Assert.Empty(parameters[2]);

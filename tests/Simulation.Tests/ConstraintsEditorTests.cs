@@ -17,13 +17,14 @@ using Melnotro.ConstraintsManager.UI.Services;
 using Melnotro.ConstraintsManager.UI.ViewModels;
 using Melnotro.ConstraintsManager.UI.ViewModels.Advanced;
 using Melnotro.ConstraintsManager.UI.ViewModels.Constraints;
+using Melnotro.ConstraintsManager.UI.ViewModels.Design;
 using Melnotro.ConstraintsManager.Validation.Interfaces;
 using Melnotro.ConstraintsManager.Violation;
 using Melnotro.Infrastructure.Commands.Implementation;
 using Melnotro.Infrastructure.Commands.Messages;
 using Xunit;
 using ICommandProxyManager = Melnotro.VariantManager.Contracts.Services.ICommandProxyManager;
-using Rule = Simulation.Tests.DesignConstraintModelTests.Rule;
+using static Simulation.Tests.DesignConstraintModelTests;
 
 namespace Simulation.Tests
 {
@@ -54,17 +55,10 @@ namespace Simulation.Tests
             public Dictionary<string, object> GetCommandState(string commandName) => null;
         }
 
-        private static IConstraintData Named(string name, params IRuleData[] rules)
-        {
-            var constraint = DesignConstraintModelTests.Constraint(rules);
-            HostObject.Answer(constraint, "ScopeGroup", new ScopeGroupData { Name = name });
-            return constraint;
-        }
-
         [Fact]
         public void TheEditorRunsTheDocumentsUndoAndRedoThroughTheCommandProxyUntilItIsUnloaded()
         {
-            var editing = DesignConstraintModelTests.Editing();
+            var editing = Editing();
             var steps = new List<string>();
             var canUndo = false;
             HostObject.Answer(editing, "Undo", args => { steps.Add("undo"); return null; });
@@ -77,10 +71,9 @@ namespace Simulation.Tests
                 HostObject.Create<IValidationService>(), HostObject.Create<IViolationService>(), HostObject.Create<INavigationService>(),
                 HostObject.Create<IDialogsProvider>(), HostObject.Create<IAnalyticsService>(), proxy, null);
 
-            Assert.Equal(new object[] { editor.DesignDocument, editor.AdvancedDocument }, editor.Pages);
-            Assert.Equal(new[] { "GND", null }, editor.DesignDocument.Items.Select(row => row.Name));
+            Assert.Equal(new[] { "GND", null }, ((DesignDocumentViewModel)editor.Pages[0]).Items.Select(row => row.Name));
             // The advanced page lists the design row's rule beside the advanced one.
-            Assert.Equal(new[] { "GND", "Power", null }, editor.AdvancedDocument.Items.Select(row => row.Name));
+            Assert.Equal(new[] { "GND", "Power", null }, ((AdvancedDocumentViewModel)editor.Pages[1]).Items.Select(row => row.Name));
             Assert.False(proxy.CanExecuteCommand("Undo", null));
             canUndo = true;
             Assert.True(proxy.CanExecuteCommand("Undo", null));
@@ -99,7 +92,7 @@ namespace Simulation.Tests
         [Fact]
         public void DraggedRulesTakeTheirPlaceAsPriorityAndBasicRulesDroppedAmongAdvancedOnesBecomeAdvanced()
         {
-            var editing = DesignConstraintModelTests.Editing();
+            var editing = Editing();
             var undo = new List<Action>();
             HostObject.Answer(editing, "ExecuteWeakAction", args =>
             {
@@ -141,7 +134,7 @@ namespace Simulation.Tests
         {
             var gnd = Named("GND");
             var vcc = Named("VCC");
-            var editing = DesignConstraintModelTests.Editing();
+            var editing = Editing();
             var listeners = new List<(object Source, Delegate Handler)>();
             var context = HostObject.Create<IDocumentContext>();
             HostObject.Answer(context, "AddListener", args => { listeners.Add((args[1], (Delegate)args[2])); return null; });
@@ -190,7 +183,7 @@ namespace Simulation.Tests
             var analytics = HostObject.Create<IAnalyticsService>();
             var rows = new[] { "VCC", "GND", "CLK" }.Select(name =>
             {
-                var row = DesignConstraintModelTests.Model(DesignConstraintModelTests.Constraint(new Rule { RuleType = RuleType.Clearance }), dialogs, analytics);
+                var row = Model(Constraint(new Rule { RuleType = RuleType.Clearance }), dialogs, analytics);
                 row.Name = name;
                 return row;
             }).ToList();

@@ -43,6 +43,13 @@ namespace Simulation.Tests
             return constraint;
         }
 
+        internal static IConstraintData Named(string name, params IRuleData[] rules)
+        {
+            var constraint = Constraint(rules);
+            HostObject.Answer(constraint, "ScopeGroup", new ScopeGroupData { Name = name });
+            return constraint;
+        }
+
         /// <summary>The host's editing service: one transaction, whose commit actions run when the outermost step ends.</summary>
         internal static IEditingService Editing()
         {
@@ -225,12 +232,6 @@ namespace Simulation.Tests
         [Fact]
         public void TheDesignDocumentListsItsConstraintsByNameAndHandsOnRuleChanges()
         {
-            IConstraintData Named(string name, params IRuleData[] rules)
-            {
-                var constraint = Constraint(rules);
-                HostObject.Answer(constraint, "ScopeGroup", new ScopeGroupData { Name = name });
-                return constraint;
-            }
             var clearance = new Rule { Identity = "c1", RuleType = RuleType.Clearance };
             var dialogs = HostObject.Create<IDialogsProvider>();
             var viewModel = new DesignDocumentViewModel(new ConstraintsType(false), new[] { Named("VCC", clearance), Named("GND") },

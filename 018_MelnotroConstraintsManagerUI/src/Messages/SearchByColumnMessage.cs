@@ -1,21 +1,19 @@
-using Infrastructure.Messaging.Interfaces;
+using Melnotro.VariantManager.Contracts.Messages;
 
 namespace Melnotro.ConstraintsManager.UI.Messages
 {
     /// <summary>
     /// A grid column's menu asked to search by that column: its field, header and band header.
     /// </summary>
-    public class SearchByColumnMessage : IMessage
+    public class SearchByColumnMessage : MessageBase
     {
         public SearchByColumnMessage(object sender, string fieldName, string header, string bandHeader)
+            : base(sender)
         {
-            Sender = sender;
             FieldName = fieldName;
             Header = header;
             BandHeader = bandHeader;
         }
-
-        public object Sender { get; }
 
         public string FieldName { get; }
 

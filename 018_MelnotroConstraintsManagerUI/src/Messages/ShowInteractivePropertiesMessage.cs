@@ -1,17 +1,15 @@
-using Infrastructure.Messaging.Interfaces;
+using Melnotro.VariantManager.Contracts.Messages;
 
 namespace Melnotro.ConstraintsManager.UI.Messages
 {
     /// <summary>
     /// A grid column's menu asked for the column chooser, which the Interactive Properties panel shows.
     /// </summary>
-    public class ShowInteractivePropertiesMessage : IMessage
+    public class ShowInteractivePropertiesMessage : MessageBase
     {
         public ShowInteractivePropertiesMessage(object sender)
+            : base(sender)
         {
-            Sender = sender;
         }
-
-        public object Sender { get; }
     }
 }

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Resources;
 
 namespace Melnotro.ConstraintsManager.UI.Properties
@@ -11,10 +10,8 @@ namespace Melnotro.ConstraintsManager.UI.Properties
         private static readonly ResourceManager resourceManager =
             new ResourceManager("Melnotro.ConstraintsManager.UI.Properties.Resources", typeof(Resources).Assembly);
 
-        internal static CultureInfo Culture { get; set; }
+        internal static string AdvancedEditor_RuleMigration_Title => resourceManager.GetString("AdvancedEditor_RuleMigration_Title");
 
-        internal static string AdvancedEditor_RuleMigration_Title => resourceManager.GetString("AdvancedEditor_RuleMigration_Title", Culture);
-
-        internal static string AdvancedEditor_RuleMigration_Message => resourceManager.GetString("AdvancedEditor_RuleMigration_Message", Culture);
+        internal static string AdvancedEditor_RuleMigration_Message => resourceManager.GetString("AdvancedEditor_RuleMigration_Message");
     }
 }

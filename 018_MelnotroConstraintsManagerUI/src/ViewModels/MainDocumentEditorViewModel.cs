@@ -41,11 +41,13 @@ namespace Melnotro.ConstraintsManager.UI.ViewModels
             CommandProxy = commandProxy;
             // Made when the view first asks for it: the tour's steps are WPF elements.
             helpWidgetService = new Lazy<IHelpWidgetService>(() => new HelpWidgetService(dataProvider, settingsService));
-            DesignDocument = new DesignDocumentViewModel(designConstraintsType, constraints, editingService, comparisonService,
-                validationService, violationService, navigationService, dialogsProvider, analyticsService, messenger);
-            AdvancedDocument = new AdvancedDocumentViewModel(advancedConstraints, constraints, customScopes, editingService,
-                validationService, violationService, () => HelpWidgetService, messenger);
-            Pages = new object[] { DesignDocument, AdvancedDocument };
+            Pages = new object[]
+            {
+                new DesignDocumentViewModel(designConstraintsType, constraints, editingService, comparisonService,
+                    validationService, violationService, navigationService, dialogsProvider, analyticsService, messenger),
+                new AdvancedDocumentViewModel(advancedConstraints, constraints, customScopes, editingService,
+                    validationService, violationService, () => HelpWidgetService, messenger)
+            };
 
             commandProxy.RegisterCommand(UndoCommand, new SimpleCommand(editingService.Undo, () => editingService.CanUndo));
             commandProxy.RegisterCommand(RedoCommand, new SimpleCommand(editingService.Redo, () => editingService.CanRedo));
@@ -54,10 +56,6 @@ namespace Melnotro.ConstraintsManager.UI.ViewModels
         public IHelpWidgetService HelpWidgetService => helpWidgetService.Value;
 
         public ICommandProxyManager CommandProxy { get; }
-
-        public DesignDocumentViewModel DesignDocument { get; }
-
-        public AdvancedDocumentViewModel AdvancedDocument { get; }
 
         public IReadOnlyList<object> Pages { get; }
 

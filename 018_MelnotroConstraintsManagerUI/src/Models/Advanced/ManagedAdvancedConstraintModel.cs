@@ -16,7 +16,5 @@ namespace Melnotro.ConstraintsManager.UI.Models.Advanced
         }
 
         public override bool IsManaged => true;
-
-        public override string GroupName => "Basic Rules";
     }
 }

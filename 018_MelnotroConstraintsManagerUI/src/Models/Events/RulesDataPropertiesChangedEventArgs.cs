@@ -5,14 +5,5 @@ namespace Melnotro.ConstraintsManager.UI.Models.Events
     /// <summary>A property of a row's rule data changed, such as its name or priority.</summary>
     public class RulesDataPropertiesChangedEventArgs : EventArgs
     {
-        public RulesDataPropertiesChangedEventArgs(object model, string propertyName)
-        {
-            Model = model;
-            PropertyName = propertyName;
-        }
-
-        public object Model { get; }
-
-        public string PropertyName { get; }
     }
 }

@@ -180,7 +180,7 @@ namespace Melnotro.ConstraintsManager.UI.ViewModels.Advanced
             row.PropertyChanged += (sender, args) =>
             {
                 if (args.PropertyName == nameof(AdvancedConstraintModel.Name) || args.PropertyName == nameof(AdvancedConstraintModel.Priority))
-                    RuleDataPropertiesChanged?.Invoke(this, new RulesDataPropertiesChangedEventArgs(sender, args.PropertyName));
+                    RuleDataPropertiesChanged?.Invoke(this, new RulesDataPropertiesChangedEventArgs());
             };
         }
     }

@@ -12,17 +12,16 @@ namespace Melnotro.ConstraintsManager.UI.ViewModels.Constraints
     /// </summary>
     public class DeleteUsedConstraintViewModel
     {
+        private readonly IConstraintData source;
         private readonly IReadOnlyList<DesignConstraintModel> users;
 
         public DeleteUsedConstraintViewModel(IConstraintData source, IEnumerable<DesignConstraintModel> rows)
         {
-            Source = source;
+            this.source = source;
             users = rows.Where(row => row.ConstraintSet == source).ToList();
         }
 
-        public IConstraintData Source { get; }
-
-        public string SourceName => Source.ScopeGroup?.Name;
+        public string SourceName => source.ScopeGroup?.Name;
 
         /// <summary>The names of the rows linked to the profile, in name order.</summary>
         public IReadOnlyList<string> UsedBy => users.Select(row => row.Name).OrderBy(n => n, StringComparer.InvariantCulture).ToList();

@@ -10,7 +10,7 @@ namespace Melnotro.ConstraintsManager.UI.ViewModels.Constraints
 {
     /// <summary>
     /// The add or edit dialog of a constraint profile or group: its name, which must be given and differ from the
-    /// names of the others. An edit is written to the constraint's scope group when the dialog is accepted.
+    /// names of the others. Once the dialog is accepted, Apply writes an edit to the constraint's scope group.
     /// </summary>
     public class EditConstraintViewModel : NotifyPropertyChangedBase
     {

@@ -281,27 +281,6 @@ namespace PDNAnalyzer.Implementation.Controllers
         }
 
         /// <summary>
-        /// The model edited on a component with pins on the power and ground nets, its terminals on those pins;
-        /// null when cancelled or no component is chosen.
-        /// </summary>
-        private PowerGroundCompPinModel EditPinModel(PowerGroundCompPinModel model, NetObject powerNet, string caption)
-        {
-            var components = simulator.Components.Where(x => x.Pins.Any(p => p.Net == powerNet.Name) && x.Pins.Any(p => p.Net == groundNet.Name));
-            using (var editor = new ModelEditor())
-            {
-                editor.Init(model, components, model.PowerTerminal?.Component);
-                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, caption) != DialogResult.OK || editor.PickedComponent == null)
-                {
-                    return null;
-                }
-                var edited = (PowerGroundCompPinModel)editor.Model;
-                edited.PowerTerminal = TerminalModelUtils.CreateTerminalModel(powerNet, editor.PickedComponent, null);
-                edited.GroundTerminal = TerminalModelUtils.CreateTerminalModel(groundNet, editor.PickedComponent, null);
-                return edited;
-            }
-        }
-
-        /// <summary>
         /// Puts the edited model in the place of the one it was copied from, or at the end.
         /// </summary>
         private void ReplacePinModel(CompPinModel old, CompPinModel edited)
@@ -388,20 +367,12 @@ namespace PDNAnalyzer.Implementation.Controllers
         /// </summary>
         public void HandleEditPassives(IComponentView componentView)
         {
-            PassiveModel passive;
-            if (componentView == null || !viewToPassiveMap.TryGetValue(componentView, out passive))
+            PassiveModel passive, edited;
+            if (componentView == null || !viewToPassiveMap.TryGetValue(componentView, out passive) || (edited = EditorDialog.Edit(passive, "Edit Passive")) == null)
             {
                 return;
             }
-            using (var editor = new ModelEditor())
-            {
-                editor.Init(passive, null, null);
-                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, "Edit Passive") != DialogResult.OK)
-                {
-                    return;
-                }
-                ReplacePinModel(passive, (PassiveModel)editor.Model);
-            }
+            ReplacePinModel(passive, edited);
             SetupChanged();
         }
 
@@ -418,16 +389,14 @@ namespace PDNAnalyzer.Implementation.Controllers
         }
 
         /// <summary>
-        /// Loads a setup of the recent list: a .pdna file, or a .pidc_config template applied to the board.
+        /// Loads a setup (.pdna file) of the recent list.
         /// </summary>
         internal void HandleLoadConfig(string path)
         {
             SimulatorManager loaded;
             try
             {
-                loaded = Path.GetExtension(path) == ".pidc_config"
-                    ? new ConfigSerializationService().LoadFromFile(path, simulator.Board)
-                    : new PDNASerializtionService().LoadSimulatorFromFile(path);
+                loaded = new PDNASerializtionService().LoadSimulatorFromFile(path);
             }
             catch (Exception ex)
             {
@@ -648,19 +617,7 @@ namespace PDNAnalyzer.Implementation.Controllers
         /// </summary>
         public void HandleEditSource(ISourceModelView sourceView)
         {
-            if (sourceNet == null || groundNet == null)
-            {
-                NotifyViewUpdated(false, sourceNet == null ? SimulationConstants.SimulatePowerMissingMessage : SimulationConstants.SimulateGroundMissingMessage);
-                return;
-            }
-            var source = sourceView.Tag as BatterySourceModel;
-            PowerGroundCompPinModel edited = EditPinModel(source ?? new BatterySourceModel(), sourceNet, "Edit Source");
-            if (edited == null)
-            {
-                return;
-            }
-            ReplacePinModel(source, edited);
-            SetupChanged();
+            EditDevice(sourceView.Tag as BatterySourceModel, new BatterySourceModel(), sourceNet, SimulationConstants.SimulatePowerMissingMessage, "Edit Source");
         }
 
         /// <summary>
@@ -668,20 +625,9 @@ namespace PDNAnalyzer.Implementation.Controllers
         /// </summary>
         public void HandleEditLoad(ILoadModelView loadView)
         {
-            if (loadNet == null || groundNet == null)
-            {
-                NotifyViewUpdated(false, loadNet == null ? SimulationConstants.SimulateLoadPowerMissingMessage : SimulationConstants.SimulateGroundMissingMessage);
-                return;
-            }
             CompPinModel load;
             viewToLoadMap.TryGetValue(loadView, out load);
-            PowerGroundCompPinModel edited = EditPinModel((PowerGroundCompPinModel)load ?? new CurrentLoadModel(), loadNet, "Edit Load");
-            if (edited == null)
-            {
-                return;
-            }
-            ReplacePinModel(load, edited);
-            SetupChanged();
+            EditDevice((PowerGroundCompPinModel)load, new CurrentLoadModel(), loadNet, SimulationConstants.SimulateLoadPowerMissingMessage, "Edit Load");
         }
 
         /// <summary>
@@ -689,18 +635,26 @@ namespace PDNAnalyzer.Implementation.Controllers
         /// </summary>
         public void HandleAddLoad()
         {
-            if (loadNet == null || groundNet == null)
+            EditDevice(null, new CurrentLoadModel(), loadNet, SimulationConstants.SimulateLoadPowerMissingMessage, "Add Load");
+        }
+
+        /// <summary>
+        /// Edits the device (or places the new one, where there is none) on the net and the ground net; without
+        /// either, the view says which is missing.
+        /// </summary>
+        private void EditDevice(PowerGroundCompPinModel device, PowerGroundCompPinModel newDevice, NetObject net, string netMissingMessage, string caption)
+        {
+            if (net == null || groundNet == null)
             {
-                NotifyViewUpdated(false, loadNet == null ? SimulationConstants.SimulateLoadPowerMissingMessage : SimulationConstants.SimulateGroundMissingMessage);
+                NotifyViewUpdated(false, net == null ? netMissingMessage : SimulationConstants.SimulateGroundMissingMessage);
                 return;
             }
-            PowerGroundCompPinModel added = EditPinModel(new CurrentLoadModel(), loadNet, "Add Load");
-            if (added == null)
+            PowerGroundCompPinModel edited = EditorDialog.EditPinModel(simulator, device ?? newDevice, net, groundNet, caption);
+            if (edited != null)
             {
-                return;
+                ReplacePinModel(device, edited);
+                SetupChanged();
             }
-            ReplacePinModel(null, added);
-            SetupChanged();
         }
         #endregion
 
@@ -783,15 +737,12 @@ namespace PDNAnalyzer.Implementation.Controllers
 
         private bool EditConductors(string category)
         {
-            using (var editor = new ModelEditor())
+            ConductorsSettings edited = EditorDialog.Edit(simulator.Settings.Conductors, "Edit " + category, category);
+            if (edited == null)
             {
-                editor.Init(simulator.Settings.Conductors, null, null, category);
-                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, "Edit " + category) != DialogResult.OK)
-                {
-                    return false;
-                }
-                simulator.Settings.Conductors = (ConductorsSettings)editor.Model;
+                return false;
             }
+            simulator.Settings.Conductors = edited;
             simulator.TemplateModified = true;
             ClearResultIfNecessary();
             return true;

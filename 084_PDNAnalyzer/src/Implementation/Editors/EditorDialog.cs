@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using PDNA.DataModel;
 
@@ -23,6 +24,39 @@ namespace PDNAnalyzer.Implementation.Editors
                 form.AcceptButton = acceptButton;
                 form.CancelButton = cancelButton;
                 return form.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// The edited copy of the model (only the category's values, where one is given); null when cancelled.
+        /// </summary>
+        public static T Edit<T>(T model, string caption, string category = null) where T : class
+        {
+            using (var editor = new ModelEditor())
+            {
+                editor.Init(model, null, null, category);
+                return Show(editor, editor.AcceptButton, editor.CancelButton, caption) == DialogResult.OK ? (T)editor.Model : null;
+            }
+        }
+
+        /// <summary>
+        /// The edited copy of a device on a component with pins on the power and ground nets, its terminals on those
+        /// pins; null when cancelled or no component is chosen.
+        /// </summary>
+        public static PowerGroundCompPinModel EditPinModel(SimulatorManager simulator, PowerGroundCompPinModel model, NetObject powerNet, NetObject groundNet, string caption)
+        {
+            var components = simulator.Components.Where(x => x.Pins.Any(p => p.Net == powerNet.Name) && x.Pins.Any(p => p.Net == groundNet.Name));
+            using (var editor = new ModelEditor())
+            {
+                editor.Init(model, components, model.PowerTerminal?.Component);
+                if (Show(editor, editor.AcceptButton, editor.CancelButton, caption) != DialogResult.OK || editor.PickedComponent == null)
+                {
+                    return null;
+                }
+                var edited = (PowerGroundCompPinModel)editor.Model;
+                edited.PowerTerminal = TerminalModelUtils.CreateTerminalModel(powerNet, editor.PickedComponent, null);
+                edited.GroundTerminal = TerminalModelUtils.CreateTerminalModel(groundNet, editor.PickedComponent, null);
+                return edited;
             }
         }
 

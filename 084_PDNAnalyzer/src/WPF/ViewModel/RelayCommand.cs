@@ -28,10 +28,5 @@ namespace PDNAnalyzer.WPF.ViewModel
         {
             execute();
         }
-
-        public void RaiseCanExecuteChanged()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Forms;
 using System.Windows.Input;
 using Melnotro.Controls.Wpf;
 using PDNA.DataModel;
@@ -230,21 +229,13 @@ namespace PDNAnalyzer.WPF.ViewModel
         private void AddDevice(string kind)
         {
             NetworkModel network = CurrentNetworkViewModel.Model;
-            NetObject power = network.PowerNets.First(), ground = network.GroundNets.First();
-            PowerGroundCompPinModel model = kind == "Source" ? (PowerGroundCompPinModel)new BatterySourceModel() : new CurrentLoadModel();
-            using (var editor = new ModelEditor())
+            PowerGroundCompPinModel model = EditorDialog.EditPinModel(Model, kind == "Source" ? (PowerGroundCompPinModel)new BatterySourceModel() : new CurrentLoadModel(),
+                network.PowerNets.First(), network.GroundNets.First(), "Add " + kind);
+            if (model != null)
             {
-                editor.Init(model, Model.Components.Where(x => x.Pins.Any(p => p.Net == power.Name) && x.Pins.Any(p => p.Net == ground.Name)), null);
-                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, "Add " + kind) != DialogResult.OK || editor.PickedComponent == null)
-                {
-                    return;
-                }
-                model = (PowerGroundCompPinModel)editor.Model;
-                model.PowerTerminal = TerminalModelUtils.CreateTerminalModel(power, editor.PickedComponent, null);
-                model.GroundTerminal = TerminalModelUtils.CreateTerminalModel(ground, editor.PickedComponent, null);
+                network.PinModels.Add(model);
+                Refresh();
             }
-            network.PinModels.Add(model);
-            Refresh();
         }
 
         /// <summary>
@@ -279,15 +270,12 @@ namespace PDNAnalyzer.WPF.ViewModel
 
         private void ShowSettings()
         {
-            using (var editor = new ModelEditor())
+            ConductorsSettings edited = EditorDialog.Edit(Model.Settings.Conductors, "Settings");
+            if (edited != null)
             {
-                editor.Init(Model.Settings.Conductors, null, null);
-                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, "Settings") == DialogResult.OK)
-                {
-                    Model.Settings.Conductors = (ConductorsSettings)editor.Model;
-                    SimulationLimitChanged = true;
-                    Model.TemplateModified = true;
-                }
+                Model.Settings.Conductors = edited;
+                SimulationLimitChanged = true;
+                Model.TemplateModified = true;
             }
         }
 
@@ -308,24 +296,20 @@ namespace PDNAnalyzer.WPF.ViewModel
         /// </summary>
         private void EditElement(ElementViewModel element)
         {
-            using (var editor = new ModelEditor())
+            CompPinModel edited = EditorDialog.Edit(element.Model, "Edit " + element.Name);
+            if (edited == null)
             {
-                editor.Init(element.Model, null, null);
-                if (EditorDialog.Show(editor, editor.AcceptButton, editor.CancelButton, "Edit " + element.Name) != DialogResult.OK)
-                {
-                    return;
-                }
-                var edited = (CompPinModel)editor.Model;
-                NetworkModel network = Model.Networks.FirstOrDefault(x => x.PinModels.Contains(element.Model));
-                if (network != null)
-                {
-                    network.PinModels[network.PinModels.IndexOf(element.Model)] = edited;
-                }
-                else
-                {
-                    int index = Model.VoltageRegulators.IndexOf((VoltageRegulatorModel)element.Model);
-                    Model.VoltageRegulators[index] = (VoltageRegulatorModel)edited;
-                }
+                return;
+            }
+            NetworkModel network = Model.Networks.FirstOrDefault(x => x.PinModels.Contains(element.Model));
+            if (network != null)
+            {
+                network.PinModels[network.PinModels.IndexOf(element.Model)] = edited;
+            }
+            else
+            {
+                int index = Model.VoltageRegulators.IndexOf((VoltageRegulatorModel)element.Model);
+                Model.VoltageRegulators[index] = (VoltageRegulatorModel)edited;
             }
             SimulationLimitChanged = true;
             Refresh();

@@ -30,10 +30,5 @@ namespace PDNAnalyzer.WPF.ViewModel
         {
             Simulator.Board.GraphicalView_ZoomOnRect(X - ZoomRange, Y - ZoomRange, X + ZoomRange, Y + ZoomRange);
         }
-
-        public override string ToString()
-        {
-            return Description;
-        }
     }
 }

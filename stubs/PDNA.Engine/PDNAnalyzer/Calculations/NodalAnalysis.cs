@@ -1,6 +1,6 @@
 // Stand-in for the analyzer engine's calculations (PDNAnalyzer.Calculations): a DC nodal analysis. Nodes are nets,
 // ground (index -1) is 0 V; branches are conductances and current sources; Solve gives the node voltages.
-using System;
+using MathNet.Numerics.LinearAlgebra;
 
 namespace PDNAnalyzer.Calculations
 {
@@ -43,52 +43,10 @@ namespace PDNAnalyzer.Calculations
             }
         }
 
-        /// <summary>Gaussian elimination with partial pivoting.</summary>
+        /// <summary>The node voltages, by the served linear algebra package's solve.</summary>
         public double[] Solve()
         {
-            int n = currents.Length;
-            var g = (double[,])conductances.Clone();
-            var v = (double[])currents.Clone();
-            for (int col = 0; col < n; col++)
-            {
-                int pivot = col;
-                for (int row = col + 1; row < n; row++)
-                {
-                    if (Math.Abs(g[row, col]) > Math.Abs(g[pivot, col]))
-                    {
-                        pivot = row;
-                    }
-                }
-                for (int k = 0; k < n; k++)
-                {
-                    double swap = g[col, k];
-                    g[col, k] = g[pivot, k];
-                    g[pivot, k] = swap;
-                }
-                double swapped = v[col];
-                v[col] = v[pivot];
-                v[pivot] = swapped;
-                for (int row = col + 1; row < n; row++)
-                {
-                    double factor = g[row, col] / g[col, col];
-                    for (int k = col; k < n; k++)
-                    {
-                        g[row, k] -= factor * g[col, k];
-                    }
-                    v[row] -= factor * v[col];
-                }
-            }
-            var voltages = new double[n];
-            for (int row = n - 1; row >= 0; row--)
-            {
-                double sum = v[row];
-                for (int k = row + 1; k < n; k++)
-                {
-                    sum -= g[row, k] * voltages[k];
-                }
-                voltages[row] = sum / g[row, row];
-            }
-            return voltages;
+            return currents.Length == 0 ? currents : Matrix<double>.Build.DenseOfArray(conductances).Solve(Vector<double>.Build.DenseOfArray(currents)).ToArray();
         }
 
         private void Stamp(int row, int col, double value)

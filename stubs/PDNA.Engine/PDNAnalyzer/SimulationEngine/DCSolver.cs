@@ -1,5 +1,5 @@
-// Stand-in for the analyzer's DC solver (PDNAnalyzer.SimulationEngine), which the host runs as a field solver on the
-// board's copper. This one solves each network as a circuit: its nets are nodes, its ground nets 0 V; sources and
+// Stand-in for the analyzer engine's DC solver (PDNAnalyzer.SimulationEngine), a field solver of the board's copper.
+// This one solves each network as a circuit: its nets are nodes, its ground nets 0 V; sources and
 // regulator outputs are voltages behind their resistance, loads draw their current or through their resistance,
 // passives and series elements join nets by their resistance. A regulator's output network is solved first, so its
 // input draws the output current (plus the quiescent current) or, switched, the output power over its efficiency.

@@ -3,13 +3,13 @@ namespace Melnotro.ConstraintsManager.Abstractions.DataModel
 {
     public class ConstraintsType
     {
-        public ConstraintsType(bool isClass, ConstraintsGroup constraintsGroup = null)
+        public ConstraintsType(bool isClass)
         {
             IsClass = isClass;
-            ConstraintsGroup = constraintsGroup ?? new ConstraintsGroup(ScopeGroupType.Component);
         }
 
-        public ConstraintsGroup ConstraintsGroup { get; }
+        /// <summary>The group of the rows; the stand-in knows one kind of group, components.</summary>
+        public ConstraintsGroup ConstraintsGroup { get; } = new ConstraintsGroup(ScopeGroupType.Component);
 
         /// <summary>True for a class of objects, false for a single object.</summary>
         public bool IsClass { get; }
