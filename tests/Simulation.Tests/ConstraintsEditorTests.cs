@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Input;
 using Interop;
 using Melnotro.ConstraintsManager.Abstractions;
 using Melnotro.ConstraintsManager.Abstractions.DataModel;
@@ -23,38 +22,12 @@ using Melnotro.ConstraintsManager.Violation;
 using Melnotro.Infrastructure.Commands.Implementation;
 using Melnotro.Infrastructure.Commands.Messages;
 using Xunit;
-using ICommandProxyManager = Melnotro.VariantManager.Contracts.Services.ICommandProxyManager;
 using static Simulation.Tests.DesignConstraintModelTests;
 
 namespace Simulation.Tests
 {
     public class ConstraintsEditorTests
     {
-        /// <summary>The host's command proxy, which runs the commands registered with it by name.</summary>
-        private class CommandProxy : ICommandProxyManager
-        {
-            private readonly Dictionary<string, ICommand> commands = new Dictionary<string, ICommand>();
-
-            public void RegisterCommand(string commandName, ICommand command) => commands[commandName] = command;
-
-            public void RegisterCommand(string commandName, ICommand command, Dictionary<string, object> state) => RegisterCommand(commandName, command);
-
-            public bool IsCommandRegistered(string commandName) => commands.ContainsKey(commandName);
-
-            public void UnRegisterCommand(string commandName) => commands.Remove(commandName);
-
-            public void ExecuteCommand(string commandName, object parameters)
-            {
-                if (commands.TryGetValue(commandName, out var command))
-                    command.Execute(parameters);
-            }
-
-            public bool CanExecuteCommand(string commandName, object parameters) =>
-                commands.TryGetValue(commandName, out var command) && command.CanExecute(parameters);
-
-            public Dictionary<string, object> GetCommandState(string commandName) => null;
-        }
-
         [Fact]
         public void TheEditorRunsTheDocumentsUndoAndRedoThroughTheCommandProxyUntilItIsUnloaded()
         {
@@ -64,7 +37,8 @@ namespace Simulation.Tests
             HostObject.Answer(editing, "Undo", args => { steps.Add("undo"); return null; });
             HostObject.Answer(editing, "Redo", args => { steps.Add("redo"); return null; });
             HostObject.Answer(editing, "CanUndo", args => canUndo);
-            var proxy = new CommandProxy();
+            // The host's command proxy, which runs the commands registered with it by name, as the variant manager holds it.
+            var proxy = new Melnotro.VariantManager.Services.CommandProxyManager();
             var editor = new MainDocumentEditorViewModel(new ConstraintsType(false), new[] { Named("GND", new Rule { RuleType = RuleType.Clearance }) },
                 new[] { Named("Power", new Rule { RuleType = RuleType.Clearance }) }, new ExpressionScopeData[0],
                 HostObject.Create<IDataProvider>(), HostObject.Create<ISettingsService>(), editing, HostObject.Create<IComparisonService>(),

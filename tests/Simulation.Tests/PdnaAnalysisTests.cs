@@ -57,14 +57,7 @@ namespace Simulation.Tests
             HostObject.Answer(document, "GetKind", "PCB");
             HostObject.Answer(document, "GetFileName", board.GetState_FileName());
             HostObject.Answer(host.Client, "GetDocumentByPath", document);
-            var project = HostObject.Create<RT_Workspace.IProject>();
-            HostObject.Answer(project, "DM_ProjectFullPath", Path.Combine(folder, "Main.PrjPcb"));
-            HostObject.Answer(project, "DM_GetDocumentFromPath", args => HostObject.Create<RT_Workspace.IDocument>());
-            var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
-            HostObject.Answer(workspace, "DM_ProjectCount", 1);
-            HostObject.Answer(workspace, "DM_Projects", project);
-            HostObject.Answer(workspace, "DM_FocusedProject", project);
-            HostObject.Answer(host.Client, "GetDXPWorkspace", workspace);
+            FocusProject(host);
             var panel = new SelvenoPIDCMainPanel();
             panel.ReceiveNotification(Selected(board.GetState_FileName()));
             return panel;

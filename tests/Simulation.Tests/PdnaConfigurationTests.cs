@@ -274,14 +274,7 @@ namespace Simulation.Tests
             var pcbServer = HostObject.Create<IPCB_ServerInterface>();
             HostObject.Answer(pcbServer, "LoadPCBBoardByPath", args => (string)args[0] == first.GetState_FileName() ? first : second);
             HostObject.Answer(host.Client, "GetServerModuleByName", args => pcbServer);
-            var project = HostObject.Create<RT_Workspace.IProject>();
-            HostObject.Answer(project, "DM_ProjectFullPath", Path.Combine(folder, "Main.PrjPcb"));
-            HostObject.Answer(project, "DM_GetDocumentFromPath", args => HostObject.Create<RT_Workspace.IDocument>());
-            var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
-            HostObject.Answer(workspace, "DM_ProjectCount", 1);
-            HostObject.Answer(workspace, "DM_Projects", project);
-            HostObject.Answer(workspace, "DM_FocusedProject", project);
-            HostObject.Answer(host.Client, "GetDXPWorkspace", workspace);
+            FocusProject(host);
             var panel = new SelvenoPIDCMainPanel();
 
             panel.ReceiveNotification(Selected(first.GetState_FileName()));
@@ -290,6 +283,19 @@ namespace Simulation.Tests
             panel.SimulatorManager.IsRunningSimulation = true;
             panel.ReceiveNotification(Selected(second.GetState_FileName()));
             Assert.Same(first, panel.SimulatorManager.Board);
+        }
+
+        /// <summary>The host's workspace has one project, Main.PrjPcb in the folder, and it is the focused one.</summary>
+        private void FocusProject(PluginHost host)
+        {
+            var project = HostObject.Create<RT_Workspace.IProject>();
+            HostObject.Answer(project, "DM_ProjectFullPath", Path.Combine(folder, "Main.PrjPcb"));
+            HostObject.Answer(project, "DM_GetDocumentFromPath", args => HostObject.Create<RT_Workspace.IDocument>());
+            var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
+            HostObject.Answer(workspace, "DM_ProjectCount", 1);
+            HostObject.Answer(workspace, "DM_Projects", project);
+            HostObject.Answer(workspace, "DM_FocusedProject", project);
+            HostObject.Answer(host.Client, "GetDXPWorkspace", workspace);
         }
 
         private static ITypedNotification Selected(string boardPath)

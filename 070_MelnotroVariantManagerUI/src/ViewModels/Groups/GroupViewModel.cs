@@ -417,12 +417,14 @@ namespace Melnotro.VariantManager.UI.ViewModels.Groups
             OnPropertyChanged(nameof(this.OptionsCount));
         }
 
+        private string GetDefaultOptionName(string defaultName) => GetDefaultName(Options.Select(option => option.Name), defaultName);
+
         /// <summary>
         /// Case-insensitive: with "Option" and "option1" taken, the result is "Option2".
         /// </summary>
-        private string GetDefaultOptionName(string defaultName)
+        internal static string GetDefaultName(IEnumerable<string> takenNames, string defaultName)
         {
-            var optionNames = new HashSet<string>(Options.Select(option => option.Name), StringComparer.OrdinalIgnoreCase);
+            var optionNames = new HashSet<string>(takenNames, StringComparer.OrdinalIgnoreCase);
             var optionName = defaultName;
             var postfix = 1;
             while (optionNames.Contains(optionName))

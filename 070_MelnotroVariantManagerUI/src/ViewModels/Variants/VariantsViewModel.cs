@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -14,6 +12,7 @@ using Melnotro.VariantManager.UI.Messages;
 using Melnotro.VariantManager.UI.Models.Enums;
 using Melnotro.VariantManager.UI.Properties;
 using Melnotro.VariantManager.UI.ViewModels.Common;
+using Melnotro.VariantManager.UI.ViewModels.Groups;
 using Infrastructure.Messaging.Interfaces;
 
 namespace Melnotro.VariantManager.UI.ViewModels.Variants
@@ -114,13 +113,7 @@ namespace Melnotro.VariantManager.UI.ViewModels.Variants
         /// </summary>
         private void AddVariant()
         {
-            var names = new HashSet<string>(Variants.Select(variant => variant.Name), StringComparer.OrdinalIgnoreCase);
-            var name = Resources.VariantView_Variant_Add_DefaultName;
-            for (var postfix = 1; names.Contains(name); postfix++)
-            {
-                name = $"{Resources.VariantView_Variant_Add_DefaultName}{postfix}";
-            }
-
+            var name = GroupViewModel.GetDefaultName(Variants.Select(variant => variant.Name), Resources.VariantView_Variant_Add_DefaultName);
             var model = repository.AddVariant(document, name);
             if (model != null)
             {

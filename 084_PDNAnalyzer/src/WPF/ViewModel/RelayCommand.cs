@@ -1,32 +1,17 @@
 using System;
-using System.Windows.Input;
+using Melnotro.Controls.Wpf;
 
 namespace PDNAnalyzer.WPF.ViewModel
 {
     /// <summary>
-    /// A command without a parameter that runs an action, while its condition (if any) holds.
+    /// A command without a parameter that runs an action, while its condition (if any) holds: the host library's
+    /// SimpleCommand, under the name the analyzer's view models use.
     /// </summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : SimpleCommand
     {
-        private readonly Action execute;
-        private readonly Func<bool> canExecute;
-
         public RelayCommand(Action execute, Func<bool> canExecute = null)
+            : base(execute, canExecute, false)
         {
-            this.execute = execute;
-            this.canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return canExecute == null || canExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            execute();
         }
     }
 }

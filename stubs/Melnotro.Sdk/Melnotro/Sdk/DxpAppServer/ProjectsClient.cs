@@ -36,10 +36,7 @@ namespace Melnotro.Sdk.DxpAppServer
                 return new Projects.Project[0];
             try
             {
-                var request = WebRequest.Create(new Uri(new Uri(Url.TrimEnd('/') + "/"), "projects.xml"));
-                if (SessionID != null)
-                    request.Headers["SessionID"] = SessionID;
-                using (var response = request.GetResponse())
+                using (var response = CreateRequest("projects.xml").GetResponse())
                 using (var stream = response.GetResponseStream())
                     return (Projects.Project[])new XmlSerializer(typeof(Projects.Project[])).Deserialize(stream);
             }
@@ -48,6 +45,15 @@ namespace Melnotro.Sdk.DxpAppServer
                 // A service that holds no project list holds no project.
                 return new Projects.Project[0];
             }
+        }
+
+        /// <summary>A request for the file at path under the service address, in the client's session.</summary>
+        protected WebRequest CreateRequest(string path)
+        {
+            var request = WebRequest.Create(new Uri(new Uri(Url.TrimEnd('/') + "/"), path));
+            if (SessionID != null)
+                request.Headers["SessionID"] = SessionID;
+            return request;
         }
 
         public virtual System.Threading.Tasks.Task<ProjectShareData> GetAclAsync(string projectGuid)

@@ -8,7 +8,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using System.Net;
 using System.Threading.Tasks;
 
 namespace Melnotro.Sdk.DxpAppServer
@@ -17,11 +16,8 @@ namespace Melnotro.Sdk.DxpAppServer
     {
         private static readonly ConcurrentDictionary<string, List<Projects.ACLObject>> acls = new ConcurrentDictionary<string, List<Projects.ACLObject>>(StringComparer.OrdinalIgnoreCase);
 
-        private readonly string serviceUrl;
-
         public ProjectsClientSM(string serviceUrl) : base(serviceUrl)
         {
-            this.serviceUrl = serviceUrl;
         }
 
         public Task<Stream> DownloadWorkingFilesForRevisionAsync(string projectGuid, string vcsRevision) => DownloadAsync($"{projectGuid}/{vcsRevision}.zip");
@@ -89,9 +85,7 @@ namespace Melnotro.Sdk.DxpAppServer
         {
             if (string.IsNullOrEmpty(SessionID))
                 throw new InvalidOperationException("Access denied!");
-            var request = WebRequest.Create(new Uri(new Uri(serviceUrl.TrimEnd('/') + "/"), path));
-            request.Headers["SessionID"] = SessionID;
-            using (var response = await request.GetResponseAsync().ConfigureAwait(false))
+            using (var response = await CreateRequest(path).GetResponseAsync().ConfigureAwait(false))
             using (var stream = response.GetResponseStream())
             {
                 var data = new MemoryStream();
