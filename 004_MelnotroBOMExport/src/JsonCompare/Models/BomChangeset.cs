@@ -104,11 +104,13 @@ namespace Melnotro.BOM.Export.JsonCompare.Models
 
                         if (item != null)
                         {
-                            // Both added and removed items are keyed under the right revision id,
-                            // while changed items use the left one, so the same part can appear
+                            // Added items are keyed under the right revision id, while removed and
+                            // changed items use the left one, so the same part can appear
                             // twice in Items.
-                            var rightKey = GetKey(RightRevisionId, variant);
-                            TryAddItem(rightKey, item, out var index);
+                            var revisionKey = GetKey(difference.State == BomCompareState.ComponentAddedInTarget
+                                ? RightRevisionId
+                                : LeftRevisionId, variant);
+                            TryAddItem(revisionKey, item, out var index);
                             var addOrRemove = new BomItemUpdate(index);
                             if (difference.State == BomCompareState.ComponentAddedInTarget)
                             {
