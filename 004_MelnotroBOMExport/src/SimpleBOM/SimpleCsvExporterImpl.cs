@@ -40,15 +40,20 @@ namespace Melnotro.BOM.Export.SimpleBOM
         {
             foreach (var component in schema.Components)
             {
-                // Quotes inside a value are not doubled, so a value that contains a quote breaks
-                // its field. Group designators are written as a single value.
+                // Quotes inside a value are doubled so each field stays intact.
+                // Group designators are written as a single value.
                 await writer.WriteLineAsync(string.Format("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\"",
-                    component.Parameters.StrValue["Comment"],
-                    component.Parameters.StrValue["Footprint"],
+                    EscapeQuotes(component.Parameters.StrValue["Comment"]),
+                    EscapeQuotes(component.Parameters.StrValue["Footprint"]),
                     component.Quantity,
-                    component.Parameters.StrValue["Designator"],
-                    component.Parameters.StrValue["Description"])).ConfigureAwait(false);
+                    EscapeQuotes(component.Parameters.StrValue["Designator"]),
+                    EscapeQuotes(component.Parameters.StrValue["Description"]))).ConfigureAwait(false);
             }
+        }
+
+        private static string EscapeQuotes(string value)
+        {
+            return value == null ? null : value.Replace("\"", "\"\"");
         }
     }
 }
