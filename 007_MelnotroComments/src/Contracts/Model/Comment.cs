@@ -52,7 +52,7 @@ namespace Melnotro.Comments.Contracts.Model
         /// <inheritdoc />
         public override void CopyFrom(BaseCommentObject source)
         {
-            // Mentions is not copied, so a clone starts with null Mentions.
+            // Mentions is copied into a new list.
             base.CopyFrom(source);
 
             // The source must be a Comment, otherwise the cast throws InvalidCastException.
@@ -64,12 +64,13 @@ namespace Melnotro.Comments.Contracts.Model
             ModifiedByGuid = c.ModifiedByGuid;
             ModifiedAt = c.ModifiedAt;
             Text = c.Text;
+            Mentions = c.Mentions == null ? null : new List<Mention>(c.Mentions);
         }
 
         /// <inheritdoc />
         public override BaseCommentObject Clone()
         {
-            // Copies every field except Mentions; see CopyFrom.
+            // Copies every field; see CopyFrom.
             var result = new Comment();
 
             result.CopyFrom(this);
