@@ -253,7 +253,7 @@ namespace Melnotro.Comments.Contracts.Model
             CreatedBy = t.CreatedBy;
             CreatedAt = t.CreatedAt;
             EntityId = t.EntityId;
-            DocumentUniqueId = t.DocumentUniqueId;
+            Document = t.Document;
             AuthorUniqueId = t.AuthorUniqueId;
             Number = t.Number;
             IsNew = t.IsNew;
@@ -263,9 +263,8 @@ namespace Melnotro.Comments.Contracts.Model
             DesignScreenshotImageData = t.DesignScreenshotImageData;
             DesignScreenshotUrl = t.DesignScreenshotUrl;
 
-            // Of the extra properties only the four task ones are copied, so DocumentName and
-            // DocumentType stay as they were on the target. Comments and IsGeneralTask are not
-            // copied either.
+            // Of the extra properties only DocumentName, DocumentType and the four task ones are
+            // copied. Comments and IsGeneralTask are not copied either.
             CopyLwTaskExtraPropertiesFrom(t);
         }
 
