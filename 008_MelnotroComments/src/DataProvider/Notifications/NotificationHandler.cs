@@ -118,7 +118,12 @@ namespace Melnotro.Comments.DataProvider.Notifications
                 case CommentNotification.CommentThreadChangedAction:
                     // A comment-added fetch for this thread will bring it up to date, so a second
                     // thread fetch is not started.
-                    if (this.skipUpdateThreadIDs.Contains(notification.Data.ThreadId))
+                    bool skipUpdate;
+                    lock (this.skipUpdateThreadIDs)
+                    {
+                        skipUpdate = this.skipUpdateThreadIDs.Contains(notification.Data.ThreadId);
+                    }
+                    if (skipUpdate)
                     {
                         break;
                     }
@@ -139,7 +144,10 @@ namespace Melnotro.Comments.DataProvider.Notifications
                 case CommentNotification.CommentAddedAction:
                     // Added before the task starts so a thread-changed message arriving right
                     // after is already suppressed.
-                    this.skipUpdateThreadIDs.Add(notification.Data.ThreadId);
+                    lock (this.skipUpdateThreadIDs)
+                    {
+                        this.skipUpdateThreadIDs.Add(notification.Data.ThreadId);
+                    }
                     Task.Run(() =>
                     {
                         string threadId = notification.Data.ThreadId;
@@ -151,9 +159,12 @@ namespace Melnotro.Comments.DataProvider.Notifications
                         }
                         finally
                         {
-                            // The set is also read and written from the notification thread
-                            // without a lock.
-                            this.skipUpdateThreadIDs.Remove(threadId);
+                            // The set is also read and written from the notification thread,
+                            // so every access takes its lock.
+                            lock (this.skipUpdateThreadIDs)
+                            {
+                                this.skipUpdateThreadIDs.Remove(threadId);
+                            }
                         }
                     });
                     break;
@@ -180,9 +191,10 @@ namespace Melnotro.Comments.DataProvider.Notifications
             int indexOfEnvLine = message.IndexOf(Environment.NewLine, StringComparison.OrdinalIgnoreCase);
             if (indexOfEnvLine > -1)
             {
-                // Cuts one character short of the newline, so a first line of one character also
-                // counts as empty.
-                firstLine = message.Substring(0, indexOfEnvLine - 1);
+                // Cuts one character short of the newline, so a first line of one character, such
+                // as the "{" of indented JSON, also counts as empty; a leading newline gives an
+                // empty first line.
+                firstLine = message.Substring(0, Math.Max(indexOfEnvLine - 1, 0));
             }
 
             // Both key names must appear past position 0, so the message must contain these
