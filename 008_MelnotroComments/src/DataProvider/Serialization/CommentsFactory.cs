@@ -463,10 +463,10 @@ namespace Melnotro.Comments.DataProvider.Serialization
 
                     if (areaTop != int.MinValue && areaRight != int.MinValue)
                     {
-                        thread.AreaLeft = areaRight;
+                        thread.AreaLeft = areaLeft;
                         thread.AreaTop = areaTop;
                         thread.AreaRight = areaRight;
-                        thread.AreaBottom = areaTop;
+                        thread.AreaBottom = areaBottom;
                     }
                 }
             }
