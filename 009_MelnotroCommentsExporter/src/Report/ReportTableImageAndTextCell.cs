@@ -78,7 +78,7 @@ namespace Melnotro.Comments.Exporter.Report
                 case ImageLayout.Top:
                     // Here the image is measured against maxWidth, while the Left case uses the
                     // current LocalWidth.
-                    width = Math.Max(width, GetImageLayout(maxWidth).Width + CellPadding.Left + CellPadding.Right);
+                    width = Math.Max(width, GetImageLayout(maxWidth - CellPadding.Left - CellPadding.Right).Width + CellPadding.Left + CellPadding.Right);
                     break;
             }
 
@@ -131,9 +131,9 @@ namespace Melnotro.Comments.Exporter.Report
                 return new Rectangle(rectLeft, rectTop, 0, 0);
             }
 
-            // Padding and, for the left layout, spacing are removed before fitting the image, and
-            // the result is floored at zero.
-            var maxImageWidth = maxWidth - CellPadding.Left - CellPadding.Right;
+            // For the left layout, spacing is removed before fitting the image, and the result is
+            // floored at zero.
+            var maxImageWidth = maxWidth;
             switch (ImageLayoutSettings.ImageLayout)
             {
                 case ImageLayout.Left:
