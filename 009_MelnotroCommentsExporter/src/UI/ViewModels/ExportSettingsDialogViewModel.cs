@@ -154,10 +154,9 @@ namespace Melnotro.Comments.Exporter.UI.ViewModels
             settings.SetIncludeOriginalScreenshot(IncludeOriginalDesignSnapshot);
 
             // A zero period bound stands for "no limit", so all time and the empty entry both
-            // write zero. If a revision was never selected, the field is null and this line
-            // throws.
-            settings.SetPeriodFrom(IsAllTime || selectedRevisionFrom.IsEmpty ? 0 : SelectedRevisionFrom.ReleaseDate);
-            settings.SetPeriodTo(IsAllTime || selectedRevisionTo.IsEmpty ? 0 : SelectedRevisionTo.ReleaseDate);
+            // write zero, as does a revision that was never selected.
+            settings.SetPeriodFrom(IsAllTime || selectedRevisionFrom == null || selectedRevisionFrom.IsEmpty ? 0 : SelectedRevisionFrom.ReleaseDate);
+            settings.SetPeriodTo(IsAllTime || selectedRevisionTo == null || selectedRevisionTo.IsEmpty ? 0 : SelectedRevisionTo.ReleaseDate);
         }
 
         private void DoOK()
@@ -281,7 +280,16 @@ namespace Melnotro.Comments.Exporter.UI.ViewModels
             if (!CheckServerConnection())
                 return;
 
-            var hasComments = await HasComments();
+            bool hasComments;
+            try
+            {
+                hasComments = await HasComments();
+            }
+            catch (Exception ex)
+            {
+                DXP.Utils.ShowError(ex.Message, outputGenerator.GetName());
+                return;
+            }
             if (!hasComments)
             {
                 DXP.Utils.ShowError("There are no comments to export", outputGenerator.GetName());
