@@ -164,7 +164,14 @@ namespace Melnotro.Comments.ServerModule.Adapters
                 return;
             }
 
-            await provider.UpdateCommentThreadAsync(threadObject);
+            try
+            {
+                await provider.UpdateCommentThreadAsync(threadObject);
+            }
+            catch (Exception ex)
+            {
+                Melnotro.Dxp.Classes.Logger.Error(ex);
+            }
         }
 
         /// <summary>
