@@ -174,8 +174,9 @@ namespace Melnotro.Comments.ServerModule.Adapters
         public void AddDrawingItem(IDrawingItem item)
         {
             var drawingItem = (DrawingItem)GetAdaptedObject(item);
+            var items = this.DrawingItems;
             this.AdaptedObject.AddDrawingItem(drawingItem);
-            this.DrawingItems.Add(item);
+            items.Add(item);
         }
 
         /// <summary>
@@ -183,8 +184,9 @@ namespace Melnotro.Comments.ServerModule.Adapters
         /// </summary>
         public void RemoveDrawingItem(int index)
         {
+            var items = this.DrawingItems;
             this.AdaptedObject.RemoveDrawingItem(index);
-            this.DrawingItems.RemoveAt(index);
+            items.RemoveAt(index);
         }
 
         public void RemoveDrawingItems()

@@ -3,5 +3,8 @@ namespace Rt_Comments.Interfaces
 {
     public interface ICommentThreadGraphical : ICommentThread
     {
+        IDrawingItem CreateDrawingItem(TDrawingItemType itemType);
+        void AddDrawingItem(IDrawingItem item);
+        int GetDrawingItemCount();
     }
 }
