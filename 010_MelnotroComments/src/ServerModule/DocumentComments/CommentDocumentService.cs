@@ -570,7 +570,7 @@ namespace Melnotro.Comments.ServerModule.DocumentComments
                 commentedDocument.AddCommentThread(thread, project, this.userManagerService);
                 // Marks the document Outdated so the next update replaces the temporary addition
                 // with the filtered set.
-                this.observer.GetDocumentStates(document.GetDocumentInfo(), false).CommentsState = CommentsState.Outdated;
+                this.observer.GetDocumentStates(document.GetDocumentInfo(), true).CommentsState = CommentsState.Outdated;
             }
 
             return true;
@@ -601,6 +601,11 @@ namespace Melnotro.Comments.ServerModule.DocumentComments
             try
             {
                 projectCommentThreads = await projectCommentProvider.GetCommentThreads(new[] { documentRef }, false, false);
+            }
+            catch (Exception)
+            {
+                // A failed load leaves the document Outdated, so it is reloaded on the next update.
+                return;
             }
             finally
             {
