@@ -60,7 +60,11 @@ namespace Melnotro.Comments.ServerModule.Services
 
             // IDs that earlier lookups failed to resolve are skipped, so a missing user costs at
             // most one round trip per service instance. The set is only ever added to.
-            IEnumerable<UserIDKey> usersToQuery = userGuids.Except(unknownUsers).Select(u => new UserIDKey(u));
+            IEnumerable<UserIDKey> usersToQuery;
+            lock (unknownUsers)
+            {
+                usersToQuery = userGuids.Except(unknownUsers).Select(u => new UserIDKey(u)).ToList();
+            }
 
             result.AddRange(GetCachedUsers(usersToQuery, notCachedUsers));
 
@@ -153,7 +157,10 @@ namespace Melnotro.Comments.ServerModule.Services
                 {
                     // Whatever neither service returned is remembered as unknown and filtered out
                     // of later calls, even if the user is created afterwards.
-                    unknownUsers.UnionWith(notCachedUsers);
+                    lock (unknownUsers)
+                    {
+                        unknownUsers.UnionWith(notCachedUsers);
+                    }
                 }
 
                 return result;
@@ -274,12 +281,12 @@ namespace Melnotro.Comments.ServerModule.Services
                 !string.IsNullOrEmpty(g.MemberName) && g.MemberName.StartsWith(searchText, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>
-        /// Groups are cached per managed project GUID with no expiry. The activeOnly flag is not
-        /// part of the cache key, so the first call's filter decides what later calls get.
+        /// Groups are cached per managed project GUID and activeOnly flag with no expiry.
         /// </summary>
         private async Task<IEnumerable<MentionMemberInfo>> DoGroupSearch(bool activeOnly, IProjectInfo projectInfo)
         {
-            if (groupCache.TryGetValue(projectInfo.ManagedProjectGUID, out var groups))
+            string cacheKey = projectInfo.ManagedProjectGUID + "|" + activeOnly;
+            if (groupCache.TryGetValue(cacheKey, out var groups))
             {
                 return groups;
             }
@@ -287,7 +294,7 @@ namespace Melnotro.Comments.ServerModule.Services
             await querySemaphor.WaitAsync();
             try
             {
-                if (this.groupCache.TryGetValue(projectInfo.ManagedProjectGUID, out groups))
+                if (this.groupCache.TryGetValue(cacheKey, out groups))
                 {
                     return groups;
                 }
@@ -319,7 +326,7 @@ namespace Melnotro.Comments.ServerModule.Services
                     result.Add(group);
                 }
 
-                groupCache.AddOrUpdate(projectInfo.ManagedProjectGUID, result, (k, v) => result);
+                groupCache.AddOrUpdate(cacheKey, result, (k, v) => result);
                 return result;
             }
             finally
