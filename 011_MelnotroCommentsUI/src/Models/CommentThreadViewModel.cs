@@ -385,9 +385,9 @@ namespace Melnotro.Comments.UI.Models
         {
             IsResolved = (thread.Status == CommentStatus.Resolved);
 
+            data.AssignedTo = thread.AssignedTo;
             RaisePropertyChanged(nameof(IsAssigned));
 
-            data.AssignedTo = thread.AssignedTo;
             data.ModifiedBy = thread.ModifiedBy;
             if (IsComments20Supported && !string.IsNullOrEmpty(data.AssignedTo))
             {
