@@ -318,7 +318,10 @@ namespace Melnotro.Comments.UI.Utilities
 
         private void ActiveDialog_Closed(object sender, EventArgs e)
         {
-            activeDialog = null;
+            if(ReferenceEquals(sender, activeDialog))
+            {
+                activeDialog = null;
+            }
         }
 
         /// <summary>
