@@ -348,6 +348,7 @@ namespace Melnotro.Comments.UI.ViewModels
             this.mentionsCancellationSource?.Cancel();
 
             this.mentionsCancellationSource = new CancellationTokenSource();
+            var cancellationSource = this.mentionsCancellationSource;
 
             List<Task<IEnumerable<MentionMemberInfo>>> listTasks = new List<Task<IEnumerable<MentionMemberInfo>>>();
             var taskExecuteLogin = Task.Run(() => this.userManagerService.SearchServerOrganizationUsersAsync(this.SearchText, this.commentsProvider.ProjectInfo), this.mentionsCancellationSource.Token);
@@ -360,9 +361,9 @@ namespace Melnotro.Comments.UI.ViewModels
             // single failure ends this search.
             await Task.WhenAll(listTasks);
 
-            // This source may already be a newer search's, so a superseded call returns an empty
-            // list instead of stale results.
-            if (this.mentionsCancellationSource.IsCancellationRequested)
+            // This call's own source is cancelled once a newer search starts, so a superseded call
+            // returns an empty list instead of stale results.
+            if (cancellationSource.IsCancellationRequested)
             {
                 return result;
             }
