@@ -93,7 +93,7 @@ namespace Melnotro.Comments.UI.ViewModels
                         case Key.Up:
                             // Up and Down wrap around at either end of the list. When nothing is
                             // selected (index -1), Down goes to index 0.
-                            listBox.SelectedIndex = currentIndex == 0 ? lastIndex : currentIndex - 1;
+                            listBox.SelectedIndex = currentIndex <= 0 ? lastIndex : currentIndex - 1;
                             break;
                         case Key.Down:
                             listBox.SelectedIndex = currentIndex == lastIndex ? 0 : currentIndex + 1;
@@ -529,7 +529,8 @@ namespace Melnotro.Comments.UI.ViewModels
             // used only if this search's own source was not cancelled, so an older search returns
             // an empty list instead of overwriting newer suggestions.
             this.mentionsCancellationSource?.Cancel();
-            this.mentionsCancellationSource = new CancellationTokenSource();
+            var cancellationSource = new CancellationTokenSource();
+            this.mentionsCancellationSource = cancellationSource;
 
             List<Task<IEnumerable<MentionMemberInfo>>> listTasks = new List<Task<IEnumerable<MentionMemberInfo>>>();
             var taskUsers        = Task.Run(() => this.userManagerService.SearchServerOrganizationUsersAsync(this.SearchText, this.commentsProvider.ProjectInfo), this.mentionsCancellationSource.Token);
@@ -542,7 +543,7 @@ namespace Melnotro.Comments.UI.ViewModels
             // If any search faults, WhenAll rethrows after all three finish, and the faulted
             // results are not merged.
             await Task.WhenAll(listTasks);
-            if (this.mentionsCancellationSource.IsCancellationRequested == false)
+            if (cancellationSource.IsCancellationRequested == false)
             {
                 var temp = new Dictionary<string, MentionMemberInfo>();
                 foreach (Task<IEnumerable<MentionMemberInfo>> task in listTasks)
