@@ -64,7 +64,7 @@ namespace Melnotro.Comparison.Geometry
 
             // Slope of the first line, which is -a1/b1; for (0,0) to (2,2), a1 = -2 and b1 = 2
             // give 1.
-            double a = b1 == -1 ? a1 : (b1 > 0 ? -((double)a1 / (double)b1) : ((double)a1 / (double)b1));
+            double a = b1 == -1 ? a1 : -((double)a1 / (double)b1);
             // The perpendicular slope is the negative reciprocal, for example 1 becomes -1.
             double b = -(1 / a);
             double c = -(b * pointToCross.X + (-1) * pointToCross.Y);
