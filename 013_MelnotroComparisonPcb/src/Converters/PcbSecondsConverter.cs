@@ -7,7 +7,7 @@ namespace Melnotro.Comparison.Pcb.Converters
     {
         public override string ToString(double value, IPcbComparisonContext context)
         {
-            return (value*1e-12).ToString("0.#", CultureInfo.InvariantCulture) + "picosec";
+            return (value*1e12).ToString("0.#", CultureInfo.InvariantCulture) + "picosec";
         }
     }
 }
