@@ -105,15 +105,15 @@ namespace Melnotro.Comparison.Pcb
         /// </summary>
         public CollectionPropertyDifference CompareLayerStackups(RT_PCB.IPCB_Board board1, RT_PCB.IPCB_Board board2, IComparisonContext context)
         {
-            var lsmDoc1 = Helper.GetLsmDocumentFromPcb(Client, board1.GetState_FileName());
-            var lsmDoc2 = Helper.GetLsmDocumentFromPcb(Client, board2.GetState_FileName());
+            var lsmDoc1 = board1 == null ? null : Helper.GetLsmDocumentFromPcb(Client, board1.GetState_FileName());
+            var lsmDoc2 = board2 == null ? null : Helper.GetLsmDocumentFromPcb(Client, board2.GetState_FileName());
 
             var comparer = new PcbLsmLayerComparer<ILsmSdkLayer>(this);
             CollectionMatcher<ILsmSdkLayer> matcher = new ObjectGroupsMatcher<ILsmSdkLayer, string>(
                 obj => comparer.GetUniqueId(obj),
                 group => comparer.MatchingMethodsProvider, Logger);
 
-            IEnumerable<ObjectPair<ILsmSdkLayer>> pairs = matcher.Match(Helper.GetAllLayers(lsmDoc1), Helper.GetAllLayers(lsmDoc2));
+            IEnumerable<ObjectPair<ILsmSdkLayer>> pairs = matcher.Match(lsmDoc1?.GetAllLayers(), lsmDoc2?.GetAllLayers());
 
             var diff = new CollectionPropertyDifference("LSM Layers");
             foreach (var pair in pairs)
@@ -315,8 +315,8 @@ namespace Melnotro.Comparison.Pcb
 
             // The two documents are opened before the try block, so the finally block closes both
             // of them on every exit after this point.
-            var srvDoc1 = Helper.OpenDocument(Client, document1?.DM_FullPath());
-            var srvDoc2 = Helper.OpenDocument(Client, document2?.DM_FullPath());
+            var srvDoc1 = document1 == null ? null : Helper.OpenDocument(Client, document1.DM_FullPath());
+            var srvDoc2 = document2 == null ? null : Helper.OpenDocument(Client, document2.DM_FullPath());
             try
             {
                 var board1 = Helper.GetBoard(srvDoc1);
