@@ -54,9 +54,8 @@ namespace Melnotro.Comparison.Sch.Comparer
             // Null-conditional access means a missing comment object yields null rather than
             // throwing, and null is what gets compared.
             RegisterProperty("CommentAutoposition", obj => obj.GetState_SchComment()?.GetState_Autoposition());
-            // The designator text is read from the component itself, while its autoposition comes
-            // from the designator object below.
-            RegisterProperty("Designator", obj => obj.GetState_Text());
+            // The designator text and its autoposition are both read from the designator object.
+            RegisterProperty("Designator", obj => obj.GetState_SchDesignator()?.GetState_Text());
             RegisterProperty("DesignatorAutoposition", obj => obj.GetState_SchDesignator()?.GetState_Autoposition());
         }
 
