@@ -76,12 +76,12 @@ namespace Melnotro.Comparison.Sch
 
 		public static IEnumerable<ISch_BasicContainer> IterateFirstLevel(this ISch_BasicContainer container, params TObjectId[] objectIds)
 		{
-			return container.Iterate(TIterationDepth.eIterateFirstLevel, new TObjectId[0]);
+			return container.Iterate(TIterationDepth.eIterateFirstLevel, objectIds);
 		}
 
 		public static IEnumerable<ISch_BasicContainer> IterateAllLevels(this ISch_BasicContainer container, params TObjectId[] objectIds)
 		{
-			return container.Iterate(TIterationDepth.eIterateAllLevels, new TObjectId[0]);
+			return container.Iterate(TIterationDepth.eIterateAllLevels, objectIds);
 		}
 
 		public static string GetDocumentFullPath(this IProject project, string documentFileName)
