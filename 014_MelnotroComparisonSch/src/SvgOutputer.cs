@@ -62,7 +62,7 @@ namespace Melnotro.Comparison.Sch
 				if (!Directory.Exists(svgDirectoryName))
 					Directory.CreateDirectory(svgDirectoryName);
 
-				var schDocument = svgPainter.SchDocument;
+				var schDocument = svgPainter.SchDocument ?? svgPainter.BaseSchDocument;
 				// Falls back to the base document's name when the current document is absent.
 				var documentName = schDocument?.GetState_DocumentName() ?? svgPainter.BaseSchDocument?.GetState_DocumentName();
 				// Only the file name part is kept so the SVG lands in the output folder. For
