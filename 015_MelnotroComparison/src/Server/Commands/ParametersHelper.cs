@@ -45,17 +45,20 @@ namespace Melnotro.Comparison.Server.Commands
                     return result;
                 return @default;
             }
-            // Flag values are comma-separated and parsed case-sensitively; unknown names are
-            // ignored, so "Sch,Foo" yields just Sch and all-unknown input yields 0 instead of the
-            // default.
+            // Flag values are comma-separated and parsed case-insensitively; unknown names are
+            // ignored, so "Sch,Foo" yields just Sch and all-unknown input yields the default.
             var values = value.Split(',');
+            var parsed = false;
             foreach (var v in values)
             {
                 T flagValue;
-                if (Enum.TryParse<T>(v, false, out flagValue))
+                if (Enum.TryParse<T>(v, true, out flagValue))
+                {
                     result = (T)(object)((int)(object)result | (int)(object)flagValue);
+                    parsed = true;
+                }
             }
-            return result;
+            return parsed ? result : @default;
         }
 
         private bool GetParamterValue(string argParams, string argParamName, ref string argVal)
