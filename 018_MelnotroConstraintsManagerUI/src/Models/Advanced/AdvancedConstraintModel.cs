@@ -248,6 +248,7 @@ namespace Melnotro.ConstraintsManager.UI.Models.Advanced
             if (fromScope != null)
                 fromScope.PropertyChanged -= FromScopePropertyChangedHandler;
             fromScope = value;
+            modelDescription = null;
             if (fromScope != null)
                 fromScope.PropertyChanged += FromScopePropertyChangedHandler;
 
@@ -283,6 +284,7 @@ namespace Melnotro.ConstraintsManager.UI.Models.Advanced
             if (toScope != null)
                 toScope.PropertyChanged -= ToScopePropertyChangedHandler;
             toScope = value;
+            modelDescription = null;
             if (toScope != null)
                 toScope.PropertyChanged += ToScopePropertyChangedHandler;
 
