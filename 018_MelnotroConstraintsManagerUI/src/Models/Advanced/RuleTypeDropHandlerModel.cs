@@ -33,12 +33,15 @@ namespace Melnotro.ConstraintsManager.UI.Models.Advanced
 
             var dropCollection = dropInfo.TargetGroup.Items.OfType<AdvancedRuleTypeModel>().ToList();
 
-            // The index is taken before the dragged item is removed, so a downward move lands one
-            // slot further on. E.g. dragging index 0 after index 2 inserts at 3, which becomes the
-            // last slot.
+            // The index is taken before the dragged item is removed and shifted back by one when
+            // the dragged item sat above the target. E.g. dragging index 0 after index 2 inserts
+            // at 2, right after the target.
             var targetInsertPosition = dropCollection.IndexOf(targetRuleType);
             targetInsertPosition = targetInsertPosition == -1 ? 0 : targetInsertPosition;
+            var dragIndex = dropCollection.IndexOf(dragValue);
             dropCollection.Remove(dragValue);
+            if (dragIndex != -1 && dragIndex < targetInsertPosition)
+                targetInsertPosition--;
 
             switch (insertPositionBackup)
             {
