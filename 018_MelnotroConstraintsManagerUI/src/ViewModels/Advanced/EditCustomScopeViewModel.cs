@@ -187,12 +187,12 @@ namespace Melnotro.ConstraintsManager.UI.ViewModels.Advanced
                                                       this.OpenQueryHelper));
 
         /// <summary>
-        /// CurrentItem is dereferenced without a null check, so this expects a selected item; the
+        /// Does nothing when no item is selected; the
         /// expression changes only when the dialog returns true.
         /// </summary>
         private void OpenQueryHelper()
         {
-            if (this.provider?.OpenExpressionHelper(this.CurrentItem.Expression, out var expression) == true)
+            if (this.CurrentItem != null && this.provider?.OpenExpressionHelper(this.CurrentItem.Expression, out var expression) == true)
             {
                 this.CurrentItem.Expression = expression;
             }
@@ -205,7 +205,7 @@ namespace Melnotro.ConstraintsManager.UI.ViewModels.Advanced
         private void OpenQueryBuilder()
         {
             var expression = string.Empty;
-            if (this.provider?.OpenExpressionBuilder(out expression) == true)
+            if (this.CurrentItem != null && this.provider?.OpenExpressionBuilder(out expression) == true)
             {
                 this.CurrentItem.Expression = expression;
             }
