@@ -131,27 +131,27 @@ namespace Melnotro.ConstraintsManager.UI.Views.Advanced
 
             if (ViewModel != null)
             {
-                UnsubscribeViewModelEvents();
+                UnsubscribeViewModelEvents(ViewModel);
             }
         }
 
-        private void UnsubscribeViewModelEvents()
+        private void UnsubscribeViewModelEvents(AdvancedDocumentViewModel viewModel)
         {
             // Handlers are removed before being added, so a DataContext change that reaches the
             // same view model never subscribes twice. Weak events stop the view model from keeping
             // this view alive.
-            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.BeginUpdateColumns), BeginUpdateColumnsHandler);
-            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.EndUpdateColumns), EndUpdateColumnsHandler);
+            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(ViewModel.BeginUpdateColumns), BeginUpdateColumnsHandler);
+            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(ViewModel.EndUpdateColumns), EndUpdateColumnsHandler);
 
-            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.UnitSystemChanged), OnUnitSystemChanged);
-            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.BeginUpdateData), OnBeginUpdateData);
-            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.EndUpdateData), OnEndUpdateData);
-            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.SearchStringChanged), OnSearchChanged);
+            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(ViewModel.UnitSystemChanged), OnUnitSystemChanged);
+            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(ViewModel.BeginUpdateData), OnBeginUpdateData);
+            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(ViewModel.EndUpdateData), OnEndUpdateData);
+            WeakEventManager<AdvancedDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(ViewModel.SearchStringChanged), OnSearchChanged);
 
-            WeakEventManager<AdvancedDocumentViewModel, ConstraintAddedEventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.ConstraintAdded), ConstraintAddedHandler);
-            WeakEventManager<AdvancedDocumentViewModel, CurrentModelChangedEventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.CurrentItemChanged), CurrentItemChanged);
-            WeakEventManager<AdvancedDocumentViewModel, ConstraintsConvertedEventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.ConstraintsConverted), OnConstraintConverted);
-            WeakEventManager<AdvancedDocumentViewModel, RulesDataPropertiesChangedEventArgs>.RemoveHandler(ViewModel, nameof(ViewModel.RuleDataPropertiesChanged), RuleDataChangedHandler);
+            WeakEventManager<AdvancedDocumentViewModel, ConstraintAddedEventArgs>.RemoveHandler(viewModel, nameof(ViewModel.ConstraintAdded), ConstraintAddedHandler);
+            WeakEventManager<AdvancedDocumentViewModel, CurrentModelChangedEventArgs>.RemoveHandler(viewModel, nameof(ViewModel.CurrentItemChanged), CurrentItemChanged);
+            WeakEventManager<AdvancedDocumentViewModel, ConstraintsConvertedEventArgs>.RemoveHandler(viewModel, nameof(ViewModel.ConstraintsConverted), OnConstraintConverted);
+            WeakEventManager<AdvancedDocumentViewModel, RulesDataPropertiesChangedEventArgs>.RemoveHandler(viewModel, nameof(ViewModel.RuleDataPropertiesChanged), RuleDataChangedHandler);
         }
 
         private void SubscribeViewModelEvents()
@@ -171,9 +171,14 @@ namespace Melnotro.ConstraintsManager.UI.Views.Advanced
 
         private void DataContextChangedHandler(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is AdvancedDocumentViewModel oldViewModel)
+            {
+                UnsubscribeViewModelEvents(oldViewModel);
+            }
+
             if (ViewModel != null)
             {
-                UnsubscribeViewModelEvents();
+                UnsubscribeViewModelEvents(ViewModel);
                 SubscribeViewModelEvents();
             }
         }
@@ -585,7 +590,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Advanced
                             var customExpressionModel = GetExpressionByName(text);
                             if (customExpressionModel != null)
                             {
-                                constraint.SetFromScope(customExpressionModel);
+                                constraint.SetToScope(customExpressionModel);
                             }
                             ViewModel?.UpdateScopes();
                             break;
@@ -804,7 +809,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Advanced
                 return;
             }
 
-            var row = RootGrid.GetRow(e.ListSourceRowIndex);
+            var row = RootGrid.GetRowByListIndex(e.ListSourceRowIndex);
             if (row != null)
             {
                 e.Visible = this.ViewModel.OnFilter(row);

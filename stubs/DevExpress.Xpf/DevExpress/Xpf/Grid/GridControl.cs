@@ -82,6 +82,9 @@ namespace DevExpress.Xpf.Grid
 
         public object GetRow(int rowHandle) => ItemsSource?.Cast<object>().ElementAtOrDefault(rowHandle);
 
+        /// <summary>The row at an index of ItemsSource, whatever its place in the sorted or grouped view.</summary>
+        public object GetRowByListIndex(int listSourceRowIndex) => ItemsSource?.Cast<object>().ElementAtOrDefault(listSourceRowIndex);
+
         /// <summary>A data row's handle; the stand-in has no group rows.</summary>
         public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < VisibleRowCount;
 
