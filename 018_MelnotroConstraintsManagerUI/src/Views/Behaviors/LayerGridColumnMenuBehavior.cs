@@ -170,8 +170,8 @@ namespace Melnotro.ConstraintsManager.UI.Views.Behaviors
             if (menuInfo?.Column != null)
             {
                 var fieldName = menuInfo.Column.FieldName?.Split('.').LastOrDefault();
-                // Header is not null-checked, so a column with a null Header throws here.
-                var header = !string.IsNullOrEmpty(menuInfo.Column.Header.ToString())
+                // A column with a null Header falls back to Tag.
+                var header = !string.IsNullOrEmpty(menuInfo.Column.Header?.ToString())
                     ? menuInfo.Column.Header.ToString()
                     : menuInfo.Column?.Tag?.ToString();
                 var bandHeader = menuInfo.Column.ParentBand?.Tag?.ToString();
