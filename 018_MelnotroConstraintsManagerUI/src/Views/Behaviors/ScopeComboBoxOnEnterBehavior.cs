@@ -50,10 +50,10 @@ namespace Melnotro.ConstraintsManager.UI.Views.Behaviors
             {
                 var originalSource = e.OriginalSource as FrameworkElement;
                 var originalElement = originalSource;
-                if (originalSource != null && originalElement.DataContext != null && !(originalElement.TemplatedParent is CheckBox))
+                if (originalSource != null && originalElement.DataContext != null && !Equals(originalElement.DataContext, AssociatedObject.DataContext) && !(originalElement.TemplatedParent is CheckBox))
                 {
-                    // The clicked element's DataContext is taken as the item; any element with a
-                    // non-null DataContext in the popup qualifies.
+                    // The clicked element's DataContext is taken as the item; elements that only
+                    // inherit the combo's own DataContext do not qualify.
                     AssociatedObject.SelectedItem = originalElement.DataContext;
                     var presentationSource = PresentationSource.FromVisual(AssociatedObject);
                     if (presentationSource != null)
