@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 using Melnotro.ConstraintsManager.UI.Models.Constraint;
@@ -49,6 +50,15 @@ namespace Melnotro.ConstraintsManager.UI.Views.Constraints
                 DialogResult = false;
                 viewModel.UnSubscribeNotifications();
             }
+        }
+
+        /// <summary>
+        /// Closing with the window's close button sets no DialogResult, so unsubscribe here as well.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            viewModel.UnSubscribeNotifications();
+            base.OnClosed(e);
         }
     }
 }
