@@ -157,6 +157,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
         {
             if (d is ScopeGroupedComboBox scopeType)
             {
+                scopeType.oldScopeType = scopeType.CurrentScopeType;
                 scopeType.InternalScopeType = scopeType.CurrentScopeType;
             }
         }
@@ -505,7 +506,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
         private void CalculateShowMissingValue()
         {
             // The placeholder shows only while a missing value is set and nothing is selected.
-            // This is recomputed only when MissingValue changes.
+            // This is recomputed when MissingValue or the selection changes.
             IsShowingMissingValue = MissingValue != null && SelectedItem == null;
         }
 
@@ -563,13 +564,13 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
         }
 
         /// <summary>
-        /// The flag is set after the call, so only the next OnSelectionChanged submits. That is
-        /// either the real one from the click or a later one.
+        /// The flag is set before the call, so the next OnSelectionChanged submits. That is
+        /// either the synthetic one for the already selected item or the real one from the click.
         /// </summary>
         private void ComboBoxItemPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            RaiseSelectionChanged(sender);
             updateSelection = true;
+            RaiseSelectionChanged(sender);
         }
         
         private void RaiseSelectionChanged(object item)
@@ -626,6 +627,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
             // Text is synced.
             HasText = !string.IsNullOrEmpty(editTextBox?.Text);
             base.OnSelectionChanged(e);
+            CalculateShowMissingValue();
             if (updateSelection)
             {
                 SubmitIfPossible();
