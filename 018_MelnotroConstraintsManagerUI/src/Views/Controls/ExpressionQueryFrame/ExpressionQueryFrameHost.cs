@@ -501,6 +501,8 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ExpressionQueryFrame
         var externalForm = ExternalRuleHost.GetRuleQueryExpressionForm(DataProvider.DataSource as RT_PCB.IPCB_Board);              
         
         PcbFrame.SetExternalForm(externalForm);
+        SetExpressionQuery(ExpressionQuery);
+        SetReadOnly(IsReadOnly);
       }
     }
 
