@@ -115,7 +115,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.Grids
             else
             {
                 int currentIndex = startIndex - 1;
-                while (currentIndex > 0)
+                while (currentIndex >= 0)
                 {
                     var result = visibleColumns.FirstOrDefault(x => x.VisibleIndex == currentIndex);
                     if (result == null)
