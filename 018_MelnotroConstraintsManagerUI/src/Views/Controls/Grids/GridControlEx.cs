@@ -296,7 +296,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.Grids
 
             // A multi-cell selection is cut down to the cell in the focused column. If no such
             // cell exists, nothing stays selected.
-            if (selectedCells.Count > 1)
+            if (selectedCells != null && selectedCells.Count > 1)
             {
                 var focusedCell = selectedCells.FirstOrDefault(c => c.Column.IsFocused);
 
