@@ -64,7 +64,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.Grids
 
                 string ruleName = ((BaseRule)cell).Name;
                 // A rule without a name changes nothing, and the previous presenter stays visible.
-                if (ruleName != null)
+                if (ruleName != null && cacheContentPresenters != null)
                 {
                     var mainGrid = FindChildHelper.FindChild<Grid>(ruleDetailControl, "PART_MainGrid");
 
