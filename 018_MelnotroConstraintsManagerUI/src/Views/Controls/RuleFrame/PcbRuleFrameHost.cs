@@ -95,9 +95,9 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.RuleFrame
         {
             this.PcbControl = new System.Windows.Forms.UserControl();
             this.PcbFrame = new DXP.ExternalFormComponent(this.PcbControl);
-            // Unloaded stops the copy-back timer. It only starts again on a later RuleFrameData
-            // change.
+            // Unloaded stops the copy-back timer and Loaded starts it again for the rule shown.
             Unloaded += OnUnloaded;
+            Loaded += (s, e) => { if (ruleDataNative != null) updateExternalLayoutTimer.Start(); };
         }
 
         private static void RuleFrameDataChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -111,7 +111,6 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.RuleFrame
 
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            Unloaded -= OnUnloaded;
             updateExternalLayoutTimer?.Stop();
         }
 
@@ -148,12 +147,12 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.RuleFrame
         {
             if (RuleFrameData != null && ruleDataNative != null && ModelBridge != null)
             {
-                // The domain model is refreshed from the native rule first. The form's changes are
-                // applied after that.
-                ModelBridge.UpdateDomainModel(RuleFrameData, ruleDataNative);
-
+                // The form's changes are applied to the native rule first. The domain model is
+                // refreshed from the native rule after that.
                 var ext = PcbFrame?.GetExternalForm() as RT_PCB.IPCB_ExternalRuleForm;
                 ext?.ApplyRuleChanges();     
+
+                ModelBridge.UpdateDomainModel(RuleFrameData, ruleDataNative);
             }
         }
 
