@@ -49,6 +49,11 @@ namespace Melnotro.ConstraintsManager.UI.Views.Design
         /// </summary>
         private void DataContextChangedHandler(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is DesignDocumentViewModel oldViewModel)
+            {
+                this.UnsubscribeViewModelEvents(oldViewModel);
+            }
+
             if (this.ViewModel != null)
             {
                 this.UnsubscribeViewModelEvents();
@@ -58,17 +63,22 @@ namespace Melnotro.ConstraintsManager.UI.Views.Design
 
         private void UnsubscribeViewModelEvents()
         {
+            this.UnsubscribeViewModelEvents(this.ViewModel);
+        }
+
+        private void UnsubscribeViewModelEvents(DesignDocumentViewModel viewModel)
+        {
             // Weak subscriptions keep the view model from holding this control alive.
-            WeakEventManager<DesignDocumentViewModel, RuleChangedEvengArg>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.RuleChanged), this.RuleChangedHandler);
-            WeakEventManager<DesignDocumentViewModel, NavigationEventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.NavigateToConstraint), this.OnNavigateToConstraint);
-            WeakEventManager<DesignDocumentViewModel, ShownDialogEventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.ShownDialog), this.ShownDialog);
-            WeakEventManager<DesignDocumentViewModel, NavigationToRuleEventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.NavigateToRule), this.NavigateToRuleHandler);
-            WeakEventManager<DesignDocumentViewModel, LinkedRuleChangedEventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.LinkedRuleChanged), this.OnLinkedRuleChanged);
-            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.AddingConstraint), this.AddingConstraint);
-            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.AddedConstraintExternal), this.AddedConstraintExternal);
-            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.UnitSystemChanged), this.OnUnitSystemChanged);
-            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.EndUpdateColumns), this.OnColumnsUpdated);
-            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(this.ViewModel, nameof(this.ViewModel.RuleDefaultValuesChanged), this.OnRuleDefaultValuesChanged);
+            WeakEventManager<DesignDocumentViewModel, RuleChangedEvengArg>.RemoveHandler(viewModel, nameof(this.ViewModel.RuleChanged), this.RuleChangedHandler);
+            WeakEventManager<DesignDocumentViewModel, NavigationEventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.NavigateToConstraint), this.OnNavigateToConstraint);
+            WeakEventManager<DesignDocumentViewModel, ShownDialogEventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.ShownDialog), this.ShownDialog);
+            WeakEventManager<DesignDocumentViewModel, NavigationToRuleEventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.NavigateToRule), this.NavigateToRuleHandler);
+            WeakEventManager<DesignDocumentViewModel, LinkedRuleChangedEventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.LinkedRuleChanged), this.OnLinkedRuleChanged);
+            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.AddingConstraint), this.AddingConstraint);
+            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.AddedConstraintExternal), this.AddedConstraintExternal);
+            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.UnitSystemChanged), this.OnUnitSystemChanged);
+            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.EndUpdateColumns), this.OnColumnsUpdated);
+            WeakEventManager<DesignDocumentViewModel, EventArgs>.RemoveHandler(viewModel, nameof(this.ViewModel.RuleDefaultValuesChanged), this.OnRuleDefaultValuesChanged);
         }
 
         private void SubscribeViewModelEvents()
