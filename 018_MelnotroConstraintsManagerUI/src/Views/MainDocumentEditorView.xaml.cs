@@ -42,10 +42,9 @@ namespace Melnotro.ConstraintsManager.UI.Views
         {
             Unloaded -= OnViewUnloaded;
             CommandBindings.Clear();
-            // Unlike the constructor, this assumes both the view model and its help service are
-            // non-null.
-            ViewModel.HelpWidgetService.ClearSteps();
-            ViewModel.UnloadData();
+            // Like the constructor, this tolerates a missing view model or help service.
+            ViewModel?.HelpWidgetService?.ClearSteps();
+            ViewModel?.UnloadData();
             // Clearing the data context comes last because ViewModel reads it; after this, the
             // command handlers see a null view model.
             DataContext = null;
