@@ -83,8 +83,8 @@ namespace Melnotro.ConstraintsManager.UI.Views.TemplateSelectors
                 case ObjectClearanceType.Polygon:
                     {
                         // Polygon rows named "Copper" use the Copper column; other polygon rows
-                        // fall back to the enum name, which needs a matching column.
-                        string name = part.Name == "Copper" ? "Copper" : Enum.GetName(typeof(ObjectClearanceType), part.ClearanceType);
+                        // use the Poly column.
+                        string name = part.Name == "Copper" ? "Copper" : "Poly";
                         if (GetAvailableColumns(name).Contains(columnName))
                             return element?.TryFindResource(TemplateName) as DataTemplate;
                         break;
