@@ -20,8 +20,7 @@ namespace Melnotro.Designer.SystemDesign.UI.ViewModels
         protected BaseItemsViewModel()
         {
             items = new ObservableRangeCollection<TEntity>();
-            // ItemsView is bound to the collection created just above; replacing Items later does
-            // not rebind it, so the view keeps tracking the first collection.
+            // ItemsView is bound to the collection created just above; replacing Items rebinds it.
             ItemsView = GetDefaultView();
         }
 
@@ -36,13 +35,16 @@ namespace Melnotro.Designer.SystemDesign.UI.ViewModels
             set
             {
                 items = value;
+                ItemsView = GetDefaultView();
                 OnPropertyChanged(nameof(this.Items));
+                OnPropertyChanged(nameof(this.ItemsView));
             }
         }
 
         public virtual ICollectionView ItemsView
         {
             get;
+            private set;
         }
 
         protected virtual ICollectionView GetDefaultView()
@@ -84,13 +86,16 @@ namespace Melnotro.Designer.SystemDesign.UI.ViewModels
             set
             {
                 items = value;
+                ItemsView = GetDefaultView();
                 OnPropertyChanged(nameof(this.Items));
+                OnPropertyChanged(nameof(this.ItemsView));
             }
         }
 
         public virtual ICollectionView ItemsView
         {
             get;
+            private set;
         }
 
         protected virtual ICollectionView GetDefaultView()
