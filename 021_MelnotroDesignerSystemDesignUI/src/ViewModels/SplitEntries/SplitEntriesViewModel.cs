@@ -76,10 +76,9 @@ namespace Melnotro.Designer.SystemDesign.UI.ViewModels.SplitEntries
         }
 
         /// <summary>
-        /// Defaults to Pin when there is no item or no components, but throws if Components is
-        /// null.
+        /// Defaults to Pin when there is no item or no components.
         /// </summary>
-        public ModuleEntryComponentType ComponentType => this.CurrentItem?.Components.FirstOrDefault()?.ComponentType ?? ModuleEntryComponentType.Pin;
+        public ModuleEntryComponentType ComponentType => this.CurrentItem?.Components?.FirstOrDefault()?.ComponentType ?? ModuleEntryComponentType.Pin;
 
         public bool ShowDetail
         {
@@ -96,7 +95,7 @@ namespace Melnotro.Designer.SystemDesign.UI.ViewModels.SplitEntries
         /// <summary>
         /// Accept is enabled only when at least one component is checked.
         /// </summary>
-        public bool IsComponentsForSplitSelected => this.Items.SelectMany(i => i.Components).Any(c => c.IsChecked);
+        public bool IsComponentsForSplitSelected => this.Items.SelectMany(i => i.Components ?? Enumerable.Empty<ModuleEntryComponent>()).Any(c => c.IsChecked);
 
         protected override bool CanApplyChanges(object args)
         {
