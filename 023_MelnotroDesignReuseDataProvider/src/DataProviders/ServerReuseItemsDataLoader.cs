@@ -258,6 +258,8 @@ namespace Melnotro.DesignReuse.DataProvider.DataProviders
                     // не должны отображаться через контрол
                     if (itemRevision.IsSnippet() && IsReuseBlockModel(itemRevision.GetGUID()))
                         continue; 
+                    if (!itemRevision.IsSnippet() && !itemRevision.IsReuseBlock())
+                        continue;
                     var serverFolderGuid = itemRevision.GetFolderGUID();
   
                     IReuseItemsFolder serverFolder = GetOrCreateServerFolder(serverFolderGuid, serverFolderDictionary, folderDictionary, out var isNewFolder, out var parentServerFolderGuid);
@@ -275,8 +277,8 @@ namespace Melnotro.DesignReuse.DataProvider.DataProviders
                     else 
                     {
                         // Revisions that are neither a snippet nor a reuse block get no folder
-                        // entry. Their folder, however, may already have been created by
-                        // GetOrCreateServerFolder above.
+                        // entry. They are skipped before GetOrCreateServerFolder, so no folder
+                        // is created for them.
                         continue;
                     }
                     
