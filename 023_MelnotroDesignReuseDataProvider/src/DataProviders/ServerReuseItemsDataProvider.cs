@@ -347,6 +347,7 @@ namespace Melnotro.DesignReuse.DataProvider.DataProviders
             {
                 model.AsyncLoad(ServerModelLoaded);
             }
+            pendingLoadModels.RemoveRange(0, Math.Min(ModelLoadingConcurrencyLimit, pendingLoadModels.Count));
         }
 
         private void ServerModelLoaded(ISnippet model, bool isSuccess, string errorMessage)
@@ -357,6 +358,10 @@ namespace Melnotro.DesignReuse.DataProvider.DataProviders
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 var queuedModel = pendingLoadModels.FirstOrDefault(m => !m.IsLoaded);
+                if (queuedModel != null)
+                {
+                    pendingLoadModels.Remove(queuedModel);
+                }
                 queuedModel?.AsyncLoad(ServerModelLoaded);
             }));
 
