@@ -448,7 +448,7 @@ namespace Melnotro.DesignReuse.UI.ViewModels
                 knownFolder.DataProvider.ReuseItemsChanged -= ReuseItemsProvider_ReuseItemsChanged;
 
                 reuseItemsFolders.Remove(knownFolder);
-                if (CurrentReuseItemsFolder.IsProvider(dataProvider))
+                if (CurrentReuseItemsFolder?.IsProvider(dataProvider) == true)
                     CurrentReuseItemsFolder = reuseItemsFolders.FirstOrDefault();
             }
         }
