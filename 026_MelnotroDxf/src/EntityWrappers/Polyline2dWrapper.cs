@@ -25,10 +25,16 @@ namespace Melnotro.Dxf.EntityWrappers
             return coordCount;
         }
 
-        public double GetCoordX(int argIndex) => GetVertex(argIndex).Position.X;
-        public double GetCoordY(int argIndex) => GetVertex(argIndex).Position.Y;
-        public double GetStartWidth(int argIndex) => GetVertex(argIndex).StartWidth;
-        public double GetBulge(int argIndex) => GetVertex(argIndex).Bulge;
+        public double GetCoordX(int argIndex) => ReadVertex(argIndex, v => v.Position.X);
+        public double GetCoordY(int argIndex) => ReadVertex(argIndex, v => v.Position.Y);
+        public double GetStartWidth(int argIndex) => ReadVertex(argIndex, v => v.StartWidth);
+        public double GetBulge(int argIndex) => ReadVertex(argIndex, v => v.Bulge);
+
+        T ReadVertex<T>(int argIndex, Func<Vertex2d, T> read)
+        {
+            using (Vertex2d vertex = GetVertex(argIndex))
+                return read(vertex);
+        }
 
         /// <summary>
         /// Walks the polyline up to the index on every call, so reading every vertex this way costs
