@@ -162,9 +162,9 @@ namespace Melnotro.Dxp.Edms.InUseManager
         private Rect GetInUseUserRect(IServerDocumentView view, string otherEditorName) 
         {
             var rt_Rect = DXP.GlobalVars.Client.GetGUIManager().GetInUseUserRect(view, otherEditorName);
-            // The native Right and Bottom are passed where the Rect constructor expects width and
-            // height.
-            Rect win8Rect = new Rect(rt_Rect.Left, rt_Rect.Top, rt_Rect.Right, rt_Rect.Bottom);
+            // The native Right and Bottom are converted to the width and height the Rect
+            // constructor expects.
+            Rect win8Rect = new Rect(rt_Rect.Left, rt_Rect.Top, rt_Rect.Right - rt_Rect.Left, rt_Rect.Bottom - rt_Rect.Top);
             return win8Rect;
         }       
 
@@ -256,8 +256,12 @@ namespace Melnotro.Dxp.Edms.InUseManager
                 return;
             }
 
-            // Unlike the editing-started path, a missing cached user is not checked here.
+            // As in the editing-started path, no popup is shown when the user is not cached.
             var remoteUserInfo = usersService.GetUserFromCache(otherEditor.UserGuid);
+            if (remoteUserInfo == null)
+            {
+                return;
+            }
 
             var document = GetOpenDocuments().FirstOrDefault(x => string.Equals(x.GetFileName(),
                 localDocumentState.FullPath, StringComparison.OrdinalIgnoreCase));
