@@ -97,7 +97,7 @@ namespace Melnotro.Dxp.Edms.InUseManager.Services
         public LocalProjectState GetProjectStateByProjectFile(string projectFileName, bool projectDocumentChanged = false)
         {
             var dxpProject = this.dxpWorkspace.DM_GetProjectFromPath(projectFileName);
-            if (!this.ShouldIncludeProject(dxpProject))
+            if (dxpProject == null || !this.ShouldIncludeProject(dxpProject))
                 return null;
             return this.GetProjectState(dxpProject);
         }
