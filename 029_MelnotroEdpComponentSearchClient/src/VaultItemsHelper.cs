@@ -48,13 +48,13 @@ namespace Melnotro.Edp.ComponentSearch.ClientWrapper.Utils
 
                 // Newly fetched descriptors are combined with those already known; if the merge is
                 // empty, the existing list is used instead.
-                var merged = DurableObjectsHelper.MergeInterfaceList(resultList, existingItemsResult.GetItemDescControlList());
+                var merged = DurableObjectsHelper.MergeInterfaceList(resultList, existingItemsResult?.GetItemDescControlList() ?? DurableObjectsHelper.CreateInterfaceList());
 
-                finalItemsList = merged.Count == 0 ? existingItemsResult.GetItemDescControlList() : merged;
+                finalItemsList = merged.Count == 0 && existingItemsResult != null ? existingItemsResult.GetItemDescControlList() : merged;
             }
             else
             {
-                finalItemsList = existingItemsResult.GetItemDescControlList();
+                finalItemsList = existingItemsResult?.GetItemDescControlList() ?? itemGuidsList;
             }
 
             // Resolves the final descriptor list into full item data, again on a worker thread.
