@@ -126,15 +126,14 @@ namespace Melnotro.Edp.ComponentSearch.View.ViewModels
         {
             get
             {
-                // Blocks the calling thread until RefreshAvailableWorkSpaces reaches its finally
-                // block and sets workSpacesLoaded. Once loading has started, a read never returns
-                // before that flag is set, even if loading threw. Before loading starts it returns
-                // the field as it is, which may still be null.
+                // While RefreshAvailableWorkSpaces is still loading, a read returns an empty list
+                // instead of waiting, and the change is announced when loading ends. Before loading
+                // starts it returns the field as it is, which may still be null.
                 if (workSpacesLoadingStarted)
                 {
-                    while (!workSpacesLoaded)
+                    if (!workSpacesLoaded)
                     {
-                        Thread.Sleep(1);
+                        return availableWorkSpaces ?? new List<WorkspaceInfoViewModel>();
                     }
                 }
 
@@ -1205,8 +1204,7 @@ namespace Melnotro.Edp.ComponentSearch.View.ViewModels
         public async void RefreshAvailableWorkSpaces(bool forceRefresh = false)
         {
             // Reading AvailableWorkSpaces here is only safe because workSpacesLoaded is checked
-            // first. Once it is true, the getter's wait loop ends at once and the list has been
-            // assigned.
+            // first. Once it is true, the getter returns the assigned list.
             if (workSpacesLoaded && AvailableWorkSpaces.Any() && !forceRefresh)
             {
                 return;
@@ -1239,10 +1237,11 @@ namespace Melnotro.Edp.ComponentSearch.View.ViewModels
             }
             finally
             {
-                // Set in finally so that getter waits on AvailableWorkSpaces always end, even if
+                // Set in finally so that AvailableWorkSpaces reports the loaded state, even if
                 // GetWorkspaces throws.
                 workSpacesLoaded = true;
                 OnPropertyChanged(nameof(AvailableWorkSpaces));
+                OnPropertyChanged(nameof(CurrentUnmanagedFiltersViewType));
             }
         }
 
@@ -1426,8 +1425,8 @@ namespace Melnotro.Edp.ComponentSearch.View.ViewModels
 
         /// <summary>
         /// A managed root category named All means a workspace is connected. Without one, an empty
-        /// workspace list means no workspace is available. This reads AvailableWorkSpaces and can
-        /// block until workspaces are loaded.
+        /// workspace list means no workspace is available. This reads AvailableWorkSpaces, which
+        /// is empty while workspaces are still loading.
         /// </summary>
         private UnmanagedFiltersViewType GetUnmanagedFiltersViewType()
         {
