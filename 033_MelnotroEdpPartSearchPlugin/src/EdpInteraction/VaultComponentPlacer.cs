@@ -264,6 +264,8 @@ namespace Melnotro.Edp.PartSearch.Plugin.EdpInteraction
                 case PcbKind:
                     // For PCB the caller passes the footprint model, and its GUID and name
                     // identify the model being dragged.
+                    if (revision == null)
+                        return null;
                     return libraryServer.GetDragDropVaultComponent(vaultGuid, component.ItemGuid, component.ItemHrid, revision.Guid, revision.Name,
                         "CB09A478-E317-11DF-B822-12313F0024A2", null, null) as IDragDropObject;
 
