@@ -401,13 +401,21 @@ namespace Melnotro.Edp.PartSearch.Plugin
         }
         
         /// <summary>
-        /// Blocks on the async version with .Result. It keeps the same error handling because that
-        /// method shows and swallows exceptions itself.
+        /// Waits for the async version while pumping dispatcher messages, so its continuations can
+        /// run. It keeps the same error handling because that method shows and swallows exceptions
+        /// itself.
         /// </summary>
         public bool CreateOrEditPcl(string vaultGuid, string itemGuid, string revisionGuid,
             IDictionary<string, string> componentParameters = null)
         {
-            return CreateOrEditPclAsync(vaultGuid, itemGuid, revisionGuid, componentParameters).Result;
+            var task = CreateOrEditPclAsync(vaultGuid, itemGuid, revisionGuid, componentParameters);
+            if (!task.IsCompleted)
+            {
+                var frame = new System.Windows.Threading.DispatcherFrame();
+                task.ContinueWith(_ => frame.Continue = false, TaskScheduler.Default);
+                System.Windows.Threading.Dispatcher.PushFrame(frame);
+            }
+            return task.Result;
         }
 
         public ISupplyChainWpfView CreateSupplyChainWpfView(ISupplyChainWpfViewModel viewModel)
