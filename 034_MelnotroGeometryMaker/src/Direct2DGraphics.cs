@@ -683,7 +683,7 @@ namespace Melnotro.GeometryMaker
 				// buffers released, and EnsureRenderTarget below rebuilds them at the new size.
 				// Zero width, height and count with Format.Unknown keep the count and format and
 				// take the size from the window.
-				this.swapChain.ResizeBuffers(0, 0, 0, Format.Unknown, SwapChainFlags.None);
+				this.swapChain.ResizeBuffers(0, 0, 0, Format.Unknown, SwapChainFlags.GdiCompatible);
 				this.needResize = false;
 			}
 
