@@ -172,6 +172,7 @@ namespace Melnotro.GeometryMaker
             {
                 TransformedSize = transformedSize;
                 TransformedRotation = transformedRotation;
+                ClearCache();
                 return this;
             }
 
