@@ -4021,7 +4021,7 @@ namespace Melnotro.Har.Base
                 return;
             }
 
-            if (!isOfflineComment && !proj.DM_IsSharedWithMe() && (EDP.Utils.CheckServerConnection() || EDP.Utils.GetDXPServerManager().GetCommentsService() == null))
+            if (!isOfflineComment && !proj.DM_IsSharedWithMe() && (!EDP.Utils.CheckServerConnection() || EDP.Utils.GetDXPServerManager().GetCommentsService() == null))
             {
                 return;
             }

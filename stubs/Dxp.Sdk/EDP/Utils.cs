@@ -30,8 +30,8 @@ namespace EDP
         /// <summary>True when the host has the part search server ("PartSearch") loaded.</summary>
         public static bool InitializePartSearchServer() => DXP.GlobalVars.Client?.GetServerModuleByName("PartSearch") != null;
 
-        /// <summary>True when the workspace server cannot be reached.</summary>
-        public static bool CheckServerConnection() => !IsConnectedToWorkspace();
+        /// <summary>True when the workspace server can be reached.</summary>
+        public static bool CheckServerConnection() => IsConnectedToWorkspace();
 
         /// <summary>A new parameter value convertor factory of the host.</summary>
         public static Rt_EDMS.IParameterValueConvertorFactory CreateEDMS_ParameterValueConvertorFactory() =>
