@@ -203,7 +203,7 @@ namespace Melnotro.Har.Core
 
         private void RebuildDocument(string projectFilePath, string documentFilePath, ISchDataHarnessDocument dataDocument)
         {
-            Logger.Error("Rebuild of the {0} [{1}] is starting...", dataDocument.GetType().Name, dataDocument.GetUniqueId());
+            Logger.Error("Rebuild of the {0} [{1}] is starting...", dataDocument?.GetType().Name, dataDocument?.GetUniqueId());
             GetOrAddProjectWatcher(projectFilePath).RestoreDocumentContent(documentFilePath, dataDocument);
         }
 
