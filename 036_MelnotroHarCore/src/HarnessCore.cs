@@ -266,7 +266,7 @@ namespace Melnotro.Har.Core
                         // Removing and then adding a sheet is handled as a move: the data taken
                         // from the watcher on removal is reattached here instead of loading the
                         // file again.
-                        if (!fileName.IsHarnessDocument() || LastRemovedSheet == null) { break; }
+                        if (!fileName.IsHarnessDocument() || LastRemovedSheet == null || !string.Equals(LastRemovedSheetFileName, fileName, StringComparison.OrdinalIgnoreCase)) { break; }
                         string projectFullPath = ProjectFullPath(fileName);
 
                         if (!IsSupportedProject(projectFullPath)) { break; }
@@ -290,6 +290,7 @@ namespace Melnotro.Har.Core
                         string projectFullPath = ProjectFullPath(fileName);
                         if (!IsSupportedProject(projectFullPath)) { break; }
                         (LastRemovedSheet, LastRemovedSheetState) = HarnessChangesWatcher.DocumentRemoved(projectFullPath, fileName);
+                        LastRemovedSheetFileName = fileName;
                         break;
                     }
 
@@ -418,6 +419,8 @@ namespace Melnotro.Har.Core
         private ISchDataHarnessDocument LastRemovedSheet { get; set; } = null;
 
         private HarnessDocumentState LastRemovedSheetState { get; set; }
+
+        private string LastRemovedSheetFileName { get; set; } = null;
 
         #endregion
 
