@@ -208,7 +208,7 @@ namespace Melnotro.Har.Core
             RemoveDocumentBuilder(documentFilePath);
 
             HarnessDocumentBuilder builder = GetOrCreateSchematicBuilder(documentFilePath, dataDocument, documentState);
-            builder.GetDocument();
+            builder?.GetDocument();
         }
 
         private void DocumentClosedInternal(string documentFilePath, HarnessDocument document,
