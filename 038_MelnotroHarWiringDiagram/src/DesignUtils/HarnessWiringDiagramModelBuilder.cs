@@ -36,7 +36,7 @@ namespace Melnotro.Har.WiringDiagram.DesignUtils
             // does not sit beside a stale copy.
             if (deleteExisting)
                 DeleteObject<HarnessComponent>(dataComponentId);
-            IEnumerable<ISchDataHarnessPin> pins = Enumerable.Empty<ISchDataHarnessPin>();
+            IEnumerable<ISchDataHarnessPin> pins = dataComponent.GetPins<ISchDataHarnessPin>();
             var component = new HarnessComponent(dataComponentId, dataComponent, pins);
             ExecuteCommand(HarnessWiringDiagramCommandsFactory.Instance.GetAddObjectCommand(component));
         }
