@@ -41,10 +41,9 @@ namespace Melnotro.HealthChecker.Converters
         /// <returns>True if primitive is alive and in board.</returns>
         public static bool IsPrimitiveInBoardAlive(IPCB_Primitive primitive)
         {
-            // Short-circuit order matters: GetState_InBoard is called only after the liveness
-            // check, but a null primitive passes that check and then fails here with
-            // NullReferenceException.
-            return IsPrimitiveAlive(primitive) && primitive.GetState_InBoard();
+            // Short-circuit order matters: GetState_InBoard is called only after the null and
+            // liveness checks, so a null primitive is reported as not in board.
+            return primitive != null && IsPrimitiveAlive(primitive) && primitive.GetState_InBoard();
         }
 
         /// <summary>Get center coordinate of IPCB_Primitive if it is alive.</summary>
