@@ -408,7 +408,6 @@ namespace Melnotro.HealthChecker
 								isCancelled = true;
 								break;
 							}
-                            cancelledFunc.StartTimeSpanBeforeCheck();
 						}
 
 						// Null objects are skipped without counting, so progress can stay below
@@ -611,6 +610,11 @@ namespace Melnotro.HealthChecker
 				bool actualIsCancelled = (process.TotalProcessorTime - startLapTime).TotalMilliseconds >= maxDelayForCancelInMs;
 
 				isCancelled = actualIsCancelled && canceler.IsCancelled();
+
+				if (actualIsCancelled)
+				{
+					startLapTime = process.TotalProcessorTime;
+				}
 
 				return isCancelled;
 			}
