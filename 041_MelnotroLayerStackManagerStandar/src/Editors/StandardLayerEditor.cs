@@ -231,8 +231,8 @@ namespace Melnotro.LayerStackManager.StandardStackup.Editors
                     {
                         // A reference above the top that is not mask or coverlay and is inserted
                         // after stays as given when no top solder mask exists. Otherwise the
-                        // bottom layer is returned.
-                        return stack.LayerStackInfo.TopSolderMaskLayer != null ? botLayer.Id : refLayerId;
+                        // top layer is returned.
+                        return stack.LayerStackInfo.TopSolderMaskLayer != null ? topLayer.Id : refLayerId;
                     }
                     else if ((botLayerIx < refLayerIx) && insertBefore && !refLayer.IsSolderMask() && !refLayer.IsBikiniCoverlay()) 
                     {
