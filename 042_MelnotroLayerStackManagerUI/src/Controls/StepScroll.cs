@@ -269,24 +269,24 @@ namespace Melnotro.LayerStackManager.UI.Controls
 
         /// <summary>
         /// Both checks are needed: the offset must be short of the end, and the next snapped step
-        /// must still land before it.
+        /// must not land beyond it.
         /// </summary>
         private bool CanStepNext(object dummy)
         {
-            return Offset < ScrollableSize && ScrollableSize > GetNextStepOffset();
+            return Offset < ScrollableSize && ScrollableSize >= GetNextStepOffset();
         }
 
         /// <summary>
         /// Rounds to the nearest step index and adds one. The upper bound ScrollableSize is
-        /// compared with a step count, not a distance. With size 100, StepSize 20 and offset 47:
-        /// min(100, 3) * 20 = 60.
+        /// compared with the resulting distance. With size 100, StepSize 20 and offset 47:
+        /// min(100, 3 * 20) = 60.
         /// </summary>
         private double GetNextStepOffset()
         {
             var n = ScrollableSize ?? 0;
             var n1 = Offset / StepSize;
-            // With no viewer this gives min(0, 1) * StepSize = 0.
-            return Math.Min(n, Math.Round(n1 ?? 0) + 1) * StepSize;
+            // With no viewer this gives min(0, 1 * StepSize) = 0.
+            return Math.Min(n, (Math.Round(n1 ?? 0) + 1) * StepSize);
         }
     }
 }
