@@ -73,17 +73,18 @@ namespace Melnotro.PCB.Common.DocumentViews.BoardConfiguration.ViewModels
 			ObservableCollectionEx<MechanicalLayerKindLookupItem> availableMechLayerKinds, Predicate<int> validationAccessible, Predicate<int> validationAvailability, bool forceChanged = false)
 		{
 			layer = mechLayer;
-			// LayerName is set before MechLayerKind so the kind setter compares against the
-			// layer's own name; layer must be set first because IsDefaultName reads it.
+			// The kind is stored straight into its field so loading a layer never renames it;
+			// layer must be set first because IsDefaultName reads it.
 			LayerName = layer.Name;
 			LayerNumber = layer.LayerNumber;
-			MechLayerKind = layer.MechLayerKind;
+			mechLayerKind = layer.MechLayerKind;
+			RaisePropertyChanged(nameof(MechLayerKind));
+			RaisePropertyChanged(nameof(IsChanged));
 			AvailableMechLayerKinds = availableMechLayerKinds;
 			layerNumberValidationAccess = validationAccessible;
 			layerNumberValidationAvailable = validationAvailability;
 			isForced = forceChanged;
-			// Computed after MechLayerKind is assigned, so during Initialize the kind setter still
-			// sees the flag from the previous layer, or false on first use.
+			// Computed from the layer's starting name and used by later kind changes.
 			isNameChanged = layer.Name != LayerNameGeneratorHelper.GetLayerDefaultName(layer.ShortName);
 			RestrictEdit = LayerKindHelper.IsViaStructureKind(layer.MechLayerKind);
 		}
