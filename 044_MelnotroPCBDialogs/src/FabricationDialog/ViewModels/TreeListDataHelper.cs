@@ -970,6 +970,14 @@ namespace Melnotro.PCB.Dialogs.FabricationDialog.ViewModels
                 treeViewControlCategory.Tag = gerberFileKind;
                 treeViewControlCategory.LeftCorrection = leftCorrection;
 
+                var mirrorState = repository.GetPlotDrillMirror(gerberFileKind);
+                RoutedEventHandler onMirrorChanged = (s, e) =>
+                {
+                    var newState = ((CheckBox)s).IsChecked.GetValueOrDefault();
+                    repository.SetPlotDrillMirror(gerberFileKind, newState);
+                    UpdateCategoriesState(true, res, additionalColumnsCount);
+                };
+
                 // Plated and non-plated through holes each give a single row keyed to the fixed
                 // bottom-to-top pair, not one row per drill pair.
                 if(drillFileIndex == DrillFileKinds.gfkNPTH || drillFileIndex == DrillFileKinds.gfkPTH)
@@ -1029,6 +1037,11 @@ namespace Melnotro.PCB.Dialogs.FabricationDialog.ViewModels
                         , IsLastCell = true
                     });
 
+                    if (addMirrorColumn)
+                    {
+                        row.Values.Add(new TreeViewControlCell { Value = CreateCheckedContent(mirrorState, onMirrorChanged), IsLastCell = true });
+                    }
+
                     treeViewControlCategory.Children = new List<TreeViewControlRow>();
                     treeViewControlCategory.Children.Add(row);
                     drills.Children.Add(treeViewControlCategory);
@@ -1079,7 +1092,7 @@ namespace Melnotro.PCB.Dialogs.FabricationDialog.ViewModels
                         var rowName = GetLayerPairName(layerPair);
 
                         var cell = new TreeViewControlCell();
-                        cell.BindValue = baseName;
+                        cell.BindValue = repository.GetPlotDrillFileName(gerberFileKind, layerPair);
                         cell.Value = CreateTextEdit(repository, layerPair, gerberFileKind, layers, cell, (s, e) =>
                                                     {
                                                         if (cell.IsUpdating)
@@ -1125,6 +1138,11 @@ namespace Melnotro.PCB.Dialogs.FabricationDialog.ViewModels
                             })
                             , IsLastCell = true
                         });
+
+                        if (addMirrorColumn)
+                        {
+                            row.Values.Add(new TreeViewControlCell { Value = CreateCheckedContent(mirrorState, onMirrorChanged), IsLastCell = true });
+                        }
 
                         if (treeViewControlCategory.Children == null)
                             treeViewControlCategory.Children = new List<TreeViewControlRow>();
