@@ -67,9 +67,9 @@ namespace Melnotro.PCB.Dialogs.HealthCheckIssuesDialog.Repositories
             if (board != null)
             {
                 IPCB_HealthChecksStorage healthChecksStorage = (board as IPCB_BoardEx2)?.GetHealthCheckManager()?.GetHealthChecksStorage();
-                if(healthChecksStorage != null)
+                if(healthChecksStorage != null && settings != null)
                 {
-                    // This dereferences settings without a null check, unlike the other members.
+                    // Settings are checked for null here, as in the other members.
                     int issuesCategoriesCount = settings.GetState_GetIssuesCategoriesCount();
                     for (int i = 0; i < issuesCategoriesCount; i++)
                     {
