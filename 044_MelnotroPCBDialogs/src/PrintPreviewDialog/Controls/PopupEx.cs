@@ -38,6 +38,7 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls
 
         private void SubscribeOnScrollEvents(ScrollViewer scrollViewer)
         {
+            scrollViewer.ScrollChanged -= OnParentScrollViewerScrollChanged;
             scrollViewer.ScrollChanged += OnParentScrollViewerScrollChanged;
         }
 
@@ -50,6 +51,8 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls
             if(alreadyLoaded)
                 return;
             alreadyLoaded = true;
+            if (TargetScrollViewer != null)
+                SubscribeOnScrollEvents(TargetScrollViewer);
 
             parentWindow = Window.GetWindow(this);
             if (parentWindow != null)
@@ -79,13 +82,14 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls
 
         private void OnPopupUnloaded(object sender, RoutedEventArgs e)
         {
-            // PreviewMouseDown is not detached here. alreadyLoaded also stays set, so a later
-            // Loaded does not attach the handlers again.
+            // alreadyLoaded is cleared, so a later Loaded attaches the window and scroll handlers again.
+            alreadyLoaded = false;
             if (parentWindow != null)
             {
                 parentWindow.Deactivated -= OnParentWindowDeactivated;
                 parentWindow.LocationChanged -= OnParentWindowChanged;
                 parentWindow.SizeChanged -= OnParentWindowChanged;
+                parentWindow.PreviewMouseDown -= OnPreviewMouseDown;
             }
 
             if (TargetScrollViewer != null)
