@@ -358,8 +358,8 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls.TreeListViews
         public void InsertNewNode(LayerTreeNode parent, object data, int rowIndex, int index)
         {
             var node = new LayerTreeNode(this, data);
-            // An out-of-range index appends. The row position assumes the earlier siblings each
-            // take exactly one row. For example, rowIndex 4 and index 2 give row 7.
+            // An out-of-range index appends. The row position counts each earlier sibling and the
+            // child rows it shows. For example, rowIndex 4 and index 2 with collapsed siblings give row 7.
             if (index >= 0 && index < parent.Children.Count)
             {
                 parent.Children.Insert(index, node);
@@ -370,7 +370,14 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls.TreeListViews
                 parent.Children.Add(node);
             }
 
-            treeViewListNodes.Insert(rowIndex + index + 1, node);
+            var rowPosition = rowIndex + 1;
+            for (int i = 0; i < index; i++)
+            {
+                var sibling = parent.Children[i];
+                rowPosition += 1 + (sibling.IsExpanded ? sibling.VisibleChildrenCount : 0);
+            }
+
+            treeViewListNodes.Insert(rowPosition, node);
         }
 
         /// <summary>
