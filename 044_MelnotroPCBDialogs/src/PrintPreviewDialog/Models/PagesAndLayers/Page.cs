@@ -37,6 +37,7 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Models.PagesAndLayers
         public object Clone() =>
             new Page {
                 Name = Name,
+                PageType = PageType,
                 ShowSurfaceMount = ShowSurfaceMount,
                 ShowThroughHole = ShowThroughHole,
                 ShowHoles = ShowHoles,
