@@ -95,6 +95,7 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Models.PagesAndLayers
                 Polygons = Polygons,
                 Dimensions = Dimensions,
                 Coordinates = Coordinates,
+                IsDrillLayersAvailable = IsDrillLayersAvailable,
                 DrillLayerFirst = DrillLayerFirst,
                 DrillLayerLast = DrillLayerLast,
                 ShortName = ShortName,
