@@ -216,9 +216,11 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.ViewModels.PagesAndLayers
                 if (this.isInElectricalLayersUpdateState)
                     return;
 
-                // When this setter is given DeterminedByLayerStack, that object is stored in the
-                // model instead of null, and its LayerId is sent to the repository.
-                this.SetAndRun(model => model.DrillLayerFirst, value, layer => this.repository.SetLayerDrillFirst(this.layerManager.PageIndex, this.layerManager.GetLayerIndex(this.Model), layer.LayerId.ID));
+                // When this setter is given DeterminedByLayerStack, null is stored in the model
+                // and the default layer ID is sent to the repository.
+                Layer drillLayer = ReferenceEquals(value, DeterminedByLayerStack) ? null : value;
+
+                this.SetAndRun(model => model.DrillLayerFirst, drillLayer, layer => this.repository.SetLayerDrillFirst(this.layerManager.PageIndex, this.layerManager.GetLayerIndex(this.Model), layer?.LayerId.ID ?? default));
             }
         }
 
@@ -234,7 +236,9 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.ViewModels.PagesAndLayers
                 if (this.isInElectricalLayersUpdateState)
                     return;
 
-                this.SetAndRun(model => model.DrillLayerLast, value, layer => this.repository.SetLayerDrillLast(this.layerManager.PageIndex, this.layerManager.GetLayerIndex(this.Model), layer.LayerId.ID));
+                Layer drillLayer = ReferenceEquals(value, DeterminedByLayerStack) ? null : value;
+
+                this.SetAndRun(model => model.DrillLayerLast, drillLayer, layer => this.repository.SetLayerDrillLast(this.layerManager.PageIndex, this.layerManager.GetLayerIndex(this.Model), layer?.LayerId.ID ?? default));
             }
         }
 
