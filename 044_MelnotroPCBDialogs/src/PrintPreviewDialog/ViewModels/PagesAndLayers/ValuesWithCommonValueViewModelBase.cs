@@ -67,7 +67,18 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.ViewModels.PagesAndLayers
                 // Setting CommonState pushes the value to every property. SetAndRun from the base
                 // class is called explicitly here, because the two-argument overload in this class
                 // has a different signature.
-                base.SetAndRun(ref commonState, value, () => this.SetCommonValueToEveryProperty(value));
+                base.SetAndRun(ref commonState, value, () =>
+                {
+                    this.inUpdateMode = true;
+                    try
+                    {
+                        this.SetCommonValueToEveryProperty(value);
+                    }
+                    finally
+                    {
+                        this.inUpdateMode = false;
+                    }
+                });
             }
         }
 
@@ -118,9 +129,14 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.ViewModels.PagesAndLayers
             // element. For example, {Full, Full, Draft} is not all equal, so CommonState becomes
             // DefaultValue.
             Boolean   allEqual    = values.Skip(1).All(x => values[ 0 ].Equals(x));
-            // This goes through the CommonState setter, so a refresh also writes the result back
+            // This bypasses the CommonState setter, so a refresh does not write the result back
             // to every property.
-            this.CommonState = allEqual ? values[ 0 ] : this.DefaultValue;
+            TState newState = allEqual ? values[ 0 ] : this.DefaultValue;
+            if (Object.Equals(this.commonState, newState))
+                return;
+
+            this.commonState = newState;
+            this.OnPropertyChanged(nameof(this.CommonState));
         }
     }
 }
