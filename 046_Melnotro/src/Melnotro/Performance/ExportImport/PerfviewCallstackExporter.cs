@@ -126,7 +126,7 @@ namespace Melnotro.Performance.ExportImport
                 writer.WriteAttributeString("ID", sample.Id.ToString());
                 // Timestamps are treated as TimeSpan ticks of 100 ns. For example, a difference of
                 // 15000 ticks is written as "1.500".
-                writer.WriteAttributeString("Time", new TimeSpan(sample.Timestamp - startTimestamp).TotalMilliseconds.ToString("#0.000"));
+                writer.WriteAttributeString("Time", new TimeSpan(sample.Timestamp - startTimestamp).TotalMilliseconds.ToString("#0.000", System.Globalization.CultureInfo.InvariantCulture));
                 writer.WriteAttributeString("StackID", sample.StackId.ToString());
                 writer.WriteAttributeString("SourceThreadID", sample.SourceThreadId.ToString());
                 writer.WriteEndElement();
