@@ -3,6 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Net.Http;
+using System.Threading.Tasks;
 using System.Web;
 using System.Windows.Media.Imaging;
 using System.Runtime.InteropServices;
@@ -68,10 +69,18 @@ namespace Melnotro.Portal.Views
             SetLogcomplete();
 
             //signin
-            using (HttpClient client = new HttpClient())
+            try
             {
-                HttpResponseMessage response = await client.GetAsync(ViewModel.LoginUrl + "?code=" + code);
-                ValidateResponse(response);
+                using (HttpClient client = new HttpClient())
+                {
+                    HttpResponseMessage response = await client.GetAsync(ViewModel.LoginUrl + "?code=" + code);
+                    ValidateResponse(response);
+                }
+            }
+            catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
+            {
+                labelDesc.Content = "请使用微信扫描二维码登录";
+                Melnotro.Controls.Wpf.MessageBox.ShowError("登录失败", "登录失败");
             }
         }
 
