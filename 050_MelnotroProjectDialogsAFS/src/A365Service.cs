@@ -43,7 +43,11 @@ namespace Melnotro.ProjectDialogs.AFS
 
             // The file stream is opened here and handed to the client; FileMode.Open throws when
             // the file does not exist.
-            var subjectId = await client.CreateSubjectFromData(connectionProvider.GlobalSessionId, subject, File.Open(pathToFile, FileMode.Open), Path.GetFileName(pathToFile));
+            string subjectId;
+            using (var fileStream = File.Open(pathToFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                subjectId = await client.CreateSubjectFromData(connectionProvider.GlobalSessionId, subject, fileStream, Path.GetFileName(pathToFile));
+            }
             
             // The preview is optional: a null, empty or missing path skips the thumbnail upload
             // instead of failing the share.
