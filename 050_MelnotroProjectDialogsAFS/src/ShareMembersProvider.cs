@@ -98,8 +98,24 @@ namespace Melnotro.ProjectDialogs.AFS
                 currentServerGroups = new AsyncLazy<ShareMember[]>(() => DoGroupSearchViaCache(text, activeOnly));
             }
 
+            var groupsLazy = currentServerGroups;
+            ShareMember[] groups;
+            try
+            {
+                groups = await groupsLazy.Value;
+            }
+            catch
+            {
+                if (currentServerGroups == groupsLazy)
+                {
+                    currentServerGroups = null;
+                }
+
+                throw;
+            }
+
             // Groups without a name are dropped, because they cannot match a prefix.
-            var matchingGroups = (await currentServerGroups.Value)
+            var matchingGroups = groups
                 .Where(g => !String.IsNullOrEmpty(g.Name) && g.Name.StartsWith(text, StringComparison.OrdinalIgnoreCase));
 
             return matchingGroups.ToArray();
@@ -128,10 +144,16 @@ namespace Melnotro.ProjectDialogs.AFS
                 userGetTaskList.Add(activeLicenseTask);
             }
 
-            // If any lookup throws, WhenAll rethrows here and the filter below is never reached.
-            await Task.WhenAll(userGetTaskList);
+            // If any lookup throws, WhenAll rethrows here; failed lookups are dropped by the filter below.
+            try
+            {
+                await Task.WhenAll(userGetTaskList);
+            }
+            catch
+            {
+            }
 
-            return userGetTaskList.Where(t => !t.IsFaulted && t.IsCompleted && t.Result != null).Select(t => t.Result).ToArray();
+            return userGetTaskList.Where(t => t.Status == TaskStatus.RanToCompletion && t.Result != null).Select(t => t.Result).ToArray();
         }
 
         private async Task<ShareMember[]> DoGroupSearchViaCache(string query, bool activeOnly)
