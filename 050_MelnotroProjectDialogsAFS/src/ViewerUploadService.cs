@@ -99,7 +99,7 @@ namespace Melnotro.ProjectDialogs.AFS
                 return new UriBuilder(melnotroViewer.Value.Scheme, melnotroViewer.Value.Host, melnotroViewer.Value.Port, "viewer")
                 {
                     Query = $"token={Uri.EscapeDataString(linkResult.Token)}"
-                }.Uri.GetComponents(UriComponents.Scheme | UriComponents.UserInfo | UriComponents.Host
+                }.Uri.GetComponents(UriComponents.Scheme | UriComponents.UserInfo | UriComponents.Host | UriComponents.Port
                     | UriComponents.Path | UriComponents.Query | UriComponents.Fragment, UriFormat.UriEscaped);
             }
         }
@@ -112,7 +112,7 @@ namespace Melnotro.ProjectDialogs.AFS
             {
                 // The file stream is disposed together with the multipart content when the using
                 // block ends.
-                content.Add(new StreamContent(File.Open(pathToFile, FileMode.Open)), "File", Path.GetFileName(pathToFile));
+                content.Add(new StreamContent(File.Open(pathToFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)), "File", Path.GetFileName(pathToFile));
                 content.Add(new StringContent("true"), "HideSrc");
                 content.Add(new StringContent("none"), "Outputs");
                 // Origin is the product name and full build, joined by a single space.
