@@ -18,7 +18,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.Common.ProjectSharing
         private readonly ILicenseFeatureStateProvider licenseFeatureStateProvider;
         private readonly IActiveConnectionProvider connectionProvider;
         private bool isExpandedSharingSettings;
-        private bool isInitialized = true;
+        private bool isInitialized = false;
 
         public DefaultProjectAclViewModel(IProjectsProvider projectsProvider, ILicenseFeatureStateProvider licenseFeatureStateProvider, IActiveConnectionProvider connectionProvider)
         {
