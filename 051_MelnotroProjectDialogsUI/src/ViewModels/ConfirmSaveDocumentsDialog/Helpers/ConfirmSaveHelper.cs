@@ -308,14 +308,14 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ConfirmSaveDocumentsDialog.Helpe
 		}
 
 		/// <summary>
-		/// Returns the module only when the server is registered, its module is not already of type
-		/// T, and it starts. When the module is already loaded as T this returns null.
+		/// Returns the module only when the server is registered and its module is either already
+		/// of type T or it starts. When the module is already loaded as T it is returned as is.
 		/// </summary>
 		private static T GetServer<T>(string serverName) where T : class
 		{
 			if (DXP.GlobalVars.Client != null && DXP.GlobalVars.Client.GetServerRecordByName(serverName) != null
-				&& !(DXP.GlobalVars.Client.GetServerModuleByName(serverName) is T)
-					&& DXP.GlobalVars.Client.StartServer(serverName))
+				&& ((DXP.GlobalVars.Client.GetServerModuleByName(serverName) is T)
+					|| DXP.GlobalVars.Client.StartServer(serverName)))
 			{
 				return DXP.GlobalVars.Client.GetServerModuleByName(serverName) as T;
 			}
