@@ -21,7 +21,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ConfirmSaveDocumentsDialog.Helpe
 
 		private const string ButtonsPluginFolder = "Buttons";
 
-		private const string HelpImagesPluginFolder = @"\Help\Images";
+		private const string HelpImagesPluginFolder = @"Help\Images";
 
 		private const string PrefFolderIniFile = @"System\PrefFolder.ini";
 
