@@ -10,11 +10,11 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane.ManagedEntit
     public class ProjectParametersUiSettings
     {
         /// <summary>
-        /// Project is left out, so asking for or setting its expand state throws, the same as for
-        /// an unknown name.
+        /// Asking for or setting the expand state of an unknown name throws.
         /// </summary>
         private Dictionary<string, bool> groupExpandState = new Dictionary<string, bool>
         {
+            {ProjectParametersCategorizer.GroupName.Project, true},
             {ProjectParametersCategorizer.GroupName.Design, true},
             {ProjectParametersCategorizer.GroupName.LayerStack, true},
             {ProjectParametersCategorizer.GroupName.Board, true},
