@@ -192,19 +192,26 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane
             Projects.Clear();
             originalProjectsList.Clear();
 
-            var client = new SharingServiceClientRest(activeConnectionProvider.GetSharingServiceUrl(), "1.0");
-            var resources = await client.GetSharedWithMe(activeConnectionProvider.GlobalSessionId, null, 0, 0, type);
+            try
+            {
+                var client = new SharingServiceClientRest(activeConnectionProvider.GetSharingServiceUrl(), "1.0");
+                var resources = await client.GetSharedWithMe(activeConnectionProvider.GlobalSessionId, null, 0, 0, type);
 
-            // Reset before the early return, so State can report NoSharedProjects when nothing
-            // came back.
-            isBusyGetSharedProjects = false;
+                // Reset before the early return, so State can report NoSharedProjects when nothing
+                // came back.
+                isBusyGetSharedProjects = false;
 
-            if (resources == null || !resources.Any() || cancellationToken.IsCancellationRequested)
-                return;
+                if (resources == null || !resources.Any() || cancellationToken.IsCancellationRequested)
+                    return;
 
-            originalProjectsList.AddRange(resources.Select(i => projectViewModelFactory.Create(i)));
-            Projects.AddRangeSuppressChangeEvents(originalProjectsList);
-            RaisePropertyChanged("State");
+                originalProjectsList.AddRange(resources.Select(i => projectViewModelFactory.Create(i)));
+                Projects.AddRangeSuppressChangeEvents(originalProjectsList);
+                RaisePropertyChanged("State");
+            }
+            finally
+            {
+                isBusyGetSharedProjects = false;
+            }
         }
 
         /// <summary>
@@ -216,7 +223,16 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane
             if (!isInitialized) return;
 
             if (LoggedIn)
-                await GetSharedProjects(CancellationSource.Token);
+            {
+                try
+                {
+                    await GetSharedProjects(CancellationSource.Token);
+                }
+                catch (Exception)
+                {
+                    // The pane stays empty when the sharing service request does not succeed.
+                }
+            }
 
             RaisePropertyChanged("State");
         }
