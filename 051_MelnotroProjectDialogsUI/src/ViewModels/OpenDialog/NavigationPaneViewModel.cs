@@ -158,6 +158,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog
         private void ConnectionChangeStateHandler(object sender, EventArgs e)
         {
             UpdateCategoriesVisibleState();
+            Categories.Refresh();
 
             switch (this.SelectedCategory.Type)
             {
