@@ -132,6 +132,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog.MainPane
                 if (HasNewMembers() && IsValidNewMembers())
                 {
                     newMemberItems.AddRange(NewMembers.OfType<ShareMemberViewModel>()
+                                                      .Where(m => !m.IsGroup)
                                                       .Select(m => CreateNewProjectShare(m.Member, ShareAction == Common.ProjectSharing.ShareAction.GrantEdit)));
 
                     // Plain strings are addresses typed by hand; they have no trustee ID, so only
@@ -140,8 +141,8 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog.MainPane
                                                       .Select(m => CreateNewProjectShare(new ShareMember(null, ShareProjectMemberType.User, false) { UserName = m }, 
                                                                                          ShareAction == Common.ProjectSharing.ShareAction.GrantEdit)));
 
-                    // Group members are already included by the first selection, so groups are
-                    // added to the list a second time here.
+                    // Group members are left out of the first selection, so groups are
+                    // added to the list here.
                     var groupMembers = NewMembers.OfType<ShareMemberViewModel>().Where(u => u.IsGroup).ToList();
                     if (groupMembers.Any())
                     {
