@@ -53,8 +53,8 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog
         public ICommand DoneCommand { get; }
         public ShareNavigationPaneViewModel ShareNavigationPane { get; }
         /// <summary>
-        /// Async void: exceptions from the project lookup are not observed by any caller, so
-        /// callers must not expect to await completion.
+        /// Async void: callers must not expect to await completion; a failed project lookup denies
+        /// sharing.
         /// </summary>
         public async void Initialize()
         {
@@ -84,6 +84,11 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog
                 {
                     ShareNavigationPane.Initialize(model);
                 }
+            }
+            catch (Exception)
+            {
+                // A failed lookup leaves the project unconfirmed, so sharing is denied.
+                CanShare = false;
             }
             finally
             {
