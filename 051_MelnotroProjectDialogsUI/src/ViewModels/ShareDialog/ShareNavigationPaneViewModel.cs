@@ -88,6 +88,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog
         public void Initialize(ShareProjectModel model)
         {
             this.model = model;
+            this.categories.Remove(this.ProjectShareCategory);
             if (model.IsSharedWithMe)
             {
                 this.ProjectShareCategory = new ShareCategoryViewModel(
@@ -103,7 +104,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog
                     this.shareProjectVm);
             }
 
-            // Calling Initialize more than once inserts another project category each time.
+            // The project category from an earlier call was removed above, so only one is listed.
             this.categories.Insert(0, this.ProjectShareCategory);
 
             if (model.IsSnapshotDisabled)
