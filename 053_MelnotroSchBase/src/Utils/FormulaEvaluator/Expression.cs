@@ -123,8 +123,8 @@ public class Expression
             if (symbol == '\'' || apostropheOpened)
             {
                 // An apostrophe closes the literal only when no further apostrophe follows before
-                // the next delimiter. This keeps doubled apostrophes such as 'it''s' inside one
-                // literal.
+                // the next delimiter, as in 'it's'. A doubled apostrophe, as in 'it''s!', is taken
+                // whole, so the text after it cannot close the literal early.
                 if (symbol == '\'' && apostropheOpened && !IsInsideApostrophes(expression, i + 1))
                 {
                     apostropheOpened = false;
@@ -149,6 +149,8 @@ public class Expression
                         return false;
 
                     expressionElement.PushChar(symbol);
+                    if (symbol == '\'' && expression[i + 1] == '\'')
+                        expressionElement.PushChar(expression[++i]);
                 }
             }
             else if (symbol == '"' || quotesOpened)
