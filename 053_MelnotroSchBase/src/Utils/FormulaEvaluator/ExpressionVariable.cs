@@ -64,7 +64,11 @@ public class ExpressionVariable : ExpressionElement
     // Values like 001 0001 -001 should not be double, but string values
     private bool ShouldBeTreatedAsString(string value)
     {
-        return value.Length > 1 && (value.StartsWith("0") || value.StartsWith("-0") || value.StartsWith("+0"));
+        if (!(value.Length > 1 && (value.StartsWith("0") || value.StartsWith("-0") || value.StartsWith("+0"))))
+            return false;
+
+        var next = value.StartsWith("0") ? 1 : 2;
+        return next >= value.Length || (value[next] != '.' && value[next] != ',');
     }
 
     private bool CountDelphiNewLines(string value, out int newLinesCount)
