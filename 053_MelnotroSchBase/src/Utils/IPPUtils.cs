@@ -28,7 +28,7 @@ public static class IPPUtils
 
         // Empty target or mode is left out of the command entirely.
         if (!string.IsNullOrEmpty(targetObject))
-            builder.Append("|TargetObject==" + targetObject);
+            builder.Append("|TargetObject=" + targetObject);
 
         if (!string.IsNullOrEmpty(mode))
             builder.Append("|Mode=" + mode);
