@@ -383,7 +383,7 @@ namespace Melnotro.Sch.Compilation.Adapters.Collectors
             {
                 // Indices are removed from highest to lowest so earlier removals do not shift
                 // later ones.
-                foreach (var pinIdx in pinsToRemove.OrderByDescending(pinIdx => pinIdx))
+                foreach (var pinIdx in pinsToRemove.Distinct().OrderByDescending(pinIdx => pinIdx))
                 {
                     pins.RemoveAt(pinIdx);
                 }
