@@ -450,10 +450,11 @@ namespace Melnotro.Sch.Compilation.Adapters
         public override bool DM_Compile()
         {
             // Recompiling only discards cached results. A fresh lazy is installed and the parts
-            // are cleared, so both are rebuilt on the next access. The annotate list is not reset
-            // here, so it keeps the parts filtered before the recompile.
+            // are cleared, so both are rebuilt on the next access. The annotate list is reset
+            // too, so it is filtered again from the rebuilt parts.
             componentAdapters = new Lazy<IReadOnlyList<ComponentAdapter>>(CollectComponentAdapters);
             partAdapters.Clear();
+            partAnnotateAdapters = null;
             return true;
         }
 
