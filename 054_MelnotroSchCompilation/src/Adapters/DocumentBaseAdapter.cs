@@ -127,6 +127,9 @@ namespace Melnotro.Sch.Compilation.Adapters
             parameterAdapters = documentBase.parameterAdapters;
             textFrameAdapters = documentBase.textFrameAdapters;
             noteAdapters = documentBase.noteAdapters;
+            netNameToNetsMap = new Lazy<MultiMapFast<string, NetAdapter>>(this.CollectNetNameToNetsMap);
+            physicalDesignatorToPartsMap = new Lazy<MultiMapFast<string, PartAdapter>>(this.CollectPhysicalDesignatorToPartsMapAndInitFullPinNameToPinsMap);
+            uniqueIdToPartMap = new Lazy<IReadOnlyDictionary<string, PartAdapter>>(this.CollectUniqueIdToPartMap);
             imageIndex = documentBase.imageIndex;
             physicalSheetNumber = documentBase.physicalSheetNumber;
             netsMap = documentBase.netsMap;
