@@ -99,9 +99,9 @@ namespace Melnotro.Sch.Compilation.Adapters
         }
 
         /// <summary>
-        /// Removed net items are listed along with the live ones, and only removed ports and sheet
+        /// Removed net items are listed along with the live ones, and only live ports and sheet
         /// entries are indexed in portsMap and sheetEntriesMap. So GetPort and GetSheetEntry find
-        /// only those; live ones return null.
+        /// only those; removed ones return null.
         /// </summary>
         protected override IDMObjectsList CollectNetItemAdapters()
         {
@@ -118,10 +118,13 @@ namespace Melnotro.Sch.Compilation.Adapters
                 foreach (var netItemAdapter in netItemAdaptersCollector.GetRemovedNetItemAdapters().Values)
                 {
                     documentObjectsList.Add(netItemAdapter);
+                }
 
+                foreach (var netItemAdapter in netItemAdaptersCollector.GetNetItemAdapters().Values)
+                {
                     if (netItemAdapter is NetItemPortAdapter netItemPortAdapter)
                     {
-                        // Maps are created lazily, so they stay null when no removed port or sheet
+                        // Maps are created lazily, so they stay null when no live port or sheet
                         // entry exists; lookups use ?. for that case.
                         if (portsMap == null)
                         {
@@ -275,7 +278,7 @@ namespace Melnotro.Sch.Compilation.Adapters
 
         /// <summary>
         /// Compiles first, then builds net items, because the map is only filled while net items
-        /// are collected. Returns null for an unknown id or when no removed ports were seen.
+        /// are collected. Returns null for an unknown id or when no ports were seen.
         /// </summary>
         public NetItemPortAdapter GetPort(Layer2Id portId)
         {
