@@ -81,6 +81,7 @@ namespace Melnotro.Sch.Compilation.Compiler
 
 		public bool IsSuspended(string projectPath)
 		{
+			ManageProjectPath(ref projectPath);
 			lock (suspendCompilationSync)
 			{
 				// Suspended globally or per project; an unknown path counts only the global state.
