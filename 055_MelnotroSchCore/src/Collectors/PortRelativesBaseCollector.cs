@@ -68,7 +68,14 @@ namespace Melnotro.Sch.Core.Collectors
                 // prefix, keeping both indexes in step.
                 if(portRelativeSignals.IsBusSignalsLabel() && busPrefixToPortRelativesNames.TryGetValue(portRelativeSignals.BusPrefix, out List<string> relativeNames))
                 {
-                    relativeNames.Remove(portRelative.GetName());
+                    if(!relativeNames.Remove(portRelative.GetName()))
+                    {
+                        int index = relativeNames.FindIndex(name => string.Equals(name, portRelative.GetName(), StringComparison.OrdinalIgnoreCase));
+                        if(index >= 0)
+                        {
+                            relativeNames.RemoveAt(index);
+                        }
+                    }
                     if(relativeNames.Count == 0)
                     {
                         busPrefixToPortRelativesNames.Remove(portRelativeSignals.BusPrefix);
