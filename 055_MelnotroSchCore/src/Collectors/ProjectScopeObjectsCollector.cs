@@ -114,13 +114,29 @@ namespace Melnotro.Sch.Core.Collectors
         }
 
         /// <summary>
-        /// Removing any one name removes this sheet from every bus format it holds, even ones still
-        /// present on the sheet.
+        /// Removing a name removes this sheet only from the bus formats written with that name.
         /// </summary>
         public void RemoveCollector(string text, NetLabelsCollector collector)
         {
             RemoveCollector(netLabelCollectors, text, collector);
-            RemoveNetLabelBusCollector(collector);
+            RemoveNetLabelBusCollector(text, collector);
+        }
+
+        private void RemoveNetLabelBusCollector(string text, NetLabelsCollector collector)
+        {
+            Layer2Id schematicId = collector.SchematicId;
+            var emptied = new List<BusSignals>();
+            foreach(var pair in netLabelBusFormatCollectors)
+            {
+                if(string.Equals(pair.Key.RawText, text, StringComparison.OrdinalIgnoreCase) && pair.Value.Remove(schematicId) && pair.Value.Count == 0)
+                {
+                    emptied.Add(pair.Key);
+                }
+            }
+            foreach(var busSignals in emptied)
+            {
+                netLabelBusFormatCollectors.Remove(busSignals);
+            }
         }
 
         private void RemoveNetLabelBusCollector(NetLabelsCollector collector)
