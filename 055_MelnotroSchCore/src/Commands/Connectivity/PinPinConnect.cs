@@ -61,9 +61,13 @@ namespace Melnotro.Sch.Core.Commands.Connectivity
                     return null;
                 }
 
-                // A non-empty connection on pin1 is dropped, so both pins end up on the fresh
-                // connection created below.
+                // A non-empty connection on pin1 is dropped, along with any connection on pin2,
+                // so both pins end up on the fresh connection created below.
                 new PinBaseDisconnect(pin1.Id).Execute(editHandler);
+                if (connection2Id != Layer2Id.Empty)
+                {
+                    new PinBaseDisconnect(pin2.Id).Execute(editHandler);
+                }
             }
 
             Connection connection = default;
