@@ -322,7 +322,7 @@ namespace Melnotro.Sch.Core.Design
             {
                 // Every id is expected to resolve to a Connection, because the result goes
                 // straight to the access function.
-                foreach (Layer2Id objectId in accessFunc(dataProvider.GetObject<Connection>(connectionId)))
+                foreach (Layer2Id objectId in accessFunc(dataProvider.GetObject<Connection>(connectionId)) ?? Enumerable.Empty<Layer2Id>())
                 {
                     if (!withoutRepetition || ProcessObject(objectId, ref processedObjectsIds))
                     {
