@@ -115,6 +115,7 @@ namespace Melnotro.Sch.Core.Design
 
             ProjectFilePath = project.ProjectFilePath;
             IdGenerator = project.IdGenerator;
+            ProjectDocumentsOrder = ProjectDocumentsOrder.CreateEmpty();
             HarnessDefinitions = new ProjectHarnessDefinitionsStatic(project.HarnessDefinitions.HarnessDefs);
             SpecialStringResolver = project.SpecialStringResolver;
             ProjectContentTracker = project.ProjectContentTracker;
@@ -501,11 +502,12 @@ namespace Melnotro.Sch.Core.Design
                     {
                         schematic.SchDataInstanceId = schematicMatch.SchDataInstanceId;
                     }
+
+                    // isUpdate is true, so the file version info and custom harness definitions are
+                    // left alone, because the same path is added back right after.
+                    RemoveSchematicInternal(schematicMatch, true);
                 }
 
-                // isUpdate is true, so the file version info and custom harness definitions are
-                // left alone, because the same path is added back right after.
-                RemoveSchematicInternal(schematicMatch, true);
                 AddSchematicInternal(schematic);
                 SchematicsContentChanged();
             }
