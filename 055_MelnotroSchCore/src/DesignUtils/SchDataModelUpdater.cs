@@ -47,8 +47,8 @@ namespace Melnotro.Sch.Core.DesignUtils
         public SchDataModelUpdater()
         {
             EnableRobots = true;
-            // The robot manager is optional, yet it is used whenever EnableRobots is true, which
-            // is the default.
+            // The robot manager is optional; messages are sent only when it is present and
+            // EnableRobots is true, which is the default.
             robotManager = IoCProvider.ResolveOptional<IRobotManager>();
         }
 
@@ -72,7 +72,7 @@ namespace Melnotro.Sch.Core.DesignUtils
                 owners.Add(result);
                 if (EnableRobots)
                 {
-                    robotManager.SendMessage(result, Consts.c_BroadCast, BeginModifyMessage, Consts.c_NoEventData);
+                    robotManager?.SendMessage(result, Consts.c_BroadCast, BeginModifyMessage, Consts.c_NoEventData);
                 }
             }
 
@@ -120,7 +120,7 @@ namespace Melnotro.Sch.Core.DesignUtils
                 gObj.GetDocument()?.I_UnRegisterFromDocument(gObj);
                 if (EnableRobots)
                 {
-                    robotManager.SendMessage(gObj, Consts.c_BroadCast, UnloadDocumentMessage, Consts.c_NoEventData);
+                    robotManager?.SendMessage(gObj, Consts.c_BroadCast, UnloadDocumentMessage, Consts.c_NoEventData);
                 }
 
                 gObj.DestroyObject();
@@ -179,7 +179,7 @@ namespace Melnotro.Sch.Core.DesignUtils
             {
                 foreach (IGraphicalObject owner in owners)
                 {
-                    robotManager.SendMessage(owner, Consts.c_BroadCast, EndModifyMessage, Consts.c_NoEventData);
+                    robotManager?.SendMessage(owner, Consts.c_BroadCast, EndModifyMessage, Consts.c_NoEventData);
                 }
             }
 
@@ -200,7 +200,7 @@ namespace Melnotro.Sch.Core.DesignUtils
             {
                 foreach (IGraphicalObject owner in owners)
                 {
-                    robotManager.SendMessage(owner, Consts.c_BroadCast, CancelModifyMessage, Consts.c_NoEventData);
+                    robotManager?.SendMessage(owner, Consts.c_BroadCast, CancelModifyMessage, Consts.c_NoEventData);
                 }
             }
 
@@ -228,9 +228,9 @@ namespace Melnotro.Sch.Core.DesignUtils
             IPolygon polygon = GetOwner(schBlanket) as IPolygon;
 
             IReadOnlyList<Section> sections = blanket.GetSections();
-            // Only as many vertices as both sides have are written; extra sections are ignored and
+            // Every section is written, so the polygon vertex count follows the section count and
             // extra polygon vertices are dropped.
-            int verticesCount = Math.Min(polygon.GetState_VerticesCount(), sections.Count);
+            int verticesCount = sections.Count;
             polygon.SetState_VerticesCount(verticesCount);
             // The location count must follow the new vertex count before vertices are set.
             polygon.SynchronizeLocationCountToInner();
