@@ -256,15 +256,17 @@ namespace Melnotro.Sch.Core.Editor
                         || fullyConnectedConnections.Contains(remainingPin.GetConnectionId()))
                         continue;
                     var connectionLink = sch.GetConnectionLink(remainingPin.GetConnectionId());
-                    // Each connection link is examined once per call; the Add failing means
-                    // another pin already reached it, so it is skipped.
-                    if (connectionLink == null || !atLeastPartiallyConnected.Add(connectionLink.Id))
+                    // Each connection link is checked for being fully connected once per call; the
+                    // Add failing means another pin already reached it, so only the disconnect
+                    // check runs for this pin.
+                    if (connectionLink == null)
                         continue;
                     // A bus with bus entry endpoints is never taken whole, since the entries tie
                     // it to objects outside the selection; such a bus only goes through the
                     // disconnect check.
-                    if (!connectionLink.Is(ConnectionType.eBus)
-                        || !connectionLink.GetBusEntryEndpointsIds(sch).Any())
+                    if (atLeastPartiallyConnected.Add(connectionLink.Id)
+                        && (!connectionLink.Is(ConnectionType.eBus)
+                        || !connectionLink.GetBusEntryEndpointsIds(sch).Any()))
                     {
                         if (modifiedConnectablePins.IsSupersetOf(connectionLink.GetConnectedPins(sch).Select(p => p.Id)))
                         {
