@@ -168,7 +168,9 @@ namespace Melnotro.Sch.Core.FileVersionInfo
 
             if (needToAddNewDocument)
             {
+                showAfterPrepare = false;
                 ProcessSchematicData(schematic);
+                showAfterPrepare = true;
             }
 
             var stopwatch = Stopwatch.StartNew();
