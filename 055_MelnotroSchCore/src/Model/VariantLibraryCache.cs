@@ -85,7 +85,8 @@ namespace Melnotro.Sch.Core.Model
                 if (FileExtensionsHelper.IsDbLibraryFile(altLibraryLink.SourceLibraryName))
                 {
                     var key = altLibraryLink.SymbolReference;
-                    if (variantLibraryComponents.TryGetValue(key, out partDefinition))
+                    if (variantLibraryComponents.TryGetValue(key, out partDefinition)
+                        && partDefinition.SchData.GetDesignItemId().Equals(altLibraryLink.DesignItemId, StringComparison.OrdinalIgnoreCase))
                     {
                         found = true;
                     }
@@ -104,7 +105,8 @@ namespace Melnotro.Sch.Core.Model
                 else
                 {
                     var key = altLibraryLink.DesignItemId;
-                    if (variantLibraryComponents.TryGetValue(key, out partDefinition))
+                    if (variantLibraryComponents.TryGetValue(key, out partDefinition)
+                        && partDefinition.SchData.GetSourceLibraryName().Equals(altLibraryLink.LibraryIdentifier, StringComparison.OrdinalIgnoreCase))
                     {
                         found = true;
                     }
