@@ -53,9 +53,9 @@ namespace Melnotro.Sch.Core.Performance
                 {
                     if (ctx.scope != TDocumentTrackScope.eNone)
                     {
-                        // Drops the first two characters of the enum name, so eDocument becomes
+                        // Drops the one-letter prefix of the enum name, so eDocument becomes
                         // Document.
-                        feature.Append(ctx.scope.ToString().Substring(2));
+                        feature.Append(ctx.scope.ToString().Substring(1));
                         feature.Append('.');
                     }
                 }
