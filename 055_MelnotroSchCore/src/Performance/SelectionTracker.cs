@@ -54,6 +54,7 @@ namespace Melnotro.Sch.Core.Performance
             if (++deselectCount == 1)
             {
                 deselectStopwatch.Restart();
+                deselectScope = TSelectionScope.eUnknown;
                 isPropertiesPanelOn = DXP.Utils.IsPropertiesPanelOpen();
                 if (InSelection())
                 {
@@ -183,9 +184,9 @@ namespace Melnotro.Sch.Core.Performance
 
         private string GetFeature(bool select, TSelectionScope scope)
         {
-            // Drops the two-character prefix of the enum name, e.g. "eComponent" becomes
+            // Drops the one-character prefix of the enum name, e.g. "eComponent" becomes
             // "Component".
-            return $"{(select ? "Select." : "Deselect.")}{GetPropertiesPanelState()}{scope.ToString().Substring(2)}";
+            return $"{(select ? "Select." : "Deselect.")}{GetPropertiesPanelState()}{scope.ToString().Substring(1)}";
         }
 
         private string GetPropertiesPanelState()
