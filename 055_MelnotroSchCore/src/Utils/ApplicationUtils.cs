@@ -347,8 +347,12 @@ namespace Melnotro.Sch.Core.Utils
       for (int i = 0, docCount = projectProperties.DM_ProjectDocumentCount(); i < docCount; i++)
       {
         using var documentWrapper = new ComWrapperExt<IDocument>(projectProperties.DM_ProjectDocuments(i), projectProperties);
-        // Unlike the other loops, this one does not check for a null document handle before using
-        // it.
+        // As in the other loops, a null document handle is skipped.
+        if (documentWrapper.Value == null)
+        {
+          continue;
+        }
+
         string normalizedDocFullPath = documentWrapper.Value.DM_FullPath() ?? string.Empty;
 
         // Documents are keyed by full path ignoring case. Device sheets are added second, so a
@@ -360,6 +364,10 @@ namespace Melnotro.Sch.Core.Utils
       for (int i = 0, docCount = projectProperties.DM_DeviceSheetCount(); i < docCount; i++)
       {
         using var documentWrapper = new ComWrapperExt<IDocument>(projectProperties.DM_DeviceSheets(i), projectProperties);
+        if (documentWrapper.Value == null)
+        {
+          continue;
+        }
         string normalizedDocFullPath = documentWrapper.Value.DM_FullPath() ?? string.Empty;
 
         documentsOptions[normalizedDocFullPath] = CreateDocumentOptions(documentWrapper.Value, normalizedDocFullPath, true);
