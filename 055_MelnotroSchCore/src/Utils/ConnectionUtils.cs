@@ -52,7 +52,7 @@ namespace Melnotro.Sch.Core.Utils
         splitter--;
       }
 
-      return new[] { designator.Substring(0, splitter), designator.Substring(splitter) };
+      return new[] { designator.Substring(0, splitter), designator.Substring(splitter, designator.Length - suffixLength - splitter) };
     }
 
     /// <summary>
