@@ -141,6 +141,8 @@ namespace Melnotro.Sch.Core.VirtualParameters
           if (part.GetSchData().GetOwner() is ISchVirtualParametersContainer virtualParametersContainer)
           {
             virtualParametersContainer.GetVirtualParameter()?.SetState_IsHidden(!show);
+            if (virtualParametersInfo.TryGetValue(part.Id, out var vpInfo))
+              vpInfo.IsHidden = !show;
             GraphicallyInvalidate(virtualParametersContainer);
           }
         }
@@ -152,6 +154,10 @@ namespace Melnotro.Sch.Core.VirtualParameters
           component.GetVirtualParameter()?.SetState_IsHidden(!show);
           GraphicallyInvalidate(component);
         }
+
+        foreach (var pair in virtualParametersInfo)
+          if (dataProvider(pair.Key) is Part part && virtualParametersContainers.Contains(part.GetSchData().GetOwner() as ISchVirtualParametersContainer))
+            pair.Value.IsHidden = !show;
       }
     }
 
@@ -172,9 +178,9 @@ namespace Melnotro.Sch.Core.VirtualParameters
                 schComponent.GetState_PinByDesignator_ForCurrentMode(token[1]) is
                   ISchVirtualParametersContainer virtualParametersContainer)
             {
-              // This named-pin path does not call GraphicallyInvalidate, unlike the all-pins
-              // branch.
+              // This named-pin path calls GraphicallyInvalidate, like the all-pins branch.
               virtualParametersContainer.GetVirtualParameter()?.SetState_IsHidden(!show);
+              GraphicallyInvalidate(virtualParametersContainer);
             }
           }
         }
