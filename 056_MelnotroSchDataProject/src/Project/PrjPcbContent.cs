@@ -221,12 +221,12 @@ namespace Melnotro.Sch.Data.Project.Project
 			DocumentOptions currentDocumentOptions = null;
 			foreach (var line in FileLines)
 			{
-				// The last entry in the file is never flushed after the loop, so a [Document] or
-				// [DeviceSheet] section must be followed by some other header for it to be kept.
+				// The last entry in the file has no following header, so it is stored after the
+				// loop.
 				if (line.StartsWith("[", StringComparison.OrdinalIgnoreCase))
 				{
-					// A document entry is stored only when the next header starts and it has a
-					// non-empty path; entries without DocumentPath are dropped, and a duplicate
+					// A document entry is stored when the next header starts or the file ends, if it
+					// has a non-empty path; entries without DocumentPath are dropped, and a duplicate
 					// path overwrites the earlier entry.
 					if (currentDocumentOptions != null && currentDocumentOptions.DocumentFullPath.Length != 0)
 					{
@@ -284,6 +284,11 @@ namespace Melnotro.Sch.Data.Project.Project
 							break;
 					}
 				}
+			}
+
+			if (currentDocumentOptions != null && currentDocumentOptions.DocumentFullPath.Length != 0)
+			{
+				documentOptions[currentDocumentOptions.DocumentFullPath] = currentDocumentOptions;
 			}
 
 			return new DocumentsOptions(documentOptions);
@@ -732,8 +737,8 @@ namespace Melnotro.Sch.Data.Project.Project
 				{
 					// Reads consecutive lines beginning with "L" after the header, such as
 					// "L3=...", and treats the digits up to "=" as the row number. A malformed or
-					// repeated number throws; with no later line the index runs past the end.
-					for (idx++; FileLines[idx].StartsWith("L", StringComparison.OrdinalIgnoreCase); idx++)
+					// repeated number throws; the rows end at the first other line or the file end.
+					for (idx++; idx < FileLines.Length && FileLines[idx].StartsWith("L", StringComparison.OrdinalIgnoreCase); idx++)
 					{
 						var curLine = FileLines[idx];
 
