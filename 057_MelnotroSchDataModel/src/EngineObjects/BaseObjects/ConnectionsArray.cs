@@ -233,6 +233,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
         /// </summary>
         public void UpdateConnections(IEnumerable<(TLocation connectionLocation, int marker, TSize size, bool isManual)> connectionsDetails)
         {
+            GraphicallyInvalidate();
             connections.Clear();
 
             foreach (var connectionDetail in connectionsDetails)
