@@ -30,9 +30,9 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
         public ISch_BasicContainer CreateObjectByDataObject(ISchDataObject dataObject, TUnitSystem unitSystem)
         {
             // Objects created from stored data are reset to their default state afterwards, in the
-            // given unit system, so a null from the cast skips that step and is returned as is.
-            var result = CreateObject(dataObject.GetObjectID(), dataObject) as SchBasicContainer;
-            result?.SetState_Default(unitSystem, true, true);
+            // given unit system; an object that is not a SchBasicContainer skips that step and is returned as is.
+            var result = CreateObject(dataObject.GetObjectID(), dataObject);
+            (result as SchBasicContainer)?.SetState_Default(unitSystem, true, true);
             return result;
         }
 
