@@ -43,8 +43,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
 
 
         /// <summary>
-        /// Trackers stay null when no analytics service is registered; Clear calls selectionTracker
-        /// without a null check.
+        /// Trackers stay null when no analytics service is registered; Clear then skips
+        /// selection tracking.
         /// </summary>
         public SelectedObjects(ISchDocument document)
         {
@@ -349,8 +349,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
 
         public void Clear()
         {
-            selectionTracker.DeselectBegin();
-            selectionTracker.SetSelectionScope(RT_AnalyticsSch.TSelectionScope.PrimitivesAndSubPrimitives);
+            selectionTracker?.DeselectBegin();
+            selectionTracker?.SetSelectionScope(RT_AnalyticsSch.TSelectionScope.PrimitivesAndSubPrimitives);
             try
             {
                 foreach (var item in selectedList)
@@ -391,7 +391,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
             }
             finally
             {
-                selectionTracker.DeselectEnd();
+                selectionTracker?.DeselectEnd();
                 TrackSelection();
             }
         }
