@@ -154,7 +154,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                 DataObject.SetFileName(value);
                 if (!DataObject.GetEmbedImage())
                 {
-                    LoadImage(false, false);
+                    LoadImage(false, true);
                 }
             }
         }
@@ -250,7 +250,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                 return false;
             }
             DataObject.SetFileName(path);
-            return LoadImage(true);
+            return LoadImage(true, true);
         }
 
         // Bitmap.
@@ -693,7 +693,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                         LoadImage(false, true);
                     }
 
-                    SetState_KeepAspect(keepAspect);
+                    DataObject.SetKeepAspect(keepAspect);
                     break;
 
                 default:
