@@ -131,12 +131,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             ISchComponent state_CurrentSchComponent = GetState_CurrentSchComponent();
             if (state_CurrentSchComponent != null)
             {
-                // The view is told about the current component, not about the removed one, and
-                // current is reset only when the two match. Removing a component that is not in
-                // the list returns before any of this.
-                LibraryViewNotifier().Notify_RemoveComponent(state_CurrentSchComponent);
+                // The view is told about the current component, and current is reset, only when
+                // the two match. Removing a component that is not in the list returns before any
+                // of this.
                 if (state_CurrentSchComponent == component)
                 {
+                    LibraryViewNotifier().Notify_RemoveComponent(state_CurrentSchComponent);
                     SetState_CurrentSchComponent(null);
                 }
             }
@@ -361,8 +361,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             {
                 return;
             }
-            // Notify_BeginUpdate is not paired on the early return when no matching parameter
-            // exists; only the try/finally path calls Notify_EndUpdate.
+            // Notify_BeginUpdate is paired on the early return when no matching parameter exists
+            // and on the try/finally path by Notify_EndUpdate.
             LibraryViewNotifier().Notify_BeginUpdate();
             ISchParameter schParameter;
             if (!(parameter is IDesignator))
@@ -377,6 +377,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             ISchParameter schParameter2 = schParameter;
             if (schParameter2 == null)
             {
+                LibraryViewNotifier().Notify_EndUpdate();
                 return;
             }
             IRobotManager robotManager = IoCProvider.ResolveOptional<IRobotManager>();
@@ -997,8 +998,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
         public ISch_LibraryRuleChecker Sch_LibraryRuleChecker_Create()
         {
-            // The checker is created once and cached. The Destroy method releases and nulls only
-            // the caller's reference, so the cached field keeps pointing at the released object.
+            // The checker is created once and cached. The Destroy method releases it and clears
+            // both the caller's reference and the cached field when they match.
             ISch_LibraryRuleChecker isch_LibraryRuleChecker;
             if ((isch_LibraryRuleChecker = ruleChecker) == null)
             {
@@ -1011,6 +1012,10 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             if (ruleChecker != null)
             {
+                if (ReferenceEquals(ruleChecker, this.ruleChecker))
+                {
+                    this.ruleChecker = null;
+                }
                 ComObjectReleaser.ReleaseComObject(ruleChecker);
                 ruleChecker = null;
             }
@@ -1035,47 +1040,53 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                 set.Set(TObjectId.eImplementation);
             }
             TransferComponentsPrimitivesBackFromEditor();
-            // Existing file names seed the uniqueness set, so new files avoid them; names produced
-            // in this run are added as they are used.
-            HashSet<string> hashSet = new HashSet<string>(Directory.GetFiles(outputDirectoryPath), StringComparer.OrdinalIgnoreCase);
-            SchLib schLib = Create(null);
-            schLib.SetOwner(ServerDocumentBasic());
-            schLib.SetState_FolderGUID(DataObject.GetFolderGUID());
-            schLib.SetState_LifeCycleDefinitionGUID(DataObject.GetLifeCycleDefinitionGUID());
-            schLib.SetState_RevisionNamingSchemeGUID(DataObject.GetRevisionNamingSchemeGUID());
-            schLib.SetState_ReleaseVaultGUID(DataObject.GetReleaseVaultGUID());
-            foreach (SchBasicContainer schBasicContainer in new SchLibraryIterator(DataObject, TLookupDepth.eChildren, TObjectId.eComponent))
+            try
             {
-                SchComponent schComponent;
-                // A replica is saved, so the library's own components are never changed or removed
-                // here.
-                if ((schComponent = (schBasicContainer.I_Replicate_ForgetOriginal() as SchComponent)) != null)
+                // Existing file names seed the uniqueness set, so new files avoid them; names produced
+                // in this run are added as they are used.
+                HashSet<string> hashSet = new HashSet<string>(Directory.GetFiles(outputDirectoryPath), StringComparer.OrdinalIgnoreCase);
+                SchLib schLib = Create(null);
+                schLib.SetOwner(ServerDocumentBasic());
+                schLib.SetState_FolderGUID(DataObject.GetFolderGUID());
+                schLib.SetState_LifeCycleDefinitionGUID(DataObject.GetLifeCycleDefinitionGUID());
+                schLib.SetState_RevisionNamingSchemeGUID(DataObject.GetRevisionNamingSchemeGUID());
+                schLib.SetState_ReleaseVaultGUID(DataObject.GetReleaseVaultGUID());
+                foreach (SchBasicContainer schBasicContainer in new SchLibraryIterator(DataObject, TLookupDepth.eChildren, TObjectId.eComponent))
                 {
-                    string text = Path.Combine(outputDirectoryPath, FileUtils.RemoveBadCharactersFromFileName(schComponent.GetState_LibReference()) + ".Schlib");
-                    if (!overwriteExistingFile)
+                    SchComponent schComponent;
+                    // A replica is saved, so the library's own components are never changed or removed
+                    // here.
+                    if ((schComponent = (schBasicContainer.I_Replicate_ForgetOriginal() as SchComponent)) != null)
                     {
-                        text = RtUtilEx.GetNextUniqueFileName(text, hashSet);
-                        hashSet.Add(text);
+                        string text = Path.Combine(outputDirectoryPath, FileUtils.RemoveBadCharactersFromFileName(schComponent.GetState_LibReference()) + ".Schlib");
+                        if (!overwriteExistingFile)
+                        {
+                            text = RtUtilEx.GetNextUniqueFileName(text, hashSet);
+                            hashSet.Add(text);
+                        }
+                        if (removeBadCharactersFromName)
+                        {
+                            // With this option the component is renamed to its file name, which may
+                            // carry the suffix added for uniqueness.
+                            schComponent.SetState_LibReference(FileUtils.GetFullFileNameWithoutExtension(text));
+                        }
+                        // An empty set means neither parameters nor models are to be removed.
+                        if (set != default(TObjectSet))
+                        {
+                            RemoveChildObjects(schComponent, set);
+                        }
+                        schLib.AddComponent(schComponent);
+                        SaveLoadUtilsBase.SaveLibraryFile(schLib, text, TSerializerType.eBinary, TFileFormatVersion.eVersion6, true);
+                        // The replica is removed after saving, so each file holds exactly one
+                        // component.
+                        schLib.RemoveComponent(schComponent);
                     }
-                    if (removeBadCharactersFromName)
-                    {
-                        // With this option the component is renamed to its file name, which may
-                        // carry the suffix added for uniqueness.
-                        schComponent.SetState_LibReference(FileUtils.GetFullFileNameWithoutExtension(text));
-                    }
-                    // An empty set means neither parameters nor models are to be removed.
-                    if (set != default(TObjectSet))
-                    {
-                        RemoveChildObjects(schComponent, set);
-                    }
-                    schLib.AddComponent(schComponent);
-                    SaveLoadUtilsBase.SaveLibraryFile(schLib, text, TSerializerType.eBinary, TFileFormatVersion.eVersion6, true);
-                    // The replica is removed after saving, so each file holds exactly one
-                    // component.
-                    schLib.RemoveComponent(schComponent);
                 }
             }
-            TransferComponentsPrimitivesToEditor();
+            finally
+            {
+                TransferComponentsPrimitivesToEditor();
+            }
         }
 
         private void RemoveChildObjects(ISchComponent component, TObjectSet objectsToRemove)
