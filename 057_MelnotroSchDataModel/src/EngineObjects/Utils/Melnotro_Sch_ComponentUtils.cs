@@ -660,7 +660,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 
             schComponent.SetState_SymbolVaultGUID(string.Empty);
             schComponent.SetState_SymbolItemGUID(string.Empty);
-            schComponent.SetState_RevisionGUID(string.Empty);
+            schComponent.SetState_SymbolRevisionGUID(string.Empty);
 
             var implementations = schComponent.DataObject.GetObjects<IImplementation>(TLookupDepth.OnlyThisLevel, TObjectId.eImplementation);
             foreach (IImplementation implementation in implementations)
