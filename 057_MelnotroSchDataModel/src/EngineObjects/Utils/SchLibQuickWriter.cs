@@ -54,8 +54,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 					ownerSchLib!.TransferComponentsPrimitivesToEditor();
 				}
 			}
-			// File.Copy without overwrite throws if vfsAddress already exists.
-			File.Copy(cachedFilename, vfsAddress);
+			// File.Copy with overwrite replaces any file already at vfsAddress.
+			File.Copy(cachedFilename, vfsAddress, true);
 		}
 	}
 }
