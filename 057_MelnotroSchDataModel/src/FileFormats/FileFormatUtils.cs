@@ -137,11 +137,10 @@ namespace Melnotro.Sch.DataModel.FileFormats
 			{
 				num = ((f != null) ? f.Read(array, 0, num) : 0);
 			}
-			// If there is no CR, IndexOf returns -1. Then num2 + 1 is 0, and the check falls
-			// through to the character at index 0.
+			// If there is no CR, IndexOf returns -1, and the result is empty.
 			int num2 = Array.IndexOf<char>(array, '\r');
 			// A CR in the last character read, with no LF after it, also gives an empty result.
-			if (num2 >= num - 1 || array[num2 + 1] != '\n')
+			if (num2 < 0 || num2 >= num - 1 || array[num2 + 1] != '\n')
 			{
 				return string.Empty;
 			}
