@@ -442,9 +442,10 @@ namespace Melnotro.Sch.DataModel.FileFormats
             int UnionIndex = 0;
             argSerializer.Import_LongInt(ref UnionIndex, "UnionIndex");
             graphicalObject.SetUnionIndex(UnionIndex);
-            // GraphicallyLocked is written by the export but not read here. Every imported object
-            // comes back with the lock set to false.
-            graphicalObject.SetGraphicallyLocked(false);
+            // A missing GraphicallyLocked key loads as false.
+            bool GraphicallyLocked = false;
+            argSerializer.Import_Boolean(ref GraphicallyLocked, "GraphicallyLocked");
+            graphicalObject.SetGraphicallyLocked(GraphicallyLocked);
         }
 
         private void ExportLineStyleExt(RT_SchDataModel.ISchDataSerializer argSerializer, Rt_Schematic.TLineStyle argLineStyle) => argSerializer.Export_ASCIIOnlyByte((byte)argLineStyle, "LineStyleExt");
