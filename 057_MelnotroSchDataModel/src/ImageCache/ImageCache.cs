@@ -137,9 +137,13 @@ namespace Melnotro.Sch.DataModel.ImageCache
                 return GetImageFromItemCache(img, img.ImageId, out errorMessage);
             }
 
-            // Decoding may remove the entry from the cache when it fails; the rotation below then
-            // runs on the result as it is.
+            // Decoding may remove the entry from the cache when it fails; nothing is rotated then.
             var image = GetImageFromItemCache(cache[origImageId].origImage, origImageId, out string errMessage);
+            if (image == null)
+            {
+                errorMessage = errMessage;
+                return null;
+            }
             ImageId rotatedImageId = image.RotateImage(rotateBy, out errorMessage);
             // An empty id means the rotation produced no picture.
             if (rotatedImageId.Equals(ImageId.Empty))
