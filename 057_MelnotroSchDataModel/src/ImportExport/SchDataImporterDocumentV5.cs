@@ -128,11 +128,13 @@ namespace Melnotro.Sch.DataModel.ImportExport
                         binaryCode = firstByte;
                     }
 
-                    // Ignored codes are skipped with continue, so they add no slot to
-                    // baseWarehouse. A file that carries one of these records shifts the position
-                    // of every later object by one.
+                    // Ignored codes are skipped with continue, but they add a null slot to
+                    // baseWarehouse so that the positions of later objects stay aligned.
                     if(ignoredObjects.Contains(binaryCode))
+                    {
+                        baseWarehouse.Add(null);
                         continue;
+                    }
 
                     ISchDataObject iobject;
                     // The record that matches the document's own binary code is read into the
@@ -273,7 +275,10 @@ namespace Melnotro.Sch.DataModel.ImportExport
                     }
 
                     if (ignoredObjects.Contains(binaryCode))
+                    {
+                        additionalWarehouse.Add(null);
                         continue;
+                    }
 
                     if (binaryCode != GetImportedDocumentBinaryCode())
                     {
