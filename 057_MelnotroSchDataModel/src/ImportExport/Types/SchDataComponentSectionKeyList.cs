@@ -36,9 +36,9 @@ namespace Melnotro.Sch.DataModel.ImportExport.Types
       int num = 1;
       string str = keyBase;
       // A candidate key is rejected if taken or if its character at index 30 is a space. The
-      // Length >= 30 test lets a 30-character key reach str[30] and throw; maxKeyLength of 30 or
+      // Length > 30 test keeps str[30] within the key; maxKeyLength of 30 or
       // less avoids the test.
-      while (this.keyList.ContainsKey(str) || str.Length >= 30 && (int) str[30] == 32)
+      while (this.keyList.ContainsKey(str) || str.Length > 30 && (int) str[30] == 32)
       {
         string text = num.ToString();
         // A numeric suffix replaces trailing characters so the key keeps its length. With
