@@ -64,7 +64,7 @@ namespace Melnotro.Sch.DataModel.Iterator.Filters
 						graphic,
 						currentComponent.GetCurrentPartID(),
 						currentComponent.GetDisplayMode(),
-						currentComponent.GetShowHiddenPins(),
+						overrideShowHiddenPins ?? currentComponent.GetShowHiddenPins(),
 						currentComponent.GetShowHiddenFields());
 
 				// Objects under any other kind of container are not filtered.
