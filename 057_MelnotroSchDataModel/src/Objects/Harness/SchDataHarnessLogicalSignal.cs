@@ -21,8 +21,8 @@ namespace Melnotro.Sch.DataModel.Objects.Harness
         public string Connection2Pin { get; set; }
 
         /// <summary>
-        /// Found pins are cached for good; a miss is retried on the next call, a hit is never
-        /// looked up again.
+        /// Found pins are cached until their connection is set again; a miss is retried on the
+        /// next call.
         /// </summary>
         private ISchDataPin CachedPin1 { get; set; }
 
@@ -36,12 +36,14 @@ namespace Melnotro.Sch.DataModel.Objects.Harness
         {
             Connection1Comp = comp;
             Connection1Pin = pin;
+            CachedPin1 = null;
         }
 
         public void SetConnection2(string comp, string pin)
         {
             Connection2Comp = comp;
             Connection2Pin = pin;
+            CachedPin2 = null;
         }
 
         /// <summary>
