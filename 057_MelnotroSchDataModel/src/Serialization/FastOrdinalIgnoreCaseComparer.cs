@@ -15,7 +15,8 @@ namespace Melnotro.Sch.DataModel.Serialization
         }
 
         /// <summary>
-        /// Folds only ASCII a to z to upper case, then applies hash = hash*33 ^ char. For "a", 'A'
+        /// Folds ASCII a to z to upper case, then applies hash = hash*33 ^ char; a key with any
+        /// non-ASCII character uses the framework's ordinal case-insensitive hash instead. For "a", 'A'
         /// (65) gives (5381*33) ^ 65 = 177573 ^ 65 = 177636. Throws for a null key.
         /// </summary>
         public int GetHashCode(string obj)
@@ -27,6 +28,8 @@ namespace Melnotro.Sch.DataModel.Serialization
                 int hashPart = obj[i];
                 if (hashPart >= 'a' && hashPart <= 'z')
                     hashPart &= ~0x20;
+                else if (hashPart > 0x7F)
+                    return StringComparer.OrdinalIgnoreCase.GetHashCode(obj);
 
                 hash1 = ((hash1 << 5) + hash1) ^ hashPart;
             }
