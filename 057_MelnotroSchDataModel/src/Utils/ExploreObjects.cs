@@ -439,7 +439,7 @@ namespace Melnotro.Sch.DataModel.Utils
                 case TObjectAttribute.ePinsMoveable:
                     if (basicContainer is ISchComponent hasPinsMoveable)
                     {
-                        value = hasPinsMoveable.GetState_PinsMoveable() ? 0 : 1;
+                        value = hasPinsMoveable.GetState_PinsMoveable() ? 1 : 0;
                     }
                     break;
                 case TObjectAttribute.eKeepAspect:
