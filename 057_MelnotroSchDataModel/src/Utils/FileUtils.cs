@@ -40,10 +40,10 @@ namespace Melnotro.Sch.DataModel.Utils
             {
                 return path;
             }
-            // The last dot is taken from the whole path, so a dot in a folder name also counts
-            // when the file itself has no extension.
+            // Only a dot after the last directory separator counts, so a dot in a folder name
+            // is ignored when the file itself has no extension.
             int num = path.LastIndexOf('.');
-            if (num == -1)
+            if (num == -1 || num < path.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }))
             {
                 return path;
             }
