@@ -26,7 +26,15 @@ namespace Melnotro.Sch.DataModel.Utils
 
         private async void LoadParametersForType(string type)
         {
-            loadedParameters[type] = await InitParametersFromServer(type);
+            try
+            {
+                loadedParameters[type] = await InitParametersFromServer(type);
+            }
+            catch (System.Exception)
+            {
+                // An empty list makes the next lookup for that type load again.
+                loadedParameters[type] = new List<IGenericTypedFilter>();
+            }
         }
 
 
