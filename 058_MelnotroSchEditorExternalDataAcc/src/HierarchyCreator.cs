@@ -274,9 +274,9 @@ namespace Melnotro.Sch.Editor.ExternalDataAccess.HierarchyUtils
 
                         if (devSheetManager != null && devSheetManager.BrowseDeviceSheet(ref initialDirectory, out docToCreateSheetSymbolFileName))
                         {
-                            // The path used here is the directory returned through the ref
-                            // argument. The out file name is not read.
-                            docToCreateSheetSymbolFrom = GetDocumentToCreateSheetSymbolFrom(docToPlaceSheetSymbolOn, initialDirectory,
+                            // The path used here is the file name returned through the out
+                            // argument.
+                            docToCreateSheetSymbolFrom = GetDocumentToCreateSheetSymbolFrom(docToPlaceSheetSymbolOn, docToCreateSheetSymbolFileName,
                                 symbolType, out isValidDocument, out docToCreateSheetSymbolFromKind, out sheetFileName, out entityName, client);
                         }
                     }
@@ -321,7 +321,7 @@ namespace Melnotro.Sch.Editor.ExternalDataAccess.HierarchyUtils
                 {
                     // A sheet cannot be referenced by a symbol placed on itself, so this case
                     // shows an error and leaves isValidDocument false.
-                    if (ReferenceEquals(docToPlaceSheetSymbolOn.ServerDocument() as IServerDocument, serverDocumentToCreateSheetSymbolFrom))
+                    if (docToPlaceSheetSymbolOn != null && ReferenceEquals(docToPlaceSheetSymbolOn.ServerDocument() as IServerDocument, serverDocumentToCreateSheetSymbolFrom))
                     {
                         DXP.Utils.ShowError(CannotAddSheetToItselfMessage);
                     }
