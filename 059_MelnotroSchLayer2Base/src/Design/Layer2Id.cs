@@ -46,8 +46,8 @@ namespace Melnotro.Sch.Layer2Base.Design
         }
 
         /// <summary>
-        /// A non-Layer2Id argument throws, so Equals(object) with another type also throws instead
-        /// of returning false.
+        /// A non-Layer2Id argument throws, whereas Equals(object) with another type returns false
+        /// instead of throwing.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -69,7 +69,7 @@ namespace Melnotro.Sch.Layer2Base.Design
 
         public override bool Equals(object obj)
         {
-            return CompareTo(obj) == 0;
+            return obj is Layer2Id other && CompareTo(other) == 0;
         }
 
         public override string ToString()
