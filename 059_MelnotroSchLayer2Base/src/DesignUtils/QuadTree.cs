@@ -162,7 +162,7 @@ namespace Melnotro.Sch.Layer2Base.DesignUtils
 
         /// <summary>
         /// Follows the same routing as Add. Removal relies on the object's Equals, so SurfacePoint
-        /// and SurfaceSection match by ObjId only.
+        /// matches by ObjId only and SurfaceSection by ObjId and both endpoints.
         /// </summary>
         public void Remove(T obj)
         {

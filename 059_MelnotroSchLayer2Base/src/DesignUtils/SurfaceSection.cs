@@ -50,12 +50,12 @@ namespace Melnotro.Sch.Layer2Base.DesignUtils
         }
 
         /// <summary>
-        /// Matches by ObjId only, so removal may take any section of the same object.
+        /// Matches by ObjId and both endpoints, so removal takes only this section of the object.
         /// </summary>
         public bool Equals(SurfaceSection other)
         {
             // ReSharper disable once PossibleNullReferenceException
-            return ObjId.Equals(other.ObjId);
+            return ObjId.Equals(other.ObjId) && P1.Equals(other.P1) && P2.Equals(other.P2);
         }
 
         public override string ToString()
