@@ -212,8 +212,9 @@ namespace Melnotro.Sch.Painter
           new RawVector2(   drawRectTotal.Left, drawRectTotal.Bottom - MainSpacing - CornerRadius),
           new RawVector2(   drawRectTotal.Left + MainSpacing + zoomedWidth, drawRectTotal.Bottom - MainSpacing - zoomedWidth)
         };
-        // The cache slot is cleared without disposing the previous object, so a new polygon cache
+        // The previous polygon cache item is disposed and the slot cleared, so a new polygon cache
         // item is built on each draw.
+        tailCacheItem?.Dispose();
         tailCacheItem = null;
         graphics.FillPolygons(brush, new RawVector2[][] { tailCoords }, FillMode.Alternate, ref tailCacheItem);
         graphics.DrawLine(pen, tailCoords[0].X, tailCoords[0].Y, tailCoords[1].X, tailCoords[1].Y);
@@ -225,8 +226,9 @@ namespace Melnotro.Sch.Painter
         var textCenterX = (drawRectZoomed.Left + drawRectZoomed.Right) / 2 - textSize.Width / 2;
         // The text is centred on its own unpadded size inside the padded bubble.
         var textCenterY = (drawRectZoomed.Top + drawRectZoomed.Bottom) / 2 - textSize.Height / 2;
-        // As with the tail, the previous text cache item is not disposed here; only ClearCache
+        // As with the tail, the previous text cache item is disposed here; ClearCache
         // releases the last one.
+        textCacheItem?.Dispose();
         textCacheItem = null;
         graphics.DrawString(text, tFont, textBrush, textCenterX, textCenterY, ref textCacheItem);
       }
