@@ -352,9 +352,6 @@ namespace Melnotro.Sch.Painter
       float clipTop = Math.Max(drawRect.Top, drawClip.Top);
       float clipBottom = Math.Min(drawRect.Bottom, drawClip.Bottom);
 
-      // The clipped area is outlined with the main pen before the dots are drawn.
-      graphics.DrawRectangle(pen, clipLeft, clipTop, clipRight, clipBottom);
-
       int zoomGridSizeInt = (int)Math.Round(gridSize * zoom);
       int zoomGridSize10Int = (int)Math.Round(gridSize * zoom / 10);
       // zoom1 is one screen pixel in world units, so dot sizes stay fixed on screen whatever the
