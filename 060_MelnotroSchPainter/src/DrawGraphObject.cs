@@ -445,9 +445,9 @@ namespace Melnotro.Sch.Painter
       Baseline = 24, // 0x00000018
       RtlReading = 256, // 0x00000100
       /// <summary>
-      /// Combines every defined bit. Center (6) sets the Right bit as well, so it is covered too.
+      /// Combines every defined bit. Center (6) has a bit (4) no other name sets, so it is listed too.
       /// </summary>
-      Mask = Baseline | Right | Bottom | UpdateCp | RtlReading, // 0x0000011F
+      Mask = Baseline | Center | Right | Bottom | UpdateCp | RtlReading, // 0x0000011F
     }
 
     public interface IProjectContext
