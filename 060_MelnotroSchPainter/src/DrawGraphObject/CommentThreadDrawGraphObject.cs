@@ -342,7 +342,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             for (int i = 0, l = lines.GetCount_ISafeInterfaceList(); i < l; i++)
             {
                 var obj = lines.Get_ISafeInterfaceList(i);
-                DrawFreehandLine((IBasicPolyline) obj, context);
+                DrawFreehandLine((IBasicPolyline) obj, childContext);
             }
         }
 
@@ -371,9 +371,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
                 text = "C";
             }
 
-            var transparency = thread.GetIsActive()
-                               || thread.GetDisplayMode() == TCommentThreadDisplayMode.eCOMMENT_THREAD_DISPLAY_MODE_FULLY_DEACTIVATED
-                               || thread.GetDisplayMode() == TCommentThreadDisplayMode.eCOMMENT_THREAD_DISPLAY_MODE_FULLY_ACTIVATED;
+            var transparency = thread.GetIsActive();
             var enhancedTransparency = thread.GetStatus() == TCommentThreadStatus.eCOMMENT_THREAD_STATUS_CLOSED;
             var fontInfo = GetFontInfo(context, context.Settings.HorizontalSysFontId);
             var textBrush = GetTextBrush(context, transparency, enhancedTransparency);
