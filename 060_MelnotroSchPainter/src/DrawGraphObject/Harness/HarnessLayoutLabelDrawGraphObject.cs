@@ -27,12 +27,12 @@ namespace Melnotro.Sch.Painter.DrawGraphObject.Harness
 
             // The box is computed from the justified text position, so it follows the same anchor
             // as the text.
-            var rect = GetBackgroundRect(context, pos, text, font, label.GetState_Orientation());
+            var rect = GetBackgroundRect(context, pos, text, font, label.GetState_DrawOrientation());
             // The fill and border come before the text so that the text is painted on top.
             FillRectangle(context, GetBrushInfo(context, Color.White), rect.x1, rect.y1, rect.x2, rect.y2);
             DrawRectangle(context, GetPenInfo(context, Color.Black), rect.x1, rect.y1, rect.x2, rect.y2);
 
-            // Uses the draw orientation, while the box used the stored orientation.
+            // Uses the draw orientation, the same one the box was built for.
             DrawSingleLineText(context, pos.X, pos.Y, text, font, GetBrushInfo(context, color), TextAlignment.Bottom, label.GetState_DrawOrientation());
         }
 
