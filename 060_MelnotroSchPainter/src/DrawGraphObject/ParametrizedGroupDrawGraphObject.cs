@@ -32,7 +32,7 @@ public class ParametrizedGroupDrawGraphObject : GroupDrawGraphObject {
             }
 
             for (var j = i; j < objects.Count && objects[j].Transparent == Transparency.Set; ++j) {
-                MoveList(objects, j, target);
+                MoveList(objects, j, target + (j - i));
             }
 
             i = target;
