@@ -307,10 +307,10 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
                 }
                 if (count != 2)
                 {
-                    Point[] placed = GetVertexRange(wire, 1, count - 2);
+                    Point[] placed = GetVertexRange(wire, 1, count - 1);
                     GetWirePens(context, color, width, SchematicConstants.LineStyle[wire.GetState_LineStyle()], out var linePen, out var hatchPen, out var conduitPen);
                     DrawPolyLine(context, placed, linePen, hatchPen, conduitPen);
-                    Point[] pending = GetVertexRange(wire, count - 2, 2);
+                    Point[] pending = GetVertexRange(wire, count - 1, 2);
                     GetWirePens(context, color, width, DashStyleInfo.Dot, out linePen, out hatchPen, out conduitPen);
                     DrawPolyLine(context, pending, linePen, hatchPen, conduitPen);
                 }
