@@ -551,10 +551,9 @@ namespace Melnotro.Sch.Painter
                 dY1 += stepY;
             }
 
-            // The tail is drawn only when the cursor has not passed x2 and y2 on both axes. That
-            // test assumes the line runs toward increasing x and y. For other directions the
-            // remainder is usually skipped.
-            if (dX1 <= x2 && dY1 <= y2)
+            // The tail is drawn only when the cursor has not passed x2 and y2 on either axis,
+            // measured along the direction the line runs.
+            if ((x2 - dX1) * distX >= 0 && (y2 - dY1) * distY >= 0)
             {
                 context.DrawGroup.DrawLine(pen, dX1, dY1, x2, y2);
             }
@@ -592,7 +591,7 @@ namespace Melnotro.Sch.Painter
                 dY1 += stepY;
             }
 
-            if (dX1 <= x2 && dY1 <= y2)
+            if ((x2 - dX1) * distX >= 0 && (y2 - dY1) * distY >= 0)
             {
                 context.DrawGroup.DrawLine(pen, dX1, dY1, x2, y2);
             }
@@ -633,7 +632,7 @@ namespace Melnotro.Sch.Painter
                 dX1 += stepX;
                 dY1 += stepY;
             }
-            if (dX1 <= x2 && dY1 <= y2)
+            if ((x2 - dX1) * distX >= 0 && (y2 - dY1) * distY >= 0)
             {
                 context.DrawGroup.DrawLine(pen, dX1, dY1, x2, y2);
             }
