@@ -125,6 +125,7 @@ namespace Melnotro.Sch.Painter
         {
             this.project = null;
             this.document = null;
+            this.variationIndex = 0;
 
             this.documentVariations.Clear();
             this.componentVariations.Clear();
@@ -189,7 +190,7 @@ namespace Melnotro.Sch.Painter
                 return new[] { "No_Variant_Unique_Id" };
 
             return documentVariations
-                    .Where(v => !v.ComponentVariations.Contains(uniqueId))
+                    .Where(v => !v.ComponentVariations.Contains(schId))
                     .Select(v => checkChannelVariations ? v.Id : v.VariantId)
                     .ToArray();
 
