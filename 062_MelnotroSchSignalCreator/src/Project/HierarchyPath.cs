@@ -73,8 +73,8 @@ namespace Melnotro.Sch.SignalCreator.Project
             globalIndices = hp.globalIndices.GetRange(0, length);
             differentiateValues = hp.differentiateValues.GetRange(0, length);
             channelValues = hp.channelValues.GetRange(0, length);
-            // This copies from channelValues and not from repeatIndexes.
-            repeatIndexes = hp.channelValues.GetRange(0, length);
+            // Repeat indexes are copied from the source path's own repeat indexes.
+            repeatIndexes = hp.repeatIndexes.GetRange(0, length);
             hashCodeValue = CalculateHashCode();
         }
 
@@ -89,8 +89,8 @@ namespace Melnotro.Sch.SignalCreator.Project
             globalIndices = new List<int>(hp.globalIndices) { -1 };
             differentiateValues = new List<int>(hp.differentiateValues) { -1 };
             channelValues = new List<int>(hp.channelValues) { MultipleNames.NoChannel };
-            // This copies from channelValues and not from repeatIndexes.
-            repeatIndexes = new List<int>(hp.channelValues) { MultipleNames.NoChannel };
+            // Repeat indexes are copied from the source path's own repeat indexes.
+            repeatIndexes = new List<int>(hp.repeatIndexes) { MultipleNames.NoChannel };
             hashCodeValue = CalculateHashCode();
         }
 
