@@ -118,11 +118,20 @@ namespace Melnotro.Sch.Validation.CheckEngine
                 return Empty;
             }
 
-            // Suppress-all on only one side falls through and keeps just the other side's lists.
-            // Those are empty for a suppress-all side, so the result suppresses nothing.
+            // Suppress-all on only one side leaves exactly the other side's suppressions.
             if (noErcsCollectiveInfo1.shouldSuppressAll && noErcsCollectiveInfo2.shouldSuppressAll)
             {
                 return Full;
+            }
+
+            if (noErcsCollectiveInfo1.shouldSuppressAll)
+            {
+                return noErcsCollectiveInfo2;
+            }
+
+            if (noErcsCollectiveInfo2.shouldSuppressAll)
+            {
+                return noErcsCollectiveInfo1;
             }
 
             List<Workspace.TErrorKind> errorKindsToSuppress = new List<Workspace.TErrorKind>();
