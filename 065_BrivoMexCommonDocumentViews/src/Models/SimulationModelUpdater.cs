@@ -886,12 +886,12 @@ namespace BrivoMex.Common.DocumentViews.Models
 
 		/// <summary>
 		/// The reference net is listed as SPICE node "0" at the head of the list, and its schematic
-		/// name is removed so ground is not offered twice. AdvancedSettings must be non-null here
-		/// even though UpdateParameters checks it for null.
+		/// name is removed so ground is not offered twice. When AdvancedSettings is not set, no
+		/// schematic name is removed.
 		/// </summary>
 		private void UpdateAnalyzesNodes(List<string> nodeList)
 		{
-			string gndName = AdvancedSettings.SpiceRefNetName.ActualValue;
+			string gndName = AdvancedSettings?.SpiceRefNetName.ActualValue;
 			nodeList.RemoveAll(x => string.Equals(x, gndName, StringComparison.OrdinalIgnoreCase));
 
 			nodeList.Insert(0, "0");
