@@ -289,9 +289,12 @@ namespace Melnotro.TemplateManager.DataProviders
             }
 
             var itemRevisions = result.GetItemRevisions();
-            // A successful result with no revisions returns without calling SetSuccess, so the
-            // caller is not notified.
-            if (itemRevisions == null) return;
+            // A successful result with no revisions completes with an empty template list.
+            if (itemRevisions == null)
+            {
+                templatesAsyncResult.SetSuccess();
+                return;
+            }
 
             var vault = EDP.Utils.GetVaultManager()?.GetInstalledVaultByGUID(result.VaultGUID());
             // Only active revisions are listed, unlike the single-template lookup, which
