@@ -39,8 +39,8 @@ namespace Melnotro.WSM.Dialogs.LibraryDialog.Helpers
                 {
                     url = url.Append(path);
                 }
-                // Rebuilds the URL from the listed components, escaped, which leaves out the port.
-                return url.GetComponents(UriComponents.Scheme | UriComponents.UserInfo | UriComponents.Host | UriComponents.Path | UriComponents.Query | UriComponents.Fragment, UriFormat.UriEscaped);
+                // Rebuilds the URL from the listed components, escaped.
+                return url.GetComponents(UriComponents.Scheme | UriComponents.UserInfo | UriComponents.Host | UriComponents.Port | UriComponents.Path | UriComponents.Query | UriComponents.Fragment, UriFormat.UriEscaped);
             }
             return string.Empty;
         }

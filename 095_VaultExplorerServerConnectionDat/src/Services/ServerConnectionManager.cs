@@ -144,12 +144,11 @@ namespace VaultExplorer.ServerConnection.Datalayer.Services
                 url = url.Append(path);
             }
 
-            // Port is not among the requested components, so an explicit port in the configured
-            // URL is dropped.
             var escapedUrl = url.GetComponents(
                 UriComponents.Scheme
                 | UriComponents.UserInfo
                 | UriComponents.Host
+                | UriComponents.Port
                 | UriComponents.Path
                 | UriComponents.Query
                 | UriComponents.Fragment, UriFormat.UriEscaped);
