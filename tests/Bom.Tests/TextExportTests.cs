@@ -43,12 +43,13 @@ namespace Bom.Tests
         [Fact]
         public void SimpleCsvWritesOneQuotedLinePerComponent()
         {
-            var manager = BomBuilder.Manager(new[] { "Designator=C1", "Comment=1u", "Footprint=0402", "Description=Cap" });
+            var manager = BomBuilder.Manager(new[] { "Designator=C1", "Comment=1u", "Footprint=0402", "Description=Cap" }, new[] { "Designator=J1", "Comment=2\"", "Footprint=Hdr", "Description=Pin" });
 
             var lines = Export(manager, "SimpleCSV").Replace("\r", "").Split('\n');
 
             Assert.Equal("\"Comment\",\"Pattern\",\"Quantity\",\"Components\",\"Description\"", lines[3]);
             Assert.Equal("\"1u\",\"0402\",\"1\",\"C1\",\"Cap\"", lines[6]);
+            Assert.Equal("\"2\"\"\",\"Hdr\",\"1\",\"J1\",\"Pin\"", lines[7]);
         }
     }
 }

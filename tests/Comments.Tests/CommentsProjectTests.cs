@@ -95,6 +95,7 @@ namespace Comments.Tests
                 "\",\"CommentGUID\":\"" + reply.Guid + "\",\"CommentAUTHOR\":\"u1\",\"CommentDATE\":\"12/13/2026 10:00:00\"}}";
             Assert.True(pushHandler(message));
             Assert.Single(provider.GetCommentThread(posted.Guid).Comments);
+            Assert.True(pushHandler(Environment.NewLine + message));
 
             string deleted = "{\"Action\":\"CommentThreadDeleted\",\"Data\":{\"ProjectGUID\":\"" + projectGuid + "\",\"ThreadGUID\":\"" + posted.Guid +
                 "\",\"ThreadDATE\":\"12/13/2026 10:00:00\",\"CommentAUTHOR\":\"u1\",\"CommentDATE\":\"12/13/2026 10:00:00\"}}";
@@ -138,7 +139,7 @@ namespace Comments.Tests
             await server.CreateCommentThread("session-1", projectGuid, new DTONewCommentThread
             {
                 Text = "Old markup",
-                Data = "DocumentUniqueID=doc-1|SerializedData={\"Anchor\":\"U1\",\"Vertices\":[[{\"X\":1,\"Y\":5},{\"X\":4,\"Y\":2}]]}"
+                Data = "DocumentUniqueID=doc-1|SerializedData={\"Anchor\":\"U1\",\"Vertices\":[[{\"X\":1,\"Y\":5},{\"X\":4,\"Y\":2},{\"X\":3,\"Y\":1}]]}"
             });
 
             var thread = (CommentThreadGraphical)(await Provider().GetCommentThreads(ignoreUserSettings: true)).Single();
@@ -148,7 +149,7 @@ namespace Comments.Tests
             var polyline = (PolylineDrawingItem)thread.DrawingItems.Single();
             Assert.Equal(TDrawingLineSize.dlzBold, polyline.LineSize);
             Assert.Equal(Color.Red.ToArgb(), polyline.Color.ToArgb());
-            Assert.Equal((4, 2), (thread.AreaRight, thread.AreaTop));
+            Assert.Equal((3, 2, 4, 1), (thread.AreaLeft, thread.AreaTop, thread.AreaRight, thread.AreaBottom));
         }
 
         [Fact]

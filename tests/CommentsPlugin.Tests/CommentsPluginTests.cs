@@ -75,6 +75,8 @@ namespace CommentsPlugin.Tests
             thread.SetEntityId(projectGuid);
             thread.SetDocumentUniqueId("doc-1");
             thread.SetText("Check this net");
+            thread.AddDrawingItem(thread.CreateDrawingItem(TDrawingItemType.tditPolyline));
+            Assert.Equal(1, thread.GetDrawingItemCount());
             service.AddCommentThread(thread, 0);
 
             Assert.Equal(1, service.GetCommentThreadsCount(projectGuid, true));

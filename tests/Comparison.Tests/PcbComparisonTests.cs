@@ -21,6 +21,8 @@ namespace Comparison.Tests
 
     public interface ITestVia : IPCB_Via, IPCB_Primitive3 { }
 
+    public interface ITestOutline : IPCB_BoardOutline, IPCB_Primitive3 { }
+
     public interface ITestPcbServer : IPCB_ServerInterface, ILayerStackManager { }
 
     public class PcbComparisonTests
@@ -80,7 +82,7 @@ namespace Comparison.Tests
                 : mechanicalLayers[(int)args[0]] = (IPCB_MechanicalLayer)Layer(0x01020000u + (uint)(int)args[0], "Mechanical " + args[0]));
             HostObject.Answer(board, "GetState_MasterStack", stack);
             HostObject.Answer(board, "GetState_FileName", path);
-            var outline = HostObject.Create<IPCB_BoardOutline>();
+            var outline = HostObject.Create<ITestOutline>();
             HostObject.Answer(outline, "GetState_ObjectID", TObjectId.eBoardOutlineObject);
             HostObject.Answer(outline, "GetState_DescriptorString", "Board Shape");
             HostObject.Answer(board, "GetState_BoardOutline", outline);
@@ -188,6 +190,8 @@ namespace Comparison.Tests
             Assert.Throws<DirectoryNotFoundException>(() => comparer.Compare(Document("Base.PcbDoc"), Document("Target.PcbDoc")));
             Assert.Equal(2, closed);
             Assert.Null(exported);
+            // An added board, with no base, is compared as far as the folder check too.
+            Assert.Throws<DirectoryNotFoundException>(() => comparer.Compare(null, Document("Target.PcbDoc")));
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using CSharpPlugin;
 using System.Threading.Tasks;
 using Host;
@@ -52,11 +54,14 @@ namespace Components.Tests
                     .Where(c => categoryId == null || c.CategoryId == categoryId).ToList());
         }
 
-        private static ComponentSearchViewModel Create(Server server, bool adoption = false, params Rt_EDMS.IEDMS_UserWorkspaceInfo[] workspaces)
+        private static ComponentSearchViewModel Create(Server server, bool adoption = false, params Rt_EDMS.IEDMS_UserWorkspaceInfo[] workspaces) =>
+            Create(server, adoption, _ => true, workspaces);
+
+        private static ComponentSearchViewModel Create(Server server, bool adoption, Func<object[], object> workspacesLoaded, params Rt_EDMS.IEDMS_UserWorkspaceInfo[] workspaces)
         {
             new PluginHost();
             var afs = DXP.GlobalVars.Client.GetAFSManager();
-            HostObject.Answer(afs, "GetIsWorkspacesLoaded", true);
+            HostObject.Answer(afs, "GetIsWorkspacesLoaded", workspacesLoaded);
             HostObject.Answer(afs.GetWorkspaces(), "GetEnumerable", workspaces);
             var options = HostObject.Create<IComponentSearchOptionsManager>();
             var internalOptions = HostObject.Create<IInternalOptions>();
@@ -172,6 +177,40 @@ namespace Components.Tests
             viewModel.UseCachedDataCommand.Execute(null);
 
             Assert.Equal(SpecialViewType.None, viewModel.CurrentSpecialViewType);
+        }
+
+        /// <summary>Holds what is posted to it, as a UI thread busy reading a property runs no continuation.</summary>
+        private class HeldContext : SynchronizationContext
+        {
+            public readonly BlockingCollection<Action> Posted = new BlockingCollection<Action>();
+            public override void Post(SendOrPostCallback callback, object state) => Posted.Add(() => callback(state));
+        }
+
+        [Fact]
+        public void TheWorkspacesReadWhileTheyLoadAreEmptyUntilTheLoadEnds()
+        {
+            var workspace = HostObject.Create<Rt_EDMS.IEDMS_UserWorkspaceInfo>();
+            HostObject.Answer(workspace, "GetName", "Team");
+            var context = new HeldContext();
+            var calls = 0;
+            // The host reports the workspaces loaded once the panel has read them.
+            var panelRead = new ManualResetEventSlim();
+            ComponentSearchViewModel viewModel = null;
+            int? readWhileLoading = null;
+            var uiThread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+                viewModel = Create(ServerWithParts(), false, _ => Interlocked.Increment(ref calls) > 1 && panelRead.Wait(10000), workspace);
+                readWhileLoading = viewModel.AvailableWorkSpaces.Count;
+            }) { IsBackground = true };
+            uiThread.Start();
+
+            Assert.True(uiThread.Join(10000));
+            Assert.Equal(0, readWhileLoading);
+            panelRead.Set();
+            while (viewModel.AvailableWorkSpaces.Count == 0 && context.Posted.TryTake(out var continuation, 5000))
+                continuation();
+            Assert.Equal("Team", Assert.Single(viewModel.AvailableWorkSpaces).DisplayValue);
         }
     }
 }

@@ -46,5 +46,22 @@ namespace Components.Tests
             VaultItemsHelper.GetLastRevisionsAsync(vault, new[] { "A", "B" }, forceRefresh: true).Wait();
             Assert.Equal(new object[] { "A", "B" }, Items(fetched.Last()));
         }
+
+        [Fact]
+        public void ALibraryWithoutTheCachedListReadsTheFetchedItems()
+        {
+            var library = HostObject.Create<IUT_ULibrary>();
+            HostObject.Answer(library, "GetItemsWithLastRevisionFast", args => Result("B"));
+            var vault = HostObject.Create<IEDMS_Vault>(typeof(IUT_Unknown));
+            HostObject.Answer(vault, "GetBaseUlibrary", library);
+            var read = new List<IInterfaceList>();
+            HostObject.Answer(vault, "GetItemsByGuids", args => { read.Add((IInterfaceList)args[0]); return Result(); });
+
+            VaultItemsHelper.GetLastRevisionsAsync(vault, new[] { "B" }).Wait();
+            VaultItemsHelper.GetLastRevisionsAsync(vault, new string[0]).Wait();
+
+            Assert.Equal(new object[] { "B" }, Items(read[0]));
+            Assert.Empty(Items(read[1]));
+        }
     }
 }

@@ -8,6 +8,7 @@ using Melnotro.Har.Base;
 using Melnotro.Har.Core;
 using Melnotro.Har.LayoutDrawing;
 using Melnotro.Har.WiringDiagram;
+using Melnotro.Har.WiringDiagram.Design;
 using Melnotro.Sch.Base.Settings;
 using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.DataModel;
@@ -123,6 +124,29 @@ namespace Harness.Tests
             watcher.RegisterObject((IBasicContainer)wire, string.Empty, path);
             watcher.ProcessEnd();
             Assert.Single(model.GetPlaceableObjects());
+        }
+
+        [Fact]
+        public void AComponentAddedToADiagramIsModelledWithItsPins()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "harness-core-pins-tests.WirDoc");
+            var saved = SchHarnessWiringDiagram.Create(new SchDataHarnessWiringDiagram(null, TObjectId.eHarnessWiringDiagram));
+            saved.DataObject.SetUniqueId("PINSWDG");
+            Assert.True(HarnessSaveLoadUtils.Instance.SaveHarnessWiringDiagram(saved, path, TSerializerType.eASCII1, TFileFormatVersion.eTFF_Version_5, false));
+            var core = NewCore();
+            var document = (HarnessServerDocumentBase)core.CreateDocumentByKind(SchServer, "HarnessWiringDiagram", path);
+            Assert.True(document.DoFileLoad());
+            var watcher = (HarnessChangesWatcher)core.GetChangesWatcher();
+            var model = watcher.GetProjectWatcher("Free Documents").GetDocumentBuilder(path).GetDocument();
+
+            var component = (SchComponent)ObjectsFactory.Instance.CreateObjectById(TObjectId.WiringDiagramComponent);
+            component.AddSchObject((SchPin)ObjectsFactory.Instance.CreateObjectById(TObjectId.WiringDiagramPin));
+            document.GetData().I_RegisterInDocument(component);
+            watcher.ProcessStart();
+            watcher.RegisterObject((IBasicContainer)component, string.Empty, path);
+            watcher.ProcessEnd();
+
+            Assert.Single(Assert.IsType<HarnessComponent>(Assert.Single(model.GetPlaceableObjects())).Pins);
         }
     }
 }

@@ -73,6 +73,11 @@ namespace InUse.Tests
                 Assert.Equal(documentFile, reported.GetDocumentFullPath());
                 Assert.True(reported.GetIsEditingConflict());
                 Assert.Null(manager.GetDocumentState(projectFile + ".missing"));
+
+                // A project file the workspace does not hold is left alone.
+                HostObject.Answer(host.Client.GetDXPWorkspace(), "DM_GetProjectFromPath", args => null);
+                host.Notify(notification);
+                Assert.Equal(1, service.RequestCount);
             }
             Directory.Delete(folder, true);
         }

@@ -11,8 +11,8 @@ namespace LayerStack.Tests
 {
     public class BoardConfigurationTests
     {
-        static MechanicalLayerViewModel Mechanical(string name, string shortName, uint id = 1) =>
-            new MechanicalLayerViewModel(new MechanicalLayerModel { Id = id, Name = name, ShortName = shortName, MechLayerKind = TMechanicalLayerKind.eNoMechanical });
+        static MechanicalLayerViewModel Mechanical(string name, string shortName, uint id = 1, TMechanicalLayerKind kind = TMechanicalLayerKind.eNoMechanical) =>
+            new MechanicalLayerViewModel(new MechanicalLayerModel { Id = id, Name = name, ShortName = shortName, MechLayerKind = kind });
 
         static MechanicalLayerEditorViewModel Editor(MechanicalLayerViewModel layer, Predicate<int> free = null, Predicate<int> inRange = null)
         {
@@ -37,6 +37,15 @@ namespace LayerStack.Tests
             Assert.Equal("StiffenerOnTop", layer.Name);
             Assert.Equal("14", layer.ShortName);
             Assert.Equal(14, layer.LayerNumber);
+        }
+
+        [Fact]
+        public void MechanicalLayerEditorOpensADefaultNamedLayerOfAKindUnchanged()
+        {
+            var editor = Editor(Mechanical("Mechanical 13", "13", kind: TMechanicalLayerKind.eMechanical_StiffenerOnTop));
+
+            Assert.Equal("Mechanical 13", editor.LayerName);
+            Assert.False(editor.IsChanged);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using DXP;
 using Host;
@@ -170,6 +171,40 @@ namespace Pcb.Tests
 
             HostObject.Answer(region, "GetState_InBoard", false);
             Assert.Equal("The object is no longer on the board", issue.GetViolationDescription(0));
+        }
+
+        [Fact]
+        public void AnIssueWithoutAPrimitiveIsDescribedAsOffTheBoard()
+        {
+            Host(THealthCheckMonitor_Mode.eHealthCheckMonitor_Mature);
+            var trait = Manager(Board()).GetHealthCheckTypeTrait(THealthCheckId.eHC_ZeroAreaShapes);
+
+            var issue = trait.GetHealthCheckRecordRepresentation(new HealthCheckZeroAreaRegionRecord(THealthCheckId.eHC_ZeroAreaShapes, 1, null));
+
+            Assert.Equal("The object is no longer on the board", issue.GetViolationDescription(0));
+        }
+
+        [Fact]
+        public void ARunOfQuicklyCheckedObjectsIsCancelled()
+        {
+            Host(THealthCheckMonitor_Mode.eHealthCheckMonitor_Mature);
+            var regions = Enumerable.Range(0, 40).Select(_ =>
+            {
+                var region = Primitive<IPCB_Region2>(TObjectId.eRegionObject);
+                // Each region takes about 20 ms of processor time to check, well under the 300 ms between two reads of the canceler.
+                HostObject.Answer(region, "GetState_Polygon", a => { var clock = Stopwatch.StartNew(); while (clock.ElapsedMilliseconds < 20) { } return null; });
+                return (IPCB_Primitive)region;
+            }).ToArray();
+            var manager = Manager(Board(regions));
+            var observer = new Observer();
+            ((IPCB_HealthCheckManagerObservable)manager).AddObserver(observer);
+            var canceler = HostObject.Create<IPCB_Canceler>();
+            HostObject.Answer(canceler, "IsCancelled", true);
+
+            manager.CheckObjects(THealthCheckScope.ManualChecks, canceler);
+
+            Assert.Contains("cancelled eHC_ZeroAreaShapes", observer.Events);
+            Assert.True(observer.Records.Count < regions.Length);
         }
     }
 }

@@ -160,6 +160,24 @@ namespace Performance.Tests
         }
 
         [Fact]
+        public void PerfViewSampleTimesKeepAPointWhereTheCultureUsesAComma()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var (callstacks, parameters) = Report();
+                var samples = XDocument.Load(new MemoryStream(new PerfviewCallstackExporter().ExportToBytes(callstacks, parameters)))
+                    .Descendants("Sample");
+                Assert.Equal(new[] { "0.000", "1.500" }, samples.Select(s => (string)s.Attribute("Time")));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void TextReportListsKnownParametersModulesAndStacksByTime()
         {
             var (callstacks, parameters) = Report();

@@ -50,5 +50,20 @@ namespace ProjectDialogsServer.Tests
                 File.Delete(design);
             }
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task ADesignStillOpenInTheEditorIsShared()
+        {
+            string invitationUrl = "http://127.0.0.1/invitations/" + Guid.NewGuid();
+            string design = Path.GetTempFileName();
+            using (File.Open(design, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+            {
+                await new A365Service(Connection(invitationUrl)).ShareWithInvitationAsync(design, null, "Board", "",
+                    new[] { "ann@example.com" }, SharingControl.ViewersCanDownload);
+            }
+            File.Delete(design);
+
+            Assert.Single(InvitationServiceClient.Created[invitationUrl]);
+        }
     }
 }

@@ -34,10 +34,10 @@ namespace ProjectDialogsServer.Tests
             File.Delete(design);
         }
 
-        private Task<string> Upload(string uploadAnswer)
+        private Task<string> Upload(string uploadAnswer, string viewerUrl = "https://viewer.example/")
         {
             var defaults = HostObject.Create<IDefaultsProvider>();
-            HostObject.Answer(defaults, "GetMelnotroViewerUrl", "https://viewer.example/");
+            HostObject.Answer(defaults, "GetMelnotroViewerUrl", viewerUrl);
             HostObject.Answer(defaults, "GetMelnotroViewerApiUrl", url);
             Task.Run(async () =>
             {
@@ -58,6 +58,16 @@ namespace ProjectDialogsServer.Tests
         public async Task UploadAnswersTheViewerLinkWithTheToken()
         {
             Assert.Equal("https://viewer.example/viewer?token=T%201", await Upload("{\"designId\":\"D1\",\"status\":\"Ok\"}"));
+        }
+
+        [Fact]
+        public async Task ADesignOpenElsewhereIsUploadedAndTheLinkKeepsTheViewersPort()
+        {
+            using (File.Open(design, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+            {
+                Assert.Equal("https://viewer.example:8443/viewer?token=T%201",
+                    await Upload("{\"designId\":\"D1\",\"status\":\"Ok\"}", "https://viewer.example:8443/"));
+            }
         }
 
         [Fact]

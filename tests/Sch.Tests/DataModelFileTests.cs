@@ -31,6 +31,7 @@ namespace Sch.Tests
             sheet.SetTemplateFileName("A4.SchDot");
             var wire = new SchDataWire(null, TObjectId.eWire);
             wire.SetColor(128);
+            wire.SetGraphicallyLocked(true);
             wire.GetVertices().Add(new TLocation { X = 10, Y = 20 });
             wire.GetVertices().Add(new TLocation { X = 90, Y = 20 });
             sheet.Add(wire);
@@ -73,6 +74,7 @@ namespace Sch.Tests
             Assert.False(loadedSheet.GetReferenceZonesOn());
             Assert.Equal("A4.SchDot", loadedSheet.GetTemplateFileName());
             Assert.Equal(128u, loadedWire.GetColor());
+            Assert.True(loadedWire.GetGraphicallyLocked());
             // The wire lies on the sheet itself, so it has no owner slot.
             Assert.Equal(-1, loadedWire.GetOwnerIndexForSave());
             Assert.Equal(2, loadedWire.GetVertices().Count());
@@ -106,6 +108,26 @@ namespace Sch.Tests
 
             Assert.Contains("R1 RES 1k [1 A1 1000000 ", Describe(sheet));
             Assert.Contains("port OUT " + TPortIO.ePortOutput + " 3000000", Describe(sheet));
+            Assert.Equal(Describe(sheet), Describe(loaded));
+        }
+
+        [Fact]
+        public void SkippedRecordsKeepTheirSlotSoLaterOwnersStayRight()
+        {
+            IoCProvider.SetContainer(SchDesign.Container);
+            var sheet = SchDesign.TwoResistorSheet();
+            string path = TempFile("resistors-richtext.SchDoc");
+            Assert.True(SaveLoadUtilsBase.SaveSheetFile(sheet, path, TSerializerType.eASCII1, TFileFormatVersion.eFileFormatVersion_Melnotro5, false));
+
+            // A rich-text record (code 240), which the loader skips, right after the sheet's own
+            // record: the writer counted its slot, so every owner index from 1 on is one higher.
+            var lines = File.ReadAllLines(path).ToList();
+            lines.Insert(2, "|RECORD=240|OwnerIndex=-1");
+            lines[0] = System.Text.RegularExpressions.Regex.Replace(lines[0], @"\|Weight=(\d+)", m => "|Weight=" + (int.Parse(m.Groups[1].Value) + 1));
+            File.WriteAllText(path, string.Join("\r\n", lines.Select(line => System.Text.RegularExpressions.Regex.Replace(line, @"\|OwnerIndex=([1-9]\d*)", m => "|OwnerIndex=" + (int.Parse(m.Groups[1].Value) + 1)))) + "\r\n");
+            var loaded = SchDesign.Create<SchSheet>(TObjectId.eSheet);
+            Assert.True(SaveLoadUtilsBase.LoadSheetFile(loaded, path, TSerializerType.eASCII1, TFileFormatVersion.eFileFormatVersion_Melnotro5, false));
+
             Assert.Equal(Describe(sheet), Describe(loaded));
         }
 
@@ -188,11 +210,14 @@ namespace Sch.Tests
             File.WriteAllText(binarySheet, "Advanced Schematic Binary File Version 1.2 \x1A\0\0");
             string other = TempFile("notes.txt");
             File.WriteAllText(other, "Schematic notes\r\nsecond line");
+            string unixText = TempFile("unix.txt");
+            File.WriteAllText(unixText, "\nSchematic notes\nsecond line");
 
             Assert.Equal(TFileKind.eCylelorSchematicAsciiV50, FileFormatUtils.GetFileKindFromFileName(asciiSheet));
             Assert.Equal(TFileKind.eCylelorLibraryBinaryV40, FileFormatUtils.GetFileKindFromFileName(binaryLibrary));
             Assert.Equal(TFileKind.eCylelorSchematicBinaryV40, FileFormatUtils.GetFileKindFromFileName(binarySheet));
             Assert.Equal(TFileKind.eCylelorUnknown, FileFormatUtils.GetFileKindFromFileName(other));
+            Assert.Equal(TFileKind.eCylelorUnknown, FileFormatUtils.GetFileKindFromFileName(unixText));
             Assert.Equal(TFileKind.eCylelorUnknown, FileFormatUtils.GetFileKindFromFileName(TempFile("missing.sch")));
         }
 

@@ -101,6 +101,24 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void SectionsThatEndTheProjectFileAreRead()
+        {
+            var features = HostObject.Create<ISchematicFeatures>();
+            var builder = new ContainerBuilder();
+            builder.RegisterInstance(features).As<ISchematicFeatures>();
+            IoCProvider.SetContainer(builder.Build());
+            var withDocumentLast = Write("Doc.PrjPcb", "[Design]", "CrossRefFollowFromMainSettings=0", "[Document1]", "DocumentPath=Main.SchDoc", "ClassGenNCAutoScope=AllNets");
+            var withMatrixLast = Write("Erc.PrjPcb", "[Design]", "CrossRefFollowFromMainSettings=0", "[ERC Connection Matrix]", "L1=NWE", "L2=WFN");
+
+            var documentOptions = PrjPcbReader.Create(withDocumentLast).Read().GetProjectOptions().DocumentsOptions.GetAll().Single();
+            var matrix = PrjPcbReader.Create(withMatrixLast).Read().GetProjectOptions().ERCConnectionMatrix;
+
+            Assert.EndsWith("Main.SchDoc", documentOptions.DocumentFullPath);
+            Assert.Equal(TDocAutoNetClassScope.eDocNetClassScope_AllNets, documentOptions.NetClassAutoScope);
+            Assert.Equal(TErrorLevel.eErrorLevel_Fatal, matrix.ErrorLevel((TConnectionCode)1, (TConnectionCode)1));
+        }
+
+        [Fact]
         public void HarnessDefinitionsSurviveWritingAndReading()
         {
             var path = Path.Combine(folder, "Board.Harness");

@@ -111,6 +111,11 @@ namespace Sch.Tests
             Assert.Equal("Child", symbol.GetState_SheetName().GetState_Text());
             Assert.True(symbol.GetState_XSize() >= 15000000);
 
+            // With no target sheet the symbol is still made, on the imperial defaults.
+            var unplaced = (SchSheetSymbol)HierarchyCreator.CreateSheetSymbolFromDocument(null,
+                new Dictionary<string, string> { { "DocumentPath", "/Board/Child.SchDoc" } }, client, HostObject.Create<IWorkspace>());
+            Assert.Equal(2, unplaced.GetEntries().Count());
+
             // With no interactive placement running, the symbol is registered at once.
             var view = HostObject.Create<ISCH_GraphicalViewInterface>();
             var objectEditor = HostObject.Create<IObjectGraphicalEditor>();

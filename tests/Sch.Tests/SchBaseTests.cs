@@ -32,6 +32,21 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void LiteralsKeepTheirApostrophesAndDecimalsBelowOneStayNumbers()
+        {
+            var evaluator = new Evaluator(false);
+            evaluator.Add("Half", "0.5");
+            evaluator.Add("More", "=Half+1");
+            evaluator.Add("Quote", "='it''s!' + 'x'");
+
+            var result = evaluator.Evaluate();
+
+            Assert.Equal("1.5", result["More"]);
+            // Inner apostrophes are kept as written, so the doubled one stays doubled.
+            Assert.Equal("it''s!x", result["Quote"]);
+        }
+
+        [Fact]
         public void MalformedAndRecursiveFormulasGiveErrorOrRawText()
         {
             var evaluator = new Evaluator(false);

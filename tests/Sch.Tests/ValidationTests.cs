@@ -139,6 +139,8 @@ namespace Sch.Tests
 
             Assert.False(NoErcsCollectiveInfo.And(marked, other).ShouldBeSuppressed(duplicate));
             Assert.False(NoErcsCollectiveInfo.And(marked, NoErcsCollectiveInfo.Empty).ShouldBeSuppressed(duplicate));
+            var suppressAll = NoErcsCollectiveInfo.Create(new[] { new NoErc(Melnotro.Sch.Layer2Base.Design.Layer2Id.Create(), new Melnotro.Sch.Layer2Base.Design.Geometry.Point(0, 0), new TErrorKind[0], "", true) });
+            Assert.True(NoErcsCollectiveInfo.And(suppressAll, marked).ShouldBeSuppressed(duplicate));
             Assert.True(NoErcsCollectiveInfo.Or(other, marked).ShouldBeSuppressed(duplicate));
         }
 

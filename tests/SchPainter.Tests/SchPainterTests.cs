@@ -241,6 +241,77 @@ namespace SchPainter.Tests
         }
 
         [Fact]
+        public void SheetWithAVisibleDotGridDrawsNoOutlineAroundThePaintedArea()
+        {
+            var context = NewContext();
+            HostObject.Answer(context.Preferences, "Get_VisibleGridStyle", TVisibleGrid.eVisGrid_Dot);
+            var noObjects = HostObject.Create<ISch_Iterator>();
+            HostObject.Answer(noObjects, "FirstSchObject", (object)null);
+            var sheet = NewObject<ISheet>(TObjectId.eSheet, "D1", 0, typeof(ISch_BasicContainer));
+            HostObject.Answer(sheet, "SchIterator_Create", noObjects);
+            HostObject.Answer(sheet, "GetState_AreaColor", 0x00FF00u);
+            HostObject.Answer(sheet, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
+            HostObject.Answer(sheet, "GetState_VisibleGridOn", true);
+            HostObject.Answer(sheet, "GetState_VisibleGridSize", 200000);
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, sheet), false, false);
+
+            using (var bitmap = Paint(context, true))
+            {
+                // Between two dots, 20 pixels apart, the sheet shows only its area colour.
+                Assert.All(new[] { 0, 1, 50, 98, 99 }, x => Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(x, 150).ToArgb()));
+                Assert.All(new[] { 100, 101, 198, 199 }, y => Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(50, y).ToArgb()));
+            }
+        }
+
+        [Fact]
+        public void AutoWireBeingPlacedDrawsItsLastSegment()
+        {
+            var context = NewContext();
+            var wire = NewObject<IWire>(TObjectId.eWire, "W1", 0x0000FF, typeof(ISchVirtualParametersContainer), typeof(IBasicContainer));
+            HostObject.Answer(wire, "GetState_AutoWire", true);
+            HostObject.Answer(wire, "GetState_VerticesCount", 3);
+            var vertices = new[] { new TLocation { X = 200000, Y = 1500000 }, new TLocation { X = 1000000, Y = 1500000 }, new TLocation { X = 1000000, Y = 500000 } };
+            HostObject.Answer(wire, "GetState_Vertex", args => vertices[(int)args[0] - 1]);
+
+            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, wire), false, false);
+
+            using (var bitmap = Paint(context))
+            {
+                // The placed segment runs along row 50, the pending one down column 100 to row 150.
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(50, 50).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(100, 140).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void PrintedShortDashedLinesRunningBackwardsAreStillDrawn()
+        {
+            var context = NewContext();
+            context.Settings.IsMetaFile = true;
+            foreach (var (id, style, from, to) in new[]
+                     {
+                         ("L1", TLineStyle.tlsDash, new TLocation { X = 600000, Y = 1000000 }, new TLocation { X = 200000, Y = 1000000 }),
+                         ("L2", TLineStyle.tlsDashDot, new TLocation { X = 1500000, Y = 600000 }, new TLocation { X = 1500000, Y = 200000 }),
+                     })
+            {
+                var line = NewObject<ISchLine>(TObjectId.eLine, id, 0x0000FF);
+                HostObject.Answer(line, "GetState_LineWidth", TSize.Tiny);
+                HostObject.Answer(line, "GetState_LineStyle", style);
+                HostObject.Answer(line, "GetState_Location", from);
+                HostObject.Answer(line, "GetState_Corner", to);
+                DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, line), false, false);
+            }
+
+            using (var bitmap = Paint(context, true))
+            {
+                // Each line is shorter than one dash period, so it is printed as a single stroke.
+                Assert.Contains(new[] { 99, 100, 101 }, y => bitmap.GetPixel(40, y).ToArgb() != Color.White.ToArgb());
+                Assert.Contains(new[] { 149, 150, 151 }, x => bitmap.GetPixel(x, 160).ToArgb() != Color.White.ToArgb());
+            }
+        }
+
+        [Fact]
         public void LibraryFillsItsWorkspaceInItsAreaColourUnderItsObjects()
         {
             var context = NewContext();

@@ -209,6 +209,19 @@ namespace SimDashboard.Tests
             }
         }
 
+        [Fact]
+        public void NodeListStartsWithGroundBeforeTheAdvancedSettingsAreSet()
+        {
+            var repository = new DataRepository(new DXP.ServerDocumentReference(HostObject.Create<IServerDocument>()));
+            var model = repository.ConstructModel();
+            var analysis = new AnalysisViewModel(model.AnalysisSetupStep, model, repository);
+            var updater = new SimulationModelUpdater(null) { Repository = repository, SimulationModel = model, AnalysisViewModel = analysis };
+
+            updater.UpdateAnalyzesNodeList();
+
+            Assert.Equal(new[] { "0" }, analysis.OperationPointSimulation.Nodes);
+        }
+
         private static System.Tuple<AnalysisViewModel, SimulationDashboardConfigManager> Dashboard()
         {
             var repository = new DataRepository(new DXP.ServerDocumentReference(HostObject.Create<IServerDocument>()));

@@ -96,6 +96,12 @@ namespace Simulation.Tests
             editor.OpenQueryHelperCommand.Execute(null);
             Assert.Equal("IsNet And OnTop", power.Expression);
             Assert.True(editor.CanCommitChanged);
+
+            // With no scope selected, neither query dialog changes anything.
+            editor.CurrentItem = null;
+            editor.OpenQueryHelperCommand.Execute(null);
+            editor.OpenQueryBuilderCommand.Execute(null);
+            Assert.Equal("IsNet And OnTop", power.Expression);
         }
 
         [Fact]

@@ -222,8 +222,14 @@ namespace Simulation.Tests
             Assert.Equal((uint)3, model.Priority);
 
             var from = new AdvancedScopeExpressionModel(new ExpressionScopeData("Power", "InNetClass('Power')", true, false, false), editing);
+            var to = new AdvancedScopeExpressionModel(new ExpressionScopeData("Board", "OnLayer('Top')", true, false, false), editing);
+            Assert.StartsWith("power|3|||", model.GetRuleValues());
             model.FromScope = from;
             Assert.Same(from.Data, group.ScopeDataFrom);
+            // The row's search text follows new scopes.
+            Assert.StartsWith("power|3|InNetClass('Power')||", model.GetRuleValues());
+            model.ToScope = to;
+            Assert.StartsWith("power|3|InNetClass('Power')|OnLayer('Top')|", model.GetRuleValues());
             Assert.Empty(validated);
             from.Expression = "InNet('VCC')";
             Assert.Equal(ValidationKind.Expression, Assert.Single(validated));
