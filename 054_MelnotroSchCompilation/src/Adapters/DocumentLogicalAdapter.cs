@@ -113,15 +113,7 @@ namespace Melnotro.Sch.Compilation.Adapters
                 foreach (var netItemAdapter in netItemAdaptersCollector.GetNetItemAdapters().Values)
                 {
                     documentObjectsList.Add(netItemAdapter);
-                }
 
-                foreach (var netItemAdapter in netItemAdaptersCollector.GetRemovedNetItemAdapters().Values)
-                {
-                    documentObjectsList.Add(netItemAdapter);
-                }
-
-                foreach (var netItemAdapter in netItemAdaptersCollector.GetNetItemAdapters().Values)
-                {
                     if (netItemAdapter is NetItemPortAdapter netItemPortAdapter)
                     {
                         // Maps are created lazily, so they stay null when no live port or sheet
@@ -148,6 +140,11 @@ namespace Melnotro.Sch.Compilation.Adapters
                         sheetEntriesMap[netItemSheetEntryAdapter.SheetEntry.Id] = netItemSheetEntryAdapter;
                         continue;
                     }
+                }
+
+                foreach (var netItemAdapter in netItemAdaptersCollector.GetRemovedNetItemAdapters().Values)
+                {
+                    documentObjectsList.Add(netItemAdapter);
                 }
 
                 // Only cross sheet connectors and ports are re-sorted, each within its own object

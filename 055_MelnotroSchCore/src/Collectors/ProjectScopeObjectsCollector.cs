@@ -124,18 +124,11 @@ namespace Melnotro.Sch.Core.Collectors
 
         private void RemoveNetLabelBusCollector(string text, NetLabelsCollector collector)
         {
-            Layer2Id schematicId = collector.SchematicId;
-            var emptied = new List<BusSignals>();
-            foreach(var pair in netLabelBusFormatCollectors)
+            // Bus formats are keyed by their text, ignoring case.
+            var key = BusSignals.CreateFromNonBusLabel(text);
+            if(netLabelBusFormatCollectors.TryGetValue(key, out var schIds) && schIds.Remove(collector.SchematicId) && schIds.Count == 0)
             {
-                if(string.Equals(pair.Key.RawText, text, StringComparison.OrdinalIgnoreCase) && pair.Value.Remove(schematicId) && pair.Value.Count == 0)
-                {
-                    emptied.Add(pair.Key);
-                }
-            }
-            foreach(var busSignals in emptied)
-            {
-                netLabelBusFormatCollectors.Remove(busSignals);
+                netLabelBusFormatCollectors.Remove(key);
             }
         }
 

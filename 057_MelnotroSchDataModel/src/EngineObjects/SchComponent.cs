@@ -457,22 +457,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         /// </summary>
         public void MarkStyleEntryInStyleTable()
         {
-            MarkFontEntries(DataObject);
-        }
-
-        private static void MarkFontEntries(SchDataObject dataObject)
-        {
-            dataObject.MarkFontEntryInFontTable();
-            if (dataObject is SchDataContainer container)
-            {
-                for (int i = 0; i < container.Count(); i++)
-                {
-                    if (container.GetAt(i) is SchDataObject child)
-                    {
-                        MarkFontEntries(child);
-                    }
-                }
-            }
+            DataObject.MarkFontEntryInFontTable();
         }
 
         #endregion
