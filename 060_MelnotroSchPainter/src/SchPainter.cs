@@ -20,6 +20,13 @@ namespace Melnotro.Sch.Painter
     {
         public SchPainterContext Context { get; } = new SchPainterContext();
 
+        /// <summary>
+        /// The kinds drawn one by one after a document: all but those the document's own drawing
+        /// takes (the spatial kinds, the border, comments and the template, which it draws only when shown).
+        /// </summary>
+        private static readonly TObjectSet PlacedObjects = new TObjectSet(Enum.GetValues(typeof(TObjectId)).Cast<TObjectId>()
+            .Except(SchematicConstants.SpatialObjects.Concat(new[] { TObjectId.eBorder, TObjectId.eComment, TObjectId.eThread, TObjectId.eTemplate })));
+
         public SchPainter(IHotSpotArrayFactory hotSpotArrayFactory, ISch_FontManager fontManager, bool isMetafile)
         {
             Context.Init(hotSpotArrayFactory, fontManager);
@@ -71,17 +78,16 @@ namespace Melnotro.Sch.Painter
         /// <summary>
         /// Draws the object over the virtual rectangle and writes it as an SVG file. The drawing is
         /// rendered through GDI and embedded as one PNG image: no vector SVG back-end is in the tree.
-        /// A document draws only the kinds SchematicConstants.SpatialObjects names; as the host
-        /// does, each other object placed on it (of a component, its current part's) is drawn one
-        /// by one after it.
+        /// A document draws only the kinds SchematicConstants.SpatialObjects names, with its border,
+        /// comments and template; as the host does, each other object placed on it (of a
+        /// component, its current part's) is drawn one by one after it.
         /// </summary>
         public void Export_ToSvg(IGraphicalObject graphicalObject, string fileName)
         {
             Export_ToScreen_Show(graphicalObject, TDrawQuality.eDefaultDraw, false, false, false);
-            var placedObjects = new TObjectSet(Enum.GetValues(typeof(TObjectId)).Cast<TObjectId>().Except(SchematicConstants.SpatialObjects));
             DrawGraphObjectBase.IterateContainer(graphicalObject as ISch_BasicContainer,
                 x => DrawGraphObjectBase.Export_ToScreen_Show(Context, DrawObjectInfo.GetObjectInfo(Context, x as IGraphicalObject), false, false),
-                placedObjects, TIterationDepth.eProcessAllLevels, true);
+                PlacedObjects, TIterationDepth.eProcessAllLevels, true);
             var area = Context.Settings.VirtualRect;
             int width = Math.Max(1, (int)Math.Round((area.Right - area.Left) * Context.Settings.ZoomFactor));
             int height = Math.Max(1, (int)Math.Round((area.Top - area.Bottom) * Context.Settings.ZoomFactor));
