@@ -5,6 +5,19 @@ namespace PDNAnalyzer.Common
     internal static class BoardUtils
     {
         /// <summary>
+        /// Half the side of the square zoomed to around a place, in board coordinates.
+        /// </summary>
+        private const int ZoomRange = 2000000;
+
+        /// <summary>
+        /// Zooms the board view to the square around the point.
+        /// </summary>
+        public static void ZoomAround(IPCB_Board board, int x, int y)
+        {
+            board.GraphicalView_ZoomOnRect(x - ZoomRange, y - ZoomRange, x + ZoomRange, y + ZoomRange);
+        }
+
+        /// <summary>
         /// The via or pad at the point whose layers reach from the start layer to the end layer (in the order of
         /// the layer stack, given by V7 layer ID); a pad reaches every layer. Null when there is none.
         /// </summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using PDNAnalyzer.Common;
 using PDNAnalyzer.Data;
 using PDNAnalyzer.Data.Settings;
 
@@ -16,11 +17,6 @@ namespace PDNAnalyzer.Source_Code.WorstCasesHighlighting
             Reset,
             NotReset
         }
-
-        /// <summary>
-        /// Half the side of the square zoomed to around a place, in board coordinates.
-        /// </summary>
-        private const int NavigationRange = 2000000;
 
         private readonly List<Location> locations = new List<Location>();
 
@@ -52,6 +48,9 @@ namespace PDNAnalyzer.Source_Code.WorstCasesHighlighting
         {
             locations.Clear();
             bool voltage = Simulator.Settings.Visualisation.LoadMeshKind == VisualisationSettings.LoadMeshType.Voltage;
+            int xOrigin = Simulator.Board.GetState_XOrigin(), yOrigin = Simulator.Board.GetState_YOrigin();
+            bool wholeDesign = HighlightingSettings.ScopeFrom == WorstCasesHighlightingSettings.Scope.Design;
+            PCB.CoordRect view = wholeDesign ? default : PCB.IPCB_BoardHelper.GraphicalView_ViewportRect(Simulator.Board);
             foreach (JsonResultChild child in Simulator.SimulateResult.JsonResult.Children)
             {
                 List<double> values = voltage ? child.Voltage : child.CurrentDensity;
@@ -59,11 +58,11 @@ namespace PDNAnalyzer.Source_Code.WorstCasesHighlighting
                 {
                     var location = new Location
                     {
-                        X = EDP.Utils.MilsToCoord(child.Vertices[i][0]) + Simulator.Board.GetState_XOrigin(),
-                        Y = EDP.Utils.MilsToCoord(child.Vertices[i][1]) + Simulator.Board.GetState_YOrigin(),
+                        X = EDP.Utils.MilsToCoord(child.Vertices[i][0]) + xOrigin,
+                        Y = EDP.Utils.MilsToCoord(child.Vertices[i][1]) + yOrigin,
                         Value = values[i]
                     };
-                    if (HighlightingSettings.ScopeFrom == WorstCasesHighlightingSettings.Scope.Design || InView(location))
+                    if (wholeDesign || InView(location, view))
                     {
                         locations.Add(location);
                     }
@@ -119,13 +118,11 @@ namespace PDNAnalyzer.Source_Code.WorstCasesHighlighting
                 return;
             }
             Location location = locations[CurrentLocationIndex];
-            Simulator.Board.GraphicalView_ZoomOnRect(location.X - NavigationRange, location.Y - NavigationRange,
-                location.X + NavigationRange, location.Y + NavigationRange);
+            BoardUtils.ZoomAround(Simulator.Board, location.X, location.Y);
         }
 
-        private bool InView(Location location)
+        private static bool InView(Location location, PCB.CoordRect view)
         {
-            PCB.CoordRect view = PCB.IPCB_BoardHelper.GraphicalView_ViewportRect(Simulator.Board);
             return location.X >= System.Math.Min(view.X1, view.X2) && location.X <= System.Math.Max(view.X1, view.X2)
                 && location.Y >= System.Math.Min(view.Y1, view.Y2) && location.Y <= System.Math.Max(view.Y1, view.Y2);
         }

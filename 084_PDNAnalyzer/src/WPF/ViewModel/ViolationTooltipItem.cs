@@ -1,3 +1,5 @@
+using PDNAnalyzer.Common;
+
 namespace PDNAnalyzer.WPF.ViewModel
 {
     /// <summary>
@@ -5,11 +7,6 @@ namespace PDNAnalyzer.WPF.ViewModel
     /// </summary>
     public class ViolationTooltipItem : ViewModelBase
     {
-        /// <summary>
-        /// Half the side of the square zoomed to, in board coordinates.
-        /// </summary>
-        private const int ZoomRange = 2000000;
-
         public ViolationTooltipItem(SimulatorManager simulator, string description, int x, int y)
         {
             Simulator = simulator;
@@ -28,7 +25,7 @@ namespace PDNAnalyzer.WPF.ViewModel
 
         public void ZoomToViolation()
         {
-            Simulator.Board.GraphicalView_ZoomOnRect(X - ZoomRange, Y - ZoomRange, X + ZoomRange, Y + ZoomRange);
+            BoardUtils.ZoomAround(Simulator.Board, X, Y);
         }
     }
 }

@@ -313,27 +313,31 @@ namespace PDNAnalyzer.SimulationEngine
             }
             iterator.AddFilter_ObjectSet(new TObjectSet(TObjectId.eViaObject));
             var vias = new List<IPCB_Via>();
+            var viasPerNet = new Dictionary<string, int>();
             for (IPCB_Primitive primitive = iterator.FirstPCBObject(); primitive != null; primitive = iterator.NextPCBObject())
             {
                 if (primitive is IPCB_Via via && via.GetState_Net() != null && netCurrents.ContainsKey(via.GetState_Net().GetState_Name()))
                 {
                     vias.Add(via);
+                    viasPerNet.TryGetValue(via.GetState_Net().GetState_Name(), out int count);
+                    viasPerNet[via.GetState_Net().GetState_Name()] = count + 1;
                 }
             }
             board.BoardIterator_Destroy(ref iterator);
 
             double wallThickness = EDP.Utils.MilsToCoord(simulator.Settings.Conductors.ViaWallThickness);
+            int xOrigin = board.GetState_XOrigin(), yOrigin = board.GetState_YOrigin();
             foreach (IPCB_Via via in vias)
             {
                 string net = via.GetState_Net().GetState_Name();
-                double current = netCurrents[net] / vias.Count(x => x.GetState_Net().GetState_Name() == net);
+                double current = netCurrents[net] / viasPerNet[net];
                 double wallArea = Math.PI * Meters(via.GetState_HoleSize()) * Meters(wallThickness);
                 netVoltages.TryGetValue(net, out double voltage);
                 result.CsvViasResult.ViasResult.Add(new CsvViaResultItem
                 {
                     Net = net,
-                    LocationX = EDP.Utils.CoordToMils(via.GetState_XLocation() - board.GetState_XOrigin()),
-                    LocationY = EDP.Utils.CoordToMils(via.GetState_YLocation() - board.GetState_YOrigin()),
+                    LocationX = EDP.Utils.CoordToMils(via.GetState_XLocation() - xOrigin),
+                    LocationY = EDP.Utils.CoordToMils(via.GetState_YLocation() - yOrigin),
                     StartLayer = via.GetState_StartLayer()?.GetState_LayerName(),
                     EndLayer = via.GetState_StopLayer()?.GetState_LayerName(),
                     StartLayerVoltage = voltage,

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using PDNA.DataModel;
@@ -55,26 +56,26 @@ namespace PDNAnalyzer.Source_Code.Report.Parts
                 ReportUtils.ReplaceSignature(ref html, InReportSignatureDiagramPlace, diagram);
 
                 string id = ReportUtils.GetNetworkStringID(network);
-                InsertTable(ref html, "WorstMargins", "Worst Margins", new ResultTableNetworkDetailsWorstMargins(simulator, network, "WorstMargins" + id), true);
+                InsertTable(ref html, "WorstMargins", id, "Worst Margins", tableId => new ResultTableNetworkDetailsWorstMargins(simulator, network, tableId), true);
                 bool details = settings.NeedDetailedAnalysisResults;
-                InsertTable(ref html, "ListOfViolations", "List of Violations", new ResultTableNetworkDetailsListOfViolations(simulator, network, "ListOfViolations" + id), details);
-                InsertTable(ref html, "VoltageSourcePerformanceSummary", "Voltage Source Performance Summary",
-                    new ResultTableNetworkDetailsVoltageSourcePerformanceSummary(simulator, network, "VoltageSourcePerformanceSummary" + id), details);
-                InsertTable(ref html, "VoltageSourcePinVoltageCurrentDetails", "Voltage Source Pin Voltage / Current Details",
-                    new ResultTableNetworkDetailsVoltageSourcePinVoltageCurrentDetails(simulator, network, "VoltageSourcePinVoltageCurrentDetails" + id), details);
-                InsertTable(ref html, "LoadPerformanceSummary", "Load Performance Summary",
-                    new ResultTableNetworkDetailsLoadPerformanceSummary(simulator, network, "LoadPerformanceSummary" + id), details);
-                InsertTable(ref html, "LoadPinVoltageCurrentDetails", "Load Pin Voltage / Current Details",
-                    new ResultTableNetworkDetailsLoadPinVoltageCurrentDetails(simulator, network, "LoadPinVoltageCurrentDetails" + id), details);
-                InsertTable(ref html, "SeriesElementPerformanceSummary", "Series Element Performance Summary",
-                    new ResultTableNetworkDetailsSeriesElementPerformanceSummary(simulator, network, "SeriesElementPerformanceSummary" + id), details);
-                InsertTable(ref html, "SeriesElementPinVoltageCurrentDetails", "Series Element Pin Voltage / Current Details",
-                    new ResultTableNetworkDetailsSeriesElementPinVoltageCurrentDetails(simulator, network, "SeriesElementPinVoltageCurrentDetails" + id), details);
-                InsertTable(ref html, "FailedViaSummary", "Failed Via Summary", new ResultTableNetworkDetailsFailedViaSummary(simulator, network, "FailedViaSummary" + id), details);
-                InsertTable(ref html, "ExcessiveNonViaCurrentDensity", "Excessive Non-Via Current Density",
-                    new ResultTableNetworkDetailsExcessiveNonViaCurrentDensity(simulator, network, "ExcessiveNonViaCurrentDensity" + id), details);
-                InsertTable(ref html, "ComponentDefinitionSummary", "Component Definition Summary",
-                    new ResultTableNetworkDetailsComponentDefinitionSummary(simulator, network, "ComponentDefinitionSummary" + id), details);
+                InsertTable(ref html, "ListOfViolations", id, "List of Violations", tableId => new ResultTableNetworkDetailsListOfViolations(simulator, network, tableId), details);
+                InsertTable(ref html, "VoltageSourcePerformanceSummary", id, "Voltage Source Performance Summary",
+                    tableId => new ResultTableNetworkDetailsVoltageSourcePerformanceSummary(simulator, network, tableId), details);
+                InsertTable(ref html, "VoltageSourcePinVoltageCurrentDetails", id, "Voltage Source Pin Voltage / Current Details",
+                    tableId => new ResultTableNetworkDetailsVoltageSourcePinVoltageCurrentDetails(simulator, network, tableId), details);
+                InsertTable(ref html, "LoadPerformanceSummary", id, "Load Performance Summary",
+                    tableId => new ResultTableNetworkDetailsLoadPerformanceSummary(simulator, network, tableId), details);
+                InsertTable(ref html, "LoadPinVoltageCurrentDetails", id, "Load Pin Voltage / Current Details",
+                    tableId => new ResultTableNetworkDetailsLoadPinVoltageCurrentDetails(simulator, network, tableId), details);
+                InsertTable(ref html, "SeriesElementPerformanceSummary", id, "Series Element Performance Summary",
+                    tableId => new ResultTableNetworkDetailsSeriesElementPerformanceSummary(simulator, network, tableId), details);
+                InsertTable(ref html, "SeriesElementPinVoltageCurrentDetails", id, "Series Element Pin Voltage / Current Details",
+                    tableId => new ResultTableNetworkDetailsSeriesElementPinVoltageCurrentDetails(simulator, network, tableId), details);
+                InsertTable(ref html, "FailedViaSummary", id, "Failed Via Summary", tableId => new ResultTableNetworkDetailsFailedViaSummary(simulator, network, tableId), details);
+                InsertTable(ref html, "ExcessiveNonViaCurrentDensity", id, "Excessive Non-Via Current Density",
+                    tableId => new ResultTableNetworkDetailsExcessiveNonViaCurrentDensity(simulator, network, tableId), details);
+                InsertTable(ref html, "ComponentDefinitionSummary", id, "Component Definition Summary",
+                    tableId => new ResultTableNetworkDetailsComponentDefinitionSummary(simulator, network, tableId), details);
                 networksHtml += html;
             }
             htmlReport = htmlReport.Insert(insertPoint, networksHtml);
@@ -82,9 +83,9 @@ namespace PDNAnalyzer.Source_Code.Report.Parts
         }
 
         /// <summary>
-        /// A table left out clears its place.
+        /// A table left out clears its place and is not built.
         /// </summary>
-        private static void InsertTable(ref string html, string key, string name, ResultTable table, bool included)
+        private static void InsertTable(ref string html, string key, string id, string name, Func<string, ResultTable> create, bool included)
         {
             string place = "<!--" + TableSignaturePrefix + key + "_TablePlace-->";
             if (!included)
@@ -92,7 +93,7 @@ namespace PDNAnalyzer.Source_Code.Report.Parts
                 ReportUtils.ReplaceSignature(ref html, place, "");
                 return;
             }
-            table.InsertIntoReport(ref html, name, TableSignaturePrefix + key + "_TableID", place, ResultTableToHTML.TemplateType.Sortered);
+            create(key + id).InsertIntoReport(ref html, name, TableSignaturePrefix + key + "_TableID", place, ResultTableToHTML.TemplateType.Sortered);
         }
     }
 }

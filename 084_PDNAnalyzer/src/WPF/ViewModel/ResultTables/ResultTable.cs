@@ -106,7 +106,7 @@ namespace PDNAnalyzer.WPF.ViewModel.ResultTables
                 return;
             }
             Header.Sotring.AddColumn(column, incrementalSorting);
-            List<Line> sorted = Lines.OrderBy(x => x, Comparer<Line>.Create((a, b) => Header.Sotring.Compare(a.Texts, b.Texts))).ToList();
+            List<Line> sorted = Lines.OrderBy(x => x.Texts, Comparer<IList<string>>.Create(Header.Sotring.Compare)).ToList();
             Lines.Clear();
             Lines.AddRange(sorted);
         }
