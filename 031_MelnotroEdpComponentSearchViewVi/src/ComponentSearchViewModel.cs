@@ -129,12 +129,9 @@ namespace Melnotro.Edp.ComponentSearch.View.ViewModels
                 // While RefreshAvailableWorkSpaces is still loading, a read returns an empty list
                 // instead of waiting, and the change is announced when loading ends. Before loading
                 // starts it returns the field as it is, which may still be null.
-                if (workSpacesLoadingStarted)
+                if (workSpacesLoadingStarted && !workSpacesLoaded)
                 {
-                    if (!workSpacesLoaded)
-                    {
-                        return availableWorkSpaces ?? new List<WorkspaceInfoViewModel>();
-                    }
+                    return availableWorkSpaces ?? new List<WorkspaceInfoViewModel>();
                 }
 
                 return availableWorkSpaces;

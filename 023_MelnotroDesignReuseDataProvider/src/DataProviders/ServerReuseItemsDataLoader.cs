@@ -269,17 +269,10 @@ namespace Melnotro.DesignReuse.DataProvider.DataProviders
                     {
                         createdItem = ReuseItemFactory.CreateManagedSnippet(itemRevision, vaultGuid);
                     }
-                    else if (itemRevision.IsReuseBlock())
+                    else
                     {
                         var snippets = GetSnippetsForReuseBlock(itemRevision.GetGUID(), vaultGuid);
                         createdItem = ReuseItemFactory.CreateReuseBlock(itemRevision, vaultGuid, snippets);
-                    }
-                    else 
-                    {
-                        // Revisions that are neither a snippet nor a reuse block get no folder
-                        // entry. They are skipped before GetOrCreateServerFolder, so no folder
-                        // is created for them.
-                        continue;
                     }
                     
                     serverFolder.ReuseItems.Add(createdItem);

@@ -30,12 +30,14 @@ namespace Melnotro.SimData.DocumentViews.ViewModels
 			using (Measurements.DeclareSuppressChangeEventsBlock())
 			{
 				Measurements.Clear();
-				for (var i = 0; i < (chart?.GetProperty_ExpressionCount() ?? 0); i++)
+				var expressionCount = chart?.GetProperty_ExpressionCount() ?? 0;
+				for (var i = 0; i < expressionCount; i++)
 				{
 					var info = chart.GetProperty_Measurements(i);
 					var expression = chart.GetProperty_Expression(i);
 					var measurement = new ExpressionMeasurement { Name = string.IsNullOrEmpty(expression.Name) ? expression.ExpressionY : expression.Name };
-					for (var j = 0; j < (info?.GetMeasurementCount() ?? 0); j++)
+					var measurementCount = info?.GetMeasurementCount() ?? 0;
+					for (var j = 0; j < measurementCount; j++)
 						measurement.Values.Add(new ExpressionMeasurement.ValueInfo { Name = info.GetMeasurementName(j), Value = info.GetMeasurementValue(j) });
 					if (measurement.Values.Count > 0)
 						Measurements.Add(measurement);

@@ -22,38 +22,34 @@ namespace Melnotro.ConstraintsManager.UI.Views.Constraints
             Title = dataContext.IsEditMode ? "Edit " + dataContext.Name : "Add " + (dataContext.Type == ConstraintSetType.Group ? "Group" : DialogType);
             DataContext = dataContext;
             this.viewModel = dataContext;
-            // Subscribes once per dialog; each closing path below unsubscribes, so every path that
-            // sets DialogResult has to keep that call.
+            // Subscribes once per dialog; OnClosed unsubscribes on every closing path.
             viewModel.SubscribeNotifications();
         }
 
         private void OnOkClick(object sender, RoutedEventArgs e)
         {
             DialogResult = true;
-            viewModel.UnSubscribeNotifications();
         }
 
         private void OnCancelClick(object sender, RoutedEventArgs e)
         {
             DialogResult = false;
-            viewModel.UnSubscribeNotifications();
         }
 
         /// <summary>
-        /// Escape closes as Cancel and unsubscribes in the same way, because PreviewKeyDown sees
-        /// the key before the child controls do.
+        /// Escape closes as Cancel, because PreviewKeyDown sees the key before the child controls
+        /// do.
         /// </summary>
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)
             {
                 DialogResult = false;
-                viewModel.UnSubscribeNotifications();
             }
         }
 
         /// <summary>
-        /// Closing with the window's close button sets no DialogResult, so unsubscribe here as well.
+        /// Every close, by a button that sets DialogResult or by the window's close button, ends here.
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {

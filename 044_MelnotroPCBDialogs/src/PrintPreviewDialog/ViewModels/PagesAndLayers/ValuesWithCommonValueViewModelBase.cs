@@ -131,12 +131,7 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.ViewModels.PagesAndLayers
             Boolean   allEqual    = values.Skip(1).All(x => values[ 0 ].Equals(x));
             // This bypasses the CommonState setter, so a refresh does not write the result back
             // to every property.
-            TState newState = allEqual ? values[ 0 ] : this.DefaultValue;
-            if (Object.Equals(this.commonState, newState))
-                return;
-
-            this.commonState = newState;
-            this.OnPropertyChanged(nameof(this.CommonState));
+            this.Set(ref this.commonState, allEqual ? values[ 0 ] : this.DefaultValue, nameof(this.CommonState));
         }
     }
 }
