@@ -39,15 +39,15 @@ namespace Melnotro.VariantManager.DataModel.Objects
         /// marks each one predefined.
         /// </summary>
         public static VariantPart Fitted { get; } = 
-            new VariantPart(Resources.ComponentsView_Predefined_Fitted, VariationKind.Fitted);
+            new VariantPart(Resources.ComponentsView_Predefined_Fitted, VariationKind.Fitted, true);
         public static VariantPart NotFitted { get; } = 
-            new VariantPart(Resources.ComponentsView_Predefined_NotFitted, VariationKind.NotFitted);
+            new VariantPart(Resources.ComponentsView_Predefined_NotFitted, VariationKind.NotFitted, true);
         public static VariantPart AlternatePart { get; } = 
-            new VariantPart(Resources.ComponentsView_Predefined_AlternatePart, VariationKind.AlternatePart);
+            new VariantPart(Resources.ComponentsView_Predefined_AlternatePart, VariationKind.AlternatePart, true);
         /// <summary>
         /// Kind is the enum's zero value and the name is empty.
         /// </summary>
         public static VariantPart EmptyPart { get; } = 
-            new VariantPart(string.Empty, default(VariationKind));
+            new VariantPart(string.Empty, default(VariationKind), true);
     }
 }
