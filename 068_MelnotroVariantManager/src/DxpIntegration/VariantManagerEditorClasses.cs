@@ -173,6 +173,7 @@ namespace Melnotro.VariantManager.DxpIntegration
         {
             this.WpfHost.ChildChanged -= this.WpfHost_ChildChanged;
             UnsubscribeKeyDown(this.WpfHost.Child);
+            base.OnClosed(e);
         }
 
         private void UnsubscribeKeyDown(object element)
@@ -264,11 +265,11 @@ namespace Melnotro.VariantManager.DxpIntegration
         {
             get => this.document;
 
-            // Setting the same instance is ignored; otherwise the old document is detached before
-            // the new one is attached.
+            // Setting the same instance is ignored while attached; otherwise the old document is
+            // detached before the new one is attached.
             set
             {
-                if (ReferenceEquals(this.document, value))
+                if (ReferenceEquals(this.document, value) && this.isAttached)
                 {
                     return;
                 }
