@@ -69,14 +69,14 @@ namespace Melnotro.VariantManager.IppIntegration.Adapters
         public string GetState_Value()
         {
             // A not-fitted part has no values to show, whatever its parameters hold.
-            if (variantPart.Kind == VariationKind.NotFitted)
+            if (variantPart?.Kind == VariationKind.NotFitted)
             {
                 return string.Empty;
             }
 
             // An alternate-fitted part that does not override this parameter inherits the
             // component's original value.
-            if (variantPart.Kind == VariationKind.AlternateFitted && parameter == null)
+            if (variantPart?.Kind == VariationKind.AlternateFitted && parameter == null)
             {
                 return GetState_OriginalValue();
             }
@@ -127,7 +127,7 @@ namespace Melnotro.VariantManager.IppIntegration.Adapters
             }
 
             // A fit-varied part without its own copy of this parameter cannot be edited.
-            if (variantPart.Kind == VariationKind.FitVaried && parameter == null)
+            if (variantPart?.Kind == VariationKind.FitVaried && parameter == null)
             {
                 return false;
             }
@@ -137,7 +137,7 @@ namespace Melnotro.VariantManager.IppIntegration.Adapters
 
         public bool GetState_IsNotFittedVariant()
         {
-            return variantPart.Kind == VariationKind.NotFitted;
+            return variantPart?.Kind == VariationKind.NotFitted;
         }
 
         public IParameter GetOriginalParameter()
