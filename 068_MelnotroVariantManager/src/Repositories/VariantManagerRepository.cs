@@ -942,16 +942,13 @@ namespace Melnotro.VariantManager.Repositories
                     return !string.Equals(firstParameter?.Value, actualParameter?.Value, StringComparison.OrdinalIgnoreCase);
                 }
 
-                // Before any part is recorded, isComponentFitted is false, so a first mapped part
-                // that is fitted returns true here. A fitted first part never reaches the
-                // assignment below.
-                if (isComponentFitted != currentPartFitted)
+                // This check applies only once a reference part has been recorded.
+                if (firstPart != null && isComponentFitted != currentPartFitted)
                 {
                     return true;
                 }
 
-                // Only a part that is not fitted is recorded here as the reference part, because a
-                // fitted one already returned above.
+                // The first non-null mapped part is recorded here as the reference part.
                 if (part != null && firstPart == null)
                 {
                     firstPart = part;
@@ -1177,16 +1174,21 @@ namespace Melnotro.VariantManager.Repositories
             try
             {
                 // When the project file is not on disk, the data goes to the user's Documents
-                // folder under the project file name instead.
+                // folder under the project file name instead, unless a file of that name is
+                // already there.
                 if (!File.Exists(projectFilePath))
                 {
-                    quickReportDataFilePath = Path.Combine(
+                    var documentsFilePath = Path.Combine(
                        Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                        Path.GetFileName(projectFilePath));
+                    if (!File.Exists(documentsFilePath))
+                    {
+                        quickReportDataFilePath = documentsFilePath;
+                    }
                 }
 
-                // OpenOrCreate does not truncate, so an existing longer file could keep stale
-                // trailing bytes.
+                // The file is new or empty here, so OpenOrCreate, which does not truncate, leaves
+                // no stale trailing bytes.
                 using (var writer = new FileStream(quickReportDataFilePath, FileMode.OpenOrCreate))
                 using (var quickReportDataFileStream = new StreamWriter(writer))
                 {
@@ -1573,7 +1575,7 @@ namespace Melnotro.VariantManager.Repositories
         }
 
         /// <summary>
-        /// ItemGuid and RevisionGuid are both set from GetItemGUID.
+        /// ItemGuid is set from GetItemGUID and RevisionGuid from GetGUID.
         /// </summary>
         private VariantPart GetManagedVariant(IModelComponent sourceComponent, ILibraryInterface libraryInterface, IEDMS_Vault vault, IULB_ItemRevision revision, TManagedComponentRevision libraryComponent)
         {
@@ -1581,7 +1583,7 @@ namespace Melnotro.VariantManager.Repositories
             VariantPart variant = new VariantPart(revision.GetHRID(), VariationKind.Alternate);
             variant.VaultGuid = vault.GetVaultGUID();
             variant.ItemGuid = revision.GetItemGUID();
-            variant.RevisionGuid = revision.GetItemGUID();
+            variant.RevisionGuid = revision.GetGUID();
             variant.SymbolReference = revision.GetHRID();
             variant.DesignItemId = revision.GetHRID();
             variant.LibraryIdentifier = componentDisplayPath;
