@@ -626,6 +626,14 @@ namespace Melnotro.VariantManager.Services
             {
                 group.IsMissing = true;
                 groupType?.Groups.Remove(group);
+                if (groupType != null)
+                {
+                    foreach (var channel in groupType.Groups.OfType<Group>().Where(x => x.Identity == group.Identity).ToList())
+                    {
+                        channel.IsMissing = true;
+                        groupType.Groups.Remove(channel);
+                    }
+                }
             }
         }
 
@@ -647,17 +655,21 @@ namespace Melnotro.VariantManager.Services
 
             foreach (var newComponent in newGroup.Components)
             {
-                // Already updated through another group, so it is only kept here and not updated
-                // again.
+                // Already updated through another group, so it is kept or added here and not
+                // updated again.
                 if (synchronizedComponents.Contains(newComponent.Identity))
                 {
-                    oldComponentMap.Remove(newComponent.Identity);
+                    if (!oldComponentMap.Remove(newComponent.Identity) && addedComponents.ContainsKey(newComponent.Identity))
+                    {
+                        group.AddComponent(addedComponents[newComponent.Identity]);
+                    }
                     continue;
                 }
 
                 if (oldComponentMap.ContainsKey(newComponent.Identity))
                 {
                     SynchronizeComponentProperties(oldComponentMap[newComponent.Identity], newComponent);
+                    addedComponents[newComponent.Identity] = oldComponentMap[newComponent.Identity];
                     oldComponentMap.Remove(newComponent.Identity);
                     synchronizedComponents.Add(newComponent.Identity);
                 }
