@@ -29,9 +29,11 @@ namespace Melnotro.VariantManager.UI.ContentTemplateSelector {
             }
 
             DataTemplate result = element?.TryFindResource(nameTemplate) as DataTemplate;
-            // Null is cached too, so a template not found on the first lookup stays null for later
-            // calls even after it becomes reachable.
-            cacheDataTemplates.Add(nameTemplate, result);
+            // Null is not cached, so a template not found on one lookup is looked up again on
+            // later calls.
+            if (result != null) {
+                cacheDataTemplates.Add(nameTemplate, result);
+            }
 
             return result;
         }
