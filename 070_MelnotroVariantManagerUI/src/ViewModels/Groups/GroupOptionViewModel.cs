@@ -32,7 +32,7 @@ namespace Melnotro.VariantManager.UI.ViewModels.Groups
         }
 
         /// <summary>
-        /// For the shared custom option: the option that a customised cell came from.
+        /// For a cell's custom option: the option that the customised cell came from.
         /// </summary>
         public IOption OriginalCustomOption { get; set; }
 

@@ -128,8 +128,7 @@ namespace Melnotro.VariantManager.UI.ViewModels.Variants
             MappedValue cellData = variantsValues.ReturnIfExistAddIfNot(variantPartViewModel, this);
 
             // Nothing changes when the cell is empty or already has the requested custom state.
-            // Clearing the flag leaves the value alone; only setting it swaps in the shared custom
-            // option.
+            // Clearing the flag leaves the value alone; only setting it swaps in a custom option.
             if (cellData?.Value == null || cellData.IsCustomValue == value)
             {
                 return;
@@ -140,10 +139,10 @@ namespace Melnotro.VariantManager.UI.ViewModels.Variants
             if (cellData.IsCustomValue)
             {
                 // Records which option was customised, so later changes or removal of that option
-                // can be traced back to this cell. The custom option object is shared by all
-                // variants of the group and keeps only the last value written.
-                customGroupOption.OriginalCustomOption = (cellData.Value as GroupOptionViewModel)?.GetSourceObject();
-                cellData.Value = customGroupOption;
+                // can be traced back to this cell. Each cell gets its own custom option object.
+                GroupOptionViewModel cellCustomOption = new GroupOptionViewModel(customGroupOption.GetSourceObject(), null, Messenger);
+                cellCustomOption.OriginalCustomOption = (cellData.Value as GroupOptionViewModel)?.GetSourceObject();
+                cellData.Value = cellCustomOption;
             }
         }
 
@@ -248,9 +247,11 @@ namespace Melnotro.VariantManager.UI.ViewModels.Variants
 
             foreach (VariantComponentViewModel child in Children)
             {
-                // Assumes every child has a mapped value in this variant's column; a child with no
-                // entry there makes the indexer throw KeyNotFoundException.
-                componentsMapValue[child].IsGroupValue = false;
+                // A child with no mapped value in this variant's column has nothing to reset.
+                if (componentsMapValue.TryGetValue(child, out MappedValue childValue))
+                {
+                    childValue.IsGroupValue = false;
+                }
             }
         }
 
