@@ -576,10 +576,12 @@ namespace Melnotro.VersionControl.Wpf.ViewModels
             var result = new DisplayItemsContainer(true);
             result.Files.AddRange(projectFiles);
 
+            FilesProvider subFilesProvider = (folder, hideNotInProject, projectFullPath) =>
+                filesProvider(folder, hideNotInProject, projectInfo.ProjectFullPath);
             var subFolders = vcsFolderService.GetFolders(projectInfo.ProjectFolder, true);
             foreach (var subFolder in subFolders)
             {
-                if (FillSubFolders(subFolder, result, filesProvider))
+                if (FillSubFolders(subFolder, result, subFilesProvider))
                 {
                    result.Folders.Add(subFolder.Path);
                 }
@@ -605,8 +607,8 @@ namespace Melnotro.VersionControl.Wpf.ViewModels
 
         private bool FillSubFiles(string folder, DisplayItemsContainer container, FilesProvider provider)
         {
-            // Subfolders are listed with the dialog's ProjectFullPath, while the top folder uses
-            // the project info's own path.
+            // The provider given by GetItemsForDisplay lists subfolder files against the project
+            // info's own path, like the top folder.
             var files = provider(folder, HideProjectFilesNotInProject, ProjectFullPath);
             container.Files.AddRange(files);
             return files.Any();
