@@ -537,7 +537,7 @@ namespace Melnotro.Ansys.Exporter
                 {
                     case TExtendedHoleType.eRoundHole:
                         {
-                            padstackDefinitionData.SetHoleParameters(PadGeometryType.kCircle, new List<Value>() { pcbHoleWidth.ToCoordStr() }, 0, 0, 0);
+                            padstackDefinitionData.SetHoleParameters(PadGeometryType.kCircle, new List<Value>() { pcbHoleSize.ToCoordStr() }, 0, 0, 0);
                             break;
                         }
                     case TExtendedHoleType.eSlotHole:
