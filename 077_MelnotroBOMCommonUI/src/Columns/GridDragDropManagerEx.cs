@@ -106,10 +106,16 @@ namespace Melnotro.BOM.Common.UI.Columns
 
         /// <summary>
         /// Adds every dragged row to the target grid's list. The cast throws if that ItemsSource is
-        /// not an IList. Marking the event handled skips the stock drop handling.
+        /// not an IList. Marking the event handled skips the stock drop handling; a drop on the grid
+        /// the rows came from is left to it.
         /// </summary>
         private void OnDrop(object sender, GridDropEventArgs e)
         {
+            if (e.SourceManager == e.Manager)
+            {
+                this.HideDropMarker();
+                return;
+            }
             foreach (var dragItem in e.SourceManager.DraggingRows)
             {
                 ((IList)e.Manager.View.DataControl.ItemsSource).Add(dragItem);
