@@ -60,7 +60,11 @@ namespace Melnotro.BOM.Common.UI.Controls
         private void ApplySortOrder()
         {
             // SortIndex is renumbered from array position, e.g. three entries get 0, 1 and 2,
-            // whatever index they held. A null SortOrder would throw here.
+            // whatever index they held. A null SortOrder leaves the grid's sorting as it is.
+            if (this.SortOrder == null)
+            {
+                return;
+            }
             var enumerable = this.SortOrder.Select((a, i) => new GridSortInfo(a.FieldName, a.SortOrder) { SortIndex = i });
             this.SortInfo.Assign(enumerable.ToList());
         }
