@@ -121,12 +121,12 @@ namespace Melnotro.Common.Dialogs.PrintPreviewDialog.Behaviors
       // Ctrl wins over Shift when both are held.
       if (isControlKeyPressed)
       {
-        // Zooms the associated object itself; nothing happens unless it is a ScrollViewer.
-        ZoomHelper.ProcessZoom(sender, e, AssociatedObject as ScrollViewer, ZoomInCommand, ZoomOutCommand);
+        // Zooms the found viewer, as the key path does.
+        ZoomHelper.ProcessZoom(sender, e, child, ZoomInCommand, ZoomOutCommand);
       }
       else if (isShiftKeyPressed)
       {
-        ZoomHelper.ProcessHorizontalScroll(sender, e, AssociatedObject as ScrollViewer);
+        ZoomHelper.ProcessHorizontalScroll(sender, e, child);
       }
     }
   }
