@@ -332,6 +332,16 @@ namespace Melnotro.Common.Dialogs.PrintPreviewDialog.ViewModels
         [return: MarshalAs(UnmanagedType.Bool)]
         private static extern bool DeleteObject(IntPtr objectHandle);
 
+        [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
+        private static extern IntPtr CopyEnhMetaFile(IntPtr metafileHandle, string fileName);
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteEnhMetaFile(IntPtr metafileHandle);
+
+        [DllImport("gdiplus.dll")]
+        private static extern uint GdipEmfToWmfBits(IntPtr metafileHandle, uint bufferSize, byte[] buffer, int mappingMode, int flags);
+
         /// <summary>
         /// Throws when the name has no extension; any extension not listed falls back to PNG while
         /// keeping the file name as chosen.
@@ -645,7 +655,40 @@ namespace Melnotro.Common.Dialogs.PrintPreviewDialog.ViewModels
             {
                 return;
             }
-            pemf.Save(dialog.FileName, GetImageFormat(dialog.FileName));
+            var format = GetImageFormat(dialog.FileName);
+            if (format.Equals(ImageFormat.Emf) || format.Equals(ImageFormat.Wmf))
+            {
+                SaveMetafile(pemf, dialog.FileName, format.Equals(ImageFormat.Wmf));
+                return;
+            }
+            pemf.Save(dialog.FileName, format);
+        }
+
+        private static void SaveMetafile(Metafile metafile, string fileName, bool asWmf)
+        {
+            const int MmAnisotropic = 8;
+            // A copy is used because taking the handle leaves the metafile unusable.
+            using (var copy = (Metafile)metafile.Clone())
+            {
+                var hEmf = copy.GetHenhmetafile();
+                try
+                {
+                    if (!asWmf)
+                    {
+                        DeleteEnhMetaFile(CopyEnhMetaFile(hEmf, fileName));
+                        return;
+                    }
+
+                    var size = GdipEmfToWmfBits(hEmf, 0, null, MmAnisotropic, 0);
+                    var bits = new byte[size];
+                    GdipEmfToWmfBits(hEmf, size, bits, MmAnisotropic, 0);
+                    File.WriteAllBytes(fileName, bits);
+                }
+                finally
+                {
+                    DeleteEnhMetaFile(hEmf);
+                }
+            }
         }
 
         private void ZoomOutContextAction()
@@ -783,12 +826,14 @@ namespace Melnotro.Common.Dialogs.PrintPreviewDialog.ViewModels
         private MemoryStream imageMemoryStream;
         public BitmapSource GetSource(Image image)
         {
-            // The stream is kept open because the frame decodes from it lazily; the earlier stream
-            // is closed only when a new image replaces it.
+            // The stream is kept open; the earlier stream is closed only when a new image
+            // replaces it.
             imageMemoryStream?.Close();
             imageMemoryStream = new MemoryStream();
             image.Save(imageMemoryStream, ImageFormat.Bmp);
-            return BitmapFrame.Create(imageMemoryStream);
+            var frame = BitmapFrame.Create(imageMemoryStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+            frame.Freeze();
+            return frame;
         }
 
         public void Dispose()
