@@ -347,6 +347,10 @@ public static class Converter
         {
             return (argFloatValue / 1e3).ToString() + "k";
         }
+        else if (argFloatValue >= 0.9995) // more than 1
+        {
+            return argFloatValue.ToString();
+        }
         else if (argFloatValue >= 0.0009995) // more than 1m
         {
             return (argFloatValue / 1e-3).ToString() + "m";
@@ -490,11 +494,11 @@ public static class Converter
             case Rt_Schematic.TUnit.eMil:
             case Rt_Schematic.TUnit.eIN:
             case Rt_Schematic.TUnit.eAutoImperial:
+            case Rt_Schematic.TUnit.eDXP:
                 return MeasurementSystem.Imperial;
 
             case Rt_Schematic.TUnit.eMM:
             case Rt_Schematic.TUnit.eCM:
-            case Rt_Schematic.TUnit.eDXP:
             case Rt_Schematic.TUnit.eM:
             case Rt_Schematic.TUnit.eAutoMetric:
                 return MeasurementSystem.Metric;
