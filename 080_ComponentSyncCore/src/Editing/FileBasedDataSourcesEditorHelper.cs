@@ -279,8 +279,17 @@ namespace ComponentSync.Core.Editing
 
             // The data source is named after the file without its extension, for example
             // "Parts.DbLib" becomes "Parts".
-            var dataSource = configuration.DataSources.AddDatabaseDataSource(data.DatabaseConnectionString,
-                Path.GetFileNameWithoutExtension(dbLibPath));
+            DataSource dataSource;
+            try
+            {
+                dataSource = configuration.DataSources.AddDatabaseDataSource(data.DatabaseConnectionString,
+                    Path.GetFileNameWithoutExtension(dbLibPath));
+            }
+            catch (Exception ex)
+            {
+                errorOccured(dbLibPath, ex.Message, ex);
+                return null;
+            }
 
             // Mappings whose table is missing from the schema are dropped without an error.
             foreach (var tableMapping in data.TableMappings)
