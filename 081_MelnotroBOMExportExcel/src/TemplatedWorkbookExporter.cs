@@ -239,7 +239,7 @@ namespace Melnotro.BOM.Export.Excel
                         continue; // Column maybe shifted to the right, no header
                     }
                     
-                    // Markers on a second row are treated as a template error; the true result
+                    // Markers on a second row are treated as a template error; the false result
                     // with index -1 is what the caller receives.
                     if (candidate.Row >= 0 && pos.Row != candidate.Row)
                     {
@@ -247,7 +247,7 @@ namespace Melnotro.BOM.Export.Excel
                                     + Excel.GetCellAddress(pos.Row, pos.Column) + " and "
                                     + Excel.GetCellAddress(candidate.Row, candidate.Column) + "'");
                         headerRowIdx = -1; // Return -1 for templates with multiple tables.
-                        return true;
+                        return false;
                     }
 
                     candidate = pos;
