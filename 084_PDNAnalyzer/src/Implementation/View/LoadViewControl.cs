@@ -14,9 +14,12 @@ namespace PDNAnalyzer.Implementation.View
     /// </summary>
     public class LoadViewControl : PinModelViewControl, ILoadModelView, IPinModelView
     {
-        private bool isPassive;
+        private bool isPassive = true;
         public LoadViewControl() {
             InitializeComponent();
+            ResistanceText = "resistance";
+            CurrentText = "current";
+            MinVoltageText = "min voltage";
             LoadResultView view = new LoadResultView();
             view.RefViewControl = this;
 
@@ -86,13 +89,8 @@ namespace PDNAnalyzer.Implementation.View
         }
 
         private void LoadViewControl_Load(object sender, EventArgs e) {
-            // This writes the field, not the property, so label visibility is left as it is until
-            // IsPassive is assigned.
-            isPassive = true;
-            ResistanceText = "resistance";
-            CurrentText = "current";
-            MinVoltageText = "min voltage";
-            UpdateBackgroundImage();
+            // Re-applies the current passive flag so label visibility matches the background shape.
+            IsPassive = isPassive;
         }
 
         /// <summary>
