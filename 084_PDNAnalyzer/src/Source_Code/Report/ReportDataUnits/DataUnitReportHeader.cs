@@ -55,9 +55,9 @@ namespace PDNAnalyzer.Source_Code.Report.ReportDataUnits
             if (extensionsData == null)
                 return null;
 
-            // First throws when no item has a matching HRID, and Items being null also throws; a
-            // missing entry never comes back as null.
-            return extensionsData.Items.First(el => extName.Equals(el.HRID));
+            // FirstOrDefault returns null when no item has a matching HRID; Items being null still
+            // throws.
+            return extensionsData.Items.FirstOrDefault(el => extName.Equals(el.HRID));
         }
     }
 
