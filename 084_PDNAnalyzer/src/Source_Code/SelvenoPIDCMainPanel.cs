@@ -112,7 +112,12 @@ namespace PDNAnalyzer.Source_Code
                 return;
             }
 
-            this.simulatorManager = simulator;
+            var board = this.simulatorManager.Board;
+            this.SetState_FromCurrentSimulator(simulator);
+            if (this.simulatorManager == simulator)
+            {
+                this.boardSimulators[board] = simulator;
+            }
         }
 
         /// <summary>
