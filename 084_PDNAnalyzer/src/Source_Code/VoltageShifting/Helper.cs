@@ -93,7 +93,7 @@ namespace PDNAnalyzer.Source_Code.VoltageShifting
             // net.
             return Simulator.SimulateResult.VirtualPinsResult.Where(
                 x => x.Pin != null && gndNets.Contains(x.Pin.Net)
-                ).Min(x => x.Voltage);
+                ).Min(x => x.Voltage) + VoltageShiftingValue;
         }
 
         /// <param name="shiftingValue">V</param>
