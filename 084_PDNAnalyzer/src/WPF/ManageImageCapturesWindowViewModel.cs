@@ -220,6 +220,7 @@ namespace PDNAnalyzer.WPF
         /// </summary>
         private void SwitchImagesInList(int numA, int numB)
         {
+            var selectedDescription = selectedImageDescriptionItem?.ImageDescription;
             var imageDescriptionA = ImagesBySelectedNet[numB].ImageDescription;
             ImagesBySelectedNet[numB].ImageDescription = ImagesBySelectedNet[numA].ImageDescription;
             ImagesBySelectedNet[numB].FullRefresh();
@@ -227,6 +228,13 @@ namespace PDNAnalyzer.WPF
             ImagesBySelectedNet[numA].FullRefresh();
             simulator.Report.ImagesHelper.SwitchImagesOrdering(ImagesBySelectedNet[numA].ImageDescription,
                 ImagesBySelectedNet[numB].ImageDescription);
+            if (selectedImageDescriptionItem == ImagesBySelectedNet[numA] ||
+                selectedImageDescriptionItem == ImagesBySelectedNet[numB])
+            {
+                var captionText = SelectedImageDescriptionCaptionText;
+                OnImageSelected(selectedDescription);
+                SelectedImageDescriptionCaptionText = captionText;
+            }
         }
 
         public int FindImageOrderIndex(ImageDescriptionItem imageDescription)
@@ -303,7 +311,7 @@ namespace PDNAnalyzer.WPF
             if (availableCount == 0)
             {
                 FillNetsList();
-                SelectedNetwork = AvailableNetworks[0];
+                SelectedNetwork = AvailableNetworks.Count > 0 ? AvailableNetworks[0] : null;
             }
             else
             {
