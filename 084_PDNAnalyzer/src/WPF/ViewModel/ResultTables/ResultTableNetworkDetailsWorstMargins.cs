@@ -144,17 +144,16 @@ namespace PDNAnalyzer.WPF.ViewModel.ResultTables
                 }
             }
 
-            // Ranking uses each via's own criterion, while the row below uses the global via
-            // density setting.
+            // Ranking uses each via's own criterion, and the row below uses the same criterion.
             var worstViaRes = simulator.SimulateResult.FindViaResultsForNetwork(network)
                 .MinimumOrDefault(via => via.MaxCurrentDensityCriteria == 0 ? double.MaxValue 
                     : (via.MaxCurrentDensityCriteria - via.MaxCurrentDensity));
 
             if (worstViaRes != null)
             {
-                var maxViaCurrentDensity = simulator.Settings.Conductors.ViaMaxCurrentDensity;
-                // A row is only added when a global via density limit is set; near zero counts as
-                // unset.
+                var maxViaCurrentDensity = worstViaRes.MaxCurrentDensityCriteria;
+                // A row is only added when the chosen via has a density limit set; near zero
+                // counts as unset.
                 if (System.Math.Abs(maxViaCurrentDensity) > 1e-12)
                 {
                     var viaMax = maxViaCurrentDensity;
