@@ -151,9 +151,8 @@ namespace PDNAnalyzer.WPF.ViewModel.ResultTables
                 }
             }
 
-            // Vias are ranked by their own density criterion, but the row below measures against
-            // the global via density setting, so the two must agree for the row to match the
-            // ranking.
+            // Vias are ranked by their own density criterion, and the row below measures against
+            // the same criterion, so the row matches the ranking.
             var worstViaRes = simulator.SimulateResult.FindViaResultsForNetwork(network)
                 .MinimumOrDefault(via =>
                 {
@@ -164,8 +163,8 @@ namespace PDNAnalyzer.WPF.ViewModel.ResultTables
 
             if (worstViaRes != null)
             {
-                var maxViaCurrentDensity = simulator.Settings.Conductors.ViaMaxCurrentDensity;
-                // Abs is used here, unlike the other guards, so a negative setting still produces
+                var maxViaCurrentDensity = worstViaRes.MaxCurrentDensityCriteria;
+                // Abs is used here, unlike the other guards, so a negative criterion still produces
                 // a row.
                 if (System.Math.Abs(maxViaCurrentDensity) > 1e-12)
                 {
