@@ -273,7 +273,10 @@ namespace PDNAnalyzer.WPF
         public Canvas GetCanvas()
         {
             // Returns null when the template is not yet applied or no PdnaCanvas is in the tree.
-            return AllChildren(GetMainContent()).FirstOrDefault(x => x is PdnaCanvas) as Canvas;
+            var mainContent = GetMainContent();
+            if (mainContent == null)
+                return null;
+            return AllChildren(mainContent).FirstOrDefault(x => x is PdnaCanvas) as Canvas;
         }
 
         // returns the main content control of the template
