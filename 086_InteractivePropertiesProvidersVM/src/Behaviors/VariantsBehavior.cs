@@ -55,6 +55,7 @@ namespace InteractiveProperties.Providers.VM.Views.Behaviors {
                     break;
                 case nameof(VariantsViewModel.IsComponentAvailable):
                     UpdatePropertyVisible(nameof(VariantsViewModel.IsComponentAvailable));
+                    UpdatePropertyVisible(nameof(VariantsViewModel.IsVariantAvailable));
                     break;
                 default:
                     break;
