@@ -19,14 +19,19 @@ namespace Melnotro.Edp.UI.Controls
 
 
         /// <summary>
-        /// The default data object lives in the property metadata, so every indicator that never
-        /// sets this property shares one instance.
+        /// The default data object in the property metadata would be shared by every indicator, so
+        /// each indicator sets its own in its constructor.
         /// </summary>
         internal static readonly DependencyProperty ComponentHealthDataProperty
             = DependencyProperty.Register("ComponentHealthData",
             typeof(ComponentHealthIndicatorData),
             typeof(ComponentHealthIndicator),
             new PropertyMetadata(new ComponentHealthIndicatorData()));
+
+        public ComponentHealthIndicator()
+        {
+            ComponentHealthData = new ComponentHealthIndicatorData();
+        }
 
         public IList<ComponentIssuesInfo> ComponentIssues
         {
