@@ -124,7 +124,9 @@ namespace ComponentSync.Server.ViewModels
             }
 
             DestinationState = DestinationState.Consistent;
-            UserMessage = string.Empty;
+            UserMessagePart1 = string.Empty;
+            UserMessagePart2 = string.Empty;
+            UpdateImageAndTextBasingOnCurrentState(null);
         }
 
         public void NotifyDestinationHasLoadingDataError()
