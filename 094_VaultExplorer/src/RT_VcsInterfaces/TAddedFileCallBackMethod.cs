@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace RT_VcsInterfaces
@@ -18,6 +19,8 @@ namespace RT_VcsInterfaces
                                              TAddedFileReturn AReturn,
                                              [MarshalAs(UnmanagedType.I1)] out bool AAbort);
 
+        private static readonly List<MethodDelegate> LiveDelegates = new List<MethodDelegate>();
+
         public IntPtr Code;
         public IntPtr Data;
 
@@ -28,12 +31,14 @@ namespace RT_VcsInterfaces
         }
 
         /// <summary>
-        /// The delegate passed to GetFunctionPointerForDelegate is not stored, so nothing here
-        /// keeps it alive once collected.
+        /// The delegate passed to GetFunctionPointerForDelegate is held in a static list, so it
+        /// stays alive for native callers.
         /// </summary>
         public TAddedFileCallBackMethod(TAddedFileCallBack method)
         {
-            Code = Marshal.GetFunctionPointerForDelegate(CreateMethodDelegate(method));
+            MethodDelegate methodDelegate = CreateMethodDelegate(method);
+            lock (LiveDelegates) LiveDelegates.Add(methodDelegate);
+            Code = Marshal.GetFunctionPointerForDelegate(methodDelegate);
             Data = IntPtr.Zero;
         }
 
