@@ -50,10 +50,10 @@ namespace VaultExplorer.ServerConnection.Datalayer.Services
         {
             get
             {
-                // Unlike the lazy field, this looks the manager up each time and does not check it
-                // for null.
+                // Unlike the lazy field, this looks the manager up each time and reports not
+                // connected when it is missing.
                 var serverManager = EDP.Utils.GetDXPServerManager();
-                return serverManager.IsConnected();
+                return serverManager?.IsConnected() ?? false;
             }
         }
 
