@@ -45,7 +45,7 @@ public class AdvancedViewModel : BaseCMViewModel
     {
         get
         {
-            return DataObjects.FirstOrDefault();
+            return DataObjects?.FirstOrDefault();
         }
     }
 
