@@ -55,13 +55,13 @@ namespace SchLibGenerationTool.WpfView.Helpers
         int GetNextNotGroupedRowHandle()
         {
             int index = Grid.GetRowVisibleIndexByHandle(View.FocusedRowHandle);
-            // Walks visible rows after the focused one; group rows have non-positive handles and
+            // Walks visible rows after the focused one; group rows have negative handles and
             // are skipped.
             while (index < Grid.VisibleRowCount)
             {
                 int rowHandle = Grid.GetRowHandleByVisibleIndex(++index);
-                // Row handle 0 is also skipped by this check.
-                if (rowHandle > 0)
+                // Row handle 0 is a data row and is accepted by this check.
+                if (rowHandle >= 0)
                     return rowHandle;
             }
             // int.MinValue marks that no later data row exists.
