@@ -321,9 +321,12 @@ namespace Melnotro.PinsPanel.Model
                 return;
             }
 
-            IsOperational = true;
-            DisplayName = simImplementationFile.Value.GetModelName();
-            ModelPads = new HashSet<string>(GetPins(simImplementationFile.Value.GetNetlist()));
+            using (simImplementationFile)
+            {
+                IsOperational = true;
+                DisplayName = simImplementationFile.Value.GetModelName();
+                ModelPads = new HashSet<string>(GetPins(simImplementationFile.Value.GetNetlist()));
+            }
         }
 
         public override bool IsOperational { get; }
