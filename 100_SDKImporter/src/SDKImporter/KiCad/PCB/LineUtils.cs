@@ -129,8 +129,8 @@ namespace SDKImporter.KiCad.PCB
         }
 
         /// <summary>
-        /// Like MakeFillets, but each corner becomes two points: the chamfer start, then the corner
-        /// point itself, which MakeChamfer has moved to the chamfer end.
+        /// Like MakeFillets, but each corner becomes two points: the chamfer start, then a copy of
+        /// the corner point, which MakeChamfer has moved to the chamfer end.
         /// </summary>
         private static void MakeChamfers(VertexList srcVertices, VertexList processedVertices, double r)
         {
@@ -182,12 +182,13 @@ namespace SDKImporter.KiCad.PCB
                         }
                     }
 
-                    // Must run before the next line, because MakeChamfer moves currPt onto the
+                    // Must run before the next line, because MakeChamfer moves cornerPt onto the
                     // chamfer end.
-                    Pt lineChamfer = MakeChamfer(currPt, prevPt, nextPt, r);
+                    var cornerPt = new Pt(currPt.X, currPt.Y) { Width = currPt.Width };
+                    Pt lineChamfer = MakeChamfer(cornerPt, prevPt, nextPt, r);
 
                     processedVertices.Add(lineChamfer);
-                    processedVertices.Add(currPt);
+                    processedVertices.Add(cornerPt);
                 }
                 else
                 {
@@ -197,8 +198,8 @@ namespace SDKImporter.KiCad.PCB
         }
 
         /// <summary>
-        /// Builds an arc tangent to both edges at the corner currPt. The radius is capped at half
-        /// the shorter edge, so the arcs from two adjacent corners cannot overlap.
+        /// Builds an arc tangent to both edges at the corner currPt. The tangent length is capped at
+        /// half the shorter edge, so the arcs from two adjacent corners cannot overlap.
         /// </summary>
         private static Arc MakeArc(Pt currPt, Pt prevPt, Pt nextPt, double r)
         {
@@ -248,6 +249,11 @@ namespace SDKImporter.KiCad.PCB
             // The tangent point lies r·tan(90° − half angle) from the corner along each edge. For
             // a 90° corner with r = 1 this is 1; for a 120° corner it is about 0.577.
             double distBetwPrevArc = arcRadius * Math.Tan(Utils.DegreesToRadians(90 - resAngle));
+            if (distBetwPrevArc > maxDist / 2)
+            {
+                arcRadius = arcRadius * (maxDist / 2) / distBetwPrevArc;
+                distBetwPrevArc = maxDist / 2;
+            }
             double distBetwNextArc = distBetwPrev - distBetwPrevArc;
             double distBetwNextArc1 = distBetwNext - distBetwPrevArc;
 
@@ -400,6 +406,10 @@ namespace SDKImporter.KiCad.PCB
             }
 
             double distBetwVertex = chamferRadius * Math.Tan(Utils.DegreesToRadians(90 - resAngle));
+            if (distBetwVertex > maxDist / 2)
+            {
+                distBetwVertex = maxDist / 2;
+            }
             double distBetwNextVertex = distBetwPrev - distBetwVertex;
             double distBetwNextVertex1 = distBetwNext - distBetwVertex;
 
