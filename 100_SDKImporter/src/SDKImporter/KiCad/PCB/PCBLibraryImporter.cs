@@ -50,6 +50,8 @@ namespace SDKImporter.KiCad.PCB
 
             DXP.GlobalVars.AnalyticsMonitor.TrackFeatureStart("Importers", "KiCAD.PCB.ImportDuration");
 
+            bool preProcessStarted = false;
+
             try
             {
                 IServerDocument serverDocument = CreateDocument(null);
@@ -69,6 +71,7 @@ namespace SDKImporter.KiCad.PCB
 
                 // Primitive creation is wrapped in the server's PreProcess and PostProcess calls.
                 GlobalVars.PCBServer.PreProcess();
+                preProcessStarted = true;
 
                 SetupLayers();
 
@@ -96,6 +99,7 @@ namespace SDKImporter.KiCad.PCB
                 serverDocument.Focus();
 
                 GlobalVars.PCBServer.PostProcess();
+                preProcessStarted = false;
 
                 SaveDocument(serverDocument);
                 GlobalVars.Client.CloseDocument(serverDocument);
@@ -106,6 +110,11 @@ namespace SDKImporter.KiCad.PCB
             {
                 string msg = string.Format("Document importing critical error\n File : {0}\n {1}", Document.SrcFileName, e.Message);
                 LogSectionHelper.AddError(logSectionMain, msg);
+
+                if (preProcessStarted)
+                {
+                    GlobalVars.PCBServer.PostProcess();
+                }
 
                 DXP.GlobalVars.AnalyticsMonitor.TrackFeatureCancel("Importers",
                 "KiCAD.PCB.ImportDuration");
