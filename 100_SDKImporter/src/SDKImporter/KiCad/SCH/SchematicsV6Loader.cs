@@ -118,7 +118,7 @@ namespace SDKImporter.KiCad.SCH
                     // Each file is loaded once, even if several sheet symbols point to it. The
                     // match is on file name only, so two different folders holding files with the
                     // same name count as one sheet.
-                    if (schematic.Sheets.Find(x => x.Filename == spec.Filename.Value) == null)
+                    if (schematic.Sheets.Find(x => x.Filename == Path.GetFileName(spec.Filename.Value)) == null)
                     {
                         LogEvent("Loading sub-sheet: " + spec.Filename.Value + " of " + sheet.Filename + ".");
                         // A failed sub-sheet is logged and skipped. Its siblings are still loaded
