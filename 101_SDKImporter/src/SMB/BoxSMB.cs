@@ -45,8 +45,11 @@ namespace SDKImporter.SMB
             {
                 DisplayParameter = Convert.ToInt32(Data[1][2]);
                 VisibleParameterName = Convert.ToInt32(Data[1][3]);
-                FontIdx = Convert.ToInt32(Data[1][4]);
-                ColorIdx = Convert.ToInt32(Data[1][5]);
+                FontIdx = Convert.ToInt32(Data[1][5]);
+                if (Data[1].Length > 6)
+                {
+                    ColorIdx = Convert.ToInt32(Data[1][6]);
+                }
             }
         }
 
