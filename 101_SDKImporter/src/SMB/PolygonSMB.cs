@@ -17,7 +17,7 @@ namespace SDKImporter.SMB
     class PolygonSMB : SMBBase
     {
         /// <summary>
-        /// Flags[3] is -1 for filled polygons in the sample header, so any negative value in that
+        /// Flags[2] is -1 for filled polygons in the sample header, so any negative value in that
         /// slot counts as filled; this constant is not read here.
         /// </summary>
         const int PolygonFilledID = 3;
@@ -28,9 +28,11 @@ namespace SDKImporter.SMB
             Points = new List<DXP.Point>();
             Arcs = new List<ArcSMB>();
 
-            // Only child lines starting with $Point or $Arc are kept; anything else inside the
-            // polygon node is skipped.
-            foreach (SMBNode child in node.Childs)
+            // Only lines of the polygon node and its children starting with $Point or $Arc are kept;
+            // anything else inside the polygon node is skipped.
+            List<SMBNode> pointSources = new List<SMBNode>(node.Childs);
+            pointSources.Insert(0, node);
+            foreach (SMBNode child in pointSources)
             {
                 foreach (string[] childData in child.Data)
                 {
@@ -58,8 +60,8 @@ namespace SDKImporter.SMB
                 Flags[i] = System.Convert.ToInt32(Data[1][i]);
             }
 
-            // Needs at least four flags, otherwise this throws IndexOutOfRangeException.
-            Filled = Flags[3] < 0;
+            // Needs at least three flags, otherwise this throws IndexOutOfRangeException.
+            Filled = Flags[2] < 0;
         }
 
         public int[] Flags { get; }
