@@ -35,8 +35,8 @@ namespace SDKImporter.SMB
         {
             FontID = Convert.ToInt32(Data[1][1]);
             Position = new DXP.Point();
-            Position.X = SMBToMelnotro.Convert(Data[2][0]);
-            Position.Y = SMBToMelnotro.Convert(Data[2][1]);
+            Position.X = SMBToMelnotro.Convert(Data[2][1]);
+            Position.Y = SMBToMelnotro.Convert(Data[2][2]);
 
             // RowCount comes from the file, so a count larger than the number of rows actually
             // present throws while the rows are being read.
@@ -46,9 +46,9 @@ namespace SDKImporter.SMB
 
             for (int i = 0; i < RowCount; i++)
             {
-                // Only the first space-separated token of each text row is kept, because the
-                // loader splits every line on spaces.
-                Text.Add(Data[i + 4][0]);
+                // The space-separated tokens of each text row are joined again with single spaces,
+                // because the loader splits every line on spaces.
+                Text.Add(string.Join(" ", Data[i + 4]));
             }
         }
     }
