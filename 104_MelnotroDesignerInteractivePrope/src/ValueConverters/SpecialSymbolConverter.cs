@@ -238,7 +238,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters
             if (oldValue.IndexOf("-", StringComparison.InvariantCulture) == 0)
             {
                 // Wrapped as (0-n) because a leading minus is not parsed; "-1" becomes "(0-1)".
-                strDigit = "(0-" + strDigit + ")";
+                strDigit = "(0-" + (strDigit.IndexOf("-", StringComparison.InvariantCulture) == 0 ? strDigit.Substring(1) : strDigit) + ")";
             }
 
             // A word run glued to "!" is absorbed, so "abc!" becomes "!" before substitution.
