@@ -33,6 +33,6 @@ public class SourceParameterInfo
 
     public override int GetHashCode()
     {
-        return Name.GetHashCode();
+        return System.StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
     }
 }
