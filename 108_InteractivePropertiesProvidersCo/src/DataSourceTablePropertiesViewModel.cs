@@ -371,12 +371,14 @@ public class DataSourceTablePropertiesViewModel : StrictlyTypedViewModel
     }
 
     /// <summary>
-    /// Only the source list is refreshed here; the chosen template is not assigned by this method.
+    /// The source list is refreshed if it changed, then the chosen template is matched against it
+    /// by RevisionGuid and assigned.
     /// </summary>
     private void ExploreComponentTemplateCommandExecute()
     {
         bool isSourceChanged = false;
-        if (ServiceLocator?.X2Interactor.ChooseComponentTemplateFromServer(out isSourceChanged) == null)
+        var componentTemplateInfo = ServiceLocator?.X2Interactor.ChooseComponentTemplateFromServer(out isSourceChanged);
+        if (componentTemplateInfo == null)
         {
             return;
         }
@@ -385,6 +387,8 @@ public class DataSourceTablePropertiesViewModel : StrictlyTypedViewModel
         {
             OnPropertyChanged(nameof(ComponentTemplateSource));
         }
+
+        ComponentTemplate = ComponentTemplateSource.FirstOrDefault(vm => vm.ComponentTemplateInfo?.RevisionGuid == componentTemplateInfo.RevisionGuid);
     }
 
     private void ExploreComponentFolderPathCommandExecute()
