@@ -74,6 +74,7 @@ public class DatabaseDataSourceTableSelectorViewModel : NotifyPropertyChangedBas
     /// </summary>
     public async Task InitializeAsync()
     {
+        var dataSource = DatabaseDataSource;
         try
         {
             IsLoading = true;
@@ -81,14 +82,14 @@ public class DatabaseDataSourceTableSelectorViewModel : NotifyPropertyChangedBas
             if (AllTables == null)
             {
                 // The schema is loaded on a worker thread so the UI stays responsive.
-                AllTables = await Task.Run(() =>
+                var tables = await Task.Run(() =>
                 {
-                    return DbSchemaLoader.LoadSchema(DatabaseDataSource.ConnectionString)
+                    return DbSchemaLoader.LoadSchema(dataSource.ConnectionString)
                         .Select(ti =>
                         {
                             // A table counts as included when the data source already has it under
                             // the same full name.
-                            var tableViewModel = new TableViewModel(ti) { IsIncluded = DatabaseDataSource.Tables[ti.FullName] != null };
+                            var tableViewModel = new TableViewModel(ti) { IsIncluded = dataSource.Tables[ti.FullName] != null };
                             tableViewModel.InclusionChanged += OnTableInclusionChanged;
                             return tableViewModel;
                         })
@@ -96,11 +97,24 @@ public class DatabaseDataSourceTableSelectorViewModel : NotifyPropertyChangedBas
                    
                 });
 
+                // A newer data source was set while loading; its own load fills the list.
+                if (!ReferenceEquals(dataSource, DatabaseDataSource))
+                {
+                    return;
+                }
+
+                AllTables = tables;
+
                 ErrorWithDetailsViewModel.ErrorInfo = null;
             }
         }
         catch (Exception e)
         {
+            if (!ReferenceEquals(dataSource, DatabaseDataSource))
+            {
+                return;
+            }
+
             log.Error($"Error while loading tables list for data source '{DatabaseDataSource.Name}': \n{e}");
             AllTables = Array.Empty<TableViewModel>();
 
@@ -159,7 +173,8 @@ public class DatabaseDataSourceTableSelectorViewModel : NotifyPropertyChangedBas
     private void OnDataSourceTableRemoved(object sender, DataSourceTableEventArgs e)
     {
         TableViewModel tableViewModel = AllTables?.FirstOrDefault(t => t.FullTableName == e.Table.FullName);
-        if (tableViewModel != null)
+        var current = DatabaseDataSource?.Tables[e.Table.FullName];
+        if (tableViewModel != null && (current == null || ReferenceEquals(current, e.Table)))
         {
             tableViewModel.IsIncluded = false;
         }
@@ -168,7 +183,7 @@ public class DatabaseDataSourceTableSelectorViewModel : NotifyPropertyChangedBas
     private void OnDataSourceTableAdded(object sender, DataSourceTableEventArgs e)
     {
         var tableViewModel = AllTables?.FirstOrDefault(t => t.FullTableName == e.Table.FullName);
-        if (tableViewModel != null)
+        if (tableViewModel != null && ReferenceEquals(DatabaseDataSource?.Tables[e.Table.FullName], e.Table))
         {
             tableViewModel.IsIncluded = true;
         }
