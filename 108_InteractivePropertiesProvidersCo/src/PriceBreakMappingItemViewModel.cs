@@ -34,9 +34,9 @@ namespace InteractiveProperties.Providers.ComponentSync.Views.ViewModels
       {
         // increased price break value cannot coincide with already defined others
         PriceBreakItemMapping mapping;
-        // Values of 2 or less, or a quantity already used by another break, are silently ignored
+        // Values below 2, or a quantity already used by another break, are silently ignored
         // so two breaks never share one quantity.
-        if (value <= 2 || dataSource.TryGetMapping(value, out mapping))
+        if (value < 2 || dataSource.TryGetMapping(value, out mapping))
         {
           return;
         }
