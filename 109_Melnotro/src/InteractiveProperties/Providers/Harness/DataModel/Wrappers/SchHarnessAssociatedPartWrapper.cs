@@ -43,6 +43,11 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
         private ISch_HarnessComponent part;
 
         /// <summary>
+        /// Cancels the lookup started by the previous ReloadData call.
+        /// </summary>
+        private CancellationTokenSource loadCancellation;
+
+        /// <summary>
         /// Wrapper for harness cavity.
         /// </summary>
         /// <param name="part">Harness cavity.</param>
@@ -76,7 +81,9 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
         /// </summary>
         protected virtual void ReloadData()
         {
-            LoadDataAsync();
+            loadCancellation?.Cancel();
+            loadCancellation = new CancellationTokenSource();
+            LoadDataAsync(loadCancellation.Token);
             NotifyPropertyChanged(nameof(Part), true);
             NotifyPropertyChanged(nameof(IsManaged), true);
             NotifyPropertyChanged(nameof(PartName), true);
@@ -223,6 +230,7 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
         /// </summary>
         private async void LoadDataAsync(CancellationToken cancellationToken = default)
         {
+            var part = this.part;
             IsUnavailable = false;
 
             try
@@ -260,8 +268,8 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
                         var itemRevision = await VaultItemService.GetItemRevisionByGuidAsync(part?.GetState_VaultGUID(), part?.GetState_RevisionGUID());
                         if (itemRevision != null)
                         {
-                            // Cancellation is checked only after the first awaited fetch; later
-                            // awaits still write results.
+                            // Cancellation is checked after each awaited fetch before results
+                            // are written.
                             if (cancellationToken.IsCancellationRequested)
                             {
                                 return;
@@ -295,6 +303,11 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
                             }
 
                             var status = await VaultItemService.GetItemRevisionStatusAsync(part?.GetState_VaultGUID(), itemRevision);
+                            if (cancellationToken.IsCancellationRequested)
+                            {
+                                return;
+                            }
+
                             RevisionStatus = status;
                             RevisionStatusDescription = VaultItemRevisionStatusUtils.RevisionStatusToString(RevisionStatus);
                         }
@@ -302,6 +315,11 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
                 }
                 catch
                 {
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        return;
+                    }
+
                     IsUnavailable = true;
                     RevisionStatusDescription = UnavailableState;
                     RevisionStatus = VaultItemRevisionStatus.UpToDate;
