@@ -215,10 +215,9 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
         
         private string GetParameterValue(string parameterName)
         {
-            // Reading through a part creates an empty parameter when it is missing, so the getter
-            // can change the document. With no part, the pin is read instead and nothing is
-            // created.
-            return Part != null ? (Part.GetState_SchParameterByName(parameterName) ?? SetParameterValue(parameterName, "")).GetState_Text() : pin.GetState_SchParameterByName(parameterName)?.GetState_Text() ?? string.Empty;
+            // Reads through the part, or through the pin when there is no part. A missing
+            // parameter gives null and nothing is created.
+            return Part != null ? Part.GetState_SchParameterByName(parameterName)?.GetState_Text() : pin.GetState_SchParameterByName(parameterName)?.GetState_Text();
         }
 
         /// <summary>
@@ -264,9 +263,9 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
         
         private void DataObjectOnMeasurementSystemChanged(object sender, MeasurementChangedEventArgs args)
         {
-            // The notification fires before the new measurement system is stored.
-            NotifyPropertyChanged(nameof(MeasurementSystem));
+            // The notification fires after the new measurement system is stored.
             MeasurementSystemChanged(args.MeasurementSystem);
+            NotifyPropertyChanged(nameof(MeasurementSystem));
         }
 
         protected void LengthUnitChanged(THarnessLengthUnit lengthUnit)
