@@ -93,13 +93,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         #region IPhysicalModelsOwner
 
         /// <summary>
-        /// Loaded on first read; CreateImageParameter and RemovePhysicalModel modify this list and
-        /// assume it was already loaded.
+        /// Loaded on first read; CreateImageParameter and RemovePhysicalModel modify this list.
+        /// CreateImageParameter loads it if needed; RemovePhysicalModel assumes it was already loaded.
         /// </summary>
         public IEnumerable<SchPhysicalModelWrapper> PhysicalModels => physicalModels ??= PhysicalModelUtils.GetPhysicalModels(ParentObject);
 
         public ISch_ImageParameter CreateImageParameter()
         {
+           physicalModels ??= PhysicalModelUtils.GetPhysicalModels(ParentObject);
            (ParentObject as IParametrizedGroup).AddImageParameter(string.Empty, string.Empty, out var parameter);
            if (parameter is not ISch_ImageParameter imageParameter)
             {
@@ -304,9 +305,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
                 }
             }
 
-            // Reached when every earlier row shares the type and pin, which returns 0 rather than
-            // the count of those rows.
-            return 0;
+            // Reached when every earlier row shares the type and pin, so all of them are counted.
+            return index + 1;
         }
 
         private ISch_HarnessComponent GetLastCavityOfType(THarnessCavityPartType cavityType, ISch_HarnessCavityPartsOwner cavitiesOwner)
@@ -343,17 +343,18 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
                         return false;
                     }
 
-                    // Only the first added cavity is looked up, so the parameter handling below
-                    // always writes to that one, not to the cavity of each later pin.
+                    // The first added cavity is kept for later pins, while the parameter handling
+                    // below writes to the cavity just added for this pin.
+                    ISch_HarnessComponent addedCavity = GetLastCavityOfType(cavityType, cavitiesOwner);
                     if (lastAddedCavity == null)
                     {
-                        lastAddedCavity = GetLastCavityOfType(cavityType, cavitiesOwner);
+                        lastAddedCavity = addedCavity;
                     }
 
                     //Parameter handling
                     //Checks and changes values
-                    AddSetOrRemoveParameterValue(lastAddedCavity, cavityType, "PullOffLength", pullOffLength);
-                    AddSetOrRemoveParameterValue(lastAddedCavity, cavityType, "StripLength", stripLength);
+                    AddSetOrRemoveParameterValue(addedCavity, cavityType, "PullOffLength", pullOffLength);
+                    AddSetOrRemoveParameterValue(addedCavity, cavityType, "StripLength", stripLength);
                 }
 
                 return true;
@@ -523,14 +524,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
                         owner.Remove(cavityType, cavityIndex);
                     }
 
+                    ISch_HarnessComponent addedCavity = GetLastCavityOfType(cavityType, owner);
                     if (lastAddedCavity == null)
                     {
-                        lastAddedCavity = GetLastCavityOfType(cavityType, owner);
+                        lastAddedCavity = addedCavity;
                     }
 
                     //Parameter handling
-                    AddSetOrRemoveParameterValue(lastAddedCavity, cavityType, "PullOffLength", pullOffLength);
-                    AddSetOrRemoveParameterValue(lastAddedCavity, cavityType, "StripLength", stripLength);
+                    AddSetOrRemoveParameterValue(addedCavity, cavityType, "PullOffLength", pullOffLength);
+                    AddSetOrRemoveParameterValue(addedCavity, cavityType, "StripLength", stripLength);
                 }
 
                 return true;
