@@ -293,8 +293,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
 
         /// <summary>
         /// Loaded once on first enumeration; CreateImageParameter and RemovePhysicalModel change
-        /// this cached list, so they expect PhysicalModels to have been read first, otherwise
-        /// physicalModels is null.
+        /// this cached list. CreateImageParameter loads it if needed; RemovePhysicalModel expects
+        /// PhysicalModels to have been read first, otherwise physicalModels is null.
         /// </summary>
         public IEnumerable<SchPhysicalModelWrapper> PhysicalModels => physicalModels 
             ?? (physicalModels = PhysicalModelUtils.GetPhysicalModels(ParentObject));
@@ -305,6 +305,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
         /// </summary>
         public ISch_ImageParameter CreateImageParameter()
         {
+            physicalModels = physicalModels ?? PhysicalModelUtils.GetPhysicalModels(ParentObject);
             ISch_Parameter newParam;
             (ParentObject as IParametrizedGroup).AddImageParameter(string.Empty, string.Empty, out newParam);
 
