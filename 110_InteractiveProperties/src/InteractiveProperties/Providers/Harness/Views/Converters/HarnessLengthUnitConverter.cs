@@ -45,7 +45,7 @@ namespace InteractiveProperties.Providers.Harness.Views.Converters
             {
                 throw new Exception("HarnessLengthUnitConverter used incorrectly");
             }
-            if (Equals(parameter, ParameterZeroAsEmpty) && Equals(values[0], 0))
+            if (Equals(parameter, ParameterZeroAsEmpty) && (Equals(values[0], 0) || Equals(values[0], 0L)))
             {
                 return string.Empty;
             }
