@@ -197,7 +197,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 
         private void ChooseFromLibrary(object obj)
         {
-            var component = DataObjects.FirstOrDefault();
+            var component = DataObjects?.FirstOrDefault();
 
             if (component != null)
             {
