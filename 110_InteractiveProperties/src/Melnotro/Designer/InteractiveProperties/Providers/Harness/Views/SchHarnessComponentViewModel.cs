@@ -168,7 +168,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 		/// data object only.
 		/// </summary>
 		public IEnumerable<SchPhysicalModelWrapper> PhysicalModels =>
-			DataObjects.FirstOrDefault()?.PhysicalModels;
+			DataObjects?.FirstOrDefault()?.PhysicalModels;
 
 		/// <summary>
 		/// The image takes its library path, model name and managed flag from the selected
@@ -188,8 +188,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			if (parameter == null)
 			{
 				parameter = CreateImageParameter();
-				(parameter as ISchImageParameter).SetState_IsMainModel(isMainModel);
-				(parameter as ISchImageParameter).SetState_IsHidden(false);
+				(parameter as ISchImageParameter)?.SetState_IsMainModel(isMainModel);
+				(parameter as ISchImageParameter)?.SetState_IsHidden(false);
 			}
 
 			if (parameter is not ISchImageParameter imageParameter)
@@ -199,18 +199,18 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			imageParameter.SetState_ModelName(footprintData.Pattern);
 			imageParameter.SetState_IsModelManaged(footprintData.IsManaged);
 
-			return DataObjects.FirstOrDefault()?.UpdatePhysicalModel(parameter, datamodelSetter);
+			return DataObjects?.FirstOrDefault()?.UpdatePhysicalModel(parameter, datamodelSetter);
 		}
 
 		public ISch_ImageParameter CreateImageParameter()
 		{
-			var imageParameter = DataObjects.FirstOrDefault()?.CreateImageParameter();
+			var imageParameter = DataObjects?.FirstOrDefault()?.CreateImageParameter();
 			return imageParameter;
 		}
 
 		public void RemovePhysicalModel(SchPhysicalModelWrapper parameter)
 		{
-			DataObjects.FirstOrDefault()?.RemovePhysicalModel(parameter);
+			DataObjects?.FirstOrDefault()?.RemovePhysicalModel(parameter);
 			// Notify even when there is no data object, so the list reflects the current state.
 			PhysicalModelViewModel.NotifyPropertiesChanged();
 		}
