@@ -73,7 +73,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors
 
         /// <summary>
         /// Maps each changed input to the fields whose visibility or enabled state depends on it.
-        /// The right intrusions are not refreshed on HasParent even though their rule reads it.
+        /// Both left and right intrusions are refreshed on HasParent, since their rules read it.
         /// </summary>
         public override void UpdateDependentProperties(string propertyName)
         {
@@ -85,6 +85,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors
                     UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IsLeftIntrusionsLinked));
                     UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IntrusionLeftTop));
                     UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IntrusionLeftBottom));
+                    UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IsRightIntrusionsLinked));
+                    UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IntrusionRightTop));
+                    UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IntrusionRightBottom));
                     break;
                 case "IsRootForSection":
                     UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IsRightIntrusionsLinked));
@@ -95,6 +98,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors
                     // IsStackSelected is both a rule input and a field with its own visibility
                     // rule, so it refreshes itself.
                     UpdatePropertyVisible(nameof(Lsm2BoardViewModel.IsStackSelected));
+                    UpdatePropertyVisible(nameof(Lsm2BoardViewModel.LayerId));
+                    UpdatePropertyVisible(nameof(Lsm2BoardViewModel.ParentLayerId));
                     break;
                 case "IsSectionSelected":
                     UpdatePropertyVisible(nameof(Lsm2BoardViewModel.SectionName));
