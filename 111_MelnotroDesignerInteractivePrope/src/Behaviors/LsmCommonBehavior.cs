@@ -58,6 +58,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors
                 case "IsRigidFlex":
                     UpdatePropertyVisible("StackName");
                     UpdatePropertyVisible("IsFlex");
+                    UpdatePropertyVisible("IsLayerStackSelected");
+                    break;
+                case "IsRigidFlex2":
+                    UpdatePropertyVisible("StackSymmetry");
                     break;
                 case "IsLayerStackSelected":
                     UpdatePropertyVisible("StackName");
@@ -76,8 +80,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Behaviors
 
         /// <summary>
         /// Refreshes the visibility of the input flags themselves, then the fields that depend on
-        /// them. IsRigidFlex2 is read by the StackSymmetry rule but is never refreshed here when it
-        /// changes.
+        /// them. IsRigidFlex2 is read by the StackSymmetry rule and is refreshed through
+        /// UpdateDependentProperties when it changes.
         /// </summary>
         public override void SetInitialState()
         {
