@@ -865,12 +865,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
 
         /// <summary>
         /// Each setter writes through to the data objects by property name and then raises the
-        /// change for the view model property that called it, through the caller's member name.
+        /// change for the view model property that called it, by that property's name.
         /// </summary>
         private void SetName(String newValue)
         {
             SetDataObjectPropertyValue("Name", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(Name));
         }
 
         private ImpedanceProfileType GetImpedanceType()
@@ -884,7 +884,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetImpedanceType(ImpedanceProfileType newValue)
         {
             SetDataObjectPropertyValue("ImpedanceType", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(ImpedanceType));
         }
 
         private ElectricResistanceValue GetImpedance()
@@ -896,7 +896,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetImpedance(ElectricResistanceValue newValue)
         {
             SetDataObjectPropertyValue("Impedance", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(Impedance));
         }
 
         private RelativePercentValue GetTolerance()
@@ -908,7 +908,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetTolerance(RelativePercentValue newValue)
         {
             SetDataObjectPropertyValue("Tolerance", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(Tolerance));
         }
 
         private TLConfig GetTLConfig()
@@ -970,7 +970,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetCalcMode(TLCalculationMode newValue)
         {
             SetDataObjectPropertyValue("CalcMode", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(CalcMode));
         }
 
         private LengthValue? GetTraceWidth()
@@ -982,7 +982,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetTraceWidth(LengthValue? newValue)
         {
             SetDataObjectPropertyValue("TraceWidth", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(TraceWidth));
         }
 
         private LengthValue? GetTraceWidthW2()
@@ -994,7 +994,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetTraceWidthW2(LengthValue? newValue)
         {
             SetDataObjectPropertyValue("TraceWidthW2", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(TraceWidthW2));
         }
 
         private LengthValue? GetCoatedHeight1()
@@ -1006,7 +1006,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetCoatedHeight1(LengthValue? newValue)
         {
             SetDataObjectPropertyValue("CoatedHeight1", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(CoatedHeight1));
         }
 
         private LengthValue? GetCoatedHeight2()
@@ -1018,7 +1018,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetCoatedHeight2(LengthValue? newValue)
         {
             SetDataObjectPropertyValue("CoatedHeight2", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(CoatedHeight2));
         }
 
         private LengthValue? GetClearanceToPlane()
@@ -1030,7 +1030,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetClearanceToPlane(LengthValue? newValue)
         {
             SetDataObjectPropertyValue("ClearanceToPlane", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(ClearanceToPlane));
         }
 
         private LengthValue? GetTraceGap()
@@ -1042,7 +1042,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetTraceGap(LengthValue? newValue)
         {
             SetDataObjectPropertyValue("TraceGap", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(TraceGap));
         }
 
         private DimensionlessValue? GetEtchFactor()
@@ -1054,7 +1054,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetEtchFactor(DimensionlessValue? newValue)
         {
             SetDataObjectPropertyValue("EtchFactor", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(EtchFactor));
         }
 
         private DimensionlessValue? GetInvertedEtchFactor()
@@ -1066,7 +1066,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetInvertedEtchFactor(DimensionlessValue? newValue)
         {
             SetDataObjectPropertyValue("InvertedEtchFactor", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(InvertedEtchFactor));
         }
 
         private PropagationDelayValue? GetPropagationDelay()
@@ -1078,7 +1078,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetPropagationDelay(PropagationDelayValue? newValue)
         {
             SetDataObjectPropertyValue("PropagationDelay", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(PropagationDelay));
         }
 
         private ElectricInductancePerUnitLengthValue? GetInductance()
@@ -1090,7 +1090,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetInductance(ElectricInductancePerUnitLengthValue? newValue)
         {
             SetDataObjectPropertyValue("Inductance", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(Inductance));
         }
 
         private ElectricCapacitancePerUnitLengthValue? GetCapacitance()
@@ -1102,7 +1102,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetCapacitance(ElectricCapacitancePerUnitLengthValue? newValue)
         {
             SetDataObjectPropertyValue("Capacitance", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(Capacitance));
         }
 
         private bool GetCanUseSurfaceFinish()
@@ -1120,7 +1120,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetUseSurfaceFinish(bool newValue)
         {
             SetDataObjectPropertyValue("UseSurfaceFinish", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(UseSurfaceFinish));
         }
 
         private bool GetCanUseSolderMask()
@@ -1138,7 +1138,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetUseSolderMask(bool newValue)
         {
             SetDataObjectPropertyValue("UseSolderMask", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(UseSolderMask));
         }
 
         private bool GetCanEditTraceInverted()
@@ -1156,7 +1156,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetTraceInverted(bool newValue)
         {
             SetDataObjectPropertyValue("TraceInverted", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(TraceInverted));
         }
 
         private ElectricResistanceValue? GetTransmissionImpedance()
@@ -1168,7 +1168,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetTransmissionImpedance(ElectricResistanceValue? newValue)
         {
             SetDataObjectPropertyValue("TransmissionImpedance", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(TransmissionImpedance));
         }
 
         private ElectricResistanceValue? GetTransmissionImpedanceCommon()
@@ -1180,7 +1180,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetTransmissionImpedanceCommon(ElectricResistanceValue? newValue)
         {
             SetDataObjectPropertyValue("TransmissionImpedanceCommon", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(TransmissionImpedanceCommon));
         }
 
         private IValidationResult GetTraceImpedanceValidationResults()
@@ -1228,7 +1228,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private void SetIsDataChanging(bool newValue)
         {
             SetDataObjectPropertyValue("IsDataChanging", newValue);
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(IsDataChanging));
         }
 
         private bool supressName = false;
