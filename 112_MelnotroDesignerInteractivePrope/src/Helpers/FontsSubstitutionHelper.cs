@@ -108,8 +108,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Helper
             foreach (var unionIndex in unionsToUpdate)
             {
                 var union = unionManager?.GetSmartUnionByIndex(unionIndex);
-                // A missing union stops the loop, so unions later in the set are left unchanged.
-                if (union == null) return;
+                // A missing union is skipped, so unions later in the set are still updated.
+                if (union == null) continue;
                 var unionType = union.GetState_UnionType();
                 // Only drill tables and layer stack tables are handled; other union types keep
                 // their fonts.
