@@ -243,10 +243,7 @@ public class PcbDataObjectFactory : IPcbDataObjectFactory
         {
             return false;
         }
-        PcbObjectId pcbObjectId = pCB_Primitive.GetState_ObjectID();
-        // Checks only the byte id, not the offset keys that creation uses, so the answer can
-        // differ from what the create methods return.
-        int key = (byte)pcbObjectId;
-        return dataObjectRegisteredTypes.ContainsKey(key);
+        // Uses the same keys that creation uses, so the answer matches the create methods.
+        return TryGetDataObjectTypeId(pCB_Primitive, out var key) && dataObjectRegisteredTypes.ContainsKey(key);
     }
 }
