@@ -162,7 +162,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Models
         public void InvokeMethod(Action method)
         {
             libraryObject?.InvokeDomainMethod(method);
-            libraryObject?.CurrentBoard.ViewManager_UpdateViews();
+            libraryObject?.CurrentBoard?.ViewManager_UpdateViews();
         }
 
         /// <summary>
