@@ -13,6 +13,9 @@ public static class AccumulatedChangesHelper
 	/// <param name="accumulateChangeProxies"> List of accumulate change proxy data objects to apply changes to. </param>
 	public static void ApplyAccumulatedChanges(IReadOnlyList<IAccumulateChangesProxyDataObject> accumulateChangeProxies)
 	{
+		if (accumulateChangeProxies.Count == 0)
+			return;
+
 		// Every proxy is flagged before the group update opens, so none sees a change from another
 		// proxy as a fresh edit to accumulate.
 		foreach (var proxyDataObject in accumulateChangeProxies)
