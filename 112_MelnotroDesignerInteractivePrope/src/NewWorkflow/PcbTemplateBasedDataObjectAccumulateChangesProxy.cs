@@ -479,7 +479,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWor
         {
             get
             {
-                if (tempNet != null)
+                if (hasNetUpdate)
                 {
                     return tempNet;
                 }
