@@ -145,11 +145,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWor
             get => isConstrainArea ?? original.IsConstrainArea;
             set
             {
-                // Also written through at once, presumably so the area editor sees it, while still
-                // staged so cancel state and commit stay consistent; cancel does not restore the
-                // wrapped value.
                 isConstrainArea = original.IsConstrainArea != value ? value : null;
-                original.IsConstrainArea = value;
             }
         }
 
@@ -290,6 +286,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWor
                 currentTemplateLayerPairs.Clear();
                 currentTemplateLayerPairs = null;
             }
+            originalTemplateLayerPairs = null;
             // Re-snapshots right away, so later comparisons use the state after commit or cancel.
             SetupTemplateLayerPairs();
 
