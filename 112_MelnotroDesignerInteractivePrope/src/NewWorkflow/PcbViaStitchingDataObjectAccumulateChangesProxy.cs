@@ -69,8 +69,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.NewWor
             set
             {
                 isConstrainArea = original.IsConstrainArea != value ? value : null;
-                // Written through at once as well as staged; cancel does not restore it.
-                original.IsConstrainArea = value;
             }
         }
 
