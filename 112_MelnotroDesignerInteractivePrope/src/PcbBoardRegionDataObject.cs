@@ -578,9 +578,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                                 double angle = wrapper.Angle % 360;
                                 (shapeEdge as IPCB_ShapeEdge_CircleUtils)?.Set_CentralAngle(0);
 
-                                // This is keyed by wrapper.Index, while the add and remove paths
-                                // use OriginalIndex.
-                                PostponeEdgeAngleChanges(wrapper.Index, angle);
+                                // This is keyed by OriginalIndex, like the add and remove paths.
+                                PostponeEdgeAngleChanges(wrapper.OriginalIndex, angle);
 
                                 regionShape2.UpdateContourFromShape(true);
                             }
