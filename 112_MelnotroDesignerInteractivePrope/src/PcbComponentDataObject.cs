@@ -190,6 +190,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         {
             var primitiveParameters = PcbHelper
                 .GetPrimitiveParameters(ParentObject);
+            if (primitiveParameters == null)
+            {
+                yield break;
+            }
             foreach (var parameter in EnumerateParameters(
                          primitiveParameters, appurtenance))
             {
