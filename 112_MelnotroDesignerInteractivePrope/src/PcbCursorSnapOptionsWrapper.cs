@@ -131,7 +131,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             {
                 previewValue = value;
 
-                if (value == null)
+                if (value == null || Options == null)
                 {
                     return;
                 }
@@ -368,8 +368,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         public bool SnappingToAxises
         {
 
-            // Unlike the other getters this reads Options without a null check.
-            get { return Options.GetState_SnappingEntity(TSnappingEntity.aPCB_SNAPPING_ENTITY_AXIAL); }
+            // Like the other getters this returns a default when Options is null.
+            get { return Options?.GetState_SnappingEntity(TSnappingEntity.aPCB_SNAPPING_ENTITY_AXIAL) ?? false; }
             set
             {
                 if (Options == null)
@@ -384,7 +384,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         public bool SnappingToGrids
         {
 
-            get { return Options.GetState_SnappingEntity(TSnappingEntity.aPCB_SNAPPING_ENTITY_GRID); }
+            get { return Options?.GetState_SnappingEntity(TSnappingEntity.aPCB_SNAPPING_ENTITY_GRID) ?? false; }
             set
             {
                 if (Options == null)
@@ -398,7 +398,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         public bool SnappingToGuides
         {
-            get { return Options.GetState_SnappingEntity(TSnappingEntity.aPCB_SNAPPING_ENTITY_GUIDE); }
+            get { return Options?.GetState_SnappingEntity(TSnappingEntity.aPCB_SNAPPING_ENTITY_GUIDE) ?? false; }
             set
             {
                 if (Options == null)
@@ -427,6 +427,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             NotifyPropertyChanged("SnappingToAxises");
             NotifyPropertyChanged("SnappingToGrids");
             NotifyPropertyChanged("SnappingToGuides");
+            NotifyPropertyChanged("ManualItem");
+            NotifyPropertyChanged("NearDistance");
+            NotifyPropertyChanged("NearDistanceText");
+            NotifyPropertyChanged("SnapToGrids");
+            NotifyPropertyChanged("SnapToGuides");
+            NotifyPropertyChanged("SnapToAxises");
             if (SnappingObjects != null)
                 foreach (var snappingObject in SnappingObjects)
                     snappingObject.NotifyPropertiesChanged();
