@@ -192,6 +192,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 				}
 			}
 
+			layers.Clear();
 			layers.AddRange(wrapperLayers.OrderBy(l => l.Category));
 
 			return layers;
@@ -304,8 +305,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 			{
 				x1 = x,
 				y1 = y,
-				x2 = x + width + 10000,
-				y2 = y + height + 10000
+				x2 = x + width,
+				y2 = y + height
 			};
 
 			ViewportRect = viewportRect.Translate(XOrigin, YOrigin);
