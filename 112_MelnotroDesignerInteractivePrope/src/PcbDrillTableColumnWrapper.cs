@@ -200,9 +200,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         public SmartNumericValue<int> Width
         {
-            // No null check here, so this throws once the column is unassigned, unlike the other
-            // getters.
-            get => WrappedObject.GetState_Width();
+            // Returns 0 once the column is unassigned, like the other getters.
+            get => WrappedObject?.GetState_Width() ?? 0;
             set
             {
                 if (WrappedObject != null && !Equals(Width, value))
