@@ -22,7 +22,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             : base(wrappedObject, layerName, layerColor, isRouteToolPathLayer, layerNumber)
         {
             // Only V7 layers get layerV7; for other wrapped objects it stays null and IsEnabled
-            // dereferences it.
+            // reports false.
             if(wrappedObject is Basic.TV7_Layer)
             {
                 var data = (Basic.TV7_Layer) wrappedObject;
@@ -35,12 +35,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         public bool IsEnabled
         {
-            get => embeddedBoard?.GetState_TransmitLayersEnabled(layerV7.Data) ?? false;
+            get => layerV7 != null && (embeddedBoard?.GetState_TransmitLayersEnabled(layerV7.Data) ?? false);
             set
             {
                 // The write is skipped when the native board object has a zero address, so edits
                 // after it is gone are dropped.
-                if (embeddedBoard == null || embeddedBoard.I_ObjectAddress() == System.IntPtr.Zero)
+                if (embeddedBoard == null || layerV7 == null || embeddedBoard.I_ObjectAddress() == System.IntPtr.Zero)
                     return;
 
                 // The change goes through the data object instead of straight to the board, so the
