@@ -130,10 +130,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             foreach (var PcbLayerRadius in radiuses)
             {
                 PcbLayerRadius.IsDefinedValueRadius = isDefinedValueRadius;
-                // This sets the field directly and skips the property setter, so no change
-                // notification for IsDefinedValueCustomThermalRelief, IsCustomThermalRelief or
-                // CanEditThermalRelief is raised here.
-                PcbLayerRadius.isDefinedValueCustomThermalRelief = isDefinedValueCustomThermalRelief;
+                // Set through the property setter so the change notifications for
+                // IsDefinedValueCustomThermalRelief, IsCustomThermalRelief and
+                // CanEditThermalRelief are raised here.
+                PcbLayerRadius.IsDefinedValueCustomThermalRelief = isDefinedValueCustomThermalRelief;
                 PcbLayerRadius.IsDefinedValueThermalReliefDescription = isDefinedValueThermalReliefDescription;
             }
 
@@ -236,6 +236,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 {
                     isDefinedValueCustomThermalRelief = value;
                     NotifyPropertyChanged("IsDefinedValueCustomThermalRelief");
+                    NotifyPropertyChanged("IsDefinedValue");
                     NotifyPropertyChanged("IsCustomThermalRelief");
                     NotifyPropertyChanged("CanEditThermalRelief");
                 }
@@ -252,6 +253,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 {
                     isDefinedValueThermalReliefDescription = value;
                     NotifyPropertyChanged("IsDefinedValueThermalReliefDescription");
+                    NotifyPropertyChanged("IsDefinedValue");
                     NotifyPropertyChanged("ThermalReliefDescription");
                 }
             }
