@@ -782,6 +782,7 @@ public class PcbLengthTuningInteractiveProcessDataObject : BasePcbInteractivePro
 
 
         OnPropertyChanged(nameof(ActualMatchedLengthRule));
+        OnPropertyChanged(nameof(Rules));
     }
 
     private double GetMiterRadiusRatio() => ParentObject.GetState_MitterRadiusRatio();
