@@ -837,16 +837,18 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         }
 
         /// <summary>
-        /// Mask layers are answered from the cache instead of the pad.
+        /// Mask layers are read from the pad and the result is written into the cache.
         /// </summary>
         public RT_PCB.IPCB_RegionShape GetShapeGeometryOnLayer(Basic.TV7_Layer layer)
         {
+            var result = (ParentObject as RT_PCB.IPCB_CustomPadShape)?.GetProperty_CustomShape(layer) as RT_PCB.IPCB_RegionShape;
+
             if (IsLayerPasteOrSolderMask(layer))
             {
-                return PasteAndSolderLayersDataTempDictionary[layer.ID].ShapeGeometryOnLayer;
+                PasteAndSolderLayersDataTempDictionary[layer.ID].ShapeGeometryOnLayer = result;
             }
 
-            return (ParentObject as RT_PCB.IPCB_CustomPadShape)?.GetProperty_CustomShape(layer) as RT_PCB.IPCB_RegionShape;
+            return result;
         }
 
         public void EditShape(Basic.TV7_Layer layer)
