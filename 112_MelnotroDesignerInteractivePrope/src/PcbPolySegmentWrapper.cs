@@ -49,21 +49,21 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         public int X
         {
-            get { return CoordTranslator.TranslateXCoordForGet(PolySegment.vx); }
+            get { return CoordTranslator?.TranslateXCoordForGet(PolySegment.vx) ?? PolySegment.vx; }
             set
             {
                 // The backing field is written, not the property, because the segment is assigned
                 // by value and the property's copy would be discarded.
-                polySegment.vx = CoordTranslator.TranslateXCoordForSet(value);
+                polySegment.vx = CoordTranslator?.TranslateXCoordForSet(value) ?? value;
                 NotifyPropertyChanged(nameof(X), true);
             }
         }
         public int Y
         {
-            get { return CoordTranslator.TranslateYCoordForGet(PolySegment.vy); }
+            get { return CoordTranslator?.TranslateYCoordForGet(PolySegment.vy) ?? PolySegment.vy; }
             set
             {
-                polySegment.vy = CoordTranslator.TranslateYCoordForSet(value);
+                polySegment.vy = CoordTranslator?.TranslateYCoordForSet(value) ?? value;
                 NotifyPropertyChanged(nameof(Y), true);
             }
         }
