@@ -362,7 +362,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                         arcInset.Set_CentralAngle(0);
                     }
 
-                    PostponeEdgeAngleChanges(wrapper.Index, a);
+                    PostponeEdgeAngleChanges(wrapper.OriginalIndex, a);
 
                     convertedRegionShape.UpdateContourFromShape(true);
                 });
@@ -533,7 +533,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 {
                     var convertedRegionShape = ParentObject as RT_PCB.IPCB_RegionShape;
 
-                    foreach (var segment in oldSegments)
+                    foreach (var segment in oldSegments.OrderByDescending(s => s.Index))
                     {
                         convertedRegionShape?.DeleteSegmentAt(segment.Index);
                     }
