@@ -495,9 +495,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         public bool KeepCoupled
         {
-            get { return this.options.GetState_DifferentialPairMode(); }
+            get { return this.options?.GetState_DifferentialPairMode() ?? false; }
             set
             {
+                if (this.options == null)
+                {
+                    return;
+                }
                 CallDomainSetter(
                     val => { this.options.SetState_DifferentialPairMode(val); },
                     value);
