@@ -100,9 +100,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                 return true;
             }
 
-            // Value is an object, so == compares references; boxed numbers with the same value are
-            // not equal.
-            return Value == other.Value && Type == other.Type;
+            // Value is an object, so it is compared with Equals; == would compare references and
+            // boxed numbers with the same value would not be equal.
+            return object.Equals(Value, other.Value) && Type == other.Type;
         }
 
         public override bool Equals(object obj)
