@@ -75,10 +75,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
             var drillPairs = new List<PcbDrillPairInterfaceWrapper>();
 
             foreach (var pair in ((IEdpDataObjectHelper)DataObjectHelper).PcbHelperService.GetDrillPairs(Board))
-                using (new ComObjectReleaser(pair))
-                {
-                    drillPairs.Add(new PcbDrillPairInterfaceWrapper(pair));
-                }
+            {
+                drillPairs.Add(new PcbDrillPairInterfaceWrapper(pair));
+            }
 
             return drillPairs;
         }
