@@ -342,7 +342,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
             // For inner fill with a via net name set, that name must match the net's name exactly,
             // case-sensitive. A null via net name skips this check.
-            if (IsInner && TemplateViaNetName != null && !TemplateViaNetName.Equals(Net.GetState_Name(), StringComparison.Ordinal))
+            if (IsInner && TemplateViaNetName != null && !TemplateViaNetName.Equals(Net?.GetState_Name(), StringComparison.Ordinal))
                 return false;
 
             return ViaPitch >= HoleSize;
