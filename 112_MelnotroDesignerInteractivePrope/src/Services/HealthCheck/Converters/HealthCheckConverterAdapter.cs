@@ -25,6 +25,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Servic
             if (representation == null)
             {
                 yield return null;
+                yield break;
             }
 
             var issueCount = record.GetViolationsCount();
