@@ -22,7 +22,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueC
             {
                 return NonAssigned;
             }
-            else if (noneRoundedValue == -1)
+            else if (System.Convert.ToDouble(value) == -1)
             {
                 return NonAssigned;
             }
