@@ -23,20 +23,19 @@ public class HealthCheckCategoryWrapper : BaseWrapper, IDisposable
         this.boardGetter = boardGetter;
         this.analyticsService = analyticsService;
         DataObject = dataObject;
-        // Issues is null while the category is disabled or empty, so no handler is attached then,
-        // and one attached at creation is still removed on dispose only if Issues is non-null at
-        // that time.
-        if (Issues != null)
+        // The handler is attached to the data object's collection directly, since Issues is null
+        // while the category is disabled or empty.
+        if (DataObject.Issues != null)
         {
-            Issues.CollectionChanged += IssuesOnCollectionChanged;
+            DataObject.Issues.CollectionChanged += IssuesOnCollectionChanged;
         }
     }
 
     public void Dispose()
     {
-        if (Issues != null)
+        if (DataObject.Issues != null)
         {
-            Issues.CollectionChanged -= IssuesOnCollectionChanged;
+            DataObject.Issues.CollectionChanged -= IssuesOnCollectionChanged;
         }
     }
 
