@@ -130,7 +130,7 @@ public class PcbPasteLayerSizeAndShapeWrapper : PcbExpansionLayerSizeAndShapeWra
         set {
             // A repeat of the same value is skipped only when the combined value is defined. In a
             // mixed multi-selection the same value is still pushed, so all wrappers get it.
-            if (this.SameValue(value) && this.IsDefinedValueCornerRadius) {
+            if (this.SameValue(value) && this.IsDefinedValueMaskExpansionCombined) {
                 return;
             }
 
