@@ -32,6 +32,7 @@ public class PcbSignalLayerSizeAndShapeWrapper : PcbLayerSizeAndShapeWrapperBase
     private bool isDefinedXPadOffsetAllLayers = true;
     private int padOffsetAllLayersY;
     private bool isDefinedYPadOffsetAllLayers = true;
+    private bool showOffset;
 
     /// <summary>
     ///     Initializes a new instance of the <see cref="PcbSignalLayerSizeAndShapeWrapper" /> class.
@@ -143,7 +144,18 @@ public class PcbSignalLayerSizeAndShapeWrapper : PcbLayerSizeAndShapeWrapperBase
         }
     }
 
-    public bool IsShowOffset { get; private set; }
+    public bool IsShowOffset {
+        get => this.showOffset;
+
+        private set {
+            if (value == this.showOffset) {
+                return;
+            }
+
+            this.showOffset = value;
+            this.NotifyPropertyChanged(nameof(this.IsShowOffset));
+        }
+    }
 
     /// <summary>
     /// Gets or sets the x pad offset all layers.
