@@ -33,10 +33,10 @@ public class PcbSnapPointWrapper : PcbMeasurementInterfaceWrapper, INotifyObject
         }
         set
         {
-            // A calculated entry such as "+10" is resolved against the current raw coordinate, not
-            // the translated value shown to the user.
+            // A calculated entry such as "+10" is resolved against the translated value shown to
+            // the user, not the current raw coordinate.
             if (value.IsCalculated)
-                value.SetNumericParam(this.snapPoint.x);
+                value.SetNumericParam(this.X.Compute());
             // The coordinate is converted back to the region's frame before storing, so the getter
             // and setter form a round trip through the translator.
             this.snapPoint.x = this.CoordTranslator.TranslateXCoordForSet((int)value.Compute());
@@ -59,7 +59,7 @@ public class PcbSnapPointWrapper : PcbMeasurementInterfaceWrapper, INotifyObject
         set
         {
             if (value.IsCalculated)
-                value.SetNumericParam(this.snapPoint.y);
+                value.SetNumericParam(this.Y.Compute());
             this.snapPoint.y = this.CoordTranslator.TranslateYCoordForSet((int)value.Compute());
             this.InvokeDomainMethod(new Action(this.UpdateWrappedObject));
             this.NotifyPropertyChanged("Y");
