@@ -187,6 +187,7 @@ public class PcbSnapPointsWrapper : PcbMeasurementInterfaceWrapper
 
     private PcbSnapPointWrapper AverageWrappers(PcbSnapPointWrapper[] wrappers) {
         var newItem = new PcbSnapPointWrapper(this.WrappedObject, this.container);
+        newItem.AddSnapPoint();
         // The average is taken before deleting the sources, since their coordinates are gone
         // afterwards. The new point is appended at the end.
         newItem.SetSnapPoint(this.GetAverageCoordPoint(wrappers));
@@ -206,8 +207,9 @@ public class PcbSnapPointsWrapper : PcbMeasurementInterfaceWrapper
             averageCoordPoint.y += (int)item.Y;
         }
 
-        averageCoordPoint.x /= wrappers.Length;
-        averageCoordPoint.y /= wrappers.Length;
+        // The shown coordinates are averaged, so the mean is translated back to the region's frame.
+        averageCoordPoint.x = this.container.TranslateXCoordForSet(averageCoordPoint.x / wrappers.Length);
+        averageCoordPoint.y = this.container.TranslateYCoordForSet(averageCoordPoint.y / wrappers.Length);
         return averageCoordPoint;
     }
 
