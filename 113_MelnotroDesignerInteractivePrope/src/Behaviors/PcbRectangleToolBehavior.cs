@@ -43,7 +43,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Behaviors
                     break;
 
                 // The ChamferFilletSize case refreshes only that field's own visibility.
-                // CornerMode changes are not routed to it here.
+                // CornerMode changes are routed to it here as well.
+                case "CornerMode":
                 case "ChamferFilletSize":
                     this.UpdatePropertyVisible("ChamferFilletSize");
                     break;
