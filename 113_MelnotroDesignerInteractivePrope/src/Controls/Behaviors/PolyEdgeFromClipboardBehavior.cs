@@ -77,8 +77,8 @@ public class PolyEdgeFromClipboardBehavior : Behavior<GridControl>
         // an extra empty edge.
         var rows = clipboard.Split('\n').Where(x => !string.IsNullOrEmpty(x)).ToArray();
         // This is the widest row's cell count, not a row count. It is zero only when there are no
-        // rows, because Max on an empty array throws before the check below.
-        var rowsCount = rows.Max(r => r.Split('\t').Length);
+        // rows.
+        var rowsCount = rows.Select(r => r.Split('\t').Length).DefaultIfEmpty().Max();
         var visibleRowCount = AssociatedObject.VisibleRowCount;
 
         if (rows.Length <= 0 || rowsCount <= 0 || UpdateEdgeCommand == null || !UpdateEdgeCommand.CanExecute(null))
@@ -86,8 +86,9 @@ public class PolyEdgeFromClipboardBehavior : Behavior<GridControl>
             return;
         }
 
-        // Pasting starts at the topmost selected row, whatever the order of the selection.
-        var minHandle = selectedRowHandles.Min(x => x);
+        // Pasting starts at the topmost selected row, whatever the order of the selection, or at
+        // row 0 when nothing is selected.
+        var minHandle = selectedRowHandles.Length > 0 ? selectedRowHandles.Min(x => x) : 0;
         // This is the number of pasted rows that run past the end of the grid. For example, with 5
         // visible rows, the paste starting at handle 3 and 4 pasted lines, 4 - (5 - 3) = 2 new
         // edges are added. A zero or negative value adds none.
