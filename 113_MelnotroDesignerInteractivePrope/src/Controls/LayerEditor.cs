@@ -51,6 +51,8 @@ public class LayerEditor : UserControl
 
     private DataGridTemplateColumnEx firstColumn;
 
+    private uint? previousExpandedLayerId;
+
     static LayerEditor()
     {
         DefaultStyleKeyProperty.OverrideMetadata(typeof(LayerEditor),
@@ -108,6 +110,7 @@ public class LayerEditor : UserControl
     {
         var layerEditor = (LayerEditor)d;
         var expanded = (uint?)e.NewValue;
+        layerEditor.previousExpandedLayerId = (uint?)e.OldValue;
         layerEditor.SetExpandedLayer(expanded);
     }
 
@@ -115,7 +118,7 @@ public class LayerEditor : UserControl
     {
         if (expandedLayerId != null)
         {
-            if (ExpandedLayerId != expandedLayerId)
+            if (previousExpandedLayerId != expandedLayerId)
             {
                 // Finds the loaded row's toggle bound to the layer with this id. A row that isn't
                 // loaded has no entry and is skipped.
@@ -128,10 +131,10 @@ public class LayerEditor : UserControl
         }
         else
         {
-            if (ExpandedLayerId != null)
+            if (previousExpandedLayerId != null)
             {
                 var expandedButton = rowToggleButtonDictionary.Keys.FirstOrDefault(btn =>
-                    btn.DataContext is IPcbLayerWrapper layer && layer.LayerId == ExpandedLayerId.Value);
+                    btn.DataContext is IPcbLayerWrapper layer && layer.LayerId == previousExpandedLayerId.Value);
 
                 if (expandedButton != null)
                     expandedButton.IsChecked = false;
