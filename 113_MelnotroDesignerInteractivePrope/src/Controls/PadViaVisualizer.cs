@@ -173,17 +173,19 @@ public class PadViaVisualizer : PcbStylePreview
 
     /// <summary>
     /// Any failure while building the preview is swallowed and reported only through
-    /// IsMissingPadVia.
+    /// IsMissingPadVia and MissingPadViaDetails.
     /// </summary>
     private void PadDataChangedInternal(PadViaVisualizerData padData)
     {
         try
         {
             DisplayPadVia(padData);
+            IsMissingPadVia = false;
         }
-        catch
+        catch (Exception ex)
         {
             IsMissingPadVia = true;
+            MissingPadViaDetails = ex.Message;
         }
     }
 
