@@ -83,9 +83,9 @@ public class InteractiveRoutingSliderWidthConvertor : IMultiValueConverter
 
     private double PercentValue(double preffValue, double minValue, double value)
     {
-        // The 10000 added to the span keeps the divisor above zero even when both bounds are
-        // equal.
-        var constVal = preffValue - minValue + 10000;
+        // Callers only pass a value lying strictly between the two bounds, so the span is above
+        // zero.
+        var constVal = preffValue - minValue;
         return Math.Round(Math.Round((double)((float)value / (float)constVal * 100f)) / 100 * 50,
                           MidpointRounding.ToEven);
     }
