@@ -78,6 +78,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             { new AlignmentKey(AlignmentVertical.Stretch, AlignmentHorizontal.Stretch), TextJustification.Manual },
             { new AlignmentKey(AlignmentVertical.Bottom, AlignmentHorizontal.Stretch), TextJustification.Manual },
             { new AlignmentKey(AlignmentVertical.Top, AlignmentHorizontal.Stretch), TextJustification.Manual },
+            { new AlignmentKey(AlignmentVertical.Center, AlignmentHorizontal.Stretch), TextJustification.Manual },
             { new AlignmentKey(AlignmentVertical.Stretch, AlignmentHorizontal.Left), TextJustification.Manual },
             { new AlignmentKey(AlignmentVertical.Stretch, AlignmentHorizontal.Center), TextJustification.Manual },
             { new AlignmentKey(AlignmentVertical.Stretch, AlignmentHorizontal.Right), TextJustification.Manual },
