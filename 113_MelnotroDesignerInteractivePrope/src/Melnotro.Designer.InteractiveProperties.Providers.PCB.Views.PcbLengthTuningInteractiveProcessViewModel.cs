@@ -130,11 +130,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         /// <summary>
         /// Rule editing goes to the first data object; this returns null when the selection is
-        /// empty and throws if DataObjects itself is null.
+        /// empty or DataObjects itself is null.
         /// </summary>
         protected override IPcbRuleEdit GetRuleEditor()
         {
-            return DataObjects.FirstOrDefault();
+            return DataObjects?.FirstOrDefault();
         }
 
         protected override void DataObjectReloadRules()
@@ -206,7 +206,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                         PcbHelper.NavigateToDiffPair(FirstSelectedObject?.CurrentBoard, "N/A", DiffPairName, false);
                         break;
                     case "DiffPairClass":
-                        PcbHelper.NavigateToDiffPairClass(FirstSelectedObject?.CurrentBoard, DiffPairName);
+                        PcbHelper.NavigateToDiffPairClass(FirstSelectedObject?.CurrentBoard, DiffPairClassName);
                         break;
                 }
             }
