@@ -16,6 +16,11 @@ public class RebindOnDataContextChangedBehavior : Behavior<FrameworkElement>
    public static readonly DependencyProperty SettersProperty =
        DependencyProperty.Register(nameof(Setters),typeof(ObservableCollection<RebindSetter>),typeof(RebindOnDataContextChangedBehavior),new PropertyMetadata(new ObservableCollection<RebindSetter> ()));
 
+   public RebindOnDataContextChangedBehavior()
+   {
+      SetValue(SettersProperty, new ObservableCollection<RebindSetter>());
+   }
+
    public ObservableCollection<RebindSetter> Setters
    {
       get => (ObservableCollection<RebindSetter>) GetValue(SettersProperty);
