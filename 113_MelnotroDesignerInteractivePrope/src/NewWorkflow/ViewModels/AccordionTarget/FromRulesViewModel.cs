@@ -212,7 +212,7 @@ internal class FromRulesViewModel : ViewModelBase<IAccordionDataObject>, ITarget
             // produce new rule objects.
             selectedRule = GetIsPropertyValueDefined(accordion => Tuple.Create(accordion.ActualMatchedLengthRule, accordion.UseTargetSource))
                 ? Rules.OfType<MatchedLengthsRuleTargetViewModel>().FirstOrDefault(r =>
-                    r.Rule.GetState_UniqueId() == FirstObjectUnchecked.ActualMatchedLengthRule.GetState_UniqueId() &&
+                    r.Rule.GetState_UniqueId() == FirstObjectUnchecked.ActualMatchedLengthRule?.GetState_UniqueId() &&
                     r.UseTargetSource == FirstObjectUnchecked.UseTargetSource)
                 : null;
         }
