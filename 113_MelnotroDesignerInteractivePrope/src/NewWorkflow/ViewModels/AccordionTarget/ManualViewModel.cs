@@ -134,11 +134,11 @@ internal class ManualViewModel : ViewModelBase<IAccordionDataObject>, ITargetMod
         List<int> sortedLengths = [];
         foreach (IAccordionDataObject viewModel in DataObjectsUnchecked)
         {
-            // Each object's count bounds the loop, but the values are always read from the first
+            // Each object's count bounds the loop, and the values are read from that same
             // object's settings.
             for (int i = viewModel.Settings.GetState_RecentlyUsedLengthsCount(), j = 0; j < i; j++)
             {
-                int length = FirstObjectUnchecked.Settings.GetState_RecentlyUsedLengths(j);
+                int length = viewModel.Settings.GetState_RecentlyUsedLengths(j);
                 // Only lengths from 0 up to int.MaxValue - 1 are kept, so negative and maximum
                 // values never appear.
                 if (length is < int.MaxValue and >= 0 && lengths.Add(length))
@@ -161,7 +161,7 @@ internal class ManualViewModel : ViewModelBase<IAccordionDataObject>, ITargetMod
         {
             for (int i = viewModel.Settings.GetState_RecentlyUsedDelaysCount(), j = 0; j < i; j++)
             {
-                double delay = FirstObjectUnchecked.Settings.GetState_RecentlyUsedDelays(j);
+                double delay = viewModel.Settings.GetState_RecentlyUsedDelays(j);
                 // The same range check as for lengths, applied to delays with int.MaxValue written
                 // as a literal.
                 if (delay is < 2147483647 and >= 0 && delays.Add(delay))
