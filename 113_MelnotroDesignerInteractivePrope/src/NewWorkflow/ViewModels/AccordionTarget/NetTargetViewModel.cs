@@ -45,8 +45,8 @@ internal class NetTargetViewModel : NotifyPropertyChangedBase, INetTargetViewMod
     public int Length => GetTargetLength();
 
     public ValueType Target => IsDelay
-        ? GetTargetDelay()
-        : GetTargetLength();
+        ? (ValueType)GetTargetDelay()
+        : (ValueType)GetTargetLength();
 
     public string TargetString => !IsDelay
         ? lengthFormatter.Convert(GetTargetLength(), measurementSystem)
