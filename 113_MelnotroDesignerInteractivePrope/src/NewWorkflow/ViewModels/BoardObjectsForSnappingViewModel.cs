@@ -60,6 +60,11 @@ internal class BoardObjectsForSnappingViewModel : PropertyViewModelBase<PcbBaseD
 
     public override void Update()
     {
+        if (cursorSnapOptions != null)
+        {
+            SetupSelectedSnapRange();
+        }
+
         // An empty name refreshes every bound property. Snapping objects live in shared data and
         // are notified one by one, because that refresh does not reach them.
         OnPropertyChanged(string.Empty);
