@@ -384,9 +384,9 @@ public class BoardParametersViewModel : NotifyPropertyChangedBase
 
         private void BoardParametersServiceOnParameterRemoved(object sender, BoardParameterDataObject boardParameter)
         {
-            // Removal goes by a new wrapper, so it only removes a row if the wrapper's equality
-            // matches one in the list.
-            parameters.Remove(new BoardParameterViewModel(boardParameter));
+            // Removal goes by the wrapper whose data object matches the removed one.
+            var removedWrapper = parameters.FirstOrDefault(param => Equals(param.DataObject, boardParameter));
+            if (removedWrapper != null) parameters.Remove(removedWrapper);
         }
 
         private void BoardParametersServiceOnParameterEdited(object sender, BoardParameterDataObject boardParameter)
