@@ -22,8 +22,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             this.propertiesSharedData = propertiesSharedData;
             updateStrategy = propertiesSharedData.UpdateStrategy;
-            // The selection is read here and in Update, because the setter changes the model but
-            // never the cached item.
+            // The selection is read here, in Update and in the setter, after the model changes.
             SetupSelectedItem();
         }
 
@@ -66,6 +65,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 // All selected bodies get the same side through the shared update strategy, which
                 // carries the property id and name.
                 updateStrategy.ExecuteUpdate(DataObjectsUnchecked, b => b.BoardSide = newValue, PropertyId, nameof(Pcb3DBodyDataObject.BoardSide));
+                SetupSelectedItem();
                 
                 OnPropertyChanged(nameof(SelectedItem));
                 OnPropertyChanged(nameof(SelectedItemIsDefined));
