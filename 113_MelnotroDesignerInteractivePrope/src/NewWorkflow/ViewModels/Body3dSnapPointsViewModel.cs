@@ -301,9 +301,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             while (points.Count > 0)
             {
                 var lastDeleted = points[0];
-                // IndexOf returns -1 for a point not in SnapPoints, which then pulls minIndex to
-                // -1.
-                minIndex = Math.Min(minIndex, SnapPoints.IndexOf(lastDeleted));
+                // IndexOf returns -1 for a point not in SnapPoints, which leaves minIndex as it
+                // is.
+                var deletedIndex = SnapPoints.IndexOf(lastDeleted);
+                if (deletedIndex >= 0)
+                {
+                    minIndex = Math.Min(minIndex, deletedIndex);
+                }
                 SnapPoints.Remove(lastDeleted);
                 points.Remove(lastDeleted);
             }
