@@ -26,9 +26,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         public ICollectionView LayersView { get; }
         public bool AllLayersVisible
         {
-            // True as soon as any single layer is visible, so a partly visible set shows as
-            // checked, and unchecking it hides every layer.
-            get => layers.Any(l => l.IsVisible);
+            // True only when every layer is visible, so a partly visible set shows as
+            // unchecked, and checking it shows every layer.
+            get => layers.All(l => l.IsVisible);
             set
             {
                 SetVisibilityForAllLayers(value);
