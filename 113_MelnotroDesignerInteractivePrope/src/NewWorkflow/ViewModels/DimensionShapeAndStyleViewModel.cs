@@ -89,7 +89,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         /// <summary>
         /// Read-only whenever the shape is automatic or the selection's shapes differ.
         /// </summary>
-        public bool LeaderShapeSizeIsReadOnly => SelectedLeaderShape.Model == TShape.Auto || !LeaderShapeIsDefined;
+        public bool LeaderShapeSizeIsReadOnly => !LeaderShapeIsDefined || SelectedLeaderShape.Model == TShape.Auto;
 
         public string LeaderShapeSize
         {
@@ -121,10 +121,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             get => GetFromFirstObjectChecked(dimension => (string)_lengthFormatter.Convert(dimension.ArrowStyle == PcbLeaderDimensionArrowStyle.Arrow ? dimension.ArrowSize : dimension.DotSize, dimension.MeasurementSystem));
             set
             {
-                // The current values passed here are always ArrowSize, even for items whose style
-                // is Dot, while the update below writes DotSize for those items from the same
+                // The current values passed here match each item's style, ArrowSize for arrow
+                // items and DotSize for dot items, as the update below writes them from the same
                 // queue.
-                if (!_lengthFormatter.TryConvertBack(value, FirstObjectUnchecked.MeasurementSystem, GetDataObjectsValuesUnchecked(d => d.ArrowSize), out var valuesInt, out var errorString))
+                if (!_lengthFormatter.TryConvertBack(value, FirstObjectUnchecked.MeasurementSystem, GetDataObjectsValuesUnchecked(d => d.ArrowStyle == PcbLeaderDimensionArrowStyle.Arrow ? d.ArrowSize : d.DotSize), out var valuesInt, out var errorString))
                     throw new ValidationException(errorString);
 
                 // Each selected dimension gets its size written to whichever field matches its own
