@@ -34,8 +34,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         protected override IEnumerable<string> GetSearchableStrings()
         {
             yield return Properties.Resources.Dimension_TextPosition;
-            // SelectedItem can be null for a mixed selection, so this line throws in that case.
-            yield return SelectedItem.Name;
+            // SelectedItem can be null for a mixed selection, so its name is only returned when set.
+            var selectedItem = SelectedItem;
+            if (selectedItem != null)
+                yield return selectedItem.Name;
         }
 
         public override string PropAutomationId => "TextPosition";
