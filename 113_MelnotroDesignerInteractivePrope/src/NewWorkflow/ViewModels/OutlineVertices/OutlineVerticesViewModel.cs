@@ -446,6 +446,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     FirstObjectUnchecked.ImportVertices(vertices);
                 }, PropertyId,
                 "UpdateVertexesCommand");
+
+            SelectedPolyEdgeSegments.Clear();
             
             UpdatePolyEdgeSegments();
         }
