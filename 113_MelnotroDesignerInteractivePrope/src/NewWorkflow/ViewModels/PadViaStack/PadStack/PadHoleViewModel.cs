@@ -356,7 +356,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             }
             set
             {
-                if (!double.TryParse(value, out var valueDouble))
+                if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var valueDouble))
                 {
                     throw new ValidationException(Resources.Pad_InputError);
                 }
