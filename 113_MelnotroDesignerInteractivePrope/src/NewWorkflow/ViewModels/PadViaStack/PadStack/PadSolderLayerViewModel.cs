@@ -176,12 +176,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 					return this.LayerRegularShapeData.IsXySizeReadonly;
 				}
 
-				// In expansion mode the size is read-only if any selected pad uses manual
+				// In expansion mode the size is read-only if any selected pad does not use manual
 				// expansion or is tented on this layer; one such pad locks the whole selection.
 				return this.DataObjectsChecked.Any(p =>
 				{
 					TV7_Layer layer = this.LayerMatcher.GetLayerForPad(p);
-					return p.GetMaskExpansionMode(layer) == TMaskExpansionMode.eMaskExpansionMode_Manual || p.GetTentedSolderLayer(layer);
+					return p.GetMaskExpansionMode(layer) != TMaskExpansionMode.eMaskExpansionMode_Manual || p.GetTentedSolderLayer(layer);
 				});
 			}
 		}
