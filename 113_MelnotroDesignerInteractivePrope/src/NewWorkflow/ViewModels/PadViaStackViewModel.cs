@@ -136,9 +136,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         protected override IEnumerable<string> GetSearchableStrings()
         {
-            // Depends on ContentViewModel being set; a selection that is neither all pads nor all
-            // vias leaves it null.
-            return Modes.Select(m => m.Name).Concat(ContentViewModel.GetSearchableStrings());
+            // ContentViewModel adds its strings only when set; a selection that is neither all
+            // pads nor all vias leaves it null.
+            return Modes.Select(m => m.Name).Concat(ContentViewModel?.GetSearchableStrings() ?? Enumerable.Empty<string>());
         }
 
         protected override bool IsReadOnlyOverride()
