@@ -142,11 +142,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 		{
 			string netName = PcbHelper.SelectNetForObject();
 			// The net is looked up by name among the nets of the first object only; if the dialog
-			// returns a name not found there, net is null and that null is assigned to every
-			// selected object.
+			// returns a name not found there, no net is assigned.
 			var net = GetFromFirstObjectChecked(
 				(IPourableDataObject f) => f.EnumerateNets())
 					?.FirstOrDefault(b => b?.GetState_Name() == netName);
+			if (net == null)
+			{
+				return;
+			}
 			updateStrategy.ExecuteUpdate(
 				DataObjectsUnchecked,
 				(IPourableDataObject polygon) => polygon.Net = net,
