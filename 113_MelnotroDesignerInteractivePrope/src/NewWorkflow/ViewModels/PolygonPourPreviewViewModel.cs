@@ -182,11 +182,13 @@ internal class PolygonPourPreviewViewModel : PropertyViewModelBase<IPourablePoly
                 nameof(FillMode));
 
             RaisePropertyChanged(nameof(FillMode));
+            RaisePropertyChanged(nameof(IsDefinedFillMode));
 
             // Runs after the write because the new fill mode decides which preview type is built.
             // The visibility flags are raised last so they read the new container.
             SetCurrentPreviewContainer();
             UpdatePreviewsVisibility();
+            RaisePropertyChanged(nameof(IsPreviewContainerVisible));
         }
     }
 
