@@ -86,6 +86,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 // The reduce option's enabled state follows DisplayClearanceBounds, so that change
                 // is raised as well.
                 OnPropertyChanged(nameof(ReduceClearanceDisplayArea));
+                OnPropertyChanged(nameof(IsReduceClearanceDisplayAreaEnabled));
             }
         }
 
@@ -102,7 +103,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         }
 
         /// <summary>
-        /// Has no change notification of its own; it is refreshed by Update, which raises change
+        /// Change is raised by the DisplayClearanceBounds setter and by Update, which raises change
         /// for every property.
         /// </summary>
         public bool IsReduceClearanceDisplayAreaEnabled => DisplayClearanceBounds;
