@@ -116,8 +116,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 // The loops-with-vias and antenna switches are enabled only while AutoRemoveLoops
                 // is on, so their bindings are refreshed too.
                 OnPropertyChanged();
-                OnPropertyChanged(nameof(AutoRemoveAntennas));
-                OnPropertyChanged(nameof(RemoveLoopsWithVias));
+                OnPropertyChanged(nameof(IsAutoRemoveAntennasEnabled));
+                OnPropertyChanged(nameof(IsRemoveLoopsWithViasEnabled));
             }
         }
 
