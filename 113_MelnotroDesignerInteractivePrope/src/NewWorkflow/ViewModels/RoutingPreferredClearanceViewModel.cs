@@ -66,7 +66,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 OnPropertyChanged(nameof(PreferredClearanceApply));
                 OnPropertyChanged(nameof(PreferredClearanceAdjustVias));
                 OnPropertyChanged(nameof(PreferredClearanceRatioString));
-                OnPropertyChanged(nameof(PreferredClearanceApply));
+                OnPropertyChanged(nameof(IsPreferredClearanceAdjustViasEnabled));
+                OnPropertyChanged(nameof(IsPreferredClearanceRatioEnabled));
             }
         }
 
