@@ -249,6 +249,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                     return;
                 }
 
+                this.selectedStackedViaTemplate = value;
+
                 this.updateStrategy.ExecuteUpdate(
                     this.DataObjectsUnchecked,
                     r =>
