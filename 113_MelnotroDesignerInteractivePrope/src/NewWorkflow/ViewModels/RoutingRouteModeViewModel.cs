@@ -147,9 +147,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
                 return;
             }
 
-            // First throws if the current mode is not in the active list, for example one of the
-            // autoroute modes while quick routing.
-            selectedItem = Items.First(i => ((RoutingRouteModeItemViewModel)i).RouteMode == FirstObjectUnchecked.RouteMode);
+            // A mode that is not in the active list, for example one of the autoroute modes while
+            // quick routing, leaves the box empty.
+            selectedItem = Items.FirstOrDefault(i => ((RoutingRouteModeItemViewModel)i).RouteMode == FirstObjectUnchecked.RouteMode);
         }
 
         public string Shortcut => Resources.Shortcut_ConflictResolution;
