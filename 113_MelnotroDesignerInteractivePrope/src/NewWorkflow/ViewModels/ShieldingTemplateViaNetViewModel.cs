@@ -188,13 +188,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
             if (net == null)
             {
-                SelectedNet = Nets.First(n => n.Model == null);
+                _selectedNet = Nets.First(n => n.Model == null);
             }
             else
             {
                 // Matching is by name because the list holds new wrappers. A name not in the list
                 // gives null, which is ignored.
-                SelectedNet = Nets.FirstOrDefault(n => n.Name == net.GetState_Name());
+                _selectedNet = Nets.FirstOrDefault(n => n.Name == net.GetState_Name()) ?? _selectedNet;
             }
         }
 
