@@ -85,9 +85,9 @@ internal class TextTypeViewModel : PropertyViewModelBase<PcbTextDataObject>
     }
 
     /// <summary>
-    /// The special-string form can only be opened while more than one object is selected.
+    /// The special-string form can only be opened while a single object is selected.
     /// </summary>
-    public bool IsEditorAvailable => IsMultiselect;
+    public bool IsEditorAvailable => !IsMultiselect;
 
     public override void ReleaseDataObjects()
     {
