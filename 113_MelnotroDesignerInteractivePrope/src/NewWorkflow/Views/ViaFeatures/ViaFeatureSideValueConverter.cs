@@ -49,7 +49,7 @@ internal class ViaFeatureSideValueConverter : IValueConverter
         {
             return TViaStructureFeatureSide.TopSide;
         }
-        if (string.Equals(side, Resources.Bottom))
+        if (string.Equals(side, Resources.ViaFeature_Bottom))
         {
             return TViaStructureFeatureSide.BottomSide;
         }
