@@ -249,6 +249,7 @@ public class PcbAccordionBehavior(BaseViewModel viewModel) : BaseBehavior(viewMo
                 UpdatePropertyVisible("IsVisibleRecentLengths");
                 UpdatePropertyVisible("IsVisibleRules");
                 UpdatePropertyVisible("IsVisibleSourceNet");
+                UpdatePropertyVisible("IsVisibleSourceDiffPairs");
                 UpdatePropertyVisible("TargetDelay");
                 UpdatePropertyVisible("TargetLength");
                 UpdatePropertyEnabled("UseDelayUnits");
@@ -328,6 +329,7 @@ public class PcbAccordionBehavior(BaseViewModel viewModel) : BaseBehavior(viewMo
         UpdatePropertyVisible("IsVisibleRecentLengths");
         UpdatePropertyVisible("IsVisibleRules");
         UpdatePropertyVisible("IsVisibleSourceNet");
+        UpdatePropertyVisible("IsVisibleSourceDiffPairs");
         UpdatePropertyVisible("TargetDelay");
         UpdatePropertyVisible("TargetLength");
         UpdatePropertyEnabled("UseDelayUnits");
