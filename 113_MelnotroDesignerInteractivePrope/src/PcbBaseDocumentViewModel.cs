@@ -561,6 +561,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             try
             {
                 var gridPlacement = gridManager?.AddCartesianGrid();
+                if (gridPlacement == null)
+                {
+                    return;
+                }
+
                 UpdateGridPriority(gridPlacement);
                 gridPlacements.Add(gridPlacement);
             }
@@ -576,6 +581,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             try
             {
                 var gridPlacement = gridManager?.AddPolarGrid();
+                if (gridPlacement == null)
+                {
+                    return;
+                }
+
                 UpdateGridPriority(gridPlacement);
                 gridPlacements.Add(gridPlacement);
             }
