@@ -123,7 +123,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 // skipped, not run ungrouped.
                 healthCheckViewModel = new HealthCheckViewModel(board, (primitivesProcessing) =>
                 {
-                    PcbBoard3DDataObject activeDataObject = DataObjects.FirstOrDefault();
+                    PcbBoard3DDataObject activeDataObject = DataObjects?.FirstOrDefault();
                     if (activeDataObject != null)
                     {
                         activeDataObject.BeginGroupUpdate();
