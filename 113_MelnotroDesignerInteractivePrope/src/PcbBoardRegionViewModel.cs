@@ -232,7 +232,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         private void DeleteVertex(object param)
         {
-            if (param is not IEnumerable<SelectedGridItem> selectedGridItems) return;
+            if (param is not IEnumerable<SelectedGridItem> selectedGridItems || !selectedGridItems.Any()) return;
 
             var stopwatch = StartRecordTime();
             BeginUpdate();
@@ -242,11 +242,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // 2; with no row above, the selection is cleared.
             try
             {
-                // An empty selection makes Min throw here, so callers must pass at least one
-                // selected row.
                 var deleteMinIndex = selectedGridItems.Select(p => p.Index).Min();
 
-                foreach (var selectedGridItem in selectedGridItems)
+                foreach (var selectedGridItem in selectedGridItems.OrderByDescending(p => p.Index))
                 {
                     foreach (var dataObject in DataObjects)
                     {
@@ -254,9 +252,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                         // the remaining selected rows are skipped for that region rather than
                         // deleted.
                         if (dataObject.VertexCount < 4) break;
-                        // Rows are deleted in selection order using their original indexes, so an
-                        // earlier deletion shifts the rows after it by one before the next index
-                        // is applied.
+                        // Rows are deleted from the highest original index down, so a deletion
+                        // never shifts a row that is still to be deleted.
                         dataObject.DeletePolySegmentAt(selectedGridItem.Index);
                     }
                 }
@@ -379,7 +376,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // Clearing the cache makes the next read of PolySegments rebuild the collection from
             // the current data objects and subscribe to it again.
             polySegments = null;
-            PolySegments.NotifyPropertiesChanged();
+            PolySegments?.NotifyPropertiesChanged();
         }
 
         private bool CanDeleteVertex()
