@@ -827,12 +827,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         }
 
         /// <summary>
-        /// Goes through NavigateToObjectCommand's backing field, so it does nothing useful unless
-        /// that command has already been created by a binding.
+        /// Goes through NavigateToObjectCommand, which creates the command if no binding has yet.
         /// </summary>
         public void NavigateToReuseBlockName()
         {
-            navigateToObjectCommand.Execute("ReuseBlockName");
+            NavigateToObjectCommand.Execute("ReuseBlockName");
         }
 
         /// <summary>
