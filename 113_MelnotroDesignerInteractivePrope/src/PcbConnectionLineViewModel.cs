@@ -31,10 +31,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // object, compared by reference, so a mixed selection shows no single class name.
             if (prop.Name == nameof(NetClassName))
             {
-                // With no data objects firstValue is null; the All call below still needs
-                // DataObjects to be non-null.
+                // With no data objects firstValue is null and the value counts as defined, as
+                // for an empty selection.
                 var firstValue = DataObjects?.FirstOrDefault()?.Net;
-                return DataObjects.All(o => o.Net == firstValue);
+                return DataObjects?.All(o => o.Net == firstValue) ?? true;
             }
             return base.GetPropertyValueDefined(prop);
         }
