@@ -119,8 +119,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             get
             {
-                // Any, not All: the checkbox reads as checked once at least one layer is visible.
-                return Layers.Any(l => l.IsVisible);
+                // All, not Any: the checkbox reads as checked only when every layer is visible.
+                return Layers.All(l => l.IsVisible);
             }
             set
             {
