@@ -125,7 +125,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // CheckFontFor.All, in which case stroke dimensions are checked too. A font is missing
             // when its wrapper is absent from the installed set, so the match depends on how
             // FontNameWrapper defines equality and hashing.
-            return DataObjects.Where(o => (checkFontFor == CheckFontFor.All || o.DimensionTextKind == PcbDimensionTextKind.TrueType)
+            return (DataObjects ?? Enumerable.Empty<PcbDimensionDataObject>()).Where(o => (checkFontFor == CheckFontFor.All || o.DimensionTextKind == PcbDimensionTextKind.TrueType)
                 && !installedFonts.Contains(o.FontName)).Cast<ITextDataObject>().ToList();
         }
 
