@@ -378,7 +378,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             var installedFonts = new HashSet<FontNameWrapper>(FontNameWrapperHelper.GetInstalledFonts());
 
-            return DataObjects.Where(o
+            return (DataObjects ?? Enumerable.Empty<PcbDrillTableDataObject>()).Where(o
                     => ( checkFontFor == CheckFontFor.CopyTo || o.TextKind == RT_PCB.TTextKind.eTrueType )
                        && !installedFonts.Contains(o.FontName))
                 .Cast<ITextDataObject>().ToList();
@@ -831,6 +831,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         private void OnPrimaryUnitsChanged()
         {
             OnPropertyChanged(nameof(DualUnits));
+            OnPropertyChanged(nameof(PrimaryPrecision));
+            OnPropertyChanged(nameof(DualPrecision));
         }
 
         public RT_PCB.TUnit PrimaryUnits
