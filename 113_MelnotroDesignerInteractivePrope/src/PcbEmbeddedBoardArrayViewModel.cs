@@ -136,9 +136,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         #region Layer visibility
         public bool AreAllEmbeddedBoardLayersEnabled
         {
-            // This is true as soon as any one layer is enabled, and false when the layer list is
+            // This is true only when every layer is enabled, and false when the layer list is
             // empty.
-            get => EmbeddedBoardLayers.Any(l => l.IsEnabled);
+            get => EmbeddedBoardLayers.Any() && EmbeddedBoardLayers.All(l => l.IsEnabled);
             set
             {
                 SetVisibleToAllLayers(value);
