@@ -41,7 +41,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         /// <summary>
         /// Null when there are no data objects.
         /// </summary>
-        public PcbLibraryDataObject FirstObject => DataObjects.FirstOrDefault();
+        public PcbLibraryDataObject FirstObject => DataObjects?.FirstOrDefault();
 
         /// <summary>
         /// Setting this notifies the view, which rebinds to the new footprint view model.
@@ -79,7 +79,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             }
             else
             {
-                FootprintViewModel = new ViewModels.Models.LibraryFootprintViewModel(this, FirstObject.FootprintDataModel, viewRepresentationService, colorService,vaultHelperService);
+                FootprintViewModel = new ViewModels.Models.LibraryFootprintViewModel(this, FirstObject?.FootprintDataModel, viewRepresentationService, colorService,vaultHelperService);
                 await FootprintViewModel.Reload();
             }
         }
