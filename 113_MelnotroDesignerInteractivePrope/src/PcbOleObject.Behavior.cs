@@ -59,9 +59,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         public override void SetInitialState()
         {
-            // Passing RunEditorCommand is not matched by UpdateDependentProperties, so no command
-            // is refreshed here.
-            UpdateDependentProperties(OleObjectPropertyNames.RunEditorCommand);
+            // Passing EditorRunning is matched by UpdateDependentProperties, so all three commands
+            // are refreshed here.
+            UpdateDependentProperties(OleObjectPropertyNames.EditorRunning);
         }
     }
 }
