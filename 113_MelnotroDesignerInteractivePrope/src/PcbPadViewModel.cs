@@ -871,7 +871,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       layerSizesAndShapes?.NotifyPropertiesChanged();
       this.notificationMessages.Clear();
       base.OnReload();
-      if (this.DataObjects.FirstOrDefault<PcbPadDataObject>()?.GetSourcePad() != ipcb_Primitive)
+      if (this.DataObjects?.FirstOrDefault<PcbPadDataObject>()?.GetSourcePad() != ipcb_Primitive)
       {
         this.primitiveData = (PadViaVisualizerData) null;
         this.OnPropertyChanged("PrimitiveData");
