@@ -415,7 +415,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         private void DeleteVertex(object param)
         {
-            if (param is not IEnumerable<SelectedGridItem> gridItems)
+            if (param is not IEnumerable<SelectedGridItem> gridItems || !gridItems.Any())
             {
                 return;
             }
@@ -429,7 +429,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 // 3 and 4 focuses row 2. Deleting row 0 finds no row at -1, so the focus is
                 // cleared.
                 var selectedIndex = gridItems.Select(p => p.Index).Min();
-                foreach (var row in gridItems)
+                foreach (var row in gridItems.OrderByDescending(r => r.Index))
                 {
                     foreach (var p in DataObjects!)
                     {
@@ -441,9 +441,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                         {
                             break;
                         }
-                        // Rows are deleted by their original grid Index in the order given.
-                        // Earlier deletions in the same call can shift the vertices that the later
-                        // indexes refer to.
+                        // Rows are deleted by their original grid Index, highest first, so
+                        // earlier deletions in the same call do not shift the vertices that the
+                        // later indexes refer to.
                         p.DeletePolySegmentAt(row.Index);
                     }
                 }
