@@ -36,12 +36,11 @@ public class PcbPrimitiveAreaBehavior(BaseViewModel viewModel) : BaseBehavior(vi
   }
 
   /// <summary>
-  /// Only a change to Area itself triggers a refresh, so toggling Keepout or IsPrimitiveDefaults
-  /// does not re-evaluate it here.
+  /// A change to Area, Keepout or IsPrimitiveDefaults re-evaluates the visibility of Area.
   /// </summary>
   public override void UpdateDependentProperties(string propertyName)
   {
-    if (propertyName == "Area")
+    if (propertyName == "Area" || propertyName == "Keepout" || propertyName == "IsPrimitiveDefaults")
     {
       UpdatePropertyVisible("Area");
     }
