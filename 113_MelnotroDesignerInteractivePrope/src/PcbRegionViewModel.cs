@@ -375,7 +375,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
         private void DeleteVertex(object param)
         {
-            if (param is IEnumerable<SelectedGridItem> segments)
+            if (param is IEnumerable<SelectedGridItem> segments && segments.Any())
             {
                 MeasureExecutionTime(
                     nameof(DeleteVertexCommand),
@@ -388,7 +388,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                             // For example, after deleting rows 3 and 4, row 2 is selected. After
                             // deleting row 0, the selection is cleared.
                             int minIndex = segments.Select(p => p.Index).Min();
-                            foreach (SelectedGridItem selectedGridItem in segments)
+                            foreach (SelectedGridItem selectedGridItem in segments.OrderByDescending(p => p.Index).ToList())
                             {
                                 foreach (PcbRegionDataObject dataObject in DataObjects)
                                 {
@@ -402,9 +402,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                                         break;
                                     }
 
-                                    // The rows are deleted in the order they were selected,
-                                    // against the live data object. Each deletion can shift the
-                                    // indices of the rows after it.
+                                    // The rows are deleted from the highest index down, against
+                                    // the live data object. Each deletion can shift only the
+                                    // indices of the rows after it, which are already deleted.
                                     dataObject.DeletePolySegmentAt(selectedGridItem.Index);
                                 }
                             }
