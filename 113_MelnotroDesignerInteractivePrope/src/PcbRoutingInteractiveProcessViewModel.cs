@@ -233,7 +233,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                         break;
 
                     case "DiffPairClass":
-                        PcbHelper.NavigateToDiffPairClass(FirstSelectedObject?.CurrentBoard, DiffPairName);
+                        PcbHelper.NavigateToDiffPairClass(FirstSelectedObject?.CurrentBoard, DiffPairClassName);
                         break;
                 }
             }
