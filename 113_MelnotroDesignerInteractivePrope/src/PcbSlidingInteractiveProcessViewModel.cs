@@ -105,7 +105,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                     PcbHelper.NavigateToDiffPair(FirstSelectedObject?.CurrentBoard, "N/A", DiffPairName, false);
                     break;
                 case "DiffPairClass":
-                    PcbHelper.NavigateToDiffPairClass(FirstSelectedObject?.CurrentBoard, DiffPairName);
+                    PcbHelper.NavigateToDiffPairClass(FirstSelectedObject?.CurrentBoard, DiffPairClassName);
                     break;
             }
         }
