@@ -258,6 +258,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // Stack objects suspend their modify notifications instead of taking a plain update,
             // and EndAtomicUpdate must undo each object the same way. The two branches have to
             // stay mirrored.
+            if (!firstUpdate)
+            {
+                return;
+            }
+
             foreach (var dataObject in DataObjectsInternal)
             {
                 if (dataObject is PcbStackObjectDataObject stackObject)
