@@ -126,13 +126,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                 if (AllSelectedObjectHaveSameNet())
                 {
                     // Tracks on one net report the smallest SelectedCurrent in the selection,
-                    // because the net can carry no more than its weakest segment. Keepouts are not
-                    // filtered out here, unlike in the length, delay and resistance sums.
+                    // because the net can carry no more than its weakest segment. Keepouts are
+                    // filtered out here, as in the length, delay and resistance sums.
                     // double.MaxValue is the start value for the minimum, so it survives only when
-                    // there are no data objects.
+                    // there are no non-keepout tracks.
                     var sum = double.MaxValue;
 
-                    foreach (var track in DataObjects)
+                    foreach (var track in DataObjects.Where(x => x.Keepout == false))
                         sum = Math.Min(sum, track.SelectedCurrent);
 
                     // An empty selection would otherwise report double.MaxValue as the current, so
