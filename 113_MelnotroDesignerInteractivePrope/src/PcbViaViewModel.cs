@@ -37,7 +37,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         /// </summary>
         private static readonly HashSet<string> IPCAtomicProperties = new()
         {
-            nameof(DrillPair),
+            nameof(PcbViaDataObject.IsTentingTop),
+            nameof(PcbViaDataObject.IsTentingBottom),
+            nameof(PcbViaDataObject.SolderMaskExpansionMode),
             nameof(ViaStructureType)
         };
 
@@ -199,8 +201,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
                 foreach (var feature in features)
                 {
-                    // This getter adds the handler every time it is read, and OnReload reads it
-                    // again to remove the handler, so each read adds one subscription.
+                    // The handler is removed before it is added, so repeated reads keep a single
+                    // subscription that OnReload removes.
+                    feature.WrapperPropertyChanged -= OnViaFeaturePropertyChanged;
                     feature.WrapperPropertyChanged += OnViaFeaturePropertyChanged;
                 }
                 return features;
@@ -676,7 +679,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
             var oldPrimitive = primitiveData?.SourcePrimitive;
 
-            var dataObject = DataObjects.FirstOrDefault();
+            var dataObject = DataObjects?.FirstOrDefault();
 
             if (dataObject != null)
             {
@@ -815,8 +818,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             try
             {
-                // Current is limited by the weakest via, so the maximum is reported across the
-                // selection.
+                // The largest via current is reported across the selection, as the net
+                // information panel does for vias.
                 return AllSelectedObjectHaveSameNet()
                     ? DataObjects.Max(x => x.SelectedCurrent)
                     : base.GetSelectedCurrent();
