@@ -206,9 +206,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Helpers
                 try
                 {
                     var rows = File.ReadAllLines(openFileDialog.GetFullFileName());
-                    // At least three rows are required, each containing a comma; anything else
-                    // leaves the existing vertices untouched.
-                    var contentAsExpected = rows.Length >= 3 && rows.All(x => x?.Contains(",") ?? false);
+                    // At least three rows are required, each containing a comma, with at least one
+                    // four-field vertex row; anything else leaves the existing vertices untouched.
+                    var contentAsExpected = rows.Length >= 3 && rows.All(x => x?.Contains(",") ?? false)
+                        && rows.Any(x => !x.Contains("Index") && x.Split(',').Length == 4);
                     if (!contentAsExpected)
                     {
                         //Choosen file has unappropriate content
