@@ -80,6 +80,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.ViewModels
         public void UpdateFootprint(LibraryFootprintDataModel footprintDataModel)
         {
             this.footprintDataModel = footprintDataModel;
+            parameters = null;
+            OnPropertyChanged("Parameters");
             OnPropertyChanged("Pattern");
             OnPropertyChanged("Description");
             OnPropertyChanged("Height");
