@@ -154,6 +154,7 @@ public partial class HealthCheckStatusBar
 
         statusBar.MessageTextBlock.Visibility = Visibility.Visible;
         statusBar.MessageTextBlock.Text = statusBar.Message;
+        statusBar.Visibility = Visibility.Visible;
 
         switch (statusBarType)
         {
@@ -178,7 +179,6 @@ public partial class HealthCheckStatusBar
                 statusBar.LoadingIndicator.Visibility = Visibility.Visible;
                 break;
             case StatusBarType.NotificationWithAction:
-                statusBar.Visibility = Visibility.Visible;
                 statusBar.ActionButton.Visibility = Visibility.Visible;
                 statusBar.ActionButton.Content = statusBar.ActionButtonText;
                 statusBar.ActionButton.Command = statusBar.ActionButtonCommand;
