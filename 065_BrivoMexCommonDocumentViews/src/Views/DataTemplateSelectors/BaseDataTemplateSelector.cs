@@ -23,10 +23,13 @@ namespace BrivoMex.Common.DocumentViews.Views.DataTemplateSelectors
                 return dataTemplate;
             }
 
-            // A null result, meaning the resource was not found, is cached too, so later calls
-            // return null without searching again.
+            // A null result, meaning the resource was not found, is not cached, so later calls
+            // search again.
             dataTemplate = (element.TryFindResource(nameTemplate) as DataTemplate);
-            cacheDataTemplates.Add(nameTemplate, dataTemplate);
+            if (dataTemplate != null)
+            {
+                cacheDataTemplates.Add(nameTemplate, dataTemplate);
+            }
             return dataTemplate;
         }
     }
