@@ -24,6 +24,11 @@ namespace PDNAnalyzer.Implementation.View
 		public SourceViewControl()
 		{
 			InitializeComponent();
+			VoltageText = "voltage";
+			ResistanceText = "resistance";
+			MaxCurrentText = "max current";
+			MaxPwrPinCurrentText = "max pwr pin current";
+			MaxGndPinCurrentText = "max gnd pin current";
 			// The Result* properties below cast ResultView to ISourceResultView, so any
 			// replacement must implement it or those accessors hit null.
 			var resultView = new SourceResultView { RefViewControl = this };
@@ -109,12 +114,6 @@ namespace PDNAnalyzer.Implementation.View
 
 		private void SourceViewControl_Load(object sender, EventArgs e)
 		{
-			VoltageText = "voltage";
-			ResistanceText = "resistance";
-			MaxCurrentText = "max current";
-			MaxPwrPinCurrentText = "max pwr pin current";
-			MaxGndPinCurrentText = "max gnd pin current";
-
 			ControlUtils.MakeControlBottomMargin(resistanceLabel, this.Height / 2 + resistanceLabel.Height / 2);
 			ControlUtils.MakeControlBottomMargin(voltageLabel, this.Height / 2 + voltageLabel.Height);
 			ControlUtils.MakeControlBottomMargin(maxCurrentLabel, this.Height / 2 - maxCurrentLabel.Height - maxCurrentLabel.Height / 2);

@@ -21,13 +21,13 @@ namespace PDNAnalyzer.Source_Code.Report.ReportDataUnits
             simulator.Report.MainUIViewModel.SelectedNode = workVM;
             // UpdateLayout makes the canvas show the newly selected node before the screenshot is
             // taken.
-            simulator.Report.MainUI.GetMainContent().UpdateLayout();
+            simulator.Report.MainUI.GetMainContent()?.UpdateLayout();
 
             var screenshotSource = simulator.Report.MainUI.GetCanvas();
             var description = simulator.Report.ImagesHelper.MakeScreenshotFromCanvas(screenshotSource, network.Name, network.Name);
 
             simulator.Report.MainUIViewModel.SelectedNode = prevSelectedItem;
-            simulator.Report.MainUI.GetMainContent().UpdateLayout();
+            simulator.Report.MainUI.GetMainContent()?.UpdateLayout();
 
             // Unlike the system-level diagram, a null description is still passed on to the
             // callback.

@@ -15,14 +15,14 @@ namespace PDNAnalyzer.Source_Code.Report.ReportDataUnits
         {
             var prevSelectedItem = simulator.Report.MainUIViewModel.SelectedNode;
             simulator.Report.MainUIViewModel.SelectedNode = simulator.Report.MainUIViewModel.CurrentSimulator;
-            simulator.Report.MainUI.GetMainContent().UpdateLayout();
+            simulator.Report.MainUI.GetMainContent()?.UpdateLayout();
 
             var screenshotSource = simulator.Report.MainUI.GetCanvas();
             const string screenshotName = "System-Level Diagram";
             var description = simulator.Report.ImagesHelper.MakeScreenshotFromCanvas(screenshotSource, screenshotName, null);
 
             simulator.Report.MainUIViewModel.SelectedNode = prevSelectedItem;
-            simulator.Report.MainUI.GetMainContent().UpdateLayout();
+            simulator.Report.MainUI.GetMainContent()?.UpdateLayout();
 
             // When no screenshot was made the callback is skipped, so no image entry is added.
             if (description == null)
