@@ -219,7 +219,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
     public ISch_ImageParameter CreateImageParameter()
     {
       // With no data objects this returns null.
-      var dataObject = DataObjects.FirstOrDefault();
+      var dataObject = DataObjects?.FirstOrDefault();
       return dataObject?.CreateImageParameter();
     }
 
@@ -231,7 +231,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
     public async Task<ISch_ImageParameter> UpdatePhysicalModel(ISch_ImageParameter parameter, bool isMainModel, SchHarnessAssociatedPartWrapper associatedPart, Action datamodelSetter)
     {
       if (associatedPart == null)
-        if (DataObjects.FirstOrDefault()?.AddAssociatedPart() ?? false)
+        if (DataObjects?.FirstOrDefault()?.AddAssociatedPart() ?? false)
           associatedPart = AssociatedParts.AssociatedParts.LastOrDefault();
       if (associatedPart == null)
         return null;
@@ -244,11 +244,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
       {
         // A newly created parameter is always marked as the main model.
         parameter = CreateImageParameter();
-        (parameter as SCHInterfaces.ISchImageParameter).SetState_IsMainModel(true);
+        (parameter as SCHInterfaces.ISchImageParameter)?.SetState_IsMainModel(true);
       }
       if (parameter is SCHInterfaces.ISchImageParameter schImageParameter)
       {
-        return DataObjects.FirstOrDefault()?.UpdatePhysicalModel(parameter, () =>
+        return DataObjects?.FirstOrDefault()?.UpdatePhysicalModel(parameter, () =>
         {
           // datamodelSetter runs inside the update and before the footprint fields are written.
           datamodelSetter();
@@ -264,7 +264,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 
     public void RemovePhysicalModel(SchPhysicalModelWrapper parameter)
     {
-      DataObjects.FirstOrDefault()?.RemovePhysicalModel(parameter);
+      DataObjects?.FirstOrDefault()?.RemovePhysicalModel(parameter);
     }
 
     /// <summary>

@@ -419,7 +419,7 @@ public class SchHarnessLayoutCoveringViewModel :
     /// </summary>
     private void ChooseFromLibrary()
     {
-        var component = this.DataObjects.FirstOrDefault();
+        var component = this.DataObjects?.FirstOrDefault();
         if (component != null)
         {
             var otherComponents = this.DataObjects.Where(x => x != component).ToArray();

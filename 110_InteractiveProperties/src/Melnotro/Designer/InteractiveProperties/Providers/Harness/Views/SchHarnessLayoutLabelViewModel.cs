@@ -222,7 +222,7 @@ public class SchHarnessLayoutLabelViewModel
     {
         // The first selected object runs the library choice and receives the others, so one dialog
         // applies to the whole selection.
-        var current = this.DataObjects.FirstOrDefault();
+        var current = this.DataObjects?.FirstOrDefault();
         if (current is not null)
         {
             var others = DataObjects.Where(x => x != current).ToArray();

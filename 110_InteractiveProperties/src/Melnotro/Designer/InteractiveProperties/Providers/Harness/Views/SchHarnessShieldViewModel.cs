@@ -244,7 +244,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 
         private void ChooseFromLibrary(object obj)
         {
-            var component = DataObjects.FirstOrDefault();
+            var component = DataObjects?.FirstOrDefault();
             if (component != null)
             {
                 // The first object picks the library part. The remaining objects are passed along

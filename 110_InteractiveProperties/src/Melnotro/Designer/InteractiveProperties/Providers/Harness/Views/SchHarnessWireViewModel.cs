@@ -228,7 +228,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 
         private void ChooseFromLibrary()
         {
-            var component = DataObjects.FirstOrDefault();
+            var component = DataObjects?.FirstOrDefault();
             if (component != null)
             {
                 // The first object makes the request. Every other selected object goes along as an
