@@ -775,7 +775,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                                             edge.SetState_StartPt(new TCoordPoint { x = this.TranslateXCoordForSet((int)wrapper.X), y = this.TranslateYCoordForSet((int)wrapper.Y) });
                                             var angle = wrapper.Angle % 360;
                                             (edge as IPCB_ShapeEdge_CircleUtils)?.Set_CentralAngle(0);
-                                            PostponeEdgeAngleChanges(wrapper.Index, angle);
+                                            PostponeEdgeAngleChanges(wrapper.OriginalIndex, angle);
                                             shape2.UpdateContourFromShape(true);
                                         }
                                     }
@@ -831,7 +831,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                               edge.SetState_StartPt(new TCoordPoint {x =this.TranslateXCoordForSet((int)wrapper.X) ,y =this.TranslateYCoordForSet((int)wrapper.Y ) });
                                var angle = wrapper.Angle % 360;
                                (edge as IPCB_ShapeEdge_CircleUtils)?.Set_CentralAngle(0);
-                               PostponeEdgeAngleChanges(wrapper.Index, angle);
+                               PostponeEdgeAngleChanges(wrapper.OriginalIndex, angle);
                                shape2.UpdateContourFromShape(true);
                            }
                         }

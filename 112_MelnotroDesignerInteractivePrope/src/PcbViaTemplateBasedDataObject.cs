@@ -354,10 +354,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 		public IEnumerable<PcbDrillPairInterfaceWrapper> GetDrillPairs() 
 		{
 			var list = new List<PcbDrillPairInterfaceWrapper>();
-			// Each pair is released at the end of its iteration, after its wrapper has been built.
 			foreach (var drillPair in DataObjectHelper.PcbHelperService.GetDrillPairs(Board))
 			{
-				using var cRelease = new ComObjectReleaser(drillPair);
 				list.Add(new PcbDrillPairInterfaceWrapper(drillPair));
 			}
 			
