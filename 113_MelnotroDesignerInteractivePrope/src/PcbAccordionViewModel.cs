@@ -581,7 +581,7 @@ public class PcbAccordionViewModel : BasePcbViewModel, IPcbNetHolder
     protected virtual IPcbRuleEdit GetRuleEditor()
     {
         var move = DataObjects;
-        return move.FirstOrDefault();
+        return move?.FirstOrDefault();
     }
 
 

@@ -105,15 +105,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             try
             {
                 // The current a set of arcs on one net can carry is bounded by its weakest arc, so
-                // this takes the minimum rather than a sum. Keepout arcs are not filtered out
-                // here, unlike delay, length and resistance.
+                // this takes the minimum rather than a sum. Keepout arcs are filtered out here, as
+                // in delay, length and resistance.
                 if (AllSelectedObjectHaveSameNet())
                 {
-                    // Seeding with double.MaxValue lets any real value replace it. If DataObjects
-                    // is empty the seed survives and the check below reports 0.
+                    // Seeding with double.MaxValue lets any real value replace it. If there are no
+                    // non-keepout arcs the seed survives and the check below reports 0.
                     var result = double.MaxValue;
 
-                    foreach (var dataObject in DataObjects)
+                    foreach (var dataObject in DataObjects.Where(x => !x.Keepout))
                     {
                         result = Math.Min(result, dataObject.SelectedCurrent);
                     }

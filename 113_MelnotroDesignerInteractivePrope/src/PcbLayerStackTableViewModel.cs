@@ -310,7 +310,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             var installedFonts = new HashSet<FontNameWrapper>(FontNameWrapperHelper.GetInstalledFonts());
 
-            return DataObjects.Where(o => (checkFontFor == CheckFontFor.TrueTypeAndStrokeTexts ||
+            return (DataObjects ?? Enumerable.Empty<PcbLayerStackTableDataObject>()).Where(o => (checkFontFor == CheckFontFor.TrueTypeAndStrokeTexts ||
                                            o.TextKind == TTextKind.PositionalTrueTypeBalanced) && !installedFonts.Contains(o.FontName)).Cast<ITextDataObject>().ToList();
         }
 

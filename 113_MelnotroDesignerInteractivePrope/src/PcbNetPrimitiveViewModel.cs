@@ -196,10 +196,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
         {
             var selectedNetName = PcbHelper.SelectNetForObject();
             // An empty or null name from the picker leaves Net unchanged. The match is exact and
-            // case-sensitive. If no entry matches, FirstOrDefault gives null and that null is
-            // assigned.
-            if (!string.IsNullOrEmpty(selectedNetName) &&  NetList?.Count() > 0)
-                Net = NetList.FirstOrDefault(x => string.Equals(x.Name, selectedNetName, StringComparison.InvariantCulture));
+            // case-sensitive. If no entry matches, Net is left unchanged too.
+            if (!string.IsNullOrEmpty(selectedNetName) &&  NetList?.Count() > 0
+                && NetList.FirstOrDefault(x => string.Equals(x.Name, selectedNetName, StringComparison.InvariantCulture)) is { } net)
+                Net = net;
         }
 
         [ConverterType("LengthConverter")]
@@ -307,7 +307,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // Class computation runs only up to the helper's object limit. Above that limit,
             // IsClassesComputed is not set here and the class properties keep what they showed
             // before; with it false they show "N/A" and empty lists.
-            if (DataObjects.Count() <= PcbHelper.MaximumAmountOfObjectToComputeClasses())
+            if (DataObjects?.Count() <= PcbHelper.MaximumAmountOfObjectToComputeClasses())
             {
                 foreach (var pcbPrimitiveDataObject in DataObjects)
                 {

@@ -548,7 +548,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
 
             // By default only TrueType objects are checked, since other kinds do not render with
             // the named font. AllTextObjects checks every object.
-            return DataObjects.Where(o =>
+            return (DataObjects ?? Enumerable.Empty<PcbTextDataObject>()).Where(o =>
                 (checkFontFor == CheckFontFor.AllTextObjects || o.TextKind == TTextKind.TrueType) &&
                 !installedFonts.Contains(o.FontName)
                 ).Cast<ITextDataObject>().ToList();

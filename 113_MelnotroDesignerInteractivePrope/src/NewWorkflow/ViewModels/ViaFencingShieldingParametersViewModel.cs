@@ -462,8 +462,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
             }
 
             // The net is found by name because Nets holds new wrappers built on each SetupNets
-            // call.
-            SelectedNet = Nets?.FirstOrDefault(n => n.Name == net.GetState_Name());
+            // call. The field is set, not SelectedNet, whose setter would write the net to every
+            // object.
+            selectedNet = Nets?.FirstOrDefault(n => n.Name == net.GetState_Name()) ?? selectedNet;
         }
 
         private void UpdatePreview()
