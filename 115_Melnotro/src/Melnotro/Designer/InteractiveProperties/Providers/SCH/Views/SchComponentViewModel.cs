@@ -258,7 +258,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
 
         public void NavigateToReuseBlockName()
         {
-            navigateToObjectCommand.Execute("ReuseBlockName");
+            NavigateToObjectCommand.Execute("ReuseBlockName");
         }
 
         /// <summary>
