@@ -74,6 +74,30 @@ namespace Bom.Tests
         }
 
         [Fact]
+        public void TemplateWithColumnMarkersOnTwoRowsIsLeftUnchanged()
+        {
+            var template = OutputFile(".xltx");
+            Directory.CreateDirectory(Path.GetDirectoryName(template));
+            using (var workbook = new XSSFWorkbook())
+            {
+                var sheet = workbook.CreateSheet("Parts");
+                sheet.CreateRow(1).CreateCell(0).SetCellValue("Column=designator");
+                sheet.CreateRow(3).CreateCell(0).SetCellValue("Column=Value");
+                sheet.CreateRow(5).CreateCell(0).SetCellValue("Total");
+                using (var stream = File.Create(template))
+                    workbook.Write(stream);
+            }
+            var manager = BomBuilder.Active(new[] { "Designator=R1" }, new[] { "Designator=R2" }, new[] { "Designator=R3" }, new[] { "Designator=R4" });
+            var configuration = new BomExportConfiguration { OutputFile = OutputFile(".xlsx"), TemplateFilePath = template };
+
+            manager.Export("Excel", configuration);
+
+            var filled = Read(configuration.OutputFile);
+            Assert.Equal(new[] { null, "Column=designator", null, "Column=Value", null, "Total", null },
+                new[] { Text(filled, 0, 0), Text(filled, 1, 0), Text(filled, 2, 0), Text(filled, 3, 0), Text(filled, 4, 0), Text(filled, 5, 0), Text(filled, 6, 0) });
+        }
+
+        [Fact]
         public void MissingTemplateIsReportedAsAnExportError()
         {
             var configuration = new BomExportConfiguration { OutputFile = OutputFile(".xlsx"), TemplateFilePath = "/nowhere/Template.xltx" };

@@ -70,6 +70,23 @@ namespace Components.Tests
         }
 
         [Fact]
+        public void TableAddedToAnotherDataSourceOfTheConfigurationLeavesThisSourcesRowUnticked()
+        {
+            new Host.PluginHost();
+            var configuration = new ComponentSyncConfiguration();
+            var parts = configuration.DataSources.AddDatabaseDataSource("Provider=MSDASQL;DSN=Parts", "Parts");
+            var other = configuration.DataSources.AddDatabaseDataSource("Provider=MSDASQL;DSN=Other", "Other");
+            var selector = new DatabaseDataSourceTableSelectorViewModel(new MainViewModel(configuration, new ServiceLocator(new ServerDataProvider(), Interop.HostObject.Create<IX2Interactor>())));
+            selector.SetDatabaseDataSource(parts);
+            var row = new TableViewModel(new DbTableInfo { Schema = "public", Name = "resistors" });
+            selector.AllTables = new[] { row };
+
+            other.Tables.Add("public", "resistors");
+
+            Assert.False(row.IsIncluded);
+        }
+
+        [Fact]
         public void SchemaThatCannotBeReadIsShownAsAnError()
         {
             new Host.PluginHost();
@@ -176,6 +193,9 @@ namespace Components.Tests
             viewModel.CurrentItem.Quantity = 50;
             Assert.Equal(new[] { 50, 100 }, viewModel.Items.Select(i => i.Quantity));
             Assert.Equal(new[] { 100, 50 }, priceBreaks.Items.Select(i => i.Quantity));
+            // 2, the smallest quantity the grid accepts, is kept too.
+            viewModel.CurrentItem.Quantity = 2;
+            Assert.Equal(new[] { 2, 100 }, viewModel.Items.Select(i => i.Quantity));
         }
 
         [Fact]

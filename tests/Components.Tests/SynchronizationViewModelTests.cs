@@ -65,6 +65,8 @@ namespace Components.Tests
             destination.SetDestinationToCurrentServer();
             Assert.Equal(DestinationState.Consistent, destination.DestinationState);
             Assert.Equal("b", configuration.Destination.Address);
+            Assert.Equal(DestinationImage.Database, destination.DestinationImage);
+            Assert.Empty(destination.UserMessagePart1);
         }
     }
 }

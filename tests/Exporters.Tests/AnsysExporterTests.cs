@@ -152,6 +152,19 @@ namespace Exporters.Tests
         }
 
         [Fact]
+        public void RoundHoleTakesItsHoleSizeAsDiameterWhateverTheStoredWidth()
+        {
+            var pad = Pad("1");
+            HostObject.Answer(pad, "GetState_HoleType", TExtendedHoleType.eRoundHole);
+            HostObject.Answer(pad, "GetState_HoleSize", 300000);
+            HostObject.Answer(pad, "GetState_HoleWidth", 500000);
+
+            string[] edb = Export(Board(Component("J1", pad)), "NoGUIMode=true|Units=mm");
+
+            Assert.Contains("hole=kCircle(0.76200mm)", Assert.Single(edb, line => line.StartsWith("padstack ")));
+        }
+
+        [Fact]
         public void OptionsFileIsReadAndArgumentsOverrideIt()
         {
             var options = new AnsysExportOptions();

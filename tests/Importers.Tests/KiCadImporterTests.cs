@@ -118,6 +118,19 @@ namespace Importers.Tests
         }
 
         [Fact]
+        public void SubSheetInAFolderIsLoadedOnceForAllItsSheetSymbols()
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "sheets"));
+            Write(Path.Combine("sheets", "sub.kicad_sch"), @"(kicad_sch (version 20211123) (paper ""A5"")
+  (symbol (lib_id ""Device:R"") (at 10 10 0) (unit 1) (uuid c2) (property ""Reference"" ""R2"" (id 0) (at 0 0 0))))");
+            var controller = Load(Write("top.kicad_sch", SchematicV6.Replace("\"sub.kicad_sch\"", "\"sheets/sub.kicad_sch\"")));
+
+            var doc = ProjectOf(controller).Documents.OfType<SchV6Document>().Single();
+            Assert.Equal(2, doc.Schematic.Sheets.Count);
+            Assert.Equal(new[] { "R1", "R2" }, doc.Schematic.AllComponents.Cast<SchCmpInstance>().Select(c => c.ReferenceField.Value));
+        }
+
+        [Fact]
         public void TruncatedSchematicFailsCleanlyWithTheErrorLogged()
         {
             var controller = Load(Write("cut.kicad_sch", SchematicV6.Substring(0, SchematicV6.Length / 2)));

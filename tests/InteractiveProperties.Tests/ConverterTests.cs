@@ -37,6 +37,7 @@ namespace InteractiveProperties.Tests
             Assert.Null(Converter.InternalToMeasurementSystem(null, MeasurementSystem.Metric));
             Assert.Equal(25.4m, Converter.ConvertBetweenMeasurementSystems(1000m, MeasurementSystem.Imperial, MeasurementSystem.Metric));
             Assert.Equal("mil", Converter.GetMeasurementUnitName(MeasurementSystem.Imperial));
+            Assert.Equal(MeasurementSystem.Imperial, Converter.SchematicUnitsToMeasurementSystem(Rt_Schematic.TUnit.eDXP));
             Assert.Throws<UnexpectedCaseException>(() => Converter.MeasurementSystemToUnits((MeasurementSystem)5));
         }
 
@@ -44,6 +45,7 @@ namespace InteractiveProperties.Tests
         public void EngineeringNotationRoundTrips()
         {
             Assert.Equal("4.7k", Converter.FloatToEng(4700));
+            Assert.Equal("50", Converter.FloatToEng(50));
             Assert.Equal("2.2u", Converter.FloatToEng(2.2e-6));
             Assert.True(Converter.EngToFloat("4.7Ks", out var kilo));
             Assert.Equal(4700, kilo, 6);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Autofac;
@@ -77,9 +78,12 @@ namespace IppProviders.Tests
             profile.Type = ImpedanceProfileType.TL_DIFF;
             profile.CalcMode = TLCalculationMode.IndicatedBoth;
             var viewModel = new Lsm2ImpedanceViewModel { DataObjects = new[] { new LsmImpedanceDataObject(profile, null) } };
+            var changed = new List<string>();
+            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
 
             viewModel.TraceWidthLocked = true;
             Assert.Equal(TLCalculationMode.IndicatedWidth, profile.CalcMode);
+            Assert.Contains(nameof(Lsm2ImpedanceViewModel.CalcMode), changed);
             viewModel.TraceGapLocked = true;
             Assert.Equal(TLCalculationMode.IndicatedSpacing, profile.CalcMode);
             Assert.False(viewModel.TraceWidthLocked);

@@ -1,7 +1,10 @@
 using System.Linq;
 using Interop;
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.AccordionTarget;
 using RT_PCB;
 using Xunit;
 
@@ -38,6 +41,26 @@ namespace IppProviders.Tests
             Assert.Equal(new object[] { TAccordionMode.eAccordionMode_Accordion }, ModeChoices(CreateAccordion(false, "AutoTraceTuning")));
             Assert.Equal(new object[] { TAccordionMode.eAccordionMode_Accordion, TAccordionMode.eAccordionMode_Sawtooth }, ModeChoices(CreateAccordion(true, "AutoTraceTuning")));
             Assert.Equal(3, ModeChoices(CreateAccordion(false, "Other")).Length);
+        }
+
+        /// <summary>
+        /// Accordions that offer a matched-lengths rule but have none assigned open the rules target
+        /// with no rule chosen.
+        /// </summary>
+        [Fact]
+        public void TheRulesTargetOpensWithNoRuleChosenWhileNoMatchedRuleIsAssigned()
+        {
+            // The rule rows show their lengths with the default digits, as with no host options.
+            DXP.GlobalVars.Client = null;
+            var accordion = HostObject.Create<IAccordionDataObject>();
+            HostObject.Answer(accordion.Settings, "GetState_LengthRule", (object)null);
+            HostObject.Answer(accordion, "EnumerateMatchedLengthRanges", new[] { HostObject.Create<IPCB_MatchedLengthRange>() });
+            HostObject.Answer(accordion, "ActualMatchedLengthRule", (object)null);
+
+            var rules = new FromRulesViewModel(null, null, new[] { accordion }, new LengthValueConverter(), new PcbDelayValueConverter());
+
+            Assert.IsType<MatchedLengthsRuleTargetViewModel>(Assert.Single(rules.Rules));
+            Assert.Null(rules.SelectedRule);
         }
     }
 }

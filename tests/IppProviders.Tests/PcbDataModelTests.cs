@@ -87,6 +87,24 @@ namespace IppProviders.Tests
         }
 
         [Fact]
+        public void ASelectedKindIsSupportedExactlyWhenTheFactoryWouldWrapIt()
+        {
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbBoardRegionDataObject() });
+            var factory = new PcbDataObjectFactory(pluginContainer, HostObject.Create<IPcbDataObjectHelper>());
+            object Live<T>() where T : class
+            {
+                var primitive = HostObject.Create<T>();
+                HostObject.Answer(primitive, "GetState_ObjectID", TObjectId.eRegionObject);
+                HostObject.Answer(primitive, "I_ObjectAddress", new IntPtr(1));
+                return primitive;
+            }
+
+            Assert.True(factory.IsPrimitiveSupported(Live<IPCB_BoardRegion>()));
+            Assert.False(factory.IsPrimitiveSupported(Live<IPCB_Region2>()));
+        }
+
+        [Fact]
         public void OutlineVerticesAreReadFromCsvAndAMalformedRowIsRejected()
         {
             var path = Path.GetTempFileName();

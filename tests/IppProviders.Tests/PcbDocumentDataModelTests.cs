@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Interop;
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Contracts.Common;
+using Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Wrappers;
 using PCBInterfaces;
 using RT_PCB;
 using Xunit;
@@ -132,6 +136,56 @@ namespace IppProviders.Tests
             Assert.Equal(80, process.GetState_Width());
             Assert.Equal(TRoutingWidthMode.wmUserDefined, mode);
             Assert.Equal(1, updates);
+        }
+
+        /// <summary>
+        /// The snap points of a region whose points are held in a list, as the host keeps them, on a
+        /// board with its origin at 1000, 2000.
+        /// </summary>
+        private static PcbSnapPointsWrapper SnapPointsOfARegion(List<TCoordPoint> points)
+        {
+            var region = HostObject.Create<IPCB_Region2>(typeof(IPCB_Primitive2));
+            HostObject.Answer(region, "GetState_SnapCount", a => points.Count);
+            HostObject.Answer(region, "GetState_SnapPoint", a => points[(int)a[0]]);
+            HostObject.Answer(region, "SetState_SnapPoint", a => { points[(int)a[0]] = (TCoordPoint)a[1]; return null; });
+            HostObject.Answer(region, "AddSnapPoint", a => { points.Add((TCoordPoint)a[0]); return null; });
+            HostObject.Answer(region, "DeleteSnapPoint", a => { points.RemoveAt((int)a[0]); return null; });
+            var board = HostObject.Create<IPCB_Board>();
+            HostObject.Answer(board, "GetState_XOrigin", 1000);
+            HostObject.Answer(board, "GetState_YOrigin", 2000);
+            HostObject.Answer(region, "GetState_Board", board);
+            DXP.GlobalVars.Client = HostObject.Create<RT_ClientServerInterface.IClient>();
+            var dataObject = new PcbRegionDataObject(region, Helper);
+            dataObject.Initialize();
+            dataObject.SnapPoints.Reload();
+            return dataObject.SnapPoints;
+        }
+
+        [Fact]
+        public void AveragedSnapPointsOfARegionBecomeOnePointAtTheirMean()
+        {
+            var points = new List<TCoordPoint> { new TCoordPoint { x = 1100, y = 2000 }, new TCoordPoint { x = 1300, y = 2040 }, new TCoordPoint { x = 1900, y = 2900 } };
+            var snapPoints = SnapPointsOfARegion(points);
+
+            snapPoints.Average(snapPoints.Items.Take(2).ToArray());
+
+            Assert.Equal(new[] { (1900, 2900), (1200, 2020) }, points.Select(p => (p.x, p.y)));
+            Assert.Equal(2, snapPoints.Items.Count);
+        }
+
+        [Fact]
+        public void ARelativeSnapPointEntryMovesTheShownCoordinateFromTheBoardOrigin()
+        {
+            var points = new List<TCoordPoint> { new TCoordPoint { x = 1500, y = 2500 } };
+            var snapPoint = SnapPointsOfARegion(points).Items[0];
+            Assert.Equal(500, (int)snapPoint.X);
+
+            var converter = new SpecialSymbolConverter(true);
+            snapPoint.X = new SmartNumericValue<int>("!+100", 0, converter);
+            snapPoint.Y = new SmartNumericValue<int>("!-100", 0, converter);
+
+            Assert.Equal((1600, 2400), (points[0].x, points[0].y));
+            Assert.Equal(600, (int)snapPoint.X);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using Interop;
 using Melnotro.Designer.InteractiveProperties.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Services;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
@@ -115,6 +116,12 @@ namespace IppProviders.Tests
             row.SelectedItem = row.Items[2];
             Assert.Equal(new[] { (3u, 4u), (3u, 4u) }, written.ToArray());
             Assert.Same(pairs[2], ((DrillPairItemViewModel)row.SelectedItem).Model);
+
+            // A drill pair chosen on the via panel reaches every selected via too.
+            written.Clear();
+            new Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.PcbViaViewModel(new PcbHelperService(), HostObject.Create<INavigationPcbService>(), HostObject.Create<ISettingsService>()) { DataObjects = vias }
+                .DrillPair = new PcbDrillPairInterfaceWrapper(pairs[0]);
+            Assert.Equal(new[] { (1u, 4u), (1u, 4u) }, written.ToArray());
         }
 
         [Fact]

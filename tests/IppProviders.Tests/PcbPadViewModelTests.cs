@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using Interop;
 using Melnotro.Designer.InteractiveProperties.Contracts;
@@ -161,6 +162,27 @@ namespace IppProviders.Tests
 
             viewModel.DataObjects = new[] { Arc(2.5, net), Arc(1.8, HostObject.Create<IPCB_Net>()) };
             Assert.True(double.IsNaN(viewModel.SelectedCurrent));
+        }
+
+        /// <summary>A keepout track on the net carries nothing and doesn't count.</summary>
+        [Fact]
+        public void AKeepoutTrackOnTheNetDoesNotCountTowardsTheSelectedCurrent()
+        {
+            var net = HostObject.Create<IPCB_Net>();
+            IPCB_Track Track(double current)
+            {
+                var track = HostObject.Create<IPCB_Track>(typeof(IPCB_Primitive2), typeof(IPCB_ElectricalParameters));
+                HostObject.Answer(track, "GetState_ObjectID", TObjectId.eTrackObject);
+                HostObject.Answer(track, "GetState_Current", current);
+                HostObject.Answer(track, "GetState_Net", net);
+                return track;
+            }
+
+            var keepout = Track(0);
+            ((IPCB_Primitive)keepout).SetState_IsKeepout(true);
+            var tracks = new PcbTrackViewModel(HostObject.Create<INavigationPcbService>(), HostObject.Create<ISettingsService>());
+            tracks.DataObjects = new[] { Track(2.5), keepout }.Select(t => new PcbTrackDataObject(t, HostObject.Create<IPcbDataObjectHelper>())).ToList();
+            Assert.Equal(2.5, tracks.SelectedCurrent);
         }
     }
 }

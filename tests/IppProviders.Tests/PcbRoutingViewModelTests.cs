@@ -35,5 +35,28 @@ namespace IppProviders.Tests
             Assert.Equal(PcbRoutingCornerStyle.CornerStyleRouting45, viewModel.PcbRoutingCornerStyle);
             Assert.True(new PcbRoutingInteractiveProcessViewModelBehavior(viewModel).GetPropertyVisible(nameof(viewModel.MinimumArcSize)));
         }
+
+        /// <summary>
+        /// Quick routing offers only the four obstacle modes; a process still set to autoroute
+        /// shows no mode chosen, and the row is built all the same.
+        /// </summary>
+        [Fact]
+        public void QuickRoutingInAnAutorouteModeShowsTheModeRowWithNoModeChosen()
+        {
+            var process = HostObject.Create<IPCB_InteractiveRoutingProcess>(typeof(RT_InteractiveProcess.IInteractiveProcess));
+            HostObject.Answer(process, "GetState_ProcessId", 1);
+            HostObject.Answer(process, "GetState_LegacyRouter", true);
+            process.SetState_RouteMode(TAdvancedRouteMode.ARAutoRouteMultiLayer);
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbRoutingInteractiveProcessDataObject() });
+            var factory = new Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbDataObjectFactory(pluginContainer, HostObject.Create<Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts.IPcbDataObjectHelper>());
+            var dataObject = Assert.IsType<PcbRoutingInteractiveProcessDataObject>(factory.CreateDataObjectFromExternalProcess(process));
+
+            var row = new Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.RoutingRouteModeViewModel(new[] { dataObject },
+                new Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.PcbPropertiesSharedData("PCB", HostObject.Create<IAnalyticsService>(), null, null, null));
+
+            Assert.Equal(4, row.Items.Count);
+            Assert.Null(row.SelectedItem);
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace IppProviders.Tests
             Assert.Equal(AlignmentHorizontal.Right, MapAlignmentToJustification.GetAlignmentHorizontal(TextJustification.BottomRight));
 
             Assert.Equal(TextJustification.Manual, MapAlignmentToJustification.GetJustification(AlignmentVertical.Top, AlignmentHorizontal.Stretch));
+            Assert.Equal(TextJustification.Manual, MapAlignmentToJustification.GetJustification(AlignmentVertical.Center, AlignmentHorizontal.Stretch));
             Assert.Equal(AlignmentVertical.Stretch, MapAlignmentToJustification.GetAlignmentVertical(TextJustification.Manual));
             Assert.Throws<KeyNotFoundException>(() => MapAlignmentToJustification.GetJustification(AlignmentVertical.Middle, AlignmentHorizontal.Left));
         }

@@ -73,5 +73,33 @@ namespace IppProviders.Tests
 
             Assert.All(hostVias, v => Assert.Equal(150000, v.GetState_HoleSize()));
         }
+
+        [Fact]
+        public void CancellingTheNetPickerLeavesTheNetsOfTheSelectedPoursAsTheyAre()
+        {
+            // The stand-in host runs no net picker, so the pick comes back empty as when it is cancelled.
+            var server = HostObject.Create<RT_ClientServerInterface.IServerModule>(typeof(IPCB_ServerInterface));
+            DXP.GlobalVars.Client = HostObject.Create<RT_ClientServerInterface.IClient>();
+            HostObject.Answer(DXP.GlobalVars.Client, "GetServerModuleByName", a => (string)a[0] == "PCB" ? server : null);
+            var gnd = HostObject.Create<IPCB_Net>();
+            HostObject.Answer(gnd, "GetState_Name", "GND");
+            var boardNets = HostObject.Create<Melnotro.Edp.Interfaces.DataHelpers.IPcbHelperService>();
+            HostObject.Answer(boardNets, "GetNetList", new[] { gnd });
+            var helper = HostObject.Create<IPcbDataObjectHelper>();
+            HostObject.Answer(helper, "PcbHelperService", boardNets);
+            var hostPours = new[] { HostObject.Create<PCBInterfaces.IPCB_Polygon2>(typeof(IPCB_Primitive2)), HostObject.Create<PCBInterfaces.IPCB_Polygon2>(typeof(IPCB_Primitive2)) };
+            var pours = Array.ConvertAll(hostPours, h =>
+            {
+                h.SetState_Net(gnd);
+                var pour = new PcbPolygonPourDataObject(h, helper);
+                pour.Initialize();
+                return (IPourableDataObject)pour;
+            });
+            var row = new PolygonPourActionsViewModel(pours, new PcbPropertiesSharedData("PCB", HostObject.Create<IAnalyticsService>(), null, null, new LengthValueConverter()));
+
+            row.AssignNetToObjectCommand.Execute(null);
+
+            Assert.All(hostPours, p => Assert.Same(gnd, p.GetState_Net()));
+        }
     }
 }

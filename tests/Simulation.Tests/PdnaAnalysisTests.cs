@@ -181,6 +181,23 @@ namespace Simulation.Tests
         }
 
         [Fact]
+        public void ValuesSetBeforeTheViewsAreFirstShownStay()
+        {
+            var load = new LoadViewControl { IsPassive = false, CurrentText = "800mA", MinVoltageText = "3.1V" };
+            var source = new SourceViewControl { VoltageText = "5V" };
+
+            using (var form = new Form())
+            {
+                form.Controls.Add(load);
+                form.Controls.Add(source);
+                form.Show();
+
+                Assert.False(load.IsPassive);
+                Assert.Equal(new[] { "800mA", "3.1V", "5V" }, new[] { load.CurrentText, load.MinVoltageText, source.VoltageText });
+            }
+        }
+
+        [Fact]
         public void IncompleteSetupIsNotSimulated()
         {
             Directory.CreateDirectory(folder);

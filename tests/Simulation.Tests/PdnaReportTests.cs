@@ -6,6 +6,7 @@ using Interop;
 using PDNAnalyzer;
 using PDNAnalyzer.Source_Code.Report;
 using PDNAnalyzer.Source_Code.Report.Parts;
+using PDNAnalyzer.Source_Code.Report.ReportDataUnits;
 using RT_PCB;
 using Xunit;
 
@@ -64,6 +65,23 @@ namespace Simulation.Tests
                 File.Delete(registry);
             }
             Assert.Equal("<h1>Main</h1><p>3.2.1</p><p>Main.PcbDoc</p>", report);
+        }
+
+        [Fact]
+        public void VersionFallsBackToTheAssemblyWhenTheRegistryLacksTheAnalyzer()
+        {
+            string dll = typeof(SimulatorManager).Assembly.Location;
+            string registry = dll.Substring(0, dll.Length - Path.GetFileName(dll).Length) + "..\\ExtensionsRegistry.xml";
+            File.WriteAllText(registry, "<Extensions><Item HRID=\"Other\"><Version>3.2.1</Version></Item></Extensions>");
+            try
+            {
+                Assert.Equal(DataUnitReportHeader.GetPDNAnalyzerVersion(null), DataUnitReportHeader.GetPDNAnalyzerVersionEx(null));
+            }
+            finally
+            {
+                File.Delete(registry);
+                File.Delete(registry + "_tmpcopy");
+            }
         }
 
         [Fact]

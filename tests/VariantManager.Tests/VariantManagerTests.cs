@@ -256,6 +256,33 @@ namespace VariantManager.Tests
             Assert.Equal(new[] { "Variant", "Variant1" }, Import(project.Project).document.Variants.Select(variant => variant.Name));
         }
 
+        [Fact]
+        public void VariedOnlyReportLeavesOutAParameterThatIsTheSameInEveryVariant()
+        {
+            var project = new StandInProject();
+            project.AddVariant("Lite");
+            project.AddVariant("Full");
+            var (repository, document) = Import(project.Project);
+            var rows = new List<string>();
+            var report = HostObject.Create<IGeneralReport>();
+            HostObject.Answer(report, "WriteRow", args => { rows.Add((string)args[0]); return null; });
+            var reportFactory = HostObject.Create<IReportFactory>();
+            HostObject.Answer(reportFactory, "BuildGeneralReport", report);
+            HostObject.Answer(project.Project, "DM_GetReportFactory", reportFactory);
+            HostObject.Answer(project.Project, "DM_InitializeOutputPath", Path.GetTempPath());
+            // R1 takes the same alternate part in both variants, so only its kind varies from the design.
+            var alternate = new VariantPart("RES-0603", VariationKind.Alternate);
+            var r1 = document.Components.Single(component => component.Designator == "R1");
+            foreach (var variant in document.Variants)
+            {
+                repository.SetVariantForComponent(r1, variant, alternate);
+            }
+
+            repository.ShowReport(document, document.Variants, true);
+
+            Assert.Equal("R1", Assert.Single(rows).Split('|')[0]);
+        }
+
         /// <summary>
         /// The properties panel's provider for the variant manager, as 118's configurator registers
         /// it in the plug-in container that 119's loader builds.
@@ -276,8 +303,9 @@ namespace VariantManager.Tests
         }
 
         /// <summary>
-        /// A variant cell selected in the document reaches the panel: the provider reads the
-        /// document's selection and makes its data object, whose parameter edit reaches the variant.
+        /// A component row selected in the document reaches the panel with no variant part, and a
+        /// variant cell with its part: the provider reads the document's selection and makes its
+        /// data object, whose parameter edit reaches the variant.
         /// </summary>
         [Fact]
         public void ParameterEditedInThePropertiesPanelMakesTheFittedCellAnAlternateFittedCopy()
@@ -296,6 +324,12 @@ namespace VariantManager.Tests
             typeof(VariantManagerServerDocument).GetProperty("IntegrationService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(serverDocument, integration);
             var provider = VariantManagerPropertyProvider();
             Assert.Contains(serverDocument.GetKind(), provider.GetNativeDocumentKinds());
+
+            // A component row selected without a variant cell reaches the panel with no variant part.
+            view.Notify(r1);
+            var component = Assert.IsType<VariantsDataObject>(provider.CreateDataObjectFromExternalObject(Assert.Single(provider.ReadSelectionFromDocumentExplicit(serverDocument)).Obj));
+            Assert.Equal("10k", Assert.Single(component.ComponentParameters).OriginalValue);
+            Assert.Null(component.ComponentParameters.Single().Value);
 
             view.Notify(r1, lite, new VariantPartViewModel(VariantPart.Fitted, messenger));
             var selected = Assert.Single(provider.ReadSelectionFromDocumentExplicit(serverDocument));
