@@ -576,12 +576,10 @@ namespace Melnotro.VersionControl.Wpf.ViewModels
             var result = new DisplayItemsContainer(true);
             result.Files.AddRange(projectFiles);
 
-            FilesProvider subFilesProvider = (folder, hideNotInProject, projectFullPath) =>
-                filesProvider(folder, hideNotInProject, projectInfo.ProjectFullPath);
             var subFolders = vcsFolderService.GetFolders(projectInfo.ProjectFolder, true);
             foreach (var subFolder in subFolders)
             {
-                if (FillSubFolders(subFolder, result, subFilesProvider))
+                if (FillSubFolders(subFolder, result, filesProvider, projectInfo.ProjectFullPath))
                 {
                    result.Folders.Add(subFolder.Path);
                 }
@@ -590,13 +588,13 @@ namespace Melnotro.VersionControl.Wpf.ViewModels
             return result;
         }
 
-        private bool FillSubFolders(FolderModel folder, DisplayItemsContainer container, FilesProvider provider)
+        private bool FillSubFolders(FolderModel folder, DisplayItemsContainer container, FilesProvider provider, string projectFullPath)
         {
-            var hasFiles = FillSubFiles(folder.Path, container, provider);
+            var hasFiles = FillSubFiles(folder.Path, container, provider, projectFullPath);
             var subFolders = vcsFolderService.GetFolders(folder.Path, true);
             // The Where filter runs the recursion lazily during the loop, so each subfolder is
             // visited once and is added only if it has content.
-            foreach (var subFolder in subFolders.Where(sf => FillSubFolders(sf, container, provider)))
+            foreach (var subFolder in subFolders.Where(sf => FillSubFolders(sf, container, provider, projectFullPath)))
             {
                 folder.Folders.Add(subFolder);
                 hasFiles = true;
@@ -605,11 +603,10 @@ namespace Melnotro.VersionControl.Wpf.ViewModels
             return hasFiles;
         }
 
-        private bool FillSubFiles(string folder, DisplayItemsContainer container, FilesProvider provider)
+        private bool FillSubFiles(string folder, DisplayItemsContainer container, FilesProvider provider, string projectFullPath)
         {
-            // The provider given by GetItemsForDisplay lists subfolder files against the project
-            // info's own path, like the top folder.
-            var files = provider(folder, HideProjectFilesNotInProject, ProjectFullPath);
+            // Subfolder files are listed against the project info's own path, like the top folder.
+            var files = provider(folder, HideProjectFilesNotInProject, projectFullPath);
             container.Files.AddRange(files);
             return files.Any();
         }

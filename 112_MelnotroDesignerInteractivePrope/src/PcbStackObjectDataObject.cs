@@ -255,7 +255,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// </summary>
         public void SetThermalReliefData(RT_PCB.TPadViaThermalReliefData thermalReliefData, TV7_Layer layer)
         {
-            InvokeDomainMethod(() => thermalRelief.SetThermalReliefData(layer, thermalReliefData));
+            SetThermalReliefData(layer, thermalReliefData);
         }
 
         public bool GetIsCustomThermalRelief(TV7_Layer layer)

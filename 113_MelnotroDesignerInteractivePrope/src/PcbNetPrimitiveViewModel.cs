@@ -197,8 +197,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             var selectedNetName = PcbHelper.SelectNetForObject();
             // An empty or null name from the picker leaves Net unchanged. The match is exact and
             // case-sensitive. If no entry matches, Net is left unchanged too.
-            if (!string.IsNullOrEmpty(selectedNetName) &&  NetList?.Count() > 0
-                && NetList.FirstOrDefault(x => string.Equals(x.Name, selectedNetName, StringComparison.InvariantCulture)) is { } net)
+            if (!string.IsNullOrEmpty(selectedNetName)
+                && NetList?.FirstOrDefault(x => string.Equals(x.Name, selectedNetName, StringComparison.InvariantCulture)) is { } net)
                 Net = net;
         }
 

@@ -388,7 +388,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
                             // For example, after deleting rows 3 and 4, row 2 is selected. After
                             // deleting row 0, the selection is cleared.
                             int minIndex = segments.Select(p => p.Index).Min();
-                            foreach (SelectedGridItem selectedGridItem in segments.OrderByDescending(p => p.Index).ToList())
+                            foreach (SelectedGridItem selectedGridItem in segments.OrderByDescending(p => p.Index))
                             {
                                 foreach (PcbRegionDataObject dataObject in DataObjects)
                                 {

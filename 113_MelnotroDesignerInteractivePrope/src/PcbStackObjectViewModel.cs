@@ -250,19 +250,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views
             // The group update is opened once on the first data object only, and EndAtomicUpdate
             // closes it on that same object. Changing the selection between Begin and End would
             // close it on a different object.
-            if (firstUpdate)
-            {
-                firstDataObject.BeginGroupUpdate();
-            }
-
-            // Stack objects suspend their modify notifications instead of taking a plain update,
-            // and EndAtomicUpdate must undo each object the same way. The two branches have to
-            // stay mirrored.
             if (!firstUpdate)
             {
                 return;
             }
 
+            firstDataObject.BeginGroupUpdate();
+
+            // Stack objects suspend their modify notifications instead of taking a plain update,
+            // and EndAtomicUpdate must undo each object the same way. The two branches have to
+            // stay mirrored.
             foreach (var dataObject in DataObjectsInternal)
             {
                 if (dataObject is PcbStackObjectDataObject stackObject)

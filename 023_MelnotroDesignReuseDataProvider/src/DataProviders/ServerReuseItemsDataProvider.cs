@@ -361,8 +361,8 @@ namespace Melnotro.DesignReuse.DataProvider.DataProviders
                 if (queuedModel != null)
                 {
                     pendingLoadModels.Remove(queuedModel);
+                    queuedModel.AsyncLoad(ServerModelLoaded);
                 }
-                queuedModel?.AsyncLoad(ServerModelLoaded);
             }));
 
             model.RaiseOnDataLoaded(isSuccess, errorMessage);

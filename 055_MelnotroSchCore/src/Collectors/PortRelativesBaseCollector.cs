@@ -68,13 +68,11 @@ namespace Melnotro.Sch.Core.Collectors
                 // prefix, keeping both indexes in step.
                 if(portRelativeSignals.IsBusSignalsLabel() && busPrefixToPortRelativesNames.TryGetValue(portRelativeSignals.BusPrefix, out List<string> relativeNames))
                 {
-                    if(!relativeNames.Remove(portRelative.GetName()))
+                    // The list holds the name as first added; names match without case.
+                    int index = relativeNames.FindIndex(name => string.Equals(name, portRelative.GetName(), StringComparison.OrdinalIgnoreCase));
+                    if(index >= 0)
                     {
-                        int index = relativeNames.FindIndex(name => string.Equals(name, portRelative.GetName(), StringComparison.OrdinalIgnoreCase));
-                        if(index >= 0)
-                        {
-                            relativeNames.RemoveAt(index);
-                        }
+                        relativeNames.RemoveAt(index);
                     }
                     if(relativeNames.Count == 0)
                     {

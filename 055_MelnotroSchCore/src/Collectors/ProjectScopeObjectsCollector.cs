@@ -119,17 +119,8 @@ namespace Melnotro.Sch.Core.Collectors
         public void RemoveCollector(string text, NetLabelsCollector collector)
         {
             RemoveCollector(netLabelCollectors, text, collector);
-            RemoveNetLabelBusCollector(text, collector);
-        }
-
-        private void RemoveNetLabelBusCollector(string text, NetLabelsCollector collector)
-        {
             // Bus formats are keyed by their text, ignoring case.
-            var key = BusSignals.CreateFromNonBusLabel(text);
-            if(netLabelBusFormatCollectors.TryGetValue(key, out var schIds) && schIds.Remove(collector.SchematicId) && schIds.Count == 0)
-            {
-                netLabelBusFormatCollectors.Remove(key);
-            }
+            RemoveNetLabelBusCollector(BusSignals.CreateFromNonBusLabel(text), collector.SchematicId);
         }
 
         private void RemoveNetLabelBusCollector(NetLabelsCollector collector)
@@ -137,13 +128,18 @@ namespace Melnotro.Sch.Core.Collectors
             Layer2Id schematicId = collector.SchematicId;
             foreach(var pair in collector.GetNetLabelsBusFormat())
             {
-                if(netLabelBusFormatCollectors.TryGetValue(pair.Value, out var schIds))
+                RemoveNetLabelBusCollector(pair.Value, schematicId);
+            }
+        }
+
+        private void RemoveNetLabelBusCollector(BusSignals busFormat, Layer2Id schematicId)
+        {
+            if(netLabelBusFormatCollectors.TryGetValue(busFormat, out var schIds))
+            {
+                schIds.Remove(schematicId);
+                if(schIds.Count == 0)
                 {
-                    schIds.Remove(schematicId);
-                    if(schIds.Count == 0)
-                    {
-                        netLabelBusFormatCollectors.Remove(pair.Value);
-                    }
+                    netLabelBusFormatCollectors.Remove(busFormat);
                 }
             }
         }

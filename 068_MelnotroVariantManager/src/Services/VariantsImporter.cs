@@ -655,14 +655,10 @@ namespace Melnotro.VariantManager.Services
 
             foreach (var newComponent in newGroup.Components)
             {
-                // Already updated through another group, so it is kept or added here and not
-                // updated again.
-                if (synchronizedComponents.Contains(newComponent.Identity))
+                // Already updated through another group, so it is only kept here and not updated
+                // again; one this group lacks is added below as the instance already recorded.
+                if (synchronizedComponents.Contains(newComponent.Identity) && oldComponentMap.Remove(newComponent.Identity))
                 {
-                    if (!oldComponentMap.Remove(newComponent.Identity) && addedComponents.ContainsKey(newComponent.Identity))
-                    {
-                        group.AddComponent(addedComponents[newComponent.Identity]);
-                    }
                     continue;
                 }
 

@@ -17,19 +17,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueC
         public override string GetStringValue(object value)
         {
             // Dividing by 1e-12 turns seconds into picoseconds, so 2.5e-11 shows as 25ps.
-            double noneRoundedValue = System.Convert.ToDouble(value) / 1.0E-12;
-            if (double.IsNaN(noneRoundedValue))
-            {
-                return NonAssigned;
-            }
-            else if (System.Convert.ToDouble(value) == -1)
-            {
-                return NonAssigned;
-            }
-
-            return string.Format(
-                $"{noneRoundedValue.ToString(Precision.MilDecimalFormat, CultureInfo.InvariantCulture)}ps"
-            );
+            return FormatValue(System.Convert.ToDouble(value));
         }
 
         public override void ConvertValueFromString(string strValue, ref MeasurementSystem measurement, ref string value)

@@ -186,13 +186,11 @@ public class PcbSnapPointsWrapper : PcbMeasurementInterfaceWrapper
     }
 
     private PcbSnapPointWrapper AverageWrappers(PcbSnapPointWrapper[] wrappers) {
-        var newItem = new PcbSnapPointWrapper(this.WrappedObject, this.container);
-        newItem.AddSnapPoint();
+        var newItem = this.AddWrapper();
         // The average is taken before deleting the sources, since their coordinates are gone
         // afterwards. The new point is appended at the end.
         newItem.SetSnapPoint(this.GetAverageCoordPoint(wrappers));
         this.DeleteWrappers(wrappers);
-        this.items.Add(newItem);
         return newItem;
     }
 

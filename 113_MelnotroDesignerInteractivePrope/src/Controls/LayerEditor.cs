@@ -51,8 +51,6 @@ public class LayerEditor : UserControl
 
     private DataGridTemplateColumnEx firstColumn;
 
-    private uint? previousExpandedLayerId;
-
     static LayerEditor()
     {
         DefaultStyleKeyProperty.OverrideMetadata(typeof(LayerEditor),
@@ -110,11 +108,10 @@ public class LayerEditor : UserControl
     {
         var layerEditor = (LayerEditor)d;
         var expanded = (uint?)e.NewValue;
-        layerEditor.previousExpandedLayerId = (uint?)e.OldValue;
-        layerEditor.SetExpandedLayer(expanded);
+        layerEditor.SetExpandedLayer((uint?)e.OldValue, expanded);
     }
 
-    private void SetExpandedLayer(uint? expandedLayerId)
+    private void SetExpandedLayer(uint? previousExpandedLayerId, uint? expandedLayerId)
     {
         if (expandedLayerId != null)
         {

@@ -163,12 +163,10 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog
             switch (this.SelectedCategory.Type)
             {
                 case NavigationCategoryType.Server:
-                    Categories.Refresh();
                     this.SelectedCategory = this.CloudCategory;
                     break;
 
                 case NavigationCategoryType.SharedWithMe:
-                    Categories.Refresh();
                     this.SelectedCategory = this.SharedWithMeCategory;
                     break;
             }

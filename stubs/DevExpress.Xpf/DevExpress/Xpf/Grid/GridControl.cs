@@ -82,8 +82,8 @@ namespace DevExpress.Xpf.Grid
 
         public object GetRow(int rowHandle) => ItemsSource?.Cast<object>().ElementAtOrDefault(rowHandle);
 
-        /// <summary>The row at an index of ItemsSource, whatever its place in the sorted or grouped view.</summary>
-        public object GetRowByListIndex(int listSourceRowIndex) => ItemsSource?.Cast<object>().ElementAtOrDefault(listSourceRowIndex);
+        /// <summary>The row at an index of ItemsSource; in the stand-in a row handle is that index.</summary>
+        public object GetRowByListIndex(int listSourceRowIndex) => GetRow(listSourceRowIndex);
 
         /// <summary>A data row's handle; the stand-in has no group rows.</summary>
         public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < VisibleRowCount;
