@@ -20,6 +20,20 @@ namespace Bom.Tests
 
         private static string Text(ISheet sheet, int row, int col) => sheet.GetRow(row)?.GetCell(col)?.ToString();
 
+        /// <summary>An .xltx template whose one sheet, "Parts", is filled by <paramref name="fill"/>.</summary>
+        private static string Template(Action<ISheet> fill)
+        {
+            var template = OutputFile(".xltx");
+            Directory.CreateDirectory(Path.GetDirectoryName(template));
+            using (var workbook = new XSSFWorkbook())
+            {
+                fill(workbook.CreateSheet("Parts"));
+                using (var stream = File.Create(template))
+                    workbook.Write(stream);
+            }
+            return template;
+        }
+
         [Fact]
         public void PlainTableIsWrittenToXlsxWithAliasedHeaderAndTextValues()
         {
@@ -44,11 +58,8 @@ namespace Bom.Tests
         [Fact]
         public void TemplateIsFilledAtItsFieldAndColumnMarkersAndGrowsForTheRows()
         {
-            var template = OutputFile(".xltx");
-            Directory.CreateDirectory(Path.GetDirectoryName(template));
-            using (var workbook = new XSSFWorkbook())
+            var template = Template(sheet =>
             {
-                var sheet = workbook.CreateSheet("Parts");
                 sheet.CreateRow(0).CreateCell(0).SetCellValue("Field = Title");
                 sheet.GetRow(0).CreateCell(1).SetCellValue("Field=Author");
                 var header = sheet.CreateRow(1);
@@ -56,9 +67,7 @@ namespace Bom.Tests
                 header.CreateCell(1).SetCellValue("Column=Value");
                 header.CreateCell(2).SetCellValue("Column=Nope");
                 sheet.CreateRow(5).CreateCell(0).SetCellValue("Total");
-                using (var stream = File.Create(template))
-                    workbook.Write(stream);
-            }
+            });
             var manager = BomBuilder.Active(new[] { "Designator=R1", "Comment==2*3" }, new[] { "Designator=R2" }, new[] { "Designator=R3" }, new[] { "Designator=R4" });
             manager.Options.ColumnsAliases.Add("Comment", "Value");
             var configuration = new BomExportConfiguration { OutputFile = OutputFile(".xlsx"), TemplateFilePath = template };
@@ -76,17 +85,12 @@ namespace Bom.Tests
         [Fact]
         public void TemplateWithColumnMarkersOnTwoRowsIsLeftUnchanged()
         {
-            var template = OutputFile(".xltx");
-            Directory.CreateDirectory(Path.GetDirectoryName(template));
-            using (var workbook = new XSSFWorkbook())
+            var template = Template(sheet =>
             {
-                var sheet = workbook.CreateSheet("Parts");
                 sheet.CreateRow(1).CreateCell(0).SetCellValue("Column=designator");
                 sheet.CreateRow(3).CreateCell(0).SetCellValue("Column=Value");
                 sheet.CreateRow(5).CreateCell(0).SetCellValue("Total");
-                using (var stream = File.Create(template))
-                    workbook.Write(stream);
-            }
+            });
             var manager = BomBuilder.Active(new[] { "Designator=R1" }, new[] { "Designator=R2" }, new[] { "Designator=R3" }, new[] { "Designator=R4" });
             var configuration = new BomExportConfiguration { OutputFile = OutputFile(".xlsx"), TemplateFilePath = template };
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Autofac;
@@ -100,12 +101,15 @@ namespace Harness.Tests
             Assert.Null(watcher.GetProjectWatcher(late));
         }
 
-        [Fact]
-        public void TheWatcherBuildsALoadedDiagramAndTracksTheWiresAddedToIt()
+        /// <summary>
+        /// A wiring diagram saved under the temp folder and loaded by a new core, with the model its
+        /// watcher builds and a way to add an object to it as the editor does.
+        /// </summary>
+        private static (Melnotro.Har.Base.Design.HarnessDocument model, Action<IBasicContainer> add) LoadedDiagram(string fileName, string uniqueId)
         {
-            string path = Path.Combine(Path.GetTempPath(), "harness-core-tests.WirDoc");
+            string path = Path.Combine(Path.GetTempPath(), fileName);
             var saved = SchHarnessWiringDiagram.Create(new SchDataHarnessWiringDiagram(null, TObjectId.eHarnessWiringDiagram));
-            saved.DataObject.SetUniqueId("CABLEWDG");
+            saved.DataObject.SetUniqueId(uniqueId);
             Assert.True(HarnessSaveLoadUtils.Instance.SaveHarnessWiringDiagram(saved, path, TSerializerType.eASCII1, TFileFormatVersion.eTFF_Version_5, false));
             var core = NewCore();
             var document = (HarnessServerDocumentBase)core.CreateDocumentByKind(SchServer, "HarnessWiringDiagram", path);
@@ -114,37 +118,36 @@ namespace Harness.Tests
 
             var watcher = (HarnessChangesWatcher)core.GetChangesWatcher();
             var model = watcher.GetProjectWatcher("Free Documents").GetDocumentBuilder(path).GetDocument();
+            return (model, added =>
+            {
+                document.GetData().I_RegisterInDocument(added);
+                watcher.ProcessStart();
+                watcher.RegisterObject(added, string.Empty, path);
+                watcher.ProcessEnd();
+            });
+        }
+
+        [Fact]
+        public void TheWatcherBuildsALoadedDiagramAndTracksTheWiresAddedToIt()
+        {
+            var (model, add) = LoadedDiagram("harness-core-tests.WirDoc", "CABLEWDG");
             Assert.Empty(model.GetPlaceableObjects());
             var wire = (SchWire)ObjectsFactory.Instance.CreateObjectById(TObjectId.WiringDiagramWire);
             wire.SetState_VerticesCount(2);
             wire.SetState_Vertex(1, new TLocation { X = 1000000, Y = 1000000 });
             wire.SetState_Vertex(2, new TLocation { X = 3000000, Y = 1000000 });
-            document.GetData().I_RegisterInDocument(wire);
-            watcher.ProcessStart();
-            watcher.RegisterObject((IBasicContainer)wire, string.Empty, path);
-            watcher.ProcessEnd();
+            add((IBasicContainer)wire);
             Assert.Single(model.GetPlaceableObjects());
         }
 
         [Fact]
         public void AComponentAddedToADiagramIsModelledWithItsPins()
         {
-            string path = Path.Combine(Path.GetTempPath(), "harness-core-pins-tests.WirDoc");
-            var saved = SchHarnessWiringDiagram.Create(new SchDataHarnessWiringDiagram(null, TObjectId.eHarnessWiringDiagram));
-            saved.DataObject.SetUniqueId("PINSWDG");
-            Assert.True(HarnessSaveLoadUtils.Instance.SaveHarnessWiringDiagram(saved, path, TSerializerType.eASCII1, TFileFormatVersion.eTFF_Version_5, false));
-            var core = NewCore();
-            var document = (HarnessServerDocumentBase)core.CreateDocumentByKind(SchServer, "HarnessWiringDiagram", path);
-            Assert.True(document.DoFileLoad());
-            var watcher = (HarnessChangesWatcher)core.GetChangesWatcher();
-            var model = watcher.GetProjectWatcher("Free Documents").GetDocumentBuilder(path).GetDocument();
+            var (model, add) = LoadedDiagram("harness-core-pins-tests.WirDoc", "PINSWDG");
 
             var component = (SchComponent)ObjectsFactory.Instance.CreateObjectById(TObjectId.WiringDiagramComponent);
             component.AddSchObject((SchPin)ObjectsFactory.Instance.CreateObjectById(TObjectId.WiringDiagramPin));
-            document.GetData().I_RegisterInDocument(component);
-            watcher.ProcessStart();
-            watcher.RegisterObject((IBasicContainer)component, string.Empty, path);
-            watcher.ProcessEnd();
+            add((IBasicContainer)component);
 
             Assert.Single(Assert.IsType<HarnessComponent>(Assert.Single(model.GetPlaceableObjects())).Pins);
         }

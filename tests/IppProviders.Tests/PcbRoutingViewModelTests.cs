@@ -10,6 +10,15 @@ namespace IppProviders.Tests
 {
     public class PcbRoutingViewModelTests
     {
+        /// <summary>The data object the provider's factory makes for the host's routing process.</summary>
+        private static PcbRoutingInteractiveProcessDataObject DataObjectOf(IPCB_InteractiveRoutingProcess process)
+        {
+            var pluginContainer = HostObject.Create<IDependencyContainer>();
+            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbRoutingInteractiveProcessDataObject() });
+            var factory = new Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbDataObjectFactory(pluginContainer, HostObject.Create<Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts.IPcbDataObjectHelper>());
+            return Assert.IsType<PcbRoutingInteractiveProcessDataObject>(factory.CreateDataObjectFromExternalProcess(process));
+        }
+
         /// <summary>
         /// The routing panel's "rounded 45" corner (the classic panel's name for 112's rounded 45
         /// degrees) reaches the host's routing process as a 45 degree corner with rounding, and
@@ -20,10 +29,7 @@ namespace IppProviders.Tests
         {
             var process = HostObject.Create<IPCB_InteractiveRoutingProcess>(typeof(RT_InteractiveProcess.IInteractiveProcess));
             HostObject.Answer(process, "GetState_ProcessId", 1);
-            var pluginContainer = HostObject.Create<IDependencyContainer>();
-            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbRoutingInteractiveProcessDataObject() });
-            var factory = new Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbDataObjectFactory(pluginContainer, HostObject.Create<Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts.IPcbDataObjectHelper>());
-            var dataObject = Assert.IsType<PcbRoutingInteractiveProcessDataObject>(factory.CreateDataObjectFromExternalProcess(process));
+            var dataObject = DataObjectOf(process);
 
             var viewModel = new PcbRoutingInteractiveProcessViewModel();
             viewModel.DataObjects = new[] { dataObject };
@@ -47,10 +53,7 @@ namespace IppProviders.Tests
             HostObject.Answer(process, "GetState_ProcessId", 1);
             HostObject.Answer(process, "GetState_LegacyRouter", true);
             process.SetState_RouteMode(TAdvancedRouteMode.ARAutoRouteMultiLayer);
-            var pluginContainer = HostObject.Create<IDependencyContainer>();
-            HostObject.Answer(pluginContainer, "ResolveAll", new IDataObject[] { new PcbRoutingInteractiveProcessDataObject() });
-            var factory = new Melnotro.Designer.InteractiveProperties.Providers.PCB.PcbDataObjectFactory(pluginContainer, HostObject.Create<Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts.IPcbDataObjectHelper>());
-            var dataObject = Assert.IsType<PcbRoutingInteractiveProcessDataObject>(factory.CreateDataObjectFromExternalProcess(process));
+            var dataObject = DataObjectOf(process);
 
             var row = new Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.RoutingRouteModeViewModel(new[] { dataObject },
                 new Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.PcbPropertiesSharedData("PCB", HostObject.Create<IAnalyticsService>(), null, null, null));

@@ -171,17 +171,10 @@ namespace Pcb.Tests
 
             HostObject.Answer(region, "GetState_InBoard", false);
             Assert.Equal("The object is no longer on the board", issue.GetViolationDescription(0));
-        }
 
-        [Fact]
-        public void AnIssueWithoutAPrimitiveIsDescribedAsOffTheBoard()
-        {
-            Host(THealthCheckMonitor_Mode.eHealthCheckMonitor_Mature);
-            var trait = Manager(Board()).GetHealthCheckTypeTrait(THealthCheckId.eHC_ZeroAreaShapes);
-
-            var issue = trait.GetHealthCheckRecordRepresentation(new HealthCheckZeroAreaRegionRecord(THealthCheckId.eHC_ZeroAreaShapes, 1, null));
-
-            Assert.Equal("The object is no longer on the board", issue.GetViolationDescription(0));
+            // An issue without a primitive is described as off the board too.
+            var withoutPrimitive = trait.GetHealthCheckRecordRepresentation(new HealthCheckZeroAreaRegionRecord(THealthCheckId.eHC_ZeroAreaShapes, 1, null));
+            Assert.Equal("The object is no longer on the board", withoutPrimitive.GetViolationDescription(0));
         }
 
         [Fact]

@@ -216,11 +216,14 @@ namespace SchPainter.Tests
             }
         }
 
-        [Fact]
-        public void SheetWithAVisibleLineGridDrawsALineEveryGridStep()
+        /// <summary>
+        /// Paints a green sheet of 1000000 units square with no objects and its visible grid on,
+        /// every 200000 units, in the given style.
+        /// </summary>
+        private static Bitmap PaintSheetWithAVisibleGrid(TVisibleGrid style)
         {
             var context = NewContext();
-            HostObject.Answer(context.Preferences, "Get_VisibleGridStyle", TVisibleGrid.eVisGrid_Line);
+            HostObject.Answer(context.Preferences, "Get_VisibleGridStyle", style);
             var noObjects = HostObject.Create<ISch_Iterator>();
             HostObject.Answer(noObjects, "FirstSchObject", (object)null);
             var sheet = NewObject<ISheet>(TObjectId.eSheet, "D1", 0, typeof(ISch_BasicContainer));
@@ -232,7 +235,13 @@ namespace SchPainter.Tests
 
             DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, sheet), false, false);
 
-            using (var bitmap = Paint(context, true))
+            return Paint(context, true);
+        }
+
+        [Fact]
+        public void SheetWithAVisibleLineGridDrawsALineEveryGridStep()
+        {
+            using (var bitmap = PaintSheetWithAVisibleGrid(TVisibleGrid.eVisGrid_Line))
             {
                 // 200000 units are 20 pixels: a grid line runs down at x = 40, none at x = 50.
                 Assert.Contains(new[] { 39, 40, 41 }, x => bitmap.GetPixel(x, 150).ToArgb() != Color.Lime.ToArgb());
@@ -243,20 +252,7 @@ namespace SchPainter.Tests
         [Fact]
         public void SheetWithAVisibleDotGridDrawsNoOutlineAroundThePaintedArea()
         {
-            var context = NewContext();
-            HostObject.Answer(context.Preferences, "Get_VisibleGridStyle", TVisibleGrid.eVisGrid_Dot);
-            var noObjects = HostObject.Create<ISch_Iterator>();
-            HostObject.Answer(noObjects, "FirstSchObject", (object)null);
-            var sheet = NewObject<ISheet>(TObjectId.eSheet, "D1", 0, typeof(ISch_BasicContainer));
-            HostObject.Answer(sheet, "SchIterator_Create", noObjects);
-            HostObject.Answer(sheet, "GetState_AreaColor", 0x00FF00u);
-            HostObject.Answer(sheet, "GetState_OwnBoundingRectangle", new Basic.TCoordRect { Left = 0, Top = 1000000, Right = 1000000, Bottom = 0 });
-            HostObject.Answer(sheet, "GetState_VisibleGridOn", true);
-            HostObject.Answer(sheet, "GetState_VisibleGridSize", 200000);
-
-            DrawGraphObjectBase.Export_ToScreen_Show(context, DrawObjectInfo.GetObjectInfo(context, sheet), false, false);
-
-            using (var bitmap = Paint(context, true))
+            using (var bitmap = PaintSheetWithAVisibleGrid(TVisibleGrid.eVisGrid_Dot))
             {
                 // Between two dots, 20 pixels apart, the sheet shows only its area colour.
                 Assert.All(new[] { 0, 1, 50, 98, 99 }, x => Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(x, 150).ToArgb()));
