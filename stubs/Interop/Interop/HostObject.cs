@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
@@ -18,9 +19,37 @@ namespace Interop
 
         private readonly Type[] also;
 
-        private HostObject(Type type, Type[] also) : base(type)
+        private HostObject(Type type, Type[] also) : base(Joined(type, also))
         {
             this.also = also;
+        }
+
+        private static readonly Dictionary<string, Type> joined = new Dictionary<string, Type>();
+        private static ModuleBuilder joinedModule;
+
+        /// <summary>
+        /// An interface deriving from the host object's interfaces. Mono takes a proxy's type, which its binder matches
+        /// against constructor parameters, from one of the interfaces a cast added, and which one varies from run to
+        /// run; a proxy of the joined interface is each of them from the start, as the host's COM object is.
+        /// </summary>
+        private static Type Joined(Type type, Type[] also)
+        {
+            if (also.Length == 0 || !type.IsInterface || !type.IsVisible || !Array.TrueForAll(also, t => t.IsInterface && t.IsVisible))
+                return type;
+            string key = type.AssemblyQualifiedName + "|" + string.Join("|", Array.ConvertAll(also, t => t.AssemblyQualifiedName));
+            lock (joined)
+            {
+                if (!joined.TryGetValue(key, out Type result))
+                {
+                    joinedModule ??= AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("HostObjects"), AssemblyBuilderAccess.Run).DefineDynamicModule("HostObjects");
+                    TypeBuilder builder = joinedModule.DefineType("HostObject" + joined.Count, TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+                    builder.AddInterfaceImplementation(type);
+                    foreach (Type t in also)
+                        builder.AddInterfaceImplementation(t);
+                    joined[key] = result = builder.CreateType();
+                }
+                return result;
+            }
         }
 
         /// <summary>A host object; where the host's object also implements other interfaces, they are named after the type.</summary>
