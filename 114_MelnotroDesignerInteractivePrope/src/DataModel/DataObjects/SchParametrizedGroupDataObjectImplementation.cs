@@ -172,7 +172,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.DataOb
             Rt_Schematic.ISch_Parameter? newParam = null;
             void operation()
             {
-                parametrizedGroup.Add_Parameter(parameter.Name, parameter.Value, out newParam);
+                if (!parametrizedGroup.Add_Parameter(parameter.Name, parameter.Value, out newParam))
+                {
+                    return;
+                }
 
                 string description = schParam.GetState_Description() ?? null;
                 if (description != null)
