@@ -276,9 +276,20 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Helper
             }
             var extractedTempPath = Path.Combine(Path.GetDirectoryName(archiveFilePath), ReuseModelSubDocumentsFolderName);
             Directory.CreateDirectory(extractedTempPath);
-            // Extraction does not overwrite files, so an entry already present in the SubDocuments
-            // folder makes ExtractToDirectory throw.
-            ZipFile.ExtractToDirectory(archiveFilePath, extractedTempPath);
+            using (var archive = ZipFile.OpenRead(archiveFilePath))
+            {
+                // Extraction does not overwrite files, so an entry already present in the
+                // SubDocuments folder is removed first.
+                foreach (var entry in archive.Entries)
+                {
+                    var entryPath = Path.Combine(extractedTempPath, entry.FullName);
+                    if (File.Exists(entryPath))
+                    {
+                        File.Delete(entryPath);
+                    }
+                }
+                archive.ExtractToDirectory(extractedTempPath);
+            }
             // Every file in the folder is added, including files left there by an earlier
             // extraction.
             fileList.AddRange(Directory.GetFiles(extractedTempPath));
@@ -342,7 +353,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Helper
                             desFile = Path.Combine(reuseSheetsDirectory, newFileName);
                         }
                         var j = 0;
-                        var newFileWithoutExt = Path.GetFileNameWithoutExtension(newFileName);
+                        var newFileWithoutExt = Path.GetFileNameWithoutExtension(newFileName ?? sptFileName);
                         // A number is added until the name is unused or already points at the
                         // target file, for example Power_PSU_1.SchDoc, then Power_PSU_2.SchDoc.
                         // Without a block name, the number is added to the original name.
