@@ -288,9 +288,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             }
             set
             {
-                // The style flags skip on any equal value, even when the field is undefined,
-                // unlike the non-flag setters above.
-                if (bold == value)
+                // The style flags, like the non-flag setters above, let an equal value through
+                // when the field is undefined.
+                if (bold == value && IsDefinedValueBold)
                 {
                     return;
                 }
@@ -309,7 +309,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             }
             set
             {
-                if (italic == value)
+                if (italic == value && IsDefinedValueItalic)
                 {
                     return;
                 }
@@ -328,7 +328,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             }
             set
             {
-                if (strikeOut == value)
+                if (strikeOut == value && IsDefinedValueStrikeOut)
                 {
                     return;
                 }
@@ -347,7 +347,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             }
             set
             {
-                if (underline == value)
+                if (underline == value && IsDefinedValueUnderline)
                 {
                     return;
                 }
