@@ -311,14 +311,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
         {
             base.DoBeginTransaction();
 
-            // The matching PostProcess in DoEndTransaction is called without a null check, unlike
-            // this call.
+            // The matching PostProcess in DoEndTransaction uses the same null check as this call.
             SchProcessControl?.PreProcess(null, null);
         }
 
         protected override void DoEndTransaction()
         {
-            SchProcessControl.PostProcess(null, null);
+            SchProcessControl?.PostProcess(null, null);
 
             base.DoEndTransaction();
         }
