@@ -137,9 +137,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
 		public void SetTextColor(uint textColor)
 		{
-			// The text colour is written directly, outside InvokeDomainMethod and without the
+			// The text colour change runs through the data object's domain call, without the
 			// editing flag.
-			Entry.SetState_TextColor(textColor);
+			dataObject.InvokeDomainMethod(() =>
+			{
+				Entry.SetState_TextColor(textColor);
+			});
 			Entry.GraphicallyInvalidate();
 		}
 
