@@ -70,9 +70,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Servic
                 }
 
                 // The parameter is looked up even when the wrapped object is null, but it is only
-                // added when the wrapped object is present.
+                // added when the wrapped object and the parameter are present.
                 var objectToNavigate = navObject.GetParameterByName(propertyName);
-                if (navObject.WrappedGraphicalObject != null)
+                if (navObject.WrappedGraphicalObject != null && objectToNavigate != null)
                 {
                     documentToGraphicalObjects[navObject.CurrentDocument].Add(objectToNavigate);
                 }
