@@ -17,7 +17,7 @@ public class SchematicDelayValueConverter : DelayValueConverter
 
     public override void ConvertValueFromString(string strValue, ref MeasurementSystem measurement, ref string value)
     {
-        // Parses into the local strValue, so the value ref parameter is never assigned here.
-        Converter.ParseValueFromString(strValue, ref measurement, ref strValue);
+        // Parses strValue into the value ref parameter.
+        Converter.ParseValueFromString(strValue, ref measurement, ref value);
     }
 }
