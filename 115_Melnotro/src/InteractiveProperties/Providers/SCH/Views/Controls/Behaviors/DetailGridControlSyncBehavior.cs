@@ -167,10 +167,10 @@ namespace InteractiveProperties.Providers.SCH.Views.Controls.Behaviors
                 // viewport, so a partly visible row does not scroll the master.
                 if (bounds == Rect.Empty)
                 {
-                    // The row's top-left corner in master scroll coordinates, so loc.Y becomes the
-                    // new vertical offset.
+                    // The row's top-left corner relative to the master viewport, so loc.Y is added
+                    // to the current vertical offset.
                     var loc = gt.Transform(new Point(0.0, 0.0));
-                    MasterScroll.ScrollToVerticalOffset(loc.Y);
+                    MasterScroll.ScrollToVerticalOffset(MasterScroll.VerticalOffset + loc.Y);
                 }
             }
             if (GroupItem != null)
