@@ -282,6 +282,9 @@ internal class ParametersViewModel : SchPropertyViewModelBase<IParametersDataObj
 
     protected override IEnumerable<string> GetSearchableStrings()
     {
+        if (Parameters is null)
+            return Enumerable.Empty<string>();
+
         return Parameters.Select(param => param.Name)
                          .Concat(Parameters.Select(param => param.Value));
     }
