@@ -32,9 +32,10 @@ namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels
             var vaultItemService = new VaultItemService();
             using (new WaitCursor())
             {
-                // Revisions are grouped by item GUID so each reused block item is updated once,
-                // however many checked objects share it.
-                var reuseBlockRevisions = ItemRevisions.Cast<IReuseBlockVaultSourceDataObject>().GroupBy(r => r.ItemGUID).ToList();
+                // Revisions are grouped by item GUID, or by revision GUID when the item GUID is
+                // missing, so each reused block item is updated once, however many checked
+                // objects share it.
+                var reuseBlockRevisions = ItemRevisions.Cast<IReuseBlockVaultSourceDataObject>().GroupBy(r => string.IsNullOrEmpty(r.ItemGUID) ? r.RevisionGUID : r.ItemGUID).ToList();
                 foreach (var reuseBlockRevision in reuseBlockRevisions)
                 {
                     // Each group is wrapped in BeginUpdate and EndUpdate, and the finally block
