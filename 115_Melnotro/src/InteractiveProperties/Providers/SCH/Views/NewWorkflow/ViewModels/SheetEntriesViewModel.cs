@@ -33,8 +33,8 @@ namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels
         {
             // Each entry yields both its name and its port IO description, with all names coming
             // before any descriptions.
-            IEnumerable<ISchSheetEntry> sheetEntries = SheetEntries;
-            // SheetEntries is null when nothing is checked, and Select would then throw.
+            IEnumerable<ISchSheetEntry> sheetEntries = SheetEntries ?? Enumerable.Empty<ISchSheetEntry>();
+            // SheetEntries is null when nothing is checked, and is then treated as empty.
             return sheetEntries.Select(sheetEntry => sheetEntry.EntryName)
                 .Concat(sheetEntries.Select(sheetEntry => sheetEntry.PortIODescription));
         }
