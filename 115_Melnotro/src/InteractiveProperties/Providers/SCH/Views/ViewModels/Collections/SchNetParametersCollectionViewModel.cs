@@ -284,18 +284,18 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels.Collections
         public ICommand ValidateNameCommand => validateNameCommand ??= new RelayCommand<GridCellValidationParameters>(ValidateName);
 
         /// <summary>
-        /// Names of the given list are removed from the selected names before the test, so an equal
-        /// name found only in the given list does not count as a clash.
+        /// The selected names are removed from the names of the given list before the test, so a
+        /// selected parameter keeping its own name does not count as a clash.
         /// </summary>
         private bool HasParameterBySelectedObjects(string parameterName, IEnumerable<ISchParameter> parameters)
         {
             if (parameters == null || Items?.SelectedItems == null)
                 return false;
 
-            var excludedNames = parameters.Select(it => it.Name);
-            var currentNames = Items.SelectedItems.Select(it => it.Name);
+            var parameterNames = parameters.Select(it => it.Name);
+            var selectedNames = Items.SelectedItems.Select(it => it.Name);
 
-            return currentNames.Except(excludedNames).Any(p => string.Equals(p, parameterName, StringComparison.OrdinalIgnoreCase));
+            return parameterNames.Except(selectedNames).Any(p => string.Equals(p, parameterName, StringComparison.OrdinalIgnoreCase));
         }
 
         private void ValidateName(GridCellValidationParameters validationParameter)
@@ -425,7 +425,7 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels.Collections
         /// <summary>
         /// Follows the chain of "=name" values through the parameters of the source. With A = "=B"
         /// and B = "=C", editing C to "=A" reaches C and is refused. The walk stops when a name is
-        /// not found; a chain looping without touching the current row does not end.
+        /// not found; a name that comes round again is a loop and is refused too.
         /// </summary>
         private bool HaveRecursion(string parameterValue)
         {
@@ -435,19 +435,20 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels.Collections
             // TrimStart removes every leading "=", so "==A" is read as A.
             string name = parameterValue?.TrimStart('=');
             var netParameters = SourceViewModel.NetParameters;
+            var visitedNames = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
 
-            while (true)
+            while (visitedNames.Add(name))
             {
                 var ownerParameter = netParameters?.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.InvariantCultureIgnoreCase));
                 if (ownerParameter == null)
-                    break;
+                    return false;
 
                 if (string.Equals(name, CurrentItem.Name, StringComparison.InvariantCultureIgnoreCase))
                     return true;
 
                 name = ownerParameter.Value.TrimStart('=');
             }
-            return false;
+            return true;
         }
         #endregion
 
