@@ -28,7 +28,14 @@ namespace InteractiveProperties.Providers.SCH.Views.ViewModels
 
     private async void LoadParametersForType(string type)
     {
-      loadedParameters[type] = await InitParametersFromServer(type);
+      try
+      {
+        loadedParameters[type] = await InitParametersFromServer(type);
+      }
+      catch
+      {
+        loadedParameters[type] = new List<Melnotro.GenericComponents.Contracts.Filters.Filter>();
+      }
     }
 
     private async Task<IReadOnlyCollection<Melnotro.GenericComponents.Contracts.Filters.Filter>> InitParametersFromServer(string componentType)
