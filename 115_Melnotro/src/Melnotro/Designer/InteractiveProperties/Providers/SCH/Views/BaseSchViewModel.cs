@@ -82,9 +82,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
 
         protected override void CheckViewModelEnabled()
         {
-            // Skips the work when the current enabled state already matches the target, which is
-            // true only for editable selections with no block object.
-            if (ViewModelEnabled == (IsEditable && !IsSchematicBlockObject))
+            // Skips the work when the current enabled state already matches the target, except for
+            // editable selections with a block object, whose listed properties are set each time.
+            if (ViewModelEnabled == (IsEditable && !IsSchematicBlockObject) && !(IsEditable && IsSchematicBlockObject))
             {
                 return;
             }
