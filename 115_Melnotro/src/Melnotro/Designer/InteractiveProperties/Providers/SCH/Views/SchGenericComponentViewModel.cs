@@ -434,9 +434,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 return;
             }
 
-            foreach (var dataObject in this.DataObjects)
+            try
             {
-                await dataObject.SetGenericFootprintSelected();
+                foreach (var dataObject in this.DataObjects)
+                {
+                    await dataObject.SetGenericFootprintSelected();
+                }
+            }
+            catch (Exception)
+            {
+                // A failed footprint GUID lookup leaves the remaining objects as they are; the
+                // details are still reloaded.
             }
 
             ReloadComponentDetails(true);
@@ -491,6 +499,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
 
                     componentPreview = FootprintHelper.GetFootPrintPreviewModel(footprintGuid);
                 }
+            }
+            catch (Exception)
+            {
+                // A failed lookup keeps the previous preview; the finally block still refreshes
+                // the displayed footprint.
             }
             finally
             {
