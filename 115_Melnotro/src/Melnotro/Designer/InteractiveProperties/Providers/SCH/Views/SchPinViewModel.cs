@@ -471,18 +471,25 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         private void AddFunction()
         {
             // Duplicates and blank names are rejected here as well as in CanAddFunction, because
-            // the command can be executed without checking CanExecute first. The new array is
-            // assigned through the Functions setter so the write reaches the data objects and
-            // raises change notification. When several pins are selected, the list copied here is
-            // only their common functions.
+            // the command can be executed without checking CanExecute first. For one pin the new
+            // array is assigned through the Functions setter so the write reaches the data object
+            // and raises change notification. When several pins are selected, the name is added
+            // to each pin's own list, so functions that are not common are kept.
             if (Functions.Contains(NewFunction) || string.IsNullOrWhiteSpace(NewFunction))
             {
                 return;
             }
 
-            var newList = Functions.ToList();
-            newList.Add(NewFunction);
-            Functions = newList.ToArray();
+            if (DataObjectsInternal != null && DataObjectsInternal.Count() > 1)
+            {
+                ChangeEachPinsFunctions(functions => functions.Contains(NewFunction) ? functions : functions.Concat(new[] { NewFunction }).ToArray());
+            }
+            else
+            {
+                var newList = Functions.ToList();
+                newList.Add(NewFunction);
+                Functions = newList.ToArray();
+            }
             // Clearing the text also disables the add command, through the NewFunction setter.
             NewFunction = string.Empty;
         }
@@ -503,6 +510,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 return;
             }
 
+            if (DataObjectsInternal.Count() > 1)
+            {
+                ChangeEachPinsFunctions(functions =>
+                {
+                    var list = functions.ToList();
+                    list.Remove(value);
+                    return list.ToArray();
+                });
+                return;
+            }
+
             var newList = Functions.ToList();
             newList.Remove(value);
             // A fresh array is assigned, not the old one changed in place, so the setter writes it
@@ -513,6 +531,28 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         private void ClearNewFunction()
         {
             NewFunction = string.Empty;
+        }
+
+        /// <summary>
+        /// With several pins selected, Functions holds only their common functions, so each pin's
+        /// own list is changed instead of all of them taking the common one. Nothing is written
+        /// where the Functions setter would write nothing.
+        /// </summary>
+        private void ChangeEachPinsFunctions(Func<string[], string[]> change)
+        {
+            if (IsEditable && !IsSchematicBlockObject)
+            {
+                foreach (SchPinDataObject pin in DataObjects)
+                {
+                    var functions = pin.Functions ?? new string[0];
+                    var changed = change(functions);
+                    if (changed != functions)
+                    {
+                        pin.Functions = changed;
+                    }
+                }
+            }
+            OnPropertyChanged(nameof(Functions));
         }
 
         /// <summary>
