@@ -91,11 +91,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             {
                 var result = firstDao.EditRule(rule);
                 // If the edit is not confirmed, the new rule is removed from the first object and
-                // no copies are made. The wrapper is still returned to the caller.
+                // no copies are made. The caller then gets null.
                 if (!result)
                 {
                     firstDao.RemoveWrapper(rule);
-                    return rule;
+                    return null;
                 }
 
                 foreach (var schPowerPortDataObject in DataObjects)
