@@ -25,9 +25,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             // skips this block.
             if (PostSelectionFilter is { IsInitialized: false })
             {
-                // document is dereferenced here without a check, so a null document reaching this
-                // point throws.
-                var inspectorSelectionFilter = propertyProvider?.GetInspectorSelectionFilter(document.GetKind());
+                // A null document yields no inspector filter.
+                var inspectorSelectionFilter = document != null ? propertyProvider?.GetInspectorSelectionFilter(document.GetKind()) : null;
 				
 				// With no inspector filter for this document kind, the view model is initialized
 				// with null rather than a wrapper.
