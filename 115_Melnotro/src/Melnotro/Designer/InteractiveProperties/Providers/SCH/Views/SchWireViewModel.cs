@@ -106,7 +106,7 @@ public class SchWireViewModel : SchPolygonViewModel, INetParametersSource, ICons
         if (!mainWire.EditRule(newWrapper))
         {
             mainWire.RemoveWrapper(newWrapper);
-            return newWrapper;
+            return null;
         }
 
         foreach (SchWireDataObject dataObject in DataObjects)
