@@ -141,22 +141,29 @@ public class TemplatesLoader
             return;
         }
 
-        // The descriptor is removed from the queue even if no file is found, so the queue still
-        // drains.
-        var descriptor = ExtractFileDescriptor(revisionGUID, this.filesForDownload);
-
         // Only the first file in the folder is used; if it is empty, the template is left out.
         var filePath = System.IO.Directory.EnumerateFiles(dir, "*.*", System.IO.SearchOption.TopDirectoryOnly)
             .FirstOrDefault();
 
-        if (descriptor != null && string.IsNullOrEmpty(filePath) == false)
+        bool isLast;
+
+        lock (this.filesForDownload)
         {
-            descriptor.SetFileName(filePath);
-            this.downloadedFiles.Add(descriptor);
+            // The descriptor is removed from the queue even if no file is found, so the queue still
+            // drains.
+            var descriptor = ExtractFileDescriptor(revisionGUID, this.filesForDownload);
+
+            if (descriptor != null && string.IsNullOrEmpty(filePath) == false)
+            {
+                descriptor.SetFileName(filePath);
+                this.downloadedFiles.Add(descriptor);
+            }
+
+            isLast = descriptor != null && this.filesForDownload.Any() == false;
         }
 
         // The load completes when the last queued descriptor has been taken out.
-        if (this.filesForDownload.Any() == false)
+        if (isLast)
         {
             Complete();
         }
