@@ -67,9 +67,9 @@ namespace InteractiveProperties.Providers.SD.DataModel.Wrappers
 
       public ISdConnectionNet[] GroupNets
       {
-         // Unlike other members this dereferences ParentObject without a null check, so it assumes
-         // a real net group. Each read builds new net wrappers parented to this group.
-         get => (ParentObject.GetGroupNets() ?? new IDrawingObjectConnectionNet[0])
+         // Like other members this tolerates a missing ParentObject and then yields an empty list.
+         // Each read builds new net wrappers parented to this group.
+         get => (ParentObject?.GetGroupNets() ?? new IDrawingObjectConnectionNet[0])
                    .Select(connectionNet => new SdConnectionNetWrapper(connectionNet, this)).Cast<ISdConnectionNet>()
                    .ToArray();
       }
