@@ -57,6 +57,12 @@ namespace InteractiveProperties.Providers.SD.Views.Behaviors
                 UpdatePropertyVisible(nameof(SdTextViewModel.Font));
                 UpdatePropertyVisible(nameof(SdTextViewModel.FontStyle));
             }
+            if (propertyName == nameof(BaseViewModel.IsPrimitiveDefaults)
+                || propertyName == nameof(SdTextViewModel.UseDocumentFont))
+            {
+                UpdatePropertyEnabled(nameof(SdTextViewModel.Font));
+                UpdatePropertyEnabled(nameof(SdTextViewModel.FontStyle));
+            }
         }
         
         public override void SetInitialState()
