@@ -22,7 +22,7 @@ namespace InteractiveProperties.Providers.SD.Views.Controls.MatedParts
 
         public static string GetUseExpandedBehaviour(DependencyObject o)
         {
-            return (string) o.GetValue(UseExpandedBehaviourProperty);
+            return o.GetValue(UseExpandedBehaviourProperty)?.ToString();
         }
 
         private static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
