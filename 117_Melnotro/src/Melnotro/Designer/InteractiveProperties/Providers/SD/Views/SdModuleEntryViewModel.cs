@@ -92,7 +92,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
         {
           // Enabled only when at least one mated part has a key above zero and a part map or a pin
           // map is selected, so GetPartMap has something to resolve.
-          return  MatedParts.Any(m => m.MatedPart.HasValue && m.MatedPart.Value.Key > 0)
+          return  MatedParts != null && MatedParts.Any(m => m.MatedPart.HasValue && m.MatedPart.Value.Key > 0)
                  &&
                  (SelectedPartMap != null || SelectedPinsMap != null);
         }
