@@ -83,7 +83,7 @@ namespace InteractiveProperties.Providers.VM.DataModel.Wrappers
             // A set drops duplicate entity names.
             var parameterEntities = new HashSet<string>();
 
-            var count = ComponentParameter.GetState_ParameterEntitiesCount();
+            var count = ComponentParameter?.GetState_ParameterEntitiesCount() ?? 0;
             for (var index = 0; index < count; index++)
             {
                 var paramEntity = ComponentParameter.GetState_ParameterEntity(index);
@@ -108,6 +108,7 @@ namespace InteractiveProperties.Providers.VM.DataModel.Wrappers
             NotifyPropertyChanged(nameof(Name));
             NotifyPropertyChanged(nameof(OriginalValue));
             NotifyPropertyChanged(nameof(Value));
+            NotifyPropertyChanged(nameof(IsValueDifferentFromOrigin));
         }
     }
 }
