@@ -43,7 +43,7 @@ namespace Melnotro.Designer.InteractiveProperties.Server
         {
             // This is an iterator, so nothing here runs until the caller enumerates. The project
             // is released only when enumeration ends or the enumerator is disposed.
-            IDXPProject focusedProject = GlobalVars.Client.GetDXPWorkspace().DM_FocusedProject();
+            IDXPProject focusedProject = GlobalVars.Client.GetDXPWorkspace()?.DM_FocusedProject();
             if (focusedProject == null)
             {
                 yield break;
