@@ -152,6 +152,7 @@ namespace Melnotro.Designer.InteractiveProperties.Server
           CurrentView.OnUpdateViewAssignedToPanel();
         }
 
+        var view = CurrentView;
         // Check the flag in the view-model (Ctrl+Tab fix before it got added there)
         if (CurrentView.ViewModel.IsUpdating)
         {
@@ -159,13 +160,13 @@ namespace Melnotro.Designer.InteractiveProperties.Server
           DeferredDispatcherQueueHelper.CancelAllScheduledActions(Dispatcher.CurrentDispatcher, "IndexedElementHost");
           // Pending idle reloads for this host are cancelled first, so a queued Reload(false)
           // cannot run after this one.
-          DeferredDispatcherQueueHelper.ExecuteImmediatelyWithInputPriority(Dispatcher.CurrentDispatcher, () => CurrentView.Reload(true));
+          DeferredDispatcherQueueHelper.ExecuteImmediatelyWithInputPriority(Dispatcher.CurrentDispatcher, () => view.Reload(true));
         }
         else
         {
           // Queued under the shared key, so a later activation can cancel the reload before it
           // runs.
-          DeferredDispatcherQueueHelper.ScheduleForContextIdle(Dispatcher.CurrentDispatcher, "IndexedElementHost", () => CurrentView.Reload(false));
+          DeferredDispatcherQueueHelper.ScheduleForContextIdle(Dispatcher.CurrentDispatcher, "IndexedElementHost", () => view.Reload(false));
         }
       }
     }
