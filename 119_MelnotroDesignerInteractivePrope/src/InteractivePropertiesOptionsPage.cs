@@ -144,12 +144,17 @@ namespace Melnotro.Designer.InteractiveProperties.Server
                         var names = section.Keys.Select(x => x);
                         foreach (var name in names)
                         {
-                            // Every value is Base64-decoded to UTF-8 text and written back as a
-                            // string, e.g. "YWJj" becomes "abc".
+                            // A value that already exists as binary is Base64-decoded to its raw
+                            // bytes and written back as binary. Every other value is decoded to
+                            // UTF-8 text and written back as a string, e.g. "YWJj" becomes "abc".
                             object value = Convert.FromBase64String(name.Value);
-                            value = Encoding.UTF8.GetString((byte[])value);
+                            var kind = subKey.GetValue(name.KeyName) != null && subKey.GetValueKind(name.KeyName) == RegistryValueKind.Binary ? RegistryValueKind.Binary : RegistryValueKind.String;
+                            if (kind == RegistryValueKind.String)
+                            {
+                                value = Encoding.UTF8.GetString((byte[])value);
+                            }
 
-                            subKey.SetValue(name.KeyName, value, RegistryValueKind.String);
+                            subKey.SetValue(name.KeyName, value, kind);
                         }
                     }
 
