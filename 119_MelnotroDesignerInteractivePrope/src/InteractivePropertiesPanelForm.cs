@@ -365,7 +365,7 @@ namespace Melnotro.Designer.InteractiveProperties.Server
         protected override void Dispose(bool disposing)
         {
             // The classic host is detached from this form, not disposed by it.
-            if (this.elementHost != null && this.elementHost.Parent == this.ContentPresenterView)
+            if (disposing && this.elementHost != null && this.elementHost.Parent == this.ContentPresenterView)
             {
                 this.elementHost.Parent = null;
             }
@@ -375,9 +375,9 @@ namespace Melnotro.Designer.InteractiveProperties.Server
                 this.components.Dispose();
             }
 
-            // On both dispose paths the new-workflow view is cleared and its data objects
+            // When disposing, the new-workflow view is cleared and its data objects
             // released.
-            if (this.elementHostNewWorkflow != null)
+            if (disposing && this.elementHostNewWorkflow != null)
             {
                 var view = this.GetNewWorkflowView();
                 view.Clear();
