@@ -138,9 +138,8 @@ namespace Melnotro.Designer.InteractiveProperties.Server
             if (document != null)
             {
                 var provider = propertyProviderManager.GetProviderByDocument(document);
-                // A provider is assumed to exist for every document; this command does not check
-                // for null.
-                provider.ForceRefreshItem(document);
+                // Documents without a registered provider are skipped.
+                provider?.ForceRefreshItem(document);
             }
         }
         
@@ -451,9 +450,9 @@ namespace Melnotro.Designer.InteractiveProperties.Server
 
             if (notificationCode == 2)
             {
-                // Add throws if a form id arrives twice with code 2 before being removed; missing
+                // A repeated code 2 for the same form id resets its entry; missing
                 // form ids use -1.
-                docInitialization.Add(formId, false);
+                docInitialization[formId] = false;
             }
             else if (notificationCode == 0)
             {
@@ -467,8 +466,9 @@ namespace Melnotro.Designer.InteractiveProperties.Server
             }
             else if (notificationCode == 3)
             {
-                // Code 3 clears the view cache but leaves the docInitialization entry in place.
+                // Code 3 clears the view cache and removes the docInitialization entry.
                 viewRepresentationService?.CleanupViewsCache(formId);
+                docInitialization.Remove(formId);
             }
         }
 
