@@ -136,11 +136,11 @@ internal class PropertyProviderManager : IPropertyProviderManager
     {
         // Layer stack kinds load from one of two folders chosen by the substack planning option,
         // read at the time of the first load for that kind.
-        switch (kind)
+        switch (kind.ToUpperInvariant())
         {
-            case "LsmDoc":
-            case "LsmPcbDoc":
-            case "LsmDocX":
+            case "LSMDOC":
+            case "LSMPCBDOC":
+            case "LSMDOCX":
             {
                 var client = DXP.GlobalVars.Client;
                 var serverOptions = client?.GetInternalOptions();
