@@ -74,6 +74,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             // with equal contents rebuilds the list.
             if (lastDecorations != null && AreSamePossibleValues(possibleValues, lastPossibleValues))
             {
+                comboBoxControl.SelectedItem = null;
                 foreach (DecorationData decorationData in lastDecorations)
                 {
                     // The cached items may have been built for an earlier view model.
