@@ -55,6 +55,9 @@ internal class NotificationMessagesCollectionView : StackPanel
                 cachedView.Visibility = Visibility.Collapsed;
         }
 
+        if (NotificationMessages == null)
+            return;
+
         foreach (var notification in NotificationMessages)
         {
             // Messages that share an Id share one view, and the later one in the collection wins.
