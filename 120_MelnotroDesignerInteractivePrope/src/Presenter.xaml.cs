@@ -156,8 +156,8 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         private void CreateBindings()
         {
             binder.ValueChanged = Binder_ValueChanged;
-            // Each call adds another subscription on the same binder. ClearBindings must run
-            // before CreateBindings is called again, for example before ReInit.
+            // Each call adds another subscription on the same binder. ClearBindings or ReInit
+            // removes it before CreateBindings is called again.
             binder.PropertyChanged += Binder_PropertyChanged;
 
             Binding visibilityBinding = new Binding()
@@ -206,6 +206,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
             // Does nothing before Init.
             if (binder != null)
             {
+                binder.PropertyChanged -= Binder_PropertyChanged;
                 binder.ReBind(viewModel, viewModelProperty);
                 Reload();
                 CreateBindings();
