@@ -14,6 +14,9 @@ public static class SchMaxHeightTextBehavior
     public static readonly DependencyProperty DeltaProperty = DependencyProperty.RegisterAttached(
         "Delta", typeof(int), typeof(SchMaxHeightTextBehavior), new UIPropertyMetadata(100, OnHostPanelChanged));
 
+    private static readonly DependencyProperty SizeHandlerProperty = DependencyProperty.RegisterAttached(
+        "SizeHandler", typeof(RoutedEventHandler), typeof(SchMaxHeightTextBehavior), new UIPropertyMetadata(null));
+
     public static PanelProperties GetHostPanel(DependencyObject obj)
     {
         return (PanelProperties) obj.GetValue(HostPanelProperty);
@@ -43,13 +46,22 @@ public static class SchMaxHeightTextBehavior
         var panel = GetHostPanel(d) ;
         var delta = GetDelta(d);
 
+        var oldPanel = e.Property == HostPanelProperty ? e.OldValue as PanelProperties : panel;
+        if (d.GetValue(SizeHandlerProperty) is RoutedEventHandler oldHandler)
+        {
+            oldPanel?.RemoveHandler(FrameworkElement.SizeChangedEvent, oldHandler);
+            d.ClearValue(SizeHandlerProperty);
+        }
+
         if (textbox != null && panel != null)
         {
             UpdatePanelLayout(panel, textbox);
 
-            // A new SizeChanged handler is added every time HostPanel or Delta changes, and none
-            // is ever removed. The delta is captured at the time the handler is added.
-            panel.AddHandler(FrameworkElement.SizeChangedEvent, new RoutedEventHandler((_, _) => { UpdateTextBoxMeasure(panel, delta, textbox); }), true);
+            // A new SizeChanged handler replaces the previous one every time HostPanel or Delta changes.
+            // The delta is captured at the time the handler is added.
+            var handler = new RoutedEventHandler((_, _) => { UpdateTextBoxMeasure(panel, delta, textbox); });
+            d.SetValue(SizeHandlerProperty, handler);
+            panel.AddHandler(FrameworkElement.SizeChangedEvent, handler, true);
         }
     }
 
