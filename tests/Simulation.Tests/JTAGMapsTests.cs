@@ -44,7 +44,7 @@ namespace Simulation.Tests
             Assert.Equal("licences.local", Environment.GetEnvironmentVariable("LSFORCEHOST"));
             Assert.Equal("6000", Environment.GetEnvironmentVariable("LSPORT"));
             ImsgColor colour = module.MessageColors.ColorDict[12];
-            Assert.Equal(new[] { 0, 128, 255 }, new[] { colour.Red, colour.Green, colour.Blue });
+            Assert.Equal(new[] { 255, 128, 0 }, new[] { colour.Red, colour.Green, colour.Blue });
             Assert.False(module.MessageColors.ColorDict.ContainsKey(50));
         }
 

@@ -110,10 +110,10 @@ namespace JTAGMaps.Source_Code
                         if (intColor > -1)
                         {
                             // FromArgb reads the stored integer as 0xAARRGGBB, so a value saved by
-                            // ToIntBGR comes back with R and B swapped as named; the shown code
-                            // keeps that mapping as is. Example: 0x0080FF gives R=0, G=128, B=255.
+                            // ToIntBGR comes back with R and B swapped as named; they are swapped
+                            // back here. Example: 0x0080FF gives red=255, green=128, blue=0.
                             var bgr = System.Drawing.Color.FromArgb(intColor);
-                            colorDict[c] = new ImsgColor(bgr.R, bgr.G, bgr.B);
+                            colorDict[c] = new ImsgColor(bgr.B, bgr.G, bgr.R);
 
                         }
                     }
