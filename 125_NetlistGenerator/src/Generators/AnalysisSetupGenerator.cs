@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using BrivoMex.Common.DocumentViews.Models;
 using BrivoMex.Common.DocumentViews.Models.Analysis.DCSweep;
@@ -280,9 +281,9 @@ namespace NetlistGenerator.Generators
                 // Tolerance types without a group name are skipped rather than written with an
                 // empty group.
                 if (string.IsNullOrEmpty(group)) continue;
-                // Deviation uses the current culture's ToString, so the decimal separator follows
-                // the machine's locale.
-                string deviation = tolerance.Value.ToString();
+                // Deviation is formatted with the invariant culture, so the decimal separator is
+                // always a dot.
+                string deviation = Convert.ToString(tolerance.Value, CultureInfo.InvariantCulture);
                 var mcString = "TOLGROUP " + group + " DEV=" + deviation + " " + distribution;
                 AddTextBlock(mcString);
             }
