@@ -250,11 +250,12 @@ namespace NetlistGenerator.Generators
 
         private string[] GetExcludedParts(Parameters parameters)
         {
-            // "1, 3" splits into "1" and " 3"; entries are not trimmed individually and are
+            // "1, 3" splits into "1" and "3"; entries are trimmed individually and are
             // compared with the part ID as text.
             return GetParameterValue(parameters, "Excluded Parts")?
                        .Trim()
-                       .Split(new []{ ',' }, StringSplitOptions.RemoveEmptyEntries) ??
+                       .Split(new []{ ',' }, StringSplitOptions.RemoveEmptyEntries)
+                       .Select(p => p.Trim()).ToArray() ??
                    new string[] { };
         }
 
@@ -381,7 +382,7 @@ namespace NetlistGenerator.Generators
                 }
                 else
                 {
-                    var toReplace = paramMatch.Groups[1].Value;
+                    var toReplace = Regex.Escape(paramMatch.Groups[1].Value);
                     var space = paramMatch.Groups[2].Value;
                     var paramName = paramMatch.Groups[3].Value;
                     var value = GetParameterValue(parameters, paramName);
