@@ -145,9 +145,9 @@ namespace NetlistGenerator.Generators
 
                 if (string.IsNullOrEmpty(text))
                 {
-                    // An empty result stops the loop, so any syntax groups after it are not
-                    // written either.
-                    return;
+                    // An empty result skips this syntax group; any syntax groups after it are
+                    // still written.
+                    continue;
                 }
 
                 if (generatedModel)
