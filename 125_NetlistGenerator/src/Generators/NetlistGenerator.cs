@@ -456,7 +456,7 @@ namespace NetlistGenerator.Generators {
 
         /// <summary>
         /// A name beginning with "-" is saved without the dash. A "V(a,b)" name is split at the
-        /// first comma into "a" and "b)", following the substring bounds. A net probe is saved as
+        /// first comma into "a" and "b", without the closing parenthesis. A net probe is saved as
         /// V(name), and anything else is saved as written.
         /// </summary>
         private void GetSavesFromSingleProbe(List<string> saveList, ISimProbe probe) {
@@ -470,7 +470,7 @@ namespace NetlistGenerator.Generators {
             }
             else if (commaPos != -1 && probeName.StartsWith("V(") && probeName.EndsWith(")")) {
                 saveList.Add(probeName.Substring(2, commaPos - 2));
-                saveList.Add(probeName.Substring(commaPos + 1, probeName.Length - commaPos - 1));
+                saveList.Add(probeName.Substring(commaPos + 1, probeName.Length - commaPos - 2));
             }
             else if (probe.GetProbeProbeType() == TSimProbeType.eSPT_Net) {
                 saveList.Add("V(" + probeName + ")");
