@@ -31,18 +31,23 @@ namespace NetlistGenerator.Helpers
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern IntPtr GetProcAddress(IntPtr moduleHandle, string name);
 
+        private static Assembly LoadAssemblyIfPresent(string path)
+        {
+            return System.IO.File.Exists(path) ? Assembly.LoadFrom(path) : null;
+        }
+
         static Imports()
         {
-            // Assembly.LoadFrom throws if the file is missing, and an exception here makes the
+            // A missing file leaves the assembly null, since an exception here would make the
             // whole type unusable for the rest of the process.
-            DocumentViewsExportFunctionsType = Assembly.LoadFrom(DXP.Utils.MelnotroSystemPath + @"DocumentViews\BrivoMex.Common.DocumentViews.dll")?.GetType("BrivoMex.Common.DocumentViews.ExportFunctions");
+            DocumentViewsExportFunctionsType = LoadAssemblyIfPresent(DXP.Utils.MelnotroSystemPath + @"DocumentViews\BrivoMex.Common.DocumentViews.dll")?.GetType("BrivoMex.Common.DocumentViews.ExportFunctions");
             GetSignalFrequencyPtr = (GetSignalFrequencyDelegate)DocumentViewsExportFunctionsType?.GetMethod("GetSignalFrequency")?.CreateDelegate(typeof(GetSignalFrequencyDelegate));
 
-            SimModelAssembly = Assembly.LoadFrom(DXP.Utils.MelnotroSystemPath + @"SimModel.dll");
+            SimModelAssembly = LoadAssemblyIfPresent(DXP.Utils.MelnotroSystemPath + @"SimModel.dll");
             SimModelExportFunctionsType = SimModelAssembly?.GetType("SimModel.ExportFunctions");
             GetModelFileLocationMethod = SimModelExportFunctionsType?.GetMethod("GetModelFileLocation");
 
-            SimModelCacheAssembly = Assembly.LoadFrom(DXP.Utils.MelnotroSystemPath + @"SimModelCache.dll");
+            SimModelCacheAssembly = LoadAssemblyIfPresent(DXP.Utils.MelnotroSystemPath + @"SimModelCache.dll");
             DM_DocumentCacheType = SimModelCacheAssembly?.GetType("SimModelCache.DM_DocumentCache");
             GetCachedModelsMethod = DM_DocumentCacheType?.GetMethod("GetCachedModels");
 
