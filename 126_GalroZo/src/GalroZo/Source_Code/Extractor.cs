@@ -245,8 +245,8 @@ namespace GalroZo.Source_Code
 			IInfoReader infoReader = new DocumentInfoReader(document, project);
 
             // For board, library and engagement documents the whole project is read instead of the
-            // single document. A null document kind throws here.
-            if (documentType.Equals("PCB") || documentType.Equals("SCHLIB") || documentType.Equals("PCBLIB") || documentType.Equals("Engagement"))
+            // single document.
+            if (documentType == "PCB" || documentType == "SCHLIB" || documentType == "PCBLIB" || documentType == "Engagement")
                 infoReader = new ProjectInfoReader(project);
 
             ConfigurationStore<ConfigurationModelMelnotro> configurationStore = new ConfigurationStore<ConfigurationModelMelnotro>();
@@ -264,7 +264,7 @@ namespace GalroZo.Source_Code
 			string documentKind = document?.DM_DocumentKind();
 			// For the same document kinds the name comes from the project file. Example:
 			// "Board.PrjPcb" gives "Board.PrjPcb-Parts".
-			if (documentKind.Equals("PCB") || documentKind.Equals("SCHLIB") || documentKind.Equals("PCBLIB") || documentKind.Equals("Engagement"))
+			if (documentKind == "PCB" || documentKind == "SCHLIB" || documentKind == "PCBLIB" || documentKind == "Engagement")
 			{
 				documentName = DataManager.GetCurrentProject().DM_ProjectFileName();
 			}
