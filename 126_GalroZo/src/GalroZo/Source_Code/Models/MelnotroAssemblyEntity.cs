@@ -133,7 +133,7 @@ namespace GalroZo.Source_Code.Models
                         string componentLibReference = component.DM_LibraryReference();
 
                         // A reference with no matching schematic symbol gets an empty list;
-                        // InitPartNumber calls First() on it and would throw.
+                        // InitPartNumber is then not called for that part.
                         var schematicComponents = components.ContainsKey(componentLibReference)
                                                     ? components[componentLibReference]
                                                     : new List<ISch_Component>();
@@ -162,7 +162,10 @@ namespace GalroZo.Source_Code.Models
                         }
                         else
                         {
-                            partComponent.InitPartNumber();
+                            if (schematicComponents.Count > 0)
+                            {
+                                partComponent.InitPartNumber();
+                            }
                             instances.Add(new CADEntityInstance(partComponent));
                         }
                     }
