@@ -217,7 +217,7 @@ namespace SelsaRix.GarmeTia
                         var err = JSONSerializaer.Deserialize<ResponseImportError>(response.Content);
                         if (err != null)
                         {
-                            exceptionMessage = !string.IsNullOrEmpty(err.message) ? err.message : err.error;
+                            exceptionMessage = !string.IsNullOrEmpty(err.message) ? err.message : err.error ?? exceptionMessage;
                         }
                     }
                     // A plain-text check on the server message turns certain non-401 failures into
@@ -366,8 +366,8 @@ namespace SelsaRix.GarmeTia
             // prepare object with credentials
             var credentialsRequest = new CredentialsRequest
             {
-                Login = _login,
-                Password = _password
+                Login = login,
+                Password = password
             };
 
             //prepare the REST call
@@ -375,13 +375,18 @@ namespace SelsaRix.GarmeTia
             request.AddParameter("application/json", Utils.ToJSON(credentialsRequest), ParameterType.RequestBody);
 
             //make the call
-            var result = ExecuteRequest<SessionTokenInfo>(request);
+            try
+            {
+                var result = ExecuteRequest<SessionTokenInfo>(request);
 
-            // return back to original base URL
-            BaseURL = oldBaseURL;
-
-            // return back the descritized token
-            return result;
+                // return back the descritized token
+                return result;
+            }
+            finally
+            {
+                // return back to original base URL
+                BaseURL = oldBaseURL;
+            }
         }
 
         public TokenInfo ExchangeCodeForTokens(string code, string codeVerifier, string redirectUri, string clientId, string baseUrl = null)
@@ -913,12 +918,11 @@ namespace SelsaRix.GarmeTia
 
         public bool ProjectExistInA360(string accessToken, string projectName, string baseUrl = null)
         {
-            // The baseUrl and projectName parameters are not used. A fixed host and the name
-            // "SelsaRix" are passed instead.
+            // The baseUrl parameter is not used. A fixed host is passed instead.
             var hubIds = GetHubIds(accessToken, "https://developer.api.autodesk.com");
             foreach (var hubId in hubIds)
             {
-                if (ProjectExistInHub(hubId, "SelsaRix", accessToken, "https://developer.api.autodesk.com"))
+                if (ProjectExistInHub(hubId, projectName, accessToken, "https://developer.api.autodesk.com"))
                 {
                     return true;
                 }
