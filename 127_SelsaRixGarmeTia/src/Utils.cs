@@ -166,7 +166,7 @@ namespace SelsaRix.GarmeTia
         public static string ConvertDateTimeToISO8601String(DateTime dateTime)
         {
             // The value is made UTC first, so "K" writes "Z".
-            return dateTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssK");
+            return dateTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssK", CultureInfo.InvariantCulture);
         }
 
         public static DateTime ConvertISO8601StringToDateTime(string dateTime)
