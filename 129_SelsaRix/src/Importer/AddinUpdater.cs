@@ -123,6 +123,14 @@ namespace SelsaRix.Importer
             {
                 UIHelper.CloseProgressDialog();
 
+                if (e.Error != null || e.Cancelled)
+                {
+                    Log.Debug("AddinUpdated. DownloadNewVersion. Download not completed: '{0}'", e.Error?.Message);
+                    UIHelper.SetMouseDefaultCursor();
+                    UIHelper.ShowMessage(String.Format(Resources.addinUpdateErrorMessage, _appName), EMessageBoxIcon.Error);
+                    return;
+                }
+
                 if (string.IsNullOrEmpty(_filePath))
                     throw new System.ApplicationException("Update file is missed.");
 
