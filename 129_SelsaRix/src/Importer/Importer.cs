@@ -472,7 +472,7 @@ namespace SelsaRix.Importer
 			// Get all data to send
 			var bom = serializer.BoMStructure;
 			var catalog = serializer.CatalogStructure;
-			var catalogDocument = catalog?.inventorydocument?.ToList();
+			var catalogDocument = catalog?.inventorydocument?.ToList() ?? new List<BoMDocument>();
 			// With exactly one catalog document its own item list is used directly, so later
 			// removals from that document are seen through catalogItemList; with several documents
 			// a flattened copy is built instead.
@@ -565,7 +565,7 @@ namespace SelsaRix.Importer
 			catalogItemList = catalogDocument.Count != 1 ? catalogDocument?.SelectMany(i => i.items)?.ToList() : catalogDocument[0].items;
 
 			// exclude document with 0 items
-			catalog.inventorydocument = catalog?.inventorydocument?.Where(i => i.items.Count != 0);
+			if (catalog != null) { catalog.inventorydocument = catalog.inventorydocument?.Where(i => i.items.Count != 0); }
 			
 			// Sending data
 			string bomId = null;
@@ -639,7 +639,7 @@ namespace SelsaRix.Importer
 			}
 
 			//Import Failed
-			if (!string.IsNullOrEmpty(bomId) && !catalogIds.Any())
+			if (string.IsNullOrEmpty(bomId) && !catalogIds.Any())
 			{
 				ChangeState("Data sending fail", StateType.Failed);
 				Log.Warn("JSON sending fail. entity is null.");
@@ -1152,14 +1152,15 @@ namespace SelsaRix.Importer
 			}
 			OnBOMSerialized?.Invoke(json);
 
-			// The ref parameter is assigned from inside parallel branches, so when several
-			// catalogs are sent at once the caller keeps only the list from the last one to
-			// finish.
-			importedCatalogs = ImportBOM(json, EBOMType.PartCatalog);
+			// Several catalogs may be sent at once from parallel branches, so each result is
+			// appended to the caller's list under the same lock.
+			var currentImported = ImportBOM(json, EBOMType.PartCatalog);
 			// catalogIds is shared by the parallel senders and is only appended under its lock.
 			lock (catalogIds)
 			{
-				catalogIds.AddRange(importedCatalogs.Select(i => i.Id));
+				catalogIds.AddRange(currentImported.Select(i => i.Id));
+				importedCatalogs = importedCatalogs ?? new List<SelsaRixDocument>();
+				importedCatalogs.AddRange(currentImported);
 			}
 
 			// Send additional data (CAD Files, CAD Configurations, DWG's, CAD preview image, Web3DPDFView images)
@@ -1190,7 +1191,7 @@ namespace SelsaRix.Importer
 
 				// The matching imported document is found by catalog name, or by the merge id for
 				// catalogs merged into an existing one.
-				var importedBoM = importedCatalogs.FirstOrDefault(i => i.Name.Equals(currentCatalog.name) || i.Id.Equals(currentCatalog?.mergeDocumentId ?? string.Empty));
+				var importedBoM = currentImported.FirstOrDefault(i => i.Name.Equals(currentCatalog.name) || i.Id.Equals(currentCatalog?.mergeDocumentId ?? string.Empty));
 
 				// Import files
 				ImportFiles(bomReferences, importedBoM);
