@@ -274,8 +274,8 @@ namespace SelsaRix.Importer
             if (response == null)
             {
                 Log.Error($"PnGenerator.GetNextPartNumber(). Failed to get next part number from {catalogId} for part {entity.Name}");
-                // A null return is still passed on to the caller. GeneratePartNumbers then checks
-                // it against the set and sends it like any other value.
+                // A null return is passed on to the caller. GeneratePartNumbers then counts the
+                // item as failed and skips it.
                 return null;
             }
 
@@ -285,9 +285,9 @@ namespace SelsaRix.Importer
         private bool SendItemToSelsarix(ICADEntity entity, string catalogId, string partNumber, string storage)
         {
             bool success = _propertyWriter.WriteProperty(entity, PART_NUMBER, partNumber, storage);
-            // Returns true when the property write reports false and the importer is then not
+            // Returns false when the property write reports false and the importer is then not
             // called; the importer result only decides the outcome after a successful write.
-            return !success || (_importer.Invoke(partNumber, entity, catalogId));
+            return success && (_importer.Invoke(partNumber, entity, catalogId));
         }
 
         private bool DocumentExist(ICADEntity entity)
@@ -396,8 +396,14 @@ namespace SelsaRix.Importer
                 itemCounter++;
 
                 string pn = GetNextPartNumber(entity, catalog);
-                // Duplicate detection only covers part numbers added on the existing-document
-                // path; numbers sent while createNewItems is true are never recorded in this set.
+                if (pn == null)
+                {
+                    success = false;
+                    continue;
+                }
+
+                // Duplicate detection covers part numbers sent on both the create-new-items and
+                // the existing-document paths.
                 if (partNumbers.Contains(pn))
                 {
                     _report.Log($"Skipping item {entity.Name} as part number {pn} has already been generated in the past");
@@ -413,6 +419,7 @@ namespace SelsaRix.Importer
                     // The &= keeps any earlier failure, so one failed item makes the whole run
                     // report failure while later items are still processed.
                     success &= SendItemToSelsarix(entity, catalog, pn, storage);
+                    partNumbers.Add(pn);
                 }
                 else
                 {
