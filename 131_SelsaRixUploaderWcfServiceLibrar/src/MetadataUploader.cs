@@ -196,6 +196,11 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                                                 {
                                                     File.Create(PathToDataStatus).Close();
                                                     pathToConfigurationFolder = GetPathToConfigurationFolder();
+                                                    if (string.IsNullOrEmpty(pathToConfigurationFolder))
+                                                    {
+                                                        Log.Warn("MetadataUploader. SendData. Configuration folder was not found.");
+                                                        return;
+                                                    }
                                                     pathToLocker = Path.Combine(pathToConfigurationFolder, lockerFile);
 
                                                     File.Create(pathToLocker).Close();
@@ -344,6 +349,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                     pathToConfigurationLocker = cadConfigurations
                                                         .Select(cadConfiguration => cadConfiguration.GetFiles()
                                                                     .FirstOrDefault(file => file.Name.Equals("SelsaRixSettings.xml")))
+                                                        .Where(file => file != null)
                                                         .OrderByDescending(file => file.LastAccessTime)
                                                         .FirstOrDefault().Directory.FullName;
                 }
@@ -769,8 +775,6 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                                     catalogJsonPackages.Add(sr.ReadToEnd());
                                 }
                             }
-
-                            File.Delete(pathToChunk);
                         }
 
 
@@ -802,6 +806,11 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                             importedList = new List<SelsaRixDocument>();
                             importedCatalogs.GroupBy(importedCatalog => importedCatalog.Name).ToList()
                                                 .ForEach(group => importedList.Add(group.FirstOrDefault()));
+
+                            foreach (var pathToChunk in uploaderChunksSchema.catalogChunksSetup[pathToSource])
+                            {
+                                File.Delete(pathToChunk);
+                            }
 
                             Log.Debug("MetadataUploader. ImportData(). PartCatalog import Finished. JSON was send");
 
