@@ -79,7 +79,11 @@ namespace SelsaRix.UploaderWcfServiceLibrary
             file.Status = state;
             if (OnStateChanged != null)
                 OnStateChanged(file, state);
-            var allFiles = _queue.Where(f => string.Equals(f.FilePath, file.FilePath)).Where(f => string.Equals(f.ProjectName, file.ProjectName));
+            List<Db.UploadFile> allFiles;
+            lock (_queue)
+            {
+                allFiles = _queue.Where(f => string.Equals(f.FilePath, file.FilePath)).Where(f => string.Equals(f.ProjectName, file.ProjectName)).ToList();
+            }
             foreach (var f in allFiles)
                 if (f.Status != state)
                 {
