@@ -45,10 +45,14 @@ namespace SelsaRix.UploaderWcfServiceLibrary
         /// </summary>
         public List<UploadFilesResponse> RequestsCompleted()
         {
-            // The list is read and cleared with no lock, so a request completing between these two
-            // lines can be lost.
-            var result = _completedFileUploadingRequests.ConvertAll(request => new UploadFilesResponse { RequestId = request.requestId, status = request.status });
-            _completedFileUploadingRequests.Clear();
+            // The list is read and cleared under one lock, so a request completing meanwhile is kept
+            // for the next call.
+            List<UploadFilesResponse> result;
+            lock (_completedFileUploadingRequests)
+            {
+                result = _completedFileUploadingRequests.ConvertAll(request => new UploadFilesResponse { RequestId = request.requestId, status = request.status });
+                _completedFileUploadingRequests.Clear();
+            }
             InternalLog.Log.Debug("UploaderService. RequestsCompleted BEGIN");
             return result;
         }
