@@ -54,8 +54,8 @@ namespace ProjectHistory
                 : IWebAppHostModuleHelper.CreateSimpleBrowserForm(webAppHost, (IWebSessionManager)null, browserOptions);
             Browser = (IHTMLViewExternalForm)browserForm;
             var browserEvents = (IHTMLViewWithEvents)Browser;
-            browserEvents.SetOnLocationChange(new HTMLViewLocationChangeEvent(OnLocationChanged));
-            browserEvents.SetOnJavascriptMessageReceived(new HTMLViewJavascriptMessageReceivedEvent(OnJavascriptMessageReceived));
+            browserEvents?.SetOnLocationChange(new HTMLViewLocationChangeEvent(OnLocationChanged));
+            browserEvents?.SetOnJavascriptMessageReceived(new HTMLViewJavascriptMessageReceivedEvent(OnJavascriptMessageReceived));
 
             // Starts in the loading state so the view shows loading until the first page location
             // change arrives.
@@ -127,13 +127,13 @@ namespace ProjectHistory
             // The cookie is scoped to the server root: path, query and fragment are stripped so
             // the cookie applies to every page of that host, not just the history URL.
             UriBuilder clientUri = new UriBuilder(historyUrl) { Path = string.Empty, Query = string.Empty, Fragment = string.Empty };
-            CookieSetter.SetCookie(clientUri.Uri.AbsoluteUri, SessionCookie, interactor.GetSessionId(), false, false, true, sessionTimeout);
+            CookieSetter?.SetCookie(clientUri.Uri.AbsoluteUri, SessionCookie, interactor.GetSessionId(), false, false, true, sessionTimeout);
 
             // Delay the load to avoid interference with opening the document form
             Dispatcher.CurrentDispatcher.InvokeAsync(() =>
             {
                 // Using SetUrl() activates browser too, resulting in document form hidden away
-                Browser.NavigateTo(historyUrl);
+                Browser?.NavigateTo(historyUrl);
             }, DispatcherPriority.Loaded);
         }
 
@@ -223,7 +223,7 @@ namespace ProjectHistory
 
         public void Dispose()
         {
-            (Browser as IDisposable).Dispose();
+            (Browser as IDisposable)?.Dispose();
         }
     }
 
