@@ -50,8 +50,11 @@ namespace ProjectHistory.Hosting
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            BrowserViewModel.Dispose();
-            wpfHost.Child = null;
+            if (disposing)
+            {
+                BrowserViewModel.Dispose();
+                wpfHost.Child = null;
+            }
             base.Dispose(disposing);
         }
     }
