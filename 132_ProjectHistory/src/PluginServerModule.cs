@@ -220,7 +220,7 @@ namespace ProjectHistory
                 // if user is on history page and not in current project
                 // switch focused project
                 var currentProject = interactor.GetTargetProjectInfo(null);
-                if (currentProject.ManagedProjectGuid != historyView.Document.ProjectInfo.ManagedProjectGuid)
+                if (currentProject?.ManagedProjectGuid != historyView.Document.ProjectInfo.ManagedProjectGuid)
                 {
                     interactor.SetFocusedProject(historyView.Document.ProjectInfo);
                 }
@@ -657,7 +657,7 @@ namespace ProjectHistory
                                              new List<string> {@"Login to Target Server", @"Cancel"}, TaskDialogIcon.Warning,
                                              true);
 
-            return result == TaskDialogResult.Second;
+            return result == TaskDialogResult.CustomButton_1;
         }
 
         private bool TryAutologinToServer(string serverGuid)

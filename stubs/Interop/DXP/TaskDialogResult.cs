@@ -10,7 +10,6 @@ namespace DXP
         CustomButton_2,
         CustomButton_3,
         tdrButton2,
-        Second,
         TaskDialogResultNo,
         TaskDialogResultCustomNoLevel2,
         OK
