@@ -876,9 +876,9 @@ namespace SimModel.Repositories
                 }
 
                 List<string> schPinNames = new List<string>();
-                foreach (var pin in this.ImplementationData.ComponentPinList)
+                foreach (var pin in this.GetPinNamesForPart(part))
                 {
-                    schPinNames.Add(pin.Name);
+                    schPinNames.Add(pin);
                 }
                 List<string> schPinDesignators = part.Pins.FirstOrDefault().AvailableSchPinNames.ToList();
                 string firstSchPin = schPinDesignators[0];
