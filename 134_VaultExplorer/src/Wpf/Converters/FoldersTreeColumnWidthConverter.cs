@@ -11,8 +11,8 @@ namespace VaultExplorer.Wpf.Converters
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // The width is wrapped as Auto, which ignores the numeric value.
-            return new GridLength((double)value, GridUnitType.Auto);
+            // The width is wrapped as an absolute pixel length.
+            return new GridLength((double)value, GridUnitType.Pixel);
         }
 
         public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
