@@ -686,8 +686,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
                                 // tree holds the exact blob id at the same path as the "theirs"
                                 // side.
                                 if (stash != null && conflict.Theirs != null &&
-                                    stash.WorkTree.Tree.Any(entry => Equals(entry.Target.Id, conflict.Theirs.Id) &&
-                                                                     Equals(entry.Path, conflict.Theirs.Path)))
+                                    Equals(stash.WorkTree[conflict.Theirs.Path]?.Target.Id, conflict.Theirs.Id))
                                 {
                                     conflictState = resolvedConflict.State.Value == ConflictState.UseMe
                                         ? ConflictState.UseServer
@@ -1895,7 +1894,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
                     // The auto-stash is re-applied only once the merge is free of conflicts; here
                     // "theirs" is the stash, hence the swapped UseServer/UseMe callbacks compared
                     // with the block above.
-                    if (!repo.Index.Conflicts.Any())
+                    if (stash != null && !repo.Index.Conflicts.Any())
                     {
                         repo.Stashes.Apply(0);
                         if (repo.Index.Conflicts.FirstOrDefault(c =>
@@ -2221,7 +2220,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
                     {
                         CredentialsProvider =
                             credentialsProvider.GetCredentialsProvider(CreateAuthOptions(targetProject,
-                                AccessRight.Read)),
+                                AccessRight.Read | AccessRight.Update)),
                         OnPackBuilderProgress = progressMonitor.OnPackBuilderProgress,
                         OnPushTransferProgress = progressMonitor.OnPushTransferProgress,
                         CertificateCheck = CertificateCheck
@@ -2248,8 +2247,17 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
             var tempNewTargetFolder = targetProject.GetLocalProj();
             try
             {
-                Clone(sourceProject.GetRepositoryRoot(), tempNewSourceFolder, GetAuthMethod(sourceProject), sourceProject);
-                Clone(targetRepositoryAddress, tempNewTargetFolder, GetAuthMethod(targetProject), targetProject);
+                var cloneResult = Clone(sourceProject.GetRepositoryRoot(), tempNewSourceFolder, GetAuthMethod(sourceProject), sourceProject);
+                if (cloneResult.IsSuccess)
+                {
+                    cloneResult = Clone(targetRepositoryAddress, tempNewTargetFolder, GetAuthMethod(targetProject), targetProject);
+                }
+
+                if (!cloneResult.IsSuccess)
+                {
+                    uiFactory.ShowError(cloneResult.Message, null);
+                    return;
+                }
 
                 List<string> changedFiles = new List<string>();
                 for (int i = 0, count = filesToMigrate.GetCount(); i < count; i++)
