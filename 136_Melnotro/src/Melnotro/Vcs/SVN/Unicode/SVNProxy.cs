@@ -601,9 +601,10 @@ namespace Melnotro.Vcs.SVN.Unicode
                         {
                             //build a message about the file that has may be missing or may be in use or it could be read-only
                             invalidFiles.Add(fileName);
-                            // The dropped file is still processed below: it is still added to
-                            // vcsFileNames unless the update path excludes it.
+                            // The dropped file is not processed further and is not added to
+                            // vcsFileNames.
                             fileNames.Delete(fileIndex);
+                            continue;
                         }
                     }
 
