@@ -134,8 +134,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         public void SetTextColor(uint textColor)
         {
-            // Unlike the font id, the color is written without a domain method and then redrawn.
-            HarnessEntry.SetState_TextColor(textColor);
+            dataObject.InvokeDomainMethod(() => HarnessEntry.SetState_TextColor(textColor));
             HarnessEntry.GraphicallyInvalidate();
         }
 
