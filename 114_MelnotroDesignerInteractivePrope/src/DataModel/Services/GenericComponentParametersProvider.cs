@@ -97,7 +97,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.Servic
 
         private async void LoadParametersForType(string type)
         {
-            loadedParameters[type] = await InitParametersFromServer(type);
+            try
+            {
+                loadedParameters[type] = await InitParametersFromServer(type);
+            }
+            catch
+            {
+                loadedParameters[type] = new List<IGenericTypedFilter>();
+            }
         }
 
         private async Task<IReadOnlyCollection<IGenericTypedFilter>> InitParametersFromServer(string componentType)
