@@ -133,8 +133,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         /// <summary>
         /// Creates the rule on the first data object only, lets the user edit it there, and only on
         /// a confirmed edit copies it to every other selected object; a cancelled edit removes the
-        /// half-made rule, so no object ends up with an empty rule. Returns the wrapper even when
-        /// the edit was cancelled, and null when nothing is selected.
+        /// half-made rule, so no object ends up with an empty rule. Returns null when the edit was
+        /// cancelled or nothing is selected.
         /// </summary>
         public SchParameterWrapper AddRule()
         {
@@ -147,6 +147,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 if (!dataObject.EditRule(result))
                 {
                     dataObject.RemoveWrapper(result);
+                    return null;
                 }
                 else
                 {

@@ -117,6 +117,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 if (!firstDO.EditRule(newWrapper))
                 {
                     firstDO.RemoveWrapper(newWrapper);
+                    return null;
                 }
                 else
                 {

@@ -125,6 +125,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 if (!firstDataObject.EditRule(parameter))
                 {
                     firstDataObject.RemoveWrapper(parameter);
+                    return null;
                 }
                 else
                 {
