@@ -41,9 +41,9 @@ namespace InteractiveProperties.Providers.SD.DataModel.Wrappers
       public KeyValuePair[] AvailableParts => ParentObject?.GetAvailableParts();
 
       /// <summary>
-      /// Dereferences ParentObject without a null check; each read creates fresh pin wrappers.
+      /// Empty without a ParentObject; each read creates fresh pin wrappers.
       /// </summary>
-      public ISdMatedPins[] MatedPinsCollection => (ParentObject.GetMatedPins() ?? new IDrawingObjectMatedPinMap[0]).Select(pinsMap => new SdMatedPinsWrapper(pinsMap)).Cast<ISdMatedPins>().ToArray();
+      public ISdMatedPins[] MatedPinsCollection => (ParentObject?.GetMatedPins() ?? new IDrawingObjectMatedPinMap[0]).Select(pinsMap => new SdMatedPinsWrapper(pinsMap)).Cast<ISdMatedPins>().ToArray();
 
       public bool ShowDetail
       {
