@@ -64,6 +64,25 @@ namespace InteractiveProperties.Tests
         }
 
         [Fact]
+        public void ADesignatorInASchematicBlockShownAfterAReadOnlyOneHasOnlyItsListedPropertiesEnabled()
+        {
+            SchHost.Start();
+            var viewModel = new SchDesignatorViewModel(null);
+            foreach (var inBlockAndEditable in new[] { false, true })
+            {
+                var hostDesignator = HostObject.Create<ISch_Designator>(typeof(IGraphicalObject), typeof(IBasicContainer));
+                HostObject.Answer(hostDesignator, "GetState_IsSchematicBlockObject", inBlockAndEditable);
+                HostObject.Answer(hostDesignator, "GetState_IsEditable", inBlockAndEditable);
+                var designator = new SchDesignatorDataObject(hostDesignator, HostObject.Create<IEdpDataObjectHelper>());
+                designator.Initialize();
+                ((IViewModel)viewModel).DataObjects = new[] { designator };
+            }
+
+            Assert.True(viewModel.GetPropertyByName("Text").Enabled);
+            Assert.False(viewModel.GetPropertyByName("Locked").Enabled);
+        }
+
+        [Fact]
         public void ClosingADocumentDropsOnlyItsObjects()
         {
             var first = DataObject<ISch_Rectangle>(TObjectId.eRectangle, false, out _);

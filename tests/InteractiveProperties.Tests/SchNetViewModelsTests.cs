@@ -60,6 +60,21 @@ namespace InteractiveProperties.Tests
         }
 
         [Fact]
+        public void AFunctionAddedToOrRemovedFromSeveralPinsKeepsEachPinsOtherFunctions()
+        {
+            var first = new List<string> { "GPIO", "UART_TX" };
+            var second = new List<string> { "GPIO", "SPI_CLK" };
+            var viewModel = PinViewModel(first);
+            ((IViewModel)viewModel).DataObjects = ((IViewModel)viewModel).DataObjects.Concat(((IViewModel)PinViewModel(second)).DataObjects).ToArray();
+
+            viewModel.NewFunction = "I2C_SDA";
+            viewModel.AddFunctionCommand.Execute(null);
+            viewModel.RemoveFunctionCommand.Execute("GPIO");
+            Assert.Equal(new[] { "UART_TX", "I2C_SDA" }, first);
+            Assert.Equal(new[] { "SPI_CLK", "I2C_SDA" }, second);
+        }
+
+        [Fact]
         public void APinsOwnerPartCanBeChosenOnlyInAMultiPartComponent()
         {
             foreach (var multiPart in new[] { false, true })

@@ -122,6 +122,10 @@ namespace InteractiveProperties.Tests
             Assert.False(File.Exists(Path.Combine(root, @"Managed\ReuseBlocks", "REV2", "Block.SchDoc")));
             Assert.Equal(Path.Combine(root, "cache", "Block.SchDoc"), ((ISchematicReuseBlock)placed).MainFilePath);
             Assert.Equal(new[] { Rt_Core.SchMessageID.eMessage_BeginModify, Rt_Core.SchMessageID.eMessage_EndModify }, SchHost.Messages);
+
+            // A second update to the same revision unzips again over the cached sub documents.
+            await dataObject.UpdateToVaultItemRevision(vaultHelper, update, 1);
+            Assert.Equal("power sheet", File.ReadAllText(Path.Combine(root, "cache", "SubDocuments", "Power.SchDoc")));
         }
 
         [Fact]

@@ -127,6 +127,19 @@ namespace InteractiveProperties.Tests
                 {
                     Assert.Equal("General;Location", groups.GetValue("Expanded"));
                 }
+
+                // A binary preference restored over itself keeps its bytes and kind.
+                using (var columns = Registry.CurrentUser.CreateSubKey(settingsKey + "\\Columns"))
+                {
+                    columns.SetValue("Widths", new byte[] { 0xC8, 0xFF }, RegistryValueKind.Binary);
+                }
+
+                dataManager.SaveSettingsToFiles(new ADStrings());
+                dataManager.LoadSettingsFromFiles(files, string.Empty);
+                using (var columns = Registry.CurrentUser.OpenSubKey(settingsKey + "\\Columns"))
+                {
+                    Assert.Equal(new byte[] { 0xC8, 0xFF }, (byte[])columns.GetValue("Widths"));
+                }
             }
             finally
             {

@@ -39,5 +39,13 @@ namespace InteractiveProperties.Tests
 
             Assert.Throws<FormatException>(() => converter.ConvertBack("-2x", null));
         }
+
+        [Fact]
+        public void ASchematicDelayTypedWithItsUnitIsStoredInSeconds()
+        {
+            var converter = new Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel.ValueConverters.SchematicDelayValueConverter();
+            var metric = Melnotro.Designer.InteractiveProperties.Contracts.MeasurementSystem.Metric;
+            Assert.Equal("15ps", converter.Convert(converter.ConvertBack("15ps", metric), metric));
+        }
     }
 }

@@ -60,5 +60,13 @@ namespace IppProviders.Tests
                 Assert.Equal(termination != TerminationType.eWire, viewModel.GetPropertyVisible(nameof(viewModel.MatedPins)));
             }
         }
+
+        [Fact]
+        public void ModuleEntryPinMappingIsOffBeforeItsMatedPartsAreLoaded()
+        {
+            var viewModel = new SdModuleEntryViewModel(null, HostObject.Create<IVaultHelperService>());
+
+            Assert.False(viewModel.MapByPinOrderCommand.CanExecute(null));
+        }
     }
 }

@@ -82,6 +82,20 @@ namespace IppProviders.Tests
         }
 
         [Fact]
+        public void AValueChangedOutsideThePanelRefreshesTheDifferenceMark()
+        {
+            var parameter = Parameter("Value", "10k", "10k");
+            var wrapper = new ComponentParameterWrapper(parameter);
+            var changed = new List<string>();
+            wrapper.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            parameter.SetState_Value("22k");
+            wrapper.NotifyPropertiesChanged();
+
+            Assert.Contains(nameof(wrapper.IsValueDifferentFromOrigin), changed);
+        }
+
+        [Fact]
         public void VariantParameterKeepsItsNameWhenGivenABlankOne()
         {
             var parameter = HostObject.Create<IVariantParameter>();

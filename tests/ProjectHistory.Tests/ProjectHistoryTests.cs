@@ -97,6 +97,16 @@ namespace ProjectHistory.Tests
         }
 
         [Fact]
+        public void HistoryPageWithoutTheWebAppHostOpensAndCloses()
+        {
+            var interactor = Interactor();
+            var viewModel = new BrowserViewModel(interactor.GetTargetProjectInfo(), "", null, interactor);
+
+            Assert.True(viewModel.IsLoading);
+            viewModel.Dispose();
+        }
+
+        [Fact]
         public void ProjectOfAnotherServerHasNoHistoryPage()
         {
             HostObject.Answer(project, "DM_VaultGUID", "V2");

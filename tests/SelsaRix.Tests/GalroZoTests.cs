@@ -139,24 +139,12 @@ namespace SelsaRix.Tests
         [Fact]
         public void BomImportMergesRepeatedPartsSkipsPartsWithoutPartNumberAndLinksTheCatalog()
         {
-            var configuration = new ConfigurationStore<ConfigurationModelMelnotro>().GetConfiguration();
-            configuration.PartNumberProperty = "MPN";
-            configuration.BOMtype = EBOMType.BOM;
-            var project = HostObject.Create<IProject>();
-            HostObject.Answer(project, "DM_CurrentProjectVariant", null);
-            var sheet = HostObject.Create<IDocument>();
-            HostObject.Answer(sheet, "DM_FileName", "Main.SchDoc");
-            HostObject.Answer(sheet, "DM_DocumentID", "sheet-" + Guid.NewGuid().ToString("N"));
-            var placed = new[] { Part("RES-10K", "10k", "RC0603-10K"), Part("RES-10K", "10k", "RC0603-10K"), Part("CAP-100N", "100n", null) };
-            HostObject.Answer(sheet, "DM_ComponentCount", placed.Length);
-            HostObject.Answer(sheet, "DM_Components", args => placed[(int)args[0]]);
-            var schematic = HostObject.Create<ISch_Sheet>();
-            HostObject.Answer(schematic, "SchIterator_Create", args => Iterator(Symbol("RES-10K"), Symbol("CAP-100N")));
-            SCH.GlobalVars.SchServer = HostObject.Create<ISch_ServerInterface>();
-            HostObject.Answer(SCH.GlobalVars.SchServer, "GetSchDocumentByPath", schematic);
+            var configuration = BomConfiguration();
+            var sheet = Sheet("Main.SchDoc", new[] { Part("RES-10K", "10k", "RC0603-10K"), Part("RES-10K", "10k", "RC0603-10K"), Part("CAP-100N", "100n", null) },
+                Symbol("RES-10K"), Symbol("CAP-100N"));
             int skipped = 0;
             var importer = new UIImporter(0, configuration, new MelnotroSerializerContext(),
-                _ => new[] { new MelnotroAssemblyEntity(configuration, () => skipped++, new DocumentInfoReader(sheet, project)) });
+                _ => new[] { new MelnotroAssemblyEntity(configuration, () => skipped++, sheet) });
 
             Assert.Equal(0, importer.GetBOMDocumentsCountByPartNumber("Main.SchDoc-Parts"));
             Assert.True(importer.Import());
@@ -169,6 +157,24 @@ namespace SelsaRix.Tests
             Assert.Equal(1, skipped);
             Assert.Equal(_api.GetCatalogListByPartNumber("RC0603-10K").Single().Id, (string)stored["inventoryId"]);
             Assert.Equal(1, importer.GetBOMDocumentsCountByPartNumber("Main.SchDoc-Parts"));
+        }
+
+        // A part number held by two catalogs is sent to none, so the BOM goes up without a catalog.
+        [Fact]
+        public void BomImportWhosePartsAreInTwoCatalogsSucceedsWithoutSendingACatalog()
+        {
+            foreach (var library in new[] { "Lib-A", "Lib-B" })
+                _api.ImportPartCatalog(new JObject { ["name"] = library, ["sourceProduct"] = "Melnotro", ["sourceId"] = library,
+                    ["items"] = new JArray(new JObject { ["name"] = "RC0402-1K", ["partNumber"] = "RC0402-1K" }) }.ToString());
+            var configuration = BomConfiguration();
+            var sheet = Sheet("Power.SchDoc", new[] { Part("RES-1K", "1k", "RC0402-1K") }, Symbol("RES-1K"));
+            var importer = new UIImporter(0, configuration, new MelnotroSerializerContext(),
+                _ => new[] { new MelnotroAssemblyEntity(configuration, () => { }, sheet) });
+
+            Assert.True(importer.Import());
+
+            Assert.Equal(importer.ImportedDocuments.Single().Id, _api.GetBOMDocumentsByPartNumber("Power.SchDoc-Parts").Single().Id);
+            Assert.Equal(2, _api.GetCatalogListByPartNumber("RC0402-1K").Count);
         }
 
         [Fact]
@@ -196,6 +202,40 @@ namespace SelsaRix.Tests
             var offered = new PropertiesExtractor().GetProperties(_project, includeLibRef: true);
 
             Assert.Equal(new[] { "Comment", "Designator", "Library Reference (Default)", "Value" }, offered);
+        }
+
+        // A placed part whose library reference has no symbol on the loaded sheets is still listed.
+        [Fact]
+        public void BomPartWithoutASchematicSymbolIsStillAnItem()
+        {
+            var entity = new MelnotroAssemblyEntity(BomConfiguration(), () => { }, Sheet("Power.SchDoc", new[] { Part("RES-1K", "1k", "RC0402-1K") }));
+
+            Assert.Single(entity.Items);
+        }
+
+        private static ConfigurationModelMelnotro BomConfiguration()
+        {
+            var configuration = new ConfigurationStore<ConfigurationModelMelnotro>().GetConfiguration();
+            configuration.PartNumberProperty = "MPN";
+            configuration.BOMtype = EBOMType.BOM;
+            return configuration;
+        }
+
+        // A schematic sheet of the given placed parts whose loaded document holds the given symbols, read as the BOM's document.
+        private static DocumentInfoReader Sheet(string fileName, IComponent[] placed, params ISch_BasicContainer[] symbols)
+        {
+            var project = HostObject.Create<IProject>();
+            HostObject.Answer(project, "DM_CurrentProjectVariant", null);
+            var sheet = HostObject.Create<IDocument>();
+            HostObject.Answer(sheet, "DM_FileName", fileName);
+            HostObject.Answer(sheet, "DM_DocumentID", "sheet-" + Guid.NewGuid().ToString("N"));
+            HostObject.Answer(sheet, "DM_ComponentCount", placed.Length);
+            HostObject.Answer(sheet, "DM_Components", args => placed[(int)args[0]]);
+            var schematic = HostObject.Create<ISch_Sheet>();
+            HostObject.Answer(schematic, "SchIterator_Create", args => Iterator(symbols));
+            SCH.GlobalVars.SchServer = HostObject.Create<ISch_ServerInterface>();
+            HostObject.Answer(SCH.GlobalVars.SchServer, "GetSchDocumentByPath", schematic);
+            return new DocumentInfoReader(sheet, project);
         }
 
         private static ISch_Iterator Iterator(params ISch_BasicContainer[] objects)

@@ -109,9 +109,10 @@ namespace SimDashboard.Tests
         [InlineData("@DESIGNATOR %1 %2 @VALUE ?IC|IC=@IC|", "R1 %1 %2 10k IC=2")]
         [InlineData("@DESIGNATOR %1 %2 ?MODEL/@MODEL//@VALUE/", "R1 %1 %2 10k")]
         [InlineData("@DESIGNATOR %1 %2 @VALUE #TC|TC=@TC| trailing", "R1 %1 %2 10k ")]
+        [InlineData("@DESIGNATOR %1 %2 @\"R (25C)\"", "R1 %1 %2 9k8")]
         public void TemplateParametersAreReplacedWithConditionsResolved(string template, string expected)
         {
-            var values = new Dictionary<string, string> { ["designator"] = "R1", ["VALUE"] = "10k", ["IC"] = "2", ["MODEL"] = "" };
+            var values = new Dictionary<string, string> { ["designator"] = "R1", ["VALUE"] = "10k", ["IC"] = "2", ["MODEL"] = "", ["R (25C)"] = "9k8" };
 
             Assert.Equal(expected, ExportFunctions.ReplaceTemplateParameters(template, values));
         }

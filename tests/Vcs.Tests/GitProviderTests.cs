@@ -326,5 +326,27 @@ namespace Vcs.Tests
                 Assert.True(bob.GetStatus(bobBoard).Contains(TVCSStatus.tvcss_Conflicted));
             }
         }
+
+        [Fact]
+        public void ResolveWithNothingToStashLeavesAnOlderStashAlone()
+        {
+            using (var git = new GitProvider())
+            {
+                var remote = git.NewRemote("remote.git");
+                var working = Clone(git, git.Project, remote, "ann");
+                var board = git.Write("ann/Board.PcbDoc", "board");
+                git.Project.Add(GitProvider.Files(board), "", default(TVcsAddFlagSet));
+                git.Project.Commit(GitProvider.Files(board), "Board");
+                git.Project.Push();
+                File.WriteAllText(board, "draft");
+                using (var repository = new Repository(working))
+                    repository.Stashes.Add(new Signature("Ann", "ann@example.com", System.DateTimeOffset.Now), "Draft");
+
+                Assert.Equal(0, git.Project.Resolve(GitProvider.Files(board)));
+                Assert.Equal("board", File.ReadAllText(board));
+                using (var repository = new Repository(working))
+                    Assert.Single(repository.Stashes);
+            }
+        }
     }
 }
