@@ -56,7 +56,10 @@ namespace LibraryMigrator.Server
         {
             // The WPF child is detached before disposal so that the host does not keep the view
             // alive.
-            this.wpfHolder.Child = null;
+            if (disposing)
+            {
+                this.wpfHolder.Child = null;
+            }
             base.Dispose(disposing);
         }
     }
