@@ -173,8 +173,9 @@ public class DatabaseDataSourceTableSelectorViewModel : NotifyPropertyChangedBas
     private void OnDataSourceTableRemoved(object sender, DataSourceTableEventArgs e)
     {
         TableViewModel tableViewModel = AllTables?.FirstOrDefault(t => t.FullTableName == e.Table.FullName);
-        var current = DatabaseDataSource?.Tables[e.Table.FullName];
-        if (tableViewModel != null && (current == null || ReferenceEquals(current, e.Table)))
+        // The removed table has already left its collection; a table of the same name still in
+        // the current data source keeps the row included.
+        if (tableViewModel != null && DatabaseDataSource?.Tables[e.Table.FullName] == null)
         {
             tableViewModel.IsIncluded = false;
         }

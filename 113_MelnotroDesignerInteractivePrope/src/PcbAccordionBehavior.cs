@@ -326,14 +326,7 @@ public class PcbAccordionBehavior(BaseViewModel viewModel) : BaseBehavior(viewMo
     public override void SetInitialState()
     {
         this.UpdateDependentProperties("Style");
-        UpdatePropertyVisible("IsVisibleRecentLengths");
-        UpdatePropertyVisible("IsVisibleRules");
-        UpdatePropertyVisible("IsVisibleSourceNet");
-        UpdatePropertyVisible("IsVisibleSourceDiffPairs");
-        UpdatePropertyVisible("TargetDelay");
-        UpdatePropertyVisible("TargetLength");
-        UpdatePropertyEnabled("UseDelayUnits");
-        UpdatePropertyVisible("IsVisibleRecentDelays");
+        this.UpdateDependentProperties("TargetLengthMode");
         UpdatePropertyVisible("IsAccordion");
         UpdatePropertyVisible("IsInfoAvailable");
         UpdatePropertyVisible("Pattern");

@@ -131,9 +131,6 @@ namespace Melnotro.Sch.Core.Editor
             var sch = schematicBuilder.GetSchematicData();
             foreach (var dataObject in dataObjects)
             {
-                // An object that owns no data object comes as a null entry and is skipped.
-                if (dataObject == null)
-                    continue;
                 var id = new Layer2Id(dataObject.GetUniqueId());
                 var coreObject = sch.GetObject(id);
                 var ownerId = Layer2Id.Empty;

@@ -49,8 +49,9 @@ namespace Melnotro.Sch.DataModel.Editor
 
         public virtual void SetObjects(IReadOnlyList<ISchDataObject> dataObjects)
         {
-            // Copied so later changes to the caller's list do not alter the edited set.
-            this.dataObjects = dataObjects.ToList();
+            // Copied so later changes to the caller's list do not alter the edited set. An object
+            // that owns no data object comes as a null entry and is left out.
+            this.dataObjects = dataObjects.Where(dataObject => dataObject != null).ToList();
         }
 
         public void SetObject(IGraphicalObject obj)
@@ -61,7 +62,7 @@ namespace Melnotro.Sch.DataModel.Editor
                 return;
             }
 
-            // An object that is not an IDataObjectOwner adds a null entry to the list.
+            // An object that is not an IDataObjectOwner gives a null entry, which SetObjects drops.
             SetObjects(new List<ISchDataObject>
                        {
                            (obj as IDataObjectOwner)?.GetDataObject()

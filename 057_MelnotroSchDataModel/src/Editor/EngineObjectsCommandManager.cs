@@ -50,7 +50,7 @@ namespace Melnotro.Sch.DataModel.Editor
             originalObjects = new List<IGraphicalObject>(schDataObjects.Count);
             foreach (var schObject in GetObjects())
             {
-                if (schObject?.GetOwner() is IGraphicalObject graphicalObject)
+                if (schObject.GetOwner() is IGraphicalObject graphicalObject)
                 {
                     originalObjects.Add(graphicalObject);
                     // A replica is taken only once per object, so a revert goes back to the state

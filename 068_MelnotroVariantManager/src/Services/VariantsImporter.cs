@@ -625,9 +625,9 @@ namespace Melnotro.VariantManager.Services
             foreach (var group in groupMap.Values.OfType<Group>())
             {
                 group.IsMissing = true;
-                groupType?.Groups.Remove(group);
                 if (groupType != null)
                 {
+                    // The group itself carries this identity, so it is removed with its channels.
                     foreach (var channel in groupType.Groups.OfType<Group>().Where(x => x.Identity == group.Identity).ToList())
                     {
                         channel.IsMissing = true;

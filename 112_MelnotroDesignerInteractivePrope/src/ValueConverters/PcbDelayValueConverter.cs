@@ -16,7 +16,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueC
 
         public override string GetStringValue(object value)
         {
-            // Dividing by 1e-12 turns seconds into picoseconds, so 2.5e-11 shows as 25ps.
             return FormatValue(System.Convert.ToDouble(value));
         }
 
@@ -33,6 +32,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueC
                 return NonAssigned;
             }
 
+            // Dividing by 1e-12 turns seconds into picoseconds, so 2.5e-11 shows as 25ps.
             var valueDouble = value / 1.0E-12;
 
             if (double.IsNaN(valueDouble))

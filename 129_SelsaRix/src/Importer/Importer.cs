@@ -570,7 +570,7 @@ namespace SelsaRix.Importer
 			// Sending data
 			string bomId = null;
 			List<SelsaRixDocument> importedBoms = null;
-			List<SelsaRixDocument> importedCatalogs = null;
+			List<SelsaRixDocument> importedCatalogs = new List<SelsaRixDocument>();
 			var catalogIds = new List<string>();
 
 			// PARALLEL_CONFIG
@@ -1159,7 +1159,6 @@ namespace SelsaRix.Importer
 			lock (catalogIds)
 			{
 				catalogIds.AddRange(currentImported.Select(i => i.Id));
-				importedCatalogs = importedCatalogs ?? new List<SelsaRixDocument>();
 				importedCatalogs.AddRange(currentImported);
 			}
 

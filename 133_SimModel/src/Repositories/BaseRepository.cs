@@ -875,11 +875,7 @@ namespace SimModel.Repositories
                     continue;
                 }
 
-                List<string> schPinNames = new List<string>();
-                foreach (var pin in this.GetPinNamesForPart(part))
-                {
-                    schPinNames.Add(pin);
-                }
+                List<string> schPinNames = this.GetPinNamesForPart(part);
                 List<string> schPinDesignators = part.Pins.FirstOrDefault().AvailableSchPinNames.ToList();
                 string firstSchPin = schPinDesignators[0];
                 string firstModelPin = modelPinNames[0];

@@ -37,7 +37,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Design
 
             if (this.ViewModel != null)
             {
-                this.UnsubscribeViewModelEvents();
+                this.UnsubscribeViewModelEvents(this.ViewModel);
             }
         }
 
@@ -56,14 +56,9 @@ namespace Melnotro.ConstraintsManager.UI.Views.Design
 
             if (this.ViewModel != null)
             {
-                this.UnsubscribeViewModelEvents();
+                this.UnsubscribeViewModelEvents(this.ViewModel);
                 this.SubscribeViewModelEvents();
             }
-        }
-
-        private void UnsubscribeViewModelEvents()
-        {
-            this.UnsubscribeViewModelEvents(this.ViewModel);
         }
 
         private void UnsubscribeViewModelEvents(DesignDocumentViewModel viewModel)

@@ -823,17 +823,16 @@ namespace Melnotro.Common.Dialogs.PrintPreviewDialog.ViewModels
             }
         }
 
-        private MemoryStream imageMemoryStream;
         public BitmapSource GetSource(Image image)
         {
-            // The stream is kept open; the earlier stream is closed only when a new image
-            // replaces it.
-            imageMemoryStream?.Close();
-            imageMemoryStream = new MemoryStream();
-            image.Save(imageMemoryStream, ImageFormat.Bmp);
-            var frame = BitmapFrame.Create(imageMemoryStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
-            frame.Freeze();
-            return frame;
+            // OnLoad decodes the whole image before Create returns, so the stream is closed here.
+            using (var imageMemoryStream = new MemoryStream())
+            {
+                image.Save(imageMemoryStream, ImageFormat.Bmp);
+                var frame = BitmapFrame.Create(imageMemoryStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+                frame.Freeze();
+                return frame;
+            }
         }
 
         public void Dispose()

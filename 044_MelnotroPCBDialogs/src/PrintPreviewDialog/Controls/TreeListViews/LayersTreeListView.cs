@@ -374,7 +374,7 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.Controls.TreeListViews
             for (int i = 0; i < index; i++)
             {
                 var sibling = parent.Children[i];
-                rowPosition += 1 + (sibling.IsExpanded ? sibling.VisibleChildrenCount : 0);
+                rowPosition += 1 + sibling.VisibleChildrenCount;
             }
 
             treeViewListNodes.Insert(rowPosition, node);

@@ -192,26 +192,25 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane
             Projects.Clear();
             originalProjectsList.Clear();
 
+            List<DTOSubject> resources;
             try
             {
                 var client = new SharingServiceClientRest(activeConnectionProvider.GetSharingServiceUrl(), "1.0");
-                var resources = await client.GetSharedWithMe(activeConnectionProvider.GlobalSessionId, null, 0, 0, type);
-
-                // Reset before the early return, so State can report NoSharedProjects when nothing
-                // came back.
-                isBusyGetSharedProjects = false;
-
-                if (resources == null || !resources.Any() || cancellationToken.IsCancellationRequested)
-                    return;
-
-                originalProjectsList.AddRange(resources.Select(i => projectViewModelFactory.Create(i)));
-                Projects.AddRangeSuppressChangeEvents(originalProjectsList);
-                RaisePropertyChanged("State");
+                resources = await client.GetSharedWithMe(activeConnectionProvider.GlobalSessionId, null, 0, 0, type);
             }
             finally
             {
+                // Reset before the early return, so State can report NoSharedProjects when nothing
+                // came back or the request failed.
                 isBusyGetSharedProjects = false;
             }
+
+            if (resources == null || !resources.Any() || cancellationToken.IsCancellationRequested)
+                return;
+
+            originalProjectsList.AddRange(resources.Select(i => projectViewModelFactory.Create(i)));
+            Projects.AddRangeSuppressChangeEvents(originalProjectsList);
+            RaisePropertyChanged("State");
         }
 
         /// <summary>

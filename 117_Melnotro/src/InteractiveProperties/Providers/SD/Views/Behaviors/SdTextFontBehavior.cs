@@ -69,8 +69,6 @@ namespace InteractiveProperties.Providers.SD.Views.Behaviors
         {
             // Visibility is set first, then the enabled state of the same two properties.
             UpdateDependentProperties(nameof(BaseViewModel.IsPrimitiveDefaults));
-            UpdatePropertyEnabled(nameof(SdTextViewModel.Font));
-            UpdatePropertyEnabled(nameof(SdTextViewModel.FontStyle));
         }
 
         private bool IsInPrimitiveDefaults()

@@ -82,13 +82,6 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
 
         protected override void CheckViewModelEnabled()
         {
-            // Skips the work when the current enabled state already matches the target, except for
-            // editable selections with a block object, whose listed properties are set each time.
-            if (ViewModelEnabled == (IsEditable && !IsSchematicBlockObject) && !(IsEditable && IsSchematicBlockObject))
-            {
-                return;
-            }
-
             if (IsEditable && IsSchematicBlockObject)
             {
 
@@ -105,8 +98,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                     GetPropertyList().ForEach(property => property.Enabled = false);
                 }
             }
-            else
+            else if (ViewModelEnabled != IsEditable)
             {
+                // Skips the work when the enabled state already matches; editable selections with
+                // a block object have their listed properties set each time, above.
                 base.CheckViewModelEnabled();
             }
         }

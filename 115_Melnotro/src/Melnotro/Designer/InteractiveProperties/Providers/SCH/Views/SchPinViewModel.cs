@@ -480,7 +480,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 return;
             }
 
-            if (DataObjectsInternal != null && DataObjectsInternal.Count() > 1)
+            if (MultiSelectionMode)
             {
                 ChangeEachPinsFunctions(functions => functions.Contains(NewFunction) ? functions : functions.Concat(new[] { NewFunction }).ToArray());
             }
@@ -510,7 +510,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 return;
             }
 
-            if (DataObjectsInternal.Count() > 1)
+            if (MultiSelectionMode)
             {
                 ChangeEachPinsFunctions(functions =>
                 {
