@@ -75,9 +75,10 @@ namespace Importers.Tests
         [Fact]
         public void SchematicV6IsLoadedWithItsSymbolsAndSubSheetOnce()
         {
-            Write("sub.kicad_sch", @"(kicad_sch (version 20211123) (paper ""A5"")
+            Directory.CreateDirectory(Path.Combine(dir, "sheets"));
+            Write(Path.Combine("sheets", "sub.kicad_sch"), @"(kicad_sch (version 20211123) (paper ""A5"")
   (symbol (lib_id ""Device:R"") (at 10 10 0) (unit 1) (uuid c2) (property ""Reference"" ""R2"" (id 0) (at 0 0 0))))");
-            var controller = Load(Write("top.kicad_sch", SchematicV6));
+            var controller = Load(Write("top.kicad_sch", SchematicV6.Replace("\"sub.kicad_sch\"", "\"sheets/sub.kicad_sch\"")));
 
             var doc = ProjectOf(controller).Documents.OfType<SchV6Document>().Single();
             Assert.True(doc.CanImport());
@@ -115,19 +116,6 @@ namespace Importers.Tests
             Assert.Equal(50, pin.Length);
             Assert.Equal(1, pin.UnitNumber);
             Assert.Equal(0, symbol.Drawings.OfType<SymRectangle>().Single().UnitNumber);
-        }
-
-        [Fact]
-        public void SubSheetInAFolderIsLoadedOnceForAllItsSheetSymbols()
-        {
-            Directory.CreateDirectory(Path.Combine(dir, "sheets"));
-            Write(Path.Combine("sheets", "sub.kicad_sch"), @"(kicad_sch (version 20211123) (paper ""A5"")
-  (symbol (lib_id ""Device:R"") (at 10 10 0) (unit 1) (uuid c2) (property ""Reference"" ""R2"" (id 0) (at 0 0 0))))");
-            var controller = Load(Write("top.kicad_sch", SchematicV6.Replace("\"sub.kicad_sch\"", "\"sheets/sub.kicad_sch\"")));
-
-            var doc = ProjectOf(controller).Documents.OfType<SchV6Document>().Single();
-            Assert.Equal(2, doc.Schematic.Sheets.Count);
-            Assert.Equal(new[] { "R1", "R2" }, doc.Schematic.AllComponents.Cast<SchCmpInstance>().Select(c => c.ReferenceField.Value));
         }
 
         [Fact]
