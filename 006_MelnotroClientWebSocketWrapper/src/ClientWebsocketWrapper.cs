@@ -304,8 +304,7 @@ namespace Melnotro.ClientWebSocketWrapper
         /// </summary>
         public object GetFactory()
         {
-            var factory = new ClientWebSocketFactory();
-            return factory;
+            return new ClientWebSocketFactory();
         }
     }
 }

@@ -37,8 +37,7 @@ namespace Melnotro.ComponentHealth.Common
         {
             var reportComponentsCount = await ExecuteCall(async (sessionId, client) =>
             {
-                var response = (await client.GetComponentHealthReportInfoAsync(sessionId, reportName, CancellationToken.None)).IssuesCount;
-                return response;
+                return (await client.GetComponentHealthReportInfoAsync(sessionId, reportName, CancellationToken.None)).IssuesCount;
             });
 
             var componentGuids = new List<string>();

@@ -119,22 +119,19 @@ namespace Melnotro.DesignReuse.UI.ViewModels
         /// </summary>
         private bool SkipReuseBlocks(BaseReuseItemViewModel item)
         {
-            var result = !item.IsSingleModel && !showReuseBlocks;
-            return result;
+            return !item.IsSingleModel && !showReuseBlocks;
         }
 
         private bool SkipSchematicSnippets(BaseReuseItemViewModel item)
         {
-            var result = item.IsSingleModel && item.Kind == TSnippetKind.Schematic &&
-                         !showSchematicSnippets;
-            return result;
+            return item.IsSingleModel && item.Kind == TSnippetKind.Schematic &&
+                   !showSchematicSnippets;
         }
 
         private bool SkipPCBSnippets(BaseReuseItemViewModel item)
         {
-            var result = item.IsSingleModel && item.Kind == TSnippetKind.Pcb &&
-                         !showPCBSnippets;
-            return result;
+            return item.IsSingleModel && item.Kind == TSnippetKind.Pcb &&
+                   !showPCBSnippets;
         }
 
         /// <summary>

@@ -164,8 +164,7 @@ namespace Melnotro.Dxp.Edms.InUseManager
             var rt_Rect = DXP.GlobalVars.Client.GetGUIManager().GetInUseUserRect(view, otherEditorName);
             // The native Right and Bottom are converted to the width and height the Rect
             // constructor expects.
-            Rect win8Rect = new Rect(rt_Rect.Left, rt_Rect.Top, rt_Rect.Right - rt_Rect.Left, rt_Rect.Bottom - rt_Rect.Top);
-            return win8Rect;
+            return new Rect(rt_Rect.Left, rt_Rect.Top, rt_Rect.Right - rt_Rect.Left, rt_Rect.Bottom - rt_Rect.Top);
         }       
 
         private void ShowPopup(PopupNotification notification, IServerDocumentView docView)

@@ -68,8 +68,7 @@ namespace Melnotro.Altimade.UI.Views
                 // The pattern is unanchored, so any text containing at least one digit would pass;
                 // single-character typing keeps this to one digit.
                 var regEx = new Regex(allowedRegex);
-                bool pass = regEx.IsMatch(text);
-                return pass;
+                return regEx.IsMatch(text);
             }
             catch
             {

@@ -24,8 +24,7 @@ namespace Melnotro.DesignReuse.Contracts.Models
         /// </summary>
         public IEnumerable<IReuseItem> GetReuseItemsRecursively()
         {
-            IEnumerable<IReuseItem> items = ReuseItems.Concat(SubFolders.SelectMany(sf => sf.GetReuseItemsRecursively()));
-            return items;
+            return ReuseItems.Concat(SubFolders.SelectMany(sf => sf.GetReuseItemsRecursively()));
         }
     }
 }

@@ -47,8 +47,7 @@ namespace Melnotro.Comments.Contracts.Model
             {
                 if (UserInfo == null) return string.Empty;
 
-                var userId = UserInfo.UserID.AsNullIfEmpty() ?? UserInfo.GlobalUserID;
-                return userId;
+                return UserInfo.UserID.AsNullIfEmpty() ?? UserInfo.GlobalUserID;
             }
         }
     }

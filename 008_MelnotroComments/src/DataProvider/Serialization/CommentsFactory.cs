@@ -44,14 +44,12 @@ namespace Melnotro.Comments.DataProvider.Serialization
 
         internal static CommentThread CreateThread(DTOCommentThread dtoThread)
         {
-            var thread = CreateGraphicalThread(dtoThread);
-            return thread;
+            return CreateGraphicalThread(dtoThread);
         }
 
         internal static CommentThread CreateThread(NotificationData notificationData)
         {
-            var thread = CreateGraphicalThread(notificationData);
-            return thread;
+            return CreateGraphicalThread(notificationData);
         }
 
         internal static CommentThread CreateThread(LwTaskWithMessagesModel lwtaskWithMessages)
@@ -68,8 +66,7 @@ namespace Melnotro.Comments.DataProvider.Serialization
 
         internal static CommentThread CreateThread(LwTaskModel generalTask)
         {
-            var generalThread = CreateGeneralTaskThread(generalTask);
-            return generalThread;
+            return CreateGeneralTaskThread(generalTask);
         }
 
         private static string DecodeCommentText(string text)
@@ -287,8 +284,7 @@ namespace Melnotro.Comments.DataProvider.Serialization
                 Items = jsonItems.ToArray()
             };
 
-            var jsonDrawingString = JsonConvert.SerializeObject(jsonDrawing);
-            return jsonDrawingString;
+            return JsonConvert.SerializeObject(jsonDrawing);
         }
 
         private static CommentThread CreateGeneralTaskThread(LwTaskModel lwtask)
@@ -552,13 +548,12 @@ namespace Melnotro.Comments.DataProvider.Serialization
 
         public static DTOMentionOperation CreateMentionOperation(Mention mention)
         {
-            var mentionOperation = new DTOMentionOperation
+            return new DTOMentionOperation
             {
                 MentionGuid = mention.MentionGuid,
                 MentionType = (int) mention.MentionType,
                 OperationType = mention.OperationType
             };
-            return mentionOperation;
         }
 
         #endregion

@@ -92,8 +92,7 @@ namespace Melnotro.Comments.ServerModule.Adapters
 
         public bool CommentsFeatureAvailable(string documentKind, out string featureState)
         {
-            bool result = userConnectionsProvider.IsCommentsFeatureAvailableForDocument(documentKind, out featureState);
-            return result;
+            return userConnectionsProvider.IsCommentsFeatureAvailableForDocument(documentKind, out featureState);
         }
 
         public ICommentThreadGraphical CreateCommentThreadGraphical()
@@ -101,8 +100,7 @@ namespace Melnotro.Comments.ServerModule.Adapters
             // The new thread gets no project info; it is attached to a project later through its
             // entity id when it is added.
             var commentThread = CommentThreadGraphical.CreateNew();
-            var commentThreadAdapter = new CommentThreadGraphicalAdapter(commentThread, null, this.userManagerService);
-            return commentThreadAdapter;
+            return new CommentThreadGraphicalAdapter(commentThread, null, this.userManagerService);
         }
 
         /// <summary>
@@ -248,9 +246,8 @@ namespace Melnotro.Comments.ServerModule.Adapters
             if (!this.GetCommentThread(provider, threadId, out commentThread))
                 return null;
             // The cast assumes every thread returned by the provider is graphical.
-            var threadAdapter = new CommentThreadGraphicalAdapter((CommentThreadGraphical)commentThread,
+            return new CommentThreadGraphicalAdapter((CommentThreadGraphical)commentThread,
                 provider?.ProjectInfo, this.userManagerService);
-            return threadAdapter;
         }
 
         public ICommentThreadList GetDocumentCommentThreadsEx(string managedProjectGuid, string documentUniqueId, string documentName)

@@ -46,9 +46,8 @@ namespace Melnotro.Comments.ServerModule.Adapters
         public override ICommentThread Clone()
         {
             var commentThread = (CommentThreadGraphical)AdaptedObject.Clone();
-            var clonedCommentThread = new CommentThreadGraphicalAdapter(commentThread, this.ProjectInfo,
+            return new CommentThreadGraphicalAdapter(commentThread, this.ProjectInfo,
                 this.UserManagerService);
-            return clonedCommentThread;
         }
 
         public string GetObjectUniqueId()
