@@ -69,9 +69,9 @@ namespace Melnotro.DesignReuse.DataProvider
 				return;
 			}
 
-			var flag = new TEDMS_VaultFlags();
+			var vaultFlags = new TEDMS_VaultFlags();
 			var callbackDxp = new AsyncCallbackDxp(DataLoadedCallback);
-			var asyncRes = fileCache.GetCachedFilesForItemRevision(vault, ItemRevisionGuid, flag,
+			var asyncRes = fileCache.GetCachedFilesForItemRevision(vault, ItemRevisionGuid, vaultFlags,
 				callbackDxp, null);
 			// The handle is kept only while the fetch is pending, so cancelling a finished load
 			// does nothing.

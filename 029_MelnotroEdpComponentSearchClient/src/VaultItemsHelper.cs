@@ -35,15 +35,15 @@ namespace Melnotro.Edp.ComponentSearch.ClientWrapper.Utils
             // get the difference list of guids(the rest item) + list of items we already have
             if (subtractedList.Count > 0)
             {
-                object arg1 = null;
+                object fetchResult = null;
                 string arg2 = string.Empty;
-                // For a ULibraryWrapper the fetch is skipped, arg1 stays null, and resultList ends
-                // up empty.
+                // For a ULibraryWrapper the fetch is skipped, fetchResult stays null, and resultList
+                // ends up empty.
                 bool isUlibWrapper = ulib is ULibraryWrapper;
                 if (!isUlibWrapper)
-                    arg1 = await Task.Run(() => ulib.GetItemsWithLastRevisionFast(enum_ULBCheckState.ULB_CS_All, false, arg2, false, false, true, subtractedList));
+                    fetchResult = await Task.Run(() => ulib.GetItemsWithLastRevisionFast(enum_ULBCheckState.ULB_CS_All, false, arg2, false, false, true, subtractedList));
 
-                var resultList = DurableObjectsHelper.ToIInterfaceList(((IULB_ItemsResult)arg1)?.GetItemDescControlList()) 
+                var resultList = DurableObjectsHelper.ToIInterfaceList(((IULB_ItemsResult)fetchResult)?.GetItemDescControlList()) 
                                     ?? DurableObjectsHelper.CreateInterfaceList();
 
                 // Newly fetched descriptors are combined with those already known; if the merge is

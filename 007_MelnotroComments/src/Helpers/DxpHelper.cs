@@ -227,13 +227,13 @@ namespace Melnotro.Comments.Helpers
 			var Enabled = false; var Checked = false;
 			var Visible = false;
 			StringBuilder insertCommand = new StringBuilder(command);
-			StringBuilder parameters2 = new StringBuilder(parameters);
+			StringBuilder parametersBuffer = new StringBuilder(parameters);
 			// The 1024-character buffers are output space for object kind and kind; their values
 			// are not read.
 			StringBuilder objectKind = new StringBuilder(1024);
 			StringBuilder kind = new StringBuilder(1024);
 
-			viewOwner.GetServerModule().GetCommandLauncher().GetCommandState(insertCommand, parameters2, view, ref Enabled, ref Checked, 
+			viewOwner.GetServerModule().GetCommandLauncher().GetCommandState(insertCommand, parametersBuffer, view, ref Enabled, ref Checked, 
 				ref Visible, objectKind, kind);
 			return Enabled;
 		}

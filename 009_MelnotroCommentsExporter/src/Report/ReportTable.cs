@@ -734,13 +734,13 @@ namespace Melnotro.Comments.Exporter.Report
                 clonedRow.Top = -topRelative;
                 height = pageRect.Height - reserved;
                 disjunction_ByLines += height;
-                SplitSection section2 = row.FindVerticalSplitSection(disjunction_ByLines, graphics);
+                SplitSection splitSection = row.FindVerticalSplitSection(disjunction_ByLines, graphics);
                 // A split section is used only if it lies past the start of this piece. Otherwise
                 // the piece height would be zero or negative.
-                if (!section2.IsEmpty && section2.From > topRelative)
+                if (!splitSection.IsEmpty && splitSection.From > topRelative)
                 {
-                    height = section2.From - topRelative;
-                    disjunction_ByLines = section2.To;
+                    height = splitSection.From - topRelative;
+                    disjunction_ByLines = splitSection.To;
                 }
                 if (topRelative + height > fullHeight)
                 {

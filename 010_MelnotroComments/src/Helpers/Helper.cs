@@ -12,9 +12,9 @@ namespace Melnotro.Comments.Helpers
 
     internal static Color FromDelphiColor(this uint value)
     {
-      int num = (int)value;
+      int bgr = (int)value;
       // Inverse of ToDelphiColor. Alpha becomes 255 and the top byte is ignored.
-      return Color.FromArgb(num & byte.MaxValue, num >> 8 & byte.MaxValue, num >> 16 & byte.MaxValue);
+      return Color.FromArgb(bgr & byte.MaxValue, bgr >> 8 & byte.MaxValue, bgr >> 16 & byte.MaxValue);
     }
   }
 }

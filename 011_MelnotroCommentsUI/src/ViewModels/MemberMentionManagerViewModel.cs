@@ -515,8 +515,8 @@ namespace Melnotro.Comments.UI.ViewModels
             if (userIDs.Any())
             {
                 var users = await this.userManagerService.GetUsersInfoByID(userIDs.ToArray(), this.commentsProvider.ProjectInfo);
-                var users2 = users.Select(user => new UserMentionInfo(user, false));
-                result.AddRange(users2.Select(user => this.container.Resolve<MentionMemberViewModel>(new PositionalParameter(0, user))));
+                var mentionInfos = users.Select(user => new UserMentionInfo(user, false));
+                result.AddRange(mentionInfos.Select(user => this.container.Resolve<MentionMemberViewModel>(new PositionalParameter(0, user))));
             }
 
             return result;

@@ -20,12 +20,12 @@ namespace Melnotro.Comparison.Sch.Comparer
         public override PropertyDifference Compare(TObj obj1, TObj obj2, IComparisonContext context)
         {
             var value1 = GetPropertyValue(obj1);
-            var lv2 = GetPropertyValue(obj2);
+            var value2 = GetPropertyValue(obj2);
 
             // The offset runs from the first object to the second; for example (100,200) to
             // (130,200) gives 30,0.
-            var deltaX = lv2.X - value1.X;
-            var deltaY = lv2.Y - value1.Y;
+            var deltaX = value2.X - value1.X;
+            var deltaY = value2.Y - value1.Y;
 
             var comparisonContext = (SchComparisonContext)context;
             // An offset equal to the stored one means the object moved together with the others,
@@ -39,7 +39,7 @@ namespace Melnotro.Comparison.Sch.Comparer
             comparisonContext.LocationDeltaY = deltaY;
 
             return new SimplePropertyDifference(DisplayText, ToString(value1, context),
-                                                ToString(lv2, context));
+                                                ToString(value2, context));
         }
     }
 }

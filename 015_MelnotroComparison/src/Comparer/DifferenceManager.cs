@@ -123,13 +123,13 @@ namespace Melnotro.Comparison.Comparer
             for (int i = changes.GetCount(), j = 0; j < i; j++)
             {
                 // get the parameter changes
-                var changes2 = (IComponentParametersChange)changes.GetItem(j);
-                var p1 = changes2.GetReferenceParameter();
-                var p2 = changes2.GetTargetParameter();   // target can be null depending on the ModificationKind
+                var parameterChange = (IComponentParametersChange)changes.GetItem(j);
+                var p1 = parameterChange.GetReferenceParameter();
+                var p2 = parameterChange.GetTargetParameter();   // target can be null depending on the ModificationKind
 
                 // Only a modified parameter has both a reference and a target side; every other
                 // kind goes to the added or removed branch below.
-                if (changes2.GetModificationKind() == TModificationKind.eModifiedObject)
+                if (parameterChange.GetModificationKind() == TModificationKind.eModifiedObject)
                 {
                     // check local changes
                     var value1 = DifferenceHelper.GetPropertyValue(p1, DmObjectProperty.Value);

@@ -38,15 +38,15 @@ namespace Melnotro.Comparison.Serialization
         {
             // Relies on every IDocumentChanges here being the concrete DocumentChanges, because
             // Differences is read from it; any other type throws InvalidCastException.
-            var documentChanges2 = (Contracts.Implementation.DocumentChanges)documentChanges;
+            var concreteDocumentChanges = (Contracts.Implementation.DocumentChanges)documentChanges;
 
             return new DocumentChanges
             {
                 BaseDocument = GetRelativePath(basePath, documentChanges.BaseDocumentPath),
                 Document = GetRelativePath(basePath, documentChanges.DocumentPath),
                 Id = documentChanges.DocumentId,
-                ChangedProperties = GetProperties(documentChanges2.Differences).ToArray(true),
-                Items = GetItems(documentChanges2.Differences)?.ToArray(),
+                ChangedProperties = GetProperties(concreteDocumentChanges.Differences).ToArray(true),
+                Items = GetItems(concreteDocumentChanges.Differences)?.ToArray(),
 
                 Outputs = GetOutputs(documentChanges, basePath).ToArray()
             };

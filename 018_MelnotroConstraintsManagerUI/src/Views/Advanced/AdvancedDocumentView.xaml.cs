@@ -607,8 +607,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Advanced
                 // Both the prefixed form and a bare name are accepted. The lookup is an exact,
                 // case-sensitive match on Name and returns null when nothing matches.
                 var name = fullName.Replace("Expression|", string.Empty);
-                var customScope = ViewModel.AvailableCustomScopes.FirstOrDefault(x => x.Name == name);
-                return customScope;
+                return ViewModel.AvailableCustomScopes.FirstOrDefault(x => x.Name == name);
             }
 
             return null;
@@ -840,14 +839,14 @@ namespace Melnotro.ConstraintsManager.UI.Views.Advanced
                 return;
             }
             expanded = this.ViewModel.ViewStates.GetExpandedRuleClassGroupState(name);
-            bool temp1 = true;
-            if (expanded.GetValueOrDefault() == temp1 && expanded.HasValue)
+            bool wantedState = true;
+            if (expanded.GetValueOrDefault() == wantedState && expanded.HasValue)
             {
                 expander.IsExpanded = true;
             }
             expanded = this.ViewModel.ViewStates.GetExpandedRuleClassGroupState(name);
-            temp1 = false;
-            if (expanded.GetValueOrDefault() == temp1 && expanded.HasValue)
+            wantedState = false;
+            if (expanded.GetValueOrDefault() == wantedState && expanded.HasValue)
             {
                 expander.IsExpanded = false;
             }

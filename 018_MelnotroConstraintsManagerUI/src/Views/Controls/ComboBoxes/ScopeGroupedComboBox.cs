@@ -520,11 +520,11 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
 				Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
                 new Action(() =>
                 {
-                    var item0 = ItemContainerGenerator.ContainerFromIndex(0);
+                    var firstContainer = ItemContainerGenerator.ContainerFromIndex(0);
 
-                    if (item0 is UIElement textBox)
-                        if (textBox.RenderSize.Height > 0)
-                            MaxDropDownHeight = textBox.RenderSize.Height * MaxDropDownItems;
+                    if (firstContainer is UIElement firstElement)
+                        if (firstElement.RenderSize.Height > 0)
+                            MaxDropDownHeight = firstElement.RenderSize.Height * MaxDropDownItems;
                 }));
             }
         }

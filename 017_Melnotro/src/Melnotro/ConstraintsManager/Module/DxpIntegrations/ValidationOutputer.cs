@@ -278,11 +278,11 @@ namespace Melnotro.ConstraintsManager.Module.DxpIntegrations
 
 			// The group is never empty, since GroupBy yields only non-empty groups; its first
 			// conclusion sets the class, severity and link.
-			var conclusion1 = conclusionGroup.First();
-			var baseRuleTypeName = EnumHelper.GetDisplayValue(((IRuleData) conclusion1.Object).RuleType);
-			GetCrossProbeCallBack(conclusion1.Object, out var processName1, out var processParameter1);
-			Output(GetMessageClass(conclusion1), $"A group of rules \"{baseRuleTypeName}\" with the same scoupes but different values was found",
-				GetImageIndex(conclusion1), processName1, processParameter1,  messagesItemDetails);
+			var firstConclusion = conclusionGroup.First();
+			var baseRuleTypeName = EnumHelper.GetDisplayValue(((IRuleData) firstConclusion.Object).RuleType);
+			GetCrossProbeCallBack(firstConclusion.Object, out var processName1, out var processParameter1);
+			Output(GetMessageClass(firstConclusion), $"A group of rules \"{baseRuleTypeName}\" with the same scoupes but different values was found",
+				GetImageIndex(firstConclusion), processName1, processParameter1,  messagesItemDetails);
 		}
 
 		private void OutputDuplicateRulesConclusions(IEnumerable<SameScopedObjectsConclusion> conclusions)
@@ -312,11 +312,11 @@ namespace Melnotro.ConstraintsManager.Module.DxpIntegrations
 				messageSubItem.AddSubItem(rule.ToString(), 0, processName, processParameter);
 			}
 
-			var conclusion1 = conclusionGroup.First();
-			var baseRuleTypeName = EnumHelper.GetDisplayValue(((IRuleData) conclusion1.Object).RuleType);
-			GetCrossProbeCallBack(conclusion1.Object, out var processName1, out var processParameter1);
-			Output(GetMessageClass(conclusion1), $"Duplicates of rules \"{baseRuleTypeName}\" was found",
-				GetImageIndex(conclusion1), processName1, processParameter1, messagesItemDetails);
+			var firstConclusion = conclusionGroup.First();
+			var baseRuleTypeName = EnumHelper.GetDisplayValue(((IRuleData) firstConclusion.Object).RuleType);
+			GetCrossProbeCallBack(firstConclusion.Object, out var processName1, out var processParameter1);
+			Output(GetMessageClass(firstConclusion), $"Duplicates of rules \"{baseRuleTypeName}\" was found",
+				GetImageIndex(firstConclusion), processName1, processParameter1, messagesItemDetails);
 		}
 		
 		/// <summary>
@@ -431,10 +431,10 @@ namespace Melnotro.ConstraintsManager.Module.DxpIntegrations
 				messageSubItem.AddSubItem(conclusion.Description, 0, processName, processParameter);
 			}
 
-			var conclusion1 = conclusionGroup.First();
-			GetCrossProbeCallBack(conclusion1.Object, out var processName1, out var processParameter1);
-			Output(GetMessageClass(conclusion1), $"Scope {scopeName} is not available on Pcb",
-				GetImageIndex(conclusion1), processName1, processParameter1, messagesItemDetails);
+			var firstConclusion = conclusionGroup.First();
+			GetCrossProbeCallBack(firstConclusion.Object, out var processName1, out var processParameter1);
+			Output(GetMessageClass(firstConclusion), $"Scope {scopeName} is not available on Pcb",
+				GetImageIndex(firstConclusion), processName1, processParameter1, messagesItemDetails);
 		}
 	}
 }
