@@ -122,7 +122,7 @@ namespace Melnotro.LayerStackManager.UI.Controls.BoardSectionGraphics
                 Opacity = 0.5,
                 VerticalAlignment = VerticalAlignment.Top,
                 HorizontalAlignment = HorizontalAlignment.Left,
-                Width = 340,
+                Width = LayerStackRender.ColumnWidth,
                 Visibility = Visibility.Hidden
             };
 
@@ -761,7 +761,7 @@ namespace Melnotro.LayerStackManager.UI.Controls.BoardSectionGraphics
             AddColumn(new InfoColumnViewModel(Properties.Resources.UIBoard_SurfaceFinish) { Alignment = System.Windows.HorizontalAlignment.Right });
             AddColumn(new InfoColumnViewModel(Properties.Resources.UIBoard_TotalThickness) { Alignment = System.Windows.HorizontalAlignment.Right });
 
-            var group = new InfoCellGroupRender(new Size(StackInfoColumnWidth, 110));
+            var group = new InfoCellGroupRender(new Size(StackInfoColumnWidth, LayerStackRender.HeaderHeight));
             Panel.SetZIndex(group, int.MaxValue);
             Canvas.SetTop(group, 1);
             mainArea.Children.Add(group);
@@ -799,7 +799,7 @@ namespace Melnotro.LayerStackManager.UI.Controls.BoardSectionGraphics
 
             // The summary header is 110 high and each layer row is 22 high. For example, 10 rows
             // give a 220-high group starting at 111.
-            group = new InfoCellGroupRender(new Size(StackInfoColumnWidth, 22 * model.LayerRowsCount));
+            group = new InfoCellGroupRender(new Size(StackInfoColumnWidth, LayerRender.RowHeight * model.LayerRowsCount));
             Panel.SetZIndex(group, int.MaxValue);
             Canvas.SetTop(group, 111);
             mainArea.Children.Add(group);
@@ -814,7 +814,7 @@ namespace Melnotro.LayerStackManager.UI.Controls.BoardSectionGraphics
             this.Height = currentTopOffset;
             // For example, 3 sections give 368 + 4*340 = 1728, which leaves one extra column of
             // room for the drop gap.
-            this.Width = 368 + (model.BranchSections.Count + 1) * 340;
+            this.Width = 368 + (model.BranchSections.Count + 1) * LayerStackRender.ColumnWidth;
         }
 
         private void AddColumn(InfoColumnViewModel model)
@@ -1272,15 +1272,15 @@ namespace Melnotro.LayerStackManager.UI.Controls.BoardSectionGraphics
                 if (lookForAffectedItem)
                 {
                     var value = Canvas.GetLeft(key);
-                    Canvas.SetLeft(key, value + 340.0);
+                    Canvas.SetLeft(key, value + LayerStackRender.ColumnWidth);
                     // Records the shift so that ClearDragNDropOffsets can subtract it again. For
                     // example, a section at 528 moves to 868 and its recorded offset is 340.
-                    stackRendererToOffset[key] = 340.0;
+                    stackRendererToOffset[key] = LayerStackRender.ColumnWidth;
                     if (selectedStackToOverlayMap.ContainsKey(key))
                     {
                         var overlay = selectedStackToOverlayMap[key];
                         var overlayValue = Canvas.GetLeft(overlay);
-                        Canvas.SetLeft(overlay, overlayValue + 340.0);
+                        Canvas.SetLeft(overlay, overlayValue + LayerStackRender.ColumnWidth);
                     }
                 }
             }

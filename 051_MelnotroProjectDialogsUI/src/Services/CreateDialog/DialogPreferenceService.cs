@@ -79,7 +79,7 @@ namespace Melnotro.ProjectDialogs.UI.Services.CreateDialog
         }
         
         /// <summary>
-        /// The Defaults values are not used anywhere in this file.
+        /// The New Project dialog's default size and template pane width, and its settings name.
         /// </summary>
         internal static class FormPreferences
         {

@@ -6,6 +6,7 @@ using Melnotro.Controls.Wpf;
 using Melnotro.ProjectDialogs.Interfaces;
 using Melnotro.ProjectDialogs.Interfaces.Dto;
 using Melnotro.ProjectDialogs.UI.Core;
+using Melnotro.ProjectDialogs.UI.ViewModels.CloneDialog.Helpers;
 using Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog.Projects;
 
 namespace Melnotro.ProjectDialogs.UI.ViewModels.CloneDialog
@@ -39,19 +40,19 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.CloneDialog
 
         public ClonedProjectDetailsViewModel ProjectVm { get; }
 
-        private double dialogHeight = 344;
-        private double dialogMinHeight = 324;
+        private double dialogHeight = UiConstants.Defaults.DialogHeight;
+        private double dialogMinHeight = UiConstants.Defaults.DialogMinHeight;
         private double expandableContentHeight;
 
         public double DialogHeight
         {
             get { return dialogHeight; }
-            set { SetLengthForHeightWidth(ref dialogHeight, value, 344, "DialogHeight"); }
+            set { SetLengthForHeightWidth(ref dialogHeight, value, UiConstants.Defaults.DialogHeight, "DialogHeight"); }
         }
         public double DialogMinHeight
         {
             get { return dialogMinHeight; }
-            set { SetLengthForHeightWidth(ref dialogMinHeight, value, 324, "DialogMinHeight"); }
+            set { SetLengthForHeightWidth(ref dialogMinHeight, value, UiConstants.Defaults.DialogMinHeight, "DialogMinHeight"); }
         }
 
         public void Init(Project sourceProject)
@@ -111,13 +112,13 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.CloneDialog
                     {
                         // The parameter editor adds a fixed 160 to the height: 344 becomes 504,
                         // and the minimum 324 becomes 484.
-                        DialogHeight += 160;
-                        DialogMinHeight += 160;
+                        DialogHeight += UiConstants.Defaults.ExpandedParameterEditorHeight;
+                        DialogMinHeight += UiConstants.Defaults.ExpandedParameterEditorHeight;
                     }
                     else
                     {
-                        DialogMinHeight -= 160;
-                        DialogHeight -= 160;
+                        DialogMinHeight -= UiConstants.Defaults.ExpandedParameterEditorHeight;
+                        DialogHeight -= UiConstants.Defaults.ExpandedParameterEditorHeight;
                     }
                     break;
             }

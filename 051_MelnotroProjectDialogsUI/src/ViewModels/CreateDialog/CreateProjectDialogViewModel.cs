@@ -5,6 +5,7 @@ using System.Windows.Input;
 using Melnotro.Common.Wpf.Extensions;
 using Melnotro.Controls.Wpf;
 using Melnotro.ProjectDialogs.Interfaces;
+using Melnotro.ProjectDialogs.UI.Services.CreateDialog;
 
 namespace Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog
 {
@@ -14,9 +15,9 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog
     /// </summary>
     public class CreateProjectDialogViewModel : DialogViewModelBase
     {
-        private double dialogWidth = 990;
-        private double dialogHeight = 590;
-        private double templatePaneWidth = 287;
+        private double dialogWidth = DialogPreferenceService.FormPreferences.Defaults.DialogWidth;
+        private double dialogHeight = DialogPreferenceService.FormPreferences.Defaults.DialogHeight;
+        private double templatePaneWidth = DialogPreferenceService.FormPreferences.Defaults.TemplatePaneWidth;
         private readonly IPreferenceService settingsService;
 
         public CreateProjectDialogViewModel(NavigationPaneViewModel navigationPane, IPreferenceService settingsService)
@@ -36,9 +37,9 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog
             get => dialogWidth;
             set
             {
-                // The default of 990 is passed in. Its exact use depends on
+                // The default width is passed in. Its exact use depends on
                 // SetLengthForHeightWidth.
-                SetLengthForHeightWidth(ref dialogWidth, value, 990, nameof(DialogWidth));
+                SetLengthForHeightWidth(ref dialogWidth, value, DialogPreferenceService.FormPreferences.Defaults.DialogWidth, nameof(DialogWidth));
             }
         }
 
@@ -47,7 +48,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog
             get => dialogHeight;
             set
             {
-                SetLengthForHeightWidth(ref dialogHeight, value, 590, nameof(DialogHeight));
+                SetLengthForHeightWidth(ref dialogHeight, value, DialogPreferenceService.FormPreferences.Defaults.DialogHeight, nameof(DialogHeight));
             }
         }
 

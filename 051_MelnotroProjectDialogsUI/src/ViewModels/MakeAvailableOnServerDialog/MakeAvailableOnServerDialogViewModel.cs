@@ -10,6 +10,7 @@ using Melnotro.Dxp.Classes;
 using Melnotro.ProjectDialogs.Interfaces.Dto;
 using Melnotro.ProjectDialogs.UI.Core;
 using Melnotro.ProjectDialogs.UI.ViewModels.Common;
+using Melnotro.ProjectDialogs.UI.ViewModels.MakeAvailableOnServerDialog.Helpers;
 using Melnotro.ProjectDialogs.UI.ViewModels.CreateDialog.Projects;
 using Melnotro.ProjectDialogs.UI.ViewModels.ProjectExternalFilesDialog;
 using RT_ClientServerInterface;
@@ -163,19 +164,19 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.MakeAvailableOnServerDialog
 
         public long ExecuteElapsedTime { get; private set; }
 
-        private double dialogHeight = 344;
-        private double dialogMinHeight = 324;
+        private double dialogHeight = UiConstants.Defaults.DialogHeight;
+        private double dialogMinHeight = UiConstants.Defaults.DialogMinHeight;
         private double expandableContentHeight;
 
         public double DialogHeight
         {
             get { return dialogHeight; }
-            set { SetLengthForHeightWidth(ref dialogHeight, value, 344, "DialogHeight"); }
+            set { SetLengthForHeightWidth(ref dialogHeight, value, UiConstants.Defaults.DialogHeight, "DialogHeight"); }
         }
         public double DialogMinHeight
         {
             get { return dialogMinHeight; }
-            set { SetLengthForHeightWidth(ref dialogMinHeight, value, 324, "DialogMinHeight"); }
+            set { SetLengthForHeightWidth(ref dialogMinHeight, value, UiConstants.Defaults.DialogMinHeight, "DialogMinHeight"); }
         }
         #endregion
 

@@ -1,6 +1,7 @@
 using DevExpress.Mvvm;
 using Melnotro.Dxp.Annotations;
 using Melnotro.ProjectDialogs.Interfaces;
+using Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.Helpers;
 using Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.Interfaces;
 using System;
 using System.Windows.Input;
@@ -86,9 +87,9 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog
 
 
         /// <summary>
-        /// 872 is also the value passed to SetLengthForHeightWidth by the setter below.
+        /// The default width is also the value passed to SetLengthForHeightWidth by the setter below.
         /// </summary>
-        private double dialogWidth = 872;
+        private double dialogWidth = UiSettingsConstants.Defaults.DialogWidth;
 
         public double DialogWidth
         {
@@ -96,26 +97,26 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog
 
             set
             {
-                SetLengthForHeightWidth(ref dialogWidth, value, 872, "DialogWidth");
+                SetLengthForHeightWidth(ref dialogWidth, value, UiSettingsConstants.Defaults.DialogWidth, "DialogWidth");
             }
         }
 
         /// <summary>
-        /// 559 is also the value passed to SetLengthForHeightWidth by the setter below.
+        /// The default height is also the value passed to SetLengthForHeightWidth by the setter below.
         /// </summary>
-        private double dialogHeight = 559;
+        private double dialogHeight = UiSettingsConstants.Defaults.DialogHeight;
 
         public double DialogHeight
         {
             get { return dialogHeight; }
             set
             {
-                SetLengthForHeightWidth(ref dialogHeight, value, 559, "DialogHeight");
+                SetLengthForHeightWidth(ref dialogHeight, value, UiSettingsConstants.Defaults.DialogHeight, "DialogHeight");
             }
         }
 
 
-        private double infoPaneWidth = 300;
+        private double infoPaneWidth = UiSettingsConstants.Defaults.InfoPaneWidth;
         public double InfoPaneWidth
         {
             get { return infoPaneWidth; }
