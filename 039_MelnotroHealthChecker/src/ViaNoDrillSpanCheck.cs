@@ -101,9 +101,7 @@ namespace Melnotro.HealthChecker
 
             if (serverModule != null)
             {
-                var lsm =
-                    serverModule as Rt_LayerStackManager.Interfaces.ILayerStackManager;
-                return lsm;
+                return serverModule as Rt_LayerStackManager.Interfaces.ILayerStackManager;
             }
 
             if (argTry == 0)

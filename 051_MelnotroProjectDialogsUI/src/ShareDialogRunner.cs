@@ -44,8 +44,7 @@ namespace Melnotro.ProjectDialogs.UI
                                                                             Convert.ToInt32(openSW.ElapsedMilliseconds));
             // Blocks until the dialog closes; the returned flag comes straight from the dialog
             // service.
-            bool result=dialogService.Show();
-            return result;
+            return dialogService.Show();
         }
     }
 }

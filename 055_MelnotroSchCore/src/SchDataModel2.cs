@@ -176,10 +176,8 @@ namespace Melnotro.Sch.Core
                 // finished, so the import does not race that load.
                 sheetsCacheManager.WaitForProjectSheetLoadingToFinish(filePath);
 
-                var importResult = ImportSheetInternal(ownerSheet, filePath, "<undefined>", serializerType,
+                return ImportSheetInternal(ownerSheet, filePath, "<undefined>", serializerType,
                     version, eventHandler, useCachedSheetIfPossible: true, out _, out errorMessage);
-
-                return importResult;
             }
 
             // Any owner that is not a SchSheet fails with a message, and nothing is read from disk

@@ -39,7 +39,7 @@ namespace Melnotro.Har.Core.Design
         {
             if (document == null) { return false; }
 
-            Logger.Debug("(V{3}) Removing SchematicData -> Id:{0}, FilePath:{1}, ProjectDataId:{2}", ((IdentifiableObject)document).Id, document.FilePath, Id, Version);
+            Logger.Debug("(V{3}) Removing SchematicData -> Id:{0}, FilePath:{1}, ProjectDataId:{2}", document.Id, document.FilePath, Id, Version);
 
             bool result = RemoveSchematicInternal(document);
 

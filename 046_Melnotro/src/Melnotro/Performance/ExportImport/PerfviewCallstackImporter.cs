@@ -50,9 +50,7 @@ namespace Melnotro.Performance.ExportImport
 
         private ICallstackList ReadCallstacks(XmlReader reader)
         {
-            var res = new CallstackList();
-
-            return res;
+            return new CallstackList();
         }
     }
 }

@@ -42,8 +42,7 @@ namespace Melnotro.Common.Dialogs.FabricationDialog.Converters
         {
             var index = HoleTypeNames.IndexOf((string)value);
             // The byte cast turns a missing name's -1 into 255.
-            var result = (TExtendedHoleType)(byte)index;
-            return result;
+            return (TExtendedHoleType)(byte)index;
         }
     }
 }
