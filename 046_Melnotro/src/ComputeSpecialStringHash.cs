@@ -3,17 +3,17 @@ internal sealed class ComputeSpecialStringHash
 {
      internal static uint ComputeStringHash(string s)
         {
-            uint num = 0u;
+            uint hash = 0u;
             if (s != null)
             {
                 // FNV-1a 32-bit: offset basis 2166136261, prime 16777619, multiplication wraps.
                 // Null hashes to 0, empty string to 2166136261.
-                num = 2166136261u;
+                hash = 2166136261u;
                 for (int i = 0; i < s.Length; i++)
                 {
-                    num = ((uint)s[i] ^ num) * 16777619u;
+                    hash = ((uint)s[i] ^ hash) * 16777619u;
                 }
             }
-            return num;
+            return hash;
         }
 }

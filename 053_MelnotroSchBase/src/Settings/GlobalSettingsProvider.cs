@@ -69,24 +69,24 @@ public class GlobalSettingsProvider : IGlobalSettingsProvider
         // A missing server module, or one without preferences, yields null rather than throwing.
         if (!(schServer is IPreferences schSettings)) return null;
 
-        IReadOnlyList<Grid>[] grids2 = new IReadOnlyList<Grid>[Enum.GetNames(typeof(TUnitSystem)).Length];
-        // Only these two systems are filled. Any other enum value stays null in grids2.
+        IReadOnlyList<Grid>[] grids = new IReadOnlyList<Grid>[Enum.GetNames(typeof(TUnitSystem)).Length];
+        // Only these two systems are filled. Any other enum value stays null in grids.
         foreach (TUnitSystem unitSystem in new[] { TUnitSystem.eImperial, TUnitSystem.eMetric })
         {
-            List<Grid> list = new List<Grid>();
+            List<Grid> unitGrids = new List<Grid>();
 
             for (int i = 0, count = schSettings.GridPresetsCount(unitSystem); i < count; i++)
             {
                 using ComWrapperExt<IGridSetting> w = new ComWrapperExt<IGridSetting>(schSettings.GridPresetAt(unitSystem, i), schSettings, false);
 
-                list.Add(new Grid
+                unitGrids.Add(new Grid
                 {
                     On = w.Value.GetState_SnapGridOn(),
                     Size = w.Value.GetState_SnapGridSize()
                 });
             }
 
-            grids2[(int)unitSystem] = list;
+            grids[(int)unitSystem] = unitGrids;
         }
 
         // Dot naming maps to eAlpha. Otherwise a "." separator gives eNumeric and any other
@@ -97,15 +97,15 @@ public class GlobalSettingsProvider : IGlobalSettingsProvider
                 ? MultiPartNaming.eNumeric
                 : MultiPartNaming.eUnderscore;
 
-        SheetStyle[] sheetStyles2 = new SheetStyle[Enum.GetNames(typeof(TSheetStyle)).Length];
-        foreach (var value2 in (TSheetStyle[])Enum.GetValues(typeof(TSheetStyle)))
+        SheetStyle[] sheetStyles = new SheetStyle[Enum.GetNames(typeof(TSheetStyle)).Length];
+        foreach (var sheetStyle in (TSheetStyle[])Enum.GetValues(typeof(TSheetStyle)))
         {
             // Fields are set in place on array elements, which needs SheetStyle to be a struct.
-            sheetStyles2[(int)value2].XSize = schSettings.Get_SheetStyle_XSize(value2);
-            sheetStyles2[(int)value2].YSize = schSettings.Get_SheetStyle_YSize(value2);
-            sheetStyles2[(int)value2].XZones = schSettings.Get_SheetStyle_XZones(value2);
-            sheetStyles2[(int)value2].YZones = schSettings.Get_SheetStyle_YZones(value2);
-            sheetStyles2[(int)value2].MarginWidth = schSettings.Get_SheetStyle_MarginWidth(value2);
+            sheetStyles[(int)sheetStyle].XSize = schSettings.Get_SheetStyle_XSize(sheetStyle);
+            sheetStyles[(int)sheetStyle].YSize = schSettings.Get_SheetStyle_YSize(sheetStyle);
+            sheetStyles[(int)sheetStyle].XZones = schSettings.Get_SheetStyle_XZones(sheetStyle);
+            sheetStyles[(int)sheetStyle].YZones = schSettings.Get_SheetStyle_YZones(sheetStyle);
+            sheetStyles[(int)sheetStyle].MarginWidth = schSettings.Get_SheetStyle_MarginWidth(sheetStyle);
         }
 
         // With no workspace, the paths become null.
@@ -120,7 +120,7 @@ public class GlobalSettingsProvider : IGlobalSettingsProvider
             releaseTemporaryFolder = workSpaceSettings.Value?.GetReleasesTemporaryFolder();
         }
 
-        return new AdGlobalSettings(revisionsTemporaryFolderPath, grids2, sheetStyles2, GlobalVars.ClientApi.SpecialFolder_MelnotroSystem(),
+        return new AdGlobalSettings(revisionsTemporaryFolderPath, grids, sheetStyles, GlobalVars.ClientApi.SpecialFolder_MelnotroSystem(),
             GlobalVars.ClientApi.SpecialFolder_DesignTemplates(),
             defaultLibraryPath,
             defaultRecoveryPath,

@@ -261,7 +261,7 @@ namespace Melnotro.Sch.Core.Model.ScrapCompile
                 return false;
             }
 
-            bool flag = false;
+            bool updated = false;
             (string harnessType, bool harnessTypeInferred, bool isHarnessObject, uint harnessColor) tuple = HarnessPropertiesCalculator.Calculate(port, schematic);
             // The calculated harness type is dereferenced, so it must not be null. The comparison
             // ignores case, so a change only in case is not written and does not count as an
@@ -269,35 +269,35 @@ namespace Melnotro.Sch.Core.Model.ScrapCompile
             if (!tuple.harnessType.Equals(schPort.GetState_HarnessType(), StringComparison.OrdinalIgnoreCase))
             {
                 schPort.SetState_HarnessType(tuple.harnessType);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.harnessTypeInferred != schPort.GetState_HarnessTypeInferred())
             {
                 schPort.SetState_HarnessTypeInferred(tuple.harnessTypeInferred);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.isHarnessObject != schPort.GetState_IsHarnessObject())
             {
                 schPort.SetState_IsHarnessObject(tuple.isHarnessObject);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.harnessColor != schPort.GetState_HarnessColor())
             {
                 schPort.SetState_HarnessColor(tuple.harnessColor);
-                flag = true;
+                updated = true;
             }
 
             // The object is invalidated once, after all four properties have been set, rather than
             // once per changed property.
-            if (flag)
+            if (updated)
             {
                 schPort.GraphicallyInvalidate();
             }
 
-            return flag;
+            return updated;
         }
 
         private static bool Update(SheetEntry sheetEntry, SchematicData schematic)
@@ -307,40 +307,40 @@ namespace Melnotro.Sch.Core.Model.ScrapCompile
                 return false;
             }
 
-            bool flag = false;
+            bool updated = false;
             (string harnessType, bool harnessTypeInferred, bool isHarnessObject, uint harnessColor) tuple = HarnessPropertiesCalculator.Calculate(sheetEntry, schematic);
             // The comparison ignores case, as it does for ports, so a change only in case is not
             // written.
             if (!tuple.harnessType.Equals(schSheetEntry.GetState_HarnessType(), StringComparison.OrdinalIgnoreCase))
             {
                 schSheetEntry.SetState_HarnessType(tuple.harnessType);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.harnessTypeInferred != schSheetEntry.GetState_HarnessTypeInferred())
             {
                 schSheetEntry.SetState_HarnessTypeInferred(tuple.harnessTypeInferred);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.isHarnessObject != schSheetEntry.GetState_IsHarnessObject())
             {
                 schSheetEntry.SetState_IsHarnessObject(tuple.isHarnessObject);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.harnessColor != schSheetEntry.GetState_HarnessColor())
             {
                 schSheetEntry.SetState_HarnessColor(tuple.harnessColor);
-                flag = true;
+                updated = true;
             }
 
-            if (flag)
+            if (updated)
             {
                 schSheetEntry.GraphicallyInvalidate();
             }
 
-            return flag;
+            return updated;
         }
 
         private static bool Update(HarnessEntry harnessEntry, SchematicData schematic)
@@ -351,32 +351,32 @@ namespace Melnotro.Sch.Core.Model.ScrapCompile
             }
 
             // Harness entries carry no colour, so only three properties are compared here.
-            bool flag = false;
+            bool updated = false;
             (string harnessType, bool harnessTypeInferred, bool isHarnessObject) tuple = HarnessPropertiesCalculator.Calculate(harnessEntry, schematic);
             if (!tuple.harnessType.Equals(schHarnessEntry.GetState_HarnessType(), StringComparison.OrdinalIgnoreCase))
             {
                 schHarnessEntry.SetState_HarnessType(tuple.harnessType);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.harnessTypeInferred != schHarnessEntry.GetState_HarnessTypeInferred())
             {
                 schHarnessEntry.SetState_HarnessTypeInferred(tuple.harnessTypeInferred);
-                flag = true;
+                updated = true;
             }
 
             if (tuple.isHarnessObject != schHarnessEntry.GetState_IsHarnessObject())
             {
                 schHarnessEntry.SetState_IsHarnessObject(tuple.isHarnessObject);
-                flag = true;
+                updated = true;
             }
 
-            if (flag)
+            if (updated)
             {
                 schHarnessEntry.GraphicallyInvalidate();
             }
 
-            return flag;
+            return updated;
         }
     }
 }
