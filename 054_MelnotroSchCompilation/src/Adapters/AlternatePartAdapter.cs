@@ -23,7 +23,7 @@ namespace Melnotro.Sch.Compilation.Adapters
         /// <summary>
         /// The handle joins the original part info id and the alternate part info id with a backslash.
         /// </summary>
-        public override string DM_SchHandle() => $@"{PartInfo.OriginalPartInfo.UniqueId}\{((AlternatePartInfo)PartInfo).UniqueId}";
+        public override string DM_SchHandle() => $@"{PartInfo.OriginalPartInfo.UniqueId}\{PartInfo.UniqueId}";
 
         public override string DM_VariationUniqueID() => PartInfo.Variation.UniqueId;
     }

@@ -244,19 +244,19 @@ namespace Melnotro.Sch.Compilation.Adapters
             {
                 // A fresh provider is built on each call so that evaluation does not disturb the
                 // owner's cached parameter list.
-                var ownerParameters2 = new ParametersProvider(ownerType, GetCompilationType());
+                var evaluationParameters = new ParametersProvider(ownerType, GetCompilationType());
                 // The target is added first with AddOrUpdate so that it wins over a same-named
                 // entry from ownerParameters, which TryAdd then skips.
-                ownerParameters2.AddOrUpdate(parameterToCalcInfo.Name, parameterToCalcInfo);
-                foreach (var parameter2 in ownerParameters)
+                evaluationParameters.AddOrUpdate(parameterToCalcInfo.Name, parameterToCalcInfo);
+                foreach (var ownerParameter in ownerParameters)
                 {
-                    var parameterInfo2 = parameter2.Parameter;
+                    var ownerParameterInfo = ownerParameter.Parameter;
                     // Siblings are wrapped in new ParameterInfo objects so evaluation writes only
                     // into parameterToCalcInfo and not into the other adapters.
-                    ownerParameters2.TryAdd(parameterInfo2.Name, new ParameterInfo(parameterInfo2));
+                    evaluationParameters.TryAdd(ownerParameterInfo.Name, new ParameterInfo(ownerParameterInfo));
                 }
 
-                FormulaEvaluatorUtils.Evaluate(ownerParameters2, projectData, schematicData, hierarchyPath, projectOptions,
+                FormulaEvaluatorUtils.Evaluate(evaluationParameters, projectData, schematicData, hierarchyPath, projectOptions,
                     annotations, origProjectProvider, null, null);
             }
 
@@ -457,8 +457,7 @@ namespace Melnotro.Sch.Compilation.Adapters
         public virtual int DM_ImageIndex()
         {
             var objKind = DM_ObjectKind();
-            var imageIndex = BasicTypes.GetImageIndicesForObjects(objKind);
-            return imageIndex;
+            return BasicTypes.GetImageIndicesForObjects(objKind);
         }
 
         /// <summary>

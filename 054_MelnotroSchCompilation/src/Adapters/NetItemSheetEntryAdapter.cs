@@ -179,8 +179,8 @@ namespace Melnotro.Sch.Compilation.Adapters
 
 		public override string DM_SheetName()
 		{
-			// The designator comes from the PinBase view of the sheet entry.
-			return ((PinBase)SheetEntry).Designator;
+			// The sheet name is the sheet entry's designator.
+			return SheetEntry.Designator;
 		}
 	}
 }

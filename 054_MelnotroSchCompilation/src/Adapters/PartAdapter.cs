@@ -52,7 +52,7 @@ namespace Melnotro.Sch.Compilation.Adapters
         /// <summary>
         /// The document is looked up again on every access through the provider. It is not cached.
         /// </summary>
-        public DocumentAdapter OwnerDocument => ownerDocumentProvider(((CoreObject) PartInfo.Part).GetSchematicId(), PartInfo.HierarchyPath);
+        public DocumentAdapter OwnerDocument => ownerDocumentProvider(PartInfo.Part.GetSchematicId(), PartInfo.HierarchyPath);
         private LibraryUpdatePartOptionsAdapter libraryUpdatePartOptions;
 
         public PartAdapter(Layer3Id id, IPartInfo partInfo, Func<Layer2Id, HierarchyPath, DocumentAdapter> ownerDocumentProvider, List<NetItemPinAdapter> pins = null) : base(id)
@@ -262,7 +262,7 @@ namespace Melnotro.Sch.Compilation.Adapters
 
             var project = document?.Project;
             var annotations = project?.Annotations;
-            if (annotations != null && annotations.TryGetDesignatorAnnotationData(uniqueIdName, PartInfo.HierarchyPath.GetUniqueIdsPathString(), PartInfo.HierarchyPath.GetObsoleteUniqueIdsPathString(), ((CoreObject) PartInfo.Part).GetSchematicId(), project.ProjectHierarchies, out DesignatorAnnotationData designatorAnnotationData))
+            if (annotations != null && annotations.TryGetDesignatorAnnotationData(uniqueIdName, PartInfo.HierarchyPath.GetUniqueIdsPathString(), PartInfo.HierarchyPath.GetObsoleteUniqueIdsPathString(), PartInfo.Part.GetSchematicId(), project.ProjectHierarchies, out DesignatorAnnotationData designatorAnnotationData))
             {
                 return new PartAnnotationOptions
                        {

@@ -70,7 +70,7 @@ namespace Melnotro.Sch.Compilation.Adapters
     {
       var partInfo = this.OwnerObject.PartInfo;
       // The part's schematic id and hierarchy path select the owning document.
-      return this.ownerDocumentProvider(((CoreObject)partInfo.Part).GetSchematicId(), partInfo.HierarchyPath);
+      return this.ownerDocumentProvider(partInfo.Part.GetSchematicId(), partInfo.HierarchyPath);
     }
 
     /// <inheritdoc />

@@ -56,7 +56,7 @@ namespace Melnotro.Sch.Compilation.AdaptersUtils
 
         public static string GetHarnessEntryDescriptor(HarnessEntry harnessEntry)
         {
-            return GetHarnessEntryDescriptor(false, (harnessEntry.OwnerObject as HarnessConnector)?.GetHarnessType(), harnessEntry.GetName());
+            return GetHarnessEntryDescriptor(false, harnessEntry.OwnerObject?.GetHarnessType(), harnessEntry.GetName());
         }
 
         public static string GetHarnessConnectorDescriptor(HarnessConnector harnessConnector)

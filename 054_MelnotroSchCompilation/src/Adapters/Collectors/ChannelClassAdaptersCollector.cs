@@ -30,6 +30,6 @@ public class ChannelClassAdaptersCollector : ObjectClassAdaptersCollector
       }
     }
     this.SortObjectClassAdapters<ChannelClassAdapter>(adapters);
-    return (IReadOnlyList<ChannelClassAdapter>) adapters;
+    return adapters;
   }
 }

@@ -54,9 +54,9 @@ public class ComponentClassAdaptersCollector : ObjectClassAdaptersCollector
           if (componentAdapter.GetOwnerDocumentPhysical() == ownerPhysicalAdapter)
             componentAdapterList.Add(componentAdapter);
         }
-        ComponentClassAdapter fromDocumentComponents = this.CreateClassFromDocumentAndComponentList(ownerPhysicalAdapter, componentAdapterList, documentOptions);
-        if (fromDocumentComponents != null)
-          adapters.Add(fromDocumentComponents);
+        ComponentClassAdapter componentClass = this.CreateClassFromDocumentAndComponentList(ownerPhysicalAdapter, componentAdapterList, documentOptions);
+        if (componentClass != null)
+          adapters.Add(componentClass);
       }
     }
     // Manual classes are built after the automatic ones, so a manual name that matches an
@@ -65,7 +65,7 @@ public class ComponentClassAdaptersCollector : ObjectClassAdaptersCollector
     if (this.classGenOptions.CompClassManualEnabled)
       this.BuildManualCompClasses(adapters);
     this.SortObjectClassAdapters<ComponentClassAdapter>(adapters);
-    return (IReadOnlyList<ComponentClassAdapter>) adapters;
+    return adapters;
   }
 
   private ComponentClassAdapter CreateClassFromDocumentAndComponentList(
@@ -78,24 +78,24 @@ public class ComponentClassAdaptersCollector : ObjectClassAdaptersCollector
     string name = physicalDocument.DM_PhysicalRoomName();
     if (string.IsNullOrEmpty(name))
       name = PathHelper.GetFileNameWithoutExtension(physicalDocument.DM_FileName());
-    ComponentClassAdapter fromDocumentComponents = new ComponentClassAdapter(Layer3Id.Create(), name, physicalDocument);
+    ComponentClassAdapter componentClass = new ComponentClassAdapter(Layer3Id.Create(), name, physicalDocument);
     foreach (ComponentAdapter component in components)
     {
       // Inferred components are left out of the class but the class is still created, even if it
       // ends up empty.
       if (!component.DM_IsInferredObject())
-        fromDocumentComponents.AddComponent(component, component.DM_PhysicalDesignator());
+        componentClass.AddComponent(component, component.DM_PhysicalDesignator());
     }
     if (documentOptions.CompClassAutoRoomEnabled)
     {
-      RoomAdapter roomAdapter = new RoomAdapter(Layer3Id.Create(), fromDocumentComponents, physicalDocument);
+      RoomAdapter roomAdapter = new RoomAdapter(Layer3Id.Create(), componentClass, physicalDocument);
       roomAdapter.SetRoomName(name);
       // The room scope refers to the class by name, so the room name and class name must stay
       // equal.
       roomAdapter.SetScope1Expression($"InComponentClass('{name}')");
-      fromDocumentComponents.Room = roomAdapter;
+      componentClass.Room = roomAdapter;
     }
-    return fromDocumentComponents;
+    return componentClass;
   }
 
   private void BuildManualCompClasses(List<ComponentClassAdapter> componentClassAdapters)
@@ -107,8 +107,8 @@ public class ComponentClassAdaptersCollector : ObjectClassAdaptersCollector
         // Part info class names and every ClassName parameter, matched by name ignoring case, are
         // all applied; a component can join several classes.
         this.AddComponentToGivenManualCompClasses(componentAdapter, componentAdapter.PartInfo.GetComponentClasses(), componentClassAdapters);
-        int num = componentAdapter.DM_ParameterCount();
-        for (int i = 0; i < num; ++i)
+        int parameterCount = componentAdapter.DM_ParameterCount();
+        for (int i = 0; i < parameterCount; ++i)
         {
           IParameter parameter = componentAdapter.DM_Parameters(i);
           if ("ClassName".Equals(parameter.DM_Name(), StringComparison.OrdinalIgnoreCase))
@@ -127,16 +127,16 @@ public class ComponentClassAdaptersCollector : ObjectClassAdaptersCollector
     {
       // Lookup ignores case, so "PWR" and "pwr" resolve to the same class and the first spelling
       // seen becomes its name.
-      ComponentClassAdapter componentClassAdapter = componentClassAdapters.Find((Predicate<ComponentClassAdapter>) (c => string.Equals(c.Name, compClassName, StringComparison.OrdinalIgnoreCase)));
+      ComponentClassAdapter componentClassAdapter = componentClassAdapters.Find(c => string.Equals(c.Name, compClassName, StringComparison.OrdinalIgnoreCase));
       if (componentClassAdapter == null)
       {
-        componentClassAdapter = new ComponentClassAdapter(Layer3Id.Create(), compClassName, (DocumentFlattenedAdapter) this.documentFlattenedAdapter);
+        componentClassAdapter = new ComponentClassAdapter(Layer3Id.Create(), compClassName, this.documentFlattenedAdapter);
         componentClassAdapters.Add(componentClassAdapter);
         // A room is attached only when the class is first created here, so classes that already
         // existed keep their own room setting.
         if (this.classGenOptions.CompClassManualRoomEnabled)
         {
-          RoomAdapter roomAdapter = new RoomAdapter(Layer3Id.Create(), componentClassAdapter, (DocumentFlattenedAdapter) this.documentFlattenedAdapter);
+          RoomAdapter roomAdapter = new RoomAdapter(Layer3Id.Create(), componentClassAdapter, this.documentFlattenedAdapter);
           roomAdapter.SetRoomName(compClassName);
           roomAdapter.SetScope1Expression($"InComponentClass('{compClassName}')");
           componentClassAdapter.Room = roomAdapter;

@@ -55,6 +55,6 @@ public class DifferentialPairAdaptersCollector : ObjectClassAdaptersCollector
       }
     }
     this.SortObjectClassAdapters<DifferentialPairAdapter>(adapters);
-    return (IReadOnlyList<DifferentialPairAdapter>) adapters;
+    return adapters;
   }
 }

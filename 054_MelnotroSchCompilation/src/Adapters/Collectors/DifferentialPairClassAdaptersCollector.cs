@@ -28,7 +28,7 @@ public class DifferentialPairClassAdaptersCollector : ObjectClassAdaptersCollect
     List<DifferentialPairClassAdapter> diffPairClasses = new List<DifferentialPairClassAdapter>();
     if (this.classGenOptions.NetClassManualEnabled)
     {
-      foreach (IDifferentialPair differentialPair in UDMUtils.GetObjects<IDifferentialPair>(this.documentFlattenedAdapter.DM_DifferentialPairCount(), (Func<int, IDifferentialPair>) (i => this.documentFlattenedAdapter.DM_DifferentialPairs(i))))
+      foreach (IDifferentialPair differentialPair in UDMUtils.GetObjects<IDifferentialPair>(this.documentFlattenedAdapter.DM_DifferentialPairCount(), i => this.documentFlattenedAdapter.DM_DifferentialPairs(i)))
       {
         // Both nets are scanned, so a name on either net adds the pair; if both carry the same
         // name the pair is added to that class twice.
@@ -37,7 +37,7 @@ public class DifferentialPairClassAdaptersCollector : ObjectClassAdaptersCollect
       }
     }
     this.SortObjectClassAdapters<DifferentialPairClassAdapter>(diffPairClasses);
-    return (IReadOnlyList<DifferentialPairClassAdapter>) diffPairClasses;
+    return diffPairClasses;
   }
 
   private void CollectDifferentialPairClassAdaptersFromNet(
@@ -69,12 +69,12 @@ public class DifferentialPairClassAdaptersCollector : ObjectClassAdaptersCollect
   {
     // Class lookup ignores case, so names differing only in case merge into the first created
     // class.
-    DifferentialPairClassAdapter diffPair = diffPairClasses.Find((Predicate<DifferentialPairClassAdapter>) (diffPairClassItem => string.Equals(diffPairClassItem.Name, diffPairClassName, StringComparison.OrdinalIgnoreCase)));
-    if (diffPair == null)
+    DifferentialPairClassAdapter diffPairClass = diffPairClasses.Find(diffPairClassItem => string.Equals(diffPairClassItem.Name, diffPairClassName, StringComparison.OrdinalIgnoreCase));
+    if (diffPairClass == null)
     {
-      diffPair = new DifferentialPairClassAdapter(Layer3Id.Create(), diffPairClassName, this.documentFlattenedAdapter);
-      diffPairClasses.Add(diffPair);
+      diffPairClass = new DifferentialPairClassAdapter(Layer3Id.Create(), diffPairClassName, this.documentFlattenedAdapter);
+      diffPairClasses.Add(diffPairClass);
     }
-    return diffPair;
+    return diffPairClass;
   }
 }

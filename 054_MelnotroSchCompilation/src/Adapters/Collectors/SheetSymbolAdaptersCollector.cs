@@ -77,15 +77,15 @@ public class SheetSymbolAdaptersCollector
           foreach (SheetSymbol sheetSymbol in sheetSymbols)
           {
             ProjectStructure projectStructure = this.projectAdapter.ProjectStructure;
-            List<Layer2Id> schematicIds = projectStructure.GetSchematicIdsOfSheetSymbol(((IdentifiableObject)sheetSymbol).Id).ToList<Layer2Id>();
+            List<Layer2Id> schematicIds = projectStructure.GetSchematicIdsOfSheetSymbol(sheetSymbol.Id).ToList<Layer2Id>();
             string designator = sheetSymbol.GetDesignator();
             RepeatsNames repeatsNames = RepeatsNames.Create(designator);
-            List<string> names = ((MultipleNames)repeatsNames).GetNames().ToList<string>();
+            List<string> names = repeatsNames.GetNames().ToList<string>();
             // For a repeated symbol, channel names come from ChannelsNames and are used to descend
             // the hierarchy, while names keep the repeat names; the loop indexes both by the same
             // position, so both lists must have at least names.Count entries.
-            List<string> channelNames = ((MultipleNames)repeatsNames).IsRepeat ? ((MultipleNames)ChannelsNames.Create(designator, ((IdentifiableObject)sheetSymbol).Id, projectStructure.GetSchematicEntry(schematicIds.FirstOrDefault<Layer2Id>()))).GetNames().ToList<string>() : names;
-            HierarchyObjId hierarchyObjId = new HierarchyObjId(((IdentifiableObject)sheetSymbol).Id, hierarchyPath);
+            List<string> channelNames = repeatsNames.IsRepeat ? ChannelsNames.Create(designator, sheetSymbol.Id, projectStructure.GetSchematicEntry(schematicIds.FirstOrDefault<Layer2Id>())).GetNames().ToList<string>() : names;
+            HierarchyObjId hierarchyObjId = new HierarchyObjId(sheetSymbol.Id, hierarchyPath);
             for (int index = 0; index < names.Count; ++index)
             {
               string sheetSymbolFullDesignator = ConnectionSignalUtils.GetSheetSymbolFullDesignator(sheetSymbol, index, hierarchyPath, this.hierarchies, projectOptions);
@@ -96,10 +96,10 @@ public class SheetSymbolAdaptersCollector
               {
                 return this.documentsProvider(id, hierDown);
               }).ToList<DocumentAdapter>();
-              SheetSymbolAdapter sheetSymbolAdapter = new SheetSymbolAdapter(Layer3Id.Create(), sheetSymbol, hierarchyPath, names[index], sheetSymbolFullDesignator, documents, ((MultipleNames)repeatsNames).IsRepeat, this.documentsProvider);
+              SheetSymbolAdapter sheetSymbolAdapter = new SheetSymbolAdapter(Layer3Id.Create(), sheetSymbol, hierarchyPath, names[index], sheetSymbolFullDesignator, documents, repeatsNames.IsRepeat, this.documentsProvider);
               // The provider may return null for a child document, so null entries are skipped
               // when linking the parent symbol.
-              documents.ForEach((System.Action<DocumentAdapter>)(doc => doc?.AddParentSheetSymbol(sheetSymbolAdapter)));
+              documents.ForEach(doc => doc?.AddParentSheetSymbol(sheetSymbolAdapter));
               // The channel index completes the key, so channels of one repeated symbol at one
               // path stay distinct.
               this.sheetSymbolAdapters.Add(new ChannelHierarchyObjId(hierarchyObjId, index), sheetSymbolAdapter);

@@ -114,7 +114,7 @@ namespace Melnotro.Sch.Compilation.Adapters.PropertiesDataModel
                 if (!directiveAdapter.DirectiveObject.IsPlacedOnlyOnSingleConnectionLink(schematicData.GetConnectionLink))
                     continue;
 
-                return ((Core.Design.SchematicObject)directiveAdapter.DirectiveObject).SchData?.GetOwner() as SCHInterfaces.IParameterSet;
+                return directiveAdapter.DirectiveObject.SchData?.GetOwner() as SCHInterfaces.IParameterSet;
             }
 
             return null;
@@ -206,8 +206,7 @@ namespace Melnotro.Sch.Compilation.Adapters.PropertiesDataModel
                 {
                     var connectionLink = objOccurrence.Value as ConnectionLink;
                     // File paths are compared ignoring case.
-                    bool result = connectionLink != null && connectionLink.GetSchematicFilePath().Equals(schFilePath, StringComparison.OrdinalIgnoreCase);
-                    return result;
+                    return connectionLink != null && connectionLink.GetSchematicFilePath().Equals(schFilePath, StringComparison.OrdinalIgnoreCase);
                 });
             }
 

@@ -27,7 +27,7 @@ namespace Melnotro.Sch.Compilation.Adapters.PropertiesDataModel
                 var schematicData = directiveAdapter.OwnerDocument.Schematic;
                 if (directiveAdapter.DirectiveObject.IsPlacedOnlyOnSingleConnectionLink(schematicData.GetConnectionLink))
                 {
-                    parameterSet = ((Core.Design.SchematicObject)directiveAdapter.DirectiveObject).SchData?.GetOwner() as Rt_Schematic.ISch_ParameterSet;
+                    parameterSet = directiveAdapter.DirectiveObject.SchData?.GetOwner() as Rt_Schematic.ISch_ParameterSet;
                 }
             }
 

@@ -66,7 +66,7 @@ namespace Melnotro.Sch.Compilation.Compiler.NetColors
                                         // Wire connections are keyed by the object's unique id.
                                         // Connection links are keyed by each connection id as a
                                         // string, so one link can colour several ids.
-                                        netColors[((IdentifiableObject)objectInfo.Value).GetUniqueId()] = netColor;
+                                        netColors[objectInfo.Value.GetUniqueId()] = netColor;
                                         break;
 
                                     case Rt_Schematic.TObjectId.eSchWireConnection:

@@ -19,7 +19,7 @@ namespace Melnotro.Sch.Compilation.Compiler.Plugins
             var projectOptions = input.ProjectOptions;
             if (!projectOptions.AreAutoCrossReferencesUndefined()) return true;
             var originalProject = input.Project;
-            var container = (ProjectContainer)input.ProjectContainer;
+            var container = input.ProjectContainer;
             // Becomes 1 when the project already has cross references, otherwise 0.
             var autoCrossReferencesToUse = Convert.ToInt32(ProjectUtils.IsCrossRefAddedToProject(originalProject));
             container.ProjectOptions = projectOptions.UpdateAutoCrossReferences(autoCrossReferencesToUse);

@@ -21,7 +21,7 @@ namespace Melnotro.Sch.Compilation.Compiler.Plugins
             var project = input.Project;
             var hierarchies = input.Hierarchies;
             var projectOptions = input.ProjectOptions;
-            var container = (ProjectContainer)input.ProjectContainer;
+            var container = input.ProjectContainer;
             // The mappings are taken for this project version.
             var uniqueIdMappingsMap = container.TakeUniqueIdMappingsMap(project.Version);
 

@@ -165,7 +165,7 @@ namespace Melnotro.Sch.Compilation.Compiler.PluginsUtils
                         if (variation.PartDefinition != null)
                         {
                             fixedVariation.PartDefinition = PartDefinitionUtils.ReplicateUsingVariation(
-                                (Part)variation.PartDefinition,
+                                variation.PartDefinition,
                                 fixedVariation,
                                 fixedProjectVariant
                             );
