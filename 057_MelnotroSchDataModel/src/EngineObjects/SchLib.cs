@@ -102,8 +102,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
         public ISchComponent GetState_CurrentSchComponent()
         {
-            ISchComponent state_CurrentSchComponent = GetCurrentComponent();
-            return state_CurrentSchComponent;
+            return GetCurrentComponent();
         }
 
         ISch_Component ISch_Lib.GetState_CurrentSchComponent()
@@ -1106,8 +1105,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
         public ISch_Component GetState_SchComponentByLibRef(string libRef)
         {
-            ISch_Component schComponent = GetState_ComponentByLibRef(libRef ?? string.Empty) as ISch_Component;
-            return schComponent;
+            return GetState_ComponentByLibRef(libRef ?? string.Empty) as ISch_Component;
         }
 
         public bool LinkDocumentToReleaseVault(string parameters, ref string errorMsg)

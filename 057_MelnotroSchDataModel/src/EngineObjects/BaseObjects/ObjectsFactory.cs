@@ -69,8 +69,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.BaseObjects
 
         public ISch_BasicContainer? GetGlobalCopy(TObjectId objectId, TUnitSystem unitSystem, TExtendedObjectId extendedObjectId = 0)
         {
-            var copy = GetGlobalCopyInternal(objectId, unitSystem, extendedObjectId) as ISch_BasicContainer;
-            return copy;
+            return GetGlobalCopyInternal(objectId, unitSystem, extendedObjectId) as ISch_BasicContainer;
         }
 
         public ISch_BasicContainer CreateObjectById(TObjectId objectId, TExtendedObjectId extendedObjectId = 0)
