@@ -34,14 +34,14 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private static int CompareObjectsForSave(SCHInterfaces.IBasicContainer left, SCHInterfaces.IBasicContainer right)
 		{
-			int binCodeForObject = SchDataUtils.GetBinaryCodeForObjectId(left.GetState_ObjectId());
-			int binCodeForObject2 = SchDataUtils.GetBinaryCodeForObjectId(right.GetState_ObjectId());
+			int leftBinCode = SchDataUtils.GetBinaryCodeForObjectId(left.GetState_ObjectId());
+			int rightBinCode = SchDataUtils.GetBinaryCodeForObjectId(right.GetState_ObjectId());
 			int result;
 			// With codes 230 and 10, the result is 220 and the first object sorts after the
 			// second, whatever the owner indexes are.
-			if (binCodeForObject > 225 || binCodeForObject2 > 225)
+			if (leftBinCode > 225 || rightBinCode > 225)
 			{
-				result = binCodeForObject - binCodeForObject2;
+				result = leftBinCode - rightBinCode;
 			}
 			else
 			{
@@ -98,36 +98,36 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		protected virtual void CopyFieldObjectsTo(SchBasicContainer container)
 		{
-			List<SchBasicContainer> list = new List<SchBasicContainer>();
-			this.GetFieldObjects(list);
-			List<SchBasicContainer> list2 = new List<SchBasicContainer>();
-			container.GetFieldObjects(list2);
-			if (list.Count == list2.Count)
+			List<SchBasicContainer> fieldObjects = new List<SchBasicContainer>();
+			this.GetFieldObjects(fieldObjects);
+			List<SchBasicContainer> targetFieldObjects = new List<SchBasicContainer>();
+			container.GetFieldObjects(targetFieldObjects);
+			if (fieldObjects.Count == targetFieldObjects.Count)
 			{
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < fieldObjects.Count; i++)
 				{
-					SchBasicContainer schBasicContainer = list[i];
-					SchBasicContainer schBasicContainer2 = list2[i];
+					SchBasicContainer fieldObject = fieldObjects[i];
+					SchBasicContainer targetFieldObject = targetFieldObjects[i];
 					// The counterpart's handle is destroyed before the copy overwrites it.
-					if (schBasicContainer2.HandleNeeded())
+					if (targetFieldObject.HandleNeeded())
 					{
-						schBasicContainer2.DestroyHandle();
+						targetFieldObject.DestroyHandle();
 					}
-					schBasicContainer.CopyTo_SetOriginal(schBasicContainer2);
+					fieldObject.CopyTo_SetOriginal(targetFieldObject);
 				}
 			}
 		}
 
 		protected virtual void RestoreFieldObjectsFromCopy(SchBasicContainer container)
 		{
-			List<SchBasicContainer> list = new List<SchBasicContainer>();
-			container.GetFieldObjects(list);
-			foreach (SchBasicContainer schBasicContainer in list)
+			List<SchBasicContainer> fieldObjects = new List<SchBasicContainer>();
+			container.GetFieldObjects(fieldObjects);
+			foreach (SchBasicContainer fieldObject in fieldObjects)
 			{
-				SchBasicContainer schBasicContainer2 = schBasicContainer.GetState_Original() as SchBasicContainer;
-				if (schBasicContainer2 != null)
+				SchBasicContainer original = fieldObject.GetState_Original() as SchBasicContainer;
+				if (original != null)
 				{
-					schBasicContainer2.RestoreFromCopy(schBasicContainer);
+					original.RestoreFromCopy(fieldObject);
 				}
 			}
 		}
@@ -565,8 +565,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private void RestoreContainedObjectFromCopy(SchBasicContainer copyContainer)
 		{
-			int num = this.DataObject.Count();
-			for (int i = 0; i < num; i++)
+			int childCount = this.DataObject.Count();
+			for (int i = 0; i < childCount; i++)
 			{
 				RT_SchDataModel.ISchDataObject childDataObject = this.DataObject.GetAt(i);
 				SchBasicContainer ownerByDataObject = this.GetOwnerByDataObject(childDataObject);
@@ -574,11 +574,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			}
 
 			List<ValueTuple<SCHInterfaces.IBasicContainer, bool>> list = new List<ValueTuple<SCHInterfaces.IBasicContainer, bool>>();
-			num = copyContainer.DataObject.Count();
-			for (int j = 0; j < num; j++)
+			childCount = copyContainer.DataObject.Count();
+			for (int j = 0; j < childCount; j++)
 			{
-				RT_SchDataModel.ISchDataObject childDataObject2 = copyContainer.DataObject.GetAt(j);
-				SchBasicContainer copyChild = this.GetOwnerByDataObject(childDataObject2);
+				RT_SchDataModel.ISchDataObject copyChildDataObject = copyContainer.DataObject.GetAt(j);
+				SchBasicContainer copyChild = this.GetOwnerByDataObject(copyChildDataObject);
 				this.RestoreContainedObjects(copyChild, list);
 			}
 
@@ -637,19 +637,19 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		private void CopyTo_KeepOriginal(SchBasicContainer container)
 		{
 			RT_SchDataModel.ISchDataObject originalContainer = container.DataObject.GetOriginalContainer();
-			List<SchBasicContainer> list = new List<SchBasicContainer>();
-			container.GetFieldObjects(list);
-			List<SchBasicContainer> list2 = new List<SchBasicContainer>();
-			foreach (SchBasicContainer schBasicContainer in list)
+			List<SchBasicContainer> fieldObjects = new List<SchBasicContainer>();
+			container.GetFieldObjects(fieldObjects);
+			List<SchBasicContainer> originals = new List<SchBasicContainer>();
+			foreach (SchBasicContainer fieldObject in fieldObjects)
 			{
-				list2.Add((SchBasicContainer)schBasicContainer.GetState_Original());
+				originals.Add((SchBasicContainer)fieldObject.GetState_Original());
 			}
 
 			this.CopyTo_ForgetOriginal(container);
 			container.DataObject.SetOriginalContainer(originalContainer);
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < fieldObjects.Count; i++)
 			{
-				list[i].SetOriginal(list2[i]);
+				fieldObjects[i].SetOriginal(originals[i]);
 			}
 		}
 
@@ -691,14 +691,14 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			{
 				return false;
 			}
-			SchContainer container2 = this.Container;
-			bool flag = container == container2;
-			while (!flag && container2 != null)
+			SchContainer ancestor = this.Container;
+			bool isContained = container == ancestor;
+			while (!isContained && ancestor != null)
 			{
-				container2 = container2.Container;
-				flag = (container == container2);
+				ancestor = ancestor.Container;
+				isContained = (container == ancestor);
 			}
-			return flag;
+			return isContained;
 		}
 
 		public bool ContainsAsFieldObject(SCHInterfaces.IBasicContainer container)
@@ -753,12 +753,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			}
 			// The owner index is this object's position, the last item just added. It must be read
 			// before any child is appended.
-			int num = oldObjectsList.GetCount_ISafeInterfaceList() - 1;
+			int ownerIndex = oldObjectsList.GetCount_ISafeInterfaceList() - 1;
 			List<SchBasicContainer> childrenForSave = this.GetChildrenForSave();
 			childrenForSave.Sort(new Comparison<SchBasicContainer>(SchBasicContainer.CompareObjectsForSave));
 			foreach (SchBasicContainer schBasicContainer in childrenForSave)
 			{
-				schBasicContainer.SetState_OwnerIndexForSave(num);
+				schBasicContainer.SetState_OwnerIndexForSave(ownerIndex);
 				schBasicContainer.SetState_OwnerIndexForSaveAdditionalList(false);
 				if (!RtSchematicExt.AdditionalObjectsSet.Contains(schBasicContainer.GetState_ObjectId()))
 				{
@@ -777,15 +777,15 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		protected virtual List<SchBasicContainer> GetChildrenForSave()
 		{
-			List<SchBasicContainer> list = new List<SchBasicContainer>();
-			int num = 0;
+			List<SchBasicContainer> children = new List<SchBasicContainer>();
+			int saveIndex = 0;
 			foreach (SchBasicContainer schBasicContainer in new SchIterator(this.DataObject, TLookupDepth.eOnlyChildren))
 			{
-				list.Add(schBasicContainer);
-				schBasicContainer.SetState_OwnerIndexForSave(num);
-				num++;
+				children.Add(schBasicContainer);
+				schBasicContainer.SetState_OwnerIndexForSave(saveIndex);
+				saveIndex++;
 			}
-			return list;
+			return children;
 		}
 
 		/// <summary>
@@ -799,10 +799,10 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			{
 				this.SetState_IndexInSheetForSave(this.Container.IndexOfObject(this));
 			}
-			int num = list.GetCount_ISafeInterfaceList() - 1;
+			int ownerIndex = list.GetCount_ISafeInterfaceList() - 1;
 			foreach (SchBasicContainer schBasicContainer in new SchIterator(this.DataObject, TLookupDepth.eOnlyChildren))
 			{
-				schBasicContainer.SetState_OwnerIndexForSave(num);
+				schBasicContainer.SetState_OwnerIndexForSave(ownerIndex);
 				schBasicContainer.SetState_OwnerIndexForSaveAdditionalList(true);
 				schBasicContainer.AddAllToListForSave_Additional(list);
 			}
@@ -851,8 +851,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             // Ids are copied only over the shared prefix of the two child lists. They are copied
             // only where a pair has the same object id and owner save index. A source that is not
             // a SchBasicContainer makes basicContainer null here.
-            int num = Math.Min(ObjectsCount(), basicContainer.ObjectsCount());
-            for (int i = 0; i < num; i++)
+            int sharedCount = Math.Min(ObjectsCount(), basicContainer.ObjectsCount());
+            for (int i = 0; i < sharedCount; i++)
             {
                 SchContainedObject currentObject = GetObject(i);
                 SchContainedObject sourceObject = basicContainer.GetObject(i);
@@ -895,15 +895,15 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private void CopyTo_TransferOriginal(SchBasicContainer container)
 		{
-			List<SchBasicContainer> list = new List<SchBasicContainer>();
-			List<SchBasicContainer> list2 = new List<SchBasicContainer>();
-			this.GetFieldObjects(list);
-			container.GetFieldObjects(list2);
+			List<SchBasicContainer> fieldObjects = new List<SchBasicContainer>();
+			List<SchBasicContainer> targetFieldObjects = new List<SchBasicContainer>();
+			this.GetFieldObjects(fieldObjects);
+			container.GetFieldObjects(targetFieldObjects);
 			this.CopyTo_ForgetOriginal(container);
 			container.DataObject.SetOriginalContainer(this.DataObject.GetOriginalContainer());
-			for (int i = 0; i < list2.Count; i++)
+			for (int i = 0; i < targetFieldObjects.Count; i++)
 			{
-				list2[i].DataObject.SetOriginalContainer(list[i].DataObject.GetOriginalContainer());
+				targetFieldObjects[i].DataObject.SetOriginalContainer(fieldObjects[i].DataObject.GetOriginalContainer());
 			}
 		}
 
@@ -912,8 +912,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			// Any existing children of the target are freed first, so the copy replaces them
 			// rather than appending.
 			container.FreeAllContainedObjects();
-			int num = this.DataObject.Count();
-			for (int i = 0; i < num; i++)
+			int childCount = this.DataObject.Count();
+			for (int i = 0; i < childCount; i++)
 			{
 				RT_SchDataModel.ISchDataObject childDataObject = this.DataObject.GetAt(i);
 				SchBasicContainer ownerByDataObject = this.GetOwnerByDataObject(childDataObject);
@@ -944,8 +944,8 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
 		private void ClearContainedObjectsOriginal()
 		{
-			int num = this.DataObject.Count();
-			for (int i = 0; i < num; i++)
+			int childCount = this.DataObject.Count();
+			for (int i = 0; i < childCount; i++)
 			{
 				RT_SchDataModel.ISchDataObject childDataObject = this.DataObject.GetAt(i);
 				this.GetOwnerByDataObject(childDataObject).ClearOriginal();

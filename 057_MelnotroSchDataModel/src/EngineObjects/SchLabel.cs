@@ -408,45 +408,45 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         public string GetState_SuperScriptDisplayString()
         {
             string superscriptString = GetState_SuperscriptString();
-            int num = superscriptString.IndexOf(", ", StringComparison.OrdinalIgnoreCase);
+            int separatorIndex = superscriptString.IndexOf(", ", StringComparison.OrdinalIgnoreCase);
 
-            string value;
-            string value2 = null;
-            if (num < 0)
+            string firstItem;
+            string secondItem = null;
+            if (separatorIndex < 0)
             {
-                value = superscriptString;
-                value2 = string.Empty;
+                firstItem = superscriptString;
+                secondItem = string.Empty;
             }
             else
             {
-                value = superscriptString.Substring(0, num);
+                firstItem = superscriptString.Substring(0, separatorIndex);
                 // The tail starts one character after the comma, so it keeps the leading space;
                 // for example, " B, C". The second item is only tested for being non-empty, so the
                 // space is harmless.
-                superscriptString = superscriptString.Substring(num + 1);
+                superscriptString = superscriptString.Substring(separatorIndex + 1);
 
                 if (!string.IsNullOrEmpty(superscriptString))
                 {
-                    num = superscriptString.IndexOf(", ", StringComparison.OrdinalIgnoreCase);
-                    if (num < 0)
+                    separatorIndex = superscriptString.IndexOf(", ", StringComparison.OrdinalIgnoreCase);
+                    if (separatorIndex < 0)
                     {
-                        value2 = superscriptString;
+                        secondItem = superscriptString;
                     }
                     else
                     {
-                        value2 = superscriptString.Substring(0, num);
+                        secondItem = superscriptString.Substring(0, separatorIndex);
                     }
                 }
             }
 
-            string text = string.Empty;
-            if (!string.IsNullOrEmpty(value))
+            string displayString = string.Empty;
+            if (!string.IsNullOrEmpty(firstItem))
             {
-                text = value;
-                if (!string.IsNullOrEmpty(value2) && !string.IsNullOrEmpty(text)) text += ", ...";
+                displayString = firstItem;
+                if (!string.IsNullOrEmpty(secondItem) && !string.IsNullOrEmpty(displayString)) displayString += ", ...";
             }
 
-            return text;
+            return displayString;
         }
 
         #endregion

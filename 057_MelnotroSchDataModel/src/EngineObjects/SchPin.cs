@@ -151,15 +151,15 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         private static void ParseSwapIdPartAndSwapIdPartPin(string text, out string swapIdPart, out string swapIdPartPin)
         {
             text = text ?? string.Empty;
-            int num = text.IndexOf("|&|", StringComparison.Ordinal);
-            if (num == -1)
+            int separatorIndex = text.IndexOf("|&|", StringComparison.Ordinal);
+            if (separatorIndex == -1)
             {
                 swapIdPart = text;
                 swapIdPartPin = string.Empty;
                 return;
             }
-            swapIdPart = text.Substring(0, num);
-            swapIdPartPin = text.Substring(num + "|&|".Length);
+            swapIdPart = text.Substring(0, separatorIndex);
+            swapIdPartPin = text.Substring(separatorIndex + "|&|".Length);
         }
 
         /// <summary>
@@ -180,19 +180,19 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             // The position mode is read before the custom values, because the custom margin,
             // rotation and anchor are applied only when the mode, possibly set just above, is
             // Custom.
-            bool num = ParameterUtils.Process(parameters, "PinName_PositionMode", delegate(string v)
+            bool changed = ParameterUtils.Process(parameters, "PinName_PositionMode", delegate(string v)
             {
                 // Any text other than the exact, case-sensitive "Default" selects Custom mode.
                 SetState_Name_PositionMode(string.Equals("Default", v, StringComparison.Ordinal) ? TPinItemMode.ePinItemMode_Default : TPinItemMode.ePinItemMode_Custom);
             });
             if (GetState_Name_PositionMode() == TPinItemMode.ePinItemMode_Custom)
             {
-                num |= ParameterUtils.Process(parameters, "PinName_CustomPosition_Margin", SetState_Name_CustomPosition_Margin);
-                num |= ParameterUtils.Process(parameters, "PinName_CustomPosition_RotationRelative", delegate(int v)
+                changed |= ParameterUtils.Process(parameters, "PinName_CustomPosition_Margin", SetState_Name_CustomPosition_Margin);
+                changed |= ParameterUtils.Process(parameters, "PinName_CustomPosition_RotationRelative", delegate(int v)
                 {
                     SetState_Name_CustomPosition_RotationRelative((TRotationBy90)v);
                 });
-                num |= ParameterUtils.Process(parameters, "PinName_CustomPosition_RotationAnchor", delegate(int v)
+                changed |= ParameterUtils.Process(parameters, "PinName_CustomPosition_RotationAnchor", delegate(int v)
                 {
                     // An anchor of -1 means no value, and the current anchor is kept.
                     if (v != -1)
@@ -203,34 +203,34 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             }
             // The font mode is processed the same way. The custom font and color are only taken in
             // Custom mode.
-            num |= ParameterUtils.Process(parameters, "PinName_FontMode", delegate(string v)
+            changed |= ParameterUtils.Process(parameters, "PinName_FontMode", delegate(string v)
             {
                 SetState_Name_FontMode(string.Equals("Default", v, StringComparison.Ordinal) ? TPinItemMode.ePinItemMode_Default : TPinItemMode.ePinItemMode_Custom);
             });
             if (GetState_Name_FontMode() == TPinItemMode.ePinItemMode_Custom)
             {
-                num |= ParameterUtils.Process(parameters, "PinName_CustomFontID", SetState_Name_CustomFontID);
-                num |= ParameterUtils.Process(parameters, "PinName_CustomColor", SetState_Name_CustomColor);
+                changed |= ParameterUtils.Process(parameters, "PinName_CustomFontID", SetState_Name_CustomFontID);
+                changed |= ParameterUtils.Process(parameters, "PinName_CustomColor", SetState_Name_CustomColor);
             }
-            return num;
+            return changed;
         }
 
         private bool SetFromParametersAutoDesignatorDisplay(Dictionary<string, string> parameters)
         {
             // Same ordering rule as the name display: the mode is applied first, then the custom
             // values only in Custom mode.
-            bool num = ParameterUtils.Process(parameters, "PinDesignator_PositionMode", delegate(string v)
+            bool changed = ParameterUtils.Process(parameters, "PinDesignator_PositionMode", delegate(string v)
             {
                 SetState_Designator_PositionMode(string.Equals("Default", v, StringComparison.Ordinal) ? TPinItemMode.ePinItemMode_Default : TPinItemMode.ePinItemMode_Custom);
             });
             if (GetState_Designator_PositionMode() == TPinItemMode.ePinItemMode_Custom)
             {
-                num |= ParameterUtils.Process(parameters, "PinDesignator_CustomPosition_Margin", SetState_Designator_CustomPosition_Margin);
-                num |= ParameterUtils.Process(parameters, "PinDesignator_CustomPosition_RotationRelative", delegate(int v)
+                changed |= ParameterUtils.Process(parameters, "PinDesignator_CustomPosition_Margin", SetState_Designator_CustomPosition_Margin);
+                changed |= ParameterUtils.Process(parameters, "PinDesignator_CustomPosition_RotationRelative", delegate(int v)
                 {
                     SetState_Designator_CustomPosition_RotationRelative((TRotationBy90)v);
                 });
-                num |= ParameterUtils.Process(parameters, "PinDesignator_CustomPosition_RotationAnchor", delegate(int v)
+                changed |= ParameterUtils.Process(parameters, "PinDesignator_CustomPosition_RotationAnchor", delegate(int v)
                 {
                     if (v != -1)
                     {
@@ -238,16 +238,16 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                     }
                 });
             }
-            num |= ParameterUtils.Process(parameters, "PinDesignator_FontMode", delegate(string v)
+            changed |= ParameterUtils.Process(parameters, "PinDesignator_FontMode", delegate(string v)
             {
                 SetState_Designator_FontMode(string.Equals("Default", v, StringComparison.Ordinal) ? TPinItemMode.ePinItemMode_Default : TPinItemMode.ePinItemMode_Custom);
             });
             if (GetState_Designator_FontMode() == TPinItemMode.ePinItemMode_Custom)
             {
-                num |= ParameterUtils.Process(parameters, "PinDesignator_CustomFontID", SetState_Designator_CustomFontID);
-                num |= ParameterUtils.Process(parameters, "PinDesignator_CustomColor", SetState_Designator_CustomColor);
+                changed |= ParameterUtils.Process(parameters, "PinDesignator_CustomFontID", SetState_Designator_CustomFontID);
+                changed |= ParameterUtils.Process(parameters, "PinDesignator_CustomColor", SetState_Designator_CustomColor);
             }
-            return num;
+            return changed;
         }
 
 
@@ -532,13 +532,13 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         private string FullDesignatorInternal(bool usePadDesignator = false)
         {
             ISchComponent schComponent = OwnerComponent();
-            string text = ((schComponent != null) ? schComponent.FullPartDesignator(GetState_OwnerPartId()) : string.Empty);
-            string text2 = (usePadDesignator ? GetState_PadDesignator() : DataObject.GetDesignator());
-            if (text.Length != 0)
+            string partDesignator = ((schComponent != null) ? schComponent.FullPartDesignator(GetState_OwnerPartId()) : string.Empty);
+            string pinDesignator = (usePadDesignator ? GetState_PadDesignator() : DataObject.GetDesignator());
+            if (partDesignator.Length != 0)
             {
-                return string.Format("{0}{1}{2}", text, '-', text2);
+                return string.Format("{0}{1}{2}", partDesignator, '-', pinDesignator);
             }
-            return text2;
+            return pinDesignator;
         }
 
         public bool IsBusPin()
@@ -896,11 +896,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             value = value ?? string.Empty;
             // Find/replace text is "designator\x01name". Text with no separator is ignored and
             // changes nothing. Only the first separator splits, so the name may keep later ones.
-            int num = value.IndexOf('\x0001');
-            if (num != -1)
+            int separatorIndex = value.IndexOf('\x0001');
+            if (separatorIndex != -1)
             {
-                SetState_Designator(value.Substring(0, num));
-                SetState_Name(value.Substring(num + 1));
+                SetState_Designator(value.Substring(0, separatorIndex));
+                SetState_Name(value.Substring(separatorIndex + 1));
             }
         }
 
@@ -991,12 +991,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             }
             // Orientation holds 0..3 quarter turns, and both inputs are in that range, so one
             // subtraction of 4 is enough to wrap. Example: 3 + 2 = 5 becomes 1.
-            int num = (int)DataObject.GetOrientation() + (int)rotateBy;
-            if (num > 3)
+            int orientation = (int)DataObject.GetOrientation() + (int)rotateBy;
+            if (orientation > 3)
             {
-                num -= 4;
+                orientation -= 4;
             }
-            DataObject.SetOrientation((TRotationBy90)num);
+            DataObject.SetOrientation((TRotationBy90)orientation);
             // The location is rotated about the given center, not about the pin, so a group
             // rotation moves the pin as well as turning it.
             TLocation location = GeometryUtils.RotateLocation(center, rotateBy, GetState_Location());
@@ -1007,7 +1007,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
         {
             // Bus pins use the small bus line width as their half-thickness, and other pins use
             // 100000. The 200000 added on every side below is a fixed pick margin around the pin.
-            int num = (IsBusPin() ? Consts.BusLineWidthArrayC[TSize.eSmall] : 100000);
+            int halfThickness = (IsBusPin() ? Consts.BusLineWidthArrayC[TSize.eSmall] : 100000);
             TLocation state_Location = GetState_Location();
             // The rectangle spans from the location along the pin direction by the pin length.
             // Example for 0 degrees at (0,0) with length 300000 and a non-bus pin: Left -200000,
@@ -1018,32 +1018,32 @@ namespace Melnotro.Sch.DataModel.EngineObjects
                     return new TCoordRect
                     {
                         Left = state_Location.X - 200000,
-                        Bottom = state_Location.Y - num - 200000,
+                        Bottom = state_Location.Y - halfThickness - 200000,
                         Right = state_Location.X + DataObject.GetPinLength() + 200000,
-                        Top = state_Location.Y + num + 200000
+                        Top = state_Location.Y + halfThickness + 200000
                     };
                 case TRotationBy90.eRotation90:
                     return new TCoordRect
                     {
-                        Left = state_Location.X - num - 200000,
+                        Left = state_Location.X - halfThickness - 200000,
                         Bottom = state_Location.Y - 200000,
-                        Right = state_Location.X + num + 200000,
+                        Right = state_Location.X + halfThickness + 200000,
                         Top = state_Location.Y + DataObject.GetPinLength() + 200000
                     };
                 case TRotationBy90.eRotation180:
                     return new TCoordRect
                     {
                         Left = state_Location.X - DataObject.GetPinLength() - 200000,
-                        Bottom = state_Location.Y - num - 200000,
+                        Bottom = state_Location.Y - halfThickness - 200000,
                         Right = state_Location.X + 200000,
-                        Top = state_Location.Y + num + 200000
+                        Top = state_Location.Y + halfThickness + 200000
                     };
                 case TRotationBy90.eRotation270:
                     return new TCoordRect
                     {
-                        Left = state_Location.X - num - 200000,
+                        Left = state_Location.X - halfThickness - 200000,
                         Bottom = state_Location.Y - DataObject.GetPinLength() - 200000,
-                        Right = state_Location.X + num + 200000,
+                        Right = state_Location.X + halfThickness + 200000,
                         Top = state_Location.Y + 200000
                     };
                 default:
@@ -1097,12 +1097,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             incStringB = incStringB ?? string.Empty;
             // Designator and name are incremented separately, the designator by the first step
             // string and the name by the second.
-            string text = DataObject.GetDesignator();
-            RtUtilEx.GeneralStringInc(ref text, incStringA, removeLeadingZero);
-            DataObject.SetDesignator(text);
-            string text2 = DataObject.GetName();
-            RtUtilEx.GeneralStringInc(ref text2, incStringB, removeLeadingZero);
-            DataObject.SetName(text2);
+            string designator = DataObject.GetDesignator();
+            RtUtilEx.GeneralStringInc(ref designator, incStringA, removeLeadingZero);
+            DataObject.SetDesignator(designator);
+            string name = DataObject.GetName();
+            RtUtilEx.GeneralStringInc(ref name, incStringB, removeLeadingZero);
+            DataObject.SetName(name);
         }
 
         public override void AddAllToListForSave(ISafeInterfaceList oldObjectsList, ISafeInterfaceList newObjectsList)

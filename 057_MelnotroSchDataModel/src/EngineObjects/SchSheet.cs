@@ -97,9 +97,9 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		{
 			// Components are updated before the sheet flag, so each component takes the new
 			// setting directly rather than reading it back from the sheet.
-			foreach (ISchComponent objects in SchIterator.GetObjects<ISchComponent>(DataObject, TLookupDepth.eLookupDataModel, TObjectId.eSchComponent))
+			foreach (ISchComponent component in SchIterator.GetObjects<ISchComponent>(DataObject, TLookupDepth.eLookupDataModel, TObjectId.eSchComponent))
 			{
-				objects.SetState_ShowHiddenPins(value);
+				component.SetState_ShowHiddenPins(value);
 			}
 			DataObject.SetShowHiddenPins(value);
 		}
@@ -147,15 +147,15 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 				{
 					continue;
 				}
-				string text = Consts.cSystemParameterNames[tSystemParameterKind];
-				ISchParameter schParameter = GetState_ParameterByName(text);
+				string parameterName = Consts.cSystemParameterNames[tSystemParameterKind];
+				ISchParameter schParameter = GetState_ParameterByName(parameterName);
 				// A missing system parameter is created as not rule-editable. Both new and
 				// existing ones are forced hidden.
 				if (schParameter == null)
 				{
 					schParameter = SchParameter.Create();
 					AddContainedObject(schParameter);
-					schParameter.SetState_Name(text);
+					schParameter.SetState_Name(parameterName);
 					schParameter.SetState_ReadOnlyState(TParameter_ReadOnlyState.eParameter_ReadOnlyState_NotRuleEditable);
 				}
 				schParameter.SetState_IsHidden(value: true);
@@ -170,42 +170,42 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private void RemoveDuplicatedSystemParameters()
 		{
-			List<ISchParameter> list = SchIterator.GetObjects<ISchParameter>(DataObject, TLookupDepth.eLookupDataModel, TObjectId.eSchParameter).Where((ISchParameter p) => p.GetState_IsSystemParameter() && !p.GetState_IsRule()).ToList();
-			if (list.Count < 2)
+			List<ISchParameter> systemParameters = SchIterator.GetObjects<ISchParameter>(DataObject, TLookupDepth.eLookupDataModel, TObjectId.eSchParameter).Where((ISchParameter p) => p.GetState_IsSystemParameter() && !p.GetState_IsRule()).ToList();
+			if (systemParameters.Count < 2)
 			{
 				return;
 			}
 			// The sort places equal names side by side, so duplicates only need comparing with
 			// their neighbour.
-			list.Sort(ParameterSort);
-			int num = 1;
-			List<ISchParameter> list2 = new List<ISchParameter>();
-			for (int i = 0; i < list.Count - 1; i++)
+			systemParameters.Sort(ParameterSort);
+			int nameSuffix = 1;
+			List<ISchParameter> duplicates = new List<ISchParameter>();
+			for (int i = 0; i < systemParameters.Count - 1; i++)
 			{
-				ISchParameter schParameter = list[i];
-				ISchParameter schParameter2 = list[i + 1];
-				if (string.Equals(schParameter.GetState_Name(), schParameter2.GetState_Name(), StringComparison.OrdinalIgnoreCase))
+				ISchParameter parameter = systemParameters[i];
+				ISchParameter nextParameter = systemParameters[i + 1];
+				if (string.Equals(parameter.GetState_Name(), nextParameter.GetState_Name(), StringComparison.OrdinalIgnoreCase))
 				{
-					string text = schParameter.GetState_Text();
-					string text2 = schParameter2.GetState_Text();
-					if (string.Equals(text, text2, StringComparison.OrdinalIgnoreCase) || string.IsNullOrEmpty(text2) || text2 == "*")
+					string parameterText = parameter.GetState_Text();
+					string nextText = nextParameter.GetState_Text();
+					if (string.Equals(parameterText, nextText, StringComparison.OrdinalIgnoreCase) || string.IsNullOrEmpty(nextText) || nextText == "*")
 					{
 						// Removal waits until the loop ends, so the list being walked stays
 						// unchanged.
-						list2.Add(schParameter2);
+						duplicates.Add(nextParameter);
 						continue;
 					}
-					schParameter2.SetState_Name($"{schParameter2.GetState_Name()}_{num}");
-					num++;
+					nextParameter.SetState_Name($"{nextParameter.GetState_Name()}_{nameSuffix}");
+					nameSuffix++;
 				}
 				else
 				{
-					num = 1;
+					nameSuffix = 1;
 				}
 			}
-			foreach (ISchParameter item in list2)
+			foreach (ISchParameter duplicate in duplicates)
 			{
-				RemoveParameter(item);
+				RemoveParameter(duplicate);
 			}
 		}
 
@@ -216,12 +216,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private int ParameterSort(ISchParameter p1, ISchParameter p2)
 		{
-			int num = string.Compare(p1.GetState_Name(), p2.GetState_Name(), StringComparison.OrdinalIgnoreCase);
-			if (num == 0)
+			int order = string.Compare(p1.GetState_Name(), p2.GetState_Name(), StringComparison.OrdinalIgnoreCase);
+			if (order == 0)
 			{
-				num = string.Compare(p2.GetState_Text(), p1.GetState_Text(), StringComparison.OrdinalIgnoreCase);
+				order = string.Compare(p2.GetState_Text(), p1.GetState_Text(), StringComparison.OrdinalIgnoreCase);
 			}
-			return num;
+			return order;
 		}
 
 		public string ConnectionPopupString(TLocation location)
@@ -229,23 +229,23 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			SchDataPreferences instance = SchDataPreferences.Instance;
 			// Wire connections are searched before bus connections. A point covered by both
 			// reports the wire junction.
-			string text = ConnectionPopupString(GetState_WireConnections(), location, isWire: true, instance);
-			if (text == null)
+			string popupString = ConnectionPopupString(GetState_WireConnections(), location, isWire: true, instance);
+			if (popupString == null)
 			{
-				text = ConnectionPopupString(GetState_BusConnections(), location, isWire: false, instance);
+				popupString = ConnectionPopupString(GetState_BusConnections(), location, isWire: false, instance);
 			}
-			return text ?? string.Empty;
+			return popupString ?? string.Empty;
 		}
 
 		private string ConnectionPopupString(IConnectionsArray connections, TLocation location, bool isWire, SchDataPreferences settings)
 		{
-			foreach (IConnection item in ListUtils.GetObjects<IConnection>(connections.GetState_ConnectionsCount(), connections.GetState_Connection))
+			foreach (IConnection connection in ListUtils.GetObjects<IConnection>(connections.GetState_ConnectionsCount(), connections.GetState_Connection))
 			{
 				// Only connections joining three or more objects count as junctions for hover
 				// text.
-				if (item.GetState_ObjectsCount() >= 3 && IsLocationInsideConnectionRect(location, item, isWire, settings))
+				if (connection.GetState_ObjectsCount() >= 3 && IsLocationInsideConnectionRect(location, connection, isWire, settings))
 				{
-					return PopupString(item, isWire, settings);
+					return PopupString(connection, isWire, settings);
 				}
 			}
 			return null;
@@ -253,20 +253,20 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
 		private string PopupString(IConnection connection, bool isWire, SchDataPreferences settings)
 		{
-			bool flag = connection.GetState_IsManualJunction();
-			if (flag && !settings.GetManualJunctionsDisplay())
+			bool isManualJunction = connection.GetState_IsManualJunction();
+			if (isManualJunction && !settings.GetManualJunctionsDisplay())
 			{
 				return "Manual Junction - Connection status not displayed";
 			}
-			if (!flag && isWire && !settings.GetWireAutoJunctionsDisplay())
+			if (!isManualJunction && isWire && !settings.GetWireAutoJunctionsDisplay())
 			{
 				return "Wire connection - Junction not displayed";
 			}
-			if (!flag && !isWire && !settings.GetBusAutoJunctionsDisplay())
+			if (!isManualJunction && !isWire && !settings.GetBusAutoJunctionsDisplay())
 			{
 				return "Bus connection - Junction not displayed";
 			}
-			if (!flag)
+			if (!isManualJunction)
 			{
 				return "Compiler Generated Junction";
 			}
@@ -281,22 +281,22 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private bool IsLocationInsideConnectionRect(TLocation location, IConnection connection, bool isWire, SchDataPreferences settings)
 		{
-			int num;
+			int halfJunctionSize;
 			if (isWire)
 			{
-				num = (connection.GetState_IsManualJunction() ? Rt_Schematic.Consts.cHalfJunctionSizeArray[settings.GetManualJunctionsSize()] : Rt_Schematic.Consts.cHalfJunctionSizeArray[settings.GetWireAutoJunctionsSize()]);
+				halfJunctionSize = (connection.GetState_IsManualJunction() ? Rt_Schematic.Consts.cHalfJunctionSizeArray[settings.GetManualJunctionsSize()] : Rt_Schematic.Consts.cHalfJunctionSizeArray[settings.GetWireAutoJunctionsSize()]);
 			}
 			else
 			{
-				num = Rt_Schematic.Consts.cHalfJunctionSizeArray[settings.GetBusAutoJunctionsSize()];
+				halfJunctionSize = Rt_Schematic.Consts.cHalfJunctionSizeArray[settings.GetBusAutoJunctionsSize()];
 			}
 			TLocation state_Location = connection.GetState_Location();
 			TCoordRect rect = new TCoordRect
 			{
-				Left = state_Location.X - num,
-				Bottom = state_Location.Y - num,
-				Right = state_Location.X + num,
-				Top = state_Location.Y + num
+				Left = state_Location.X - halfJunctionSize,
+				Bottom = state_Location.Y - halfJunctionSize,
+				Right = state_Location.X + halfJunctionSize,
+				Top = state_Location.Y + halfJunctionSize
 			};
 			return GeometryUtils.LocationInsideRect(location, rect);
 		}
@@ -308,11 +308,11 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
 		public void RemoveUnlockedJunctions()
 		{
-			foreach (IJunction objects in SchIterator.GetObjects<IJunction>(DataObject, TLookupDepth.eLookupDataModel, TObjectId.eJunction))
+			foreach (IJunction junction in SchIterator.GetObjects<IJunction>(DataObject, TLookupDepth.eLookupDataModel, TObjectId.eJunction))
 			{
-				if (!objects.GetState_Locked())
+				if (!junction.GetState_Locked())
 				{
-					RemoveContainedObject(objects);
+					RemoveContainedObject(junction);
 				}
 			}
 		}
@@ -348,35 +348,35 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 				TObjectId.ePort, TObjectId.ePin, TObjectId.eWire, TObjectId.eBusEntry, TObjectId.eNote, TObjectId.eBus, TObjectId.eNoERC, TObjectId.eSymbol, TObjectId.eSignalHarness, TObjectId.eHarnessEntry,
 				TObjectId.ePowerObject, TObjectId.eImage, TObjectId.ePolyline, TObjectId.eParameterSet, TObjectId.eBlanket, TObjectId.eCollapsedHarnessEntriesFolder
 			};
-			LocationRec item = default(LocationRec);
-			List<LocationRec> list = new List<LocationRec>();
-			List<SchLocation> list2 = new List<SchLocation>();
-			List<IPolygon> list3 = new List<IPolygon>();
+			LocationRec entry = default(LocationRec);
+			List<LocationRec> openEnds = new List<LocationRec>();
+			List<SchLocation> endpointLocations = new List<SchLocation>();
+			List<IPolygon> outlines = new List<IPolygon>();
 			IHotSpotArray hotSpotArray = HotSpotArrayFactory.Instance.CreateHotSpotArray();
 			SchIterator schIterator = new SchIterator(DataObject, TLookupDepth.eLookupSubstructures, new TObjectSet(primitivesIds));
 			schIterator.AddFilter_CurrentPartPrimitives();
 			schIterator.AddFilter_CurrentDisplayModePrimitives();
-			foreach (IGraphicalObject objects2 in schIterator.GetObjects<IGraphicalObject>())
+			foreach (IGraphicalObject graphicalObject in schIterator.GetObjects<IGraphicalObject>())
 			{
-				bool state_EnableDraw = objects2.GetState_EnableDraw();
-				bool flag = false;
-				bool flag2 = false;
-				switch (objects2.GetState_ObjectId())
+				bool state_EnableDraw = graphicalObject.GetState_EnableDraw();
+				bool trackObject = false;
+				bool checkAgainstOutlines = false;
+				switch (graphicalObject.GetState_ObjectId())
 				{
 				case TObjectId.ePin:
 					// Pins are the only objects tracked per object (SchObj). The pin filter near
 					// the end depends on this.
-					flag = true;
+					trackObject = true;
 					// Pins, power objects, wires, ports and harness items are the only kinds
 					// checked against the outline shapes below.
-					flag2 = true;
+					checkAgainstOutlines = true;
 					break;
 				case TObjectId.ePowerObject:
 				case TObjectId.eWire:
 				case TObjectId.ePort:
 				case TObjectId.eSignalHarness:
 				case TObjectId.eHarnessEntry:
-					flag2 = true;
+					checkAgainstOutlines = true;
 					break;
 				case TObjectId.ePolyline:
 				case TObjectId.eParameterSet:
@@ -384,25 +384,25 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 				case TObjectId.eCollapsedHarnessEntriesFolder:
 					// Outline shapes are collected only for the on-segment test. Clearing the draw
 					// flag keeps their own hot spots out of the open-end list.
-					list3.Add(objects2 as IPolygon);
+					outlines.Add(graphicalObject as IPolygon);
 					state_EnableDraw = false;
 					break;
 				}
 				// Hidden objects and compilation-masked objects add no hot spots.
-				if (!state_EnableDraw || objects2.GetState_CompilationMasked())
+				if (!state_EnableDraw || graphicalObject.GetState_CompilationMasked())
 				{
 					continue;
 				}
 				hotSpotArray.Reset();
-				hotSpotArray.AddObjectHotSpots(objects2);
-				foreach (SchLocation item2 in ListUtils.GetObjects<SchLocation>(hotSpotArray.GetState_Count(), hotSpotArray.GetState_HotSpot))
+				hotSpotArray.AddObjectHotSpots(graphicalObject);
+				foreach (SchLocation hotSpot in ListUtils.GetObjects<SchLocation>(hotSpotArray.GetState_Count(), hotSpotArray.GetState_HotSpot))
 				{
-					item.Location = item2;
-					item.SchObj = (flag ? objects2 : null);
-					list.Add(item);
-					if (flag2)
+					entry.Location = hotSpot;
+					entry.SchObj = (trackObject ? graphicalObject : null);
+					openEnds.Add(entry);
+					if (checkAgainstOutlines)
 					{
-						list2.Add(item2);
+						endpointLocations.Add(hotSpot);
 					}
 				}
 			}
@@ -410,96 +410,96 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			// the searches return wrong indices.
 			Comparer<LocationRec> comparer = Comparer<LocationRec>.Create(delegate(LocationRec a, LocationRec b)
 			{
-				int num = a.Location.Y - b.Location.Y;
-				if (num == 0)
+				int difference = a.Location.Y - b.Location.Y;
+				if (difference == 0)
 				{
-					num = a.Location.X - b.Location.X;
+					difference = a.Location.X - b.Location.X;
 				}
-				return num;
+				return difference;
 			});
-			list.Sort(comparer);
-			bool flag3 = false;
+			openEnds.Sort(comparer);
+			bool inDuplicateGroup = false;
 			// Walking backwards, a location shared by two or more hot spots is treated as
-			// connected. The repeated copies are dropped as they match, and flag3 then drops the
+			// connected. The repeated copies are dropped as they match, and inDuplicateGroup then drops the
 			// remaining copy of the group on the next step.
-			for (int num2 = list.Count - 1; num2 > 0; num2--)
+			for (int index = openEnds.Count - 1; index > 0; index--)
 			{
-				SchLocation location = list[num2 - 1].Location;
-				SchLocation location2 = list[num2].Location;
-				if (location.X == location2.X && location.Y == location2.Y)
+				SchLocation previousLocation = openEnds[index - 1].Location;
+				SchLocation currentLocation = openEnds[index].Location;
+				if (previousLocation.X == currentLocation.X && previousLocation.Y == currentLocation.Y)
 				{
-					list.RemoveAt(num2);
-					flag3 = true;
+					openEnds.RemoveAt(index);
+					inDuplicateGroup = true;
 				}
-				else if (flag3)
+				else if (inDuplicateGroup)
 				{
-					list.RemoveAt(num2);
-					flag3 = false;
+					openEnds.RemoveAt(index);
+					inDuplicateGroup = false;
 				}
 			}
-			for (int num2 = list.Count - 1; num2 >= 0; num2--)
+			for (int index = openEnds.Count - 1; index >= 0; index--)
 			{
-				SchLocation location3 = list[num2].Location;
-				IConnection connection = wireConnections.GetConnectionAt(location3);
-				connection = connection ?? busConnections.GetConnectionAt(location3);
+				SchLocation location = openEnds[index].Location;
+				IConnection connection = wireConnections.GetConnectionAt(location);
+				connection = connection ?? busConnections.GetConnectionAt(location);
 				// A location on a wire or bus connection that joins more than one object is
 				// connected, not open.
 				if (connection != null && connection.GetState_ObjectsCount() > 1)
 				{
-					list.RemoveAt(num2);
+					openEnds.RemoveAt(index);
 				}
 			}
-			if (list2.Count > 0 && list3.Count > 0)
+			if (endpointLocations.Count > 0 && outlines.Count > 0)
 			{
 				// The tolerance comes from a table indexed by the sheet's unit system.
-				int num = Rt_Schematic.Consts.cSchInternalTolerance[GetState_UnitSystem()];
-				foreach (SchLocation item3 in list2)
+				int tolerance = Rt_Schematic.Consts.cSchInternalTolerance[GetState_UnitSystem()];
+				foreach (SchLocation endpoint in endpointLocations)
 				{
-					item.Location = item3;
-					foreach (IPolygon item4 in list3)
+					entry.Location = endpoint;
+					foreach (IPolygon outline in outlines)
 					{
 						// An endpoint lying on an outline segment counts as attached, so its open
 						// entry is removed. Each endpoint removes at most one entry.
-						if (item4.GetState_HitSegment(item3, num) > 0)
+						if (outline.GetState_HitSegment(endpoint, tolerance) > 0)
 						{
-							int num2 = list.BinarySearch(item, comparer);
-							if (num2 < 0)
+							int foundIndex = openEnds.BinarySearch(entry, comparer);
+							if (foundIndex < 0)
 							{
 								break;
 							}
-							list.RemoveAt(num2);
+							openEnds.RemoveAt(foundIndex);
 							break;
 						}
 					}
 				}
 			}
-			Dictionary<IGraphicalObject, bool> dictionary = new Dictionary<IGraphicalObject, bool>();
-			foreach (LocationRec item5 in list)
+			Dictionary<IGraphicalObject, bool> pinHasSeveralOpenEnds = new Dictionary<IGraphicalObject, bool>();
+			foreach (LocationRec openEnd in openEnds)
 			{
-				IGraphicalObject schObj = item5.SchObj;
+				IGraphicalObject schObj = openEnd.SchObj;
 				if (schObj != null)
 				{
 					// The value ends up false for a pin with exactly one remaining open location,
 					// and true for a pin with two or more.
-					dictionary[schObj] = dictionary.ContainsKey(schObj);
+					pinHasSeveralOpenEnds[schObj] = pinHasSeveralOpenEnds.ContainsKey(schObj);
 				}
 			}
-			for (int num2 = list.Count - 1; num2 >= 0; num2--)
+			for (int index = openEnds.Count - 1; index >= 0; index--)
 			{
-				IGraphicalObject schObj2 = list[num2].SchObj;
+				IGraphicalObject pinObject = openEnds[index].SchObj;
 				// Pins left with exactly one open location are removed. Non-pin entries have a
 				// null SchObj and stay.
-				if (schObj2 != null && dictionary.TryGetValue(schObj2, out var value) && !value)
+				if (pinObject != null && pinHasSeveralOpenEnds.TryGetValue(pinObject, out var hasSeveralOpenEnds) && !hasSeveralOpenEnds)
 				{
-					list.RemoveAt(num2);
+					openEnds.RemoveAt(index);
 				}
 			}
 			// Marks the array as computed rather than default before it is refilled.
 			locationArray.SetState_Default(false);
 			{
-				foreach (LocationRec item6 in list)
+				foreach (LocationRec openEnd in openEnds)
 				{
-					locationArray.AddLocation(item6.Location);
+					locationArray.AddLocation(openEnd.Location);
 				}
 				return locationArray;
 			}
@@ -584,30 +584,30 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			base.AddAllToListForSave(oldObjectsList, newObjectsList);
 			// The position of this sheet in the old-objects list becomes the owner index of the
 			// generated junctions.
-			int num = -1;
-			int num2 = 0;
-			while (num == -1)
+			int ownerIndex = -1;
+			int index = 0;
+			while (ownerIndex == -1)
 			{
-				if (oldObjectsList.Get_ISafeInterfaceList(num2) == this)
+				if (oldObjectsList.Get_ISafeInterfaceList(index) == this)
 				{
-					num = num2;
+					ownerIndex = index;
 				}
-				num2++;
+				index++;
 			}
-			if (num == -1)
+			if (ownerIndex == -1)
 			{
 				return;
 			}
 			IConnectionsArray state_WireConnections = GetState_WireConnections();
-			foreach (IConnection item in ListUtils.GetObjects<IConnection>(state_WireConnections.GetState_ConnectionsCount(), state_WireConnections.GetState_Connection))
+			foreach (IConnection connection in ListUtils.GetObjects<IConnection>(state_WireConnections.GetState_ConnectionsCount(), state_WireConnections.GetState_Connection))
 			{
 				// Automatic wire connections joining more than three objects are written out as
 				// unlocked junction objects owned by this sheet.
-				if (!item.GetState_IsManualJunction() && item.GetState_ObjectsCount() > 3)
+				if (!connection.GetState_IsManualJunction() && connection.GetState_ObjectsCount() > 3)
 				{
 					SchJunction schJunction = SchJunction.Create(null);
-					schJunction.SetState_Location(item.GetState_Location());
-					schJunction.SetState_OwnerIndexForSave(num);
+					schJunction.SetState_Location(connection.GetState_Location());
+					schJunction.SetState_OwnerIndexForSave(ownerIndex);
 					schJunction.SetState_Locked(value: false);
 					oldObjectsList.Add_ISafeInterfaceList(schJunction);
 				}
@@ -616,7 +616,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 
 		protected override bool SetFromParameters(Dictionary<string, string> parameters)
 		{
-			bool num = base.SetFromParameters(parameters);
+			bool changed = base.SetFromParameters(parameters);
 			// A font description that resolves to no font id (zero or less) leaves the system font
 			// unchanged.
 			Action<string> action = delegate(string val)
@@ -629,7 +629,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 			};
 			// Bitwise OR is used rather than ||, so every parameter is processed even after one
 			// reports a change. The result is true if any of them applied.
-			return num | ParameterUtils.ProcessEnum<TSheetDocumentBorderStyle>(parameters, "DocumentBorderStyle", SetState_DocumentBorderStyle) | ParameterUtils.ProcessEnum<TSheetStyle>(parameters, "SheetStyle", SetState_SheetStyle) | ParameterUtils.ProcessEnum<TSheetOrientation>(parameters, "WorkspaceOrientation", SetState_WorkspaceOrientation) | ParameterUtils.Process(parameters, "UseCustomSheet", SetState_UseCustomSheet, GetState_UseCustomSheet) | ParameterUtils.Process(parameters, "CustomX", SetState_CustomX) | ParameterUtils.Process(parameters, "CustomY", SetState_CustomY) | ParameterUtils.Process(parameters, "CustomXZones", SetState_CustomXZones) | ParameterUtils.Process(parameters, "CustomYZones", SetState_CustomYZones) | ParameterUtils.Process(parameters, "CustomMarginWidth", SetState_CustomMarginWidth) | ParameterUtils.Process(parameters, "ShowTemplateGraphics", SetState_ShowTemplateGraphics, GetState_ShowTemplateGraphics) | ParameterUtils.Process(parameters, "TemplateFileName", SetState_TemplateFileName) | ParameterUtils.Process(parameters, "BorderOn", SetState_BorderOn, GetState_BorderOn) | ParameterUtils.Process(parameters, "ReferenceZonesOn", SetState_ReferenceZonesOn, GetState_ReferenceZonesOn) | ParameterUtils.Process(parameters, "TitleBlockOn", SetState_TitleBlockOn, GetState_TitleBlockOn) | ParameterUtils.Process(parameters, "SheetNumberSpaceSize", SetState_SheetNumberSpaceSize) | ParameterUtils.Process(parameters, "Color", SetState_Color) | ParameterUtils.Process(parameters, "AreaColor", SetState_AreaColor) | ParameterUtils.Process(parameters, "SnapGridOn", SetState_SnapGridOn, GetState_SnapGridOn) | ParameterUtils.Process(parameters, "SnapGridSize", SetState_SnapGridSize) | ParameterUtils.Process(parameters, "VisibleGridOn", SetState_VisibleGridOn, GetState_VisibleGridOn) | ParameterUtils.Process(parameters, "VisibleGridSize", SetState_VisibleGridSize) | ParameterUtils.Process(parameters, "HotSpotGridOn", SetState_HotSpotGridOn, GetState_HotspotGridOn) | ParameterUtils.Process(parameters, "HotSpotGridSize", SetState_HotSpotGridSize) | ParameterUtils.Process(parameters, "SystemFont", action);
+			return changed | ParameterUtils.ProcessEnum<TSheetDocumentBorderStyle>(parameters, "DocumentBorderStyle", SetState_DocumentBorderStyle) | ParameterUtils.ProcessEnum<TSheetStyle>(parameters, "SheetStyle", SetState_SheetStyle) | ParameterUtils.ProcessEnum<TSheetOrientation>(parameters, "WorkspaceOrientation", SetState_WorkspaceOrientation) | ParameterUtils.Process(parameters, "UseCustomSheet", SetState_UseCustomSheet, GetState_UseCustomSheet) | ParameterUtils.Process(parameters, "CustomX", SetState_CustomX) | ParameterUtils.Process(parameters, "CustomY", SetState_CustomY) | ParameterUtils.Process(parameters, "CustomXZones", SetState_CustomXZones) | ParameterUtils.Process(parameters, "CustomYZones", SetState_CustomYZones) | ParameterUtils.Process(parameters, "CustomMarginWidth", SetState_CustomMarginWidth) | ParameterUtils.Process(parameters, "ShowTemplateGraphics", SetState_ShowTemplateGraphics, GetState_ShowTemplateGraphics) | ParameterUtils.Process(parameters, "TemplateFileName", SetState_TemplateFileName) | ParameterUtils.Process(parameters, "BorderOn", SetState_BorderOn, GetState_BorderOn) | ParameterUtils.Process(parameters, "ReferenceZonesOn", SetState_ReferenceZonesOn, GetState_ReferenceZonesOn) | ParameterUtils.Process(parameters, "TitleBlockOn", SetState_TitleBlockOn, GetState_TitleBlockOn) | ParameterUtils.Process(parameters, "SheetNumberSpaceSize", SetState_SheetNumberSpaceSize) | ParameterUtils.Process(parameters, "Color", SetState_Color) | ParameterUtils.Process(parameters, "AreaColor", SetState_AreaColor) | ParameterUtils.Process(parameters, "SnapGridOn", SetState_SnapGridOn, GetState_SnapGridOn) | ParameterUtils.Process(parameters, "SnapGridSize", SetState_SnapGridSize) | ParameterUtils.Process(parameters, "VisibleGridOn", SetState_VisibleGridOn, GetState_VisibleGridOn) | ParameterUtils.Process(parameters, "VisibleGridSize", SetState_VisibleGridSize) | ParameterUtils.Process(parameters, "HotSpotGridOn", SetState_HotSpotGridOn, GetState_HotspotGridOn) | ParameterUtils.Process(parameters, "HotSpotGridSize", SetState_HotSpotGridSize) | ParameterUtils.Process(parameters, "SystemFont", action);
 		}
 
 		public override void PostProcess_Import_FromUser(IClient client)
@@ -650,23 +650,23 @@ namespace Melnotro.Sch.DataModel.EngineObjects
 		/// </summary>
 		private void PostProcess_Import_FromUser_Internal()
 		{
-			int num = 650000000;
-			int num2 = 1000000;
-			if (GetState_CustomX() > num)
+			int maxCustomSize = 650000000;
+			int minCustomSize = 1000000;
+			if (GetState_CustomX() > maxCustomSize)
 			{
-				SetState_CustomX(num);
+				SetState_CustomX(maxCustomSize);
 			}
-			if (GetState_CustomX() < num2)
+			if (GetState_CustomX() < minCustomSize)
 			{
-				SetState_CustomX(num2);
+				SetState_CustomX(minCustomSize);
 			}
-			if (GetState_CustomY() > num)
+			if (GetState_CustomY() > maxCustomSize)
 			{
-				SetState_CustomY(num);
+				SetState_CustomY(maxCustomSize);
 			}
-			if (GetState_CustomY() < num2)
+			if (GetState_CustomY() < minCustomSize)
 			{
-				SetState_CustomY(num2);
+				SetState_CustomY(minCustomSize);
 			}
 		}
 

@@ -55,7 +55,7 @@ namespace Melnotro.Sch.DataModel.FileFormats
 		/// </summary>
 		private static bool IsCylelorBinarySchematicFileV40(string fileName)
 		{
-			string text;
+			string header;
 			using (FileStream f = FileHelper.FileAccessSafe(() => new FileStream(fileName, FileMode.Open, FileAccess.Read), true))
 			{
 				// If the file could not be opened, the helper gives null, and that is treated as
@@ -64,16 +64,16 @@ namespace Melnotro.Sch.DataModel.FileFormats
 				{
 					return false;
 				}
-				int num = Math.Min(255, (int)f.Length);
-				byte[] array = new byte[num];
-				num = f.Read(array, 0, num);
-				if (num == 0)
+				int byteCount = Math.Min(255, (int)f.Length);
+				byte[] buffer = new byte[byteCount];
+				byteCount = f.Read(buffer, 0, byteCount);
+				if (byteCount == 0)
 				{
 					return false;
 				}
-				text = Encoding.ASCII.GetString(array);
+				header = Encoding.ASCII.GetString(buffer);
 			}
-			return LineContainsWords(text, new[]
+			return LineContainsWords(header, new[]
 			{
 				"Binary",
 				"Schematic"
@@ -131,20 +131,20 @@ namespace Melnotro.Sch.DataModel.FileFormats
 		/// </summary>
 		private static string ReadCylelorAsciiSchematicFileHeader(string fileName)
 		{
-			int num = 200;
-			char[] array = new char[num];
+			int charCount = 200;
+			char[] buffer = new char[charCount];
 			using (StreamReader f = FileHelper.FileAccessSafe(() => File.OpenText(fileName), true))
 			{
-				num = ((f != null) ? f.Read(array, 0, num) : 0);
+				charCount = ((f != null) ? f.Read(buffer, 0, charCount) : 0);
 			}
 			// If there is no CR, IndexOf returns -1, and the result is empty.
-			int num2 = Array.IndexOf<char>(array, '\r');
+			int crIndex = Array.IndexOf<char>(buffer, '\r');
 			// A CR in the last character read, with no LF after it, also gives an empty result.
-			if (num2 < 0 || num2 >= num - 1 || array[num2 + 1] != '\n')
+			if (crIndex < 0 || crIndex >= charCount - 1 || buffer[crIndex + 1] != '\n')
 			{
 				return string.Empty;
 			}
-			return new string(array, 0, num2);
+			return new string(buffer, 0, crIndex);
 		}
 
 		/// <summary>
@@ -172,20 +172,20 @@ namespace Melnotro.Sch.DataModel.FileFormats
 		private static bool IsCylelorAsciiSchematicFileV50(string fileName, out int minorVersion)
 		{
 			minorVersion = 0;
-			string text = ReadCylelorAsciiSchematicFileHeader(fileName);
+			string header = ReadCylelorAsciiSchematicFileHeader(fileName);
 			// The minor version is parsed only when the header matches. A value that fails to
 			// parse leaves it at 0.
-			bool flag = LineContainsWords(text, new[]
+			bool isAsciiV50 = LineContainsWords(header, new[]
 			{
 				"Ascii",
 				"Schematic",
 				"5.0"
 			}, null);
-			if (flag)
+			if (isAsciiV50)
 			{
-				int.TryParse(ParameterUtils.GetParamValueString(text, "MinorVersion"), out minorVersion);
+				int.TryParse(ParameterUtils.GetParamValueString(header, "MinorVersion"), out minorVersion);
 			}
-			return flag;
+			return isAsciiV50;
 		}
 
 		/// <summary>
@@ -408,8 +408,8 @@ namespace Melnotro.Sch.DataModel.FileFormats
 
 		public static TFileKind GetFileKindFromFileName(string fileName)
 		{
-			int num;
-			return GetFileKindFromFileName(fileName, out num);
+			int minorVersion;
+			return GetFileKindFromFileName(fileName, out minorVersion);
 		}
 
 		/// <summary>

@@ -20,13 +20,13 @@ namespace Melnotro.Sch.DataModel.FileFormats
             // because import reads exactly this many entries back.
             int flaggedFontIdCount = fontManager.FlagedFontIdCount();
             argSerializer.Export_ShortInt(flaggedFontIdCount, "FontIdCount");
-            int num = 1;
+            int exportIndex = 1;
             int fontCount = fontManager.GetFontCount();
             for (int i = 1; i <= fontCount; i++)
             {
                 if (fontManager.GetSaveFlag(i))
                 {
-                    string exportPrefix = num.ToString();
+                    string exportPrefix = exportIndex.ToString();
                     argSerializer.Export_ShortInt(fontManager.GetSize(i), "Size" + exportPrefix);
                     argSerializer.Export_ShortInt(fontManager.GetRotation(i), "Rotation" + exportPrefix);
                     argSerializer.Export_Boolean(fontManager.GetUnderLine(i), "Underline" + exportPrefix);
@@ -34,7 +34,7 @@ namespace Melnotro.Sch.DataModel.FileFormats
                     argSerializer.Export_Boolean(fontManager.GetBold(i), "Bold" + exportPrefix);
                     argSerializer.Export_Boolean(fontManager.GetStrikeOut(i), "StrikeOut" + exportPrefix);
                     argSerializer.Export_String(fontManager.GetFontName(i), "FontName" + exportPrefix);
-                    num++;
+                    exportIndex++;
                 }
             }
         }
@@ -50,11 +50,11 @@ namespace Melnotro.Sch.DataModel.FileFormats
             // The translator is reset before any entry is read, so indexes that the file never
             // defines do not keep a mapping from an earlier load.
             fontManager.ResetFontIdTranslator(fontIdTranslator);
-            int num = 0;
+            int storedFontCount = 0;
             // If the count is missing or zero, the loop does not run and the translator stays
             // empty.
-            argSerializer.Import_ShortInt(ref num, "FontIdCount");
-            for (int i = 1; i <= num; i++)
+            argSerializer.Import_ShortInt(ref storedFontCount, "FontIdCount");
+            for (int i = 1; i <= storedFontCount; i++)
             {
                 string importPrefix = i.ToString();
                 int size = 0;
@@ -88,13 +88,13 @@ namespace Melnotro.Sch.DataModel.FileFormats
         /// </summary>
         private void ImportAlternatePinFunctions(ISchDataPinFunctions functions, ISchDataSerializer serializer, string functionCountArgument, string functionArgument)
         {
-            int argValue = 0;
-            serializer.Import_ASCIIOnlyLongInt(ref argValue, functionCountArgument);
-            for (int i = 1; i <= argValue; i++)
+            int functionCount = 0;
+            serializer.Import_ASCIIOnlyLongInt(ref functionCount, functionCountArgument);
+            for (int i = 1; i <= functionCount; i++)
             {
-                string argValue2 = string.Empty;
-                serializer.Import_ASCIIOnlyString(ref argValue2, functionArgument + i);
-                functions.AddFunction(argValue2);
+                string function = string.Empty;
+                serializer.Import_ASCIIOnlyString(ref function, functionArgument + i);
+                functions.AddFunction(function);
             }
         }
 
@@ -125,23 +125,23 @@ namespace Melnotro.Sch.DataModel.FileFormats
             {
                 return;
             }
-            bool argValue = false;
-            serializer.Import_Boolean(ref argValue, "DefaultCrossRefHidden");
+            bool defaultCrossRefHidden = false;
+            serializer.Import_Boolean(ref defaultCrossRefHidden, "DefaultCrossRefHidden");
             if (dataObject is GlobalSchDataPort port)
             {
-                port.SetDefaultCrossRefHidden(argValue);
+                port.SetDefaultCrossRefHidden(defaultCrossRefHidden);
             }
             else if (dataObject is GlobalSchDataSheetEntry sheetEntry)
             {
-                sheetEntry.SetDefaultCrossRefHidden(argValue);
+                sheetEntry.SetDefaultCrossRefHidden(defaultCrossRefHidden);
             }
             else if (dataObject is GlobalSchDataCrossSheetConnector crossSheetConnector)
             {
-                crossSheetConnector.SetDefaultCrossRefHidden(argValue);
+                crossSheetConnector.SetDefaultCrossRefHidden(defaultCrossRefHidden);
             }
             else if (dataObject is GlobalSchDataPower power)
             {
-                power.SetDefaultCrossRefHidden(argValue);
+                power.SetDefaultCrossRefHidden(defaultCrossRefHidden);
             }
         }
 
@@ -153,24 +153,24 @@ namespace Melnotro.Sch.DataModel.FileFormats
             }
             // A global object of a type not matched below still writes false, so import always
             // finds this field for global objects.
-            bool argValue = false;
+            bool defaultCrossRefHidden = false;
             if (dataObject is GlobalSchDataPort port)
             {
-                argValue = port.GetDefaultCrossRefHidden();
+                defaultCrossRefHidden = port.GetDefaultCrossRefHidden();
             }
             else if (dataObject is GlobalSchDataSheetEntry sheetEntry)
             {
-                argValue = sheetEntry.GetDefaultCrossRefHidden();
+                defaultCrossRefHidden = sheetEntry.GetDefaultCrossRefHidden();
             }
             else if (dataObject is GlobalSchDataCrossSheetConnector crossSheetConnector)
             {
-                argValue = crossSheetConnector.GetDefaultCrossRefHidden();
+                defaultCrossRefHidden = crossSheetConnector.GetDefaultCrossRefHidden();
             }
             else if (dataObject is GlobalSchDataPower power)
             {
-                argValue = power.GetDefaultCrossRefHidden();
+                defaultCrossRefHidden = power.GetDefaultCrossRefHidden();
             }
-            serializer.Export_Boolean(argValue, "DefaultCrossRefHidden");
+            serializer.Export_Boolean(defaultCrossRefHidden, "DefaultCrossRefHidden");
         }
 
         /// <summary>

@@ -149,68 +149,68 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void FillExtendedWarehouse()
 		{
-			TRotationBy90[] array = new TRotationBy90[]
+			TRotationBy90[] rotatedOrientations = new TRotationBy90[]
 			{
 				(TRotationBy90)1,
 				(TRotationBy90)2,
 				(TRotationBy90)3
 			};
-			Dictionary<string, Dictionary<TRotationBy90, ISchDataImage>> dictionary = new Dictionary<string, Dictionary<TRotationBy90, ISchDataImage>>();
-			int num = this.baseWarehouse.Count();
-			for (int i = 0; i < num; i++)
+			Dictionary<string, Dictionary<TRotationBy90, ISchDataImage>> imagesByFileName = new Dictionary<string, Dictionary<TRotationBy90, ISchDataImage>>();
+			int objectCount = this.baseWarehouse.Count();
+			for (int i = 0; i < objectCount; i++)
 			{
 				ISchDataImage schDataImage;
                 if ((schDataImage = (this.baseWarehouse.Get(i) as ISchDataImage)) != null && schDataImage.GetEmbedImage())
 				{
 					string key = schDataImage.GetFileName() ?? string.Empty;
 					TRotationBy90 orientation = schDataImage.GetOrientation();
-					Dictionary<TRotationBy90, ISchDataImage> dictionary2;
-					if (!dictionary.TryGetValue(key, out dictionary2))
+					Dictionary<TRotationBy90, ISchDataImage> imagesByOrientation;
+					if (!imagesByFileName.TryGetValue(key, out imagesByOrientation))
 					{
-						dictionary2 = new Dictionary<TRotationBy90, ISchDataImage>();
-						dictionary.Add(key, dictionary2);
+						imagesByOrientation = new Dictionary<TRotationBy90, ISchDataImage>();
+						imagesByFileName.Add(key, imagesByOrientation);
 					}
 					// Only the first image found for each file name and orientation is kept. When
 					// that first image has no data, the file name is dropped entirely, and a later
 					// image with the same name starts a new entry.
-					if (!dictionary2.ContainsKey(orientation))
+					if (!imagesByOrientation.ContainsKey(orientation))
 					{
                         if (schDataImage.DataExists())
 						{
-							dictionary2.Add(orientation, schDataImage);
+							imagesByOrientation.Add(orientation, schDataImage);
 						}
 						else
 						{
-							dictionary.Remove(key);
+							imagesByFileName.Remove(key);
 						}
 					}
 				}
 			}
-			using (Dictionary<string, Dictionary<TRotationBy90, ISchDataImage>>.KeyCollection.Enumerator enumerator = dictionary.Keys.GetEnumerator())
+			using (Dictionary<string, Dictionary<TRotationBy90, ISchDataImage>>.KeyCollection.Enumerator enumerator = imagesByFileName.Keys.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					string text = enumerator.Current;
-					Dictionary<TRotationBy90, ISchDataImage> dictionary3 = dictionary[text];
+					string fileName = enumerator.Current;
+					Dictionary<TRotationBy90, ISchDataImage> imagesByOrientation = imagesByFileName[fileName];
 					ISchDataImage schDataImage;
 					// The unrotated image, or else any other orientation, is stored under the
 					// plain file name; the rotated variants are then added under names that
 					// include their orientation.
-					if (dictionary3.TryGetValue((TRotationBy90)0, out schDataImage))
+					if (imagesByOrientation.TryGetValue((TRotationBy90)0, out schDataImage))
 					{
-						this.AddImageEmbeddedObjectToList(text, schDataImage, this.extendedWarehouse);
+						this.AddImageEmbeddedObjectToList(fileName, schDataImage, this.extendedWarehouse);
 					}
 					else
 					{
-                        this.AddImageEmbeddedObjectToList(text, dictionary3.Values.First(), this.extendedWarehouse);
+                        this.AddImageEmbeddedObjectToList(fileName, imagesByOrientation.Values.First(), this.extendedWarehouse);
 					}
-					TRotationBy90[] array2 = array;
-					for (int j = 0; j < array2.Length; j++)
+					TRotationBy90[] orientations = rotatedOrientations;
+					for (int j = 0; j < orientations.Length; j++)
 					{
-						TRotationBy90 trotationBy = array2[j];
-						if (dictionary3.TryGetValue(trotationBy, out schDataImage))
+						TRotationBy90 rotation = orientations[j];
+						if (imagesByOrientation.TryGetValue(rotation, out schDataImage))
 						{
-							string name = string.Format("FileName={0}|Orientation={1}", text, SchematicUtils.RotationBy90ToString(trotationBy));
+							string name = string.Format("FileName={0}|Orientation={1}", fileName, SchematicUtils.RotationBy90ToString(rotation));
 							this.AddImageEmbeddedObjectToList(name, schDataImage, this.extendedWarehouse);
 						}
 					}
@@ -248,36 +248,36 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void FixDuplicatedLibRefs()
 		{
-			HashSet<string> hashSet = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			HashSet<string> usedLibReferences = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 			// Scans from last to first, so the copy that appears last keeps its LibReference and
 			// the earlier duplicates are renamed.
 			for (int i = this.baseWarehouse.Count() - 1; i >= 0; i--)
 			{
 				ISchDataComponent schDataComponent;
-                if ((schDataComponent = (this.baseWarehouse.Get(i) as ISchDataComponent)) != null && !hashSet.Add(schDataComponent.GetLibReference()))
+                if ((schDataComponent = (this.baseWarehouse.Get(i) as ISchDataComponent)) != null && !usedLibReferences.Add(schDataComponent.GetLibReference()))
 				{
 					string libReference = schDataComponent.GetLibReference();
-					int num = 1;
-					int num2;
+					int suffix = 1;
+					int lastSuffix;
 					// Tries the suffixes _1 through _100; if all of them are taken, the duplicate
 					// keeps its name. Names are compared without regard to case.
 					do
 					{
-						string text = string.Format("{0}_{1}", libReference, num);
-                        if (hashSet.Add(text))
+						string newLibReference = string.Format("{0}_{1}", libReference, suffix);
+                        if (usedLibReferences.Add(newLibReference))
 						{
 							SchDataExporterLibraryV5.Logger.Info("Changing the duplicated Lib-Reference from \"{0}\" to \"{1}\".", new object[]
 							{
 								libReference,
-                        text
+                        newLibReference
 							});
-                        schDataComponent.SetLibReference(text);
+                        schDataComponent.SetLibReference(newLibReference);
 							break;
 						}
-						num2 = num;
-						num = num2 + 1;
+						lastSuffix = suffix;
+						suffix = lastSuffix + 1;
 					}
-					while (num2 < 100);
+					while (lastSuffix < 100);
 				}
 			}
 		}
@@ -287,55 +287,55 @@ namespace Melnotro.Sch.DataModel.ImportExport
 			this.Serializer.StartStream(string.Empty, "FileHeader");
 			try
 			{
-				int num = this.baseWarehouse.Count();
+				int objectCount = this.baseWarehouse.Count();
 				this.Serializer.Export_Instruction(0, "RECORD");
 				this.Serializer.Export_String(this.GetHeader(), "HEADER");
-				this.Serializer.Export_LongInt(num, "Weight");
+				this.Serializer.Export_LongInt(objectCount, "Weight");
 				this.Serializer.Export_LongInt(4, "MinorVersion");
 				this.Serializer.Export_String(this.Library.GetUniqueId(), "UniqueID");
 				this.FileFormat.ExportToFile(this.Serializer, this.Library);
 				// The component count is taken separately because the warehouse Weight covers
 				// every object, not only components.
-				int num2 = 0;
-				for (int i = 0; i < num; i++)
+				int componentCount = 0;
+				for (int i = 0; i < objectCount; i++)
 				{
 					if (this.baseWarehouse.Get(i) is ISchDataComponent)
 					{
-						num2++;
+						componentCount++;
 					}
 				}
-				this.Serializer.Export_LongInt(num2, "CompCount");
-				int num3 = 0;
-				for (int j = 0; j < num; j++)
+				this.Serializer.Export_LongInt(componentCount, "CompCount");
+				int componentIndex = 0;
+				for (int j = 0; j < objectCount; j++)
 				{
 					ISchDataComponent schDataComponent;
                 if ((schDataComponent = (this.baseWarehouse.Get(j) as ISchDataComponent)) != null)
 					{
-						string text = num3.ToString();
-						this.Serializer.Export_DynamicString(schDataComponent.GetLibReference(), "LibRef" + text);
-						this.Serializer.Export_String(schDataComponent.GetComponentDescription(), "CompDescr" + text);
-						this.Serializer.Export_ShortInt(schDataComponent.GetPartCount(), "PartCount" + text);
+						string componentIndexText = componentIndex.ToString();
+						this.Serializer.Export_DynamicString(schDataComponent.GetLibReference(), "LibRef" + componentIndexText);
+						this.Serializer.Export_String(schDataComponent.GetComponentDescription(), "CompDescr" + componentIndexText);
+						this.Serializer.Export_ShortInt(schDataComponent.GetPartCount(), "PartCount" + componentIndexText);
 						// The alias count is written before the aliases, and the aliases are
 						// indexed per component, as in Comp0Alias0.
-						this.Serializer.Export_ShortInt(schDataComponent.GetAliasList().GetCount(), "AliasCount" + text);
+						this.Serializer.Export_ShortInt(schDataComponent.GetAliasList().GetCount(), "AliasCount" + componentIndexText);
 						ISchDataAliasList schDataAliasList = schDataComponent.GetAliasList();
-						int num4 = schDataAliasList.GetCount();
-						for (int k = 0; k < num4; k++)
+						int aliasCount = schDataAliasList.GetCount();
+						for (int k = 0; k < aliasCount; k++)
 						{
-							string text2 = schDataAliasList.GetValue(k);
+							string alias = schDataAliasList.GetValue(k);
 							// Aliases and LibReferences are registered with the key list here; the
 							// data, pin and additional streams look up their section keys by these
 							// same names later.
-							this.componentSectionKeyList.AddKey(text2, 31);
-							this.Serializer.Export_DynamicString(text2, string.Format("{0}{1}{2}{3}", new object[]
+							this.componentSectionKeyList.AddKey(alias, 31);
+							this.Serializer.Export_DynamicString(alias, string.Format("{0}{1}{2}{3}", new object[]
 							{
 								"Comp",
-								text,
+								componentIndexText,
 								"Alias",
 								k
 							}));
 						}
-						num3++;
+						componentIndex++;
                         this.componentSectionKeyList.AddKey(schDataComponent.GetLibReference(), 31);
 					}
 				}
@@ -348,13 +348,13 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void WriteBaseWarehouseData()
 		{
-			int num = this.baseWarehouse.Count();
-			this.InitializeStatus(this.GetStatusCommonString(), num);
+			int objectCount = this.baseWarehouse.Count();
+			this.InitializeStatus(this.GetStatusCommonString(), objectCount);
 			try
 			{
-				int num2 = 0;
-				List<ISchDataPin> list = null;
-				for (int i = 0; i < num; i++)
+				int componentBaseIndex = 0;
+				List<ISchDataPin> componentPins = null;
+				for (int i = 0; i < objectCount; i++)
 				{
 					try
 					{
@@ -367,18 +367,18 @@ namespace Melnotro.Sch.DataModel.ImportExport
 							// Codes above 255 do not fit in one byte, so 254 is written as a
 							// marker followed by the full code in RECORDEX; for example, code 300
 							// is written as 254 and then 300.
-							byte b = (binaryCodeForObject > 255) ? (byte)254 : ((byte)binaryCodeForObject);
+							byte instruction = (binaryCodeForObject > 255) ? (byte)254 : ((byte)binaryCodeForObject);
 							ISchDataComponent schDataComponent;
                 if ((schDataComponent = (schDataContainer as ISchDataComponent)) != null)
 							{
 								// Records the index of the current component so that the owner
 								// indexes of the children that follow are made relative to it.
-								num2 = i;
+								componentBaseIndex = i;
 								this.Serializer.Export_Byte(0, "RECORD");
 								string key = this.componentSectionKeyList.GetKey(schDataComponent.GetLibReference());
 								ISchDataAliasList schDataAliasList = schDataComponent.GetAliasList();
-								int num3 = schDataAliasList.GetCount();
-								for (int j = 0; j < num3; j++)
+								int aliasCount = schDataAliasList.GetCount();
+								for (int j = 0; j < aliasCount; j++)
 								{
 									// Each alias gets its own Redirection stream, and that stream
 									// names the component's LibReference as its target section.
@@ -387,8 +387,8 @@ namespace Melnotro.Sch.DataModel.ImportExport
 									this.Serializer.Export_DynamicString(schDataComponent.GetLibReference(), "SectionName");
 								}
 								this.Serializer.StartStream(key, "Data");
-								this.Serializer.Export_Instruction(b, "RECORD");
-								if (b == 254)
+								this.Serializer.Export_Instruction(instruction, "RECORD");
+								if (instruction == 254)
 								{
 									this.Serializer.Export_InstructionEx(binaryCodeForObject, "RECORDEX");
 								}
@@ -396,9 +396,9 @@ namespace Melnotro.Sch.DataModel.ImportExport
 								// file always holds it in its base orientation.
 								schDataComponent.ResetOrientation();
 								this.FileFormat.ExportToFile(this.Serializer, schDataContainer);
-								list = new List<ISchDataPin>();
-								Tuple<string, List<ISchDataPin>> item = new Tuple<string, List<ISchDataPin>>(schDataComponent.GetLibReference(), list);
-								this.componentPinsList.Add(item);
+								componentPins = new List<ISchDataPin>();
+								Tuple<string, List<ISchDataPin>> componentPinsEntry = new Tuple<string, List<ISchDataPin>>(schDataComponent.GetLibReference(), componentPins);
+								this.componentPinsList.Add(componentPinsEntry);
 							}
 							else
 							{
@@ -406,20 +406,20 @@ namespace Melnotro.Sch.DataModel.ImportExport
 								// serializer except type 4, which keeps the absolute index.
 								if (this.Serializer.GetSerializerType() != TSerializerType.eJSON)
 								{
-									schDataContainer.SetOwnerIndexForSave(schDataContainer.GetOwnerIndexForSave() - num2);
+									schDataContainer.SetOwnerIndexForSave(schDataContainer.GetOwnerIndexForSave() - componentBaseIndex);
 								}
 								ISchDataPin schDataPin;
                 if ((schDataPin = (schDataContainer as ISchDataPin)) != null)
 								{
                     // Pins are collected into the list of the most recent component so that their
                     // extra data can be written later, under that component's section key.
-                    list?.Add(schDataPin);
-									this.Serializer.Export_Instruction(b, "BINARY");
+                    componentPins?.Add(schDataPin);
+									this.Serializer.Export_Instruction(instruction, "BINARY");
 								}
 								else
 								{
-									this.Serializer.Export_Instruction(b, "RECORD");
-									if (b == 254)
+									this.Serializer.Export_Instruction(instruction, "RECORD");
+									if (instruction == 254)
 									{
 										this.Serializer.Export_InstructionEx(binaryCodeForObject, "RECORDEX");
 									}
@@ -480,20 +480,20 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void PrepareAndWritePinsExtendedData()
 		{
-			int num = this.baseWarehouse.Count();
-			this.InitializeStatus(this.GetStatusPinString(), num);
+			int objectCount = this.baseWarehouse.Count();
+			this.InitializeStatus(this.GetStatusPinString(), objectCount);
 			try
 			{
-				List<SchDataEmbeddedObject> list = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list2 = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list3 = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list4 = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list5 = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list6 = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list7 = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list8 = new List<SchDataEmbeddedObject>();
-				List<SchDataEmbeddedObject> list9 = new List<SchDataEmbeddedObject>();
-				for (int i = 0; i < num; i++)
+				List<SchDataEmbeddedObject> fractionalPartsData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> longDescriptionData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> miscData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> customTextDisplayData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> wideTextData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> symbolLineWidthData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> packageLengthData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> propagationDelayData = new List<SchDataEmbeddedObject>();
+				List<SchDataEmbeddedObject> functionData = new List<SchDataEmbeddedObject>();
+				for (int i = 0; i < objectCount; i++)
 				{
 					try
 					{
@@ -507,46 +507,46 @@ namespace Melnotro.Sch.DataModel.ImportExport
 	                                (Tuple<string, List<ISchDataPin>> it) =>
 	                                    string.Equals(it.Item1, schDataComponent.GetLibReference()));
 
-	                            List<ISchDataPin> list10 = tuple?.Item2;
+	                            List<ISchDataPin> componentPins = tuple?.Item2;
 
-							if (list10 != null)
+							if (componentPins != null)
 							{
-								list.Clear();
-								list2.Clear();
-								list3.Clear();
-								list4.Clear();
-								list5.Clear();
-								list6.Clear();
-								list7.Clear();
-								list8.Clear();
-								list9.Clear();
-								int count = list10.Count;
+								fractionalPartsData.Clear();
+								longDescriptionData.Clear();
+								miscData.Clear();
+								customTextDisplayData.Clear();
+								wideTextData.Clear();
+								symbolLineWidthData.Clear();
+								packageLengthData.Clear();
+								propagationDelayData.Clear();
+								functionData.Clear();
+								int count = componentPins.Count;
 								for (int j = 0; j < count; j++)
 								{
-									ISchDataPin pin = list10[j];
-									this.AddPinFractionalPartsData(pin, j, list);
-									this.AddPinLongDescriptionData(pin, j, list2);
-									this.AddPinMiscDataData(pin, j, list3);
-									this.AddPinCustomTextDisplayData(pin, j, list4);
-									this.AddPinWideTextData(pin, j, list5);
-									this.AddPinSymbolLineWidthData(pin, j, list6);
-									this.AddPinPackageLengthData(pin, j, list7);
-									this.AddPinPropagationData(pin, j, list8);
-									this.AddPinFunctionData(pin, j, list9);
+									ISchDataPin pin = componentPins[j];
+									this.AddPinFractionalPartsData(pin, j, fractionalPartsData);
+									this.AddPinLongDescriptionData(pin, j, longDescriptionData);
+									this.AddPinMiscDataData(pin, j, miscData);
+									this.AddPinCustomTextDisplayData(pin, j, customTextDisplayData);
+									this.AddPinWideTextData(pin, j, wideTextData);
+									this.AddPinSymbolLineWidthData(pin, j, symbolLineWidthData);
+									this.AddPinPackageLengthData(pin, j, packageLengthData);
+									this.AddPinPropagationData(pin, j, propagationDelayData);
+									this.AddPinFunctionData(pin, j, functionData);
 								}
-								this.WritePinsExtendedData("PinFrac", schDataComponent, list);
-								this.WritePinsExtendedData("PinDesc", schDataComponent, list2);
-								this.WritePinsExtendedData("PinMiscData", schDataComponent, list3);
-								this.WritePinsExtendedData("PinTextData", schDataComponent, list4);
-								this.WritePinsExtendedData("PinWideText", schDataComponent, list5);
-								this.WritePinsExtendedData("PinSymbolLineWidth", schDataComponent, list6);
-								this.WritePinsExtendedData("PinPackageLength", schDataComponent, list7);
-								this.WritePinsExtendedData("PinPropagationDelay", schDataComponent, list8);
+								this.WritePinsExtendedData("PinFrac", schDataComponent, fractionalPartsData);
+								this.WritePinsExtendedData("PinDesc", schDataComponent, longDescriptionData);
+								this.WritePinsExtendedData("PinMiscData", schDataComponent, miscData);
+								this.WritePinsExtendedData("PinTextData", schDataComponent, customTextDisplayData);
+								this.WritePinsExtendedData("PinWideText", schDataComponent, wideTextData);
+								this.WritePinsExtendedData("PinSymbolLineWidth", schDataComponent, symbolLineWidthData);
+								this.WritePinsExtendedData("PinPackageLength", schDataComponent, packageLengthData);
+								this.WritePinsExtendedData("PinPropagationDelay", schDataComponent, propagationDelayData);
                             // Function data is written only when the feature is on, though it is
                             // still gathered for every pin.
                             if (this.IsCustomNamesForMultifunctionalPinsEnabled())
 								{
-									this.WritePinsExtendedData("PinFunctionData", schDataComponent, list9);
+									this.WritePinsExtendedData("PinFunctionData", schDataComponent, functionData);
 								}
 							}
 						}
@@ -565,22 +565,22 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void AddPinFractionalPartsData(ISchDataPin pin, int index, List<SchDataEmbeddedObject> list)
 		{
-			int num;
-			int num2;
-			int num3;
+			int xFraction;
+			int yFraction;
+			int lengthFraction;
 			// Nothing is added when every fractional part is zero; otherwise the X, Y and length
 			// fractions are each written as a 4-byte int.
-			if (this.PinFitsOnUnit_DXP2004SP1(pin, out num, out num2, out num3))
+			if (this.PinFitsOnUnit_DXP2004SP1(pin, out xFraction, out yFraction, out lengthFraction))
 			{
 				return;
 			}
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				byte[] bytes = BitConverter.GetBytes(num);
+				byte[] bytes = BitConverter.GetBytes(xFraction);
 				memoryStream.Write(bytes, 0, bytes.Length);
-				byte[] bytes2 = BitConverter.GetBytes(num2);
+				byte[] bytes2 = BitConverter.GetBytes(yFraction);
 				memoryStream.Write(bytes2, 0, bytes2.Length);
-				byte[] bytes3 = BitConverter.GetBytes(num3);
+				byte[] bytes3 = BitConverter.GetBytes(lengthFraction);
 				memoryStream.Write(bytes3, 0, bytes3.Length);
 				SchDataEmbeddedObject schDataEmbeddedObject = new SchDataEmbeddedObject();
 				schDataEmbeddedObject.SetData(memoryStream.ToArray());
@@ -591,16 +591,16 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void AddPinLongDescriptionData(ISchDataPin pin, int index, List<SchDataEmbeddedObject> list)
 		{
-			string text = pin.GetDescription() ?? string.Empty;
-			if (text.Length <= 254)
+			string description = pin.GetDescription() ?? string.Empty;
+			if (description.Length <= 254)
 			{
 				return;
 			}
 			// Only the tail past the first 254 characters is stored here, so a 300-character
 			// description yields a 46-character extra entry; 254 or fewer adds nothing.
-			string str = text.Substring(254, text.Length - 254);
+			string descriptionTail = description.Substring(254, description.Length - 254);
 			SchDataEmbeddedObject schDataEmbeddedObject = new SchDataEmbeddedObject();
-			this.WriteStringToDataObject(schDataEmbeddedObject, System.Text.Encoding.ASCII, str);
+			this.WriteStringToDataObject(schDataEmbeddedObject, System.Text.Encoding.ASCII, descriptionTail);
 			schDataEmbeddedObject.SetName(index.ToString());
 			list.Add(schDataEmbeddedObject);
 		}
@@ -771,19 +771,19 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void WriteAdditionalWarehouseData()
 		{
-			int num = this.additionalWarehouse.Count();
-			this.InitializeStatus(this.GetStatusCommonString(), num);
+			int additionalCount = this.additionalWarehouse.Count();
+			this.InitializeStatus(this.GetStatusCommonString(), additionalCount);
 			try
 			{
-				int num2 = 0;
-				int num3 = this.baseWarehouse.Count();
-				for (int i = 0; i < num3; i++)
+				int additionalIndex = 0;
+				int baseCount = this.baseWarehouse.Count();
+				for (int i = 0; i < baseCount; i++)
 				{
 					ISchDataComponent schDataComponent;
                 if ((schDataComponent = (this.baseWarehouse.Get(i) as ISchDataComponent)) != null)
 					{
-						int num4 = i;
-						int num5 = num2;
+						int baseIndex = i;
+						int componentAdditionalIndex = additionalIndex;
 						string key = this.componentSectionKeyList.GetKey(schDataComponent.GetLibReference());
 						this.Serializer.StartStream(key, "Additional");
 						try
@@ -792,13 +792,13 @@ namespace Melnotro.Sch.DataModel.ImportExport
 							// on objects appearing in component order. It stops at the first
 							// object not owned by the current component and leaves it for the next
 							// one.
-							while (num2 < num)
+							while (additionalIndex < additionalCount)
 							{
 								ISchDataContainer schDataContainer;
-                if ((schDataContainer = (this.additionalWarehouse.Get(num2) as ISchDataContainer)) != null)
+                if ((schDataContainer = (this.additionalWarehouse.Get(additionalIndex) as ISchDataContainer)) != null)
 								{
-									bool flag = !this.ObjectInComponent(schDataContainer, schDataComponent);
-								if (flag)
+									bool notInComponent = !this.ObjectInComponent(schDataContainer, schDataComponent);
+								if (notInComponent)
 									{
 										break;
 									}
@@ -807,22 +807,22 @@ namespace Melnotro.Sch.DataModel.ImportExport
                     // base list.
                     if (schDataContainer.GetOwnerIndexForSaveAdditionalList())
 									{
-										schDataContainer.SetOwnerIndexForSave(schDataContainer.GetOwnerIndexForSave() - num5);
+										schDataContainer.SetOwnerIndexForSave(schDataContainer.GetOwnerIndexForSave() - componentAdditionalIndex);
 									}
 									else
 									{
-										schDataContainer.SetOwnerIndexForSave(schDataContainer.GetOwnerIndexForSave() - num4);
+										schDataContainer.SetOwnerIndexForSave(schDataContainer.GetOwnerIndexForSave() - baseIndex);
 									}
 									int binaryCodeForObject = SchDataUtils.GetBinaryCodeForObject(schDataContainer);
-									byte b = (binaryCodeForObject > 255) ? (byte)254 : ((byte)binaryCodeForObject);
-									this.Serializer.Export_Instruction(b, "RECORD");
-									if (b == 254)
+									byte instruction = (binaryCodeForObject > 255) ? (byte)254 : ((byte)binaryCodeForObject);
+									this.Serializer.Export_Instruction(instruction, "RECORD");
+									if (instruction == 254)
 									{
 										this.Serializer.Export_InstructionEx(binaryCodeForObject, "RECORDEX");
 									}
 									this.FileFormat.ExportToFile(this.Serializer, schDataContainer);
 								}
-								num2++;
+								additionalIndex++;
                     this.UpdateStatus(1);
 							}
 						}
@@ -889,8 +889,8 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void ClearBaseWarehouse()
 		{
-			int num = this.baseWarehouse.Count();
-			for (int i = 0; i < num; i++)
+			int objectCount = this.baseWarehouse.Count();
+			for (int i = 0; i < objectCount; i++)
 			{
 				ISchDataParameter schDataParameter;
                 // HiddenNetName and PinUniqueId parameters are taken off their owning pins before
@@ -909,28 +909,28 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private bool PinFitsOnUnit_DXP2004SP1(ISchDataPin pin, out int locationX, out int locationY, out int length)
 		{
-			bool flag = true;
-			int num;
-			int num2;
-                SchDataUtils.GetWholeAndFractionalPart_DXP2004SP2_To_DXP2004SP1(pin.GetLocation().X, out num2, out num);
-			locationX = num;
-			if (flag && locationX != 0)
+			bool fitsOnUnit = true;
+			int fractionalPart;
+			int wholePart;
+                SchDataUtils.GetWholeAndFractionalPart_DXP2004SP2_To_DXP2004SP1(pin.GetLocation().X, out wholePart, out fractionalPart);
+			locationX = fractionalPart;
+			if (fitsOnUnit && locationX != 0)
 			{
-				flag = false;
+				fitsOnUnit = false;
 			}
-                SchDataUtils.GetWholeAndFractionalPart_DXP2004SP2_To_DXP2004SP1(pin.GetLocation().Y, out num2, out num);
-			locationY = num;
-			if (flag && locationY != 0)
+                SchDataUtils.GetWholeAndFractionalPart_DXP2004SP2_To_DXP2004SP1(pin.GetLocation().Y, out wholePart, out fractionalPart);
+			locationY = fractionalPart;
+			if (fitsOnUnit && locationY != 0)
 			{
-				flag = false;
+				fitsOnUnit = false;
 			}
-			SchDataUtils.GetWholeAndFractionalPart_DXP2004SP2_To_DXP2004SP1(pin.GetPinLength(), out num2, out num);
-			length = num;
-			if (flag && length != 0)
+			SchDataUtils.GetWholeAndFractionalPart_DXP2004SP2_To_DXP2004SP1(pin.GetPinLength(), out wholePart, out fractionalPart);
+			length = fractionalPart;
+			if (fitsOnUnit && length != 0)
 			{
-				flag = false;
+				fitsOnUnit = false;
 			}
-			return flag;
+			return fitsOnUnit;
 		}
 
 		private void WriteStringToDataObject(SchDataEmbeddedObject dataObject, Encoding encoding, string value)
@@ -949,23 +949,23 @@ namespace Melnotro.Sch.DataModel.ImportExport
 
 		private void WritePinTextDataToStream(Stream stream, TPinItemMode positionMode, int customMargin, TRotationBy90 customRotationRelative, TPinTextRotationAnchor customRotationAnchor, TPinItemMode fontMode, int customFontID, uint customColor)
 		{
-			byte b = 0;
+			byte flagByte = 0;
 			if (positionMode == (TPinItemMode)1)
 			{
-				b |= 1;
+				flagByte |= 1;
 				if (customRotationAnchor == (TPinTextRotationAnchor)1)
 				{
-					b |= 2;
+					flagByte |= 2;
 				}
 				// The relative rotation takes bits 2 and 3, so rotation value 3 gives 3 << 2 = 12;
 				// bit 0 marks custom position, bit 1 the anchor and bit 4 custom font.
-				b |= (byte)(((byte)customRotationRelative << 2) & 12);
+				flagByte |= (byte)(((byte)customRotationRelative << 2) & 12);
 			}
 			if (fontMode == (TPinItemMode)1)
 			{
-				b |= 16;
+				flagByte |= 16;
 			}
-			stream.WriteByte(b);
+			stream.WriteByte(flagByte);
 			// The margin and the font and color fields follow the flag byte only when their flag
 			// bits are set, so any reader must check the same bits in the same order.
 			if (positionMode == (TPinItemMode)1)

@@ -93,24 +93,24 @@ namespace Melnotro.Sch.DataModel.ImportExport
         if (ReadInt(memoryStream) > 1)
           return;
         // A zero or negative count reads no blocks.
-        for (int length = ReadInt(memoryStream); length > 0; --length)
+        for (int remainingBlocks = ReadInt(memoryStream); remainingBlocks > 0; --remainingBlocks)
         {
-          string str1 = ReadString(memoryStream, encoding);
-          string str2 = ReadString(memoryStream, encoding);
-          string str3 = ReadString(memoryStream, encoding);
-          string str4 = ReadString(memoryStream, encoding);
-          string str5 = ReadString(memoryStream, encoding);
-          string txtDesignator = ReadString(memoryStream, encoding);
-          string str6 = ReadString(memoryStream, encoding);
+          string blockId = ReadString(memoryStream, encoding);
+          string blockVaultGuid = ReadString(memoryStream, encoding);
+          string blockItemGuid = ReadString(memoryStream, encoding);
+          string blockItemRevisionGuid = ReadString(memoryStream, encoding);
+          string schSnippetVaultGuid = ReadString(memoryStream, encoding);
+          string schSnippetItemGuid = ReadString(memoryStream, encoding);
+          string schSnippetItemRevisionGuid = ReadString(memoryStream, encoding);
           // Each block is added before its parts are read, so an exception part way through leaves
           // a partly filled block in the list.
-          SchDataReuseBlockInfo reuseBlockInfo = new SchDataReuseBlockInfo(str1, str2, str3, str4, str5, txtDesignator, str6);
+          SchDataReuseBlockInfo reuseBlockInfo = new SchDataReuseBlockInfo(blockId, blockVaultGuid, blockItemGuid, blockItemRevisionGuid, schSnippetVaultGuid, schSnippetItemGuid, schSnippetItemRevisionGuid);
           infoList.Add(reuseBlockInfo);
-          for (int index = ReadInt(memoryStream); index > 0; --index)
+          for (int remainingParts = ReadInt(memoryStream); remainingParts > 0; --remainingParts)
           {
-            string logFileName = ReadString(memoryStream, encoding);
-            string txtDesignator1 = ReadString(memoryStream, encoding);
-            SchDataReuseBlockPartInfo partInfo = new SchDataReuseBlockPartInfo(logFileName, txtDesignator1);
+            string uniqueId = ReadString(memoryStream, encoding);
+            string uniqueIdInReuseBlock = ReadString(memoryStream, encoding);
+            SchDataReuseBlockPartInfo partInfo = new SchDataReuseBlockPartInfo(uniqueId, uniqueIdInReuseBlock);
             reuseBlockInfo.GetPartInfoList().Add(partInfo);
           }
         }

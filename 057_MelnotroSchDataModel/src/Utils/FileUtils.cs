@@ -20,17 +20,17 @@ namespace Melnotro.Sch.DataModel.Utils
             {
                 return s;
             }
-            char[] array = s.ToCharArray();
+            char[] chars = s.ToCharArray();
             for (int i = 0; i < s.Length; i++)
             {
                 // Each of : / \ > < | ? " * becomes '_', so "a:b*c" yields "a_b_c"; the length
                 // never changes and null or empty input is returned as is.
-                if (((IEnumerable<char>) @":/\><|?""*").Contains(array[i]))
+                if (((IEnumerable<char>) @":/\><|?""*").Contains(chars[i]))
                 {
-                    array[i] = '_';
+                    chars[i] = '_';
                 }
             }
-            return new string(array);
+            return new string(chars);
         }
 
         
@@ -42,12 +42,12 @@ namespace Melnotro.Sch.DataModel.Utils
             }
             // Only a dot after the last directory separator counts, so a dot in a folder name
             // is ignored when the file itself has no extension.
-            int num = path.LastIndexOf('.');
-            if (num == -1 || num < path.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }))
+            int extensionDotIndex = path.LastIndexOf('.');
+            if (extensionDotIndex == -1 || extensionDotIndex < path.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }))
             {
                 return path;
             }
-            return path.Substring(0, num);
+            return path.Substring(0, extensionDotIndex);
         }
 
         public static string PathAddBackslash(string path)
@@ -155,10 +155,10 @@ namespace Melnotro.Sch.DataModel.Utils
                 return true;
             }
             string environmentVariable = Environment.GetEnvironmentVariable("PATH");
-            string[] array = environmentVariable?.Split(';');
-            if (array != null)
+            string[] pathFolders = environmentVariable?.Split(';');
+            if (pathFolders != null)
             {
-                foreach (string folderPath in array)
+                foreach (string folderPath in pathFolders)
                 {
                     // PATH entries are combined with the original text, not only the file name, so
                     // a relative subfolder is kept.

@@ -124,9 +124,9 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 		/// </summary>
 		public static bool ParameterExistsAndParseValue<T>(this Dictionary<string, string> parameters, string parameterName, ref T value, Func<string, (bool, T)> parser)
 		{
-			if (parameters.TryGetValue(parameterName, out var value2))
+			if (parameters.TryGetValue(parameterName, out var text))
 			{
-				var (result, parsedValue) = parser(value2);
+				var (result, parsedValue) = parser(text);
 				value = parsedValue;
 				return result;
 			}
@@ -241,7 +241,7 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 		public static void Process(this Dictionary<string, string> values, string propName, out int value, int defaultValue)
 		{
 			// An unparseable value falls back to the default, the same as a missing key.
-			if (!values.TryGetValue(propName, out var value2) || !int.TryParse(value2, out value))
+			if (!values.TryGetValue(propName, out var text) || !int.TryParse(text, out value))
 			{
 				value = defaultValue;
 			}

@@ -72,13 +72,13 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 		/// </summary>
 		private static int SortVertically(int x, int y)
 		{
-			rt_basic.TLocation value1 = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, x);
-			rt_basic.TLocation value2 = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, y);
-			if (Math.Abs(value1.Y - WireUtils.v1.Y) < Math.Abs(value2.Y - WireUtils.v1.Y))
+			rt_basic.TLocation firstCrossOver = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, x);
+			rt_basic.TLocation secondCrossOver = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, y);
+			if (Math.Abs(firstCrossOver.Y - WireUtils.v1.Y) < Math.Abs(secondCrossOver.Y - WireUtils.v1.Y))
 			{
 				return -1;
 			}
-			if (Math.Abs(value1.Y - WireUtils.v1.Y) > Math.Abs(value2.Y - WireUtils.v1.Y))
+			if (Math.Abs(firstCrossOver.Y - WireUtils.v1.Y) > Math.Abs(secondCrossOver.Y - WireUtils.v1.Y))
 			{
 				return 1;
 			}
@@ -90,13 +90,13 @@ namespace Melnotro.Sch.DataModel.EngineObjects.Utils
 		/// </summary>
 		private static int SortHorizontally(int x, int y)
 		{
-			rt_basic.TLocation value1 = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, x);
-			rt_basic.TLocation value2 = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, y);
-			if (Math.Abs(value1.X - WireUtils.v1.X) < Math.Abs(value2.X - WireUtils.v1.X))
+			rt_basic.TLocation firstCrossOver = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, x);
+			rt_basic.TLocation secondCrossOver = currentWire.GetState_CrossOversArray().GetState_SegmentCrossOverAt(vertexIndex, y);
+			if (Math.Abs(firstCrossOver.X - WireUtils.v1.X) < Math.Abs(secondCrossOver.X - WireUtils.v1.X))
 			{
 				return -1;
 			}
-			if (Math.Abs(value1.X - WireUtils.v1.X) > Math.Abs(value2.X - WireUtils.v1.X))
+			if (Math.Abs(firstCrossOver.X - WireUtils.v1.X) > Math.Abs(secondCrossOver.X - WireUtils.v1.X))
 			{
 				return 1;
 			}

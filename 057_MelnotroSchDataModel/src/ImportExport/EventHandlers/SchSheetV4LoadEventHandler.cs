@@ -116,9 +116,9 @@ namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers
 
          for (var i = 0; i < count; i++)
          {
-            if (listObjects.Get(i).GetOwner() is SchComponent item)
+            if (listObjects.Get(i).GetOwner() is SchComponent component)
             {
-               componentList.Add(item);
+               componentList.Add(component);
             }
             else
             {
@@ -141,15 +141,15 @@ namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers
       {
          var objects = SchIterator.GetObjects<SchComponent>(sheet.GetDataObject(), 0, T.SCH_OBJID_LIBCOMPONENT);
 
-         foreach (var @object in objects)
+         foreach (var sheetComponent in objects)
          {
-            var num = @object.GetState_GeneralField();
+            var cacheIndex = sheetComponent.GetState_GeneralField();
 
             // A general field past the end of the cache list means there is no cached copy, so the
             // placed part is left as it was.
-            if (num >= cachedComponents.Count) continue;
+            if (cacheIndex >= cachedComponents.Count) continue;
             
-            var schComponent = cachedComponents[num];
+            var schComponent = cachedComponents[cacheIndex];
 
             if (schComponent == null) continue;
 
@@ -160,59 +160,59 @@ namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers
 
             // Read before the replica is changed; these two values choose the display mode at the
             // end of the loop.
-            var state_LineNumber = @object.GetState_LongGeneralField2();
+            var state_LineNumber = sheetComponent.GetState_LongGeneralField2();
 
-            var num2 = replicate.GetState_GeneralField2();
+            var displaySlotMask = replicate.GetState_GeneralField2();
 
-            replicate.SetState_CurrentPartID(@object.GetState_CurrentPartID());
+            replicate.SetState_CurrentPartID(sheetComponent.GetState_CurrentPartID());
 
-            replicate.SetState_DisplayMode(@object.GetState_DisplayMode());
+            replicate.SetState_DisplayMode(sheetComponent.GetState_DisplayMode());
 
-            replicate.SetState_LibReference(@object.GetState_LibReference());
+            replicate.SetState_LibReference(sheetComponent.GetState_LibReference());
 
-            replicate.SetState_LibraryPath(@object.GetState_LibraryPath());
+            replicate.SetState_LibraryPath(sheetComponent.GetState_LibraryPath());
 
-            replicate.SetState_SheetPartFileName(@object.GetState_SheetPartFileName());
+            replicate.SetState_SheetPartFileName(sheetComponent.GetState_SheetPartFileName());
 
-            replicate.SetState_UniqueId(@object.GetState_UniqueId());
+            replicate.SetState_UniqueId(sheetComponent.GetState_UniqueId());
 
-            replicate.SetState_ShowHiddenPins(@object.GetState_ShowHiddenPins());
+            replicate.SetState_ShowHiddenPins(sheetComponent.GetState_ShowHiddenPins());
 
-            replicate.SetState_ShowHiddenFields(@object.GetState_ShowHiddenFields());
+            replicate.SetState_ShowHiddenFields(sheetComponent.GetState_ShowHiddenFields());
 
-            replicate.SetState_AreaColor(@object.GetState_AreaColor());
+            replicate.SetState_AreaColor(sheetComponent.GetState_AreaColor());
 
-            replicate.SetState_Color(@object.GetState_Color());
+            replicate.SetState_Color(sheetComponent.GetState_Color());
 
-            replicate.SetState_PinColor(@object.GetState_PinColor());
+            replicate.SetState_PinColor(sheetComponent.GetState_PinColor());
 
-            replicate.SetState_OverideColors(@object.GetState_OverideColors());
+            replicate.SetState_OverideColors(sheetComponent.GetState_OverideColors());
 
-            replicate.SetState_DisplayFieldNames(@object.GetState_DisplayFieldNames());
+            replicate.SetState_DisplayFieldNames(sheetComponent.GetState_DisplayFieldNames());
 
-            var state_Location = @object.GetState_Location();
+            var state_Location = sheetComponent.GetState_Location();
 
             // Moves the replica before it is rotated or mirrored, since both of those use this
             // location as the pivot.
             replicate.MoveToXY(state_Location.X, state_Location.Y);
 
-            CopyParameters(@object, replicate);
+            CopyParameters(sheetComponent, replicate);
 
-            CopyImplementations(@object, replicate);
+            CopyImplementations(sheetComponent, replicate);
 
             var state_Designator = replicate.GetState_Designator();
 
             // Copies into the replica's existing designator object rather than replacing it.
-            @object.GetState_Designator().I_CopyTo_ForgetOriginal(state_Designator);
+            sheetComponent.GetState_Designator().I_CopyTo_ForgetOriginal(state_Designator);
 
-            var state_Orientation = @object.GetState_Orientation();
+            var state_Orientation = sheetComponent.GetState_Orientation();
 
             if (state_Orientation != T.SCH_TR90_NONE)
             {
                replicate.RotateBy90DontMoveParams(state_Location, state_Orientation);
             }
 
-            if (@object.GetState_IsMirrored())
+            if (sheetComponent.GetState_IsMirrored())
             {
                replicate.MirrorDontMoveParams(state_Location);
 
@@ -225,29 +225,29 @@ namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers
 
             // From here on the placed object holds the rebuilt data, so the follow-up calls act on
             // it.
-            replicate.I_CopyTo_ForgetOriginal(@object);
+            replicate.I_CopyTo_ForgetOriginal(sheetComponent);
 
-            @object.SetHiddenNetForHiddenPins();
+            sheetComponent.SetHiddenNetForHiddenPins();
 
-            @object.UpdatePrimitivesAccessibility();
+            sheetComponent.UpdatePrimitivesAccessibility();
 
-            @object.ConvertLibraryData_OldToNew();
+            sheetComponent.ConvertLibraryData_OldToNew();
 
-            // Bit N of num2 marks a valid display slot. The mode is the number of set bits below
-            // bit N; for example, num2 = 0b1011 and N = 3 give mode 2.
-            if ((num2 & 1 << state_LineNumber) != 0)
+            // Bit N of displaySlotMask marks a valid display slot. The mode is the number of set bits below
+            // bit N; for example, displaySlotMask = 0b1011 and N = 3 give mode 2.
+            if ((displaySlotMask & 1 << state_LineNumber) != 0)
             {
-               var num3 = 0;
+               var displayMode = 0;
 
                for (var j = 0; j < state_LineNumber; j++)
                {
-                  if ((num2 & 1 << j) != 0)
+                  if ((displaySlotMask & 1 << j) != 0)
                   {
-                     num3++;
+                     displayMode++;
                   }
                }
 
-               @object.SetState_DisplayMode((byte) num3);
+               sheetComponent.SetState_DisplayMode((byte) displayMode);
             }
          }
       }
@@ -260,32 +260,32 @@ namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers
       {
          ReduceSimImplementationParameters(instantiatedComponent, placedComponent);
 
-         var safeInterfaceList = new SafeInterfaceList();
+         var instantiatedParameters = new SafeInterfaceList();
 
-         instantiatedComponent.GetState_AllParameters(safeInterfaceList);
+         instantiatedComponent.GetState_AllParameters(instantiatedParameters);
 
-         var safeInterfaceList2 = new SafeInterfaceList();
+         var placedParameters = new SafeInterfaceList();
 
-         placedComponent.GetState_AllParameters(safeInterfaceList2);
+         placedComponent.GetState_AllParameters(placedParameters);
 
-         foreach (var schParameter2 in safeInterfaceList2.GetItems<SchParameter>())
+         foreach (var placedParameter in placedParameters.GetItems<SchParameter>())
          {
-            foreach (var schParameter in safeInterfaceList.GetItems<SchParameter>())
+            foreach (var instantiatedParameter in instantiatedParameters.GetItems<SchParameter>())
             {
                // Pairs parameters by equal general field, and only for values above 100; pairs at
                // 100 or below are left alone.
-               if (schParameter.GetState_GeneralField() != schParameter2.GetState_GeneralField() || schParameter2.GetState_GeneralField() <= 100) continue;
+               if (instantiatedParameter.GetState_GeneralField() != placedParameter.GetState_GeneralField() || placedParameter.GetState_GeneralField() <= 100) continue;
 
                // The name is set from the placed parameter first, so the lookup by name below
                // finds the parameter being replaced.
-               schParameter.SetState_Name(schParameter2.GetState_Name());
+               instantiatedParameter.SetState_Name(placedParameter.GetState_Name());
 
-               var state_ParameterByName = placedComponent.GetState_ParameterByName(schParameter.GetState_Name());
+               var state_ParameterByName = placedComponent.GetState_ParameterByName(instantiatedParameter.GetState_Name());
 
                // The parameter is detached while it is overwritten and then added back.
                placedComponent.RemoveContainedObject(state_ParameterByName);
 
-               schParameter.I_CopyTo_ForgetOriginal(state_ParameterByName);
+               instantiatedParameter.I_CopyTo_ForgetOriginal(state_ParameterByName);
 
                placedComponent.AddContainedObject(state_ParameterByName);
             }
@@ -304,34 +304,34 @@ namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers
       /// </summary>
       private static void CopyImplementations(SchComponent instantiatedComponent, SchComponent placedComponent)
       {
-         foreach (var item in SchIterator.GetObjects<SchImplementation>(instantiatedComponent.GetDataObject(), 0, T.SCH_OBJID_IMPLEMENTATION))
+         foreach (var instantiatedImplementation in SchIterator.GetObjects<SchImplementation>(instantiatedComponent.GetDataObject(), 0, T.SCH_OBJID_IMPLEMENTATION))
          {
-            var state_ModelName = item.GetState_ModelName();
+            var state_ModelName = instantiatedImplementation.GetState_ModelName();
 
-            var state_ModelType = item.GetState_ModelType();
+            var state_ModelType = instantiatedImplementation.GetState_ModelType();
 
-            var schImplementation = placedComponent.GetState_ImplementationByModelNameAndType(state_ModelName, state_ModelType);
+            var placedImplementation = placedComponent.GetState_ImplementationByModelNameAndType(state_ModelName, state_ModelType);
 
-            if (schImplementation == null)
+            if (placedImplementation == null)
             {
-               schImplementation = placedComponent.AddImplementation(state_ModelName, state_ModelType, item.GetState_Description());
+               placedImplementation = placedComponent.AddImplementation(state_ModelName, state_ModelType, instantiatedImplementation.GetState_Description());
 
-               schImplementation.CopyDatafileLinksFrom((IImplementation) item);
+               placedImplementation.CopyDatafileLinksFrom((IImplementation) instantiatedImplementation);
 
-               item.CopyParametersTo(schImplementation);
+               instantiatedImplementation.CopyParametersTo(placedImplementation);
             }
 
-            foreach (var schImplementation2 in SchIterator.GetObjects<SchImplementation>(placedComponent.GetDataObject(), 0, T.SCH_OBJID_IMPLEMENTATION))
+            foreach (var implementation in SchIterator.GetObjects<SchImplementation>(placedComponent.GetDataObject(), 0, T.SCH_OBJID_IMPLEMENTATION))
             {
                // Model types are compared ignoring case, so exactly one implementation per type is
                // left marked current.
-               if (string.Equals(schImplementation2.GetState_ModelType(), state_ModelType, StringComparison.OrdinalIgnoreCase))
+               if (string.Equals(implementation.GetState_ModelType(), state_ModelType, StringComparison.OrdinalIgnoreCase))
                {
-                  schImplementation2.SetState_IsCurrent(false);
+                  implementation.SetState_IsCurrent(false);
                }
             }
 
-            schImplementation.SetState_IsCurrent(true);
+            placedImplementation.SetState_IsCurrent(true);
          }
 
          placedComponent.ValidateImplementationsCurrentState();
@@ -398,24 +398,24 @@ namespace Melnotro.Sch.DataModel.ImportExport.EventHandlers
 
       private static void ReduceAliasesInComponent(SchComponent placedComponent)
       {
-         var safeInterfaceList = new SafeInterfaceList();
+         var simImplementations = new SafeInterfaceList();
 
-         placedComponent.GetState_ImplementationsByModelType(safeInterfaceList, "SIM");
+         placedComponent.GetState_ImplementationsByModelType(simImplementations, "SIM");
 
          // Parts with no SIM implementation keep their Alias parameters.
-         if (safeInterfaceList.GetCount_ISafeInterfaceList() == 0) return;
+         if (simImplementations.GetCount_ISafeInterfaceList() == 0) return;
 
          SchDataImporterExporterUtils.UpdateComponentLibReferenceAndSimulationImplementation((ISchDataComponent) placedComponent.GetDataObject(), placedComponent.GetState_LibReference(), placedComponent.GetState_Comment().GetState_Text());
 
-         var safeInterfaceList2 = new SafeInterfaceList();
+         var parameters = new SafeInterfaceList();
 
-         placedComponent.GetState_AllParameters(safeInterfaceList2);
+         placedComponent.GetState_AllParameters(parameters);
 
-         foreach (var item in safeInterfaceList2.GetItems<SchParameter>())
+         foreach (var parameter in parameters.GetItems<SchParameter>())
          {
-            if (string.Equals(item.GetState_Name(), "Alias", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(parameter.GetState_Name(), "Alias", StringComparison.OrdinalIgnoreCase))
             {
-               placedComponent.RemoveParameter(item);
+               placedComponent.RemoveParameter(parameter);
             }
          }
       }

@@ -33,28 +33,28 @@ namespace Melnotro.Sch.DataModel.ImportExport.Types
       if (string.IsNullOrEmpty(name) || name.Length < maxKeyLength)
         return;
       string keyBase = name.Substring(0, maxKeyLength);
-      int num = 1;
-      string str = keyBase;
+      int suffixNumber = 1;
+      string key = keyBase;
       // A candidate key is rejected if taken or if its character at index 30 is a space. The
-      // Length > 30 test keeps str[30] within the key; maxKeyLength of 30 or
+      // Length > 30 test keeps key[30] within the key; maxKeyLength of 30 or
       // less avoids the test.
-      while (this.keyList.ContainsKey(str) || str.Length > 30 && (int) str[30] == 32)
+      while (this.keyList.ContainsKey(key) || key.Length > 30 && (int) key[30] == 32)
       {
-        string text = num.ToString();
+        string suffix = suffixNumber.ToString();
         // A numeric suffix replaces trailing characters so the key keeps its length. With
         // maxKeyLength 8, "ABCDEFGH" taken gives "ABCDEFG1", then "ABCDEFG2"; at 10 it becomes
         // "ABCDEF10".
-        if (keyBase.Length + text.Length > maxKeyLength)
-          keyBase = keyBase.Substring(0, maxKeyLength - text.Length);
-        str = keyBase + text;
-        ++num;
+        if (keyBase.Length + suffix.Length > maxKeyLength)
+          keyBase = keyBase.Substring(0, maxKeyLength - suffix.Length);
+        key = keyBase + suffix;
+        ++suffixNumber;
       }
       // The key is reserved before the duplicate check, so adding the same name again uses up
       // another key but keeps the first mapping.
-      this.keyList.Add(str, null);
+      this.keyList.Add(key, null);
       if (this.nameKeyMapList.ContainsKey(name))
         return;
-      this.nameKeyMapList.Add(name, new Tuple<string, string>(name, str));
+      this.nameKeyMapList.Add(name, new Tuple<string, string>(name, key));
     }
 
     public string GetKey(string name)
@@ -71,16 +71,16 @@ namespace Melnotro.Sch.DataModel.ImportExport.Types
       serializer.StartStream(sectionName, streamName);
       serializer.Export_Instruction((byte) 0, "RECORD");
       serializer.Export_LongInt(this.nameKeyMapList.Keys.Count, "KeyCount");
-      int num = 0;
+      int index = 0;
       // SortedDictionary enumerates names in order, so index i in LibRef{i} and SectionKey{i} is
       // the name's sorted position.
       foreach (string key in this.nameKeyMapList.Keys)
       {
         Tuple<string, string> keyMap = this.nameKeyMapList[key];
-        string str = num.ToString();
-        serializer.Export_DynamicString(keyMap.Item1, "LibRef" + str);
-        serializer.Export_DynamicString(keyMap.Item2, "SectionKey" + str);
-        ++num;
+        string indexText = index.ToString();
+        serializer.Export_DynamicString(keyMap.Item1, "LibRef" + indexText);
+        serializer.Export_DynamicString(keyMap.Item2, "SectionKey" + indexText);
+        ++index;
       }
       serializer.EndStream();
     }
@@ -94,21 +94,21 @@ namespace Melnotro.Sch.DataModel.ImportExport.Types
       serializer.StartStream(sectionName, streamName);
       byte instruction = 0;
       serializer.Import_Instruction(ref instruction, "RECORD");
-      int num1 = 0;
-      serializer.Import_LongInt(ref num1, "KeyCount");
-      for (int index = 0; index < num1; ++index)
+      int keyCount = 0;
+      serializer.Import_LongInt(ref keyCount, "KeyCount");
+      for (int index = 0; index < keyCount; ++index)
       {
-        string element1 = string.Empty;
-        string str = index.ToString();
-        serializer.Import_DynamicString(ref element1, "LibRef" + str);
-        string element2 = string.Empty;
-        serializer.Import_DynamicString(ref element2, "SectionKey" + str);
+        string libRef = string.Empty;
+        string indexText = index.ToString();
+        serializer.Import_DynamicString(ref libRef, "LibRef" + indexText);
+        string sectionKey = string.Empty;
+        serializer.Import_DynamicString(ref sectionKey, "SectionKey" + indexText);
         // For duplicate names the first entry wins and the later key is not reserved.
-        if (!this.nameKeyMapList.ContainsKey(element1))
+        if (!this.nameKeyMapList.ContainsKey(libRef))
         {
-          this.nameKeyMapList.Add(element1, new Tuple<string, string>(element1, element2));
-          if (!this.keyList.ContainsKey(element2))
-            this.keyList.Add(element2, null);
+          this.nameKeyMapList.Add(libRef, new Tuple<string, string>(libRef, sectionKey));
+          if (!this.keyList.ContainsKey(sectionKey))
+            this.keyList.Add(sectionKey, null);
         }
       }
     }

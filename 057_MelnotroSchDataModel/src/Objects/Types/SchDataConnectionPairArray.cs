@@ -201,13 +201,13 @@ namespace Melnotro.Sch.DataModel.Objects.Types
         {
             if (argData == null) return false;
 
-            var item1 = GetConnectionPairNameByCode(argCode1, argCode2);
-            var item2 = GetConnectionPairNameByCode(argCode2, argCode1);
+            var pairName = GetConnectionPairNameByCode(argCode1, argCode2);
+            var reversedPairName = GetConnectionPairNameByCode(argCode2, argCode1);
 
             // Plain substring match, case-insensitive, in both orders, so "pnb_pni" matches the
             // PNI/PNB pair.
-            return argData.IndexOf(item1, StringComparison.OrdinalIgnoreCase) != -1 ||
-                   argData.IndexOf(item2, StringComparison.OrdinalIgnoreCase) != -1;
+            return argData.IndexOf(pairName, StringComparison.OrdinalIgnoreCase) != -1 ||
+                   argData.IndexOf(reversedPairName, StringComparison.OrdinalIgnoreCase) != -1;
         }
 
         public override string ToString()
