@@ -154,19 +154,19 @@ namespace Melnotro.Sch.Layer2Base.DesignUtils
                         new Dictionary<Layer2Id, List<Point>>();
                 }
 
-                if (returnedObjectsIdsLocations.TryGetValue(objectId, out List<Point> list1))
+                if (returnedObjectsIdsLocations.TryGetValue(objectId, out List<Point> returnedLocations))
                 {
-                    if (list1.Contains(location))
+                    if (returnedLocations.Contains(location))
                     {
                         continue; // it's a point that we already have returned from the iterator
                     }
                 }
                 else
                 {
-                    returnedObjectsIdsLocations.Add(objectId, list1 = new List<Point>());
+                    returnedObjectsIdsLocations.Add(objectId, returnedLocations = new List<Point>());
                 }
 
-                list1.Add(location);
+                returnedLocations.Add(location);
 
                 yield return (returnedObject, location, p.SubObjId);
             }

@@ -61,19 +61,19 @@ public class BoundingRectangleCalculator
         // Blanket and wire are matched before the general graphical case, so their vertices count
         // instead of a single location.
         case ISchDataBlanket blanket:
-          ISchDataVertices vertices1 = ((ISchDataPolygon) blanket).GetVertices();
-          if (vertices1 == null)
+          ISchDataVertices blanketVertices = ((ISchDataPolygon) blanket).GetVertices();
+          if (blanketVertices == null)
             break;
           // Vertex indices run from 1 to Count inclusive, not from 0.
-          for (int index1 = 1; index1 <= vertices1.Count(); ++index1)
-            Extend(vertices1.GetLocation(index1));
+          for (int vertexIndex = 1; vertexIndex <= blanketVertices.Count(); ++vertexIndex)
+            Extend(blanketVertices.GetLocation(vertexIndex));
           break;
         case ISchDataWire wire:
-          ISchDataVertices vertices2 = ((ISchDataPolygon) wire).GetVertices();
-          if (vertices2 == null)
+          ISchDataVertices wireVertices = ((ISchDataPolygon) wire).GetVertices();
+          if (wireVertices == null)
             break;
-          for (int index2 = 1; index2 <= vertices2.Count(); ++index2)
-            Extend(vertices2.GetLocation(index2));
+          for (int vertexIndex = 1; vertexIndex <= wireVertices.Count(); ++vertexIndex)
+            Extend(wireVertices.GetLocation(vertexIndex));
           break;
         case ISchDataGraphicalObject graphicalObject:
           Extend(graphicalObject.GetLocation());
@@ -161,10 +161,10 @@ public class BoundingRectangleCalculator
   public void ProcessObject(ISchDataGraphicalObject dataObject, bool processTexts)
   {
     // The previous flag is restored afterwards, so the override lasts for this one object only.
-    bool processTexts1 = this.processTexts;
+    bool previousProcessTexts = this.processTexts;
     this.processTexts = processTexts;
     this.ProcessObject(dataObject);
-    this.processTexts = processTexts1;
+    this.processTexts = previousProcessTexts;
   }
 
   /// <summary>
@@ -177,38 +177,38 @@ public class BoundingRectangleCalculator
     {
       // Case order matters when an object implements several of these interfaces, because the
       // first match wins.
-      case ISchDataRectangularEntryContainer element1:
-        this.ProcessRectangularContainer(element1);
+      case ISchDataRectangularEntryContainer rectangularContainer:
+        this.ProcessRectangularContainer(rectangularContainer);
         break;
-      case ISchDataRectangle element2:
-        this.ProcessRectangle(element2);
+      case ISchDataRectangle rectangle:
+        this.ProcessRectangle(rectangle);
         break;
-      case ISchDataLine element3:
-        this.ProcessLine(element3);
+      case ISchDataLine line:
+        this.ProcessLine(line);
         break;
-      case ISchDataEllipse element4:
-        this.ProcessEllipse(element4);
+      case ISchDataEllipse ellipse:
+        this.ProcessEllipse(ellipse);
         break;
-      case ISchDataArc element5:
-        this.ProcessArc(element5);
+      case ISchDataArc arc:
+        this.ProcessArc(arc);
         break;
-      case ISchDataPin element6:
-        this.ProcessPin(element6);
+      case ISchDataPin pin:
+        this.ProcessPin(pin);
         break;
-      case ISchDataPolygon element7:
-        this.ProcessPolygon(element7);
+      case ISchDataPolygon polygon:
+        this.ProcessPolygon(polygon);
         break;
-      case ISchDataPort element8:
-        this.ProcessPort(element8);
+      case ISchDataPort port:
+        this.ProcessPort(port);
         break;
-      case ISchDataPower element9:
-        this.ProcessPower(element9);
+      case ISchDataPower power:
+        this.ProcessPower(power);
         break;
-      case ISchDataLabel element10:
-        this.ProcessLabel(element10);
+      case ISchDataLabel label:
+        this.ProcessLabel(label);
         break;
-      case ISchDataComponent element11:
-        this.ProcessComponent(element11);
+      case ISchDataComponent component:
+        this.ProcessComponent(component);
         break;
     }
   }
@@ -362,13 +362,13 @@ public class BoundingRectangleCalculator
     TLocation location = ((ISchDataGraphicalObject) port).GetLocation();
     // This relies on the enum order: styles from ePortRightLeft onward are laid out vertically,
     // with the width running upward from the location.
-    bool flag = port.GetStyle() >= TPortStyle.ePortRightLeft;
+    bool isVertical = port.GetStyle() >= TPortStyle.ePortRightLeft;
     int width = port.GetWidth();
-    int num = port.GetHeight() / 2;
-    if (flag)
+    int halfHeight = port.GetHeight() / 2;
+    if (isVertical)
     {
-      BoundingRectangleCalculator.SetMin(ref this.rect.Left, location.X - num);
-      BoundingRectangleCalculator.SetMax(ref this.rect.Right, location.X + num);
+      BoundingRectangleCalculator.SetMin(ref this.rect.Left, location.X - halfHeight);
+      BoundingRectangleCalculator.SetMax(ref this.rect.Right, location.X + halfHeight);
       BoundingRectangleCalculator.SetMin(ref this.rect.Bottom, location.Y);
       BoundingRectangleCalculator.SetMax(ref this.rect.Top, location.Y + width);
     }
@@ -376,8 +376,8 @@ public class BoundingRectangleCalculator
     {
       BoundingRectangleCalculator.SetMin(ref this.rect.Left, location.X);
       BoundingRectangleCalculator.SetMax(ref this.rect.Right, location.X + width);
-      BoundingRectangleCalculator.SetMin(ref this.rect.Bottom, location.Y - num);
-      BoundingRectangleCalculator.SetMax(ref this.rect.Top, location.Y + num);
+      BoundingRectangleCalculator.SetMin(ref this.rect.Bottom, location.Y - halfHeight);
+      BoundingRectangleCalculator.SetMax(ref this.rect.Top, location.Y + halfHeight);
     }
   }
 
@@ -393,20 +393,20 @@ public class BoundingRectangleCalculator
     switch (pin.GetOrientation())
     {
       case TRotationBy90.eRotate0:
-        int b1 = pinLength + location.X;
-        BoundingRectangleCalculator.SetMax(ref rect.Right, b1);
+        int right = pinLength + location.X;
+        BoundingRectangleCalculator.SetMax(ref rect.Right, right);
         break;
       case TRotationBy90.eRotate90:
-        int b2 = pinLength + location.Y;
-        BoundingRectangleCalculator.SetMax(ref rect.Top, b2);
+        int top = pinLength + location.Y;
+        BoundingRectangleCalculator.SetMax(ref rect.Top, top);
         break;
       case TRotationBy90.eRotate180:
-        int a1 = location.X - pinLength;
-        BoundingRectangleCalculator.SetMin(ref rect.Left, a1);
+        int left = location.X - pinLength;
+        BoundingRectangleCalculator.SetMin(ref rect.Left, left);
         break;
       case TRotationBy90.eRotate270:
-        int a2 = location.Y - pinLength;
-        BoundingRectangleCalculator.SetMin(ref rect.Bottom, a2);
+        int bottom = location.Y - pinLength;
+        BoundingRectangleCalculator.SetMin(ref rect.Bottom, bottom);
         break;
     }
     if (this.inflatePins)
@@ -423,8 +423,8 @@ public class BoundingRectangleCalculator
 
   private void ProcessContainer(ISchDataContainer container)
   {
-    int num = container.Count();
-    for (int index = 0; index < num; ++index)
+    int count = container.Count();
+    for (int index = 0; index < count; ++index)
       this.ProcessObject(container.GetAt(index) as ISchDataGraphicalObject);
   }
 
@@ -445,14 +445,14 @@ public class BoundingRectangleCalculator
   /// </summary>
   private double AngleDifference(double angle1, double angle2)
   {
-    double num = angle1 - angle2;
-    if (num < 0.0)
-      num = -num;
-    while (num >= 360.0)
-      num -= 360.0;
-    if (num > 180.0)
-      num = 360.0 - num;
-    return num;
+    double difference = angle1 - angle2;
+    if (difference < 0.0)
+      difference = -difference;
+    while (difference >= 360.0)
+      difference -= 360.0;
+    if (difference > 180.0)
+      difference = 360.0 - difference;
+    return difference;
   }
 
   private bool AngleBetween(double begAngle, double endAngle, double angle)
@@ -471,17 +471,17 @@ public class BoundingRectangleCalculator
   {
     if (this.AngleBetween(begAngle, endAngle, angle))
       return (int) r1;
-    double num1 = Math.Min(this.AngleDifference(endAngle, angle), this.AngleDifference(angle, begAngle));
-    if (this.AngleDifference(num1, 90.0) < 1.0)
+    double endpointDifference = Math.Min(this.AngleDifference(endAngle, angle), this.AngleDifference(angle, begAngle));
+    if (this.AngleDifference(endpointDifference, 90.0) < 1.0)
       return 0;
-    // Tangent scaled by r1/r2 converts the angle into the ellipse parameter, so num4 is r1*cos of
+    // Tangent scaled by r1/r2 converts the angle into the ellipse parameter, so distance is r1*cos of
     // that parameter.
-    double num2 = Math.Tan(num1 * Math.PI / 180.0) * r1 / r2;
-    double num3 = 1.0 / Math.Sqrt(1.0 + num2 * num2);
-    double num4 = r1 * num3;
-    if (num1 > 90.0 != num4 < 0.0)
-      num4 = -num4;
-    return (int) num4;
+    double scaledTangent = Math.Tan(endpointDifference * Math.PI / 180.0) * r1 / r2;
+    double cosParameter = 1.0 / Math.Sqrt(1.0 + scaledTangent * scaledTangent);
+    double distance = r1 * cosParameter;
+    if (endpointDifference > 90.0 != distance < 0.0)
+      distance = -distance;
+    return (int) distance;
   }
 
   private void ProcessArc(ISchDataArc arc)
@@ -489,35 +489,35 @@ public class BoundingRectangleCalculator
     TLocation location = ((ISchDataGraphicalObject) arc).GetLocation();
     double startAngle = arc.GetStartAngle();
     double endAngle = arc.GetEndAngle();
-    int radius1 = arc.GetRadius();
+    int radius = arc.GetRadius();
     ISchDataEllipticalArc dataEllipticalArc = arc as ISchDataEllipticalArc;
-    int num = dataEllipticalArc != null ? dataEllipticalArc.GetSecondaryRadius() : radius1;
+    int secondaryRadius = dataEllipticalArc != null ? dataEllipticalArc.GetSecondaryRadius() : radius;
     // Unwraps the sweep so that start <= end, e.g. 300..60 becomes -60..60.
     if (startAngle > endAngle)
       startAngle -= 360.0;
     // An edge is computed only when the full radius could push it outward; otherwise the current
     // edge already covers it.
-    if (this.rect.Right < location.X + radius1)
+    if (this.rect.Right < location.X + radius)
     {
-      int radius2 = this.GetArcBoundaryDistance(startAngle, endAngle, 0.0, (double) radius1, (double) num);
-      BoundingRectangleCalculator.SetMax(ref this.rect.Right, location.X + radius2);
+      int edgeDistance = this.GetArcBoundaryDistance(startAngle, endAngle, 0.0, (double) radius, (double) secondaryRadius);
+      BoundingRectangleCalculator.SetMax(ref this.rect.Right, location.X + edgeDistance);
     }
-    if (this.rect.Top < location.Y + num)
+    if (this.rect.Top < location.Y + secondaryRadius)
     {
-      int radius2 = this.GetArcBoundaryDistance(startAngle, endAngle, 90.0, (double) num, (double) radius1);
-      BoundingRectangleCalculator.SetMax(ref this.rect.Top, location.Y + radius2);
+      int edgeDistance = this.GetArcBoundaryDistance(startAngle, endAngle, 90.0, (double) secondaryRadius, (double) radius);
+      BoundingRectangleCalculator.SetMax(ref this.rect.Top, location.Y + edgeDistance);
     }
-    if (this.rect.Left > location.X - radius1)
+    if (this.rect.Left > location.X - radius)
     {
-      int radius2 = this.GetArcBoundaryDistance(startAngle, endAngle, 180.0, (double) radius1, (double) num);
-      BoundingRectangleCalculator.SetMin(ref this.rect.Left, location.X - radius2);
+      int edgeDistance = this.GetArcBoundaryDistance(startAngle, endAngle, 180.0, (double) radius, (double) secondaryRadius);
+      BoundingRectangleCalculator.SetMin(ref this.rect.Left, location.X - edgeDistance);
     }
     // Uses <= where the other edges use a strict test; either way the bottom edge is skipped when
     // it already reaches the full radius.
-    if (this.rect.Bottom <= location.Y - num)
+    if (this.rect.Bottom <= location.Y - secondaryRadius)
       return;
-    int radius3 = this.GetArcBoundaryDistance(startAngle, endAngle, 270.0, (double) num, (double) radius1);
-    BoundingRectangleCalculator.SetMin(ref this.rect.Bottom, location.Y - radius3);
+    int bottomDistance = this.GetArcBoundaryDistance(startAngle, endAngle, 270.0, (double) secondaryRadius, (double) radius);
+    BoundingRectangleCalculator.SetMin(ref this.rect.Bottom, location.Y - bottomDistance);
   }
 
   private void ProcessEllipse(ISchDataEllipse ellipse)
@@ -534,12 +534,12 @@ public class BoundingRectangleCalculator
   private void ProcessPolygon(ISchDataPolygon polygon)
   {
     ISchDataVertices vertices = polygon.GetVertices();
-    int num1 = vertices.Count();
-    if (num1 == 0)
+    int vertexCount = vertices.Count();
+    if (vertexCount == 0)
       return;
     TRect rect;
     BoundingRectangleCalculator.ClearRect(out rect);
-    for (int point = 1; point <= num1; ++point)
+    for (int point = 1; point <= vertexCount; ++point)
       BoundingRectangleCalculator.ProcessPoint(ref rect, vertices.GetLocation(point));
     if (this.considerPolygonsLineWidth)
     {
@@ -599,26 +599,26 @@ public class BoundingRectangleCalculator
   {
     // Justification values 0..8 form a 3x3 grid: value/3 picks the vertical anchor (bottom,
     // middle, top) and value%3 the horizontal one (left, centre, right).
-    int num1 = (int) justification;
-    int num2 = num1 % 3;
-    int num3 = rect.Right - rect.Left;
-    int num4 = rect.Top - rect.Bottom;
+    int justificationValue = (int) justification;
+    int horizontalAnchor = justificationValue % 3;
+    int width = rect.Right - rect.Left;
+    int height = rect.Top - rect.Bottom;
     // Places the anchor at the origin before rotation and the move; width and height stay the
     // same.
-    if (num1 < 3)
+    if (justificationValue < 3)
       rect.Bottom = 0;
-    else if (num1 < 6)
-      rect.Bottom = -num4 / 2;
+    else if (justificationValue < 6)
+      rect.Bottom = -height / 2;
     else
-      rect.Bottom = -num4;
-    if (num2 == 0)
+      rect.Bottom = -height;
+    if (horizontalAnchor == 0)
       rect.Left = 0;
-    else if (num2 == 1)
-      rect.Left = -num3 / 2;
+    else if (horizontalAnchor == 1)
+      rect.Left = -width / 2;
     else
-      rect.Left = -num3;
-    rect.Top = rect.Bottom + num4;
-    rect.Right = rect.Left + num3;
+      rect.Left = -width;
+    rect.Top = rect.Bottom + height;
+    rect.Right = rect.Left + width;
   }
 
   private void GetLabelWidthAndHeight(ISchDataLabel label, out int width, out int height)
@@ -662,35 +662,35 @@ public class BoundingRectangleCalculator
     int width;
     int height;
     this.GetLabelWidthAndHeight((ISchDataLabel) power, out width, out height);
-    int num1 = width / 2;
-    int num2 = height / 2;
+    int halfWidth = width / 2;
+    int halfHeight = height / 2;
     TRect rect = new TRect();
     // Gap of 200000 between the symbol and the label; in horizontal orientations it is added both
     // before and after the text.
-    int num3 = 200000;
+    int gap = 200000;
     switch (((ISchDataLabel) power).GetOrientation())
     {
       case TRotationBy90.eRotate0:
-        rect.Left = xsize + num3;
-        rect.Right = rect.Left + width + num3;
-        rect.Top = num2;
-        rect.Bottom = -num2;
+        rect.Left = xsize + gap;
+        rect.Right = rect.Left + width + gap;
+        rect.Top = halfHeight;
+        rect.Bottom = -halfHeight;
         break;
       case TRotationBy90.eRotate90:
-        rect.Left = -num1;
-        rect.Right = num1;
+        rect.Left = -halfWidth;
+        rect.Right = halfWidth;
         rect.Top = xsize + height;
         rect.Bottom = xsize;
         break;
       case TRotationBy90.eRotate180:
-        rect.Right = -xsize - num3;
-        rect.Left = rect.Right - width - num3;
-        rect.Top = num2;
-        rect.Bottom = -num2;
+        rect.Right = -xsize - gap;
+        rect.Left = rect.Right - width - gap;
+        rect.Top = halfHeight;
+        rect.Bottom = -halfHeight;
         break;
       case TRotationBy90.eRotate270:
-        rect.Left = -num1;
-        rect.Right = num1;
+        rect.Left = -halfWidth;
+        rect.Right = halfWidth;
         rect.Top = -xsize;
         rect.Bottom = -xsize - height;
         break;
@@ -703,11 +703,11 @@ public class BoundingRectangleCalculator
   /// <summary>
   /// Location is the top-left corner; the box extends right by XSize and down by YSize.
   /// </summary>
-  private void ProcessRectangularContainer(ISchDataRectangularEntryContainer schData)
+  private void ProcessRectangularContainer(ISchDataRectangularEntryContainer container)
   {
-    TLocation location = ((ISchDataGraphicalObject) schData).GetLocation();
+    TLocation location = ((ISchDataGraphicalObject) container).GetLocation();
     this.ProcessPoint(location);
-    BoundingRectangleCalculator.SetMin(ref this.rect.Bottom, location.Y - ((ISchDataRectangularGroup) schData).GetYSize());
-    BoundingRectangleCalculator.SetMax(ref this.rect.Right, location.X + ((ISchDataRectangularGroup) schData).GetXSize());
+    BoundingRectangleCalculator.SetMin(ref this.rect.Bottom, location.Y - ((ISchDataRectangularGroup) container).GetYSize());
+    BoundingRectangleCalculator.SetMax(ref this.rect.Right, location.X + ((ISchDataRectangularGroup) container).GetXSize());
   }
 }
