@@ -1043,9 +1043,9 @@ namespace Melnotro.Sch.Painter
 
             while (text != "")
             {
-                var b = text.IndexOf('\t') > -1;
+                var followedByTab = text.IndexOf('\t') > -1;
                 result += MeasureString(context, GetNextWord(ref text), font).Width;
-                if (b)
+                if (followedByTab)
                 {
                     // This advances to the next multiple of tabWidth. If the text already ends
                     // exactly on a stop, it jumps a full tab further. For example, with tabWidth
@@ -1135,24 +1135,24 @@ namespace Melnotro.Sch.Painter
         private void DrawStringPart(ISchPainterContext context, string text, FontInfo font, BrushInfo brush, int x, int y)
         {
             var tabWidth = GetTabWidth(context, font);
-            int num = x;
+            int wordX = x;
             while (text != "")
             {
                 var nextWord = GetNextWord(ref text);
-                DrawString(context, nextWord, font, brush, num, y);
-                num += MeasureString(context, nextWord, font).Width;
-                var num2 = num - x;
+                DrawString(context, nextWord, font, brush, wordX, y);
+                wordX += MeasureString(context, nextWord, font).Width;
+                var lineOffset = wordX - x;
                 // This is the same tab rule as GetTabbedStringWidth, measured from the line start
-                // x. There is one difference: when tabWidth is 0, num is left unchanged instead of
+                // x. There is one difference: when tabWidth is 0, wordX is left unchanged instead of
                 // dividing by zero. A tab width of 0 is not replaced here the way it is when
                 // measuring.
-                if (tabWidth == 0 || num2 % tabWidth == 0)
+                if (tabWidth == 0 || lineOffset % tabWidth == 0)
                 {
-                    num += tabWidth;
+                    wordX += tabWidth;
                 }
                 else
                 {
-                    num = x + (int)Math.Ceiling(1.0 * num2 / tabWidth) * tabWidth;
+                    wordX = x + (int)Math.Ceiling(1.0 * lineOffset / tabWidth) * tabWidth;
                 }
             }
         }
@@ -1230,9 +1230,9 @@ namespace Melnotro.Sch.Painter
         private void DrawMultiLineString(ISchPainterContext context, FontInfo font, System.Drawing.Color textColor, string text, bool wordWrap, THorizontalAlign align, bool clipToRect, Rectangle rectangle)
         {
             var brush = GetBrushInfo(context, textColor, true);
-            // num is the top edge of the frame. rectangle.Y starts there and drops as lines are
+            // frameTop is the top edge of the frame. rectangle.Y starts there and drops as lines are
             // drawn.
-            var num = rectangle.Y + rectangle.Height;
+            var frameTop = rectangle.Y + rectangle.Height;
             var length = text.Length;
             var i = 0;
 
@@ -1241,24 +1241,24 @@ namespace Melnotro.Sch.Painter
                 // This check compares Y with the top edge it started at. Y only decreases, so the
                 // check never fires and lines are not stopped at the frame's bottom. Only the
                 // pushed clip limits the output.
-                if (clipToRect && rectangle.Y >= num)
+                if (clipToRect && rectangle.Y >= frameTop)
                 {
                     break;
                 }
 
-                var num2 = text.IndexOf("\n", i);
-                if (num2 == -1)
+                var lineEnd = text.IndexOf("\n", i);
+                if (lineEnd == -1)
                 {
-                    num2 = text.Length;
+                    lineEnd = text.Length;
                 }
 
-                var substr = text.Substring(i, num2 - i);
+                var substr = text.Substring(i, lineEnd - i);
                 var value = DrawSingleLineString(context, rectangle, substr, font, brush, align, wordWrap);
 
                 rectangle.Y -= (int)font.Size * value;
                 rectangle.Height -= (int)font.Size * value;
 
-                i = num2 + 1;
+                i = lineEnd + 1;
             }
         }
 
@@ -1282,17 +1282,17 @@ namespace Melnotro.Sch.Painter
             // The rectangle is normalised so X is the left edge and Y is the top in y-up
             // coordinates. Width and height are kept positive whichever corners destRect was built
             // from.
-            var num = Math.Min(destRect.Left, destRect.Right);
-            var num2 = Math.Max(destRect.Top, destRect.Bottom);
-            var num3 = destRect.Width.MathAbs();
-            var num4 = destRect.Height.MathAbs();
-            var rectangle = new Rectangle(num, num2, num3, num4);
+            var left = Math.Min(destRect.Left, destRect.Right);
+            var top = Math.Max(destRect.Top, destRect.Bottom);
+            var width = destRect.Width.MathAbs();
+            var height = destRect.Height.MathAbs();
+            var rectangle = new Rectangle(left, top, width, height);
 
             if (clip)
             {
-                // The clip runs from the top (num2) down by the height (num2 - num4), matching the
+                // The clip runs from top down by height (to top - height), matching the
                 // y-up convention.
-                using (PushClip(context, num, num2, num + num3, num2 - num4))
+                using (PushClip(context, left, top, left + width, top - height))
                 {
                     DrawMultiLineString(context, font, textColor, text, wordWrap, align, clip, rectangle);
                 }
@@ -1357,8 +1357,8 @@ namespace Melnotro.Sch.Painter
             // width for the connection's size. A size missing from widths throws.
             if (p != null && !p.GetState_IsManualJunction() && p.GetState_ObjectsCount() >= 3)
             {
-                int num = Math.Max(radiusMin, widths[p.GetState_Size()]);
-                DrawColoredCircle(context, location.X, location.Y, num, pen, brush);
+                int radius = Math.Max(radiusMin, widths[p.GetState_Size()]);
+                DrawColoredCircle(context, location.X, location.Y, radius, pen, brush);
             }
         }
 
@@ -1380,9 +1380,9 @@ namespace Melnotro.Sch.Painter
 
             var hotSpotArray = context.HotSpotArrayFactory.CreateHotSpotArray();
             hotSpotArray.AddObjectHotSpots(graphicalObject.DrawObj);
-            var num = hotSpotArray.GetState_Count();
+            var hotSpotCount = hotSpotArray.GetState_Count();
 
-            if (num <= 0)
+            if (hotSpotCount <= 0)
             {
                 return;
             }
@@ -1395,7 +1395,7 @@ namespace Melnotro.Sch.Painter
             var penInfoBus = GetPenInfo(context, autoJunctionsColorBus);
             var brushInfoBus = GetBrushInfo(context, autoJunctionsColorBus, true);
             // Hot spot indices are 1-based.
-            for (var i = 1; i <= num; i++)
+            for (var i = 1; i <= hotSpotCount; i++)
             {
                 var location = hotSpotArray.GetState_HotSpot(i);
                 if (context.DrawProperties.WireDisplay)
@@ -1412,8 +1412,8 @@ namespace Melnotro.Sch.Painter
 
         public virtual void Draw(DrawObjectInfo grafObject, ISchPainterContext context, bool allowHandles, bool allowGuideLines, bool ignoreEnableDraw)
         {
-            var num = 0u;
-            var num2 = 0u;
+            var savedColor = 0u;
+            var savedAreaColor = 0u;
 
             // Override colours apply only to objects that are not being shown as selected, so the
             // selection colour is left alone.
@@ -1421,8 +1421,8 @@ namespace Melnotro.Sch.Painter
             {
                 if (context.Settings.OverrideColors)
                 {
-                    num = grafObject.DrawObj.GetState_Color();
-                    num2 = grafObject.DrawObj.GetState_AreaColor();
+                    savedColor = grafObject.DrawObj.GetState_Color();
+                    savedAreaColor = grafObject.DrawObj.GetState_AreaColor();
                     if (grafObject.ObjectId == TObjectId.ePin)
                     {
                         grafObject.DrawObj.SetState_Color(context.Settings.OveridePinColor.ToDelphiColor());
@@ -1456,8 +1456,8 @@ namespace Melnotro.Sch.Painter
                 {
                     if (context.Settings.OverrideColors)
                     {
-                        grafObject.DrawObj.SetState_Color(num);
-                        grafObject.DrawObj.SetState_AreaColor(num2);
+                        grafObject.DrawObj.SetState_Color(savedColor);
+                        grafObject.DrawObj.SetState_AreaColor(savedAreaColor);
                     }
                 }
             }
@@ -1555,9 +1555,9 @@ namespace Melnotro.Sch.Painter
             IHotSpotArray hotSpotArray = context.HotSpotArrayFactory.CreateHotSpotArray();
 
             hotSpotArray.AddObjectHotSpots(graphicalObject);
-            int num = hotSpotArray.GetState_Count();
+            int hotSpotCount = hotSpotArray.GetState_Count();
 
-            if (num > 0)
+            if (hotSpotCount > 0)
             {
                 var documentAreaColor = context.DrawProperties.DocumentAreaColor;
                 var color = ColorManager.FromDelphiColor(15780518U);
@@ -1565,7 +1565,7 @@ namespace Melnotro.Sch.Painter
                 // filtered-object blend level.
                 var brush = GetBrushInfo(context, ColorManager.ModifyColor(context.Settings.FilteredObjectsBlend, color, documentAreaColor));
 
-                for (int i = 1; i <= num; i++)
+                for (int i = 1; i <= hotSpotCount; i++)
                 {
                     TLocation state_HotSpot = hotSpotArray.GetState_HotSpot(i);
                     DrawHandleCross(context, state_HotSpot.X, state_HotSpot.Y, brush);
@@ -1693,14 +1693,14 @@ namespace Melnotro.Sch.Painter
             // masked, so the colour is not faded twice.
             if (!context.DrawProperties.DocumentIsDimmed && !context.DrawProperties.DocumentIsMasked)
             {
-                var num = context.DrawProperties.PhysicalViewDimLevel;
-                if (num > 0)
+                var dimLevel = context.DrawProperties.PhysicalViewDimLevel;
+                if (dimLevel > 0)
                 {
                     // A grey level is applied only for a positive dim level. ModifyColor still
-                    // receives num when num is zero or negative.
+                    // receives dimLevel when dimLevel is zero or negative.
                     result = ColorManager.GetStateGrayLevel(result);
                 }
-                result = ColorManager.ModifyColor(num, result, backgroundColor);
+                result = ColorManager.ModifyColor(dimLevel, result, backgroundColor);
             }
             return result;
         }
@@ -1795,56 +1795,56 @@ namespace Melnotro.Sch.Painter
 
         protected void DrawZigZag(ISchPainterContext context, int x1, int y1, int x2, int y2, System.Drawing.Color color)
         {
-            var value = 100000;
+            var step = 100000;
             var pen = GetPenInfo(context, color);
 
-            int num = x1;
-            int num2 = y1;
-            int num3 = x2;
-            int num4 = y2;
+            int startX = x1;
+            int startY = y1;
+            int endX = x2;
+            int endY = y2;
             // Only horizontal or vertical runs get a zigzag. When both x and y differ, nothing is
             // drawn.
-            bool flag = y1 == y2;
-            if (flag)
+            bool isHorizontal = y1 == y2;
+            if (isHorizontal)
             {
-                int num5 = (x1 < x2) ? 1 : -1;
-                int num6 = 1;
-                int num7 = num - num5 * value;
-                int num8 = num2;
+                int xDirection = (x1 < x2) ? 1 : -1;
+                int ySign = 1;
+                int pointX = startX - xDirection * step;
+                int pointY = startY;
                 // The point count is the horizontal span divided by the step, plus one step,
-                // because num7 starts one step before x1. For example, x1=0 and x2=1,000,000 give
-                // num7=-100,000, so the array holds 11 points. The first point lands on x1 and
+                // because pointX starts one step before x1. For example, x1=0 and x2=1,000,000 give
+                // pointX=-100,000, so the array holds 11 points. The first point lands on x1 and
                 // each point moves 100,000 along the line while alternating 100,000 up and back.
                 // If x1 and x2 are closer than one step, the array is empty.
-                var pollyline = new Point[((num7 - num3).MathAbs()) / value];
+                var pollyline = new Point[((pointX - endX).MathAbs()) / step];
                 for (int i = 0; i < pollyline.Length; i++)
                 {
-                    num7 += num5 * value;
-                    num8 += num6 * value;
-                    pollyline[i] = new Point(num7, num8);
-                    num6 = -num6;
+                    pointX += xDirection * step;
+                    pointY += ySign * step;
+                    pollyline[i] = new Point(pointX, pointY);
+                    ySign = -ySign;
                 }
                 context.DrawGroup.DrawLines(pen, pollyline.ToWindowsPoint());
             }
             else
             {
-                bool flag2 = x1 == x2;
-                if (flag2)
+                bool isVertical = x1 == x2;
+                if (isVertical)
                 {
-                    int num9 = (y1 < y2) ? 1 : -1;
-                    int num10 = 1;
-                    int num11 = num;
-                    int num12 = num2 - num9 * value;
-                    // This is the vertical form of the zigzag. num12 starts one step before y1, so
+                    int yDirection = (y1 < y2) ? 1 : -1;
+                    int xSign = 1;
+                    int pointX = startX;
+                    int pointY = startY - yDirection * step;
+                    // This is the vertical form of the zigzag. pointY starts one step before y1, so
                     // the count is |y2-y1|/step + 1. Each point alternates between x1+step and x1
                     // while moving one step along y.
-                    var pollyline = new Point[((num12 - num4).MathAbs()) / value];
+                    var pollyline = new Point[((pointY - endY).MathAbs()) / step];
                     for (int j = 0; j < pollyline.Length; j++)
                     {
-                        num11 += num10 * value;
-                        num12 += num9 * value;
-                        pollyline[j] = new Point(num11, num12);
-                        num10 = -num10;
+                        pointX += xSign * step;
+                        pointY += yDirection * step;
+                        pollyline[j] = new Point(pointX, pointY);
+                        xSign = -xSign;
                     }
                     context.DrawGroup.DrawLines(pen, pollyline.ToWindowsPoint());
                 }

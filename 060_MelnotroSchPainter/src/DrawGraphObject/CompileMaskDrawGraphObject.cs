@@ -54,10 +54,10 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             var buttonColorEx = GetDrawingColorForObject(graphicalObject, context, buttonColor);
             // ColorSplit ratios 0.2 for the pen and 0.8 for the brush mix the button colour
             // differently into the outline and the fill.
-            var pen2 = GetPenInfo(context, ColorManager.ColorSplit(color, buttonColorEx, 0.2));
-            var brush2 = GetBrushInfo(context, ColorManager.ColorSplit(baseFillColor, buttonColorEx, 0.8));
-            DrawPolygon(context, pen2, buttonVerts);
-            FillPolygon(context, brush2, buttonVerts);
+            var buttonPen = GetPenInfo(context, ColorManager.ColorSplit(color, buttonColorEx, 0.2));
+            var buttonBrush = GetBrushInfo(context, ColorManager.ColorSplit(baseFillColor, buttonColorEx, 0.8));
+            DrawPolygon(context, buttonPen, buttonVerts);
+            FillPolygon(context, buttonBrush, buttonVerts);
         }
 
         public override void DoDraw(DrawObjectInfo graphicalObject, ISchPainterContext context)

@@ -69,13 +69,13 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             Color color = ColorManager.FromDelphiColor(connectionLine.GetState_Color());
             // The shadow mixes the line colour with ShadowBase, adjusts it against the document
             // background, and then is made half transparent with alpha 125.
-            Color color2 = ColorManager.ModifyColor(75, ColorManager.ColorSplit(color, ColorManager.ShadowBase, 0.8), backgroundColor);
-            color2 = Color.FromArgb(125, color2);
+            Color shadowColor = ColorManager.ModifyColor(75, ColorManager.ColorSplit(color, ColorManager.ShadowBase, 0.8), backgroundColor);
+            shadowColor = Color.FromArgb(125, shadowColor);
 
             DashStyleInfo lineStyle = SchematicConstants.LineStyle[connectionLine.GetState_LineStyle()];
 
             // Draw shadow
-            PenInfo shadowPen = GetPenInfo(context, color2, 0, lineStyle);
+            PenInfo shadowPen = GetPenInfo(context, shadowColor, 0, lineStyle);
             // This uses the same 200000 shadow offset as the handles, so the shadows line up.
             int offset = 200000;
             DrawLine(context, shadowPen, startPoint.X + offset, startPoint.Y + offset, endPoint.X + offset, endPoint.Y + offset);
@@ -92,7 +92,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 
             // Draw handles
             BrushInfo handleBrush = GetBrushInfo(context, color);
-            BrushInfo shadowBrush = GetBrushInfo(context, color2);
+            BrushInfo shadowBrush = GetBrushInfo(context, shadowColor);
             PenInfo handlePen = GetPenInfo(context, ColorManager.HandleBorder);
 
             // Node types other than the three handled here draw no handle at that end.

@@ -60,25 +60,21 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			}
 			// The base drawing and the children both go into the new group, so they share its
 			// identifier.
-			ISchPainterContext context2 = context.CloneWithNewGroup(geometryGroupContext);
-			base.Draw(grafObject, context2, allowHandles, allowGuideLines, ignoreEnableDraw);
+			ISchPainterContext groupContext = context.CloneWithNewGroup(geometryGroupContext);
+			base.Draw(grafObject, groupContext, allowHandles, allowGuideLines, ignoreEnableDraw);
 			Rt_Schematic.ISch_BasicContainer basicContainer = grafObject.DrawObj as Rt_Schematic.ISch_BasicContainer;
 			if (basicContainer == null)
 			{
 				return;
 			}
-			Rt_Schematic.ISch_BasicContainer container = basicContainer;
 			// Draws only the direct spatial children, each through the general export path.
-			DrawGraphObjectBase.IterateContainer(container, delegate (Rt_Schematic.ISch_BasicContainer x)
+			DrawGraphObjectBase.IterateContainer(basicContainer, delegate (Rt_Schematic.ISch_BasicContainer x)
 			{
-				bool allowHandles2 = allowHandles;
-				bool allowGuideLines2 = allowGuideLines;
-				bool ignoreEnableDraw2 = ignoreEnableDraw;
 				bool isMechLayerSwitch = false;
 				SCHInterfaces.IGraphicalObject drawObj = x as SCHInterfaces.IGraphicalObject;
 				// The object info is looked up with the outer context, but drawing goes to the
-				// grouped context2.
-				DrawGraphObjectBase.Export_ToScreen_Show(context2, DrawObjectInfo.GetObjectInfo(context, drawObj), allowHandles2, allowGuideLines2, ignoreEnableDraw2, isMechLayerSwitch, null);
+				// group context.
+				DrawGraphObjectBase.Export_ToScreen_Show(groupContext, DrawObjectInfo.GetObjectInfo(context, drawObj), allowHandles, allowGuideLines, ignoreEnableDraw, isMechLayerSwitch, null);
 			}, SchematicConstants.SpatialObjectsSet, Rt_Schematic.TIterationDepth.itChildren, false);
 		}
 		public override void DoDraw(DrawObjectInfo graphicalObject, ISchPainterContext context)
@@ -92,16 +88,16 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			int x = state_Location.X;
 			int y = state_Location.Y;
 			Rt_Schematic.TCrossSheetConnectorStyle crossSheetConnectorStyle = connector.GetCrossSheetConnectorStyle();
-			int num;
+			int length;
 			// The stem length depends on the style: 700000 for custom, which reaches the chevron,
 			// and 200000 otherwise.
 			if (crossSheetConnectorStyle == Rt_Schematic.TCrossSheetConnectorStyle.ccsCustom)
 			{
-				num = 700000;
+				length = 700000;
 			}
 			else
 			{
-				num = 200000;
+				length = 200000;
 			}
 			Rt_Schematic.TRotationBy90 state_Orientation = connector.GetState_Orientation();
 			int x2;
@@ -109,28 +105,28 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			switch (state_Orientation)
 			{
 				case Rt_Schematic.TRotationBy90.r180:
-					x2 = x - num;
+					x2 = x - length;
 					y2 = y;
 					break;
 				case Rt_Schematic.TRotationBy90.r90:
 					x2 = x;
-					y2 = y + num;
+					y2 = y + length;
 					break;
 				case Rt_Schematic.TRotationBy90.r270:
 					x2 = x;
-					y2 = y - num;
+					y2 = y - length;
 					break;
 				default:
-					x2 = x + num;
+					x2 = x + length;
 					y2 = y;
 					break;
 			}
 			// Negating the depth for non-custom styles flips the chevrons, so they point the other
 			// way along the same axis.
-			num = 500000;
+			length = 500000;
 			if (crossSheetConnectorStyle != Rt_Schematic.TCrossSheetConnectorStyle.ccsCustom)
 			{
-				num = -num;
+				length = -length;
 			}
 			PenInfo pen = this.GetPenInfo(context, connector.GetState_Color(), 100000, default(DashStyleInfo));
 			switch (state_Orientation)
@@ -139,28 +135,28 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 					// Each orientation draws two V shapes whose apex lies at the 700000 offset,
 					// with half-width 500000. For r0 with custom style the first V has its apex at
 					// x+700000 and its arms end at x+200000.
-					this.DrawLine(context, pen, x - 700000, y, x - 700000 + num, y - 500000);
-					this.DrawLine(context, pen, x - 700000, y, x - 700000 + num, y + 500000);
-					this.DrawLine(context, pen, x - 700000 - num, y, x - 700000, y - 500000);
-					this.DrawLine(context, pen, x - 700000 - num, y, x - 700000, y + 500000);
+					this.DrawLine(context, pen, x - 700000, y, x - 700000 + length, y - 500000);
+					this.DrawLine(context, pen, x - 700000, y, x - 700000 + length, y + 500000);
+					this.DrawLine(context, pen, x - 700000 - length, y, x - 700000, y - 500000);
+					this.DrawLine(context, pen, x - 700000 - length, y, x - 700000, y + 500000);
 					break;
 				case Rt_Schematic.TRotationBy90.r90:
-					this.DrawLine(context, pen, x, y + 700000, x - 500000, y + 700000 - num);
-					this.DrawLine(context, pen, x, y + 700000, x + 500000, y + 700000 - num);
-					this.DrawLine(context, pen, x, y + 700000 + num, x - 500000, y + 700000);
-					this.DrawLine(context, pen, x, y + 700000 + num, x + 500000, y + 700000);
+					this.DrawLine(context, pen, x, y + 700000, x - 500000, y + 700000 - length);
+					this.DrawLine(context, pen, x, y + 700000, x + 500000, y + 700000 - length);
+					this.DrawLine(context, pen, x, y + 700000 + length, x - 500000, y + 700000);
+					this.DrawLine(context, pen, x, y + 700000 + length, x + 500000, y + 700000);
 					break;
 				case Rt_Schematic.TRotationBy90.r270:
-					this.DrawLine(context, pen, x, y - 700000, x - 500000, y - 700000 + num);
-					this.DrawLine(context, pen, x, y - 700000, x + 500000, y - 700000 + num);
-					this.DrawLine(context, pen, x, y - 700000 - num, x - 500000, y - 700000);
-					this.DrawLine(context, pen, x, y - 700000 - num, x + 500000, y - 700000);
+					this.DrawLine(context, pen, x, y - 700000, x - 500000, y - 700000 + length);
+					this.DrawLine(context, pen, x, y - 700000, x + 500000, y - 700000 + length);
+					this.DrawLine(context, pen, x, y - 700000 - length, x - 500000, y - 700000);
+					this.DrawLine(context, pen, x, y - 700000 - length, x + 500000, y - 700000);
 					break;
 				default:
-					this.DrawLine(context, pen, x + 700000, y, x + 700000 - num, y - 500000);
-					this.DrawLine(context, pen, x + 700000, y, x + 700000 - num, y + 500000);
-					this.DrawLine(context, pen, x + 700000 + num, y, x + 700000, y - 500000);
-					this.DrawLine(context, pen, x + 700000 + num, y, x + 700000, y + 500000);
+					this.DrawLine(context, pen, x + 700000, y, x + 700000 - length, y - 500000);
+					this.DrawLine(context, pen, x + 700000, y, x + 700000 - length, y + 500000);
+					this.DrawLine(context, pen, x + 700000 + length, y, x + 700000, y - 500000);
+					this.DrawLine(context, pen, x + 700000 + length, y, x + 700000, y + 500000);
 					break;
 			}
 			// The name is skipped in optimized mode.

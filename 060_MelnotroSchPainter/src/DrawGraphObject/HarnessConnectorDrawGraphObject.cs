@@ -45,36 +45,36 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 		}
 		/// <summary>
 		/// Builds the brace outline for the left side, in connector coordinates anchored at the
-		/// master entry. The other sides mirror and/or rotate this same array. num3 and num4 are
-		/// length and depth swapped for vertical connectors. Point order is a closed contour: from
-		/// the far edge across the top, the curl at num/4 out from the entry, then back along the
+		/// master entry. The other sides mirror and/or rotate this same array. The X and Y sizes
+		/// are swapped into length and depth for vertical connectors. Point order is a closed contour: from
+		/// the far edge across the top, the curl at arcRadius/4 out from the entry, then back along the
 		/// bottom.
 		/// </summary>
 		private Point[] SetupPolyforHarnessConnector(SCHInterfaces.ISchHarnessConnector connector) {
 			SCHInterfaces.ISchHarnessConnector schHarnessConnector = connector;
 			TLocation location = schHarnessConnector.GetState_MasterEntryLocation();
-			int num = schHarnessConnector.GetState_ArcRadius();
-			int num2 = schHarnessConnector.GetState_PrimaryConnectionPosition();
-			bool flag = schHarnessConnector.IsVertical();
-			int num3 = flag ? schHarnessConnector.GetState_YSize() : schHarnessConnector.GetState_XSize();
-			int num4 = flag ? schHarnessConnector.GetState_XSize() : schHarnessConnector.GetState_YSize();
+			int arcRadius = schHarnessConnector.GetState_ArcRadius();
+			int primaryPosition = schHarnessConnector.GetState_PrimaryConnectionPosition();
+			bool isVertical = schHarnessConnector.IsVertical();
+			int length = isVertical ? schHarnessConnector.GetState_YSize() : schHarnessConnector.GetState_XSize();
+			int depth = isVertical ? schHarnessConnector.GetState_XSize() : schHarnessConnector.GetState_YSize();
 			return new Point[]
 			{
-				new Point(location.X + num3, location.Y + num2),
-				new Point(location.X + num * 2, location.Y + num2),
-				new Point(location.X + num * 3 / 2, location.Y + num2 - num / 8),
-				new Point(location.X + num * 9 / 8, location.Y + num2 - num / 2),
-				new Point(location.X + num, location.Y + num2 - num),
-				new Point(location.X + num, location.Y + num * 3 / 4),
-				new Point(location.X + num * 3 / 4, location.Y + num / 3),
-				new Point(location.X + num / 4, location.Y),
-				new Point(location.X + num * 3 / 4, location.Y - num / 3),
-				new Point(location.X + num, location.Y - num * 3 / 4),
-				new Point(location.X + num, location.Y + num2 - num4 + num),
-				new Point(location.X + num * 9 / 8, location.Y + num2 - num4 + num / 2),
-				new Point(location.X + num * 3 / 2, location.Y + num2 - num4 + num / 8),
-				new Point(location.X + num * 2, location.Y + num2 - num4),
-				new Point(location.X + num3, location.Y + num2 - num4)
+				new Point(location.X + length, location.Y + primaryPosition),
+				new Point(location.X + arcRadius * 2, location.Y + primaryPosition),
+				new Point(location.X + arcRadius * 3 / 2, location.Y + primaryPosition - arcRadius / 8),
+				new Point(location.X + arcRadius * 9 / 8, location.Y + primaryPosition - arcRadius / 2),
+				new Point(location.X + arcRadius, location.Y + primaryPosition - arcRadius),
+				new Point(location.X + arcRadius, location.Y + arcRadius * 3 / 4),
+				new Point(location.X + arcRadius * 3 / 4, location.Y + arcRadius / 3),
+				new Point(location.X + arcRadius / 4, location.Y),
+				new Point(location.X + arcRadius * 3 / 4, location.Y - arcRadius / 3),
+				new Point(location.X + arcRadius, location.Y - arcRadius * 3 / 4),
+				new Point(location.X + arcRadius, location.Y + primaryPosition - depth + arcRadius),
+				new Point(location.X + arcRadius * 9 / 8, location.Y + primaryPosition - depth + arcRadius / 2),
+				new Point(location.X + arcRadius * 3 / 2, location.Y + primaryPosition - depth + arcRadius / 8),
+				new Point(location.X + arcRadius * 2, location.Y + primaryPosition - depth),
+				new Point(location.X + length, location.Y + primaryPosition - depth)
 			};
 		}
 
@@ -83,8 +83,8 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			SCHInterfaces.ISchHarnessConnector schHarnessConnector = connector;
 			TLocation state_Location = schHarnessConnector.GetState_Location();
 			TLocation state_MasterEntryLocation = schHarnessConnector.GetState_MasterEntryLocation();
-			int num = schHarnessConnector.GetState_ArcRadius();
-			int num2 = schHarnessConnector.GetState_YSize();
+			int arcRadius = schHarnessConnector.GetState_ArcRadius();
+			int ySize = schHarnessConnector.GetState_YSize();
 			Color color;
 			if (schHarnessConnector.GetState_Dimmed() && schHarnessConnector.GetState_HighlightBrace())
 			{
@@ -107,13 +107,13 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			// line-width setting.
 			pen = this.GetPenInfo(context, color, SchematicConstants.SheetSymbolLineWidth[schHarnessConnector.GetState_LineWidth()], default(DashStyleInfo), 1f);
 			// Two arcs curl into the entry point, two more round off the ends, and two vertical
-			// lines join them, leaving a gap of 2*num around the entry.
-			base.DrawArc(context, pen, state_Location.X, state_MasterEntryLocation.Y - num, num, num, 0f, 90f);
-			base.DrawArc(context, pen, state_Location.X, state_MasterEntryLocation.Y + num, num, num, 270f, 0f);
-			base.DrawArc(context, pen, state_Location.X + num * 2, state_Location.Y - num, num, num, 90f, 180f);
-			base.DrawArc(context, pen, state_Location.X + num * 2, state_Location.Y + num - num2, num, num, 180f, 270f);
-			base.DrawLine(context, pen, state_Location.X + num, state_Location.Y - num, state_Location.X + num, state_MasterEntryLocation.Y + num);
-			base.DrawLine(context, pen, state_Location.X + num, state_MasterEntryLocation.Y - num, state_Location.X + num, state_Location.Y + num - num2);
+			// lines join them, leaving a gap of 2*arcRadius around the entry.
+			base.DrawArc(context, pen, state_Location.X, state_MasterEntryLocation.Y - arcRadius, arcRadius, arcRadius, 0f, 90f);
+			base.DrawArc(context, pen, state_Location.X, state_MasterEntryLocation.Y + arcRadius, arcRadius, arcRadius, 270f, 0f);
+			base.DrawArc(context, pen, state_Location.X + arcRadius * 2, state_Location.Y - arcRadius, arcRadius, arcRadius, 90f, 180f);
+			base.DrawArc(context, pen, state_Location.X + arcRadius * 2, state_Location.Y + arcRadius - ySize, arcRadius, arcRadius, 180f, 270f);
+			base.DrawLine(context, pen, state_Location.X + arcRadius, state_Location.Y - arcRadius, state_Location.X + arcRadius, state_MasterEntryLocation.Y + arcRadius);
+			base.DrawLine(context, pen, state_Location.X + arcRadius, state_MasterEntryLocation.Y - arcRadius, state_Location.X + arcRadius, state_Location.Y + arcRadius - ySize);
 		}
 		/// <summary>
 		/// Reflects the points in place across the vertical line at x. For example, with x=10 a
@@ -129,9 +129,9 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			SCHInterfaces.ISchHarnessConnector schHarnessConnector = connector;
 			TLocation state_Location = schHarnessConnector.GetState_Location();
 			TLocation state_MasterEntryLocation = schHarnessConnector.GetState_MasterEntryLocation();
-			int num = schHarnessConnector.GetState_ArcRadius();
-			int num2 = schHarnessConnector.GetState_YSize();
-			int num3 = schHarnessConnector.GetState_XSize();
+			int arcRadius = schHarnessConnector.GetState_ArcRadius();
+			int ySize = schHarnessConnector.GetState_YSize();
+			int xSize = schHarnessConnector.GetState_XSize();
 			Color color;
 			if (schHarnessConnector.GetState_Dimmed() && schHarnessConnector.GetState_HighlightBrace())
 			{
@@ -150,21 +150,21 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			this.FillPolygon(context, DrawGraphObjectBase.GetBrushInfo(context, action_color, false), points);
 			base.DrawPolygon(context, pen, points);
 			pen = this.GetPenInfo(context, color, SchematicConstants.SheetSymbolLineWidth[schHarnessConnector.GetState_LineWidth()], default(DashStyleInfo), 1f);
-			base.DrawArc(context, pen, state_Location.X + num3, state_MasterEntryLocation.Y - num, num, num, 90f, 180f);
-			base.DrawArc(context, pen, state_Location.X + num3, state_MasterEntryLocation.Y + num, num, num, 180f, 270f);
-			base.DrawArc(context, pen, state_Location.X + num3 - num * 2, state_Location.Y - num, num, num, 0f, 90f);
-			base.DrawArc(context, pen, state_Location.X + num3 - num * 2, state_Location.Y + num - num2, num, num, 270f, 0f);
-			base.DrawLine(context, pen, state_Location.X + num3 - num, state_Location.Y - num, state_Location.X + num3 - num, state_MasterEntryLocation.Y + num);
-			base.DrawLine(context, pen, state_Location.X + num3 - num, state_MasterEntryLocation.Y - num, state_Location.X + num3 - num, state_Location.Y + num - num2);
+			base.DrawArc(context, pen, state_Location.X + xSize, state_MasterEntryLocation.Y - arcRadius, arcRadius, arcRadius, 90f, 180f);
+			base.DrawArc(context, pen, state_Location.X + xSize, state_MasterEntryLocation.Y + arcRadius, arcRadius, arcRadius, 180f, 270f);
+			base.DrawArc(context, pen, state_Location.X + xSize - arcRadius * 2, state_Location.Y - arcRadius, arcRadius, arcRadius, 0f, 90f);
+			base.DrawArc(context, pen, state_Location.X + xSize - arcRadius * 2, state_Location.Y + arcRadius - ySize, arcRadius, arcRadius, 270f, 0f);
+			base.DrawLine(context, pen, state_Location.X + xSize - arcRadius, state_Location.Y - arcRadius, state_Location.X + xSize - arcRadius, state_MasterEntryLocation.Y + arcRadius);
+			base.DrawLine(context, pen, state_Location.X + xSize - arcRadius, state_MasterEntryLocation.Y - arcRadius, state_Location.X + xSize - arcRadius, state_Location.Y + arcRadius - ySize);
 		}
 		private void DrawBraceTop(SCHInterfaces.ISchHarnessConnector connector, ISchPainterContext context)
 		{
 			SCHInterfaces.ISchHarnessConnector schHarnessConnector = connector;
 			TLocation state_Location = schHarnessConnector.GetState_Location();
 			TLocation state_MasterEntryLocation = schHarnessConnector.GetState_MasterEntryLocation();
-			int num = schHarnessConnector.GetState_ArcRadius();
-			int num2 = schHarnessConnector.GetState_YSize();
-			int num3 = schHarnessConnector.GetState_XSize();
+			int arcRadius = schHarnessConnector.GetState_ArcRadius();
+			int ySize = schHarnessConnector.GetState_YSize();
+			int xSize = schHarnessConnector.GetState_XSize();
 
 			Color color;
 			if (schHarnessConnector.GetState_Dimmed() && schHarnessConnector.GetState_HighlightBrace())
@@ -188,21 +188,21 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			this.FillPolygon(context, DrawGraphObjectBase.GetBrushInfo(context, action_color, false), points);
 			base.DrawPolygon(context, pen, points);
 			pen = this.GetPenInfo(context, color, SchematicConstants.SheetSymbolLineWidth[schHarnessConnector.GetState_LineWidth()], default(DashStyleInfo), 1f);
-			base.DrawArc(context, pen, state_MasterEntryLocation.X - num, state_Location.Y, num, num, 270f, 0f);
-			base.DrawArc(context, pen, state_MasterEntryLocation.X + num, state_Location.Y, num, num, 180f, 270f);
-			base.DrawArc(context, pen, state_Location.X + num, state_Location.Y - num * 2, num, num, 90f, 180f);
-			base.DrawArc(context, pen, state_Location.X + num3 - num, state_Location.Y - num * 2, num, num, 0f, 90f);
-			base.DrawLine(context, pen, state_Location.X + num, state_Location.Y - num, state_MasterEntryLocation.X - num, state_Location.Y - num);
-			base.DrawLine(context, pen, state_MasterEntryLocation.X + num, state_MasterEntryLocation.Y - num, state_Location.X + num3 - num, state_Location.Y - num);
+			base.DrawArc(context, pen, state_MasterEntryLocation.X - arcRadius, state_Location.Y, arcRadius, arcRadius, 270f, 0f);
+			base.DrawArc(context, pen, state_MasterEntryLocation.X + arcRadius, state_Location.Y, arcRadius, arcRadius, 180f, 270f);
+			base.DrawArc(context, pen, state_Location.X + arcRadius, state_Location.Y - arcRadius * 2, arcRadius, arcRadius, 90f, 180f);
+			base.DrawArc(context, pen, state_Location.X + xSize - arcRadius, state_Location.Y - arcRadius * 2, arcRadius, arcRadius, 0f, 90f);
+			base.DrawLine(context, pen, state_Location.X + arcRadius, state_Location.Y - arcRadius, state_MasterEntryLocation.X - arcRadius, state_Location.Y - arcRadius);
+			base.DrawLine(context, pen, state_MasterEntryLocation.X + arcRadius, state_MasterEntryLocation.Y - arcRadius, state_Location.X + xSize - arcRadius, state_Location.Y - arcRadius);
 		}
 		private void DrawBraceBottom(SCHInterfaces.ISchHarnessConnector connector, ISchPainterContext context)
 		{
 			SCHInterfaces.ISchHarnessConnector schHarnessConnector = connector;
 			TLocation state_Location = schHarnessConnector.GetState_Location();
 			TLocation state_MasterEntryLocation = schHarnessConnector.GetState_MasterEntryLocation();
-			int num = schHarnessConnector.GetState_ArcRadius();
-			int num2 = schHarnessConnector.GetState_YSize();
-			int num3 = schHarnessConnector.GetState_XSize();
+			int arcRadius = schHarnessConnector.GetState_ArcRadius();
+			int ySize = schHarnessConnector.GetState_YSize();
+			int xSize = schHarnessConnector.GetState_XSize();
 			Color color;
 			if (schHarnessConnector.GetState_Dimmed() && schHarnessConnector.GetState_HighlightBrace())
 			{
@@ -225,12 +225,12 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			this.FillPolygon(context, DrawGraphObjectBase.GetBrushInfo(context, action_color, false), points);
 			base.DrawPolygon(context, pen, points);
 			pen = this.GetPenInfo(context, color, SchematicConstants.SheetSymbolLineWidth[schHarnessConnector.GetState_LineWidth()], default(DashStyleInfo), 1f);
-			base.DrawArc(context, pen, state_MasterEntryLocation.X - num, state_MasterEntryLocation.Y, num, num, 0f, 90f);
-			base.DrawArc(context, pen, state_MasterEntryLocation.X + num, state_MasterEntryLocation.Y, num, num, 90f, 180f);
-			base.DrawArc(context, pen, state_Location.X + num, state_MasterEntryLocation.Y + num * 2, num, num, 180f, 270f);
-			base.DrawArc(context, pen, state_Location.X + num3 - num, state_MasterEntryLocation.Y + num * 2, num, num, 270f, 0f);
-			base.DrawLine(context, pen, state_Location.X + num, state_MasterEntryLocation.Y + num, state_MasterEntryLocation.X - num, state_MasterEntryLocation.Y + num);
-			base.DrawLine(context, pen, state_MasterEntryLocation.X + num, state_MasterEntryLocation.Y + num, state_Location.X + num3 - num, state_MasterEntryLocation.Y + num);
+			base.DrawArc(context, pen, state_MasterEntryLocation.X - arcRadius, state_MasterEntryLocation.Y, arcRadius, arcRadius, 0f, 90f);
+			base.DrawArc(context, pen, state_MasterEntryLocation.X + arcRadius, state_MasterEntryLocation.Y, arcRadius, arcRadius, 90f, 180f);
+			base.DrawArc(context, pen, state_Location.X + arcRadius, state_MasterEntryLocation.Y + arcRadius * 2, arcRadius, arcRadius, 180f, 270f);
+			base.DrawArc(context, pen, state_Location.X + xSize - arcRadius, state_MasterEntryLocation.Y + arcRadius * 2, arcRadius, arcRadius, 270f, 0f);
+			base.DrawLine(context, pen, state_Location.X + arcRadius, state_MasterEntryLocation.Y + arcRadius, state_MasterEntryLocation.X - arcRadius, state_MasterEntryLocation.Y + arcRadius);
+			base.DrawLine(context, pen, state_MasterEntryLocation.X + arcRadius, state_MasterEntryLocation.Y + arcRadius, state_Location.X + xSize - arcRadius, state_MasterEntryLocation.Y + arcRadius);
 		}
 		public override void DoDraw(DrawObjectInfo graphicalObject, ISchPainterContext context)
 		{

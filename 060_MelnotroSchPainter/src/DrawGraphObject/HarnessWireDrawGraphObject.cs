@@ -15,24 +15,24 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 		/// </summary>
 		private void DrawLineShape(ISchPainterContext context, int x, int y, float angle, int penWidth, PenInfo pen)
 		{
-			int num = penWidth;
-			if (num == 0)
+			int size = penWidth;
+			if (size == 0)
 			{
-				num = SchematicConstants.LineWidth[Rt_Schematic.TSize.sSmall];
+				size = SchematicConstants.LineWidth[Rt_Schematic.TSize.sSmall];
 			}
 			System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
 			matrix.Translate((float)x, (float)y);
 			matrix.Rotate(angle);
-			num = SchematicConstants.LineShapeSizeCoefs[Rt_Schematic.TSize.sSmall] * num;
-			// Integer math: for example, with num 5 the half-side is 7.
-			int num2 = (3 * num) / 2;
+			size = SchematicConstants.LineShapeSizeCoefs[Rt_Schematic.TSize.sSmall] * size;
+			// Integer math: for example, with size 5 the half-side is 7.
+			int halfSide = (3 * size) / 2;
 			Point[] points = new Point[]
 			{
-				new Point(num2, num2),
-				new Point(-num2, num2),
-				new Point(-num2, -num2),
-				new Point(num2, -num2),
-				new Point(num2, num2)
+				new Point(halfSide, halfSide),
+				new Point(-halfSide, halfSide),
+				new Point(-halfSide, -halfSide),
+				new Point(halfSide, -halfSide),
+				new Point(halfSide, halfSide)
 			};
 			matrix.TransformPoints(points);
 			this.FillPolygon(context, DrawGraphObjectBase.GetBrushInfo(context, pen.Color, true), points);
@@ -61,15 +61,15 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			Point point2 = schHarnessWire.GetState_Vertex(2).ToPoint();
 			float angleFromLocations = Utils.GetAngleFromLocations(point2, point);
 			this.DrawLineShape(context, point.X, point.Y, angleFromLocations, state_LineWidth, action_pen);
-			int num = 0;
+			int lastVertexOffset = 0;
 			// A duplicated final vertex would give a zero-length last segment and no angle, so the
 			// marker uses the segment before it.
 			if (Utils.LocationsEqual(schHarnessWire.GetState_Vertex(state_VerticesCount - 1), schHarnessWire.GetState_Vertex(state_VerticesCount)))
 			{
-				num = 1;
+				lastVertexOffset = 1;
 			}
-			point = schHarnessWire.GetState_Vertex(state_VerticesCount - num - 1).ToPoint();
-			point2 = schHarnessWire.GetState_Vertex(state_VerticesCount - num).ToPoint();
+			point = schHarnessWire.GetState_Vertex(state_VerticesCount - lastVertexOffset - 1).ToPoint();
+			point2 = schHarnessWire.GetState_Vertex(state_VerticesCount - lastVertexOffset).ToPoint();
 			angleFromLocations = Utils.GetAngleFromLocations(point, point2);
 			this.DrawLineShape(context, point2.X, point2.Y, angleFromLocations, state_LineWidth, action_pen);
 		}

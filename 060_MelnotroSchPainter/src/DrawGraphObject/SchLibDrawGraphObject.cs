@@ -72,9 +72,9 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             // The surface colour is set here, and later drawing reads it from the settings.
             context.Settings.SurfaceColor = ColorManager.FromDelphiColor(schlib.GetState_AreaColor());
             Color areaColor = context.Settings.SurfaceColor;
-            Rectangle rect1 = schlib.GetState_OwnBoundingRectangle().ToRectangle();
+            Rectangle bounds = schlib.GetState_OwnBoundingRectangle().ToRectangle();
 
-            FillRectangle(context, GetBrushInfo(context, context.Settings.SurfaceColor, false), rect1);
+            FillRectangle(context, GetBrushInfo(context, context.Settings.SurfaceColor, false), bounds);
             int step = 0;
             if (schlib.GetState_VisibleGridOn())
                 step = schlib.GetState_VisibleGridSize() * 10;
@@ -84,9 +84,9 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
                 // Snaps the origin to a multiple of step so grid lines line up across redraws.
                 // Division truncates toward zero, so negative values snap upward, for example
                 // -25/10*10 = -20.
-                rect1.X = (rect1.X/step)*step;
-                rect1.Y = (rect1.Y/step)*step;
-                var rect = rect1.ToWindowsRect();
+                bounds.X = (bounds.X/step)*step;
+                bounds.Y = (bounds.Y/step)*step;
+                var rect = bounds.ToWindowsRect();
 				Color color = ColorManager.FromDelphiColor(context.Preferences.SmartVisibleGridColor(ColorManager.ToDelphiColor(areaColor)));
                 
                 if (context.Preferences.Get_VisibleGridStyle() == TVisibleGrid.eLineGrid)
