@@ -36,7 +36,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
                 ColorManager.FromDelphiColor(underlineColor), context.DrawProperties.DocumentAreaColor);
             // Alpha 125 gives a half-transparent mask, and the pen is 166666 wider than the
             // entry's line.
-            colorToMask = Color.FromArgb(125, colorToMask);
+            colorToMask = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, colorToMask);
             var penInfo = GetPenInfo(context, colorToMask, SchematicConstants.LineWidth[busEntry.GetState_LineWidth()] + 166666);
             TLocation location = busEntry.GetState_Location();
             TLocation corner = busEntry.GetState_Corner();

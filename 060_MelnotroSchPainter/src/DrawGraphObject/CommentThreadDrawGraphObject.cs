@@ -28,7 +28,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
         {
             // Alpha 125 of 255 gives roughly half transparency, so highlights leave the commented
             // parts beneath them visible.
-            return Color.FromArgb(125, GetSelectedColor());
+            return Color.FromArgb(SchematicConstants.SemiTransparentAlpha, GetSelectedColor());
         }
 
         private Color GetMarkerColor(bool isSelected)
@@ -68,7 +68,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             var color = isSelected ? Color.White : Color.Black;
             if (enhancedTransparency)
             {
-                color = Color.FromArgb(125, color);
+                color = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, color);
             }
 
             return GetBrushInfo(context, color);

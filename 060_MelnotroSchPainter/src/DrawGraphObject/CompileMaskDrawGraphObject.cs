@@ -26,7 +26,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             var pen = GetPenInfo(context, color, SchematicConstants.LineWidth[rect.GetState_LineWidth()]);
             DrawPolygon(context, pen, verts);
             var baseFillColor = ColorManager.FromDelphiColor(rect.GetState_AreaColor());
-            var fillColor = Color.FromArgb(125, baseFillColor);
+            var fillColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, baseFillColor);
             var brush = GetBrushInfo(context, fillColor);
             // In metafile output the translucent fill goes into a separate transparent background
             // group so it lies behind other items. The fill is skipped if that group already

@@ -70,7 +70,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             // The shadow mixes the line colour with ShadowBase, adjusts it against the document
             // background, and then is made half transparent with alpha 125.
             Color shadowColor = ColorManager.ModifyColor(75, ColorManager.ColorSplit(color, ColorManager.ShadowBase, 0.8), backgroundColor);
-            shadowColor = Color.FromArgb(125, shadowColor);
+            shadowColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, shadowColor);
 
             DashStyleInfo lineStyle = SchematicConstants.LineStyle[connectionLine.GetState_LineStyle()];
 

@@ -42,7 +42,7 @@ public class EllipseDrawGraphObject : DrawGraphObjectBase
             {
                 // Transparency only halves the fill's alpha (125 of 255); the outline stays
                 // opaque.
-                areaColor = Color.FromArgb(125, areaColor);
+                areaColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, areaColor);
             }
 
             BrushInfo fillBrush = GetBrushInfo(context, areaColor);

@@ -97,7 +97,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			Color drawingColor = ColorManager.FromDelphiColor(connector.GetState_AreaColor());
 			// Alpha 125 gives roughly half transparency, so the fill lets the content beneath show
 			// through.
-			Color action_color = Color.FromArgb(125, drawingColor);
+			Color action_color = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, drawingColor);
 			// Zero-width pen that outlines the fill in the same translucent colour.
 			PenInfo pen = this.GetPenInfo(context, action_color, 0, default(DashStyleInfo), 1f);
 			Point[] points = this.SetupPolyforHarnessConnector(connector);
@@ -142,7 +142,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 				color = ColorManager.FromDelphiColor(schHarnessConnector.GetState_Color());
 			}
 			Color drawingColor = ColorManager.FromDelphiColor(connector.GetState_AreaColor());
-			Color action_color = Color.FromArgb(125, drawingColor);
+			Color action_color = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, drawingColor);
 			PenInfo pen = this.GetPenInfo(context, action_color, 0, default(DashStyleInfo), 1f);
 			Point[] points = this.SetupPolyforHarnessConnector(connector);
 			// The right side is the left polygon mirrored about the entry X.
@@ -176,7 +176,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 				color = ColorManager.FromDelphiColor(schHarnessConnector.GetState_Color());
 			}
 			Color drawingColor = ColorManager.FromDelphiColor(connector.GetState_AreaColor());
-			Color action_color = Color.FromArgb(125, drawingColor);
+			Color action_color = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, drawingColor);
 			PenInfo pen = this.GetPenInfo(context, action_color, 0, default(DashStyleInfo), 1f);
 			Point[] points = this.SetupPolyforHarnessConnector(connector);
 			// A 270 degree rotation about the entry followed by a mirror turns the left brace into
@@ -213,7 +213,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 				color = ColorManager.FromDelphiColor(schHarnessConnector.GetState_Color());
 			}
 			Color drawingColor = ColorManager.FromDelphiColor(connector.GetState_AreaColor());
-			Color action_color = Color.FromArgb(125, drawingColor);
+			Color action_color = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, drawingColor);
 			PenInfo pen = this.GetPenInfo(context, action_color, 0, default(DashStyleInfo), 1f);
 			Point[] points = this.SetupPolyforHarnessConnector(connector);
 

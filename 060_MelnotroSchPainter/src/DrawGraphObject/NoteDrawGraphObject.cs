@@ -50,10 +50,10 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             // Shadow colours are derived from the note's own colours blended toward ShadowBase and
             // then toward the document area. They are drawn at alpha 125.
             Color shadowColor = ColorManager.ModifyColor(75, ColorManager.ColorSplit(color, ColorManager.ShadowBase, 0.2), documentAreaColor);
-            PenInfo shadowPenInfo = GetPenInfo(context, Color.FromArgb(125, shadowColor), lineWidth, 0);
+            PenInfo shadowPenInfo = GetPenInfo(context, Color.FromArgb(SchematicConstants.SemiTransparentAlpha, shadowColor), lineWidth, 0);
             int shadowOffset = 200000;
             Color shadowAreaColor = ColorManager.ModifyColor(85, ColorManager.ColorSplit(areaColor, ColorManager.ShadowBase, 0.2), documentAreaColor);
-            BrushInfo shadowBrushInfo = GetBrushInfo(context, Color.FromArgb(125, shadowAreaColor), false);
+            BrushInfo shadowBrushInfo = GetBrushInfo(context, Color.FromArgb(SchematicConstants.SemiTransparentAlpha, shadowAreaColor), false);
             var shadowVertices = SetupNoteVerticesArray(boundRect);
             // The shadow is offset by (+200,000, −200,000). The same array is shifted back
             // afterwards and reused for the note itself, so the two offsets must stay equal and

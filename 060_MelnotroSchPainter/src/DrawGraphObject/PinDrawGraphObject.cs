@@ -1564,7 +1564,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 			{
 				// Pins that are not hovered get a half-transparent background with alpha 125 and
 				// no border.
-				BrushInfo faintBrushInfo = GetBrushInfo(context, Color.FromArgb(125, ColorManager.AlternatePinFunctionHoverBackground));
+				BrushInfo faintBrushInfo = GetBrushInfo(context, Color.FromArgb(SchematicConstants.SemiTransparentAlpha, ColorManager.AlternatePinFunctionHoverBackground));
 				FillRoundedRectangle(context, faintBrushInfo, pinNameRect.x1, pinNameRect.y1, pinNameRect.x2, pinNameRect.y2, cornerRadius, cornerRadius);
 			}
 		}

@@ -37,7 +37,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
                 {
                     Color fillColor = ColorManager.FromDelphiColor(polygon.GetState_AreaColor());
                     if (polygon.GetState_Transparent())
-                        fillColor = Color.FromArgb(125, fillColor);
+                        fillColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, fillColor);
                     BrushInfo backgroundBrush = GetBrushInfo(context, fillColor, false);
                     FillPolygon(context, backgroundBrush, points);
                 }

@@ -40,7 +40,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             {
                 Color fillColor = ColorManager.FromDelphiColor(rect.GetState_AreaColor());
                 if (transparent)
-                    fillColor = Color.FromArgb(125, fillColor);
+                    fillColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, fillColor);
                 BrushInfo backgroundBrush = GetBrushInfo(context, fillColor, false);
                 // The fill is drawn before the outline so the outline stays visible on top.
                 FillRectangle(context, backgroundBrush, location.X, location.Y, corner.X, corner.Y);

@@ -39,7 +39,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             {
                 Color fillColor = ColorManager.FromDelphiColor(rect.GetState_AreaColor());
                 if (rect.GetState_Transparent())
-                    fillColor = Color.FromArgb(125, fillColor);
+                    fillColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, fillColor);
                 BrushInfo backgroundBrush = GetBrushInfo(context, fillColor, false);
                 FillRoundedRectangle(context, backgroundBrush, location.X, location.Y, corner.X, corner.Y, xRadius, yRadius);
             }

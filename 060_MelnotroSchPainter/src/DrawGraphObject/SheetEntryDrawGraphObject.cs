@@ -83,8 +83,8 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
 
             // Alpha 125 of 255 makes the shadow roughly half transparent, so the lines underneath
             // stay visible.
-            var lineShadowPen = System.Drawing.Color.FromArgb(125, ColorManager.ApplyLight(harnessShadowColor, 80));
-            var fillShadowBrush = System.Drawing.Color.FromArgb(125, ColorManager.ApplyLight(harnessShadowColor, 100));
+            var lineShadowPen = System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, ColorManager.ApplyLight(harnessShadowColor, 80));
+            var fillShadowBrush = System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, ColorManager.ApplyLight(harnessShadowColor, 100));
 
             var lineShadowPenInfo = GetPenInfo(context, lineShadowPen);
             var fillShadowBrushInfo = GetBrushInfo(context, fillShadowBrush);

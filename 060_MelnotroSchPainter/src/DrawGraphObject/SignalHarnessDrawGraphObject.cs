@@ -129,7 +129,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             var conduitColor = ColorManager.ApplyLight(penColor, IsLowColorIntensity(penColor) ? (byte)90 : (byte)30);
             // Alpha 125 makes the conduit about half transparent, so crossings and the background
             // show through.
-            conduitColor = System.Drawing.Color.FromArgb(125, conduitColor);
+            conduitColor = System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, conduitColor);
             var conduitWidth = penWidth;
             var borderWidth = SchematicConstants.LineWidth[TSize.ESmall];
             // Hatching is 1.5 times the small border width. Example: a border of 4 gives 6, using
@@ -137,7 +137,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             var hatchWidth = borderWidth * 3 / 2;
 
             conduitPen = GetPenInfo(context, conduitColor, conduitWidth, DashStyleInfo.Solid, 1f);
-            var baseColor = System.Drawing.Color.FromArgb(125, penColor);
+            var baseColor = System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, penColor);
             if (context.Settings.PaintColorMode == TPaintColorMode.Monochrome)
             {
                 linePen = GetPenInfo(context, ColorManager.ApplyDark(baseColor, 70), borderWidth, DashStyleInfo.Solid, 1f);
@@ -288,10 +288,10 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
                 // the outline.
                 if (context.Settings.PaintColorMode == TPaintColorMode.Normal || context.Settings.PaintColorMode == TPaintColorMode.Monochrome)
                 {
-                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(125, bridgeColor), false), bridgeShadowPoints);
-                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(125, ColorManager.BridgeTopShade), false), shadowTop);
-                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(125, ColorManager.ShadowSlopeShade), false), shadowSide);
-                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(125, shadowColor), false), shadowBottom);
+                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, bridgeColor), false), bridgeShadowPoints);
+                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, ColorManager.BridgeTopShade), false), shadowTop);
+                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, ColorManager.ShadowSlopeShade), false), shadowSide);
+                    FillPolygon(context, GetBrushInfo(context, System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, shadowColor), false), shadowBottom);
                     DrawLines(context, pen, shadowPoints);
                 }
                 else
@@ -320,15 +320,15 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             System.Drawing.Color jumperBorder;
             if (context.Settings.PaintColorMode == TPaintColorMode.Normal)
             {
-                jumperBorder = System.Drawing.Color.FromArgb(125, color);
+                jumperBorder = System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, color);
             }
             else if (context.Settings.PaintColorMode == TPaintColorMode.Monochrome)
             {
-                jumperBorder = System.Drawing.Color.FromArgb(125, ColorManager.ApplyDark(color, 70));
+                jumperBorder = System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, ColorManager.ApplyDark(color, 70));
             }
             else
             {
-                jumperBorder = System.Drawing.Color.FromArgb(125, System.Drawing.Color.Black);
+                jumperBorder = System.Drawing.Color.FromArgb(SchematicConstants.SemiTransparentAlpha, System.Drawing.Color.Black);
             }
 
             var conduitWidth = SchematicConstants.BusLineWidth[lineSize];

@@ -156,7 +156,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
       {
         Color fillColor = areaColor;
         if (transparent && !isCollapsed)
-          fillColor = Color.FromArgb(125, fillColor);
+          fillColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, fillColor);
         BrushInfo brushInfo = GetBrushInfo(context, fillColor, false);
         // When a transparent back group exists, the fill goes into a per-object group found or
         // created by id. If no empty group is returned, nothing is filled.

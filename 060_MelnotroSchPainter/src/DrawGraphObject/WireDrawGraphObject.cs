@@ -259,7 +259,7 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             Color underlineColor = DrawGraphObjectBase.GetDrawingColorForObject(drawObject, context, color, (ISchDocument)null);
             // An alpha of 125 makes the underline about half transparent so the wire shows
             // through.
-            underlineColor = Color.FromArgb(125, underlineColor);
+            underlineColor = Color.FromArgb(SchematicConstants.SemiTransparentAlpha, underlineColor);
             GetWirePens(context, underlineColor, thickness, DashStyleInfo.Solid, out var linePen, out var hatchPen, out var conduitPen);
             Point[] vertices = GetVertexRange(wire, 1, wire.GetState_VerticesCount());
             DrawPolyLine(context, vertices, linePen, hatchPen, conduitPen);
