@@ -144,14 +144,14 @@ namespace Melnotro.Sch.SignalCreator.ProjectUtils
             return allPaths;
         }
 
-        private void SetHierarchyPathsFields(List<HierarchyPath> list, List<ChannelInfo> channelsInfos,
+        private void SetHierarchyPathsFields(List<HierarchyPath> hierarchyPaths, List<ChannelInfo> channelsInfos,
             Dictionary<Tuple<string, Layer2Id>, ChannelInfo> channelsInfosMap)
         {
             // Local index is the sheet symbol's place in this sorted order, by schematic name,
             // channel name, repeat flag, descending symbol index, descending location, then id.
             channelsInfos.Sort();
 
-            foreach (var hierarchyPath in list)
+            foreach (var hierarchyPath in hierarchyPaths)
             {
                 var bottomSheetSymbol = Tuple.Create(hierarchyPath.GetBottomDesignator(), hierarchyPath.GetBottomId());
                 // Throws if a path's bottom designator and id were not recorded in the map while
@@ -162,16 +162,16 @@ namespace Melnotro.Sch.SignalCreator.ProjectUtils
 
             // Global index is the place in the order sorted level by level on designator plus
             // local index, then shorter paths first.
-            list.Sort(new HierarchyPathByDesignatorWithLocalIndex());
+            hierarchyPaths.Sort(new HierarchyPathByDesignatorWithLocalIndex());
 
-            for (var i = 0; i < list.Count; i++)
+            for (var i = 0; i < hierarchyPaths.Count; i++)
             {
-                list[i].SetBottomGlobalIndex(i);
+                hierarchyPaths[i].SetBottomGlobalIndex(i);
             }
 
             var idx = 1;
             String lastName = null;
-            foreach (HierarchyPath hierarchyPath in list.OrderBy(e => e.GetBottomDesignator())
+            foreach (HierarchyPath hierarchyPath in hierarchyPaths.OrderBy(e => e.GetBottomDesignator())
                          .ThenBy(e => e.GetBottomChannelValue()))
             {
                 var name = hierarchyPath.GetBottomDesignator();

@@ -293,11 +293,11 @@ namespace Melnotro.Sch.Validation.Violations
 
             public override string Description() 
             {
-                var str1 = Melnotro.Sch.Compilation.AdaptersUtils.ObjectsDescriptorsUtils.GetObjectDescriptor(Parameters[0].Item2, true);
+                var ownerDescriptor = Melnotro.Sch.Compilation.AdaptersUtils.ObjectsDescriptorsUtils.GetObjectDescriptor(Parameters[0].Item2, true);
                 // Maps each kind to its display string before joining them. A kind missing from
                 // cParameterKindStrings would throw here.
-                var str2 = GetMultipleValuesString(differentTypes.Select(diffType => RT_Workspace.Consts.cParameterKindStrings[diffType]).ToList());
-                return $"Same parameter contains different types {str1} {str2}";
+                var typesText = GetMultipleValuesString(differentTypes.Select(diffType => RT_Workspace.Consts.cParameterKindStrings[diffType]).ToList());
+                return $"Same parameter contains different types {ownerDescriptor} {typesText}";
             }
         }
 
@@ -310,8 +310,8 @@ namespace Melnotro.Sch.Validation.Violations
 
             public override string Description()
             {
-                var str1 = Melnotro.Sch.Compilation.AdaptersUtils.ObjectsDescriptorsUtils.GetObjectDescriptor(Parameters[0].Item2, true);
-                return $"Same parameter contains different values {str1} {GetMultipleValuesString(differentValues)}";
+                var ownerDescriptor = Melnotro.Sch.Compilation.AdaptersUtils.ObjectsDescriptorsUtils.GetObjectDescriptor(Parameters[0].Item2, true);
+                return $"Same parameter contains different values {ownerDescriptor} {GetMultipleValuesString(differentValues)}";
             }
         }
     }

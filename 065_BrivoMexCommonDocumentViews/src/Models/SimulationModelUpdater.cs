@@ -122,14 +122,14 @@ namespace BrivoMex.Common.DocumentViews.Models
 
 		public void UpdateParametricSweepList(AdvancedSettingsModel settings)
 		{
-			List<string> list = GetSortedComponentList();
-			UpdateAdvancedSettingsParameters(settings, list);
+			List<string> componentNames = GetSortedComponentList();
+			UpdateAdvancedSettingsParameters(settings, componentNames);
 		}
 
 		public void UpdateAnalyzesNodeList()
 		{
-			List<string> list = GetSortedNodeList();
-			UpdateAnalyzesNodes(list);
+			List<string> nodeNames = GetSortedNodeList();
+			UpdateAnalyzesNodes(nodeNames);
 		}
 
 		public void UpdateProbeDisplayValues()
@@ -660,8 +660,8 @@ namespace BrivoMex.Common.DocumentViews.Models
 
 		private void UpdateParameters()
 		{
-			List<string> list = GetDcSweepList();
-			UpdateDcSweepParameters(list);
+			List<string> dcSweepParameters = GetDcSweepList();
+			UpdateDcSweepParameters(dcSweepParameters);
 
 			if (AdvancedSettings != null)
 			{
@@ -785,12 +785,12 @@ namespace BrivoMex.Common.DocumentViews.Models
 			return result;
 		}
 
-		private void UpdateDcSweepParameters(List<string> list)
+		private void UpdateDcSweepParameters(List<string> parameters)
 		{
 			var model = SimulationModel.AnalysisSetupStep.DcSweep;
 
 			model.AvailableParameters.Clear();
-			model.AvailableParameters.AddRange(list);
+			model.AvailableParameters.AddRange(parameters);
 
 			// Model and view-model parameter lists are indexed in step, so they must stay the same
 			// length. RemoveParameter on the view model is expected to drop the model entry too,
@@ -799,7 +799,7 @@ namespace BrivoMex.Common.DocumentViews.Models
 			{
 				DCSweepParameter oldModel = model.Parameters[i];
 				DCSweepParameterViewModel viewModel = AnalysisViewModel.DcSweepSimulation.Parameters[i];
-				if (!list.Contains(oldModel.Name))
+				if (!parameters.Contains(oldModel.Name))
 				{
 					AnalysisViewModel.DcSweepSimulation.RemoveParameter(viewModel, false);
 					i--;
@@ -809,7 +809,7 @@ namespace BrivoMex.Common.DocumentViews.Models
 					using (viewModel.AvailableParameters.DeclareSuppressChangeEventsBlock())
 					{
 						viewModel.AvailableParameters.Clear();
-						viewModel.AvailableParameters.AddRange(list);
+						viewModel.AvailableParameters.AddRange(parameters);
 					}
 					viewModel.UpdateDefaultValues();
 				}
@@ -826,25 +826,25 @@ namespace BrivoMex.Common.DocumentViews.Models
 		/// The list passed in is mutated. The final order is "Temp", then NSX global parameters,
 		/// then settings global parameters, then sorted component designators.
 		/// </summary>
-		private void UpdateAdvancedSettingsParameters(AdvancedSettingsModel settings, List<string> list)
+		private void UpdateAdvancedSettingsParameters(AdvancedSettingsModel settings, List<string> parameters)
 		{
 			List<string> nsxGlobalParameters = settings.GlobalParameters.Select(x => x.Name).ToList();
-			list.InsertRange(0, nsxGlobalParameters);
+			parameters.InsertRange(0, nsxGlobalParameters);
 
 			settings.NsxGlobalParameters = ExternalDllsHelper.GetNsxGlobalParameters(sourceDocument);
 			List<string> errorGlobalParameters = settings.NsxGlobalParameters.Select(x => x.Name).ToList();
-			list.InsertRange(0, errorGlobalParameters);
-			list.Insert(0, "Temp");
+			parameters.InsertRange(0, errorGlobalParameters);
+			parameters.Insert(0, "Temp");
 
 			settings.AvailableParameters.Clear();
-			settings.AvailableParameters.AddRange(list);
+			settings.AvailableParameters.AddRange(parameters);
 
 			// Stepping back after Remove keeps the next element from being skipped, since Remove
 			// shifts later items down.
 			for (int i = 0; i < settings.Parameters.Count; i++)
 			{
 				SweepParameter swParamModel = settings.Parameters[i];
-				if (!list.Contains(swParamModel.Name))
+				if (!parameters.Contains(swParamModel.Name))
 				{
 					settings.Parameters.Remove(swParamModel);
 					i--;
@@ -858,7 +858,7 @@ namespace BrivoMex.Common.DocumentViews.Models
 			for (int i = 0; i < settings.SensitivityParameters.Count; i++)
 			{
 				SensitivityParameter senseParamModel = settings.SensitivityParameters[i];
-				if (!list.Contains(senseParamModel.Name))
+				if (!parameters.Contains(senseParamModel.Name))
 				{
 					settings.SensitivityParameters.Remove(senseParamModel);
 					i--;
@@ -899,15 +899,15 @@ namespace BrivoMex.Common.DocumentViews.Models
 			UpdateAnalysisSourcesOrNodes(SimulationModel.AnalysisSetupStep.AcSweep.Nodes, AnalysisViewModel.AcSweepSimulation.Nodes, nodeList);
 		}
 
-		private void UpdateAnalysisSourcesOrNodes(List<string> modelList, ObservableCollectionEx<string> viewModelList, List<string> list)
+		private void UpdateAnalysisSourcesOrNodes(List<string> modelList, ObservableCollectionEx<string> viewModelList, List<string> sourcesOrNodes)
 		{
 			modelList.Clear();
-			modelList.AddRange(list);
+			modelList.AddRange(sourcesOrNodes);
 
 			using (viewModelList.DeclareSuppressChangeEventsBlock())
 			{
 				viewModelList.Clear();
-				viewModelList.AddRange(list);
+				viewModelList.AddRange(sourcesOrNodes);
 			}
 		}
 
@@ -1015,11 +1015,11 @@ namespace BrivoMex.Common.DocumentViews.Models
 			{
 				Messages messages = null;
 
-				var array = new IntPtr[count];
-				Marshal.Copy(errors, array, 0, array.Length);
-				for (var i = 0; i < array.Length; i++)
+				var tokenPointers = new IntPtr[count];
+				Marshal.Copy(errors, tokenPointers, 0, tokenPointers.Length);
+				for (var i = 0; i < tokenPointers.Length; i++)
 				{
-					var message = Marshal.PtrToStringAnsi(array[i]);
+					var message = Marshal.PtrToStringAnsi(tokenPointers[i]);
 
 					if (Enum.TryParse(message, out MessageGroup messageGroup))
 					{
@@ -1035,9 +1035,9 @@ namespace BrivoMex.Common.DocumentViews.Models
 						// Each record consumes three more entries past the designator, so a
 						// truncated array would read past its end. The loop index is advanced here
 						// so the next iteration lands on the following token.
-						var text = Marshal.PtrToStringAnsi(array[++i]);
-						var modelName = Marshal.PtrToStringAnsi(array[++i]);
-						var expectedValue = Marshal.PtrToStringAnsi(array[++i]);
+						var text = Marshal.PtrToStringAnsi(tokenPointers[++i]);
+						var modelName = Marshal.PtrToStringAnsi(tokenPointers[++i]);
+						var expectedValue = Marshal.PtrToStringAnsi(tokenPointers[++i]);
 						// Records that arrive before any group header have nowhere to go and are
 						// dropped.
 						messages?.Add(new Message(actualValue, comment, text, modelName, expectedValue, MessageType.Error));

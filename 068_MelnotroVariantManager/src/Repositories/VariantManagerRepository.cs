@@ -894,11 +894,11 @@ namespace Melnotro.VariantManager.Repositories
                 if (component.VariantToPartMapping.ContainsKey(variant))
                 {
                     IVariantPart part = component.VariantToPartMapping[variant];
-                    foreach (IParameter item2 in part.Parameters)
+                    foreach (IParameter parameter in part.Parameters)
                     {
-                        if (!dic.ContainsKey(item2.Name))
+                        if (!dic.ContainsKey(parameter.Name))
                         {
-                            dic.Add(item2.Name, item2);
+                            dic.Add(parameter.Name, parameter);
                         }
                     }
                 }

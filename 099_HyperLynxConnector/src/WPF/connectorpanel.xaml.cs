@@ -514,7 +514,7 @@ namespace HyperLynxConnector.WPF
             for (int i=0;i<viewModel.ComponentsRows.Count;i++)
             {
                 dynamic row = viewModel.ComponentsRows[i];
-                var flag = false;
+                var matched = false;
                 string x = row.RefDes;
                 // Same designator filter as FindComponentsAndNets.
                 if (!string.IsNullOrEmpty(x) && x.IndexOfAny(Path.GetInvalidFileNameChars()) == -1)
@@ -533,12 +533,12 @@ namespace HyperLynxConnector.WPF
                                 row.Type = component.Type;
                                 row.Value = ConvertValue(component.T, row.Value);
                             }
-                            flag = true;
+                            matched = true;
                         }
                     }
 
                     // Rows whose letters match no map entry lose their type and value.
-                    if (!flag)
+                    if (!matched)
                     {
                         row.T = "";
                         row.Type = "";
@@ -1017,14 +1017,14 @@ namespace HyperLynxConnector.WPF
             {
                 push = files[0].ToString();
             }
-            var flag = false;
+            var executableFound = false;
             if (!string.IsNullOrEmpty(push))
             {
                 // Once an executable is chosen, WinIbis.exe and BSW.INI are searched in its
                 // folder. Without one, they are searched under the folder passed in.
                 folder = Path.GetDirectoryName(push);
                 viewModel.bswexe = push;
-                flag = true;
+                executableFound = true;
                 viewModel.hyperlynx_folder = folder;
             }
 
@@ -1043,7 +1043,7 @@ namespace HyperLynxConnector.WPF
             }
 
             // True only when bsw.exe was found; the other paths may still have been set.
-            if (flag) return true;
+            if (executableFound) return true;
             return false;
         }
         
@@ -1360,10 +1360,10 @@ namespace HyperLynxConnector.WPF
             // If either designator does not parse, the result is 1 without further comparison.
             if (!GetDesignator(des1, out var alpha1, out var numeric1) || !GetDesignator(des2, out var alpha2, out var numeric2))
                 return 1;
-            int num = string.Compare(alpha1, alpha2, StringComparison.OrdinalIgnoreCase);
+            int prefixOrder = string.Compare(alpha1, alpha2, StringComparison.OrdinalIgnoreCase);
             // Equal letter prefixes compare by number, so "R2" comes before "R10", which plain
             // text order would not give.
-            return alpha1 != alpha2 ? num : (numeric1 < numeric2 ? -1 : (numeric1 > numeric2 ? 1 : 0));
+            return alpha1 != alpha2 ? prefixOrder : (numeric1 < numeric2 ? -1 : (numeric1 > numeric2 ? 1 : 0));
         }
 
         private void ValuesAssign(object sender, TextCompositionEventArgs e)

@@ -419,22 +419,22 @@ namespace BrivoMex.Common.DocumentViews.Models.Config
             }
 
             // Save all given expressions while keeping enabled indexes
-            for (int i2 = 0; i2 < expressions.Count; i2++)
+            for (int expressionIndex = 0; expressionIndex < expressions.Count; expressionIndex++)
             {
-                OutputExpression expr = expressions[i2];
-                Utils.GetOrSetParam(ref config, paramEnabledN + i2, expr.Enabled, x => expr.Enabled = x, ParamSaveLoadType.Save);
-                Utils.GetOrSetParam(ref config, paramXVariableN + i2, expr.ExpressionX, x => expr.ExpressionX = x, ParamSaveLoadType.Save);
-                Utils.GetOrSetParam(ref config, paramVariableN + i2, expr.ExpressionY, x => expr.ExpressionY = x, ParamSaveLoadType.Save);
-                Utils.GetOrSetParam(ref config, paramNameN + i2, expr.Name, x => expr.Name = x, ParamSaveLoadType.Save);
-                Utils.GetOrSetParam(ref config, paramUnitsN + i2, expr.Units, x => expr.Units = x, ParamSaveLoadType.Save);
-                Utils.GetOrSetParam(ref config, paramPlotN + i2, expr.Plot, x => expr.Plot = x, ParamSaveLoadType.Save);
-                Utils.GetOrSetParam(ref config, paramAxisN + i2, expr.Axis, x => expr.Axis = x, ParamSaveLoadType.Save);
-                Utils.GetOrSetParam(ref config, paramColorN + i2, expr.Color, x => expr.Color = x, ParamSaveLoadType.Save);
+                OutputExpression expr = expressions[expressionIndex];
+                Utils.GetOrSetParam(ref config, paramEnabledN + expressionIndex, expr.Enabled, x => expr.Enabled = x, ParamSaveLoadType.Save);
+                Utils.GetOrSetParam(ref config, paramXVariableN + expressionIndex, expr.ExpressionX, x => expr.ExpressionX = x, ParamSaveLoadType.Save);
+                Utils.GetOrSetParam(ref config, paramVariableN + expressionIndex, expr.ExpressionY, x => expr.ExpressionY = x, ParamSaveLoadType.Save);
+                Utils.GetOrSetParam(ref config, paramNameN + expressionIndex, expr.Name, x => expr.Name = x, ParamSaveLoadType.Save);
+                Utils.GetOrSetParam(ref config, paramUnitsN + expressionIndex, expr.Units, x => expr.Units = x, ParamSaveLoadType.Save);
+                Utils.GetOrSetParam(ref config, paramPlotN + expressionIndex, expr.Plot, x => expr.Plot = x, ParamSaveLoadType.Save);
+                Utils.GetOrSetParam(ref config, paramAxisN + expressionIndex, expr.Axis, x => expr.Axis = x, ParamSaveLoadType.Save);
+                Utils.GetOrSetParam(ref config, paramColorN + expressionIndex, expr.Color, x => expr.Color = x, ParamSaveLoadType.Save);
 
-                SaveMeasurements(ref config, paramVariableN, i2, expr);
-                SaveMeasurementHistoInfo(ref config, paramVariableN, i2, expr);
-                SaveMeasurementPlotInfo(ref config, paramVariableN, i2, expr);
-                SaveMeasurementSensInfo(ref config, paramVariableN, i2, expr);
+                SaveMeasurements(ref config, paramVariableN, expressionIndex, expr);
+                SaveMeasurementHistoInfo(ref config, paramVariableN, expressionIndex, expr);
+                SaveMeasurementPlotInfo(ref config, paramVariableN, expressionIndex, expr);
+                SaveMeasurementSensInfo(ref config, paramVariableN, expressionIndex, expr);
             }
 
             // Save output expressions without the specific prefix

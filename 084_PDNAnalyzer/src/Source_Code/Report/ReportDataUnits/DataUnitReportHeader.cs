@@ -151,9 +151,8 @@ namespace PDNAnalyzer.Source_Code.Report.ReportDataUnits
             const string toSlashes = "\\\\";
             const string escapedSlash = "\\";
             string fromSlashes = escapedSlash;
-            string a = tmpSlashesRepl.Replace(fromSlashes, toSlashes);
-            string b = a.Replace(replacementStr, toSlashes);
-            return b;
+            string withDoubledSlashes = tmpSlashesRepl.Replace(fromSlashes, toSlashes);
+            return withDoubledSlashes.Replace(replacementStr, toSlashes);
         }
     }
 }
