@@ -15,8 +15,7 @@ namespace Melnotro.VariantManager
         {
             // Returns null when there is no client or the client's workspace does not implement
             // IWorkspace; callers must handle null.
-            var workspace = GlobalVars.Client?.GetDXPWorkspace() as IWorkspace;
-            return workspace;
+            return GlobalVars.Client?.GetDXPWorkspace() as IWorkspace;
         }
 
         /// <summary>
@@ -25,8 +24,7 @@ namespace Melnotro.VariantManager
         internal static IProject GetCurrentProject()
         {
             var workspace = GetWorkspace();
-            var project = workspace?.DM_FocusedProject();
-            return project;
+            return workspace?.DM_FocusedProject();
         }
 
         /// <summary>
