@@ -18,7 +18,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters
                 return null;
             }
             
-            double Value = (double)sValue.Compute();
+            double Value = sValue.Compute();
 
             if (Value == 0d)
             {

@@ -18,7 +18,7 @@ namespace Melnotro.Designer.InteractiveProperties.DataModel.ValueConverters
             var smartNumeriValue = value as SmartNumericValue<double>;
             if (smartNumeriValue != null)
             {
-                var doubleValue = (double)smartNumeriValue.Compute();
+                var doubleValue = smartNumeriValue.Compute();
                 return this.doubleConverter.Convert(doubleValue, parameter);
             }
 

@@ -140,8 +140,8 @@ namespace KiCadLib.SCH
             if (tokens.Count < 3) {throw new SDKImporter.Common.ImporterException(
                             string.Format("Schematic sheet file '{0}' syntax error at line: '{1}'.", filename, lineNumber));
                                   }  
-            Size = new PageSize((int)tokens.SecureGetAt(2).IntValue,
-                                (int)tokens.SecureGetAt(3).IntValue,
+            Size = new PageSize(tokens.SecureGetAt(2).IntValue,
+                                tokens.SecureGetAt(3).IntValue,
                                 tokens.SecureGetAt(1).Value);
 
             // The encoding is the text after the first space of the next line.
@@ -156,8 +156,8 @@ namespace KiCadLib.SCH
             }
             // The sheet line gives the sheet number (token 1) and sheet count (token 2). Example:
             // "Sheet 2 5" means sheet 2 of 5.
-            SheetNumber = (int)tokens.SecureGetAt(1).IntValue;
-            SheetCount = (int)tokens.SecureGetAt(2).IntValue;
+            SheetNumber = tokens.SecureGetAt(1).IntValue;
+            SheetCount = tokens.SecureGetAt(2).IntValue;
 
             // The four title-block lines are read in this fixed order, each taking the text after
             // its first space. Reordering them shifts every value.
@@ -257,7 +257,7 @@ namespace KiCadLib.SCH
 
                         // F line layout: number, text, H/V orientation, x, y, size, visibility
                         // flags, horizontal align, style, optional quoted name.
-                        field.Number = (int)tokens.SecureGetAt(1).IntValue;
+                        field.Number = tokens.SecureGetAt(1).IntValue;
                         field.Value = tokens.SecureGetAt(2).Value;
                         // replace '~' with empty string
                         if (field.Value == "~")
@@ -268,7 +268,7 @@ namespace KiCadLib.SCH
                         // Only a leading 'V' gives Up; any other orientation token gives Right.
                         field.Orient = (tokens.SecureGetAt(3).Value[0] == 'V') ? SchTextBase.Orientation.Up : SchTextBase.Orientation.Right;
                         field.Pos = new Pt(tokens.SecureGetAt(4).IntValue, tokens.SecureGetAt(5).IntValue);
-                        field.Height = (int)tokens.SecureGetAt(6).IntValue;
+                        field.Height = tokens.SecureGetAt(6).IntValue;
                         // Only the exact flag string "0001" hides the field.
                         field.Hide = (tokens.SecureGetAt(7).Value == "0001") ? true : false;
 
@@ -347,8 +347,8 @@ namespace KiCadLib.SCH
                     case "U":
                         // The U line holds the unit, the alternate number and the unique id, in
                         // that order.
-                        cmp.UnitNumber = (int)tokens.SecureGetAt(1).IntValue;
-                        cmp.AlternateNumber = (int)tokens.SecureGetAt(2).IntValue;
+                        cmp.UnitNumber = tokens.SecureGetAt(1).IntValue;
+                        cmp.AlternateNumber = tokens.SecureGetAt(2).IntValue;
                         cmp.Uuid = tokens.SecureGetAt(3).Value;
                         break;
 
@@ -546,7 +546,7 @@ namespace KiCadLib.SCH
             txt.Type = SchText.TextTypeFromV5Token(tokens.SecureGetAt(1).Value);
             txt.Pos = new Pt(tokens.SecureGetAt(2).GetValueAsDouble(), tokens.SecureGetAt(3).GetValueAsDouble());
             txt.Orient = SchText.PinOrienFromV5IntToken(tokens.SecureGetAt(4).GetValueAsInt());
-            txt.Height = (int)tokens.SecureGetAt(5).GetValueAsInt();
+            txt.Height = tokens.SecureGetAt(5).GetValueAsInt();
             // Global and hierarchical labels with nine tokens carry a shape at token 6, which
             // shifts the italic and thickness tokens one place right.
             if ((tokens.SecureGetAt(1).Value == "GLabel" || tokens.SecureGetAt(1).Value == "HLabel") && tokens.Count == 9)

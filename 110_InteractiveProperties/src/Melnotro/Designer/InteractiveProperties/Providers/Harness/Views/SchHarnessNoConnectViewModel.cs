@@ -47,14 +47,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
     {
       // Null when no objects are attached. Cast is deferred, so an element of another type throws
       // only when the sequence is enumerated.
-      get => (IEnumerable<SchHarnessNoConnectDataObject>)base.DataObjectsInternal?.Cast<SchHarnessNoConnectDataObject>();
+      get => base.DataObjectsInternal?.Cast<SchHarnessNoConnectDataObject>();
       set
       {
         // Reference comparison only: assigning the same collection instance raises no
         // notification, while a new instance with equal contents does.
         if (base.DataObjectsInternal == value)
           return;
-        base.DataObjectsInternal = (IEnumerable<IDataObject>)value;
+        base.DataObjectsInternal = value;
         OnPropertyChanged(nameof(DataObjects));
       }
     }

@@ -297,7 +297,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
             }
             // Library info is used only when not in a vault and VaultGUID is empty; either branch
             // falls back to the unknown source when it yields null.
-            return !VaultSource.IsInVault && string.IsNullOrEmpty(VaultGUID) ? (IComponentSource)LibrarySource.GetLibraryInfo() ?? (IComponentSource)GetUnknownSource() : (IComponentSource)VaultSource.GetVaultInfo() ?? (IComponentSource)GetUnknownSource();
+            return !VaultSource.IsInVault && string.IsNullOrEmpty(VaultGUID) ? (IComponentSource)LibrarySource.GetLibraryInfo() ?? GetUnknownSource() : (IComponentSource)VaultSource.GetVaultInfo() ?? GetUnknownSource();
         }
         /// <summary>
         /// Cached on first use, so its name is the SourceLibraryName at that moment and is not
