@@ -65,8 +65,7 @@ namespace Melnotro.Designer.InteractiveProperties.Common.Views
         /// </summary>
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            object[] values = value?.ToString().Split(new[] { Separator }, StringSplitOptions.None).ToArray();
-            return values;
+            return value?.ToString().Split(new[] { Separator }, StringSplitOptions.None).ToArray();
         }
     }
 }

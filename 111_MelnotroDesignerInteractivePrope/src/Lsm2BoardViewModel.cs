@@ -453,8 +453,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(string);
             // The key must match the data object's property name exactly. A renamed property there
             // breaks this lookup, and the compiler does not report it.
-            var propValue = (string?)this.GetDataObjectPropertyValue("BranchName");
-            return propValue;
+            return (string?)this.GetDataObjectPropertyValue("BranchName");
         }
         private void SetBranchName(string? newValue)
         {
@@ -468,8 +467,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private Guid? GetTemplateId()
         {
             if (DataObjectsInternal == null) return default(Guid?);
-            var propValue = (Guid?)this.GetDataObjectPropertyValue("TemplateId");
-            return propValue;
+            return (Guid?)this.GetDataObjectPropertyValue("TemplateId");
         }
         private void SetTemplateId(Guid? newValue)
         {
@@ -481,8 +479,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private string? GetSectionName()
         {
             if (DataObjectsInternal == null) return default(string);
-            var propValue = (string?)this.GetDataObjectPropertyValue("SectionName");
-            return propValue;
+            return (string?)this.GetDataObjectPropertyValue("SectionName");
         }
         private void SetSectionName(string? newValue)
         {
@@ -494,8 +491,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private string? GetStackName()
         {
             if (DataObjectsInternal == null) return default(string);
-            var propValue = (string?)this.GetDataObjectPropertyValue("StackName");
-            return propValue;
+            return (string?)this.GetDataObjectPropertyValue("StackName");
         }
         private void SetStackName(string? newValue)
         {
@@ -507,8 +503,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private string? GetDescription()
         {
             if (DataObjectsInternal == null) return default(string);
-            var propValue = (string?)this.GetDataObjectPropertyValue("Description");
-            return propValue;
+            return (string?)this.GetDataObjectPropertyValue("Description");
         }
         private void SetDescription(string? newValue)
         {
@@ -522,8 +517,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             // The nullable cast accepts a stored null. A stored value of any other type throws
             // InvalidCastException.
             if (DataObjectsInternal == null) return default(LayerId?);
-            var propValue = (LayerId?)this.GetDataObjectPropertyValue("ParentLayerId");
-            return propValue;
+            return (LayerId?)this.GetDataObjectPropertyValue("ParentLayerId");
         }
         private void SetParentLayerId(LayerId? newValue)
         {
@@ -535,8 +529,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private LayerId? GetLayerId()
         {
             if (DataObjectsInternal == null) return default(LayerId?);
-            var propValue = (LayerId?)this.GetDataObjectPropertyValue("LayerId");
-            return propValue;
+            return (LayerId?)this.GetDataObjectPropertyValue("LayerId");
         }
         private void SetLayerId(LayerId? newValue)
         {
@@ -550,8 +543,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default;
             // Unboxing requires the store to return a boxed MaterialUsage. A null here throws
             // NullReferenceException rather than yielding the default.
-            var propValue = (MaterialUsage)this.GetDataObjectPropertyValue("MaterialUsage");
-            return propValue;
+            return (MaterialUsage)this.GetDataObjectPropertyValue("MaterialUsage");
         }
         private void SetMaterialUsage(MaterialUsage newValue)
         {
@@ -565,8 +557,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(bool);
             // Unboxing to bool throws NullReferenceException if the store returns null, for
             // example on a mixed or empty selection.
-            var propValue = (bool)this.GetDataObjectPropertyValue("IsLeftIntrusionsLinked");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("IsLeftIntrusionsLinked");
         }
         private void SetIsLeftIntrusionsLinked(bool newValue)
         {
@@ -579,8 +570,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         {
             if (DataObjectsInternal == null) return default;
             // This cast requires the store to return a LengthValue instance of exactly that type.
-            var propValue = (LengthValue)this.GetDataObjectPropertyValue("IntrusionLeftTop");
-            return propValue;
+            return (LengthValue)this.GetDataObjectPropertyValue("IntrusionLeftTop");
         }
         private void SetIntrusionLeftTop(LengthValue newValue)
         {
@@ -592,8 +582,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private LengthValue GetIntrusionLeftBottom()
         {
             if (DataObjectsInternal == null) return default;
-            var propValue = (LengthValue)this.GetDataObjectPropertyValue("IntrusionLeftBottom");
-            return propValue;
+            return (LengthValue)this.GetDataObjectPropertyValue("IntrusionLeftBottom");
         }
         private void SetIntrusionLeftBottom(LengthValue newValue)
         {
@@ -605,8 +594,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private bool GetIsRightIntrusionsLinked()
         {
             if (DataObjectsInternal == null) return default(bool);
-            var propValue = (bool)this.GetDataObjectPropertyValue("IsRightIntrusionsLinked");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("IsRightIntrusionsLinked");
         }
         private void SetIsRightIntrusionsLinked(bool newValue)
         {
@@ -618,8 +606,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private LengthValue GetIntrusionRightTop()
         {
             if (DataObjectsInternal == null) return default;
-            var propValue = (LengthValue)this.GetDataObjectPropertyValue("IntrusionRightTop");
-            return propValue;
+            return (LengthValue)this.GetDataObjectPropertyValue("IntrusionRightTop");
         }
         private void SetIntrusionRightTop(LengthValue newValue)
         {
@@ -631,8 +618,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private LengthValue GetIntrusionRightBottom()
         {
             if (DataObjectsInternal == null) return default;
-            var propValue = (LengthValue)this.GetDataObjectPropertyValue("IntrusionRightBottom");
-            return propValue;
+            return (LengthValue)this.GetDataObjectPropertyValue("IntrusionRightBottom");
         }
         private void SetIntrusionRightBottom(LengthValue newValue)
         {
@@ -646,8 +632,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default;
             // A read-only value with no setter, so this class never changes it. It mirrors the
             // store's status.
-            var propValue = (BoardStacksMatchStatus)this.GetDataObjectPropertyValue("MatchStatus");
-            return propValue;
+            return (BoardStacksMatchStatus)this.GetDataObjectPropertyValue("MatchStatus");
         }
         /// <summary> True if stack has a parent stack. </summary>
         /// <remarks> HasParent </remarks>
@@ -656,24 +641,21 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(bool);
             // A stored null throws NullReferenceException on unboxing. The store must always
             // supply a bool here.
-            var propValue = (bool)this.GetDataObjectPropertyValue("HasParent");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("HasParent");
         }
         /// <summary> True if stack is root of a section. </summary>
         /// <remarks> IsRootForSection </remarks>
         private bool GetIsRootForSection()
         {
             if (DataObjectsInternal == null) return default(bool);
-            var propValue = (bool)this.GetDataObjectPropertyValue("IsRootForSection");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("IsRootForSection");
         }
         /// <summary> Source of stack. </summary>
         /// <remarks> StackSource </remarks>
         private SubStackSource GetStackSource()
         {
             if (DataObjectsInternal == null) return default;
-            var propValue = (SubStackSource)this.GetDataObjectPropertyValue("StackSource");
-            return propValue;
+            return (SubStackSource)this.GetDataObjectPropertyValue("StackSource");
         }
         /// <summary> List of available parent layer. </summary>
         /// <remarks> Items for Parent layer combo box. List can be empty. </remarks>
@@ -682,40 +664,35 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(SubStackLayerItem[]);
             // The nullable array cast passes a stored null through, so an empty list and a missing
             // list both reach the combo box, as empty and as null.
-            var propValue = (SubStackLayerItem[]?)this.GetDataObjectPropertyValue("AvailableParentLayers");
-            return propValue;
+            return (SubStackLayerItem[]?)this.GetDataObjectPropertyValue("AvailableParentLayers");
         }
         /// <summary> List of available layer. </summary>
         /// <remarks> Items for associated section layer combo box. List can be empty. </remarks>
         private SubStackLayerItem[]? GetAvailableLayers()
         {
             if (DataObjectsInternal == null) return default(SubStackLayerItem[]);
-            var propValue = (SubStackLayerItem[]?)this.GetDataObjectPropertyValue("AvailableLayers");
-            return propValue;
+            return (SubStackLayerItem[]?)this.GetDataObjectPropertyValue("AvailableLayers");
         }
         /// <summary> List of available sub-stacks. </summary>
         /// <remarks> Items for external layer composition combo box. List can be empty. </remarks>
         private SubStackItem[]? GetAvailableSubStacks()
         {
             if (DataObjectsInternal == null) return default(SubStackItem[]);
-            var propValue = (SubStackItem[]?)this.GetDataObjectPropertyValue("AvailableSubStacks");
-            return propValue;
+            return (SubStackItem[]?)this.GetDataObjectPropertyValue("AvailableSubStacks");
         }
         /// <summary> True when section is selected. </summary>
         /// <remarks> IsSectionSelected </remarks>
         private bool GetIsSectionSelected()
         {
             if (DataObjectsInternal == null) return default(bool);
-            var propValue = (bool)this.GetDataObjectPropertyValue("IsSectionSelected");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("IsSectionSelected");
         }
         /// <summary> True when stack layer is selected. </summary>
         /// <remarks> Indicates when stack UI should be displayed. </remarks>
         private bool GetIsStackSelected()
         {
             if (DataObjectsInternal == null) return default(bool);
-            var propValue = (bool)this.GetDataObjectPropertyValue("IsStackSelected");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("IsStackSelected");
         }
         /// <summary> Number of shared layers by selected board to use for external layer composition. </summary>
         /// <remarks> SharedLayers </remarks>
@@ -724,8 +701,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(int);
             // Unboxing requires a boxed int. A long or another numeric type throws
             // InvalidCastException instead of converting.
-            var propValue = (int)this.GetDataObjectPropertyValue("SharedLayers");
-            return propValue;
+            return (int)this.GetDataObjectPropertyValue("SharedLayers");
         }
         private void SetSharedLayers(int newValue)
         {
@@ -737,8 +713,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private bool GetRealisticRatio()
         {
             if (DataObjectsInternal == null) return default(bool);
-            var propValue = (bool)this.GetDataObjectPropertyValue("RealisticRatio");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("RealisticRatio");
         }
         private void SetRealisticRatio(bool newValue)
         {

@@ -228,16 +228,14 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(bool);
             // A stored null throws NullReferenceException on unboxing. The store must supply a
             // bool.
-            var propValue = (bool)this.GetDataObjectPropertyValue("IsDrillSpanSelected");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("IsDrillSpanSelected");
         }
         /// <summary> Name of drill pattern span. </summary>
         /// <remarks> Name </remarks>
         private string? GetName()
         {
             if (DataObjectsInternal == null) return default(string);
-            var propValue = (string?)this.GetDataObjectPropertyValue("Name");
-            return propValue;
+            return (string?)this.GetDataObjectPropertyValue("Name");
         }
         private void SetName(string? newValue)
         {
@@ -254,8 +252,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(Guid?);
             // The nullable cast lets a stored null through. Any other type throws
             // InvalidCastException.
-            var propValue = (Guid?)this.GetDataObjectPropertyValue("StartLayerId");
-            return propValue;
+            return (Guid?)this.GetDataObjectPropertyValue("StartLayerId");
         }
         private void SetStartLayerId(Guid? newValue)
         {
@@ -267,8 +264,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private Guid? GetStopLayerId()
         {
             if (DataObjectsInternal == null) return default(Guid?);
-            var propValue = (Guid?)this.GetDataObjectPropertyValue("StopLayerId");
-            return propValue;
+            return (Guid?)this.GetDataObjectPropertyValue("StopLayerId");
         }
         private void SetStopLayerId(Guid? newValue)
         {
@@ -280,8 +276,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private bool GetIsSymmetric()
         {
             if (DataObjectsInternal == null) return default(bool);
-            var propValue = (bool)this.GetDataObjectPropertyValue("IsSymmetric");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("IsSymmetric");
         }
         private void SetIsSymmetric(bool newValue)
         {
@@ -295,8 +290,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private bool GetCanBeSymmetric()
         {
             if (DataObjectsInternal == null) return default(bool);
-            var propValue = (bool)this.GetDataObjectPropertyValue("CanBeSymmetric");
-            return propValue;
+            return (bool)this.GetDataObjectPropertyValue("CanBeSymmetric");
         }
         private void SetCanBeSymmetric(bool newValue)
         {
@@ -308,8 +302,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         private string? GetCanNotBeSymmetricReason()
         {
             if (DataObjectsInternal == null) return default(string);
-            var propValue = (string?)this.GetDataObjectPropertyValue("CanNotBeSymmetricReason");
-            return propValue;
+            return (string?)this.GetDataObjectPropertyValue("CanNotBeSymmetricReason");
         }
         private void SetCanNotBeSymmetricReason(string? newValue)
         {
@@ -323,8 +316,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
             if (DataObjectsInternal == null) return default(IValidationResult);
             // The store must return an IValidationResult or null. Any other type throws
             // InvalidCastException.
-            var propValue = (IValidationResult?)this.GetDataObjectPropertyValue("DrillSpanValidationResults");
-            return propValue;
+            return (IValidationResult?)this.GetDataObjectPropertyValue("DrillSpanValidationResults");
         }
         /// <summary> List of available layers for start/stop. Can be empty. </summary>
         /// <remarks> Used by combobox for start/stop layer. </remarks>
@@ -332,8 +324,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views
         {
             if (DataObjectsInternal == null) return default(ConductiveLayerItem[]);
             // The array must have exactly the element type ConductiveLayerItem, or be null.
-            var propValue = (ConductiveLayerItem[]?)this.GetDataObjectPropertyValue("AvailableDrillSpanStartStopLayers");
-            return propValue;
+            return (ConductiveLayerItem[]?)this.GetDataObjectPropertyValue("AvailableDrillSpanStartStopLayers");
         }
         #endregion
 

@@ -16,9 +16,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Lsm.Views.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var tlconfig = value as TLConfig;
-            var resourcesDictionary = new Dictionary<string, object>();
-
-            return resourcesDictionary;
+            return new Dictionary<string, object>();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -45,9 +45,7 @@ namespace InteractiveProperties.Providers.Harness.DataModel.ValueConverters
                 return "N/A";
             }
 
-            string result = HarnessUnitConverter.InternalToHarnessUnitString(parsedValue.Value, harnessUnit);
-
-            return result;
+            return HarnessUnitConverter.InternalToHarnessUnitString(parsedValue.Value, harnessUnit);
         }
 
         public object ConvertBack(object? value, object? parameter)

@@ -204,8 +204,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 
 		public ISch_ImageParameter CreateImageParameter()
 		{
-			var imageParameter = DataObjects?.FirstOrDefault()?.CreateImageParameter();
-			return imageParameter;
+			return DataObjects?.FirstOrDefault()?.CreateImageParameter();
 		}
 
 		public void RemovePhysicalModel(SchPhysicalModelWrapper parameter)
@@ -242,8 +241,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			// This is null with no selection, so HasCounterpartOnWiring is then false.
 			if (DataObjectsInternal == null) 
 				return null;
-			var uniqueId = this.GetDataObjectPropertyValue("WiringDiagramOriginUniqueId");
-			return (string)uniqueId;
+			return (string)this.GetDataObjectPropertyValue("WiringDiagramOriginUniqueId");
 		}
 	}
 }

@@ -318,8 +318,7 @@ public class SchHarnessLayoutLabelViewModel
         // A vault source is used when the label is in a vault or has a non-empty vault GUID.
         // Otherwise the library source is used. If the lookup yields null, it falls back to the
         // cached unknown entry.
-        var source = (VaultSource.IsInVault || !String.IsNullOrEmpty(VaultGUID) ? (IComponentSource)VaultSource.GetVaultInfo() : LibrarySource.GetLibraryInfo()) ?? GetUnknownSource();
-        return source;
+        return (VaultSource.IsInVault || !String.IsNullOrEmpty(VaultGUID) ? (IComponentSource)VaultSource.GetVaultInfo() : LibrarySource.GetLibraryInfo()) ?? GetUnknownSource();
     }
 
     private void ValidateLink()

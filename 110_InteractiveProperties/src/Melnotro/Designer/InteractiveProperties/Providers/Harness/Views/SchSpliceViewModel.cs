@@ -216,9 +216,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			    return null;
 			// With several selected objects this returns one shared value for all of them; the
 			// cast assumes the base class hands back a SmartNumericValue<int> for "X".
-			var temp = GetDataObjectPropertyValue("X");
 			// We know it is not a null, only the compiler does not know it.
-			return (SmartNumericValue<int>)temp;
+			return (SmartNumericValue<int>)GetDataObjectPropertyValue("X");
 			
 		}
 	
@@ -239,9 +238,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			
 			if (DataObjectsInternal == null)
 			    return null;
-			var temp = GetDataObjectPropertyValue("Y");
 			// We know it is not a null, only the compiler does not know it.
-			return (SmartNumericValue<int>)temp;
+			return (SmartNumericValue<int>)GetDataObjectPropertyValue("Y");
 			
 		}
 	
@@ -262,9 +260,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			// throws before a selection exists.
 			if (DataObjectsInternal == null)
 			    return Rt_Schematic.TRotationBy90.eRotate0;
-			var temp = GetDataObjectPropertyValue("Rotation");
 			// We know it is not a null, only the compiler does not know it.
-			return (Rt_Schematic.TRotationBy90)temp;
+			return (Rt_Schematic.TRotationBy90)GetDataObjectPropertyValue("Rotation");
 			
 		}
 	
@@ -283,9 +280,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			
 			if (DataObjectsInternal == null)
 			    return 0;
-			var temp = GetDataObjectPropertyValue("Color");
 			// We know it is not a null, only the compiler does not know it.
-			return (uint)temp;
+			return (uint)GetDataObjectPropertyValue("Color");
 			
 		}
 	
@@ -306,9 +302,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
 			// eCircle.
 			if (DataObjectsInternal == null)
 			    return Rt_Schematic.TSpliceObjectStyle.eCircle;
-			var temp = GetDataObjectPropertyValue("Style");
 			// We know it is not a null, only the compiler does not know it.
-			return (Rt_Schematic.TSpliceObjectStyle)temp;
+			return (Rt_Schematic.TSpliceObjectStyle)GetDataObjectPropertyValue("Style");
 			
 		}
 	
