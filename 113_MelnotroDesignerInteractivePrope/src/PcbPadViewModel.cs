@@ -220,8 +220,8 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       {
         if (newValue.IsCalculated)
           newValue.SetNumericParam(direction == TCounterHoleDirection.Bottom ? dataObject.BottomCounterHoleFeatureSize : dataObject.TopCounterHoleFeatureSize);
-        int num = (int) newValue.Compute();
-        if (dataObject.HoleSize > num)
+        int counterHoleSize = (int) newValue.Compute();
+        if (dataObject.HoleSize > counterHoleSize)
           throw new ValidationException("Counter hole must be larger than pad hole");
       }
     }
@@ -241,8 +241,8 @@ private bool supressBottomCounterHoleFeatureAngle = false;
         // size before the comparison.
         if (newValue.IsCalculated)
           newValue.SetNumericParam(dataObject.HoleSize);
-        int num = (int) newValue.Compute();
-        if (dataObject.TopCounterHoleFeature != PadFeatureType.None && num > dataObject.TopCounterHoleFeatureSize || dataObject.BottomCounterHoleFeature != PadFeatureType.None && num > dataObject.BottomCounterHoleFeatureSize)
+        int holeSize = (int) newValue.Compute();
+        if (dataObject.TopCounterHoleFeature != PadFeatureType.None && holeSize > dataObject.TopCounterHoleFeatureSize || dataObject.BottomCounterHoleFeature != PadFeatureType.None && holeSize > dataObject.BottomCounterHoleFeatureSize)
           throw new ValidationException("Counter hole must be larger than pad hole");
       }
     }
@@ -337,20 +337,20 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       Func<IPcbLayerWrapper, IPcbLayerWrapper, bool> func = (Func<IPcbLayerWrapper, IPcbLayerWrapper, bool>) ((l0, l1) => l0.LayerId == l1.LayerId);
       if (this.IsSpecialLayersAssociationRuleForSimpleModeEnabled())
       {
-        IEnumerable<INotifyEnumerator<IPcbPadLayerWrapper>> andShapeWrappers = this.DataObjects.Select<PcbPadDataObject, INotifyEnumerator<IPcbPadLayerWrapper>>((Func<PcbPadDataObject, INotifyEnumerator<IPcbPadLayerWrapper>>) (o => o.LayerSizesAndShapes));
-        func = this.GetLayersAssociationRuleForSimpleMode(andShapeWrappers);
+        IEnumerable<INotifyEnumerator<IPcbPadLayerWrapper>> padLayerWrappers = this.DataObjects.Select<PcbPadDataObject, INotifyEnumerator<IPcbPadLayerWrapper>>((Func<PcbPadDataObject, INotifyEnumerator<IPcbPadLayerWrapper>>) (o => o.LayerSizesAndShapes));
+        func = this.GetLayersAssociationRuleForSimpleMode(padLayerWrappers);
       }
       foreach (PcbPadDataObject dataObject in this.DataObjects)
       {
-        PcbLayerSizeAndShapeWrapperBase shapeAndShapeWrapper2 = dataObject.LayerSizesAndShapes?.FirstOrDefault<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (l => func((IPcbLayerWrapper) layerSizeAndShapeWrapper, (IPcbLayerWrapper) l))) as PcbLayerSizeAndShapeWrapperBase;
+        PcbLayerSizeAndShapeWrapperBase targetWrapper = dataObject.LayerSizesAndShapes?.FirstOrDefault<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (l => func((IPcbLayerWrapper) layerSizeAndShapeWrapper, (IPcbLayerWrapper) l))) as PcbLayerSizeAndShapeWrapperBase;
         // True when the target wrapper belongs to another selected pad and not to the one the user
         // edited. Only those other wrappers need a manual property refresh further down.
-        bool flag = (object) layerSizeAndShapeWrapper != (object) shapeAndShapeWrapper2;
-        if (shapeAndShapeWrapper2 != (BaseWrapper) null)
+        bool isOtherPadWrapper = (object) layerSizeAndShapeWrapper != (object) targetWrapper;
+        if (targetWrapper != (BaseWrapper) null)
         {
           // Writes go to the target pad's own ChangeDataLayer. tv7Layer is the edited wrapper's
           // layer and is used only for shape-kind and pair-layer lookups.
-          Basic.TV7_Layer changeDataLayer = shapeAndShapeWrapper2.ChangeDataLayer;
+          Basic.TV7_Layer changeDataLayer = targetWrapper.ChangeDataLayer;
           Basic.TV7_Layer tv7Layer = (Basic.TV7_Layer) layerSizeAndShapeWrapper.WrappedObject;
           switch (wrapperPropertyName)
           {
@@ -408,11 +408,11 @@ private bool supressBottomCounterHoleFeatureAngle = false;
           // Mask expansion is applied only when both the edited wrapper and the matched wrapper
           // are expansion wrappers. The same rule holds for the signal, paste and solder blocks
           // below, so a layer of another kind is never written through the wrong setter.
-          if (layerSizeAndShapeWrapper is PcbExpansionLayerSizeAndShapeWrapper maskExpansionWrapper && shapeAndShapeWrapper2 is PcbExpansionLayerSizeAndShapeWrapper && wrapperPropertyName == "MaskExpansion")
+          if (layerSizeAndShapeWrapper is PcbExpansionLayerSizeAndShapeWrapper maskExpansionWrapper && targetWrapper is PcbExpansionLayerSizeAndShapeWrapper && wrapperPropertyName == "MaskExpansion")
           {
             dataObject.SetMaskExpansion(changeDataLayer, (int) maskExpansionWrapper.MaskExpansion);
           }
-          if (layerSizeAndShapeWrapper is PcbSignalLayerSizeAndShapeWrapper signalSizeAndShapeWrapper && shapeAndShapeWrapper2 is PcbSignalLayerSizeAndShapeWrapper)
+          if (layerSizeAndShapeWrapper is PcbSignalLayerSizeAndShapeWrapper signalSizeAndShapeWrapper && targetWrapper is PcbSignalLayerSizeAndShapeWrapper)
           {
             switch (wrapperPropertyName)
             {
@@ -433,7 +433,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
                 break;
             }
           }
-          if (layerSizeAndShapeWrapper is PcbPasteLayerSizeAndShapeWrapper pasteSizeAndShapeWrapper && shapeAndShapeWrapper2 is PcbPasteLayerSizeAndShapeWrapper)
+          if (layerSizeAndShapeWrapper is PcbPasteLayerSizeAndShapeWrapper pasteSizeAndShapeWrapper && targetWrapper is PcbPasteLayerSizeAndShapeWrapper)
           {
             switch (wrapperPropertyName)
             {
@@ -455,7 +455,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
                 break;
             }
           }
-          if (layerSizeAndShapeWrapper is PcbSolderLayerSizeAndShapeWrapper solderSizeAndShapeWrapper && shapeAndShapeWrapper2 is PcbSolderLayerSizeAndShapeWrapper)
+          if (layerSizeAndShapeWrapper is PcbSolderLayerSizeAndShapeWrapper solderSizeAndShapeWrapper && targetWrapper is PcbSolderLayerSizeAndShapeWrapper)
           {
             switch (wrapperPropertyName)
             {
@@ -470,9 +470,9 @@ private bool supressBottomCounterHoleFeatureAngle = false;
                 break;
             }
           }
-          if (flag)
+          if (isOtherPadWrapper)
           {
-            shapeAndShapeWrapper2.NotifyPropertiesChanged();
+            targetWrapper.NotifyPropertiesChanged();
             // Paste layers come in pairs. The partner layer from GetPairLayerId is also refreshed,
             // because its shown values can follow this edit.
             if (layerSizeAndShapeWrapper.LayerKind == LayerKind.Paste)
@@ -486,7 +486,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
             {
               foreach (IPcbPadLayerWrapper pcbPadLayerWrapper in dataObject.LayerSizesAndShapes.Where<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (l => l is PcbSignalLayerSizeAndShapeWrapper)))
               {
-                if (!object.ReferenceEquals((object) shapeAndShapeWrapper2, (object) pcbPadLayerWrapper))
+                if (!object.ReferenceEquals((object) targetWrapper, (object) pcbPadLayerWrapper))
                   ((PcbSignalLayerSizeAndShapeWrapper) pcbPadLayerWrapper).NotifyPropertiesChanged();
               }
             }
@@ -503,7 +503,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       // is pushed to the new value, and its previous value is recorded, before validation runs.
       if (wrapperPropertyName == "HoleSize" || wrapperPropertyName == "HoleWidth")
       {
-        Dictionary<PcbHoleSizeAndShapeWrapper, int> andShapeWrapperSizes = new Dictionary<PcbHoleSizeAndShapeWrapper, int>();
+        Dictionary<PcbHoleSizeAndShapeWrapper, int> oldHoleSizes = new Dictionary<PcbHoleSizeAndShapeWrapper, int>();
         foreach (PcbPadDataObject dataObject in this.DataObjects)
         {
           // The hole wrapper is the entry with LayerId 81. Pads without one are left out of the
@@ -511,7 +511,7 @@ private bool supressBottomCounterHoleFeatureAngle = false;
           PcbHoleSizeAndShapeWrapper holeWrapper = dataObject.LayerSizesAndShapes?.FirstOrDefault<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (l => ((IPcbLayerWrapper) l).LayerId == 81U)) as PcbHoleSizeAndShapeWrapper;
           if (holeWrapper != (BaseWrapper) null)
           {
-            int num = 0;
+            int oldValue = 0;
             // For other pads the old value is read from the wrapper before it is overwritten. For
             // the edited pad the wrapper already holds the new value, so the old value comes from
             // the data object.
@@ -520,11 +520,11 @@ private bool supressBottomCounterHoleFeatureAngle = false;
               switch (wrapperPropertyName)
               {
                 case "HoleSize":
-                  num = (int) holeWrapper.HoleSize;
+                  oldValue = (int) holeWrapper.HoleSize;
                   holeWrapper.HoleSize = holeSizeAndShapeWrapper.HoleSize;
                   break;
                 case "HoleWidth":
-                  num = (int) holeWrapper.HoleWidth;
+                  oldValue = (int) holeWrapper.HoleWidth;
                   holeWrapper.HoleWidth = holeSizeAndShapeWrapper.HoleWidth;
                   break;
               }
@@ -534,17 +534,17 @@ private bool supressBottomCounterHoleFeatureAngle = false;
               switch (wrapperPropertyName)
               {
                 case "HoleSize":
-                  num = dataObject.HoleSize;
+                  oldValue = dataObject.HoleSize;
                   break;
                 case "HoleWidth":
-                  num = dataObject.HoleWidth;
+                  oldValue = dataObject.HoleWidth;
                   break;
               }
             }
-            andShapeWrapperSizes.Add(holeWrapper, num);
+            oldHoleSizes.Add(holeWrapper, oldValue);
           }
         }
-        holeSizeAndShapeWrapper.UpdateValidationByAllSelected(andShapeWrapperSizes, wrapperPropertyName);
+        holeSizeAndShapeWrapper.UpdateValidationByAllSelected(oldHoleSizes, wrapperPropertyName);
         // When validation fails, nothing is written to the data objects. The wrappers still keep
         // the values set above.
         if (holeSizeAndShapeWrapper.HasErrors)
@@ -556,9 +556,9 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       {
         foreach (PcbPadDataObject dataObject in this.DataObjects)
         {
-          PcbHoleSizeAndShapeWrapper shapeAndShapeWrapper2 = dataObject.LayerSizesAndShapes?.FirstOrDefault<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (l => ((IPcbLayerWrapper) l).LayerId == 81U)) as PcbHoleSizeAndShapeWrapper;
-          bool flag = (object) holeSizeAndShapeWrapper != (object) shapeAndShapeWrapper2;
-          if (shapeAndShapeWrapper2 != (BaseWrapper) null)
+          PcbHoleSizeAndShapeWrapper targetWrapper = dataObject.LayerSizesAndShapes?.FirstOrDefault<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (l => ((IPcbLayerWrapper) l).LayerId == 81U)) as PcbHoleSizeAndShapeWrapper;
+          bool isOtherPadWrapper = (object) holeSizeAndShapeWrapper != (object) targetWrapper;
+          if (targetWrapper != (BaseWrapper) null)
           {
             switch (wrapperPropertyName)
             {
@@ -577,41 +577,41 @@ private bool supressBottomCounterHoleFeatureAngle = false;
                     dataObject.HoleType = TExtendedHoleType.eSlotHole;
                     break;
                 }
-                if (flag)
-                  shapeAndShapeWrapper2.Shape = holeSizeAndShapeWrapper.Shape;
+                if (isOtherPadWrapper)
+                  targetWrapper.Shape = holeSizeAndShapeWrapper.Shape;
                 // A non-round hole with zero width takes the hole size as its width. See
                 // UpdateHoleWidthIfRequired.
                 this.UpdateHoleWidthIfRequired(holeSizeAndShapeWrapper);
                 continue;
               case "HoleSize":
                 dataObject.HoleSize = (int) holeSizeAndShapeWrapper.HoleSize;
-                if (!flag)
+                if (!isOtherPadWrapper)
                   continue;
-                shapeAndShapeWrapper2.HoleSize = holeSizeAndShapeWrapper.HoleSize;
+                targetWrapper.HoleSize = holeSizeAndShapeWrapper.HoleSize;
                 continue;
               case "HolePositiveTolerance":
                 dataObject.HolePositiveTolerance = (int) holeSizeAndShapeWrapper.HolePositiveTolerance;
-                if (!flag)
+                if (!isOtherPadWrapper)
                   continue;
-                shapeAndShapeWrapper2.HolePositiveTolerance = holeSizeAndShapeWrapper.HolePositiveTolerance;
+                targetWrapper.HolePositiveTolerance = holeSizeAndShapeWrapper.HolePositiveTolerance;
                 continue;
               case "HoleNegativeTolerance":
                 dataObject.HoleNegativeTolerance = (int) holeSizeAndShapeWrapper.HoleNegativeTolerance;
-                if (!flag)
+                if (!isOtherPadWrapper)
                   continue;
-                shapeAndShapeWrapper2.HoleNegativeTolerance = holeSizeAndShapeWrapper.HoleNegativeTolerance;
+                targetWrapper.HoleNegativeTolerance = holeSizeAndShapeWrapper.HoleNegativeTolerance;
                 continue;
               case "HoleWidth":
                 dataObject.HoleWidth = (int) holeSizeAndShapeWrapper.HoleWidth;
-                if (flag)
-                  shapeAndShapeWrapper2.HoleWidth = holeSizeAndShapeWrapper.HoleWidth;
+                if (isOtherPadWrapper)
+                  targetWrapper.HoleWidth = holeSizeAndShapeWrapper.HoleWidth;
                 this.UpdateHoleWidthIfRequired(holeSizeAndShapeWrapper);
                 continue;
               case "HoleRotation":
                 dataObject.HoleRotation = holeSizeAndShapeWrapper.HoleRotation;
-                if (!flag)
+                if (!isOtherPadWrapper)
                   continue;
-                shapeAndShapeWrapper2.HoleRotation = holeSizeAndShapeWrapper.HoleRotation;
+                targetWrapper.HoleRotation = holeSizeAndShapeWrapper.HoleRotation;
                 continue;
               case "XPadOffsetAllLayers":
                 // The mask-layer structure is reset before the offset changes and rebuilt after
@@ -619,23 +619,23 @@ private bool supressBottomCounterHoleFeatureAngle = false;
                 dataObject.ResetPadStructureOnMaskLayers();
                 dataObject.XPadOffsetAllLayers = (int) holeSizeAndShapeWrapper.XPadOffsetAllLayers;
                 dataObject.UpdatePadStructureOnMaskLayers();
-                if (!flag)
+                if (!isOtherPadWrapper)
                   continue;
-                shapeAndShapeWrapper2.XPadOffsetAllLayers = holeSizeAndShapeWrapper.XPadOffsetAllLayers;
+                targetWrapper.XPadOffsetAllLayers = holeSizeAndShapeWrapper.XPadOffsetAllLayers;
                 continue;
               case "YPadOffsetAllLayers":
                 dataObject.ResetPadStructureOnMaskLayers();
                 dataObject.YPadOffsetAllLayers = (int) holeSizeAndShapeWrapper.YPadOffsetAllLayers;
                 dataObject.UpdatePadStructureOnMaskLayers();
-                if (!flag)
+                if (!isOtherPadWrapper)
                   continue;
-                shapeAndShapeWrapper2.YPadOffsetAllLayers = holeSizeAndShapeWrapper.YPadOffsetAllLayers;
+                targetWrapper.YPadOffsetAllLayers = holeSizeAndShapeWrapper.YPadOffsetAllLayers;
                 continue;
               case "Plated":
                 dataObject.Plated = holeSizeAndShapeWrapper.Plated;
-                if (!flag)
+                if (!isOtherPadWrapper)
                   continue;
-                shapeAndShapeWrapper2.Plated = holeSizeAndShapeWrapper.Plated;
+                targetWrapper.Plated = holeSizeAndShapeWrapper.Plated;
                 continue;
               default:
                 continue;
@@ -754,11 +754,11 @@ private bool supressBottomCounterHoleFeatureAngle = false;
               pcbPadDataObject.SetMaskExpansionMode(dataObjectLayer, TMaskExpansionMode.eTenting);
               break;
             }
-            TShape shapeType1 = PcbLayerSizeAndShapeWrapperBase.GetShapeType(layerSizeAndShapeWrapper.Shape);
-            TShapeSubKind shapeSubKind1 = PcbLayerSizeAndShapeWrapperBase.GetShapeSubKind(layerSizeAndShapeWrapper.Shape);
+            TShape maskShapeType = PcbLayerSizeAndShapeWrapperBase.GetShapeType(layerSizeAndShapeWrapper.Shape);
+            TShapeSubKind maskShapeSubKind = PcbLayerSizeAndShapeWrapperBase.GetShapeSubKind(layerSizeAndShapeWrapper.Shape);
             // A rounded rectangle stays rounded only when all corners are selected. Otherwise it
             // is stored as a chamfered rectangle.
-            if (shapeType1 == TShape.eRoundedRectangular)
+            if (maskShapeType == TShape.eRoundedRectangular)
             {
               if (layerSizeAndShapeWrapper.AllCornersAreSelected)
               {
@@ -766,11 +766,11 @@ private bool supressBottomCounterHoleFeatureAngle = false;
               }
               else
               {
-                shapeType1 = TShape.RECTANGULAR;
-                shapeSubKind1 = TShapeSubKind.eChamferRightTop;
+                maskShapeType = TShape.RECTANGULAR;
+                maskShapeSubKind = TShapeSubKind.eChamferRightTop;
               }
             }
-            pcbPadDataObject.SetShapeForPasteAndSolder(dataObjectLayer, shapeType1, shapeSubKind1);
+            pcbPadDataObject.SetShapeForPasteAndSolder(dataObjectLayer, maskShapeType, maskShapeSubKind);
             break;
           default:
             if (layerSizeAndShapeWrapper.Shape == 104)
@@ -790,24 +790,24 @@ private bool supressBottomCounterHoleFeatureAngle = false;
             // plain rectangle.
             if (layerSizeAndShapeWrapper.Shape <= 10)
             {
-              TShape shapeType2 = PcbLayerSizeAndShapeWrapperBase.GetShapeType(layerSizeAndShapeWrapper.Shape);
-              TShapeSubKind shapeSubKind2 = PcbLayerSizeAndShapeWrapperBase.GetShapeSubKind(layerSizeAndShapeWrapper.Shape);
+              TShape stackShapeType = PcbLayerSizeAndShapeWrapperBase.GetShapeType(layerSizeAndShapeWrapper.Shape);
+              TShapeSubKind stackShapeSubKind = PcbLayerSizeAndShapeWrapperBase.GetShapeSubKind(layerSizeAndShapeWrapper.Shape);
               if (layerSizeAndShapeWrapper.Shape == 9)
               {
                 if (layerSizeAndShapeWrapper.AllCornersAreSelected)
                 {
                   this.RestoreCustomCorners(pcbPadDataObject, dataObjectLayer);
-                  shapeType2 = TShape.eRoundedRectangular;
-                  shapeSubKind2 = TShapeSubKind.eNone;
+                  stackShapeType = TShape.eRoundedRectangular;
+                  stackShapeSubKind = TShapeSubKind.eNone;
                 }
                 else
                 {
-                  shapeType2 = TShape.RECTANGULAR;
-                  shapeSubKind2 = TShapeSubKind.eChamferRightTop;
+                  stackShapeType = TShape.RECTANGULAR;
+                  stackShapeSubKind = TShapeSubKind.eChamferRightTop;
                 }
               }
-              pcbPadDataObject.SetCustomShapeKind(dataObjectLayer, shapeSubKind2);
-              pcbPadDataObject.SetShapeStackOnLayer(dataObjectLayer, shapeType2);
+              pcbPadDataObject.SetCustomShapeKind(dataObjectLayer, stackShapeSubKind);
+              pcbPadDataObject.SetShapeStackOnLayer(dataObjectLayer, stackShapeType);
               break;
             }
             pcbPadDataObject.SetShapeStackOnLayer(dataObjectLayer, TShape.RECTANGULAR);
@@ -847,11 +847,11 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       // The matched layer wrapper is copied with a flag that tells whether the layer is a route
       // tool path on the first pad's board. The flag is false when there is no board.
       PcbLayerWrapper pcbLayerWrapper = this.GetLayers().Cast<PcbLayerWrapper>().FirstOrDefault<PcbLayerWrapper>((Func<PcbLayerWrapper, bool>) (l => object.Equals(l.WrappedObject, externalObject)));
-      bool flag = false;
+      bool isRouteToolPath = false;
       RT_PCB.IPCB_Board board = this.DataObjects?.FirstOrDefault<PcbPadDataObject>()?.GetBoard();
       if (board != null && pcbLayerWrapper?.WrappedObject is Basic.TV7_Layer wrappedObject)
-        flag = LayerHelper.IsRouteToolPathLayer(wrappedObject, board);
-      return pcbLayerWrapper != null ? new PcbLayerWrapper(externalObject, pcbLayerWrapper.LayerName, pcbLayerWrapper.LayerColor, flag) : (PcbLayerWrapper) null;
+        isRouteToolPath = LayerHelper.IsRouteToolPathLayer(wrappedObject, board);
+      return pcbLayerWrapper != null ? new PcbLayerWrapper(externalObject, pcbLayerWrapper.LayerName, pcbLayerWrapper.LayerColor, isRouteToolPath) : (PcbLayerWrapper) null;
     }
 
     private IEnumerable<object> GetLayers() => ((object) (this.DataObjectsInternal != null ? this.DataObjectsInternal.FirstOrDefault<IDataObject>() : (IDataObject) null) as PcbPrimitiveDataObject)?.GetLayerListInDisplayOrder(true, true, true, true, false, false, false, false, false);
@@ -895,8 +895,8 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       }
       if (layerSizesAndShapes != null)
       {
-        foreach (PcbLayerSizeAndShapeWrapperBase andShapeWrapperBase in layerSizesAndShapes.Where<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (w => w is PcbLayerSizeAndShapeWrapperBase)).Cast<PcbLayerSizeAndShapeWrapperBase>())
-          andShapeWrapperBase.ForceUpdatePolySegments();
+        foreach (PcbLayerSizeAndShapeWrapperBase layerWrapper in layerSizesAndShapes.Where<IPcbPadLayerWrapper>((Func<IPcbPadLayerWrapper, bool>) (w => w is PcbLayerSizeAndShapeWrapperBase)).Cast<PcbLayerSizeAndShapeWrapperBase>())
+          layerWrapper.ForceUpdatePolySegments();
       }
       if (this.DataObjects == null)
         return;
@@ -956,10 +956,10 @@ private bool supressBottomCounterHoleFeatureAngle = false;
       {
         this.SetPropertyValueDirect("Layer", newValue.WrappedObject);
         // Tenting on a side is cleared unless the new layer is that side or multilayer.
-        bool flag = this.layerHelperService.IsMultiLayer(newValue);
-        if (!this.layerHelperService.IsTopLayer(newValue) && !flag)
+        bool isMultiLayer = this.layerHelperService.IsMultiLayer(newValue);
+        if (!this.layerHelperService.IsTopLayer(newValue) && !isMultiLayer)
           this.SetPropertyValueDirect("IsTentingTop", (object) false);
-        if (!this.layerHelperService.IsBottomLayer(newValue) && !flag)
+        if (!this.layerHelperService.IsBottomLayer(newValue) && !isMultiLayer)
           this.SetPropertyValueDirect("IsTentingBottom", (object) false);
         // The test-point flags are written back as they currently read, so the data object
         // recomputes them for the new layer.
@@ -1181,11 +1181,11 @@ private bool supressBottomCounterHoleFeatureAngle = false;
 
     private bool GetModeIsDefined()
     {
-      bool flag = false;
+      bool allSimpleMode = false;
       // An empty or null selection counts as not defined.
       if (this.DataObjects != null && this.DataObjects.Any<PcbPadDataObject>())
-        flag = this.DataObjects.All<PcbPadDataObject>((Func<PcbPadDataObject, bool>) (o => o.Mode == TPadMode.ePadMode_Simple));
-      return flag;
+        allSimpleMode = this.DataObjects.All<PcbPadDataObject>((Func<PcbPadDataObject, bool>) (o => o.Mode == TPadMode.ePadMode_Simple));
+      return allSimpleMode;
     }
 
     /// <summary>

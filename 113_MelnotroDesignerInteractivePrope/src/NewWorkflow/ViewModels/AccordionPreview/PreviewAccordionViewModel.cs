@@ -98,8 +98,8 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
         {
             // A null result leaves every object unchanged. Otherwise the queue holds one value per
             // object for SetAmplitude.
-            var value1 = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.Amplitude));
-            if (value1 is not null) SetAmplitude(value1);
+            var values = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.Amplitude));
+            if (values is not null) SetAmplitude(values);
         }
     }
 
@@ -126,8 +126,8 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
         get => (string)lengthFormatter.Convert(GetFromFirstObjectChecked(first => first.AmplitudeIncrement),MeasurementSystem);
         set
         {
-            var value1 = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.AmplitudeIncrement));
-            if (value1 is not null) SetAmplitudeIncrement(value1);
+            var values = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.AmplitudeIncrement));
+            if (values is not null) SetAmplitudeIncrement(values);
         }
     }
     public bool IsDefinedAmplitudeIncrement => GetIsPropertyValueDefined(accordion => accordion.AmplitudeIncrement);
@@ -147,8 +147,8 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
         get => (string)lengthFormatter.Convert(GetFromFirstObjectChecked(first => first.MinAmplitude),MeasurementSystem);
         set
         {
-            var value1 = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.MinAmplitude));
-            if (value1 is not null) SetMinAmplitude(value1);
+            var values = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.MinAmplitude));
+            if (values is not null) SetMinAmplitude(values);
         }
     }
     public ICommand OnDecreaseMinAmplitudeCommand { get; }
@@ -171,8 +171,8 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
         get => (string)lengthFormatter.Convert(GetFromFirstObjectChecked(first => first.Gap),MeasurementSystem);
         set
         {
-            var value1 = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.Gap));
-            if (value1 is not null) SetGap(value1);
+            var values = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.Gap));
+            if (values is not null) SetGap(values);
         }
     }
     public ICommand OnDecreaseGapCommand { get; }
@@ -199,8 +199,8 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
         get => (string)lengthFormatter.Convert(GetFromFirstObjectChecked(first => first.GapIncrement), MeasurementSystem);
         set
         {
-            var value1 = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.GapIncrement));
-            if (value1 is not null) SetGapIncrement(value1);
+            var values = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.GapIncrement));
+            if (values is not null) SetGapIncrement(values);
         }
     }
     public bool IsDefinedGapIncrement => GetIsPropertyValueDefined(accordion => accordion.GapIncrement);
@@ -219,8 +219,8 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
         get => (string)lengthFormatter.Convert(GetFromFirstObjectChecked(first => first.Radius),MeasurementSystem);
         set
         {
-            var value1 = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.Radius ));
-            if (value1 is not null) SetRadius(value1);
+            var values = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.Radius ));
+            if (values is not null) SetRadius(values);
         }
     }
     public ICommand OnDecreaseRadiusCommand { get; }
@@ -242,8 +242,8 @@ internal class PreviewAccordionViewModel : AccordionPreviewContainerViewModel
             get => (string)lengthFormatter.Convert(GetFromFirstObjectChecked(first => first.RadiusIncrement),MeasurementSystem);
             set
             {
-                var value1 = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.RadiusIncrement));
-                if (value1 is not null) SetRadiusIncrement(value1);
+                var values = GetLengthNumericValue(value, GetDataObjectsValuesUnchecked(a => a.RadiusIncrement));
+                if (values is not null) SetRadiusIncrement(values);
             }
         }
         public bool IsDefinedRadiusIncrement => GetIsPropertyValueDefined(accordion => accordion.RadiusIncrement);

@@ -86,9 +86,9 @@ internal class DiffPairInfoViewModel : ViewModelBase<INetInformationDataObject>
         {
             yield return Resources.NetInfoEditor_DiffPair;
             yield return DiffPairName;
-            foreach (var @class in DiffPairClasses)
+            foreach (var diffPairClass in DiffPairClasses)
             {
-                yield return @class;
+                yield return diffPairClass;
             }
         }
     }

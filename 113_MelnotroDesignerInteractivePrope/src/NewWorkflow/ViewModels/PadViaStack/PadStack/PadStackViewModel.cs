@@ -239,9 +239,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
     private void SetupLayersSimpleMode()
     {
       List<global::PCB.V7_Layer> layers = new List<global::PCB.V7_Layer>();
-      List<PcbPadDataObject> pcbPadDataObjectList1 = new List<PcbPadDataObject>();
-      List<PcbPadDataObject> pcbPadDataObjectList2 = new List<PcbPadDataObject>();
-      List<PcbPadDataObject> pcbPadDataObjectList3 = new List<PcbPadDataObject>();
+      List<PcbPadDataObject> throughHolePads = new List<PcbPadDataObject>();
+      List<PcbPadDataObject> padsTop = new List<PcbPadDataObject>();
+      List<PcbPadDataObject> padsBottom = new List<PcbPadDataObject>();
       bool allPadsAreSmd = true;
       foreach (PcbPadDataObject pcbPadDataObject in this.DataObjectsUnchecked)
       {
@@ -249,37 +249,37 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         if (pcbFlags == SimpleModePadType.None)
         {
           layers.Add(new global::PCB.V7_Layer(RT_PCB.TLayerConstant.MULTILAYER));
-          pcbPadDataObjectList1.Add(pcbPadDataObject);
-          pcbPadDataObjectList2.Add(pcbPadDataObject);
-          pcbPadDataObjectList3.Add(pcbPadDataObject);
+          throughHolePads.Add(pcbPadDataObject);
+          padsTop.Add(pcbPadDataObject);
+          padsBottom.Add(pcbPadDataObject);
           allPadsAreSmd = false;
         }
         else
         {
           layers.Add(new global::PCB.V7_Layer(pcbPadDataObject.Layer));
-          bool flag1 = pcbFlags.HasFlag((Enum) SimpleModePadType.Top);
-          bool flag2 = pcbFlags.HasFlag((Enum) SimpleModePadType.Bottom);
-          if (flag1)
-            pcbPadDataObjectList2.Add(pcbPadDataObject);
-          if (flag2)
-            pcbPadDataObjectList3.Add(pcbPadDataObject);
+          bool isTop = pcbFlags.HasFlag((Enum) SimpleModePadType.Top);
+          bool isBottom = pcbFlags.HasFlag((Enum) SimpleModePadType.Bottom);
+          if (isTop)
+            padsTop.Add(pcbPadDataObject);
+          if (isBottom)
+            padsBottom.Add(pcbPadDataObject);
         }
       }
       Basic.TV7_Layer copperLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_LAYER).Data;
       // The name and colour are specific only when every pad resolves to the same layer ID. For
       // example, pads on top and bottom give two distinct IDs and fall back to the generic signal
       // layer name with a transparent brush.
-      bool flag = layers.Select<global::PCB.V7_Layer, uint>((Func<global::PCB.V7_Layer, uint>) (l => l.ID)).Distinct<uint>().Count<uint>() == 1;
-      string copperLayerName = flag ? this.GetLayerName(this.FirstObjectUnchecked, layers.First<global::PCB.V7_Layer>()) : Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties.Resources.BoardParameters_SignalLayer;
+      bool allOnOneLayer = layers.Select<global::PCB.V7_Layer, uint>((Func<global::PCB.V7_Layer, uint>) (l => l.ID)).Distinct<uint>().Count<uint>() == 1;
+      string copperLayerName = allOnOneLayer ? this.GetLayerName(this.FirstObjectUnchecked, layers.First<global::PCB.V7_Layer>()) : Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties.Resources.BoardParameters_SignalLayer;
       // Multilayer pads get a transparent brush even when they all match, so only a real single
       // copper layer is coloured.
-      SolidColorBrush copperLayerBrush = new SolidColorBrush(flag && layers.First<global::PCB.V7_Layer>().ID != new global::PCB.V7_Layer(RT_PCB.TLayerConstant.MULTILAYER).ID ? layers.First<global::PCB.V7_Layer>().Data.LayerColor().PcbColorToColor() : Colors.Transparent);
+      SolidColorBrush copperLayerBrush = new SolidColorBrush(allOnOneLayer && layers.First<global::PCB.V7_Layer>().ID != new global::PCB.V7_Layer(RT_PCB.TLayerConstant.MULTILAYER).ID ? layers.First<global::PCB.V7_Layer>().Data.LayerColor().PcbColorToColor() : Colors.Transparent);
       this.UpdateCopperLayers(new PadStackViewModel.CopperLayerState(this.DataObjectsUnchecked, copperLayer, copperLayerName, copperLayerBrush));
       // The hole row is created only when at least one pad is through-hole; an all-SMD selection
       // has no hole layer.
-      if (pcbPadDataObjectList1.Any<PcbPadDataObject>())
-        this.PadHoleLayerViewModel = new PadHoleLayerViewModel(pcbPadDataObjectList1, new global::PCB.V7_Layer(RT_PCB.TV6_Layer.PAD_HOLE).Data, this.Owner, this.updateStrategy, this.lengthFormatter, this.shapeService);
-      this.SetupExpansionLayersSimpleMode(allPadsAreSmd, pcbPadDataObjectList2, pcbPadDataObjectList3);
+      if (throughHolePads.Any<PcbPadDataObject>())
+        this.PadHoleLayerViewModel = new PadHoleLayerViewModel(throughHolePads, new global::PCB.V7_Layer(RT_PCB.TV6_Layer.PAD_HOLE).Data, this.Owner, this.updateStrategy, this.lengthFormatter, this.shapeService);
+      this.SetupExpansionLayersSimpleMode(allPadsAreSmd, padsTop, padsBottom);
     }
 
     private string GetLayerName(PcbPadDataObject pcbPadObject, global::PCB.V7_Layer layer)
@@ -292,10 +292,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
       List<PcbPadDataObject> padsTop,
       List<PcbPadDataObject> padsBottom)
     {
-      Basic.TV7_Layer data1 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).Data;
-      Basic.TV7_Layer data2 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).Data;
-      Basic.TV7_Layer data3 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).Data;
-      Basic.TV7_Layer data4 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).Data;
+      Basic.TV7_Layer topPasteLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).Data;
+      Basic.TV7_Layer bottomPasteLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).Data;
+      Basic.TV7_Layer topSolderLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).Data;
+      Basic.TV7_Layer bottomSolderLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).Data;
       // Only when every pad is SMD and the selection spans both sides is a single combined row
       // used, with TopBottomLayerMatcher selecting each pad's side, instead of separate top and
       // bottom rows.
@@ -303,21 +303,21 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
       {
         // Union removes duplicates, so a pad flagged for both sides is listed once.
         List<PcbPadDataObject> pads = padsTop.Union<PcbPadDataObject>(padsBottom).ToList<PcbPadDataObject>();
-        TopBottomLayerMatcher layerMatcher1 = new TopBottomLayerMatcher(padsTop, data1, padsBottom, data2);
-        this.PadPasteLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_PasteLayersGroup, (PadExpansionLayerViewModel) new PadPasteLayerViewModel(pads, layerMatcher1, Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties.Resources.BoardParameters_PasteLayer, Brushes.Transparent, this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0), this);
-        TopBottomLayerMatcher layerMatcher2 = new TopBottomLayerMatcher(padsTop, data3, padsBottom, data4);
-        this.PadSolderLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_SolderLayersGroup, (PadExpansionLayerViewModel) new PadSolderLayerViewModel(pads, layerMatcher2, Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties.Resources.BoardParameters_SolderLayer, Brushes.Transparent, this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0), this);
+        TopBottomLayerMatcher pasteLayerMatcher = new TopBottomLayerMatcher(padsTop, topPasteLayer, padsBottom, bottomPasteLayer);
+        this.PadPasteLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_PasteLayersGroup, (PadExpansionLayerViewModel) new PadPasteLayerViewModel(pads, pasteLayerMatcher, Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties.Resources.BoardParameters_PasteLayer, Brushes.Transparent, this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0), this);
+        TopBottomLayerMatcher solderLayerMatcher = new TopBottomLayerMatcher(padsTop, topSolderLayer, padsBottom, bottomSolderLayer);
+        this.PadSolderLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_SolderLayersGroup, (PadExpansionLayerViewModel) new PadSolderLayerViewModel(pads, solderLayerMatcher, Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Properties.Resources.BoardParameters_SolderLayer, Brushes.Transparent, this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0), this);
       }
       else
       {
         // The trailing number is the row index in the group: 0 for top and 1 for bottom. A missing
         // side is passed as null to the container.
-        PadPasteLayerViewModel pasteTop = padsTop.Any<PcbPadDataObject>() ? new PadPasteLayerViewModel(padsTop, (ILayerMatcher) new OneLayerMatcher(data1), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).ToString(), new SolidColorBrush(data1.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0) : (PadPasteLayerViewModel) null;
-        PadPasteLayerViewModel pasteBottom = padsBottom.Any<PcbPadDataObject>() ? new PadPasteLayerViewModel(padsBottom, (ILayerMatcher) new OneLayerMatcher(data2), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).ToString(), new SolidColorBrush(data2.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1) : (PadPasteLayerViewModel) null;
+        PadPasteLayerViewModel pasteTop = padsTop.Any<PcbPadDataObject>() ? new PadPasteLayerViewModel(padsTop, (ILayerMatcher) new OneLayerMatcher(topPasteLayer), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).ToString(), new SolidColorBrush(topPasteLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0) : (PadPasteLayerViewModel) null;
+        PadPasteLayerViewModel pasteBottom = padsBottom.Any<PcbPadDataObject>() ? new PadPasteLayerViewModel(padsBottom, (ILayerMatcher) new OneLayerMatcher(bottomPasteLayer), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).ToString(), new SolidColorBrush(bottomPasteLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1) : (PadPasteLayerViewModel) null;
         if (pasteTop != null || pasteBottom != null)
           this.PadPasteLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_PasteLayersGroup, (PadExpansionLayerViewModel) pasteTop, (PadExpansionLayerViewModel) pasteBottom, this);
-        PadSolderLayerViewModel solderTop = padsTop.Any<PcbPadDataObject>() ? new PadSolderLayerViewModel(padsTop, (ILayerMatcher) new OneLayerMatcher(data3), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).ToString(), new SolidColorBrush(data3.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0) : (PadSolderLayerViewModel) null;
-        PadSolderLayerViewModel solderBottom = padsBottom.Any<PcbPadDataObject>() ? new PadSolderLayerViewModel(padsBottom, (ILayerMatcher) new OneLayerMatcher(data4), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).ToString(), new SolidColorBrush(data4.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1) : (PadSolderLayerViewModel) null;
+        PadSolderLayerViewModel solderTop = padsTop.Any<PcbPadDataObject>() ? new PadSolderLayerViewModel(padsTop, (ILayerMatcher) new OneLayerMatcher(topSolderLayer), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).ToString(), new SolidColorBrush(topSolderLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0) : (PadSolderLayerViewModel) null;
+        PadSolderLayerViewModel solderBottom = padsBottom.Any<PcbPadDataObject>() ? new PadSolderLayerViewModel(padsBottom, (ILayerMatcher) new OneLayerMatcher(bottomSolderLayer), new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).ToString(), new SolidColorBrush(bottomSolderLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1) : (PadSolderLayerViewModel) null;
         // Solder top and bottom are linked only when both exist; the bool marks which of the pair
         // is the top side.
         if (solderTop != null && solderBottom != null)
@@ -339,13 +339,13 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
     /// </summary>
     private void SetupLayersTopMiddleBottom()
     {
-      global::PCB.V7_Layer layer1 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_LAYER);
-      PadStackViewModel.CopperLayerState layer2 = new PadStackViewModel.CopperLayerState(this.DataObjectsUnchecked, layer1.Data, layer1.ToString(), new SolidColorBrush(layer1.Data.LayerColor().PcbColorToColor()));
-      global::PCB.V7_Layer layer3 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.MID_LAYER_1);
-      PadStackViewModel.CopperLayerState layer4 = new PadStackViewModel.CopperLayerState(this.DataObjectsUnchecked, layer3.Data, layer3.ToString(), new SolidColorBrush(layer3.Data.LayerColor().PcbColorToColor()));
-      global::PCB.V7_Layer layer5 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_LAYER);
-      PadStackViewModel.CopperLayerState layer6 = new PadStackViewModel.CopperLayerState(this.DataObjectsUnchecked, layer5.Data, layer5.ToString(), new SolidColorBrush(layer5.Data.LayerColor().PcbColorToColor()));
-      this.UpdateCopperLayers(layer2, layer4, layer6);
+      global::PCB.V7_Layer topLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_LAYER);
+      PadStackViewModel.CopperLayerState topLayerState = new PadStackViewModel.CopperLayerState(this.DataObjectsUnchecked, topLayer.Data, topLayer.ToString(), new SolidColorBrush(topLayer.Data.LayerColor().PcbColorToColor()));
+      global::PCB.V7_Layer midLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.MID_LAYER_1);
+      PadStackViewModel.CopperLayerState midLayerState = new PadStackViewModel.CopperLayerState(this.DataObjectsUnchecked, midLayer.Data, midLayer.ToString(), new SolidColorBrush(midLayer.Data.LayerColor().PcbColorToColor()));
+      global::PCB.V7_Layer bottomLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_LAYER);
+      PadStackViewModel.CopperLayerState bottomLayerState = new PadStackViewModel.CopperLayerState(this.DataObjectsUnchecked, bottomLayer.Data, bottomLayer.ToString(), new SolidColorBrush(bottomLayer.Data.LayerColor().PcbColorToColor()));
+      this.UpdateCopperLayers(topLayerState, midLayerState, bottomLayerState);
       this.PadHoleLayerViewModel = new PadHoleLayerViewModel(this.DataObjectsUnchecked, new global::PCB.V7_Layer(RT_PCB.TV6_Layer.PAD_HOLE).Data, this.Owner, this.updateStrategy, this.lengthFormatter, this.shapeService);
       this.SetupExpansionLayersRegular();
     }
@@ -381,17 +381,17 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
     private void SetupExpansionLayersRegular()
     {
-      Basic.TV7_Layer data1 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).Data;
-      Basic.TV7_Layer data2 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).Data;
-      string str1 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).ToString();
-      string str2 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).ToString();
-      this.PadPasteLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_PasteLayersGroup, (PadExpansionLayerViewModel) new PadPasteLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(data1), str1, new SolidColorBrush(data1.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0), (PadExpansionLayerViewModel) new PadPasteLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(data2), str2, new SolidColorBrush(data2.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1), this);
-      Basic.TV7_Layer data3 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).Data;
-      Basic.TV7_Layer data4 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).Data;
-      string str3 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).ToString();
-      string str4 = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).ToString();
-      PadSolderLayerViewModel solderTop = new PadSolderLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(data3), str3, new SolidColorBrush(data3.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0);
-      PadSolderLayerViewModel solderBottom = new PadSolderLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(data4), str4, new SolidColorBrush(data4.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1);
+      Basic.TV7_Layer topPasteLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).Data;
+      Basic.TV7_Layer bottomPasteLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).Data;
+      string topPasteLayerName = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_PASTE).ToString();
+      string bottomPasteLayerName = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_PASTE).ToString();
+      this.PadPasteLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_PasteLayersGroup, (PadExpansionLayerViewModel) new PadPasteLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(topPasteLayer), topPasteLayerName, new SolidColorBrush(topPasteLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0), (PadExpansionLayerViewModel) new PadPasteLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(bottomPasteLayer), bottomPasteLayerName, new SolidColorBrush(bottomPasteLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1), this);
+      Basic.TV7_Layer topSolderLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).Data;
+      Basic.TV7_Layer bottomSolderLayer = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).Data;
+      string topSolderLayerName = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.TOP_SOLDER).ToString();
+      string bottomSolderLayerName = new global::PCB.V7_Layer(RT_PCB.TV6_Layer.BOTTOM_SOLDER).ToString();
+      PadSolderLayerViewModel solderTop = new PadSolderLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(topSolderLayer), topSolderLayerName, new SolidColorBrush(topSolderLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 0);
+      PadSolderLayerViewModel solderBottom = new PadSolderLayerViewModel(this.DataObjectsUnchecked, (ILayerMatcher) new OneLayerMatcher(bottomSolderLayer), bottomSolderLayerName, new SolidColorBrush(bottomSolderLayer.LayerColor().PcbColorToColor()), this.Owner, this.propertiesSharedData, this.lengthFormatter, this.shapeService, this.doublePercentageConvertor, this.bytePercentageConvertor, 1);
       solderTop.SetupPairLayer(solderBottom, true);
       solderBottom.SetupPairLayer(solderTop, false);
       this.PadSolderLayersContainerViewModel = new PadExpansionLayersContainerViewModel(Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.Properties.Resources.PadLayerEditor_SolderLayersGroup, (PadExpansionLayerViewModel) solderTop, (PadExpansionLayerViewModel) solderBottom, this);
