@@ -62,7 +62,7 @@ public class PcbDataObjectFactory : IPcbDataObjectFactory
         PcbObjectId objectId = pcbPrim.GetState_ObjectID();
         intObjectId = (byte)objectId;
         ViewableObjectID viewableObjectID = pcbPrim.GetState_ViewableObjectID();
-        int num = (int)viewableObjectID;
+        int viewableId = (int)viewableObjectID;
         switch (objectId)
         {
         case PcbObjectId.eNoObject:
@@ -71,13 +71,13 @@ public class PcbDataObjectFactory : IPcbDataObjectFactory
             {
                 return false;
             }
-            intObjectId = 1000 + num;
+            intObjectId = 1000 + viewableId;
             break;
         case PcbObjectId.eDimensionObject:
-            intObjectId = 3000 + num;
+            intObjectId = ObjectIdOffsets.PcbDimension + viewableId;
             break;
         case PcbObjectId.eEmbeddedBoardObject:
-            intObjectId = 4000 + num;
+            intObjectId = ObjectIdOffsets.PcbEmbeddedBoard + viewableId;
             break;
         case PcbObjectId.eBoardObject:
             if ((pcbPrim as PCBInterfaces.IPCB_Board2).GetState_IsLibrary())
@@ -86,7 +86,7 @@ public class PcbDataObjectFactory : IPcbDataObjectFactory
             }
             else if ((pcbPrim as RT_PCB.IPCB_Board3D).Is3DRouted())
             {
-                intObjectId = intObjectId + 6000;
+                intObjectId = intObjectId + ObjectIdOffsets.PcbDocument3D;
             }
             break;
         case PcbObjectId.eBoardOutlineObject:
@@ -99,7 +99,7 @@ public class PcbDataObjectFactory : IPcbDataObjectFactory
         case PcbObjectId.eRegionObject:
             if (pcbPrim is RT_PCB.IPCB_BoardRegion)
             {
-                intObjectId = intObjectId + 5000;
+                intObjectId = intObjectId + ObjectIdOffsets.PcbRegion;
             }
             break;
         }
