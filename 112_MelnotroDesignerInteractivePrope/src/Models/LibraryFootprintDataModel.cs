@@ -175,8 +175,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Models
             int count = paramList.GetCount();
             while (true)
             {
-                string str = $"Parameter {paramCounter}";
-                bool flag = false;
+                string paramName = $"Parameter {paramCounter}";
+                bool nameTaken = false;
                 for (int index = 0; index < count; ++index)
                 {
                     IPCB_Parameter paramByIndex = paramList.GetByIndex(index);
@@ -184,15 +184,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Models
                     // scan holds no references.
                     using (ComObjectReleaser releaser = new ComObjectReleaser((object)paramByIndex))
                     {
-                        if (string.Equals(paramByIndex.GetName(), str, System.StringComparison.OrdinalIgnoreCase))
+                        if (string.Equals(paramByIndex.GetName(), paramName, System.StringComparison.OrdinalIgnoreCase))
                         {
-                            flag = true;
+                            nameTaken = true;
                             break;
                         }
                     }
                 }
-                if (!flag)
-                    return str;
+                if (!nameTaken)
+                    return paramName;
                 ++paramCounter;
             }
         }

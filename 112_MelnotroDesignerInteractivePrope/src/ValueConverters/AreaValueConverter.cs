@@ -20,45 +20,44 @@ public class AreaValueConverter : IPresenterValueConverter
         if (value == DependencyProperty.UnsetValue)
             return DependencyProperty.UnsetValue;
         MeasurementSystem measurementSystem = (MeasurementSystem)parameter;
-        decimal? nullable1 = new decimal?(System.Convert.ToDecimal(value));
-        decimal? nullable2 = nullable1;
+        decimal? internalArea = new decimal?(System.Convert.ToDecimal(value));
         // This is the decimal with every mantissa bit set, used as a marker shown as "N/A".
-        decimal num = new decimal(-1, -1, -1, false, (byte)0);
-        if ((nullable2.GetValueOrDefault() == num ? (nullable2.HasValue ? 1 : 0) : 0) != 0)
+        decimal notAvailableMarker = new decimal(-1, -1, -1, false, (byte)0);
+        if ((internalArea.GetValueOrDefault() == notAvailableMarker ? (internalArea.HasValue ? 1 : 0) : 0) != 0)
             return (object)"N/A";
         int digits = measurementSystem == MeasurementSystem.Metric ? Precision.MMDigits : Precision.MilDigits;
-        decimal? nullable3 = Converter.InternalAreaToMeasurementSystem(nullable1, measurementSystem);
+        decimal? displayedArea = Converter.InternalAreaToMeasurementSystem(internalArea, measurementSystem);
         // Rounding happens after unit conversion, so the digit count applies to the displayed
         // unit.
-        decimal d = System.Math.Round(nullable3.Value, digits);
+        decimal d = System.Math.Round(displayedArea.Value, digits);
         return d.ToString(measurementSystem == MeasurementSystem.Metric ? Precision.MMDecimalFormat : Precision.MilDecimalFormat, (IFormatProvider)CultureInfo.InvariantCulture) + " " + Converter.GetMeasurementAreaUnitName(measurementSystem);
     }
 
     public object ConvertBack(object value, object parameter)
     {
-        MeasurementSystem result = (MeasurementSystem)parameter;
-        string input1 = value as string;
+        MeasurementSystem measurementSystem = (MeasurementSystem)parameter;
+        string text = value as string;
         // Empty input gives -1, which is not the marker tested in Convert.
-        if (string.IsNullOrEmpty(input1))
+        if (string.IsNullOrEmpty(text))
             return (object)new SmartNumericValue<double>(-1.0);
-        if (!string.IsNullOrEmpty(input1))
+        if (!string.IsNullOrEmpty(text))
         {
             // An arithmetic expression is evaluated first, and its result is written with the
             // invariant culture so that the parse below agrees.
-            string input2 = MathStringEvaluator.ReplaceAdditionalSymbolsSymbols(input1);
-            double? nullable = MathStringEvaluator.Evaluate(input2);
-            if (nullable.HasValue)
-                input2 = nullable.Value.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            string numberText = MathStringEvaluator.ReplaceAdditionalSymbolsSymbols(text);
+            double? evaluated = MathStringEvaluator.Evaluate(numberText);
+            if (evaluated.HasValue)
+                numberText = evaluated.Value.ToString((IFormatProvider)CultureInfo.InvariantCulture);
             // A unit suffix in the text can override the passed measurement system and is removed
             // from the number text.
-            Converter.ParseValueFromString(input2, ref result, ref input2);
+            Converter.ParseValueFromString(numberText, ref measurementSystem, ref numberText);
             // A unit with no number gives a plain int 0, not a SmartNumericValue, so the cast in
             // TryConvertBack throws and is reported as a failure.
-            if (string.IsNullOrEmpty(input2))
+            if (string.IsNullOrEmpty(numberText))
                 return (object)0;
             decimal parsedValue;
-            if (decimal.TryParse(input2, NumberStyles.Any, (IFormatProvider)CultureInfo.InvariantCulture, out parsedValue))
-                return (object)new SmartNumericValue<double>((double)Converter.MeasurementSystemToInternalArea(parsedValue, result));
+            if (decimal.TryParse(numberText, NumberStyles.Any, (IFormatProvider)CultureInfo.InvariantCulture, out parsedValue))
+                return (object)new SmartNumericValue<double>((double)Converter.MeasurementSystemToInternalArea(parsedValue, measurementSystem));
         }
         throw new Exception("The input value is invalid");
     }

@@ -190,22 +190,18 @@ public class PcbSolderLayerSizeAndShapeWrapper : PcbExpansionLayerSizeAndShapeWr
       // Only solder wrappers take part; other wrapper kinds in the selection are ignored here.
       List<PcbSolderLayerSizeAndShapeWrapper> list = wrappers.OfType<PcbSolderLayerSizeAndShapeWrapper>().ToList<PcbSolderLayerSizeAndShapeWrapper>();
       base.SetDefinedValue(definedValue, (IEnumerable<object>) list);
-      bool? nullable = definedValue;
       // A non-null argument forces every flag to that value; null derives each flag from whether
       // the selection agrees on that property.
-      bool flag1 = nullable ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.Tented);
-      nullable = definedValue;
-      bool flag2 = nullable ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.FromHoleEdge);
-      nullable = definedValue;
-      bool flag3 = nullable ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.UseSameShapesForTopAndBottom);
-      nullable = definedValue;
-      bool flag4 = nullable ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.IsCustomMask);
-      foreach (PcbSolderLayerSizeAndShapeWrapper shapeAndShapeWrapper in list)
+      bool tentedDefined = definedValue ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.Tented);
+      bool fromHoleEdgeDefined = definedValue ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.FromHoleEdge);
+      bool useSameShapesDefined = definedValue ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.UseSameShapesForTopAndBottom);
+      bool customMaskDefined = definedValue ?? base.GetDefinedValue<PcbSolderLayerSizeAndShapeWrapper, bool>(list, p => p.IsCustomMask);
+      foreach (PcbSolderLayerSizeAndShapeWrapper solderWrapper in list)
       {
-        shapeAndShapeWrapper.IsDefinedTented = flag1;
-        shapeAndShapeWrapper.IsDefinedFromHoleEdge = flag2;
-        shapeAndShapeWrapper.IsDefinedUseSameShapesForTopAndBottom = flag3;
-        shapeAndShapeWrapper.IsDefinedIsCustomMask = flag4;
+        solderWrapper.IsDefinedTented = tentedDefined;
+        solderWrapper.IsDefinedFromHoleEdge = fromHoleEdgeDefined;
+        solderWrapper.IsDefinedUseSameShapesForTopAndBottom = useSameShapesDefined;
+        solderWrapper.IsDefinedIsCustomMask = customMaskDefined;
       }
       // The result is read from this instance only after every wrapper has been updated.
       return this.IsDefinedValue;

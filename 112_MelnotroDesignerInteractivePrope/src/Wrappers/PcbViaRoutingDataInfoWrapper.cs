@@ -153,14 +153,12 @@ public class PcbViaRoutingDataInfoWrapper(object containedObject) : BaseExtrerna
                 case MicroViaType:
                     IPCB_DrillLayerPairs drillLayerPair1 = viaRoutingDataInfo.GetState_DrillLayerPair();
                     bool? inverted1 = drillLayerPair1 != null ? new bool?(drillLayerPair1.GetState_Inverted()) : new bool?();
-                    bool flag1 = true;
                     // A missing drill pair counts as not inverted.
-                    return !(inverted1.GetValueOrDefault() == flag1 & inverted1.HasValue) ? SimpleViaType.Micro : SimpleViaType.InvertedMicro;
+                    return !(inverted1.GetValueOrDefault() == true & inverted1.HasValue) ? SimpleViaType.Micro : SimpleViaType.InvertedMicro;
                 case SkipViaType:
                     IPCB_DrillLayerPairs drillLayerPair2 = viaRoutingDataInfo.GetState_DrillLayerPair();
                     bool? inverted2 = drillLayerPair2 != null ? new bool?(drillLayerPair2.GetState_Inverted()) : new bool?();
-                    bool flag2 = true;
-                    return !(inverted2.GetValueOrDefault() == flag2 & inverted2.HasValue) ? SimpleViaType.Skip : SimpleViaType.InvertedSkip;
+                    return !(inverted2.GetValueOrDefault() == true & inverted2.HasValue) ? SimpleViaType.Skip : SimpleViaType.InvertedSkip;
                 default:
                     return SimpleViaType.None;
             }
