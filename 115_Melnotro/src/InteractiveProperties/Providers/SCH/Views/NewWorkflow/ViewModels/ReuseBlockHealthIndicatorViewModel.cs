@@ -125,8 +125,7 @@ namespace InteractiveProperties.Providers.SCH.Views.NewWorkflow.ViewModels
             // if that lookup yields nothing.
             if (string.IsNullOrEmpty(itemGuid))
                 itemGuid = vaultHelperService?.GetItemRevisionByGuid(vaultGuid, revisionGuid)?.GetItemGUID() ?? string.Empty;
-            var latestItemRevision = await vaultItemService.GetLatestRevisionByItemGuidAsync(vaultGuid, itemGuid);
-            return latestItemRevision;
+            return await vaultItemService.GetLatestRevisionByItemGuidAsync(vaultGuid, itemGuid);
         }
         private static async Task<(Rt_EDMS.IULB_ItemRevision?, Rt_EDMS.IULB_ItemRevision?)> GetSnippetsItemRevisions(string vaultGuid, string reuseBlockRevisionGuid, VaultItemService vaultItemService)
         {

@@ -1698,7 +1698,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         {
             // Null when no data objects are assigned. Each item is cast, so a data object that is
             // not a SchComponentDataObject throws on enumeration.
-            get { return ((IEnumerable<IDataObject>)DataObjectsInternal)?.Cast<SchComponentDataObject>(); }
+            get { return DataObjectsInternal?.Cast<SchComponentDataObject>(); }
             set
             {
                 if (DataObjectsInternal == value)

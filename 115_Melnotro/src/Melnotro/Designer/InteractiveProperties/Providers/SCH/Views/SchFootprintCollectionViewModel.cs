@@ -174,11 +174,11 @@ public class SchFootprintCollectionViewModel
                 // footprint.
                 this.ClearItems();
 
-                ISchFootprint model2 = this.GetNewItem((object)newFootprint);
+                ISchFootprint newItem = this.GetNewItem(newFootprint);
 
-                if (model2 != null)
+                if (newItem != null)
                 {
-                    model2.IsCurrent = true;
+                    newItem.IsCurrent = true;
 
                     this.Model = this;
 

@@ -13,7 +13,6 @@ using Melnotro.Edp.Classes;
 using Melnotro.Edp.Classes.Utils;
 using DevExpress.Mvvm.Native;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -282,7 +281,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         {
             // The base list is cast item by item, so any object in it that is not a
             // SchHarnessConnectorDataObject throws when enumerated; a null base list gives null.
-            get => ((IEnumerable)base.DataObjectsInternal)?.Cast<SchHarnessConnectorDataObject>();
+            get => base.DataObjectsInternal?.Cast<SchHarnessConnectorDataObject>();
             set
             {
                 // Assigning the same instance again is ignored, so no change notification is

@@ -225,8 +225,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             // possible values list begins with.
             if (nativeObject == null)
                 return GetEmptySelectionForExternalListProperty("HarnessType") as IBaseWrapper;
-            IBaseWrapper harnessType = WrapExternalObject(nativeObject, BaseWrapperType.eSchHarnessType);
-            return harnessType;
+            return WrapExternalObject(nativeObject, BaseWrapperType.eSchHarnessType);
         }
 
         private void SetHarnessType(IBaseWrapper newValue)

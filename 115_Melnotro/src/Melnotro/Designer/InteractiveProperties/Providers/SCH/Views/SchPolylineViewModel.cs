@@ -36,8 +36,7 @@ public class SchPolylineViewModel : SchPolygonViewModel
         {
             // Yields null when nothing is selected; the cast is lazy, so a non-polyline object
             // only throws once the result is enumerated.
-            var cast = DataObjectsInternal?.Cast<SchPolylineDataObject>();
-            return cast;
+            return DataObjectsInternal?.Cast<SchPolylineDataObject>();
         }
         set
         {
@@ -157,8 +156,7 @@ public class SchPolylineViewModel : SchPolygonViewModel
 
         // The value is read by property name from the data objects and cast; the string must match
         // the data object member, and the cast throws if the stored value is not a TLineStyle.
-        var LineStyle = (Rt_Schematic.TLineStyle)GetDataObjectPropertyValue("LineStyle");
-        return LineStyle;
+        return (Rt_Schematic.TLineStyle)GetDataObjectPropertyValue("LineStyle");
     }
 
     private void SetLineStyle(Rt_Schematic.TLineStyle newValue)
@@ -177,8 +175,7 @@ public class SchPolylineViewModel : SchPolygonViewModel
             return default(Rt_Schematic.TLineShape);
         }
 
-        var StartLineShape = (Rt_Schematic.TLineShape)GetDataObjectPropertyValue("StartLineShape");
-        return StartLineShape;
+        return (Rt_Schematic.TLineShape)GetDataObjectPropertyValue("StartLineShape");
     }
 
     private void SetStartLineShape(Rt_Schematic.TLineShape newValue)
@@ -195,8 +192,7 @@ public class SchPolylineViewModel : SchPolygonViewModel
             return default(Rt_Schematic.TLineShape);
         }
 
-        var EndLineShape = (Rt_Schematic.TLineShape)GetDataObjectPropertyValue("EndLineShape");
-        return EndLineShape;
+        return (Rt_Schematic.TLineShape)GetDataObjectPropertyValue("EndLineShape");
     }
 
     private void SetEndLineShape(Rt_Schematic.TLineShape newValue)
@@ -213,8 +209,7 @@ public class SchPolylineViewModel : SchPolygonViewModel
             return default(Rt_Schematic.TSize);
         }
 
-        var LineShapeSize = (Rt_Schematic.TSize)GetDataObjectPropertyValue("LineShapeSize");
-        return LineShapeSize;
+        return (Rt_Schematic.TSize)GetDataObjectPropertyValue("LineShapeSize");
     }
 
     private void SetLineShapeSize(Rt_Schematic.TSize newValue)

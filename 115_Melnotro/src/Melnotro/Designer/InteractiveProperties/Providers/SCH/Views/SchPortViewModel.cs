@@ -387,7 +387,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         public ICommand LoadNetNamesForPortCommand => loadNetNamesForPortCommand ??
                     (loadNetNamesForPortCommand = new RelayCommand(GetNetNamesForPort, delegate { return true; }, nameof(LoadNetNamesForPortCommand), this));
 
-        private void GetNetNamesForPort(object obj1)
+        private void GetNetNamesForPort(object commandParameter)
         {
             // Loads candidate net names at most once per reload, because OnReload clears
             // isNetNamesLoaded. The port's own Name always comes first when it is not empty. Each
@@ -1140,8 +1140,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             return GetEmptySelectionForExternalListProperty(nameof(HarnessType)) as IBaseWrapper;
             }
             // Non-null harness types are wrapped as elements for the list editor.
-            var wrapper = WrapExternalObject(elementValue, BaseWrapperType.Element);
-            return wrapper;
+            return WrapExternalObject(elementValue, BaseWrapperType.Element);
         }
         
         void SetHarnessType(IBaseWrapper newValue)

@@ -342,8 +342,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
                 // When no objects are bound this returns null, not an empty sequence. Callers that
                 // loop over it, such as AddParameter and RemoveWrapper, need objects to be
                 // present.
-                var castedDataObjects = DataObjectsInternal?.Cast<SchPowerPortDataObject>();
-                return castedDataObjects;
+                return DataObjectsInternal?.Cast<SchPowerPortDataObject>();
             }
             set
             {

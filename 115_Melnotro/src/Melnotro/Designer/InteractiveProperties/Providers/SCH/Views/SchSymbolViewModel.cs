@@ -75,7 +75,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
             {
                 // Reference comparison only: a different collection with the same items still
                 // counts as a change and raises the notification.
-                if ((object)this.DataObjectsInternal == (object)value)
+                if (this.DataObjectsInternal == value)
                     return;
 
                 this.DataObjectsInternal = value;
