@@ -79,12 +79,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
         // Maps the Device Pin by device's pins order
         private void MapByPinOrder(object parameter)
         {
-            var v = GetPartMap();
-            if (v is not null)
+            var partMap = GetPartMap();
+            if (partMap is not null)
             {
                 // This call tolerates a missing FirstItem, while the other two mapping commands
                 // call MapPins on FirstItem directly.
-                FirstItem?.MapPins(v, PinMappingType.MapByPinOrder);
+                FirstItem?.MapPins(partMap, PinMappingType.MapByPinOrder);
             }
         }
 
@@ -103,10 +103,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
         //Maps the Device Pin by device's opposite pin orders
         private void MapByOppositePinOrders(object obj)
         {
-            var v = GetPartMap();
-            if (v is not null)
+            var partMap = GetPartMap();
+            if (partMap is not null)
             {
-                FirstItem.MapPins(v, PinMappingType.MapByOppositePinOrders);
+                FirstItem.MapPins(partMap, PinMappingType.MapByOppositePinOrders);
             }
         }
 
@@ -116,16 +116,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
         //Maps the Device Pin by component pairs
         private void MapByPairs(object obj)
         {
-            var v = GetPartMap();
-            if (v is not null)
+            var partMap = GetPartMap();
+            if (partMap is not null)
             {
-                FirstItem.MapPins(v, PinMappingType.MapByPairs);
+                FirstItem.MapPins(partMap, PinMappingType.MapByPairs);
             }
         }
 
         private IDrawingObjectMatedPartMap GetPartMap()
         {
-            IDrawingObjectMatedPartMap v = null;
+            IDrawingObjectMatedPartMap partMap = null;
             // A selected part map takes precedence over a selected pin; the pin is used only when
             // no part map is selected.
             if (SelectedPartMap is null)
@@ -135,15 +135,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
                     // With only a pin selected, the owning part map is the first mated part whose
                     // pins contain that pin. Returns null if no part contains it, and the command
                     // then does nothing.
-                    v = MatedParts.FirstOrDefault(w => w.MatedPinsCollection.Any(pin => pin.ComparePin(selectedPinsMap.ParentObject)))
+                    partMap = MatedParts.FirstOrDefault(w => w.MatedPinsCollection.Any(pin => pin.ComparePin(selectedPinsMap.ParentObject)))
                         ?.ParentObject;
                 }
             }
             else
             {
-                v = SelectedPartMap.ParentObject;
+                partMap = SelectedPartMap.ParentObject;
             }
-            return v;
+            return partMap;
         }
 
         #endregion Commands
