@@ -303,8 +303,7 @@ internal class ContentManagementService: IContentManagementService
             var provider = GetProviderByServerDocument(document);
             if (provider != null)
             {
-                var emptyObj = provider.GetEmptySelectionObject(document, out emptySelectionAddedCount);
-                return emptyObj;
+                return provider.GetEmptySelectionObject(document, out emptySelectionAddedCount);
             }
         }
 

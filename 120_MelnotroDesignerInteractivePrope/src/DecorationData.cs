@@ -45,13 +45,13 @@ public class DecorationData : DependencyObject, ILayerSelectorItem
 
     public object Image
     {
-        get { return (object)GetValue(ImageProperty); }
+        get { return GetValue(ImageProperty); }
         set { SetValue(ImageProperty, value); }
     }
 
     public object SelectedImage
     {
-        get { return (object)GetValue(SelectedImageProperty); }
+        get { return GetValue(SelectedImageProperty); }
         set { SetValue(SelectedImageProperty, value); }
     }
 

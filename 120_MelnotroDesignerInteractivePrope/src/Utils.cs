@@ -87,8 +87,7 @@ namespace Melnotro.Designer.InteractiveProperties.Views
         {
             // The path resolves relative to this assembly's file. For example, if the assembly
             // sits in C:\app\x.dll, the result is C:\app\Views.
-            var result = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Views");
-            return result;
+            return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Views");
         }
 
         public static string GetImagesLocation()

@@ -41,7 +41,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.DataModel
         /// </summary>
         protected virtual void OnPropertyChanged<TProperty>(Expression<Func<TProperty>> projection)
         {
-            var memberBody = (MemberExpression)(object)projection.Body;
+            var memberBody = (MemberExpression)projection.Body;
             OnPropertyChanged(memberBody.Member.Name);
         }
 

@@ -522,7 +522,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SD.Views
             {
                 // Reference equality only. An equal but different sequence still replaces
                 // DataObjectsInternal and raises the change.
-                if ((object)this.DataObjectsInternal == value)
+                if (this.DataObjectsInternal == value)
                 {
                     return;
                 }

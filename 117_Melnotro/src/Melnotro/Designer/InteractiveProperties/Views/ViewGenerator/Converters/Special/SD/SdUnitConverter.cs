@@ -68,8 +68,7 @@ public class SdUnitConverter : ValidationRule, IMultiValueConverter
     // The measurement system is kept for the later ConvertBack and Validate calls, so parsing uses
     // whatever system the last Convert saw.
     measurementSystem = (MeasurementSystem)values[1];
-    object result = systemDesignUnitValueConverter.Convert(values[0], measurementSystem);
-    return result;
+    return systemDesignUnitValueConverter.Convert(values[0], measurementSystem);
   }
 
   public object[] ConvertBack(object value,
