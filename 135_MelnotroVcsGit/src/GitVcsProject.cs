@@ -18,7 +18,7 @@ using System.Runtime.InteropServices;
 namespace Melnotro.Vcs.Git
 {
     [ClassInterface(ClassInterfaceType.AutoDispatch)]
-    public class GitVcsProject : AbstractVcsProject, IGitVcsProject, IVcsProject, IVcsShareProject, ILastRevisionsСache
+    public class GitVcsProject : AbstractVcsProject, IGitVcsProject, IVcsProject, IVcsShareProject, ILastRevisionsCache
     {
         private static readonly TVcsCommand[] supportedCommands;
 
@@ -38,7 +38,7 @@ namespace Melnotro.Vcs.Git
         private string shareProjectGuid;
         private string shareServerGuid;
 
-        private readonly ConcurrentDictionary<string, LastRevisionsInfo> lastRevisionsСache = new ConcurrentDictionary<string, LastRevisionsInfo>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, LastRevisionsInfo> lastRevisionsCache = new ConcurrentDictionary<string, LastRevisionsInfo>(StringComparer.OrdinalIgnoreCase);
 
 
         private bool connected = true;
@@ -360,19 +360,19 @@ namespace Melnotro.Vcs.Git
             return gitService.GetTestConnectionResult(credentials, remoteAddress, silentMode, this).IsSuccess;
         }
 
-        void ILastRevisionsСache.AddOrUpdate(LastRevisionsInfo revisions)
+        void ILastRevisionsCache.AddOrUpdate(LastRevisionsInfo revisions)
         {
-            lastRevisionsСache.AddOrUpdate(revisions.FileName, revisions, (fn, r) => revisions);
+            lastRevisionsCache.AddOrUpdate(revisions.FileName, revisions, (fn, r) => revisions);
         }
 
-        void ILastRevisionsСache.Clear()
+        void ILastRevisionsCache.Clear()
         {
-            lastRevisionsСache.Clear();
+            lastRevisionsCache.Clear();
         }
 
         protected override IVcsRevisionInfo GetLastRevisionImpl(string fileName, bool useRemoteHistory)
         {
-            if(lastRevisionsСache.TryGetValue(fileName, out LastRevisionsInfo revisions))
+            if(lastRevisionsCache.TryGetValue(fileName, out LastRevisionsInfo revisions))
             {
                 if(!useRemoteHistory)
                 {

@@ -760,7 +760,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
         /// </summary>
         public NGitFileStatus GetStatusWithPrefetch(string filename, IVcsProject vcsProject,
             Action<string, NGitFileStatus> statusCallback,
-            ILastRevisionsСache lastRevisionsСache)
+            ILastRevisionsCache lastRevisionsCache)
         {
             return gitServiceHelpers.SafeExecuteOnRepository(filename,
                 repository =>
@@ -812,7 +812,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
                                 g => g.Aggregate(baseStatus, (status, pair) => status | pair.Item2));
 
                         // Started without awaiting; exceptions from this task are not observed.
-                        Task.Run(() => { GetLastRevisions(vcsProject, statuses, lastRevisionsСache); });
+                        Task.Run(() => { GetLastRevisions(vcsProject, statuses, lastRevisionsCache); });
 
                         foreach (var kv in statuses)
                         {
@@ -1209,9 +1209,9 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
         }
 
         private void GetLastRevisions(IVcsProject vcsProject,
-            Dictionary<string, NGitFileStatus> statuses, ILastRevisionsСache lastRevisionsСache)
+            Dictionary<string, NGitFileStatus> statuses, ILastRevisionsCache lastRevisionsCache)
         {
-            lastRevisionsСache.Clear();
+            lastRevisionsCache.Clear();
             // Project documents are read on the main thread, since this runs on a background task.
             var projectFiles = MainThreadHelper.Invoke(() => GetDxpProjectFiles(vcsProject));
 
@@ -1238,7 +1238,7 @@ namespace Melnotro.Vcs.Git.Implementation.LibGit2
                         LastRemoteRevision = ToVcsRevisionInfo(FileHistory.FindFirstRevisionInSequence(remoteCommits, pathInRepository, false))
                     };
 
-                    lastRevisionsСache.AddOrUpdate(lastRevisionsInfo);
+                    lastRevisionsCache.AddOrUpdate(lastRevisionsInfo);
                 });
             });
         }

@@ -29,7 +29,7 @@ namespace Melnotro.Vcs.Git.Contracts.Interfaces.Services
         GitOperationResult GetTestConnectionResult(AuthSettings auth, string repositoryAddress, bool silentMode, IVcsProject vcsProject);
         NGitFileStatus GetStatus(string filename, IVcsProject vcsProject, bool forceFetch = false);
         NGitFileStatus GetLocalStatus(string filename);
-        NGitFileStatus GetStatusWithPrefetch(string filename, IVcsProject vcsProject, Action<string, NGitFileStatus> statusCallback, ILastRevisionsСache lastRevisionsCache);
+        NGitFileStatus GetStatusWithPrefetch(string filename, IVcsProject vcsProject, Action<string, NGitFileStatus> statusCallback, ILastRevisionsCache lastRevisionsCache);
         IVcsRevisions GetRevisions(string fileName, IVcsProject vcsProject, bool fetchData = true);
         IVcsRevisions GetLocalRevisions(string fileName);
         string GetAuthor(UserIdentity userIdentity);
