@@ -67,7 +67,7 @@ namespace Melnotro.WebAppHost75.Forms
             // A blank page is passed on as an empty address rather than as the about:blank
             // literal.
             string address = base.GetAddress();
-            if (string.Equals(address, "about:blank", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(address, UriConsts.AboutBlank, StringComparison.OrdinalIgnoreCase))
             {
                 address = string.Empty;
             }

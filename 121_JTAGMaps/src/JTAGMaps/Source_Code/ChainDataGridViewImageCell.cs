@@ -141,7 +141,7 @@ namespace JTAGMaps.Source_Code
 
                         // With no known type the manufacturer moves lower (14 instead of 8 scaled
                         // pixels) to use the free line.
-                        offset = (dType == "<unknown>") ? Convert.ToInt32(dpiScale * 14) : Convert.ToInt32(dpiScale * 8);
+                        offset = (dType == "<unknown>") ? Convert.ToInt32(dpiScale * Constants.CGT_TXT_Y_DTYPE3) : Convert.ToInt32(dpiScale * Constants.CGT_TXT_Y_DTYPE1);
                         nameRect = new Rectangle(cellBounds.Location, cellBounds.Size);
                         nameRect.Offset(0, offset);
                         graphics.DrawString(manuf, cellFont, manufBrush, nameRect, lFormat);
@@ -153,7 +153,7 @@ namespace JTAGMaps.Source_Code
                      
                         // The type goes 20 scaled pixels from the cell top, below the
                         // manufacturer.
-                        offset = Convert.ToInt32(dpiScale * 20);
+                        offset = Convert.ToInt32(dpiScale * Constants.CGT_TXT_Y_DTYPE2);
                         nameRect = new Rectangle(cellBounds.Location, cellBounds.Size);
                         nameRect.Offset(0, offset);
                         graphics.DrawString(dType, cellFont, manufBrush, nameRect, lFormat);

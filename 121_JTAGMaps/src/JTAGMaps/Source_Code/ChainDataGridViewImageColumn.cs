@@ -15,7 +15,7 @@ namespace JTAGMaps.Source_Code
         {
             // 72 pixels at 96 DPI, scaled to the screen: at 144 DPI the width is 108. Multiplying
             // first keeps integer division from losing precision.
-            Width = 72 * (int) dpiX / 96;
+            Width = Constants.CGT_DEVICE_CELL_WIDTH * (int) dpiX / 96;
         }
 
         public override DataGridViewCell CellTemplate
