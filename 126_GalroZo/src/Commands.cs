@@ -73,8 +73,8 @@ public class Commands
 
     public void Command_CreateCatalog(IServerDocumentView view, ref string parameters)
     {
-        var extractor1 = new Extractor();
-        extractor1.CreateCatalog();
+        var extractor = new Extractor();
+        extractor.CreateCatalog();
     }
 
     public void GetState_Configure(IServerDocumentView argContext, ref string argParameters, ref bool argEnabled, ref bool argChecked, ref bool argVisible, ref string argCaption, ref string argImageFile)

@@ -141,25 +141,25 @@ namespace NetlistGenerator.Generators
                                 var commonParams = GetCommonParametersString(measPlotInfo.Plot, measPlotInfo.Axis, measPlotInfo.Name, measPlotInfo.Units, measPlotInfo.Color);
                                 var plotMeasString = $".PLOTMEAS {commonParams} =XAXIS({measPlotInfo.XAxis}) =MEASID({measId})";
 
-                                var params2 = string.Empty;
+                                var paramsLine = string.Empty;
 
                                 if (measPlotInfo.Parameters.Count > 0)
                                 {
-                                    params2 = "+";
+                                    paramsLine = "+";
                                     foreach (var parameter in measPlotInfo.Parameters)
                                     {
-                                        params2 += " param(" + parameter.Name + "," + parameter.Value + ")";
+                                        paramsLine += " param(" + parameter.Name + "," + parameter.Value + ")";
                                     }
                                 }
 
                                 // The "+" parameter text is part of the dedup key, so the same
                                 // plot directive with different parameters is still written.
-                                var fullMeasPlotInfoString = plotMeasString + params2;
+                                var fullMeasPlotInfoString = plotMeasString + paramsLine;
 
                                 if (generatedPlotMeas.Add(fullMeasPlotInfoString))
                                 {
                                     AddTextBlock(plotMeasString);
-                                    AddSpiceLine(params2, "+");
+                                    AddSpiceLine(paramsLine, "+");
                                 }
                             }
 

@@ -35,8 +35,8 @@ namespace NetlistGenerator.Generators
                 {
                     var boolValue = (bool)opt.Value;
                     // A true flag is written bare, a false one as NAME=0.
-                    var bool0 = boolValue ? string.Empty : "=0";
-                    options += $" {opt.Info.Name}{bool0}";
+                    var valueSuffix = boolValue ? string.Empty : "=0";
+                    options += $" {opt.Info.Name}{valueSuffix}";
                 }
                 else
                 {

@@ -863,14 +863,14 @@ namespace SimModel.Repositories
             {
                 // Parts without pins, models with no pins, and name lists that contain nothing
                 // beyond the not-connected entry are left as they are.
-                PinModel pinModel0 = part.Pins.FirstOrDefault();
-                if (pinModel0 == null)
+                PinModel firstPinModel = part.Pins.FirstOrDefault();
+                if (firstPinModel == null)
                 {
                     continue;
                 }
-                ObservableCollection<string> modelPinNames = pinModel0.AvailableModelPinNames;
-                List<string> schPinNames0 = editor.PinNames;
-                if (schPinNames0.Count == 0 || modelPinNames.Count <= 1)
+                ObservableCollection<string> modelPinNames = firstPinModel.AvailableModelPinNames;
+                List<string> editorPinNames = editor.PinNames;
+                if (editorPinNames.Count == 0 || modelPinNames.Count <= 1)
                 {
                     continue;
                 }
@@ -887,10 +887,10 @@ namespace SimModel.Repositories
                 // Spice types of 100 or more take the map built from the model text. Otherwise the
                 // map is rebuilt by SmartPortMapping, and it is applied only when that call
                 // returns 0. Each entry modelMap[i] is a model pin index for row i.
-                if (spiceType >= 100 || SimDataEngineImports.SmartPortMapping(schPinNames, schPinNames0, editor.SpiceType, out modelMap) == 0)
+                if (spiceType >= 100 || SimDataEngineImports.SmartPortMapping(schPinNames, editorPinNames, editor.SpiceType, out modelMap) == 0)
                 {
                     SortedSet<int> notMappedModelPins = new SortedSet<int>();
-                    for (int i = 0; i < schPinNames0.Count; i++)
+                    for (int i = 0; i < editorPinNames.Count; i++)
                     {
                         notMappedModelPins.Add(i);
                     }
@@ -901,7 +901,7 @@ namespace SimModel.Repositories
                         // given the (i+1)-th symbol pin. modelMap therefore must not be longer
                         // than the number of symbol pins or part.Pins.
                         part.Pins[i].SchPin = schPinDesignators[i + 1];
-                        if (0 <= modelPinId && modelPinId < schPinNames0.Count)
+                        if (0 <= modelPinId && modelPinId < editorPinNames.Count)
                         {
                             notMappedModelPins.Remove(modelPinId);
                             part.Pins[i].ModelPin = modelPinNames[modelPinId + 1];

@@ -276,10 +276,10 @@ namespace GalroZo.UI.ViewModels
                     UIHelper.ShowErrorMessage(e.Message, "Validation error");
 
                 }
-                var temp = templates?.FirstOrDefault(c => string.Equals(c.Id, selectetTemplate?.Id));
+                var matchingTemplate = templates?.FirstOrDefault(c => string.Equals(c.Id, selectetTemplate?.Id));
 
                 Templates = templates;
-                SelectedBomTemplate = temp;
+                SelectedBomTemplate = matchingTemplate;
             }
             catch
             {
