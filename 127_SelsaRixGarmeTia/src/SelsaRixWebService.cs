@@ -1476,8 +1476,7 @@ namespace SelsaRix.GarmeTia
 
                 //Setup a RestSharp Request, note that Method is Get
                 var request = InitRequest(url, Method.GET);
-                var response = ExecuteRequest<FileVersionsListNode>(request);
-                return response;
+                return ExecuteRequest<FileVersionsListNode>(request);
             }
             catch (Exception ex)
             {
@@ -1663,8 +1662,7 @@ namespace SelsaRix.GarmeTia
                 // fixed to "DOCUMENT".
                 var request = new RestRequest(string.Format(Kenesto_API_RetrieveObject, token, objectId, "DOCUMENT", userData), Method.GET);
 
-                var response = ExecuteRequest<DocumentInfoRoot>(request);
-                return response;
+                return ExecuteRequest<DocumentInfoRoot>(request);
             }
             catch (Exception ex)
             {

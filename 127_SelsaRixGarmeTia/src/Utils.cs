@@ -231,14 +231,12 @@ namespace SelsaRix.GarmeTia
         public static bool CheckHTTPURL(string url)
         {
             Uri uriResult;
-            var res = Uri.TryCreate(url, UriKind.Absolute, out uriResult) && uriResult.Scheme == Uri.UriSchemeHttp;
-            return res;
+            return Uri.TryCreate(url, UriKind.Absolute, out uriResult) && uriResult.Scheme == Uri.UriSchemeHttp;
         }
         public static bool CheckHTTPSURL(string url)
         {
             Uri uriResult;
-            var res = Uri.TryCreate(url, UriKind.Absolute, out uriResult) && uriResult.Scheme == Uri.UriSchemeHttps;
-            return res;
+            return Uri.TryCreate(url, UriKind.Absolute, out uriResult) && uriResult.Scheme == Uri.UriSchemeHttps;
         }
 
         public static string GetExecutingFolder()

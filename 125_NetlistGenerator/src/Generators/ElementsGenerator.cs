@@ -532,8 +532,7 @@ namespace NetlistGenerator.Generators
 
             // Unconnected pins get a unique node, e.g. Q1 pin 4 of a non-Q element gives
             // "ExtraNet_Q1_4".
-            var netIdString = $"ExtraNet_{componentName}_{modelPinName}";
-            return netIdString;
+            return $"ExtraNet_{componentName}_{modelPinName}";
         }
 
         private bool IsBjtSubstrateNode(string spicePrefix, string modelPinName)
@@ -564,8 +563,7 @@ namespace NetlistGenerator.Generators
         private string GetAllCodeModelElements()
         {
             codeModelsGenerator?.Generate();
-            var codeModelElementText = codeModelsGenerator?.GetComponentsText()?.Trim();
-            return codeModelElementText;
+            return codeModelsGenerator?.GetComponentsText()?.Trim();
         }
 
         /// <summary>

@@ -108,8 +108,7 @@ namespace ProjectHistory.Commands
             }
 
             var projectsUrl = discoverySvc.ProjectsServiceUrl();
-            var projectsClient = new ProjectsClientSM(projectsUrl);
-            return projectsClient;
+            return new ProjectsClientSM(projectsUrl);
         }
 
         /// <summary>

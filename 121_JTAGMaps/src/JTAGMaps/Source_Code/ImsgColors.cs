@@ -164,8 +164,7 @@ namespace JTAGMaps.Source_Code
             string hex = string.Format("{0:X2}{1:X2}{2:X2}", red, green, blue);
 
             // convert the hex string to int
-            int value = int.Parse(hex, System.Globalization.NumberStyles.AllowHexSpecifier);
-            return value;
+            return int.Parse(hex, System.Globalization.NumberStyles.AllowHexSpecifier);
         }
 
         /// <summary>
@@ -178,8 +177,7 @@ namespace JTAGMaps.Source_Code
 
 
             // convert the hex string to int
-            int value = int.Parse(hex, System.Globalization.NumberStyles.AllowHexSpecifier);
-            return value;
+            return int.Parse(hex, System.Globalization.NumberStyles.AllowHexSpecifier);
         }
 
     }

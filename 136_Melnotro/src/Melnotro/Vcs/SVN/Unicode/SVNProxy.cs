@@ -933,8 +933,7 @@ namespace Melnotro.Vcs.SVN.Unicode
                 string reply;
                 // new Uri throws on a malformed url; the catch turns that, and any other error,
                 // into false with logItems left null.
-                bool result = connectionString.SharpSVNProxy.GetLog(new Uri(url), connectionString.UserName, connectionString.Password, out logItems, out reply);
-                return result;
+                return connectionString.SharpSVNProxy.GetLog(new Uri(url), connectionString.UserName, connectionString.Password, out logItems, out reply);
             }
             catch
             {
@@ -1056,8 +1055,7 @@ namespace Melnotro.Vcs.SVN.Unicode
         public IVcsFileNames GetModuleList(SVNConnectionString connectionString, string modulePath)
         {
             string reply;
-            var list = connectionString.SharpSVNProxy.GetList(connectionString.ExportTo_URL("") + modulePath, false, connectionString.UserName, connectionString.Password, out reply);
-            return list;
+            return connectionString.SharpSVNProxy.GetList(connectionString.ExportTo_URL("") + modulePath, false, connectionString.UserName, connectionString.Password, out reply);
         }
 
         /// <summary>
