@@ -1,7 +1,7 @@
 // Stand-in for the host's interop enum RT_PCB.TTextKind.
 namespace RT_PCB
 {
-    // The host has three kinds of text (stroke, TrueType, barcode); the first commit's files name each
+    // The host has three kinds of text (stroke, TrueType, barcode); the project's files name each
     // under several names, which are names of one value here, so a kind set under one name reads back
     // under the others.
     public enum TTextKind
