@@ -347,14 +347,12 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             Enums.TObjectId objectId = GetState_ObjectId();
             if (objectId == Enums.TObjectId.eport)
             {
-                var result =  CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptDesignator(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
-                return result;
+                return CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptDesignator(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
             }
 
             if (objectId == Enums.TObjectId.ePowerObject)
             {
-                var result =  CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptNetLabel(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
-                return result;
+                return CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptNetLabel(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
             }
 
             string formula = GetState_Formula();
@@ -362,16 +360,14 @@ namespace Melnotro.Sch.DataModel.EngineObjects
             if (objectId == Enums.TObjectId.eLabel &&
                 string.Equals(formula, sheetNumberParamName, StringComparison.OrdinalIgnoreCase))
             {
-                var result =  CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptSheetNumber(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
-                return result;
+                return CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptSheetNumber(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
             }
 
             string documentNumberParamName = Consts.cSystemParameterNames[TSystemParameterKind.skDocumentNumber];
             if (objectId == Enums.TObjectId.eLabel &&
                 string.Equals(formula, documentNumberParamName, StringComparison.OrdinalIgnoreCase))
             {
-                var result =  CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptDocumentNumber(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
-                return result;
+                return CanDisplaySuperScriptString(SchDataPreferences.Instance.GetSuperscriptDocumentNumber(), GetState_DisplayString(), GetState_SuperScriptDisplayString());
             }
             
             return false;

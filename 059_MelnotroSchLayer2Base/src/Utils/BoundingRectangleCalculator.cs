@@ -647,7 +647,7 @@ public class BoundingRectangleCalculator
     };
     TLocation location = ((ISchDataGraphicalObject) label).GetLocation();
     this.JustifyRect(ref rect, label.GetJustification());
-    this.RotateRect(ref rect, ((ISchDataLabel) label).GetOrientation());
+    this.RotateRect(ref rect, label.GetOrientation());
     this.MoveRect(ref rect, location.X, location.Y);
     BoundingRectangleCalculator.ProcessRect(ref this.rect, rect);
   }

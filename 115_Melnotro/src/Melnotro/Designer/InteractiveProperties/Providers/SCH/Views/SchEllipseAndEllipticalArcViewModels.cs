@@ -457,7 +457,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.Views
         private bool GetIsSolid()
         {
             if (DataObjectsInternal == null)          
-                return (bool)false;
+                return false;
 
             return (bool)GetDataObjectPropertyValue("IsSolid");
         }
