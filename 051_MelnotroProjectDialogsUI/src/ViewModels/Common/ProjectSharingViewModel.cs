@@ -87,9 +87,9 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.Common
         {
             // Each search keeps its own token source and cancels the previous one, so a reply to
             // older text is dropped instead of overwriting newer results.
-            var localСancellationSource = new CancellationTokenSource();
+            var localCancellationSource = new CancellationTokenSource();
             cancellationSource?.Cancel();
-            cancellationSource = localСancellationSource;
+            cancellationSource = localCancellationSource;
             SuggestionItems.Clear();
             if (!String.IsNullOrEmpty(SearchText))
             {
@@ -100,7 +100,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.Common
                     // ConfigureAwait(true) resumes on the UI thread, which the collection and flag
                     // updates below rely on.
                     var users = await shareManagerProvider.SearchUsersAsync(SearchText).ConfigureAwait(true);
-                    if (localСancellationSource.IsCancellationRequested)
+                    if (localCancellationSource.IsCancellationRequested)
                         return;
                     // Added with change events suppressed, so bound lists get one update per
                     // search.

@@ -29,7 +29,7 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.Grids
             new PropertyMetadata(null, OnCurrentRulePropertyChanged));
 
         /// <summary>
-        /// Тhe source of the selected rule.
+        /// The source of the selected rule.
         /// </summary>
         public object CurrentRule
         {

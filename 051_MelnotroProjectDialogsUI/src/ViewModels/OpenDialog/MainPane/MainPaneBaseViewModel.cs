@@ -75,9 +75,9 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane
             completionSource = localCompletitionSource;
             // The new source is created before the previous one is cancelled. A run that overlaps
             // a newer one therefore sees cancellation, while the newest run keeps a live token.
-            var localСancellationSource = new CancellationTokenSource();
+            var localCancellationSource = new CancellationTokenSource();
             cancellationSource?.Cancel();
-            cancellationSource = localСancellationSource;
+            cancellationSource = localCancellationSource;
 
             IsBusy = true;
             IsError = false;
@@ -94,7 +94,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.OpenDialog.MainPane
             {
                 // A cancelled run leaves IsBusy alone, because the newer run that cancelled it
                 // owns the busy state. Its Completion task ends as canceled.
-                if (!localСancellationSource.IsCancellationRequested)
+                if (!localCancellationSource.IsCancellationRequested)
                 {
                     IsBusy = false;
                     localCompletitionSource.TrySetResult(null);

@@ -81,17 +81,17 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog.MainPane
         {
             // This source is local and is never cancelled here, so the completion built below
             // always ends as a result, never as cancelled.
-            var localСancellationSource = new CancellationTokenSource();
+            var localCancellationSource = new CancellationTokenSource();
             try
             {
-                await DoResetStateAsync(localСancellationSource.Token);
+                await DoResetStateAsync(localCancellationSource.Token);
             }
             finally
             {
                 // This completion source is not stored in completionSource, so Completion does not
                 // reflect a reset.
                 var localCompletitionSource = new TaskCompletionSource<object>();
-                if (!localСancellationSource.IsCancellationRequested)
+                if (!localCancellationSource.IsCancellationRequested)
                 {
                     localCompletitionSource.TrySetResult(null);
                 }
@@ -114,11 +114,11 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog.MainPane
         {
             var localCompletitionSource = new TaskCompletionSource<object>();
             completionSource = localCompletitionSource;
-            var localСancellationSource = new CancellationTokenSource();
+            var localCancellationSource = new CancellationTokenSource();
             // Cancel the earlier run before replacing the field, so its finally block sees
             // cancellation and leaves IsBusy to this call.
             cancellationSource?.Cancel();
-            cancellationSource = localСancellationSource;
+            cancellationSource = localCancellationSource;
             IsBusy = true;
             IsError = false;
             try
@@ -141,7 +141,7 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ShareDialog.MainPane
             finally
             {
                 // A superseded run must not clear IsBusy, because the newer run is still working.
-                if (!localСancellationSource.IsCancellationRequested)
+                if (!localCancellationSource.IsCancellationRequested)
                 {
                     IsBusy = false;
                     localCompletitionSource.TrySetResult(null);
