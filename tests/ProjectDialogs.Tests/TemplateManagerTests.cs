@@ -88,5 +88,34 @@ namespace ProjectDialogs.Tests
             Assert.Null(manager.GetServerTemplate("V1", ""));
             Assert.Equal(2, lookups);
         }
+
+        [Fact]
+        public void ServerOutputJobTemplatesComeFromTheOutputJobConfiguration()
+        {
+            var revision = HostObject.Create<IULB_ItemRevision>();
+            HostObject.Answer(revision, "GetHRID", "OUTJOB-001-1");
+            var revisions = HostObject.Create<IULB_ItemRevisionList>();
+            HostObject.Answer(revisions, "GetCount", 1);
+            HostObject.Answer(revisions, "GetItem", revision);
+            var vault = HostObject.Create<IEDMS_Vault>();
+            HostObject.Answer(vault, "GetConfigurationItems", args =>
+            {
+                var item = HostObject.Create<IEDMS_ConfigurationItem>();
+                HostObject.Answer(item, "RevisionGUID", (TConfigItemType)args[0] == TConfigItemType.CFG_ItemOutputJob ? "J1" : "S1");
+                return new DXP.ADInterfaces { item };
+            });
+            HostObject.Answer(vault, "GetItemRevisionsByGUID", args =>
+            {
+                var result = HostObject.Create<IULB_ItemRevisionsResult>();
+                HostObject.Answer(result, "GetItemRevisions", (string)args[0] == "J1" ? revisions : null);
+                return result;
+            });
+            var vaults = HostObject.Create<IEDMS_VaultManager>();
+            HostObject.Answer(vaults, "GetActiveVault", vault);
+            HostObject.Answer(client, "GetVaultManager", vaults);
+
+            var templates = new DataProviderManager().GetTemplateList(TTemplateSource.eTemplateSource_Server, new TTemplateKindSet(new[] { TTemplateKind.TD_OutputJob }), true);
+            Assert.Equal("OUTJOB-001-1", Assert.Single(templates.GetEnumerable<ITemplateInfo>()).ItemRevisionHRID());
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace Melnotro.TemplateManager.DataProviders
     public abstract class DataProviderBase
     {
         /// <summary>
-        /// Shared by every provider, since several kinds read the same configuration item type.
+        /// Shared by every provider, one list per configuration item type.
         /// </summary>
         private static readonly Dictionary<Rt_EDMS.TConfigItemType, List<Rt_EDMS.IEDMS_ConfigurationItem>> serverConfigurationItems =
             new Dictionary<Rt_EDMS.TConfigItemType, List<Rt_EDMS.IEDMS_ConfigurationItem>>();

@@ -3,7 +3,7 @@ using Melnotro.TemplateManager.Common;
 namespace Melnotro.TemplateManager.DataProviders
 {
     /// <summary>
-    /// Output job templates, listed from the server's schematic configuration items.
+    /// Output job templates, listed from the server's output job configuration items.
     /// </summary>
     public class DataProviderOutputJob : DataProviderBase
     {
@@ -24,16 +24,12 @@ namespace Melnotro.TemplateManager.DataProviders
 
         protected override void FillServerTemplateList(bool forceRefresh, RT_CommonInterfaces.IInterfaces list)
         {
-            // Reads the schematic configuration item type, so this kind shares that server list
-            // with schematics.
-            FillServerTemplateListFromConfiguration(Rt_EDMS.TConfigItemType.CFG_ItemSchematic, RT_Workspace.TTemplateKind.TD_OutputJob, forceRefresh, list);
+            FillServerTemplateListFromConfiguration(Rt_EDMS.TConfigItemType.CFG_ItemOutputJob, RT_Workspace.TTemplateKind.TD_OutputJob, forceRefresh, list);
         }
 
         protected override void InvalidateServerCache()
         {
-            // Invalidates the schematic configuration list, which the schematic provider also
-            // reads.
-            InvalidateServerConfigurationItemList(Rt_EDMS.TConfigItemType.CFG_ItemSchematic);
+            InvalidateServerConfigurationItemList(Rt_EDMS.TConfigItemType.CFG_ItemOutputJob);
         }
     }
 }

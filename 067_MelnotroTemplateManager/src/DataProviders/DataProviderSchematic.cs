@@ -22,10 +22,6 @@ namespace Melnotro.TemplateManager.DataProviders
             get { return "864DA83E-1A67-4025-B131-2693EB12AAC6"; }
         }
 
-        /// <summary>
-        /// Shares its configuration list with the output job provider, which reads the same item
-        /// type.
-        /// </summary>
         protected override void FillServerTemplateList(bool forceRefresh, RT_CommonInterfaces.IInterfaces list)
         {
             FillServerTemplateListFromConfiguration(Rt_EDMS.TConfigItemType.CFG_ItemSchematic, RT_Workspace.TTemplateKind.TD_Schematic, forceRefresh, list);

@@ -4,6 +4,7 @@ namespace Rt_EDMS
     public enum TConfigItemType
     {
         CFG_ItemSchematic,
-        CFG_ItemPROJECT
+        CFG_ItemPROJECT,
+        CFG_ItemOutputJob
     }
 }
