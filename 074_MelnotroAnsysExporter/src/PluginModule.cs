@@ -187,13 +187,14 @@ namespace Melnotro.Ansys.Exporter
                         var outputFilePath = Path.GetFileName(exportOptions.GetOutputFileName());
                         var selectedFilePath = Path.Combine(outputFolderDialog.FileName, outputFilePath);
 
-                        // delete the old file first, because otherwise there could be a lock on it
-                        // and subsequent actions will fail
-                        FileUtils.DeleteFolderIfExists(selectedFilePath);
                         exportOptions.SetOutputFileName(selectedFilePath);
 
                         if (!OptionsDialog.Show(exportOptions))
                             return;
+
+                        // delete the old file first, because otherwise there could be a lock on it
+                        // and subsequent actions will fail
+                        FileUtils.DeleteFolderIfExists(selectedFilePath);
 
                         exportOptions.SaveToXML(GetOptionsFilePath());
                     }
