@@ -169,6 +169,24 @@ namespace Simulation.Tests
         }
 
         [Fact]
+        public void RegulatorAmongANetworksPinModelsIsSavedAndLoaded()
+        {
+            Directory.CreateDirectory(folder);
+            IPCB_Board board = Board("Main.PcbDoc");
+            OpenInHost(board);
+            var simulator = new SimulatorManager(board) { Name = "Rails" };
+            var network = new NetworkModel { Name = "VIN" };
+            network.PinModels.Add(new LinearVRMModel { VoltageParameter = 3.3, InTerminal = Terminal(simulator, "R1", "VIN"), OutTerminal = Terminal(simulator, "R1", "VOUT"), RefTerminal = Terminal(simulator, "U1", "GND") });
+            simulator.Networks.Add(network);
+            string file = Path.Combine(folder, "Rails.pdna");
+
+            new PDNASerializtionService().SaveSimulatorToFile(simulator, file, false);
+
+            var regulator = Assert.IsType<LinearVRMModel>(new PDNASerializtionService().LoadSimulatorFromFile(file).Networks.Single().PinModels.Single());
+            Assert.Equal(3.3, regulator.VoltageParameter);
+        }
+
+        [Fact]
         public void FileThatIsNoSetupFailsToLoad()
         {
             Directory.CreateDirectory(folder);

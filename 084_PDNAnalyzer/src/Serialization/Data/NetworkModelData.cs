@@ -35,8 +35,7 @@ namespace PDNAnalyzer.Serialization.Data
         }
 
         /// <summary>
-        /// Dispatches on DeviceType, not the runtime type. Regulator models are not handled here
-        /// and throw, even though their records are known types.
+        /// Dispatches on DeviceType, not the runtime type.
         /// </summary>
         private static CompPinModelData CreatePinModelData(CompPinModel pinModel)
         {
@@ -52,6 +51,12 @@ namespace PDNAnalyzer.Serialization.Data
                     return new SeriesElementModelData((SeriesElementModel)pinModel);
                 case DeviceType.Passive:
                     return PassiveModelData.FromObject((PassiveModel)pinModel);
+                case DeviceType.Linear:
+                    return new LinearVRMModelData((LinearVRMModel)pinModel);
+                case DeviceType.SwitchedMode:
+                    return new SwitchedModeVRMModelData((SwitchedModeVRMModel)pinModel);
+                case DeviceType.SwitchedModeSense:
+                    return new SwitchedModeSenseVRMModelData((SwitchedModeSenseVRMModel)pinModel);
                 default:
                     throw new Exception("Not supported pin model type");
             }
