@@ -1,4 +1,5 @@
 using Melnotro.Common.Dialogs.PrintPreviewDialog.Infrastructure;
+using Melnotro.Common.Dialogs.PrintPreviewDialog.Messages;
 using Melnotro.Common.Dialogs.PrintPreviewDialog.ViewModels;
 using Melnotro.PCB.Dialogs.PrintPreviewDialog.Infrastructure;
 using Melnotro.PCB.Dialogs.PrintPreviewDialog.Models;
@@ -30,10 +31,14 @@ namespace Melnotro.PCB.Dialogs.PrintPreviewDialog.ViewModels
         public bool PrintKeepoutObjects
         {
             get => Model.PrintKeepoutObjects;
-            // Unlike the other blocks, this setter sends no
-            // PreviewSettingsChangedNotificationMessage, so the preview is not refreshed from
-            // here.
-            set => this.SetAndRun(model => model.PrintKeepoutObjects, value, Repository.SetPrintKeepoutObjects, nameof(PrintKeepoutObjects));
+            set
+            {
+                // The preview is notified only when SetAndRun reports the value as changed.
+                if (this.SetAndRun(model => model.PrintKeepoutObjects, value, Repository.SetPrintKeepoutObjects, nameof(PrintKeepoutObjects)))
+                {
+                    Factory.Messenger.Send(new PreviewSettingsChangedNotificationMessage(this));
+                }
+            }
         }
 
         public override bool IsValid => true;
