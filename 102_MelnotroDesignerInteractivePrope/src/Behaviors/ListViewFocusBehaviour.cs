@@ -47,16 +47,17 @@ namespace Melnotro.Designer.InteractiveProperties.Common.Views.Behaviors
         // Handles the GotFocus event on a ListView.
         private static void OnListViewGotKeyboardFocus(object sender, RoutedEventArgs e)
         {
-            // sender is the element carrying the attached property, not necessarily the one that
-            // took focus.
-            if (sender is not DependencyObject source)
+            // The search starts at the element that took focus, not at sender, the element
+            // carrying the attached property; focus on an element outside the visual tree leaves
+            // the selection unchanged.
+            if (e.OriginalSource is not DependencyObject source || source is not Visual)
                 return;
 
             // Navigate up the visual tree to find the first ancestor that is a ListViewItem
             while (source != null && source is not ListViewItem)
                 source = VisualTreeHelper.GetParent(source);
 
-            // With no ListViewItem at or above sender, focus leaves the selection unchanged.
+            // With no ListViewItem at or above that element, the selection stays unchanged.
             if (source == null)
                 return;
 
