@@ -40,5 +40,18 @@ namespace HarnessProperties.Tests
             Assert.Equal(TSpliceObjectStyle.eCircle, splice.GetState_Style());
             Assert.IsType<SchHarnessSpliceDataObject>(provider.CreateDataObjectFromExternalObject(harnessSplice));
         }
+
+        /// <summary>A covering's panel reads its designator from the covering.</summary>
+        [Fact]
+        public void ACoveringReachesItsDataObjectAndShowsItsDesignator()
+        {
+            var covering = HostObject.Create<ISch_HarnessLayoutCovering>(typeof(ISch_HarnessDesignatorAndCommentOwner), typeof(ISch_ParametrizedGroup));
+            HostObject.Answer(covering, "GetState_ObjectId", (TObjectId)104);
+            HostObject.Answer(((ISch_HarnessDesignatorAndCommentOwner)covering).GetState_SchDesignator(), "GetState_Text", "CV1");
+
+            var dataObject = Assert.IsType<SchHarnessLayoutCoveringDataObject>(Provider().CreateDataObjectFromExternalObject(covering));
+
+            Assert.Equal("CV1", dataObject.Designator);
+        }
     }
 }
