@@ -40,5 +40,18 @@ namespace SelsaRix.Tests
             Assert.Equal(EBOMType.PartList, loaded.BOMtype);
             Assert.Equal("42", loaded.SelsaRixCatalog.Value);
         }
+
+        [Fact]
+        public void VaultPasswordIsSavedEncryptedAndOneSavedPlainStillLoads()
+        {
+            var store = new ConfigurationStore<ConfigurationModelSolidWorksAddIn>();
+            store.SaveConfiguration(new ConfigurationModelSolidWorksAddIn { VaultLogin = "a@example.com", VaultPassword = "vaultpw1" });
+
+            Assert.DoesNotContain("vaultpw1", File.ReadAllText(store.FilePath));
+            Assert.Equal("vaultpw1", new ConfigurationStore<ConfigurationModelSolidWorksAddIn>().GetConfiguration().VaultPassword);
+
+            File.WriteAllText(store.FilePath, "<BoMImportConfiguration><VaultPassword>vaultpw1</VaultPassword></BoMImportConfiguration>");
+            Assert.Equal("vaultpw1", store.GetConfiguration().VaultPassword);
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml.Serialization;
 
 namespace SelsaRix.ConfigurationStore.Models
@@ -23,13 +26,36 @@ namespace SelsaRix.ConfigurationStore.Models
     {
         /// <summary>
         /// The Vault settings and GeneratePdfBackground are public read/write, so they are saved
-        /// with the base settings; none of them raise PropertyChanged.
+        /// with the base settings, the password encrypted for the current Windows user; none of
+        /// them raise PropertyChanged.
         /// </summary>
         public string VaultHost { get; set; }
 
         public string VaultLogin { get; set; }
 
+        [XmlIgnore]
         public string VaultPassword { get; set; }
+
+        /// <summary>
+        /// The VaultPassword element as the file holds it. A file saved before holds the password as
+        /// plain text, which loads as it is.
+        /// </summary>
+        [XmlElement("VaultPassword")]
+        public string VaultPasswordEncrypted
+        {
+            get { return string.IsNullOrEmpty(VaultPassword) ? VaultPassword : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(VaultPassword), null, DataProtectionScope.CurrentUser)); }
+            set
+            {
+                try
+                {
+                    VaultPassword = string.IsNullOrEmpty(value) ? value : Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(value), null, DataProtectionScope.CurrentUser));
+                }
+                catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
+                {
+                    VaultPassword = value;
+                }
+            }
+        }
 
         public ConfigurationModelSolidWorksAddIn():base()
         {
