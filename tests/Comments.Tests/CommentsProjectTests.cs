@@ -170,5 +170,13 @@ namespace Comments.Tests
             pushHandler("{\"EntityType\":\"Project\",\"Guid\":\"" + projectGuid + "\",\"TaskEvent\":{\"Event\":\"ThreadAdded\",\"Task\":{\"Guid\":\"task-2\",\"ThreadGuid\":\"thread-9\"}}}");
             Assert.Null(provider.GetCommentThread("task-2"));
         }
+
+        [Fact]
+        public void AUserKeyFindsTheStoredKeyItSharesOneIdWithInAnyCase()
+        {
+            var users = new System.Collections.Generic.Dictionary<UserIDKey, string> { [new UserIDKey("GUID-1", "T-1", "a@example.com")] = "Ann" };
+
+            Assert.Equal("Ann", users[new UserIDKey("guid-1")]);
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Melnotro.Comments.Contracts.Model
 {
@@ -62,19 +61,13 @@ namespace Melnotro.Comments.Contracts.Model
         }
 
         /// <summary>
-        /// The hash covers all three fields case-sensitively, so keys that Equals treats as equal
-        /// can hash differently. Hash-based collections may then miss matches.
+        /// Keys that Equals treats as equal may share any one field, in any case, and differ in the
+        /// others, so no field can feed the hash: every key hashes the same, and hash-based
+        /// collections compare keys by Equals alone.
         /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = -102258539;
-                hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(GlobalUserID);
-                hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(TennantUserID);
-                hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(EmailAddress);
-                return hashCode;
-            }
+            return -102258539;
         }
 
         public override string ToString()
