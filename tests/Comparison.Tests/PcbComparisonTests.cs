@@ -23,6 +23,8 @@ namespace Comparison.Tests
 
     public interface ITestOutline : IPCB_BoardOutline, IPCB_Primitive3 { }
 
+    public interface ITestRegion : IPCB_Region, IPCB_Primitive3 { }
+
     public interface ITestPcbServer : IPCB_ServerInterface, ILayerStackManager { }
 
     public class PcbComparisonTests
@@ -125,6 +127,13 @@ namespace Comparison.Tests
             return via;
         }
 
+        private static ITestRegion Region(uint localId, long area)
+        {
+            var region = Primitive<ITestRegion>(TObjectId.eRegionObject, localId);
+            HostObject.Answer(region, "GetState_Area", area);
+            return region;
+        }
+
         private static IDocument Document(string path)
         {
             var document = HostObject.Create<IDocument>();
@@ -177,6 +186,21 @@ namespace Comparison.Tests
             Assert.Equal(new[] { "Top Layer-Added", "Top Layer-Removed", "Top Layer-ModifiedBase", "Top Layer-ModifiedTarget" },
                 layers.Where(l => (int)l["ReferenceLayerId"] == 1).Select(l => (string)l["Name"]));
             Assert.Equal(13, layers.Count());
+        }
+
+        [Fact]
+        public void ARegionsChangedAreaIsShownInSquareMils()
+        {
+            Board("Base.PcbDoc", Region(6, 100000000));
+            Board("Target.PcbDoc", Region(7, 400000000));
+            var environment = new Environment(client, SchDocuments.Logger(new List<string>()));
+
+            var changes = (DocumentChanges)Melnotro.Comparison.Pcb.Factory.CreateComparer(environment, new Parameters { OutputPath = SchDocuments.NewFolder() })
+                .Compare(Document("Base.PcbDoc"), Document("Target.PcbDoc"));
+
+            var objects = changes.Differences.PropertyDifferences.OfType<CollectionPropertyDifference>().Single(d => d.DisplayText == "Objects").Items;
+            var area = objects.Single(o => o.Handle == "7").PropertyDifferences.OfType<SimplePropertyDifference>().Single();
+            Assert.Equal(("Area", "1sq. mil", "4sq. mil"), (area.DisplayText, area.OldValueStr, area.NewValueStr));
         }
 
         [Fact]

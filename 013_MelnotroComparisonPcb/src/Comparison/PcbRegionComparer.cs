@@ -33,7 +33,7 @@ namespace Melnotro.Comparison.Pcb.Comparison
             RegisterProperty("PointCount", obj => obj.GetMainContour().GetState_Count());
             RegisterProperty("Area", 
                 obj => obj.GetState_Area(), 
-                converter: PcbAngleConverter);
+                converter: PcbAreaConverter);
         }
 
 
