@@ -308,11 +308,12 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
 
         if(newCollectionView != null)
         {
-          // The filter is attached to the collection's default view. Every control showing the
-          // same collection through that view sees the filtering too.
-          newCollectionView.Filter = (Predicate<object>)System.Delegate.Combine(
-                        newCollectionView.Filter,
-                        new Predicate<object>(FilterItem));
+          // The filter is attached to the collection's default view, beside the filters it has
+          // already. Every control showing the same collection through that view sees the
+          // filtering too.
+          newCollectionView.Filter = AllFilters.Of((Predicate<object>)System.Delegate.Combine(
+                        AllFilters.In(newCollectionView),
+                        new Predicate<object>(FilterItem)));
         }
 
         if(newCollectionView != null && newCollectionView.Contains(item))
@@ -328,9 +329,9 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
         {
           // A fresh delegate for the same method and target compares equal, so Remove detaches the
           // one added earlier.
-          oldCollectionView.Filter = (Predicate<object>)System.Delegate.Remove(
-                        oldCollectionView.Filter,
-                        new Predicate<object>(FilterItem));
+          oldCollectionView.Filter = AllFilters.Of((Predicate<object>)System.Delegate.Remove(
+                        AllFilters.In(oldCollectionView),
+                        new Predicate<object>(FilterItem)));
         }
       }
 
@@ -524,6 +525,23 @@ namespace Melnotro.ConstraintsManager.UI.Views.Controls.ComboBoxes
       }
 
       return value.ToString().ToLower().Contains(Text?.ToLower() ?? string.Empty);
+    }
+
+    /// <summary>
+    /// The filters of one view. A combined predicate answers with its last filter alone, so the
+    /// view's filter shows an item only where every one of them passes it.
+    /// </summary>
+    private sealed class AllFilters
+    {
+      private Predicate<object> filters;
+
+      // The view's filter for the given ones; a single one is the filter itself.
+      public static Predicate<object> Of(Predicate<object> filters) => filters?.GetInvocationList().Length > 1 ? new AllFilters { filters = filters }.Passes : filters;
+
+      // The filters the view's filter stands for.
+      public static Predicate<object> In(ICollectionView view) => (view.Filter?.Target as AllFilters)?.filters ?? view.Filter;
+
+      private bool Passes(object item) => Array.TrueForAll(filters.GetInvocationList(), filter => ((Predicate<object>)filter)(item));
     }
   }
 }
