@@ -77,6 +77,17 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void GlobalCrossSheetConnectorDefaultMakesCrossSheetConnectors()
+        {
+            IoCProvider.SetContainer(SchDesign.Container);
+            var defaults = new Melnotro.Sch.DataModel.Defaults.Defaults();
+            defaults.CreateGlobalObjects();
+            var data = ((SchCrossSheetConnector)defaults.GetGlobalObject(TObjectId.eCrossSheetConnector, TUnitSystem.eUnitSystem_Metric)).DataObject;
+
+            Assert.IsType<SchCrossSheetConnector>(ObjectsFactory.Instance.CreateObjectByDataObject(new SchDataCrossSheetConnector(data), TUnitSystem.eUnitSystem_Metric));
+        }
+
+        [Fact]
         public void SheetWithEngineObjectsSavedInTheV5FormatLoadsBackWithItsChildren()
         {
             var sheet = Create<SchSheet>(TObjectId.eSheet);

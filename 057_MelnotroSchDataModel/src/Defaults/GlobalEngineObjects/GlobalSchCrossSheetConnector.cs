@@ -18,9 +18,7 @@ namespace Melnotro.Sch.DataModel.Defaults.GlobalEngineObjects
 
         public new static GlobalSchCrossSheetConnector Create()
         {
-            // The data object is built with the power-object type code, not the cross-sheet
-            // connector code.
-            var obj = new GlobalSchCrossSheetConnector(new GlobalSchDataCrossSheetConnector(null, TObjectId.ePowerObject));
+            var obj = new GlobalSchCrossSheetConnector(new GlobalSchDataCrossSheetConnector(null, TObjectId.eCrossSheetConnector));
             obj.Init();
             return obj;
         }
