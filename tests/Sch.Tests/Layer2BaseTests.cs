@@ -48,6 +48,20 @@ namespace Sch.Tests
         }
 
         [Fact]
+        public void RemovingOnePointOfAnObjectKeepsItsOtherPoints()
+        {
+            var surface = new Surface();
+            var id = new Layer2Id("wire");
+            surface.AddPoint(new Point(100, 100), id, new Layer2Id("j1"));
+            surface.AddPoint(new Point(200, 200), id, new Layer2Id("j2"));
+
+            surface.RemovePoint(new Point(200, 200), id, new Layer2Id("j2"));
+
+            Assert.Equal(new[] { id }, surface.GetObjects(new Point(100, 100)));
+            Assert.Empty(surface.GetObjects(new Point(200, 200)));
+        }
+
+        [Fact]
         public void SectionsAreFoundOnTheSegmentNotJustInItsBox()
         {
             var surface = new Surface();

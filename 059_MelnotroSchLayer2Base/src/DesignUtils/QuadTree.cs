@@ -162,7 +162,7 @@ namespace Melnotro.Sch.Layer2Base.DesignUtils
 
         /// <summary>
         /// Follows the same routing as Add. Removal relies on the object's Equals, so SurfacePoint
-        /// matches by ObjId only and SurfaceSection by ObjId and both endpoints.
+        /// matches by ObjId, point and sub-id and SurfaceSection by ObjId and both endpoints.
         /// </summary>
         public void Remove(T obj)
         {

@@ -37,12 +37,13 @@ namespace Melnotro.Sch.Layer2Base.DesignUtils
         }
 
         /// <summary>
-        /// Equality uses ObjId only, so Point and SubObjId are ignored. A null argument throws.
+        /// Matches by ObjId, Point and SubObjId, so removal takes only this point of the object. A
+        /// null argument throws.
         /// </summary>
         public bool Equals(SurfacePoint other)
         {
             // ReSharper disable once PossibleNullReferenceException
-            return ObjId.Equals(other.ObjId);
+            return ObjId.Equals(other.ObjId) && Point.Equals(other.Point) && SubObjId.Equals(other.SubObjId);
         }
 
         public override string ToString()
