@@ -380,6 +380,23 @@ namespace SchPainter.Tests
         }
 
         [Fact]
+        public void SelectedRoundRectangleTopRadiusHandlesReportTheirOwnCorners()
+        {
+            var context = NewContext();
+            var rectangle = NewObject<IRoundRectangle>(TObjectId.eRoundRectangle, "R1", 0xFF0000);
+            HostObject.Answer(rectangle, "GetState_Selection", true);
+            HostObject.Answer(rectangle, "GetState_Location", new TLocation { X = 300000, Y = 400000 });
+            HostObject.Answer(rectangle, "GetState_Corner", new TLocation { X = 1700000, Y = 1200000 });
+            HostObject.Answer(rectangle, "GetState_CornerXRadius", 200000);
+            HostObject.Answer(rectangle, "GetState_CornerYRadius", 200000);
+            var info = DrawObjectInfo.GetObjectInfo(context, rectangle);
+            var drawer = new Melnotro.Sch.Painter.DrawGraphObject.RoundRectangleDrawGraphObject();
+
+            Assert.Equal(THitTestResult.THitTest_ResizeLeftTop, drawer.HitTest(context, info, HostObject.Create<ISCHHitTester>(), 500000, 600000));
+            Assert.Equal(THitTestResult.THitTest_ResizeRightTop, drawer.HitTest(context, info, HostObject.Create<ISCHHitTester>(), 1500000, 600000));
+        }
+
+        [Fact]
         public void MultichannelSheetSymbolDrawsTwoFramesBehindItself()
         {
             var context = NewContext();

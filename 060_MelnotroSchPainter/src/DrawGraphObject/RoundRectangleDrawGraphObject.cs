@@ -94,11 +94,11 @@ namespace Melnotro.Sch.Painter.DrawGraphObject
             {
                 Handles handles = PrepareGraphicalHandlesLocation(roundRectangle);
                 if (context.Settings.IsPointOnHandle(handles.LocationRoundLeftTop, x, y))
-                    return THitTestResult.THitTest_ResizeRightTop;
+                    return THitTestResult.THitTest_ResizeLeftTop;
                 if (context.Settings.IsPointOnHandle(handles.LocationRoundLeftBottom, x, y))
                     return THitTestResult.THitTest_ResizeLeftBottom;
                 if (context.Settings.IsPointOnHandle(handles.LocationRoundRightTop, x, y))
-                    return THitTestResult.THitTest_ResizeLeftTop;
+                    return THitTestResult.THitTest_ResizeRightTop;
                 if (context.Settings.IsPointOnHandle(handles.LocationRoundRightBottom, x, y))
                     return THitTestResult.THitTest_ResizeRightBottom;
             }
