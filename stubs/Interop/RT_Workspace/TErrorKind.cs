@@ -81,7 +81,6 @@ namespace RT_Workspace
         eErr_AlternateItemsFail,
         eErr_FLOATING_COMPILER_DIRECTIVE,
         ecOffDocumentObject,
-        eErrorNoError = ecOffDocumentObject,
         ecOffGridObject,
         eErrorOffGrid = ecOffGridObject,
         eFloatingPowerObject,

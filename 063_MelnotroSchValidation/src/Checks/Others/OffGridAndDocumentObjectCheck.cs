@@ -30,7 +30,7 @@ namespace Melnotro.Sch.Validation.Checks.Others
         /// Registers two error kinds. Off-sheet objects are reported under the first and off-grid
         /// objects under the second.
         /// </summary>
-        public OffGridAndDocumentObjectCheck() : base(TErrorKind.eErrorNoError, TErrorKind.eErrorOffGrid)
+        public OffGridAndDocumentObjectCheck() : base(TErrorKind.ecOffDocumentObject, TErrorKind.eErrorOffGrid)
         {
 
         }
