@@ -169,14 +169,14 @@ namespace Melnotro.Performance.Monitor
 
         private void WatchLoop()
         {
-            callstackCapturer.StartCapture();
-            performanceMonitorServer.StartListening();
-            var handle = new WaitHandleWrapper(watchProcess.Handle);
-            // Order sets priority: WaitAny returns the lowest signalled index, so termination wins
-            // over process exit, and both over a state change.
-            var waitHandles = new WaitHandle[] { terminateEvent, handle, stateChangeEvent };
             try
             {
+                callstackCapturer.StartCapture();
+                performanceMonitorServer.StartListening();
+                var handle = new WaitHandleWrapper(watchProcess.Handle);
+                // Order sets priority: WaitAny returns the lowest signalled index, so termination
+                // wins over process exit, and both over a state change.
+                var waitHandles = new WaitHandle[] { terminateEvent, handle, stateChangeEvent };
                 while (true)
                 {
                     // Times out only after a full threshold with no event; a stream of state

@@ -123,6 +123,18 @@ namespace Performance.Tests
         }
 
         [Fact]
+        public void WatchingEndsAndStopsCaptureWhenTheTargetCannotBeWaitedOn()
+        {
+            var capturer = new RecordingCapturer();
+            var watcher = new Watcher(new Process(), Guid.NewGuid().ToString("N"), capturer);
+
+            watcher.StartWatching();
+
+            Assert.True(watcher.IsTerminated.WaitOne(10000));
+            Assert.True(capturer.Stopped.WaitOne(0));
+        }
+
+        [Fact]
         public void CommandLineOptionsIgnoreCaseDashesAndBadNumbers()
         {
             var options = new CommandOptions(new[] { "--ProcessId", "42", "-threadid", "main", "-sessionid", "s1", "-log", "-loglevel" });
