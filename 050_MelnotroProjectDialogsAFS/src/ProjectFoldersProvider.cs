@@ -45,9 +45,9 @@ namespace Melnotro.ProjectDialogs.AFS
                 return subfolders;
             }
 
-            // This GUID is the Library key in Constants.FolderTypes. A subfolder qualifies when
+            // This GUID is the Project key in Constants.FolderTypes. A subfolder qualifies when
             // it, or any folder below it, has that type.
-            return subfolders.Where(subfolder => HasChildFolderOfType(subfolder, "9A7DAAEA-CA99-43D5-B8B4-FCAB074F82AD")).ToList();
+            return subfolders.Where(subfolder => HasChildFolderOfType(subfolder, "7676A6A2-E325-4EA2-A627-200B29ED7DB5")).ToList();
         }
 
         /// <summary>

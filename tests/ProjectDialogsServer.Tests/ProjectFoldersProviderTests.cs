@@ -12,6 +12,7 @@ namespace ProjectDialogsServer.Tests
     public class ProjectFoldersProviderTests
     {
         private const string LibraryType = "9A7DAAEA-CA99-43D5-B8B4-FCAB074F82AD";
+        private const string ProjectType = "7676A6A2-E325-4EA2-A627-200B29ED7DB5";
 
         private static ServerFolder Folder(string guid, string name, string parent, string type, params ServerFolder[] subfolders)
             => new ServerFolder { GUID = guid, HRID = name, ParentGuid = parent, FolderTypeGuid = type, Subfolders = subfolders.ToList() };
@@ -19,8 +20,8 @@ namespace ProjectDialogsServer.Tests
         private static ProjectFoldersProvider Provider()
         {
             var tree = Folder("root", "Vault", null, "",
-                Folder("a", "Designs", "root", "", Folder("a1", "Boards", "a", LibraryType)),
-                Folder("b", "Archive", "root", ""));
+                Folder("a", "Designs", "root", "", Folder("a1", "Boards", "a", ProjectType)),
+                Folder("b", "Archive", "root", "", Folder("b1", "Parts", "b", LibraryType)));
             var folders = HostObject.Create<IFoldersProvider>();
             HostObject.Answer(folders, "GetFoldersTreeAsync", Task.FromResult(tree));
             return new ProjectFoldersProvider(folders);
@@ -34,7 +35,7 @@ namespace ProjectDialogsServer.Tests
         }
 
         [Fact]
-        public async Task OnlySubfoldersHoldingALibraryFolderHaveProjects()
+        public async Task OnlySubfoldersHoldingAProjectFolderHaveProjects()
         {
             List<ServerFolder> subfolders = await Provider().GetSubfoldersWithProjectsAsync("root");
 
