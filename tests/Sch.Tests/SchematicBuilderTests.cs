@@ -1,11 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
+using Melnotro.Sch.Base.Utils;
 using Melnotro.Sch.Core.Design;
 using Melnotro.Sch.Core.DesignUtils;
+using Melnotro.Sch.Core.Editor;
+using Melnotro.Sch.Core.Model.ScrapCompile;
 using Melnotro.Sch.Core.Model.ConsistencyStrategy;
 using Melnotro.Sch.Core.Utils;
 using Melnotro.Sch.Core.ProjectUtils;
+using Melnotro.Sch.DataModel.EngineObjects;
+using Melnotro.Sch.DataModel.EngineObjects.Interfaces;
 using Melnotro.Sch.DataModel.Objects;
+using Melnotro.Sch.Interfaces.Objects;
 using Melnotro.Sch.Interfaces.Design;
 using Melnotro.Sch.Layer2Base.Design;
 using rt_basic;
@@ -135,6 +141,73 @@ namespace Sch.Tests
             Assert.All(new[] { port.GetPin1(), port.GetPin2() }, end => Assert.IsType<NetEmpty>(schematic.GetObject(end.GetConnectionId())));
             // The empty nets the ends had before the move are gone.
             Assert.Equal(2, schematic.GetObjectsByType<Connection>().Count());
+        }
+
+        [Fact]
+        public void AReuseBlockWhosePartsHaveNoUniqueIdsIsBuiltAndCopied()
+        {
+            var sheet = NewSheet();
+            var block = new SchDataReuseBlockInfo("BLOCK1", null, null, null, null, null, null);
+            block.GetPartInfoList().Add(new SchDataReuseBlockPartInfo(null, "A"));
+            block.GetPartInfoList().Add(new SchDataReuseBlockPartInfo(null, "B"));
+            sheet.GetReuseBlockInfoList().Add(block);
+
+            var schematic = SchematicBuilder.Build("/tmp/Sheet1.SchDoc", sheet, new IdGenerator(), SchematicDataState.Open).GetSchematicData();
+            var copy = new SchematicData(schematic);
+
+            Assert.Equal(new[] { "A", "B" }, copy.ReuseBlocksInfosContainer.Infos.Single().PartsInfos.Select(part => part.UniqueIdInReuseBlock));
+        }
+
+        [Fact]
+        public void AHarnessEntryWithAHarnessTypeAndNoWireSitsOnAnEmptyHarness()
+        {
+            var sheet = NewSheet();
+            var connectorData = new SchDataHarnessConnector(null, TObjectId.eHarnessConnector);
+            connectorData.SetDefault(TUnitSystem.eUnitSystem_Englsh);
+            connectorData.SetUniqueId("HCONAAAA");
+            var entryData = new SchDataHarnessEntry(null, TObjectId.eHarnessEntry);
+            entryData.SetDefault(TUnitSystem.eUnitSystem_Englsh);
+            entryData.SetUniqueId("HENTAAAA");
+            entryData.SetName("USB");
+            entryData.SetHarnessType("USB");
+            connectorData.Add(entryData);
+            sheet.Add(connectorData);
+
+            var schematic = SchematicBuilder.Build("/tmp/Sheet1.SchDoc", sheet, new IdGenerator(), SchematicDataState.Open).GetSchematicData();
+
+            var entry = schematic.GetCoreObject<HarnessEntry>(new Layer2Id("HENTAAAA"));
+            Assert.IsType<SignalHarnessEmpty>(schematic.GetObject(entry.GetConnectionId()));
+        }
+
+        [Fact]
+        public void APortEndOnALabelledEmptyLinkIsRecalculatedWhenItsConnectionIsAffectedFirst()
+        {
+            IoCProvider.SetContainer(SchDesign.Container);
+            var port = SchDesign.Create<SchPort>(TObjectId.ePort);
+            port.SetState_Style(TPortArrowStyle.eRight);
+            port.SetState_Location(SchDesign.At(0, 0));
+            port.SetState_Width(200);
+            var label = SchDesign.Create<SchNetLabel>(TObjectId.eNetLabel);
+            label.SetState_Text("A");
+            label.SetState_Location(SchDesign.At(0, 0));
+            var sheet = SchDesign.Create<SchSheet>(TObjectId.eSheet);
+            foreach (var schObject in new ISch_BasicContainer[] { port, label })
+            {
+                sheet.AddSchObject(schObject);
+            }
+            var schematic = SchematicBuilder.Build("/tmp/Sheet1.SchDoc", (ISchDataSheet)((IDataObjectOwner)sheet).GetDataObject(), new IdGenerator(), SchematicDataState.Open).GetSchematicData();
+            Assert.Equal(TPortConnectedEnd.Up, port.GetState_ConnectedEnd());
+            port.SetState_ConnectedEnd(TPortConnectedEnd.None);
+
+            // A compile mask over the label's empty connection and the label reports both, the
+            // connection first; their link holds only empty connections.
+            var coreLabel = schematic.GetObjectsByType<NetLabel>().Single();
+            var updatedIds = new List<Layer2Id>();
+            PortsConnectedEndsUpdater.Update(schematic, new CommandExecutor(schematic, schematic.IdGenerator, id => true),
+                new[] { coreLabel.GetConnectionsIds().Single(), coreLabel.Id }, updatedIds.Add);
+
+            Assert.Equal(TPortConnectedEnd.Up, port.GetState_ConnectedEnd());
+            Assert.Equal(new[] { schematic.GetObjectsByType<Port>().Single().Id }, updatedIds);
         }
 
         [Fact]

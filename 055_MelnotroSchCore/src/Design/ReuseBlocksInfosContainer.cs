@@ -70,9 +70,9 @@ public class ReuseBlocksInfosContainer
         // through the map is seen by the copied blocks.
         foreach (var partInfo in infos.SelectMany(info => info.PartsInfos))
         {
-            // Add throws if two parts share a UniqueId, including two that both fell back to an
-            // empty id.
-            partsInfosMap.Add(partInfo.UniqueId, partInfo);
+            // Two parts that share a UniqueId, including two that both fell back to an empty id,
+            // keep the last one in the map, as the builder does.
+            partsInfosMap[partInfo.UniqueId] = partInfo;
         }
 
         return new ReuseBlocksInfosContainer(infos, partsInfosMap);

@@ -20,7 +20,7 @@ namespace Melnotro.Sch.Core.DesignUtils
             }
 
             List<ReuseBlockInfo> reuseBlocksInfos = new List<ReuseBlockInfo>();
-            // One map spans every block on the sheet, so part unique ids must be unique across all
+            // One map spans every block on the sheet, so part unique ids are keyed across all
             // blocks, not just within one.
             Dictionary<string, ReuseBlockPartInfo> reuseBlocksPartsInfosMap = new Dictionary<string, ReuseBlockPartInfo>();
             foreach (ISchDataReuseBlockInfo dataReuseBlockInfo in dataReuseBlocksInfos)
@@ -44,9 +44,8 @@ namespace Melnotro.Sch.Core.DesignUtils
             {
                 var reuseBlockPartInfo = new ReuseBlockPartInfo(dataReuseBlockPartInfo);
                 partsInfos.Add(reuseBlockPartInfo);
-                // Dictionary.Add throws ArgumentException on a repeated part unique id, which
-                // aborts the whole build.
-                reuseBlocksPartsInfosMap.Add(reuseBlockPartInfo.UniqueId, reuseBlockPartInfo);
+                // A repeated part unique id, such as two empty ones, keeps the last part in the map.
+                reuseBlocksPartsInfosMap[reuseBlockPartInfo.UniqueId] = reuseBlockPartInfo;
             }
 
             return partsInfos;

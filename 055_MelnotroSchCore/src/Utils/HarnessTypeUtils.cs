@@ -17,9 +17,9 @@ namespace Melnotro.Sch.Core.Utils
             {
                 if (basicEntry.IsHarnessTypeDefined())
                 {
-                    // With analyzeIfHarnessEntry false, a harness entry counts only when it is a
+                    // With analyzeIfHarnessEntry true, a harness entry counts only when it is a
                     // HarnessConnectorOutput, even though its type is defined.
-                    if (!analyzeIfHarnessEntry)
+                    if (analyzeIfHarnessEntry)
                     {
                         var harnessEntry = basicEntry as HarnessEntry;
                         if (harnessEntry != null)

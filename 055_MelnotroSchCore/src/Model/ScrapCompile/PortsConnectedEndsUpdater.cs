@@ -206,12 +206,12 @@ namespace Melnotro.Sch.Core.Model.ScrapCompile
         {
             var connectionLink = schematic.GetConnectionLink(connectionId);
 
-            // The link is marked processed before the empty-connections check. If it fails that
-            // check for one caller, later callers wanting the other kind will not see it.
-            if (shouldConnectionLinkBeProcessed(connectionLink.Id))
+            // The link is marked processed only once it passes the empty-connections check, so a
+            // caller wanting the other kind does not hide it from later callers.
+            if (connectionLink.ContainsOnlyEmptyConnections(schematic.GetCoreObject) ==
+                shouldConnectionLinkContainOnlyEmptyConnections)
             {
-                if (connectionLink.ContainsOnlyEmptyConnections(schematic.GetCoreObject) ==
-                    shouldConnectionLinkContainOnlyEmptyConnections)
+                if (shouldConnectionLinkBeProcessed(connectionLink.Id))
                 {
                     foreach (var portPin in connectionLink.GetConnectedPins(schematic))
                     {
