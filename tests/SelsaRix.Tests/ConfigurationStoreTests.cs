@@ -42,13 +42,16 @@ namespace SelsaRix.Tests
         }
 
         [Fact]
-        public void VaultPasswordIsSavedEncryptedAndOneSavedPlainStillLoads()
+        public void PasswordsAreSavedEncryptedAndOneSavedPlainStillLoads()
         {
             var store = new ConfigurationStore<ConfigurationModelSolidWorksAddIn>();
-            store.SaveConfiguration(new ConfigurationModelSolidWorksAddIn { VaultLogin = "a@example.com", VaultPassword = "vaultpw1" });
+            store.SaveConfiguration(new ConfigurationModelSolidWorksAddIn { VaultLogin = "a@example.com", VaultPassword = "vaultpw1", UserPassword = "userpw1" });
 
             Assert.DoesNotContain("vaultpw1", File.ReadAllText(store.FilePath));
-            Assert.Equal("vaultpw1", new ConfigurationStore<ConfigurationModelSolidWorksAddIn>().GetConfiguration().VaultPassword);
+            Assert.DoesNotContain("userpw1", File.ReadAllText(store.FilePath));
+            var loaded = new ConfigurationStore<ConfigurationModelSolidWorksAddIn>().GetConfiguration();
+            Assert.Equal("vaultpw1", loaded.VaultPassword);
+            Assert.Equal("userpw1", loaded.UserPassword);
 
             File.WriteAllText(store.FilePath, "<BoMImportConfiguration><VaultPassword>vaultpw1</VaultPassword></BoMImportConfiguration>");
             Assert.Equal("vaultpw1", store.GetConfiguration().VaultPassword);

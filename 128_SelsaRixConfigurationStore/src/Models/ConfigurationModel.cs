@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml.Serialization;
 using SelsaRix.ConfigurationStore.Enums;
 
@@ -87,6 +89,7 @@ namespace SelsaRix.ConfigurationStore.Models
         /// <summary>
         /// User password
         /// </summary>
+        [XmlIgnore]
         public string UserPassword
         {
             get { return userPassword; }
@@ -94,6 +97,40 @@ namespace SelsaRix.ConfigurationStore.Models
             {
                 userPassword = value;
                 NotifyPropertyChanged("UserPassword");
+            }
+        }
+
+        /// <summary>
+        /// The UserPassword element as the file holds it. A file saved before holds the password as
+        /// plain text, which loads as it is.
+        /// </summary>
+        [XmlElement("UserPassword")]
+        public string UserPasswordEncrypted
+        {
+            get { return Protect(UserPassword); }
+            set { UserPassword = Unprotect(value); }
+        }
+
+        /// <summary>
+        /// A password as it is saved: encrypted for the current Windows user, in Base64.
+        /// </summary>
+        protected static string Protect(string password)
+        {
+            return string.IsNullOrEmpty(password) ? password : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(password), null, DataProtectionScope.CurrentUser));
+        }
+
+        /// <summary>
+        /// The password a saved value holds; a value that isn't encrypted is the password itself.
+        /// </summary>
+        protected static string Unprotect(string value)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(value) ? value : Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(value), null, DataProtectionScope.CurrentUser));
+            }
+            catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
+            {
+                return value;
             }
         }
 

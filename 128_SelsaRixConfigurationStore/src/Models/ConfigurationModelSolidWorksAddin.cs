@@ -1,6 +1,3 @@
-using System;
-using System.Security.Cryptography;
-using System.Text;
 using System.Xml.Serialization;
 
 namespace SelsaRix.ConfigurationStore.Models
@@ -43,18 +40,8 @@ namespace SelsaRix.ConfigurationStore.Models
         [XmlElement("VaultPassword")]
         public string VaultPasswordEncrypted
         {
-            get { return string.IsNullOrEmpty(VaultPassword) ? VaultPassword : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(VaultPassword), null, DataProtectionScope.CurrentUser)); }
-            set
-            {
-                try
-                {
-                    VaultPassword = string.IsNullOrEmpty(value) ? value : Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(value), null, DataProtectionScope.CurrentUser));
-                }
-                catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
-                {
-                    VaultPassword = value;
-                }
-            }
+            get { return Protect(VaultPassword); }
+            set { VaultPassword = Unprotect(value); }
         }
 
         public ConfigurationModelSolidWorksAddIn():base()
