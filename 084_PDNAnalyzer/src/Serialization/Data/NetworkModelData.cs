@@ -52,11 +52,9 @@ namespace PDNAnalyzer.Serialization.Data
                 case DeviceType.Passive:
                     return PassiveModelData.FromObject((PassiveModel)pinModel);
                 case DeviceType.Linear:
-                    return new LinearVRMModelData((LinearVRMModel)pinModel);
                 case DeviceType.SwitchedMode:
-                    return new SwitchedModeVRMModelData((SwitchedModeVRMModel)pinModel);
                 case DeviceType.SwitchedModeSense:
-                    return new SwitchedModeSenseVRMModelData((SwitchedModeSenseVRMModel)pinModel);
+                    return SimulatorManagerData.CreateVRMModelData((VoltageRegulatorModel)pinModel);
                 default:
                     throw new Exception("Not supported pin model type");
             }

@@ -34,7 +34,7 @@ namespace PDNAnalyzer.Serialization.Data
 		/// Maps each DeviceType to its data class. The cast must match the type, and any other
 		/// DeviceType stops the save with an exception.
 		/// </summary>
-		private static VRMModelData CreateVRMModelData(VoltageRegulatorModel vrmModel)
+		internal static VRMModelData CreateVRMModelData(VoltageRegulatorModel vrmModel)
 		{
 			switch (vrmModel.DeviceType)
 			{
