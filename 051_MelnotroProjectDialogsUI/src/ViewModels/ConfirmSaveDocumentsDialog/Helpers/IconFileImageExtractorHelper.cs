@@ -59,8 +59,9 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ConfirmSaveDocumentsDialog.Helpe
 		}
 
 		/// <summary>
-		/// For example, "Pcb" at 2x scale tries "Pcb.svg", then "Pcb_x2", then "Pcb". Each try ends
-		/// in .png or .bmp, except on partitioned installs, where .bmp is tried first.
+		/// For example, "Pcb" at 2x scale tries "Pcb.svg", then "Pcb_x2", then "Pcb". Each try but
+		/// the vector one ends in .png or .bmp, except on partitioned installs, where .bmp is tried
+		/// first.
 		/// </summary>
 		public static string FindFileImage(string fileName, ImageLocations[] locations = null)
 		{
@@ -117,12 +118,16 @@ namespace Melnotro.ProjectDialogs.UI.ViewModels.ConfirmSaveDocumentsDialog.Helpe
 		}
 
 		/// <summary>
-		/// A .png wins over a .bmp of the same name.
+		/// A vector name is probed as it is; else a .png wins over a .bmp of the same name.
 		/// </summary>
 		private static bool CheckWithAllExtensions(string fileNameOnly, out string foundFileName)
 		{
 			foundFileName = fileNameOnly;
-			if (FileSystemService.IsFileExists(fileNameOnly + ExtPreferable))
+			if (Path.GetExtension(fileNameOnly) == VectorExt)
+			{
+				return FileSystemService.IsFileExists(fileNameOnly);
+			}
+			else if (FileSystemService.IsFileExists(fileNameOnly + ExtPreferable))
 			{
 				foundFileName = fileNameOnly + ExtPreferable;
 				return true;
