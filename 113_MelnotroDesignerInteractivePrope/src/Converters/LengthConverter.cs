@@ -47,6 +47,8 @@ public class LengthConverter : ValidationRule, IMultiValueConverter
         if (values[1] is not MeasurementSystem)
             throw new Exception("LengthConverter used incorrectly");
 
+        measurementSystem = (MeasurementSystem)values[1];
+
         if (Equals(parameter, ParameterZeroAsEmpty) && Equals(values[0], 0))
         {
             return string.Empty;
@@ -61,7 +63,6 @@ public class LengthConverter : ValidationRule, IMultiValueConverter
             }
         }
 
-        measurementSystem = (MeasurementSystem)values[1];
         return lengthValueConverter.Convert(values[0], measurementSystem);
     }
 
