@@ -1,11 +1,16 @@
 using Interop;
 using Melnotro.Designer.InteractiveProperties.Common.Views.NewWorkflow.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Contracts.DataObjects;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.ValueConverters;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels;
+using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.NetInformation.Sections;
 using Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.TestPoint;
+using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow;
+using Melnotro.Designer.InteractiveProperties.Views.NewWorkflow.ViewModel;
 using PCBInterfaces;
 using RT_PCB;
 using Xunit;
@@ -128,6 +133,60 @@ namespace IppProviders.Tests
             Assert.Equal(UnitsType.Metric, row.SelectedUnitsType);
 
             Assert.Throws<System.ArgumentException>(() => new BoardUnitsViewModel(new PcbBaseDocumentDataObject[] { document, document }, SharedData()));
+        }
+
+        // What a bound combo box reads when Update tells it that every property changed.
+        private static object SelectionSeenOnRefresh<T>(PropertyViewModelBase<T> row) where T : class, IDataObject
+        {
+            object seen = null;
+            row.PropertyChanged += (s, e) => seen = ((ISimpleComboBoxPropertyViewModel)row).SelectedItem;
+            row.Update();
+            return seen;
+        }
+
+        [Fact]
+        public void BoardCombosShowTheBoardsNewDesignatorModeAndPolygonNamingAfterUpdate()
+        {
+            var board = HostObject.Create<IPCB_Board2>(typeof(IPCB_Primitive2));
+            board.SetState_DesignatorDisplayMode(TDesignatorDisplayMode.ePhysicalDesignators);
+            var document = new PcbBoardDataObject(board, Helper);
+            var designators = new BoardDesignatorDisplayViewModel(new[] { document }, SharedData());
+            var naming = new BoardPolygonNamingSchemeViewModel(new[] { document }, SharedData());
+
+            board.SetState_DesignatorDisplayMode(TDesignatorDisplayMode.eLogicalDesignators);
+            board.SetState_PolygonNameTemplate(TPolygonNameTemplates.ePolygonName_NET_NAME_LXXPXXX);
+            Assert.Same(designators.Items[1], SelectionSeenOnRefresh(designators));
+            Assert.Same(naming.Items[0], SelectionSeenOnRefresh(naming));
+        }
+
+        [Fact]
+        public void DrillTableCombosShowTheTablesNewAlignmentAndUnitsAfterUpdate()
+        {
+            var drillTable = HostObject.Create<IPCB_DrillTableSU>(typeof(IPCB_Primitive2));
+            drillTable.SetState_PrimaryUnits(TUnit.eUnit_Metric);
+            var table = new PcbDrillTableDataObject(drillTable, Helper);
+            var alignment = new TableAlignmentViewModel(new[] { table }, SharedData());
+            var units = new UnitsViewModel(new[] { table }, SharedData());
+
+            drillTable.SetState_Alignment(TSmartUnionAlignmentType.eSmartUnionAlignmentType_CloseIn);
+            drillTable.SetState_PrimaryUnits(TUnit.eUnit_Imperial);
+            Assert.Same(alignment.Items[1], SelectionSeenOnRefresh(alignment));
+            Assert.Same(units.Items[1], SelectionSeenOnRefresh(units));
+        }
+
+        [Fact]
+        public void DiffPairSectionNavigatesInTheNetSectionsModes()
+        {
+            DXP.GlobalVars.Client = HostObject.Create<RT_ClientServerInterface.IClient>();
+            var sharedData = SharedData();
+            var section = new DiffPairInfoViewModel(new INetInformationDataObject[0], sharedData);
+
+            sharedData.DisplayMode = PropertiesPanelDisplayMode.MultiNet;
+            Assert.True(section.GetCanNavigate());
+            sharedData.DisplayMode = PropertiesPanelDisplayMode.NetAndSignal;
+            Assert.True(section.GetCanNavigate());
+            sharedData.DisplayMode = PropertiesPanelDisplayMode.SingleInstanceEdit;
+            Assert.False(section.GetCanNavigate());
         }
     }
 }

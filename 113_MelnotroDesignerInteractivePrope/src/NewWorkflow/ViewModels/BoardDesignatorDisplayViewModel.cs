@@ -46,10 +46,10 @@ internal class BoardDesignatorDisplayViewModel : PropertyViewModelBase<PcbBoardD
 
     public override void Update()
     {
-        // An empty name signals that all properties changed; the selected item is rebuilt right
-        // after from the current board mode.
-        OnPropertyChanged(string.Empty);
+        // The selected item is rebuilt from the current board mode first; an empty name then
+        // signals that all properties changed.
         SetupSelectedItem();
+        OnPropertyChanged(string.Empty);
     }
 
     protected override IEnumerable<string> GetSearchableStrings()

@@ -45,8 +45,8 @@ internal class BoardPolygonNamingSchemeViewModel
 
     public override void Update()
     {
-        OnPropertyChanged(string.Empty);
         SetupSelectedItem();
+        OnPropertyChanged(string.Empty);
     }
 
     protected override IEnumerable<string> GetSearchableStrings()

@@ -36,10 +36,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
 
         public override void Update()
         {
-            // An empty name raises change for every bound property, so the view rereads all values
-            // from the data objects.
-            RaisePropertyChanged(string.Empty);
+            // The selection is recomputed first, then an empty name raises change for every bound
+            // property, so the view rereads all values from the data objects.
             SetupSelectedItem();
+            RaisePropertyChanged(string.Empty);
         }
 
         protected override IEnumerable<string> GetSearchableStrings()

@@ -59,10 +59,10 @@ internal class UnitsViewModel : PropertyViewModelBase<IPcbUnitsDataObject>, ISim
 
     public override void Update()
     {
-        RaisePropertyChanged(string.Empty);
-        // Runs after the broad notification, so selectedItem is refreshed from the data without
+        // Runs before the broad notification, so selectedItem is refreshed from the data without
         // going through the setter and without starting another update.
         SetupSelectedItem();
+        RaisePropertyChanged(string.Empty);
     }
 
     protected override IEnumerable<string> GetSearchableStrings()

@@ -297,7 +297,7 @@ internal class AdditionalNetInformationViewModel : ViewModelBase<PcbPrimitiveDat
         }
     }
 
-    private bool GetCanNavigate() => this.propertiesSharedData.DisplayMode == PropertiesPanelDisplayMode.SingleInstanceEdit;
+    private bool GetCanNavigate() => this.propertiesSharedData.DisplayMode is PropertiesPanelDisplayMode.MultiNet or PropertiesPanelDisplayMode.NetAndSignal;
 
     private void NavigateToNetDetails()
     {

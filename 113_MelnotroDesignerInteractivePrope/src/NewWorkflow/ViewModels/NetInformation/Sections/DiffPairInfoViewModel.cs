@@ -111,7 +111,7 @@ internal class DiffPairInfoViewModel : ViewModelBase<INetInformationDataObject>
         this.OnPropertyChanged(string.Empty);
     }
 
-    public bool GetCanNavigate() => this.propertiesSharedData.DisplayMode == PropertiesPanelDisplayMode.SingleInstanceEdit;
+    public bool GetCanNavigate() => this.propertiesSharedData.DisplayMode is PropertiesPanelDisplayMode.MultiNet or PropertiesPanelDisplayMode.NetAndSignal;
 
     private void NavigateToDiffPair()
     {
