@@ -1,9 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Interop;
+using InteractiveProperties.Providers.Harness.DataModel.Wrappers;
+using InteractiveProperties.Providers.Harness.Views.Contracts;
+using InteractiveProperties.Providers.Harness.Views.ViewModels;
 using Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel;
 using RT_ClientServerInterface;
 using Rt_Schematic;
 using RT_Workspace;
+using SCHInterfaces;
 using Xunit;
 
 namespace HarnessProperties.Tests
@@ -38,7 +44,7 @@ namespace HarnessProperties.Tests
 
             var layout = LogicalDocument(TWorkspaceObjectId.eWorkspaceDocument, "LOOM", "/P/Loom.HarDwf", "LOOM\\J2", "LOOM\\J1");
             var diagram = LogicalDocument(TWorkspaceObjectId.eHarnessDiagramDocument, "WIRING", "/P/Wiring.WirDoc", "bad handle", "WIRING\\W7");
-            var documents = new[] { layout, diagram };
+            var documents = new[] { layout, diagram, diagram };
             var project = HostObject.Create<IProject>();
             HostObject.Answer(project, "DM_LogicalDocumentCount", documents.Length);
             HostObject.Answer(project, "DM_LogicalDocuments", a => documents[(int)a[0]]);
@@ -49,7 +55,7 @@ namespace HarnessProperties.Tests
             var dataObject = Assert.IsType<SchHarnessComponentDataObject>(Provider().CreateDataObjectFromExternalObject(component));
             dataObject.NavigateToWiringDiagram();
 
-            // The diagram holds the component's origin, so the host is sent to the component on its own sheet.
+            // The diagram, listed twice, holds the component's origin, so the host is sent once to the component on its own sheet.
             var crossProbe = Assert.IsType<DXP.CrossProbeNotification>(Assert.Single(notifications));
             Assert.Equal("LOOM\\J1", crossProbe.Component.DM_SchHandle());
             Assert.Equal("/P/Loom.HarDwf", crossProbe.DocumentPath);
@@ -58,6 +64,23 @@ namespace HarnessProperties.Tests
             HostObject.Answer(component, "GetState_WiringDiagramOriginUniqueId", "W8");
             dataObject.NavigateToWiringDiagram();
             Assert.Single(notifications);
+        }
+
+        /// <summary>A physical model's numbered header shows its view's name, and follows a rename.</summary>
+        [Fact]
+        public void RenamingAPhysicalModelsViewRenamesItsHeader()
+        {
+            var source = HostObject.Create<ISchPhysicalModelSource>();
+            HostObject.Answer(source, "UpdatePhysicalModel", a => { ((Action)a[3])(); return Task.FromResult<ISch_ImageParameter>(null); });
+            var model = new SchPhysicalModelWrapper(HostObject.Create<ISch_ImageParameter>(typeof(ISchImageParameter)));
+            var viewModel = new SchHarnessPhysicalModelViewModel(2, model, source);
+            var changed = new List<string>();
+            viewModel.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            viewModel.ViewName = "Top";
+
+            Assert.Equal("2. Top", viewModel.ModelHeader);
+            Assert.Contains(nameof(viewModel.ModelHeader), changed);
         }
     }
 }

@@ -1,6 +1,8 @@
 using Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel;
 using Interop;
+using InteractiveProperties.Providers.Harness.Views.Behaviors;
 using Melnotro.Designer.InteractiveProperties.Contracts;
+using Melnotro.Designer.InteractiveProperties.Views;
 using Rt_Schematic;
 using Xunit;
 
@@ -52,6 +54,37 @@ namespace HarnessProperties.Tests
             var dataObject = Assert.IsType<SchHarnessLayoutCoveringDataObject>(Provider().CreateDataObjectFromExternalObject(covering));
 
             Assert.Equal("CV1", dataObject.Designator);
+        }
+
+        /// <summary>The fields of a covering's panel that its fill style and brush show or hide.</summary>
+        private class CoveringPanel : BaseViewModel
+        {
+            public THarnessBrush Brush { get; set; } = THarnessBrush.eHarnessBrushSolid;
+
+            public string FillStyle
+            {
+                get => Brush == THarnessBrush.eBrush_Solid ? "Solid" : "Pattern";
+                set => Brush = value == "Pattern" ? THarnessBrush.eBrush_Forward : THarnessBrush.eBrush_Solid;
+            }
+
+            public bool Transparent { get; set; }
+        }
+
+        /// <summary>Transparency belongs to a solid covering: a pattern fill hides it and shows the brush.</summary>
+        [Fact]
+        public void ACoveringsPatternFillHidesItsTransparencyAndShowsItsBrush()
+        {
+            var panel = new CoveringPanel();
+            panel.AddBehavior(new HarnessLayoutCoveringBehavior(panel));
+            var transparent = panel.GetPropertyByName(nameof(CoveringPanel.Transparent));
+            var brush = panel.GetPropertyByName(nameof(CoveringPanel.Brush));
+            Assert.True(transparent.Visible);
+            Assert.False(brush.Visible);
+
+            panel.SetPropertyValue(nameof(CoveringPanel.FillStyle), "Pattern");
+
+            Assert.False(transparent.Visible);
+            Assert.True(brush.Visible);
         }
     }
 }

@@ -5,5 +5,8 @@ namespace RT_Workspace
     {
         /// <summary>An integrated library project.</summary>
         public const TWorkspaceObjectId INTEGRATEDLIBRARY_OBJECT = TWorkspaceObjectId.eProject_Integrated;
+
+        /// <summary>A system design project, which owns the projects of its boards and harnesses.</summary>
+        public const TWorkspaceObjectId SYSTEMDESIGN_OBJECT = TWorkspaceObjectId.eProject_SystemDesign;
     }
 }

@@ -59,6 +59,7 @@ namespace RT_Workspace
         eProject_Integrated,
         cTWorkspaceObject_Document,
         PORTOBJECT,
-        eHarnessDiagramDocument
+        eHarnessDiagramDocument,
+        eProject_SystemDesign
     }
 }

@@ -14,6 +14,7 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Constants
         public const string _DesignItemId = "DesignItemId";
         public const string _Designator = "Designator";
         public const string _DesignatorLocked = "DesignatorLocked";
+        public const string _FillStyle = "FillStyle";
         public const string _IsVisibleVaultSource = "IsVisibleVaultSource";
         public const string _Length = "Length";
         public const string _LengthParameterLocked = "LengthParameterLocked";

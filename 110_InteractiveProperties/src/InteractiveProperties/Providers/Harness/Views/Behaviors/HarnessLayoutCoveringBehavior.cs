@@ -62,7 +62,8 @@ namespace InteractiveProperties.Providers.Harness.Views.Behaviors
         }
 
         /// <summary>
-        /// Visibility fields refresh themselves by name. Each lock flag refreshes the field it
+        /// Visibility fields refresh themselves by name, and the brush, or the fill style that
+        /// sets it, also refreshes the fields shown by it. Each lock flag refreshes the field it
         /// guards.
         /// </summary>
         public override void UpdateDependentProperties(string propertyName)
@@ -71,8 +72,13 @@ namespace InteractiveProperties.Providers.Harness.Views.Behaviors
             {
                 case DataModel.Constants.PropertyKeys._AreaColor:
                 case DataModel.Constants.PropertyKeys._Transparent:
-                case DataModel.Constants.PropertyKeys._Brush:
                     UpdatePropertyVisible(propertyName);
+                    break;
+                case DataModel.Constants.PropertyKeys._FillStyle:
+                case DataModel.Constants.PropertyKeys._Brush:
+                    UpdatePropertyVisible(DataModel.Constants.PropertyKeys._AreaColor);
+                    UpdatePropertyVisible(DataModel.Constants.PropertyKeys._Transparent);
+                    UpdatePropertyVisible(DataModel.Constants.PropertyKeys._Brush);
                     break;
                 case DataModel.Constants.PropertyKeys._DesignatorLocked:
                     UpdatePropertyEnabled(DataModel.Constants.PropertyKeys._Designator);

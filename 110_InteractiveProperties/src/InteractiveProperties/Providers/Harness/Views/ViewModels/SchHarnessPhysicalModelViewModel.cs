@@ -28,6 +28,13 @@ namespace InteractiveProperties.Providers.Harness.Views.ViewModels
         [HiddenWhenPlacing]
         public string ModelHeader => $"{modelIndex}. {(this.PhysicalModel != null ? this.ViewName : Resources.PhysicalViewText)}";
 
+        public override void NotifyPropertiesChanged()
+        {
+            // The header shows the view name, so it is raised with the other settings.
+            OnPropertyChanged(nameof(ModelHeader));
+            base.NotifyPropertiesChanged();
+        }
+
         protected override async Task<ISch_ImageParameter> UpdatePhysicalModel(ISch_ImageParameter imageParameter, Action datamodelSetter)
         {
             // Only the entry numbered 1 passes true for this flag. No associated part is passed.

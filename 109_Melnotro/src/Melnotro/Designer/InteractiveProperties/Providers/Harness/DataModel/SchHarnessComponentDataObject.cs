@@ -611,11 +611,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             for (var i = 0; i < docCount; ++i)
             {
                 var doc = project.DM_LogicalDocuments(i);
-                // Navigation is started once for each wiring diagram that contains the origin
-                // component.
+                // Navigation is started once, for the first wiring diagram that contains the
+                // origin component.
                 if (doc.DM_ObjectKind() == DMObjectKind.eHarnessDiagramDocument && HasComponentId(doc, diagramUniqueId))
                 {
                     NavigateToComponentOnWiringDiagram();
+                    break;
                 }
             }
         }

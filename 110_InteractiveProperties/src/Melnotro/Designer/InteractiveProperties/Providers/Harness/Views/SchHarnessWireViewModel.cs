@@ -151,7 +151,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
                     return false;
                 }
 
-                return parentProject.DM_ObjectKind() == RT_ObjectKind.INTEGRATEDLIBRARY_OBJECT;
+                return parentProject.DM_ObjectKind() == RT_ObjectKind.SYSTEMDESIGN_OBJECT;
             }
         }
 
