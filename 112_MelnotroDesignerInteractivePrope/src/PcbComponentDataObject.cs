@@ -1158,7 +1158,7 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         /// <summary>
         /// Reading this triggers the lazy initialization of the reuse block info.
         /// </summary>
-        public bool IsReusableComponent => ReusableBlockInfo != null;
+        public bool IsReusableComponent => ReusableBlockInfo?.ReuseBlock != null;
 
         #endregion
 

@@ -21,8 +21,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         {
             this.container = container;
 
-            // Subscribes to unit changes so the panel refreshes displayed widths; nothing in this
-            // class unsubscribes.
+            // Subscribes to unit changes so the panel refreshes displayed widths; Dispose
+            // unsubscribes.
             if (container.Table != null)
             {
                 this.container.Table.MeasurementSystemChanged += DataObjectOnMeasurementSystemChanged;
@@ -48,6 +48,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         }
 
         protected IMeasurementSystemProvider DataObject => container?.Table;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (container?.Table != null)
+            {
+                container.Table.MeasurementSystemChanged -= DataObjectOnMeasurementSystemChanged;
+            }
+            base.Dispose(disposing);
+        }
         #endregion MeasurementSystem
 
         //

@@ -167,11 +167,16 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
         }
 
         /// <summary>
-        /// Builds fresh wrappers for every column, so earlier wrapper instances are no longer in
-        /// Items.
+        /// Builds fresh wrappers for every column; the earlier wrapper instances are disposed and
+        /// are no longer in Items.
         /// </summary>
         public void Reload()
         {
+            foreach (var column in Items)
+            {
+                column.Dispose();
+            }
+
             Items.Clear();
             Items.AddRange(GetAllColumns());
         }

@@ -43,6 +43,15 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
 
         protected IMeasurementSystemProvider DataObject => this.container?.Table;
 
+        protected override void Dispose(bool disposing)
+        {
+            if (this.container?.Table != null)
+            {
+                this.container.Table.MeasurementSystemChanged -= DataObjectOnMeasurementSystemChanged;
+            }
+            base.Dispose(disposing);
+        }
+
         public new IPCB_LayerStackTableColumn WrappedObject
         {
             get

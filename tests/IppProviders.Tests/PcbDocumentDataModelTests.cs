@@ -104,6 +104,37 @@ namespace IppProviders.Tests
         }
 
         [Fact]
+        public void ReloadedDrillTableColumnsLeaveTheOldColumnWrappersDeafToAUnitChange()
+        {
+            var drillTable = HostObject.Create<IPCB_DrillTableSU>(typeof(IPCB_Primitive2));
+            var column = HostObject.Create<IPCB_DrillTableColumn>();
+            HostObject.Answer(column, "ColumnAssigned", true);
+            HostObject.Answer(drillTable.GetState_Columns(), "GetState_Count", 1);
+            HostObject.Answer(drillTable.GetState_Columns(), "GetState_Item", column);
+            var dataObject = new PcbDrillTableDataObject(drillTable, Helper);
+            dataObject.Columns.Reload();
+            var old = dataObject.Columns.Items[0];
+            dataObject.Columns.Reload();
+            var notified = new List<object>();
+            old.PropertyChanged += (sender, e) => notified.Add(sender);
+            dataObject.Columns.Items[0].PropertyChanged += (sender, e) => notified.Add(sender);
+
+            dataObject.ActualizeMeasurementSystem(MeasurementSystem.Imperial);
+
+            Assert.Equal(new object[] { dataObject.Columns.Items[0] }, notified);
+        }
+
+        [Fact]
+        public void AComponentOnABoardOfNoProjectIsNoReusableComponent()
+        {
+            var component = HostObject.Create<IPCB_Component>(typeof(IPCB_Primitive2));
+            var dataObject = new PcbComponentDataObject(component, HostObject.Create<Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel.Contracts.IPcbDataObjectHelper>());
+
+            Assert.False(dataObject.IsReusableComponent);
+            Assert.False(dataObject.IsLinkedToReusableBlock);
+        }
+
+        [Fact]
         public void BodyHeightIsReadFromTheComponentBodyAndWrittenBack()
         {
             var body = HostObject.Create<IPCB_ComponentBody>(typeof(IPCB_Primitive2));
