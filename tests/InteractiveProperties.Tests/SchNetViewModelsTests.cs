@@ -91,6 +91,53 @@ namespace InteractiveProperties.Tests
         }
 
         [Fact]
+        public void ANetLabelOffersTheNetNamesOfEverySchematicSheetOfItsFlattenedProject()
+        {
+            SchHost.Start();
+            ISch_Document Sheet(string path, string name)
+            {
+                var sheet = HostObject.Create<ISch_Document>(typeof(ISchDocument));
+                HostObject.Answer(sheet, "GetState_DocumentName", path);
+                var label = HostObject.Create<ISch_BasicContainer>();
+                HostObject.Answer(label, "GetState_Text", name);
+                var iterator = HostObject.Create<ISch_Iterator>();
+                HostObject.Answer(iterator, "FirstSchObject", label);
+                HostObject.Answer(iterator, "NextSchObject", (object)null);
+                HostObject.Answer(sheet, "SchIterator_Create", iterator);
+                return sheet;
+            }
+            var sheets = new[] { Sheet("Main.SchDoc", "VCC"), Sheet("Io.SchDoc", "DATA") };
+            var project = HostObject.Create<RT_Workspace.IProject>();
+            HostObject.Answer(project, "DM_HierarchyMode", RT_Workspace.TFlattenMode.eFlattenedHierarchy);
+            HostObject.Answer(project, "DM_LogicalDocumentCount", 2);
+            HostObject.Answer(project, "DM_LogicalDocuments", a =>
+            {
+                var logical = HostObject.Create<RT_Workspace.IDocument>();
+                HostObject.Answer(logical, "DM_FullPath", sheets[(int)a[0]].GetState_DocumentName());
+                return logical;
+            });
+            var document = HostObject.Create<RT_Workspace.IDocument>();
+            HostObject.Answer(document, "DM_Project", project);
+            var workspace = HostObject.Create<RT_Workspace.IWorkspace>();
+            HostObject.Answer(workspace, "DM_GetDocumentFromPath", document);
+            HostObject.Answer(SchHost.Client, "GetDXPWorkspace", workspace);
+            HostObject.Answer(SchHost.Client, "GetDocumentKindFromDocumentPath", "SCH");
+            HostObject.Answer(SchHost.Client, "GetDocumentByPath", a =>
+            {
+                var open = HostObject.Create<RT_ClientServerInterface.IServerDocument>(typeof(ISCH_DocumentInterface));
+                HostObject.Answer(open, "GetIDataWrapped", sheets.First(sheet => sheet.GetState_DocumentName() == (string)a[0]));
+                return open;
+            });
+            var netLabel = HostObject.Create<ISchNetLabel>(typeof(ISch_BasicContainer));
+            HostObject.Answer(netLabel, "GetState_OwnerSchDocument", sheets[0]);
+
+            var netNames = new SchNetLabelNetNames(netLabel);
+            netNames.Reload();
+
+            Assert.Equal(new[] { "DATA", "VCC" }, netNames.Items);
+        }
+
+        [Fact]
         public void APowerPortShowsTheNetItNamesAndMarkingItHighSpeedAddsARuleToTheNet()
         {
             var added = new List<string>();

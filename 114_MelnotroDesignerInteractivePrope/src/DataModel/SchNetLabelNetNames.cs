@@ -38,10 +38,9 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
             private const string ProjectDocumentKind = "SCH";
             private static readonly TObjectId[] NetObjectIds = {TObjectId.eNetLabel, TObjectId.ePowerPort, TObjectId.ePort};
             /// <summary>
-            /// Never assigned in this class, so it stays null and every branch that depends on it
-            /// returns nothing.
+            /// The host's client; without it every branch that depends on it returns nothing.
             /// </summary>
-            private static readonly IClient Client;
+            private static IClient Client => DXP.GlobalVars.Client;
             private readonly ISchDocument ownerDocument;
             private readonly IDocument serverDocument;
             private readonly IProject project;
