@@ -668,6 +668,11 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.DataModel
             LibraryComponent?.ShowInVaultExplorer();
         }
 
+        public void ShowLibraryInExplorer()
+        {
+            LibraryComponent?.ShowLibraryInExplorer();
+        }
+
         public string VaultGUID
         {
             get { return LibraryComponent?.GetState_VaultGUID(); }

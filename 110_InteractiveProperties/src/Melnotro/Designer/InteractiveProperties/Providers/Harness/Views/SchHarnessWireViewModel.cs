@@ -208,6 +208,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.Harness.Views
             {
                 DataObjects?.FirstOrDefault()?.ShowInVaultExplorer();
             }
+            else
+            {
+                DataObjects?.FirstOrDefault()?.ShowLibraryInExplorer();
+            }
             // Reported for library sources as well as vault items.
             viewRepresentationService.ViewModelDialogPresented(this);
         }
