@@ -66,7 +66,7 @@ namespace SelsaRix.UploaderWcfServiceLibrary
                 {
                     // Blocks until the cancelled or finished task returns, so two workers never
                     // run at once.
-                    _threadWorker.Wait();
+                    Task.WaitAny(_threadWorker);
                     _threadWorker.Dispose();
                     Log.Debug("ServiceWorker.GetUploadQueueSize: Task disposed. taskId:'{0}'.", _threadWorker.Id);
                 }

@@ -27,10 +27,10 @@ namespace SelsaRix.UploaderWcfServiceLibrary
             if (mb == null)
             {
                 mb = new ServiceMetadataBehavior();
+                this.Description.Behaviors.Add(mb);
             }
             mb.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
             mb.HttpGetEnabled = false;
-            this.Description.Behaviors.Add(mb);
 
             // Metadata is served over a second named-pipe endpoint at the relative address "mex",
             // since HTTP GET is turned off.

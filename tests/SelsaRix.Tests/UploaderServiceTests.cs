@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using SelsaRix.UploaderWcfServiceLibrary;
 using DbFactory = SelsaRix.UploaderWcfServiceLibrary.Db.DbFactory;
 using Xunit;
@@ -37,6 +38,14 @@ namespace SelsaRix.Tests
 
             Assert.Equal(new[] { EUploadStatus.New }, queued);
             Assert.Equal(new[] { EUploadStatus.Uploaded }, restored);
+        }
+
+        [Fact]
+        public void RestartAfterAStopThatCancelledTheWorkerBeforeItRanSucceeds()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "uploader-" + Guid.NewGuid().ToString("N"));
+
+            Assert.True(InNewRun(run => run.StopRestartAndStopBeforeTheWorkerRunsThenRestart(folder)));
         }
 
         [Fact]
@@ -105,6 +114,22 @@ namespace SelsaRix.Tests
                 states = service.GetUploads().files.Select(f => f.status).ToArray();
             } while (states.Contains(EUploadStatus.New) && DateTime.Now < deadline);
             return states;
+        }
+
+        public bool StopRestartAndStopBeforeTheWorkerRunsThenRestart(string dbFolder)
+        {
+            DbFactory.BasePath = dbFolder;
+            var service = new UploaderService();
+            // The worker that this restart starts waits on the exclusive scheduler until the task
+            // ends, so the stop after it cancels it before it runs.
+            Task.Factory.StartNew(() =>
+            {
+                service.SetActiveState(false);
+                service.SetActiveState(true);
+                service.SetActiveState(false);
+            }, CancellationToken.None, TaskCreationOptions.None, new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler).Wait();
+            service.SetActiveState(true);
+            return service.GetUploads().activeStatus;
         }
 
         public bool Send(string dbFolder, string bomDocumentId, string filePath)
