@@ -61,5 +61,24 @@ namespace IppProviders.Tests
             Assert.Equal(4, row.Items.Count);
             Assert.Null(row.SelectedItem);
         }
+
+        /// <summary>
+        /// Plain routing offers the full corner style list even without the angle diff-pair
+        /// router, and the chosen style is one of its entries.
+        /// </summary>
+        [Fact]
+        public void PlainRoutingCornerStyleRowSelectsAnEntryOfItsList()
+        {
+            DXP.GlobalVars.Client = HostObject.Create<RT_ClientServerInterface.IClient>();
+            HostObject.Answer(DXP.GlobalVars.Client, "GetInternalOptions", HostObject.Create<RT_ClientServerInterface.IInternalOptions>());
+            var process = HostObject.Create<IPCB_InteractiveRoutingProcess>(typeof(RT_InteractiveProcess.IInteractiveProcess));
+            HostObject.Answer(process, "GetState_ProcessId", 1);
+            var dataObject = DataObjectOf(process);
+
+            var row = new Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.ViewModels.RoutingCornerStyleViewModel(new[] { dataObject },
+                new Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflow.PcbPropertiesSharedData("PCB", HostObject.Create<IAnalyticsService>(), null, null, null));
+
+            Assert.Contains(row.SelectedItem, row.Items);
+        }
     }
 }

@@ -69,12 +69,12 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.Views.NewWorkflo
         {
             this.propertiesSharedData = propertiesSharedData;
             updateStrategy = propertiesSharedData.UpdateStrategy;
-            // Runs before the routing-kind flags are set, so Items still sees isRouting as false
-            // here and the choice depends only on the diff-pair condition.
-            SetupSelectedItem();
             isRouting = GetFromFirstObjectChecked(r => r is PcbRoutingInteractiveProcessDataObject);
             isDiffPairRouting = GetFromFirstObjectChecked(r => r is PcbDiffPairRoutingInteractiveProcessDataObject);
             isMultiRouting = GetFromFirstObjectChecked(r => r is PcbMultiRouteInteractiveProcessDataObject);
+            // Runs after the routing-kind flags are set, so the selection is taken from the list
+            // that Items returns.
+            SetupSelectedItem();
         }
 
         #endregion ctor
