@@ -153,10 +153,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.PCB.DataModel
                     switch (currentThreeStatesSetting)
                     {
                         case TThreeStatesSetting.Ts_Checked:
-                            item.Checked = true;
+                            SelectionFilter.GetState_SelectionObjects(i).SetState_Enabled(true);
                             break;
                         case TThreeStatesSetting.Ts_Unchecked:
-                            item.Checked = false;
+                            SelectionFilter.GetState_SelectionObjects(i).SetState_Enabled(false);
                             break;
                         case TThreeStatesSetting.Ts_GrayedOut:
                             // Grayed out means each item keeps its own stored value instead of the

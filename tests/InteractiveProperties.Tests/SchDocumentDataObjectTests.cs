@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using Interop;
 using InteractiveProperties.Providers.SCH.Contracts;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH;
 using Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel;
 using Rt_Schematic;
+using RT_ThreeStatesSettingStorage;
 using Xunit;
 
 namespace InteractiveProperties.Tests
@@ -58,6 +60,33 @@ namespace InteractiveProperties.Tests
 
             rule.SetState_Text(string.Empty);
             Assert.False(dataObject.EditParameter(new SchParameterWrapper(rule, dataObject)));
+        }
+
+        /// <summary>A panel filter built while the filter is wholly on shows every object checked and keeps each object's own setting for mixed mode.</summary>
+        [Fact]
+        public void ASelectionFilterBuiltWhollyOnKeepsEachObjectsMixedSetting()
+        {
+            var settings = new Dictionary<int, bool> { [1] = true, [2] = false };
+            var storage = HostObject.Create<IUserThreeStatesSettingStorage>();
+            HostObject.Answer(storage, "GetCurrentState", TThreeStatesSetting.EnabledNoEffect);
+            HostObject.Answer(storage, "GetSettingValue", a => settings[(int)a[0]]);
+            HostObject.Answer(storage, "SetSettingValue", a => settings[(int)a[0]] = (bool)a[1]);
+            var objects = settings.Keys.Select(id =>
+            {
+                var selectionObject = HostObject.Create<SCHInterfaces.ISch_SelectionObject>();
+                HostObject.Answer(selectionObject, "GetState_SelectionObjectId", id);
+                return selectionObject;
+            }).ToArray();
+            var filter = HostObject.Create<SCHInterfaces.ISch_SelectionFilter>();
+            HostObject.Answer(filter, "GetState_ThreeStatesSettings", storage);
+            HostObject.Answer(filter, "GetState_SelectionObjectsCount", objects.Length);
+            HostObject.Answer(filter, "GetState_SelectionObjects", a => objects[(int)a[0]]);
+
+            var wrapper = new SchSelectionFilterWrapper(filter, false);
+
+            Assert.True(settings[1]);
+            Assert.False(settings[2]);
+            Assert.All(wrapper.SelectionObjects, item => Assert.True(item.Checked));
         }
     }
 }

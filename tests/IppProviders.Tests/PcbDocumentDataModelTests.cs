@@ -235,5 +235,32 @@ namespace IppProviders.Tests
             dataObject.BendAngle = 90;
             Assert.Equal(90, bend.GetState_Angle());
         }
+
+        /// <summary>A panel filter built while the filter is wholly unchecked shows every object unchecked and keeps each object's own setting for the grayed-out state.</summary>
+        [Fact]
+        public void ASelectionFilterBuiltWhollyUncheckedKeepsEachObjectsGrayedOutSetting()
+        {
+            var settings = new Dictionary<int, bool> { [1] = true, [2] = false };
+            var storage = HostObject.Create<RT_ThreeStatesSettingStorage.IUserThreeStatesSettingStorage>();
+            HostObject.Answer(storage, "GetCurrentState", RT_ThreeStatesSettingStorage.TThreeStatesSetting.Ts_Unchecked);
+            HostObject.Answer(storage, "SetSettingValue", a => settings[(int)a[0]] = (bool)a[1]);
+            var objects = settings.Keys.Select(id =>
+            {
+                var selectionObject = HostObject.Create<IPCB_SelectionObject>();
+                HostObject.Answer(selectionObject, "GetState_SelectionObjectId", id);
+                selectionObject.SetState_Enabled(true);
+                return selectionObject;
+            }).ToArray();
+            var filter = HostObject.Create<IPCB_SelectionFilter>();
+            HostObject.Answer(filter, "GetState_ThreeStatesSettings", storage);
+            HostObject.Answer(filter, "GetState_SelectionObjectsCount", objects.Length);
+            HostObject.Answer(filter, "GetState_SelectionObjects", a => objects[(int)a[0]]);
+
+            var wrapper = new PcbSelectionFilter(filter, false);
+
+            Assert.True(settings[1]);
+            Assert.False(settings[2]);
+            Assert.All(wrapper.SelectionObjects, item => Assert.False(item.Checked));
+        }
     }
 }

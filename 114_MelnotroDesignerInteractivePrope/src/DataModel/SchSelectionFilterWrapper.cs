@@ -126,7 +126,8 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
 
         /// <summary>
         /// Check state is set from the filter-wide state only when not post-selection: enabled and
-        /// disabled force every item, while mixed uses each object's own stored setting.
+        /// disabled force every object's own flag and leave the stored settings alone, while mixed
+        /// uses each object's own stored setting.
         /// </summary>
         private IEnumerable<SchSelectionObjectWrapper> GetSelectionObjects()
         {
@@ -142,10 +143,10 @@ namespace Melnotro.Designer.InteractiveProperties.Providers.SCH.DataModel
                     switch (state.Value)
                     {
                         case TThreeStatesSetting.EnabledNoEffect:
-                            result.Checked = true;
+                            SelectionFilter.GetState_SelectionObjects(i).SetState_Enabled(true);
                             break;
                         case TThreeStatesSetting.DisabledNoEffect:
-                            result.Checked = false;
+                            SelectionFilter.GetState_SelectionObjects(i).SetState_Enabled(false);
                             break;
                         case TThreeStatesSetting.Mixed:
                             result.Checked = GetObjectState(result.Id);
