@@ -276,6 +276,7 @@ namespace InteractiveProperties.Providers.Harness.DataModel.Wrappers
         private void DataObjectOnLengthUnitChanged(object sender, Melnotro.Designer.InteractiveProperties.Contracts.DataObjects.HarnessLengthUnitChangedEventArgs args)
         {
             LengthUnitChanged(args.LengthUnit);
+            NotifyPropertyChanged(nameof(LengthUnit));
         }
     }
 }
