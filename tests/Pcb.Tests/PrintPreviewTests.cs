@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Melnotro.Common.Dialogs.Common.Enums;
+using Melnotro.Common.Dialogs.FabricationDialog.ViewModels;
 using Melnotro.Common.Dialogs.PrintPreviewDialog.Factories;
 using Melnotro.Common.Dialogs.PrintPreviewDialog.Infrastructure;
 using Melnotro.Common.Dialogs.PrintPreviewDialog.Messages;
@@ -72,6 +73,19 @@ namespace Pcb.Tests
 
             Assert.Equal(rebuilds, rebuilt);
             Assert.Equal(confirmed, calls.Contains("apply Plotter"));
+        }
+
+        [Fact]
+        public void FabricationCellWithoutItsOwnDisplayValueAnnouncesTheDisplayValueWhenItsValueChanges()
+        {
+            var cell = new TreeViewControlCell { Value = "D10" };
+            var changed = new List<string>();
+            cell.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            cell.Value = "D11";
+
+            Assert.Equal("D11", cell.DisplayValue);
+            Assert.Contains(nameof(TreeViewControlCell.DisplayValue), changed);
         }
     }
 }

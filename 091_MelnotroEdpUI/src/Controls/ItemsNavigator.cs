@@ -29,12 +29,8 @@ namespace Melnotro.Edp.UI.Controls
                 typeof(ItemsNavigator),
                 new PropertyMetadata(false));
 
-        /// <summary>
-        /// The registered name "ShowAlways" differs from the CLR property AlwaysVisible; bindings
-        /// and styles must use "ShowAlways".
-        /// </summary>
         public static readonly DependencyProperty AlwaysVisibleProperty =
-            DependencyProperty.Register("ShowAlways", typeof(bool), typeof(ItemsNavigator),
+            DependencyProperty.Register("AlwaysVisible", typeof(bool), typeof(ItemsNavigator),
                 new PropertyMetadata(false));
 
         Button buttonNext;

@@ -41,7 +41,7 @@ namespace Melnotro.Common.Dialogs.FabricationDialog.ViewModels
     public object Value
     {
       get { return valueField; }
-      set { this.Set(ref valueField, value); }
+      set { if (this.Set(ref valueField, value)) this.RaisePropertyChanged(nameof(DisplayValue)); }
     }
 
     public object BindValue
