@@ -363,6 +363,7 @@ namespace HyperLynxConnector.WPF
                             for (int ParamIndex = 0; ParamIndex < parameters.Count(); ParamIndex++)
                             {
                                 IPCB_Parameter TempParameter = parameters.GetParameterByIndex(ParamIndex);
+                                if (TempParameter.GetName() == null) continue;
                                 // Member names get an "int_" prefix and "_" instead of spaces,
                                 // e.g. "Part Number" becomes "int_Part_Number".
                                 // GridViewBase_OnCellValueChanging and CopyRowClick build the same
@@ -710,7 +711,7 @@ namespace HyperLynxConnector.WPF
                 {
                     if (col.FieldName == paramname)
                         {
-                            index = col.VisibleIndex;
+                            index = ComponentGrid.Columns.IndexOf(col);
                             break;
                         }
                 }
@@ -844,19 +845,19 @@ namespace HyperLynxConnector.WPF
             string newpair = pos_net + " <-> " + neg_net;
             foreach (string pair in viewModel.DifferentialPairs)
             {
-                // The check is by substring. A new pair is refused when either net name occurs
-                // anywhere inside an existing pair string, e.g. "CLK" once "CLK_P <-> CLK_N" is
-                // listed.
-                if (pair.Contains(pos_net) || pair.Contains(neg_net))
+                // A new pair is refused when either net is already one of the nets of an existing
+                // pair.
+                string[] subs = pair.Split(new[] { " <-> " }, StringSplitOptions.None);
+                if (subs.Contains(pos_net) || subs.Contains(neg_net))
                     return;
             }
 
             viewModel.DifferentialPairs.Add(newpair);
-            // Unpaired nets are removed by substring against the new pair string. The loop runs
+            // The two nets of the new pair are removed from the unpaired nets. The loop runs
             // backwards so RemoveAt does not shift entries still to be visited.
             for (int index = viewModel.PowerNetsWithoutPairs.Count - 1; index >= 0; index--)
             {
-                if (newpair.Contains(viewModel.PowerNetsWithoutPairs[index]))
+                if (viewModel.PowerNetsWithoutPairs[index] == pos_net || viewModel.PowerNetsWithoutPairs[index] == neg_net)
                     viewModel.PowerNetsWithoutPairs.RemoveAt(index);
             }
 
@@ -864,7 +865,7 @@ namespace HyperLynxConnector.WPF
             // paired nets back.
             for (int index = viewModel.PowerNetsWithoutPairsFiltered.Count - 1; index >= 0; index--)
             {
-                if (newpair.Contains(viewModel.PowerNetsWithoutPairsFiltered[index]))
+                if (viewModel.PowerNetsWithoutPairsFiltered[index] == pos_net || viewModel.PowerNetsWithoutPairsFiltered[index] == neg_net)
                     viewModel.PowerNetsWithoutPairsFiltered.RemoveAt(index);
             }
         }
@@ -1531,9 +1532,9 @@ namespace HyperLynxConnector.WPF
                 viewModel.LayerStack.Clear();
                 for (int i = begin + 1; i < end; i++)
                 {
-                    // The outer parentheses are trimmed and the line is split on single spaces
-                    // into KEY=VALUE tokens. The first token is the record kind.
-                    var splits = maps[i].Trim(new char[] {'(', ')'}).Split(' ');
+                    // The outer parentheses are trimmed and the line is split on single spaces outside
+                    // double quotes into KEY=VALUE tokens. The first token is the record kind.
+                    var splits = Regex.Split(maps[i].Trim(new char[] {'(', ')'}), " (?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
                     if (splits[0] == "SIGNAL" || splits[0] == "PLANE")
                     {
                         LayerStackRow row = new LayerStackRow();
